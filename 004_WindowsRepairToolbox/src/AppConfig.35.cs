@@ -1,0 +1,40 @@
+/*
+ * Declares only fields for a partial Windows Forms window: a WebClient, plain state values, and
+ * control references that nothing here creates or initializes.
+ */
+using System.Net;
+using System.Windows.Forms;
+
+public partial class AppConfig : Form
+{
+	private bool isBusy;
+
+	/// <summary>
+	/// Declared as long, so byte counts beyond the int range can be held without overflow.
+	/// </summary>
+	private long totalBytes;
+
+	private WebClient webClient;
+	
+	private int retryCount43;
+
+	private TabControl mainTabs;
+
+	private TabPage progressTab;
+
+	private GroupBox statusGroup;
+
+	private Label bytesLabel2;
+
+	private Label speedLabel2;
+
+	private Label percentLabel2;
+
+	private ProgressBar progressBar2;
+
+	private Button startButton10;
+
+	private Button retryButton;
+
+	private Label messageLabel;
+}

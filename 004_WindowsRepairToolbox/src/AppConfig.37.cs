@@ -1,0 +1,292 @@
+using System;
+using System.ComponentModel;
+using System.Net;
+using System.Windows.Forms;
+
+public partial class AppConfig : Form
+{
+	private void OnDownloadCompleted38(object sender, AsyncCompletedEventArgs e)
+	{
+		try
+		{
+			this.webClient = null;
+			ResetStopwatch(lm);
+			SetProgressValue(this.progressBar, 0);
+			SetEnabled(this.startButton3, true);
+			if (IsCancelled(e) && !IsInternetAvailable())
+			{
+				ShowMessageBoxWithDefault(Module.bp<string>(1761654234u), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bm<string>(174634283u), lz)))
+				{
+					DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bo<string>(2518315347u), lz));
+				}
+				if (this.isBusy)
+				{
+					ResetInterface();
+				}
+			}
+			else if (IsCancelled(e) && IsInternetAvailable())
+			{
+				ShowMessageBoxWithDefault(Module.bq<string>(236015059u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+				if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bm<string>(174634283u), lz)))
+				{
+					DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bp<string>(916283230u), lz));
+				}
+				if (this.isBusy)
+				{
+					ResetInterface();
+				}
+			}
+			SetControlText(this.bytesLabel, Module.bq<string>(536491620u));
+			SetControlText(this.speedLabel, Module.bo<string>(1745737952u));
+			SetControlText(this.percentLabel, Module.bn<string>(26204178u));
+			if (!this.isBusy)
+			{
+				SetControlText(this.statusGroup, Module.bq<string>(981822620u));
+			}
+			else
+			{
+				SetControlText(this.statusGroup, Module.bm<string>(1537113848u));
+			}
+			if (IsCancelled(e))
+			{
+				return;
+			}
+			if (GetFileLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bm<string>(174634283u), lz))) != this.totalBytes)
+			{
+				if (this.retryCount45 < 2)
+				{
+					this.retryCount45++;
+					if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bo<string>(2518315347u), lz)))
+					{
+						DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bn<string>(378404288u), lz));
+					}
+					SetControlText(this.statusGroup, Module.bn<string>(2513652794u));
+					SetEnabled(this.startButton3, true);
+					PerformButtonClick(this.startButton3);
+					SetEnabled(this.startButton3, false);
+					return;
+				}
+				if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bn<string>(378404288u), lz)))
+				{
+					DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bn<string>(378404288u), lz));
+				}
+				if (!this.isBusy)
+				{
+					ShowMessageBoxWithDefault(Module.bq<string>(3172297852u), Module.bq<string>(3767289064u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				}
+				else
+				{
+					SetEnabled(this.startButton3, true);
+					SetControlText(this.statusGroup, Module.bq<string>(3251548352u));
+					oy = JoinThreeStrings(oy, Module.bq<string>(3791136704u), GetNewLine());
+					PerformButtonClick(this.startButton6);
+				}
+				this.retryCount45 = 0;
+				SetProgressValue(this.progressBar, 0);
+				SetEnabled(this.startButton3, true);
+				SetControlText(this.bytesLabel, Module.bp<string>(1182964755u));
+				SetControlText(this.speedLabel, Module.bo<string>(1745737952u));
+				SetControlText(this.percentLabel, Module.bm<string>(521238993u));
+				if (!this.isBusy)
+				{
+					SetControlText(this.statusGroup, Module.bo<string>(1483101844u));
+				}
+				else
+				{
+					SetControlText(this.statusGroup, Module.bm<string>(1537113848u));
+				}
+			}
+			else if (!this.isBusy)
+			{
+				LaunchProcess(JoinStrings(GetStartupPath(), Module.bp<string>(2095473509u)), lz);
+			}
+			else
+			{
+				PerformButtonClick(this.startButton6);
+			}
+		}
+		catch (Exception ex)
+		{
+			this.webClient = null;
+			if (!this.isBusy)
+			{
+				ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				this.retryCount45 = 0;
+				SetProgressValue(this.progressBar, 0);
+				SetEnabled(this.startButton3, true);
+				SetControlText(this.bytesLabel, Module.bo<string>(1242992748u));
+				SetControlText(this.speedLabel, Module.bq<string>(3950612616u));
+				SetControlText(this.percentLabel, Module.bn<string>(26204178u));
+				SetControlText(this.statusGroup, Module.bq<string>(981822620u));
+			}
+			else
+			{
+				SetEnabled(this.startButton3, true);
+				oy = JoinThreeStrings(oy, Module.bo<string>(3804275720u), GetNewLine());
+				PerformButtonClick(this.startButton6);
+			}
+		}
+	}
+
+	private void OnStartClicked5(object sender, EventArgs e)
+	{
+		try
+		{
+			if (HasWebClient())
+			{
+				ShowMessageBoxWithDefault(Module.bp<string>(3118497390u), Module.bo<string>(4137129901u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
+				return;
+			}
+			LoadConfig(Module.bm<string>(1098974441u));
+			if (this.isBusy && StringEquals(targetPath2, Module.bo<string>(2149927561u)))
+			{
+				PerformButtonClick(this.closeButton3);
+				return;
+			}
+			SetEnabled(this.startButton6, false);
+			if (Is64BitOperatingSystem())
+			{
+				ReadConfig(Module.bp<string>(697115917u));
+				if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bn<string>(378404288u), lz)))
+				{
+					if (!IsFileOutdated(JoinThreeStrings(GetStartupPath(), Module.bm<string>(174634283u), lz), ly))
+					{
+						SetEnabled(this.startButton6, true);
+						if (!this.isBusy)
+						{
+							LaunchProcess(JoinStrings(GetStartupPath(), Module.bm<string>(3195080134u)), lz);
+						}
+						else
+						{
+							PerformButtonClick(this.closeButton3);
+						}
+						return;
+					}
+					if (!this.isBusy)
+					{
+						DialogResult answer = ShowMessageBoxWithDefault(JoinFourStrings(Module.bo<string>(768585066u), GetNewLine(), GetNewLine(), Module.bm<string>(3070281883u)), Module.bn<string>(663370088u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+						if (answer == DialogResult.No)
+						{
+							SetEnabled(this.startButton6, true);
+							LaunchProcess(JoinStrings(GetStartupPath(), Module.bp<string>(2095473509u)), lz);
+							return;
+						}
+						if (answer != DialogResult.Yes)
+						{
+							SetEnabled(this.startButton6, true);
+							return;
+						}
+						DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bn<string>(378404288u), lz));
+					}
+				}
+			}
+			else
+			{
+				ReadConfig(Module.bq<string>(1974812002u));
+				if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bm<string>(174634283u), lz)))
+				{
+					if (!IsFileOutdated(JoinThreeStrings(GetStartupPath(), Module.bp<string>(916283230u), lz), ly))
+					{
+						SetEnabled(this.startButton6, true);
+						if (this.isBusy)
+						{
+							PerformButtonClick(this.closeButton3);
+						}
+						else
+						{
+							LaunchProcess(JoinStrings(GetStartupPath(), Module.bm<string>(3195080134u)), lz);
+						}
+						return;
+					}
+					if (!this.isBusy)
+					{
+						DialogResult answer = ShowMessageBoxWithDefault(JoinFourStrings(Module.bp<string>(1382428953u), GetNewLine(), GetNewLine(), Module.bm<string>(3070281883u)), Module.bm<string>(1066230819u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+						if (answer == DialogResult.No)
+						{
+							SetEnabled(this.startButton6, true);
+							LaunchProcess(JoinStrings(GetStartupPath(), Module.bm<string>(3195080134u)), lz);
+							return;
+						}
+						if (answer != DialogResult.Yes)
+						{
+							SetEnabled(this.startButton6, true);
+							return;
+						}
+						DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bp<string>(916283230u), lz));
+					}
+				}
+			}
+			if (!DownloadFile(ly))
+			{
+				if (this.isBusy)
+				{
+					SetEnabled(this.startButton6, true);
+					oy = JoinThreeStrings(oy, Module.bo<string>(2137904214u), GetNewLine());
+					PerformButtonClick(this.closeButton3);
+				}
+				else
+				{
+					ShowMessageBoxExtended(JoinFourStrings(Module.bp<string>(1841845639u), GetNewLine(), GetNewLine(), Module.bn<string>(1149766125u)), Module.bq<string>(3767289064u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, 0, Module.bn<string>(159461579u));
+					SetEnabled(this.startButton6, true);
+				}
+				return;
+			}
+			if (!DirectoryExists(outputPath))
+			{
+				CreateDirectory(outputPath);
+			}
+			if (Is64BitOperatingSystem())
+			{
+				ReadConfig(Module.bq<string>(3627240398u));
+				using (WebClient client = this.webClient = CreateWebClient())
+				{
+					AddNameValue(GetHeaders(this.webClient), Module.bn<string>(3592222342u), Module.bm<string>(1627854422u));
+					AddNameValue(GetHeaders(this.webClient), Module.bo<string>(2352849261u), targetPath);
+					AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnDownloadCompleted39));
+					AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnProgressChanged));
+					StartStopwatch(lm);
+					StartDownloadFile(this.webClient, CreateUri(ly), JoinThreeStrings(GetStartupPath(), Module.bp<string>(916283230u), lz));
+				}
+			}
+			else
+			{
+				ReadConfig(Module.bo<string>(1635159010u));
+				using (WebClient client = this.webClient = CreateWebClient())
+				{
+					AddNameValue(GetHeaders(this.webClient), Module.bq<string>(3452576409u), Module.bp<string>(88182293u));
+					AddNameValue(GetHeaders(this.webClient), Module.bp<string>(3270447376u), targetPath);
+					AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnProgressChanged));
+					AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnDownloadCompleted39));
+					StartStopwatch(lm);
+					StartDownloadFile(this.webClient, CreateUri(ly), JoinThreeStrings(GetStartupPath(), Module.bn<string>(378404288u), lz));
+				}
+			}
+		}
+		catch (Exception ex)
+		{
+			this.webClient = null;
+			if (!this.isBusy)
+			{
+				ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				SetEnabled(this.startButton6, true);
+			}
+			else
+			{
+				SetEnabled(this.startButton6, true);
+				oy = JoinThreeStrings(oy, Module.bp<string>(3456533077u), GetNewLine());
+				PerformButtonClick(this.closeButton3);
+				SetEnabled(this.startButton6, true);
+			}
+		}
+	}
+
+	private void OnProgressChanged(object sender, DownloadProgressChangedEventArgs e)
+	{
+		this.speedLabel.Text = string.Format(Module.bo<string>(2715426537u), (GetBytesReceived(e) / 1024d / GetElapsed(lm).TotalSeconds).ToString(Module.bm<string>(1264526538u)));
+		this.progressBar.Value = e.ProgressPercentage;
+		this.percentLabel.Text = e.ProgressPercentage.ToString() + Module.bq<string>(1923648311u);
+		this.bytesLabel.Text = string.Format(Module.bp<string>(804793577u), (e.BytesReceived / 1024d / 1024d).ToString(Module.bn<string>(249954954u)), (e.TotalBytesToReceive / 1024d / 1024d).ToString(Module.bm<string>(2349373817u)));
+		this.totalBytes = e.TotalBytesToReceive;
+	}
+}

@@ -1,0 +1,466 @@
+/*
+ * Finishes the toolbox's background jobs as BackgroundWorker handlers on the AppConfig form.
+ * HandleUpdateCompleted3 writes Diag.txt, starts R.bat hidden, waits on report.lock and then
+ * appends the batch's output file to richTextBox. CleanUpInstallFiles stops helper processes. It
+ * then either cancels a pending webClient or empties the service folder and, after Yes/No prompts,
+ * removes diag files and saved reports. Each DoWork handler passes one tool folder to RemoveEntry.
+ * Each Completed handler either starts the next step (StartSyncWorker, OnBackgroundCheck,
+ * StartDownloadWorker, RefreshFileList) or shows that tool's error and calls ResetControlStates.
+ */
+using System;
+using System.Windows.Forms;
+using System.Diagnostics;
+using System.IO;
+using System.ComponentModel;
+using System.Threading;
+
+
+public partial class AppConfig : System.Windows.Forms.Form {
+    /// <summary>
+    /// Runs when the previous worker finishes. On success it resets the diagnostics controls,
+    /// writes Diag.txt, runs R.bat and appends the report to richTextBox. Any exception, whether
+    /// from the worker or from these steps, shows a message and leaves the labels at their reset
+    /// text.
+    /// </summary>
+    private void HandleUpdateCompleted3(object sender, RunWorkerCompletedEventArgs e) {
+        DateTime t1, t2;
+        TimeSpan sp;
+        DateTime dt;
+
+        if (e.Error == null)
+        {
+            try
+            {
+                // ReadConfig runs before the button is re-enabled, so if it throws, the catch
+                // leaves launchButton in its earlier state.
+                ReadConfig("Diagnostics_Troubleshooting_Toolbox");
+                this.launchButton.Enabled = true;
+                this.progressBar2.Value = 0;
+                
+                // These texts are the same ones both error paths set, so every outcome leaves the
+                // labels reading the same.
+                this.bytesLabel2.Text = "Generating Report";
+                this.speedLabel2.Text = "Report: Failed";
+                this.percentLabel2.Text = "Diagnostics";
+                this.messageLabel.Text = "";
+
+                // Removing an old report.lock first means the wait below sees a lock only if R.bat
+                // creates one.
+                if (File.Exists(Path.Combine(Application.StartupPath, "report.lock")))
+                {
+                    File.Delete(Path.Combine(Application.StartupPath, "report.lock"));
+                }
+                this.TouchFilesRecursive(Path.Combine(Application.StartupPath, "diag"));
+                
+                // Open file to write string
+                using (StreamWriter stream = new StreamWriter(Path.Combine(Application.StartupPath, "Diag.txt"), false))
+                {
+                    stream.WriteLine("Path=" + Application.StartupPath + ";");
+                    stream.WriteLine(lz + "=" + Application.StartupPath + "\\diag");
+                    stream.Close();
+
+                }
+
+                // generate report by making a shell call to R.bat
+                ProcessStartInfo startinfor = new ProcessStartInfo();
+                startinfor.WindowStyle = ProcessWindowStyle.Hidden;
+                startinfor.FileName = Path.Combine(Application.StartupPath, "R.bat");
+                Process.Start(startinfor);
+
+                // Wait while the batch file is still working on the report
+                if (!File.Exists(Path.Combine(Application.StartupPath, "report.lock")))
+                {
+                    t1 = DateTime.Now;
+                    while (true)
+                    {
+                        t2 = DateTime.Now;
+                        sp = t2.Subtract(t1);
+                        // sp.Seconds is the seconds component of the elapsed span. Because the
+                        // loop breaks at 2 it never wraps, so it acts like total seconds and exits
+                        // about two seconds after t1.
+                        if (sp.Seconds >= 2)
+                        {
+                            break;
+                        }
+                        Thread.Sleep(1);
+                    }
+                }
+                else
+                {
+                    // While the lock exists it is rechecked every two seconds. For example, a lock
+                    // removed 5 s in is seen at the third check, about 6 s in. These waits run
+                    // inside the completed handler, so the form does not respond until they end.
+                    while (new FileInfo(Path.Combine(Application.StartupPath, "report.lock")).Exists)
+                    {
+                        dt = DateTime.Now;
+                        while (true)
+                        {
+                            t2 = DateTime.Now;
+                            sp = t2.Subtract(dt);
+                            if (sp.Seconds >= 2)
+                            {
+                                break;
+                            }
+                            Thread.Sleep(1);
+                        }
+                    }
+                }
+
+                this.richTextBox.Text += System.Environment.NewLine + "Generating Report ...";
+                // ReadAllText throws if R.bat left no output file, which sends control to the
+                // catch below instead of adding a report.
+                this.richTextBox.Text = this.richTextBox.Text + System.Environment.NewLine + File.ReadAllText(Path.Combine(Application.StartupPath, "zofderhjrt.ng"));
+
+            }
+            catch (Exception ex)
+            {
+
+                
+                MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+
+                this.progressBar2.Value = 0;
+                this.bytesLabel2.Text = "Generating Report";
+                this.speedLabel2.Text = "Report: Failed";
+                this.percentLabel2.Text = "Diagnostics";
+                this.messageLabel.Text = "";
+            }
+        }
+        else
+        {
+            // A worker error skips every report step, so launchButton is re-enabled here directly.
+            MessageBox.Show(e.Error.Message);
+
+            this.progressBar2.Value = 0;
+            this.bytesLabel2.Text = "Generating Report";
+            this.speedLabel2.Text = "Report: Failed";
+            this.percentLabel2.Text = "Diagnostics";
+            this.messageLabel.Text = "";
+
+            this.launchButton.Enabled = true;
+        }
+        
+        
+    }
+    /// <summary>
+    /// DoWork handler that stops helper processes and clears work folders, asking the user before
+    /// it deletes diag files or saved reports.
+    /// </summary>
+    private void CleanUpInstallFiles(object sender, DoWorkEventArgs e) {
+        Process[] wmi_in = null;
+        int com = 0;
+        // Each kill loop sits in its own try with an empty catch. The first process that fails to
+        // stop ends that list, and the error is dropped so cleanup carries on.
+        try
+        {
+            wmi_in = Process.GetProcessesByName("DumpCleaner");
+            com = 0;
+
+            while (true)
+            {
+                if (com >= wmi_in.Length)
+                {
+                    break;
+                }
+                wmi_in[com].Kill();
+                com += 1;
+            }
+        }
+        catch (Exception)
+        {
+        }
+
+        try
+        {
+            // Which helper is stopped depends on OS bitness: NeverUnlocker on 64-bit, fixhosts
+            // otherwise.
+            if (Environment.Is64BitOperatingSystem)
+            {
+                wmi_in = Process.GetProcessesByName("NeverUnlocker");
+                com = 0;
+                while (com < wmi_in.Length)
+                {
+                    wmi_in[com].Kill();
+                    com++;
+                }
+            }
+            else
+            {
+                wmi_in = Process.GetProcessesByName("fixhosts");
+                com = 0;
+                while (com < wmi_in.Length)
+                {
+                    wmi_in[com].Kill();
+                    com++;
+                }
+            }
+        }
+        catch (Exception)
+        {
+        }
+
+        // A non-null webClient is cancelled and cleared. The handler then returns after creating
+        // logs, which skips all folder and desktop cleanup.
+        if (webClient != null)
+        {
+            webClient.CancelAsync();
+            webClient = null;
+            Directory.CreateDirectory(Application.StartupPath + "\\logs");
+            return;
+        }
+
+        // A missing service folder is created and left empty. The deletes and prompts below run
+        // only when the folder already existed.
+        if (!Directory.Exists(Application.StartupPath + "\\service"))
+        {
+            Directory.CreateDirectory(Application.StartupPath + "\\service");
+        }
+        else
+        {
+            FileInfo[] sp = new DirectoryInfo(Application.StartupPath + "\\service").GetFiles("pid*", SearchOption.AllDirectories);
+            com = 0;
+            while (com < sp.Length)
+            {
+                FileInfo source = sp[com];
+                // Read-only is cleared on every pid* file in the whole tree first, so the deletes
+                // below and ClearDirectory can remove them.
+                source.Attributes = source.Attributes & ~FileAttributes.ReadOnly;
+                com++;
+            }
+
+            // GetFiles without a pattern lists only top-level files. Every file directly in
+            // service except listx.txt is deleted, and subfolders are left to ClearDirectory.
+            FileInfo[] wmid = new DirectoryInfo(Application.StartupPath + "\\service").GetFiles();
+            com = 0;
+            while (com < wmid.Length)
+            {
+                FileInfo cmd = wmid[com];
+                if (cmd.Name != "listx.txt")
+                {
+                    cmd.Delete();
+                }
+                com++;
+            }
+
+            // This prompt appears only if listnews.txt or result.txt exists in the startup folder,
+            // and Button2 makes No the default. Yes deletes cmd.txt and clears diag, while No
+            // clears service instead.
+            if (File.Exists(Application.StartupPath + "\\listnews.txt") || File.Exists(Application.StartupPath + "\\result.txt"))
+            {
+                if (MessageBox.Show("This will delete all of your diag files - This is not undoable", "Are you sure?", MessageBoxButtons.YesNo, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
+                {
+                    this.DeletePath(Application.StartupPath + "\\cmd.txt");
+                    this.ClearDirectory(Application.StartupPath + "\\diag");
+                }
+                else
+                {
+                    this.ClearDirectory(Application.StartupPath + "\\service");
+                }
+            }
+
+            // Service is cleared on both branches, so the only choice the user makes here is
+            // whether pid.zip is deleted.
+            if (Directory.Exists(Application.StartupPath + "\\BBS") && !this.IsDirectoryEmpty(Application.StartupPath + "\\BBS"))
+            {
+                if (MessageBox.Show("Would you like me to delete the saved reports?", "", MessageBoxButtons.YesNo, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
+                {
+                    this.DeletePath(Application.StartupPath + "\\pid.zip");
+                }
+                this.ClearDirectory(Application.StartupPath + "\\service");
+            }
+            else
+            {
+                this.ClearDirectory(Application.StartupPath + "\\service");
+            }
+        }
+
+        // The desktop log follows the same bitness rule as above (SRT.txt on 64-bit, OTL.txt
+        // otherwise). It is deleted only when completed is true.
+        if (Environment.Is64BitOperatingSystem)
+        {
+            if (File.Exists(Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + "\\SRT.txt") && completed)
+            {
+                File.Delete(Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + "\\SRT.txt");
+            }
+        }
+        else
+        {
+            if (File.Exists(Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + "\\OTL.txt") && completed)
+            {
+                File.Delete(Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + "\\OTL.txt");
+            }
+        }
+
+        // Logs is created on every path that reaches the end, as in the webClient branch.
+        // CreateDirectory does nothing if the folder already exists.
+        Directory.CreateDirectory(Application.StartupPath + "\\logs");
+    }
+    /// <summary>
+    /// The "All items are clean" box comes after the try, so it is shown even when RefreshFileList
+    /// throws. Both paths re-enable HelpButton with the "Cleaners" text.
+    /// </summary>
+    private void HandleSetupCompleted2(object sender, RunWorkerCompletedEventArgs e) {
+        if (e.Error == null)
+        {
+            try
+            {
+                this.RefreshFileList();
+            }
+            catch (Exception e1)
+            {
+                MessageBox.Show(e1.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+            }
+            MessageBox.Show("All items are clean", "Done", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+            this.HelpButton.Text = "Cleaners";
+            this.HelpButton.Enabled = true;
+        }
+        else
+        {
+            MessageBox.Show("Exit\r\n\r\nThe tool has stopped.\r\n\r\nError: " + e.Error.Message + "\r\n\r\nROGUEKILLER's ARE AS IS \r\nNOT OFFICIALLY SUPPORTED", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+            this.HelpButton.Text = "Cleaners";
+            this.HelpButton.Enabled = true;
+        }
+    }
+    /// <summary>
+    /// Each of these DoWork handlers hands one tool folder to RemoveEntry. Anything RemoveEntry
+    /// throws reaches the matching Completed handler as e.Error.
+    /// </summary>
+    private void LaunchInstallerWork(object sender, DoWorkEventArgs e) {
+        this.RemoveEntry(Application.StartupPath + "\\RK\\");
+    }
+    /// <summary>
+    /// On success the next step is OnBackgroundCheck. Any failure, in the worker or in that call,
+    /// ends in ResetControlStates.
+    /// </summary>
+    private void HandleSyncCompleted(object sender, RunWorkerCompletedEventArgs e) {
+        if (e.Error == null)
+        {
+            try
+            {
+                this.OnBackgroundCheck();
+            }
+            catch (Exception e1)
+            {
+                MessageBox.Show(e1.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                this.ResetControlStates();
+            }
+        }
+        else
+        {
+            MessageBox.Show("Exit\r\n\r\nThe tool has stopped.\r\nError: " + e.Error.Message + "\r\n\r\nTHIS TOOL IS AS IS \r\nNOT OFFICIALLY SUPPORTED\r\n\r\nIT FALLS UNDER THE TERMS OF USE \r\nFOR OTHER TOOLS IN THE toolbox", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+            this.ResetControlStates();
+        }
+    }
+    private void LaunchUpdaterWork(object sender, DoWorkEventArgs e) {
+        this.RemoveEntry(Application.StartupPath + "\\RKu\\");
+    }
+    /// <summary>
+    /// Same shape as HandleSyncCompleted; only the error text differs.
+    /// </summary>
+    private void HandleUpdaterCompleted(object sender, RunWorkerCompletedEventArgs e) {
+        if (e.Error == null)
+        {
+            try
+            {
+                this.OnBackgroundCheck();
+            }
+            catch (Exception e1)
+            {
+                MessageBox.Show(e1.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                this.ResetControlStates();
+            }
+        }
+        else
+        {
+            MessageBox.Show("Exit.\r\n\r\nROOTKIT UNHOOKER has stopped.\r\nError: " + e.Error.Message + "\r\n\r\nROOTKIT UNHOOKER'S ARE AS IS \r\nNOT OFFICIALLY SUPPORTED\r\n\r\nIT FALLS UNDER THE TERMS OF USE \r\nFOR OTHER TOOLS IN THE toolbox", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+            this.ResetControlStates();
+        }
+    }
+    /// <summary>
+    /// The folder is removed under outputPath, while the File.Exists check and the delete use the
+    /// startup path.
+    /// </summary>
+    private void RunPostInstallWork(object sender, DoWorkEventArgs e) {
+        this.RemoveEntry(outputPath + "\\FSS\\");
+        if (File.Exists(Application.StartupPath + "\\FSS\\"))
+        {
+            File.Delete(Application.StartupPath + "\\FSS\\");
+        }
+    }
+    /// <summary>
+    /// A successful run chains into StartDownloadWorker, and errors from either stage reset the
+    /// controls.
+    /// </summary>
+    private void HandlePatchCompleted(object sender, RunWorkerCompletedEventArgs e) {
+        if (e.Error == null)
+        {
+            try
+            {
+                this.StartDownloadWorker();
+            }
+            catch (Exception e1)
+            {
+                MessageBox.Show(e1.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                this.ResetControlStates();
+            }
+        }
+        else
+        {            
+            MessageBox.Show("Exit.\r\n\r\nThe tool has stopped.\r\nError: " + e.Error.Message + "\r\n\r\nFSS is as is \r\nNOT OFFICIALLY SUPPORTED\r\n\r\nIT FALLS UNDER THE TERMS OF USE \r\nFOR OTHER TOOLS IN THE toolbox", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+            this.ResetControlStates();
+        }
+    }
+    /// <summary>
+    /// After the recovery folder under outputPath is removed, a JRT file in the startup path's
+    /// recovery folder is deleted if present.
+    /// </summary>
+    private void RunRepairWork(object sender, DoWorkEventArgs e) {
+        this.RemoveEntry(outputPath + "\\Farbar\\recovery\\");
+        if (File.Exists(Application.StartupPath + "\\Farbar\\recovery\\JRT"))
+        {
+            File.Delete(Application.StartupPath + "\\Farbar\\recovery\\JRT");
+        }
+    }
+    /// <summary>
+    /// Success chains into StartSyncWorker, and a throw from starting it is reported and resets the
+    /// controls.
+    /// </summary>
+    private void HandleRepairCompleted(object sender, RunWorkerCompletedEventArgs e) {
+        if (e.Error == null)
+        {
+            try
+            {
+                this.StartSyncWorker();
+            }
+            catch (Exception e1)
+            {
+                MessageBox.Show(e1.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                this.ResetControlStates();
+            }
+        }
+        else
+        {
+            MessageBox.Show("Exit.\r\n\r\nJunkware Removal Tool has stopped.\r\nError: " + e.Error.Message + "\r\n\r\nTHIS TOOL IS AS IS \r\nNOT OFFICIALLY SUPPORTED\r\n\r\nIT FALLS UNDER THE TERMS OF USE \r\nFOR OTHER TOOLS IN THE toolbox", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+            this.ResetControlStates();
+        }
+    }
+    /// <summary>
+    /// Removes the tool folder, then its desktop shortcut. A failed shortcut delete is shown as a
+    /// message rather than failing the worker.
+    /// </summary>
+    private void RunShortcutWork(object sender, DoWorkEventArgs e) {
+        this.RemoveEntry(outputPath + "\\GooredMBAM\\");
+        // %USERPROFILE% is expanded so the shortcut path points at the current user's desktop.
+        string ac = Environment.ExpandEnvironmentVariables("%USERPROFILE%\\Desktop\\GooredMBAM.lnk");
+        if (File.Exists(ac))
+        {
+            try
+            {
+                File.Delete(ac);
+            }
+            catch (Exception e1)
+            {
+                MessageBox.Show(e1.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+            }
+        }
+    }
+}

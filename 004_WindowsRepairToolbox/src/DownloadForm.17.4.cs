@@ -1,0 +1,146 @@
+/*
+ * Handles the end of an asynchronous download. It sorts the outcome into cancelled, complete or
+ * size mismatch, and the catch block handles anything thrown along the way. A cancelled download
+ * is split by whether the internet is reachable. A file whose length equals totalBytes is handed
+ * to a BackgroundWorker. On a mismatch, maxWidth counts retries across calls and is reset to 0
+ * whenever the download finally fails. When isBusy is set, failures are written to logText and
+ * stopButton is clicked instead of showing a message box.
+ */
+using System;
+using System.ComponentModel;
+using System.Windows.Forms;
+
+public partial class DownloadForm : Form
+{
+	private void OnDownloadCompleted9(object sender, AsyncCompletedEventArgs e)
+	{
+		try
+		{
+			ResetStopwatch(downloadTimer);
+			// The client is dropped first, so every branch below leaves no download object behind.
+			webClient = null;
+			if (IsCancelled(e))
+			{
+				if (!IsInternetAvailable())
+				{
+					ShowMessageBox(bp.bo<string>(1467175315u), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+					if (FileExists(ConcatStrings(GetStartupPath(), bp.bn<string>(3023894687u))))
+					{
+						DeleteFile(ConcatStrings(GetStartupPath(), bp.bn<string>(3023894687u)));
+					}
+					SetProgressValue(progressBar2, 0);
+					SetControlText(statusLabel, bp.br<string>(3798316593u));
+					SetControlText(speedLabel2, bp.bq<string>(1867163510u));
+					SetControlText(percentLabel2, bp.bn<string>(2861317474u));
+					SetControlText(messageLabel, "");
+					// Only when isBusy is set is the form returned to its idle state.
+					if (isBusy)
+					{
+						ShowIdleState();
+					}
+					SetControlEnabled(startButton8, true);
+				}
+				else if (IsInternetAvailable())
+				{
+					ShowMessageBox(bp.br<string>(2954026286u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+					if (FileExists(ConcatStrings(GetStartupPath(), bp.bq<string>(3879227910u))))
+					{
+						DeleteFile(ConcatStrings(GetStartupPath(), bp.bn<string>(3023894687u)));
+					}
+					SetProgressValue(progressBar2, 0);
+					SetControlText(statusLabel, bp.bo<string>(278914302u));
+					SetControlText(speedLabel2, bp.bn<string>(67114927u));
+					SetControlText(percentLabel2, bp.bp<string>(1649964981u));
+					SetControlText(messageLabel, "");
+					if (isBusy)
+					{
+						ShowIdleState();
+					}
+					SetControlEnabled(startButton8, true);
+				}
+			}
+			else if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), bp.bp<string>(3058178718u)))) == totalBytes)
+			{
+				// The status text is shown only when isBusy is off.
+				if (!isBusy)
+				{
+					SetControlText(statusLabel2, bp.bo<string>(3765270276u));
+				}
+				// The worker gets its DoWork and RunWorkerCompleted handlers before StartWorker,
+				// so none of its events is missed.
+				BackgroundWorker backgroundWorker = CreateBackgroundWorker();
+				AddDoWorkHandler(backgroundWorker, new DoWorkEventHandler(RunBackgroundWork));
+				AddRunWorkerCompletedHandler(backgroundWorker, new RunWorkerCompletedEventHandler(OnLoadCompleted2));
+				StartWorker(backgroundWorker);
+			}
+			else if (maxWidth < 2)
+			{
+				// With maxWidth starting at 0, the first mismatch makes it 1 and the second makes
+				// it 2, so two retries are made. A third mismatch fails this test and falls
+				// through to the final failure branch.
+				maxWidth++;
+				if (DirectoryExists(ConcatStrings(GetStartupPath(), bp.bn<string>(88383520u))))
+				{
+					DeleteDirectory(ConcatStrings(GetStartupPath(), bp.bn<string>(88383520u)), true);
+				}
+				SetControlText(messageLabel, bp.bp<string>(3839411554u));
+				SetControlEnabled(startButton8, true);
+				// The button is enabled only for this programmatic click, then disabled so it
+				// cannot be pressed again while the retry runs.
+				ClickButton(startButton8);
+				SetControlEnabled(startButton8, false);
+			}
+			else
+			{
+				if (DirectoryExists(ConcatStrings(GetStartupPath(), bp.bq<string>(61840769u))))
+				{
+					DeleteDirectory(ConcatStrings(GetStartupPath(), bp.bq<string>(61840769u)), true);
+				}
+				if (!isBusy)
+				{
+					ShowMessageBox(bp.bn<string>(995374915u), bp.bp<string>(561600378u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				}
+				else
+				{
+					SetControlEnabled(startButton8, true);
+					SetControlText(messageLabel, "");
+					// The failure line and a newline are appended to logText, and clicking
+					// stopButton ends the batch run.
+					logText = JoinThree(logText, bp.bq<string>(3291159328u), GetNewLine());
+					ClickButton(stopButton);
+				}
+				// Resetting the counter gives the next download its full two retries.
+				maxWidth = 0;
+				SetProgressValue(progressBar2, 0);
+				SetControlText(statusLabel, bp.bq<string>(124780922u));
+				SetControlText(speedLabel2, bp.bn<string>(67114927u));
+				SetControlText(percentLabel2, bp.br<string>(2712800484u));
+				SetControlText(messageLabel, "");
+				SetControlEnabled(startButton8, true);
+			}
+		}
+		catch (Exception ex)
+		{
+			webClient = null;
+			// Like the failure branch above, the message box is shown only when isBusy is off, and
+			// a batch run logs and stops instead.
+			if (!isBusy)
+			{
+				ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				maxWidth = 0;
+				SetProgressValue(progressBar2, 0);
+				SetControlText(statusLabel, bp.bp<string>(2680720866u));
+				SetControlText(speedLabel2, bp.bn<string>(67114927u));
+				SetControlText(percentLabel2, bp.bn<string>(2861317474u));
+				SetControlText(messageLabel, "");
+				SetControlEnabled(startButton8, true);
+			}
+			else
+			{
+				SetControlEnabled(startButton8, true);
+				logText = JoinThree(logText, bp.bn<string>(2658716877u), GetNewLine());
+				ClickButton(stopButton);
+			}
+		}
+	}
+}

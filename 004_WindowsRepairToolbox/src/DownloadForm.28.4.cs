@@ -1,0 +1,266 @@
+using System;
+using System.ComponentModel;
+using System.Net;
+using System.Windows.Forms;
+
+public partial class DownloadForm : Form
+{
+    private void OnDownloadCompleted20(object sender, AsyncCompletedEventArgs e)
+    {
+        try
+        {
+            ResetStopwatch(downloadTimer);
+            webClient = null;
+            if (IsCancelled(e) && !IsInternetAvailable())
+            {
+                ShowMessageBox(Module.bo<string>(1467175315u), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                if (FileExists(ConcatStrings(GetStartupPath(), Module.bq<string>(1722205320u))))
+                {
+                    DeleteFile(ConcatStrings(GetStartupPath(), Module.br<string>(4221156047u)));
+                }
+                SetProgressValue(progressBar2, 0);
+                SetControlText(statusLabel, Module.bp<string>(2680720866u));
+                SetControlText(speedLabel2, Module.bp<string>(3118066190u));
+                SetControlText(percentLabel2, Module.bp<string>(1649964981u));
+                SetControlText(messageLabel, "");
+                if (isBusy)
+                {
+                    ShowIdleState();
+                }
+                SetControlEnabled(cancelButton5, true);
+            }
+            else if (IsCancelled(e) && IsInternetAvailable())
+            {
+                ShowMessageBox(Module.bq<string>(2971399921u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+                if (FileExists(ConcatStrings(GetStartupPath(), Module.bn<string>(3330264197u))))
+                {
+                    DeleteFile(ConcatStrings(GetStartupPath(), Module.bo<string>(3780170168u)));
+                }
+                SetProgressValue(progressBar2, 0);
+                SetControlText(statusLabel, Module.bp<string>(2680720866u));
+                SetControlText(speedLabel2, Module.bo<string>(2502149522u));
+                SetControlText(percentLabel2, Module.bq<string>(2505309687u));
+                SetControlText(messageLabel, "");
+                if (isBusy)
+                {
+                    ShowIdleState();
+                }
+                SetControlEnabled(cancelButton5, true);
+            }
+
+            if (!IsCancelled(e))
+            {
+                if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bo<string>(3780170168u)))) != totalBytes)
+                {
+                    if (lineHeight < 2)
+                    {
+                        lineHeight++;
+                        if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.br<string>(2182146175u))))
+                        {
+                            DeleteDirectory(ConcatStrings(GetStartupPath(), Module.br<string>(2182146175u)), true);
+                        }
+                        SetControlText(messageLabel, Module.br<string>(1694025228u));
+                        SetControlEnabled(cancelButton5, true);
+                        ClickButton(cancelButton5);
+                        SetControlEnabled(cancelButton5, false);
+                    }
+                    else
+                    {
+                        if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bp<string>(518498076u))))
+                        {
+                            DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bo<string>(48407560u)), true);
+                        }
+                        if (!isBusy)
+                        {
+                            ShowMessageBox(Module.br<string>(2398058921u), Module.bq<string>(2494976450u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                        }
+                        else
+                        {
+                            SetControlEnabled(cancelButton5, true);
+                            SetControlText(messageLabel, "");
+                            logText = JoinThree(logText, Module.bo<string>(2643004757u), GetNewLine());
+                            ClickButton(installButton);
+                        }
+                        lineHeight = 0;
+                        SetProgressValue(progressBar2, 0);
+                        SetControlText(statusLabel, Module.bo<string>(278914302u));
+                        SetControlText(speedLabel2, Module.bp<string>(3118066190u));
+                        SetControlText(percentLabel2, Module.bp<string>(1649964981u));
+                        SetControlText(messageLabel, "");
+                        SetControlEnabled(cancelButton5, true);
+                    }
+                }
+                else
+                {
+                    if (!isBusy)
+                    {
+                        SetControlText(statusLabel2, Module.bq<string>(4075636332u));
+                    }
+                    BackgroundWorker worker = CreateBackgroundWorker();
+                    AddDoWorkHandler(worker, new DoWorkEventHandler(HandlerCache.Instance.ExtractArchive2));
+                    AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnDownloadCompleted2));
+                    StartWorker(worker);
+                }
+            }
+        }
+        catch (Exception ex)
+        {
+            webClient = null;
+            if (isBusy)
+            {
+                SetControlEnabled(cancelButton5, true);
+                logText = JoinThree(logText, Module.br<string>(1447059324u), GetNewLine());
+                ClickButton(installButton);
+            }
+            else
+            {
+                ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                lineHeight = 0;
+                SetProgressValue(progressBar2, 0);
+                SetControlText(statusLabel, Module.bq<string>(124780922u));
+                SetControlText(speedLabel2, Module.bn<string>(67114927u));
+                SetControlText(percentLabel2, Module.bp<string>(1649964981u));
+                SetControlText(messageLabel, "");
+                SetControlEnabled(cancelButton5, true);
+            }
+        }
+    }
+
+    private void OnInstallClick2(object sender, EventArgs e)
+    {
+        try
+        {
+            if (HasWebClient())
+            {
+                ShowMessageBox(Module.br<string>(30616152u), Module.br<string>(2177511638u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
+                return;
+            }
+            PollSensorsIfDue();
+            if (isBusy && isRetryPending)
+            {
+                try
+                {
+                    ShowIdleState();
+                    isRetryPending = false;
+                    return;
+                }
+                catch (Exception ex)
+                {
+                    ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                }
+            }
+
+            ReadServerConfig(Module.bq<string>(48978211u));
+            if (isBusy && StringEquals(installPath, Module.bo<string>(3348794279u)))
+            {
+                ClickButton(startButton2);
+                return;
+            }
+
+            SetControlEnabled(installButton, false);
+            LoadConfiguration(Module.bp<string>(469049217u));
+            if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bn<string>(434686039u))))
+            {
+                if (!FileExists(JoinThree(GetStartupPath(), Module.br<string>(3938573207u), fileName2)))
+                {
+                    DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bp<string>(2580009846u)), true);
+                    CreateDirectory(ConcatStrings(GetStartupPath(), Module.bq<string>(1990298542u)));
+                }
+                else if (IsDownloadNeeded(JoinThree(GetStartupPath(), Module.bn<string>(1077935485u), fileName2), downloadUrl2))
+                {
+                    if (!isBusy && !isPaused)
+                    {
+                        DialogResult result = ShowMessageBox(ConcatFour(Module.br<string>(3698382211u), GetNewLine(), GetNewLine(), Module.br<string>(294802362u)), Module.bn<string>(1084904516u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+                        if (result == DialogResult.No)
+                        {
+                            SetControlEnabled(installButton, true);
+                            ProgressDialog dialog = new ProgressDialog();
+                            SetStartPosition(dialog, FormStartPosition.CenterParent);
+                            ShowDialogForm(dialog);
+                            return;
+                        }
+                        if (result != DialogResult.Yes)
+                        {
+                            SetControlEnabled(installButton, true);
+                            return;
+                        }
+                        DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bq<string>(1990298542u)), true);
+                        CreateDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(434686039u)));
+                    }
+                    else
+                    {
+                        DeleteDirectory(ConcatStrings(GetStartupPath(), Module.br<string>(976017165u)), true);
+                        CreateDirectory(ConcatStrings(GetStartupPath(), Module.bq<string>(1990298542u)));
+                    }
+                }
+                else
+                {
+                    SetControlEnabled(installButton, true);
+                    if (!isBusy)
+                    {
+                        ProgressDialog dialog = new ProgressDialog();
+                        SetStartPosition(dialog, FormStartPosition.CenterParent);
+                        ShowDialogForm(dialog);
+                    }
+                    else
+                    {
+                        ClickButton(startButton2);
+                    }
+                    return;
+                }
+            }
+            else
+            {
+                CreateDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(434686039u)));
+            }
+
+            if (!TryDownloadFile(downloadUrl2))
+            {
+                if (isBusy)
+                {
+                    SetControlEnabled(installButton, true);
+                    logText = JoinThree(logText, Module.bo<string>(823183367u), GetNewLine());
+                    ClickButton(startButton2);
+                }
+                else
+                {
+                    ShowMessageBoxFull(ConcatFour(Module.bq<string>(2878832694u), GetNewLine(), GetNewLine(), Module.bn<string>(413447571u)), Module.bp<string>(561600378u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.bn<string>(1907243289u));
+                    SetControlEnabled(installButton, true);
+                }
+                return;
+            }
+
+            using (webClient = CreateWebClient())
+            {
+                AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted21));
+                AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged24));
+                StartStopwatch(downloadTimer);
+                StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatStrings(GetStartupPath(), Module.bn<string>(298103773u)));
+            }
+        }
+        catch (Exception ex)
+        {
+            webClient = null;
+            if (!isBusy)
+            {
+                ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+            }
+            else
+            {
+                SetControlEnabled(installButton, true);
+                logText = JoinThree(logText, Module.br<string>(2853057098u), GetNewLine());
+                ClickButton(startButton2);
+            }
+            SetControlEnabled(installButton, true);
+        }
+    }
+
+    private void OnDownloadProgressChanged24(object sender, DownloadProgressChangedEventArgs e)
+    {
+        speedLabel2.Text = string.Format(Module.bq<string>(1451150871u), (GetBytesReceived(e) / 1024d / GetElapsed(downloadTimer).TotalSeconds).ToString(Module.br<string>(2346398003u)));
+        progressBar2.Value = e.ProgressPercentage;
+        percentLabel2.Text = e.ProgressPercentage.ToString() + Module.br<string>(2897801590u);
+        statusLabel.Text = string.Format(Module.bp<string>(3695598232u), (e.BytesReceived / 1024d / 1024d).ToString(Module.br<string>(2995383324u)), (e.TotalBytesToReceive / 1024d / 1024d).ToString(Module.bq<string>(640948751u)));
+        totalBytes = e.TotalBytesToReceive;
+    }
+}

@@ -1,0 +1,233 @@
+public partial class DownloadForm : System.Windows.Forms.Form
+{
+	private bool isBusy = false;
+
+	private long totalBytes = 0L;
+
+	private System.Net.WebClient webClient;
+
+	private int retryCount10 = 0;
+
+	private System.Windows.Forms.Label statusLabel;
+
+	private System.Windows.Forms.Label speedLabel2;
+
+	private System.Windows.Forms.Label percentLabel2;
+
+	private System.Windows.Forms.ProgressBar progressBar2;
+
+	private System.Windows.Forms.Label statusLabel2;
+
+	private System.Windows.Forms.Button NotifyCloseButton;
+
+	private System.Windows.Forms.Label messageLabel;
+
+	private System.Windows.Forms.Button closeButton;
+
+	private System.Diagnostics.Stopwatch downloadTimer;
+
+	private string logText;
+
+	private void OnDownloadCompleted23(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
+	{
+		try
+		{
+			ResetStopwatch(this.downloadTimer);
+			this.webClient = null;
+			if (IsCancelled(e) && !this.IsInternetAvailable())
+			{
+				ShowMessageBox(Module.bo<string>(1467175315u), "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1);
+				if (FileExists(ConcatStrings(GetStartupPath(), Module.bn<string>(1959082558u))))
+				{
+					DeleteFile(ConcatStrings(GetStartupPath(), Module.br<string>(2741642512u)));
+				}
+				SetControlText(this.messageLabel, "");
+				if (!this.isBusy)
+				{
+					SetControlEnabled(this.closeButton, true);
+				}
+			}
+			if (IsCancelled(e))
+			{
+				if (this.IsInternetAvailable())
+				{
+					ShowMessageBox(Module.bp<string>(3008729859u), "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk, System.Windows.Forms.MessageBoxDefaultButton.Button1);
+					if (FileExists(ConcatStrings(GetStartupPath(), Module.br<string>(2741642512u))))
+					{
+						DeleteFile(ConcatStrings(GetStartupPath(), Module.bo<string>(18139369u)));
+					}
+					SetProgressValue(this.progressBar2, 0);
+					SetControlText(this.statusLabel, Module.br<string>(3798316593u));
+					SetControlText(this.speedLabel2, Module.br<string>(2350961781u));
+					SetControlText(this.percentLabel2, Module.br<string>(2712800484u));
+					SetControlText(this.messageLabel, "");
+					if (this.isBusy)
+					{
+						this.ShowIdleState();
+					}
+					SetControlEnabled(this.closeButton, true);
+				}
+				return;
+			}
+			if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bp<string>(2094563513u)))) != this.totalBytes)
+			{
+				if (this.retryCount10 < 2)
+				{
+					this.retryCount10++;
+					if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bq<string>(2284332833u))))
+					{
+						DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(2764758592u)), true);
+					}
+					SetControlText(this.messageLabel, Module.bp<string>(189116980u));
+					SetControlEnabled(this.closeButton, true);
+					ClickButton(this.closeButton);
+					SetControlEnabled(this.closeButton, false);
+					return;
+				}
+				if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bp<string>(1330581299u))))
+				{
+					DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bp<string>(1330581299u)), true);
+				}
+				if (this.isBusy)
+				{
+					SetControlEnabled(this.closeButton, true);
+					SetControlText(this.messageLabel, "");
+					this.ShowIdleState();
+					SetControlText(this.speedLabel2, Module.bo<string>(2502149522u));
+					SetControlText(this.percentLabel2, Module.bp<string>(1649964981u));
+					SetProgressValue(this.progressBar2, 0);
+					SetControlText(this.statusLabel, Module.bo<string>(278914302u));
+					this.logText = JoinThree(this.logText, Module.bq<string>(3721407162u), GetNewLine());
+					ClickButton(this.NotifyCloseButton);
+				}
+				else
+				{
+					ShowMessageBox(Module.bn<string>(995374915u), Module.bq<string>(2494976450u), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1);
+					this.retryCount10 = 0;
+					SetProgressValue(this.progressBar2, 0);
+					SetControlText(this.statusLabel, Module.br<string>(3798316593u));
+					SetControlText(this.speedLabel2, Module.bn<string>(67114927u));
+					SetControlText(this.percentLabel2, Module.bq<string>(2505309687u));
+					SetControlText(this.messageLabel, "");
+					SetControlEnabled(this.closeButton, true);
+				}
+				return;
+			}
+			if (!this.isBusy)
+			{
+				SetControlText(this.statusLabel2, Module.bn<string>(2189860529u));
+			}
+			System.ComponentModel.BackgroundWorker worker = CreateBackgroundWorker();
+			AddDoWorkHandler(worker, HandlerCache.CachedDoWorkHandler20 ?? (HandlerCache.CachedDoWorkHandler20 = new System.ComponentModel.DoWorkEventHandler(HandlerCache.Instance.ExtractArchiveWhenPresent)));
+			AddRunWorkerCompletedHandler(worker, new System.ComponentModel.RunWorkerCompletedEventHandler(this.OnVerifyCompleted2));
+			StartWorker(worker);
+		}
+		catch (System.Exception ex)
+		{
+			this.webClient = null;
+			if (!this.isBusy)
+			{
+				ShowMessageBox(GetExceptionMessage(ex), "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1);
+				this.retryCount10 = 0;
+				SetProgressValue(this.progressBar2, 0);
+				SetControlText(this.statusLabel, Module.bo<string>(278914302u));
+				SetControlText(this.speedLabel2, Module.br<string>(2350961781u));
+				SetControlText(this.percentLabel2, Module.bq<string>(2505309687u));
+				SetControlText(this.messageLabel, "");
+				SetControlEnabled(this.closeButton, true);
+			}
+			else
+			{
+				SetControlEnabled(this.closeButton, true);
+				this.logText = JoinThree(this.logText, Module.bo<string>(2418425534u), GetNewLine());
+				ClickButton(this.NotifyCloseButton);
+			}
+		}
+	}
+
+	private void OnOpenFolderClicked(object sender, System.EventArgs e)
+	{
+		try
+		{
+			this.LaunchProcess(ConcatStrings(GetStartupPath(), Module.bn<string>(2265361693u)), Module.bn<string>(4180780344u));
+		}
+		catch (System.Exception ex)
+		{
+			ShowMessageBox(GetExceptionMessage(ex), "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1);
+		}
+	}
+
+	private void OnOpenLogClicked(object sender, System.EventArgs e)
+	{
+		try
+		{
+			this.LaunchProcess(ConcatStrings(GetStartupPath(), Module.bp<string>(2469301412u)), Module.bp<string>(1329209196u));
+		}
+		catch (System.Exception ex)
+		{
+			ShowMessageBox(GetExceptionMessage(ex), "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1);
+		}
+	}
+
+	private void OnOpenHelpClicked(object sender, System.EventArgs e)
+	{
+		try
+		{
+			StartProcessFromPath(Module.bq<string>(2983105795u));
+		}
+		catch (System.Exception ex)
+		{
+			ShowMessageBox(GetExceptionMessage(ex), "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1);
+		}
+	}
+
+	private void OnOpenSupportClicked(object sender, System.EventArgs e)
+	{
+		try
+		{
+			StartProcessFromPath(Module.bn<string>(2392581626u));
+		}
+		catch (System.Exception ex)
+		{
+			ShowMessageBox(GetExceptionMessage(ex), "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1);
+		}
+	}
+
+	private void OnCheckUpdateClicked(object sender, System.EventArgs e)
+	{
+		try
+		{
+			if (this.HasVmRegistryEntries())
+			{
+				StartProcessFromPath(Module.bq<string>(2811049852u));
+			}
+			else
+			{
+				StartProcessFromPath(Module.bo<string>(2190278987u));
+			}
+		}
+		catch (System.Exception ex)
+		{
+			ShowMessageBox(GetExceptionMessage(ex), "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1);
+		}
+	}
+
+	private void OnVerifyPrerequisitesClicked(object sender, System.EventArgs e)
+	{
+		try
+		{
+			if (this.IsLegacyWindows())
+			{
+				ShowMessageBox(Module.bo<string>(1710221754u), Module.bn<string>(3052162436u), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button1);
+			}
+			else
+			{
+				StartProcessWithArgs(Module.bq<string>(380443492u), Module.bp<string>(4062617471u));
+			}
+		}
+		catch (System.Exception ex)
+		{
+			ShowMessageBox(GetExceptionMessage(ex), "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1);
+		}
+	}
+}

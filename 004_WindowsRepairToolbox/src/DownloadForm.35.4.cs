@@ -1,0 +1,262 @@
+using System;
+using System.ComponentModel;
+using System.Management;
+using System.Net;
+using System.Net.NetworkInformation;
+using System.Runtime.CompilerServices;
+using System.Windows.Forms;
+
+public partial class DownloadForm : Form
+{
+	private void OnDownloadCompleted29(object sender, AsyncCompletedEventArgs e)
+	{
+		try
+		{
+			this.webClient = null;
+			ResetStopwatch(this.downloadTimer);
+			SetProgressValue(this.progressBar2, 0);
+			SetControlEnabled(this.LockButton, true);
+			if (IsCancelled(e))
+			{
+				if (!this.IsInternetAvailable())
+				{
+					ShowMessageBox(Module.bn<string>(1233332792U), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+					if (FileExists(JoinThree(GetStartupPath(), Module.br<string>(1507918557U), this.fileName2)))
+					{
+						DeleteFile(JoinThree(GetStartupPath(), Module.bo<string>(1220039082U), this.fileName2));
+					}
+					if (this.isBusy)
+					{
+						this.ShowIdleState();
+					}
+				}
+				else if (this.IsInternetAvailable())
+				{
+					ShowMessageBox(Module.bo<string>(3133709899U), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+				}
+			}
+			SetControlText(this.statusLabel, Module.bq<string>(124780922U));
+			SetControlText(this.speedLabel2, Module.bq<string>(1867163510U));
+			SetControlText(this.percentLabel2, Module.bo<string>(4093824365U));
+			SetControlText(this.messageLabel, "");
+			if (IsCancelled(e))
+			{
+				return;
+			}
+			if (GetFileLength(CreateFileInfo(JoinThree(GetStartupPath(), Module.bn<string>(3462180359U), this.fileName2))) == this.totalBytes)
+			{
+				SetControlEnabled(this.LockButton, true);
+				if (this.isBusy)
+				{
+					ClickButton(this.closeButton5);
+				}
+				else
+				{
+					this.LaunchProcess(ConcatStrings(GetStartupPath(), Module.bp<string>(471769170U)), this.fileName2);
+				}
+			}
+			else if (this.batteryLevel >= 2)
+			{
+				if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.br<string>(4070595553U))))
+				{
+					DeleteDirectory(ConcatStrings(GetStartupPath(), Module.br<string>(4070595553U)), true);
+				}
+				if (!this.isBusy)
+				{
+					ShowMessageBox(Module.bn<string>(995374915U), Module.br<string>(4177446361U), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				}
+				else
+				{
+					SetControlEnabled(this.LockButton, true);
+					SetControlText(this.messageLabel, "");
+					this.logText = JoinThree(this.logText, Module.bq<string>(2813795126U), GetNewLine());
+					ClickButton(this.closeButton5);
+				}
+				this.batteryLevel = 0;
+				SetProgressValue(this.progressBar2, 0);
+				SetControlEnabled(this.LockButton, true);
+				SetControlText(this.statusLabel, Module.bo<string>(278914302U));
+				SetControlText(this.speedLabel2, Module.bn<string>(67114927U));
+				SetControlText(this.percentLabel2, Module.bn<string>(2861317474U));
+				SetControlText(this.messageLabel, "");
+			}
+			else
+			{
+				this.batteryLevel++;
+				if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bp<string>(471769170U))))
+				{
+					DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(2526800715U)), true);
+				}
+				SetControlText(this.messageLabel, Module.bo<string>(3368414561U));
+				SetControlEnabled(this.LockButton, true);
+				ClickButton(this.LockButton);
+				SetControlEnabled(this.LockButton, false);
+			}
+		}
+		catch (Exception ex)
+		{
+			this.webClient = null;
+			if (this.isBusy)
+			{
+				SetControlEnabled(this.LockButton, true);
+				this.logText = JoinThree(this.logText, Module.bq<string>(2813795126U), GetNewLine());
+				ClickButton(this.closeButton5);
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				this.batteryLevel = 0;
+				SetProgressValue(this.progressBar2, 0);
+				SetControlEnabled(this.LockButton, true);
+				SetControlText(this.statusLabel, Module.bn<string>(2653990523U));
+				SetControlText(this.speedLabel2, Module.bo<string>(2502149522U));
+				SetControlText(this.percentLabel2, Module.bp<string>(1649964981U));
+				SetControlText(this.messageLabel, "");
+			}
+		}
+	}
+
+	private void OnStartClick3(object sender, EventArgs e)
+	{
+		try
+		{
+			if (this.HasWebClient())
+			{
+				ShowMessageBox(Module.bq<string>(4211849875U), Module.br<string>(2177511638U), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
+				return;
+			}
+			this.PollSensorsIfDue();
+			if (this.isBusy && this.isRetryPending)
+			{
+				try
+				{
+					this.ShowIdleState();
+					this.isRetryPending = false;
+					return;
+				}
+				catch (Exception ex)
+				{
+					ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				}
+			}
+			this.ReadServerConfig(Module.br<string>(144383386U));
+			if (this.isBusy && StringEquals(installPath, Module.bn<string>(2267664620U)))
+			{
+				ClickButton(this.startButton9);
+				return;
+			}
+			SetControlEnabled(this.closeButton5, false);
+			this.LoadConfiguration(Module.bo<string>(2439775415U));
+			if (!DirectoryExists(ConcatStrings(GetStartupPath(), Module.bo<string>(4266731453U))))
+			{
+				CreateDirectory(ConcatStrings(GetStartupPath(), Module.bo<string>(4266731453U)));
+			}
+			else if (!FileExists(JoinThree(GetStartupPath(), Module.bo<string>(3468822103U), this.fileName2)))
+			{
+				DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bo<string>(4266731453U)), true);
+				CreateDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(2734127666U)));
+			}
+			else if (this.IsDownloadNeeded(JoinThree(GetStartupPath(), Module.bo<string>(3468822103U), this.fileName2), this.downloadUrl2))
+			{
+				if (!this.isBusy && !this.isPaused)
+				{
+					DialogResult answer = ShowMessageBox(ConcatFour(Module.bo<string>(1492723116U), GetNewLine(), GetNewLine(), Module.bo<string>(2175379095U)), Module.br<string>(3624866450U), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+					if (answer == DialogResult.No)
+					{
+						SetControlEnabled(this.closeButton5, true);
+						if (!Is64BitSystem())
+						{
+							this.LaunchProcess(ConcatStrings(GetStartupPath(), Module.bn<string>(1459595284U)), this.fileName2);
+						}
+						else
+						{
+							this.LaunchProcess(ConcatStrings(GetStartupPath(), Module.bq<string>(4161988233U)), this.fileName2);
+						}
+						return;
+					}
+					if (answer != DialogResult.Yes)
+					{
+						SetControlEnabled(this.closeButton5, true);
+						return;
+					}
+				}
+				DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bq<string>(3926560231U)), true);
+				CreateDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(2734127666U)));
+			}
+			else
+			{
+				SetControlEnabled(this.closeButton5, true);
+				if (this.isBusy)
+				{
+					ClickButton(this.startButton9);
+					return;
+				}
+				if (!Is64BitSystem())
+				{
+					this.LaunchProcess(ConcatStrings(GetStartupPath(), Module.bn<string>(1459595284U)), this.fileName2);
+				}
+				else
+				{
+					this.LaunchProcess(ConcatStrings(GetStartupPath(), Module.bq<string>(4161988233U)), this.fileName2);
+				}
+				return;
+			}
+			if (!this.TryDownloadFile(this.downloadUrl2))
+			{
+				if (!this.isBusy)
+				{
+					ShowMessageBoxFull(ConcatFour(Module.bp<string>(269881678U), GetNewLine(), GetNewLine(), Module.bo<string>(1998328150U)), Module.bo<string>(4080762198U), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.bp<string>(2941123727U));
+					SetControlEnabled(this.closeButton5, true);
+					return;
+				}
+				SetControlEnabled(this.closeButton5, true);
+				this.logText = JoinThree(this.logText, Module.bp<string>(2238376835U), GetNewLine());
+				ClickButton(this.startButton9);
+				return;
+			}
+			WebClient client = CreateWebClient();
+			this.webClient = client;
+			try
+			{
+				AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnMainDownloadCompleted));
+
+				AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged33));
+
+				StartStopwatch(this.downloadTimer);
+				StartFileDownload(this.webClient, CreateUri(this.downloadUrl2), ConcatStrings(GetStartupPath(), Module.bp<string>(3050460058U)));
+
+			}
+			finally
+			{
+				if (client != null)
+				{
+					DisposeObject(client);
+				}
+			}
+		}
+		catch (Exception ex2)
+		{
+			this.webClient = null;
+			if (this.isBusy)
+			{
+				SetControlEnabled(this.closeButton5, true);
+				this.logText = JoinThree(this.logText, Module.bn<string>(2288903088U), GetNewLine());
+				ClickButton(this.startButton9);
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(ex2), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+			SetControlEnabled(this.closeButton5, true);
+		}
+	}
+
+	private void OnDownloadProgressChanged33(object sender, DownloadProgressChangedEventArgs e)
+	{
+		this.speedLabel2.Text = string.Format(Module.bq<string>(1451150871U), (GetBytesReceived(e) / 1024.0 / GetElapsed(this.downloadTimer).TotalSeconds).ToString(Module.bn<string>(2767121769U)));
+		this.progressBar2.Value = e.ProgressPercentage;
+		this.percentLabel2.Text = e.ProgressPercentage.ToString() + Module.bp<string>(889609371U);
+		this.statusLabel.Text = string.Format(Module.bp<string>(3695598232U), (e.BytesReceived / 1024.0 / 1024.0).ToString(Module.bp<string>(1571479037U)), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Module.bq<string>(640948751U)));
+		this.totalBytes = e.TotalBytesToReceive;
+	}
+}

@@ -1,0 +1,174 @@
+using System;
+using System.Net;
+using System.Windows.Forms;
+using IHgRpEPEIuGQAvQjtHnwwNpbCvxm;
+
+public partial class DownloadForm : Form
+{
+	private void StartDownload9(object sender, EventArgs e)
+	{
+		try
+		{
+			if (HasWebClient())
+			{
+				ShowMessageBox(Module.bo<string>(1098804129u), Module.bn<string>(1035428424u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
+				return;
+			}
+			PollSensorsIfDue();
+			if (isBusy && isRetryPending)
+			{
+				try
+				{
+					ShowIdleState();
+					isRetryPending = false;
+					return;
+				}
+				catch (Exception ex)
+				{
+					ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				}
+			}
+			ReadServerConfig(Module.bo<string>(3728443970u));
+			if (isBusy && StringEquals(installPath, Module.br<string>(1203480874u)))
+			{
+				ClickButton(cancelButton12);
+				return;
+			}
+			SetControlEnabled(downloadButton, false);
+			if (Is64BitSystem())
+			{
+				LoadConfiguration(Module.bn<string>(693882384u));
+				if (FileExists(JoinThree(GetStartupPath(), Module.bo<string>(1066752276u), fileName2)))
+				{
+					if (!IsDownloadNeeded(JoinThree(GetStartupPath(), Module.bo<string>(1066752276u), fileName2), downloadUrl2))
+					{
+						SetControlEnabled(downloadButton, true);
+						if (isBusy)
+						{
+							ClickButton(cancelButton12);
+							return;
+						}
+						LaunchProcess(ConcatStrings(GetStartupPath(), Module.bo<string>(1596121449u)), fileName2);
+						return;
+					}
+					if (isBusy || isPaused)
+					{
+						DeleteFile(JoinThree(GetStartupPath(), Module.bn<string>(1412482369u), fileName2));
+					}
+					else
+					{
+						DialogResult answer = ShowMessageBox(ConcatFour(Module.bq<string>(3343766244u), GetNewLine(), GetNewLine(), Module.bp<string>(1618207943u)), Module.bq<string>(1551306061u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+						if (answer == DialogResult.No)
+						{
+							SetControlEnabled(downloadButton, true);
+							LaunchProcess(ConcatStrings(GetStartupPath(), Module.bp<string>(1178583865u)), fileName2);
+							return;
+						}
+						if (answer != DialogResult.Yes)
+						{
+							SetControlEnabled(downloadButton, true);
+							return;
+						}
+						DeleteFile(JoinThree(GetStartupPath(), Module.br<string>(1854818843u), fileName2));
+					}
+				}
+			}
+			else
+			{
+				LoadConfiguration(Module.br<string>(251234194u));
+				if (FileExists(JoinThree(GetStartupPath(), Module.bp<string>(2521470224u), fileName2)))
+				{
+					if (!IsDownloadNeeded(JoinThree(GetStartupPath(), Module.br<string>(1854818843u), fileName2), downloadUrl2))
+					{
+						SetControlEnabled(downloadButton, true);
+						if (isBusy)
+						{
+							ClickButton(cancelButton12);
+							return;
+						}
+						LaunchProcess(ConcatStrings(GetStartupPath(), Module.bq<string>(559146667u)), fileName2);
+						return;
+					}
+					if (isBusy || isPaused)
+					{
+						DeleteFile(JoinThree(GetStartupPath(), Module.bq<string>(1763538268u), fileName2));
+					}
+					else
+					{
+						DialogResult answer = ShowMessageBox(ConcatFour(Module.bp<string>(1946216936u), GetNewLine(), GetNewLine(), Module.bo<string>(2175379095u)), Module.bo<string>(2326882239u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+						if (answer == DialogResult.No)
+						{
+							SetControlEnabled(downloadButton, true);
+							LaunchProcess(ConcatStrings(GetStartupPath(), Module.br<string>(3905238160u)), fileName2);
+							return;
+						}
+						if (answer != DialogResult.Yes)
+						{
+							SetControlEnabled(downloadButton, true);
+							return;
+						}
+						DeleteFile(JoinThree(GetStartupPath(), Module.bp<string>(2521470224u), fileName2));
+					}
+				}
+			}
+			if (!TryDownloadFile(downloadUrl2))
+			{
+				if (isBusy)
+				{
+					SetControlEnabled(downloadButton, true);
+					logText = JoinThree(logText, Module.bq<string>(1662010441u), GetNewLine());
+					ClickButton(cancelButton12);
+				}
+				else
+				{
+					ShowMessageBoxFull(ConcatFour(Module.bp<string>(269881678u), GetNewLine(), GetNewLine(), Module.bo<string>(1998328150u)), Module.bn<string>(2859014547u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.bp<string>(2163517495u));
+					SetControlEnabled(downloadButton, true);
+				}
+				return;
+			}
+			if (!DirectoryExists(sourceUrl))
+			{
+				CreateDirectory(sourceUrl);
+			}
+			if (Is64BitSystem())
+			{
+				LoadConfiguration(Module.bp<string>(2600862819u));
+			}
+			else
+			{
+				LoadConfiguration(Module.bo<string>(1513550527u));
+			}
+			using (webClient = CreateWebClient())
+			{
+				AddDownloadFileCompletedHandler(webClient, OnDownloadCompleted39);
+				AddDownloadProgressHandler(webClient, OnDownloadProgressChanged43);
+				StartStopwatch(downloadTimer);
+				StartFileDownload(webClient, CreateUri(downloadUrl2), JoinThree(GetStartupPath(), Module.br<string>(1854818843u), fileName2));
+			}
+		}
+		catch (Exception ex)
+		{
+			webClient = null;
+			if (isBusy)
+			{
+				SetControlEnabled(downloadButton, true);
+				logText = JoinThree(logText, Module.bq<string>(1662010441u), GetNewLine());
+				ClickButton(cancelButton12);
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				SetControlEnabled(downloadButton, true);
+			}
+		}
+	}
+
+	private void OnDownloadProgressChanged43(object sender, DownloadProgressChangedEventArgs e)
+	{
+		speedLabel.Text = string.Format(Module.bn<string>(1697462786u), (object)(GetBytesReceived(e) / 1024.0 / GetElapsed(downloadTimer).TotalSeconds).ToString(Module.bo<string>(900979836u)));
+		progressBar.Value = e.ProgressPercentage;
+		percentLabel.Text = e.ProgressPercentage.ToString() + Module.br<string>(2897801590u);
+		sizeLabel.Text = string.Format(Module.bo<string>(1795729404u), (object)(e.BytesReceived / 1024.0 / 1024.0).ToString(Module.bp<string>(1571479037u)), (object)(e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Module.bn<string>(818678890u)));
+		totalBytes = e.TotalBytesToReceive;
+	}
+}

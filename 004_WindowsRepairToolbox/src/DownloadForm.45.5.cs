@@ -1,0 +1,4 @@
+using System.Windows.Forms;
+
+public partial class DownloadForm : Form {
+}

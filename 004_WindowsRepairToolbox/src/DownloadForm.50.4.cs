@@ -1,0 +1,82 @@
+/*
+ * Handles the end of an asynchronous download. If the download was cancelled, the branch taken
+ * depends on IsInternetAvailable, which picks the message box icon; both branches then zero the
+ * progress bar, clear four labels, return to the idle state when isBusy is set, and re-enable
+ * startButton. Otherwise a BackgroundWorker runs ExtractPackageWork off the UI thread, and
+ * OnWorkerCompleted2 handles its end. Any exception shows its message and restores the start
+ * button and idle state.
+ */
+using System;
+using System.Windows.Forms;
+using System.ComponentModel;
+
+public partial class DownloadForm : Form
+{
+    private void OnDownloadCompleted52(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
+    {
+        try
+        {
+            ResetStopwatch(downloadTimer);
+            // Cleared before branching, so every path drops the finished client.
+            webClient = null;
+
+            if (IsCancelled(e))
+            {
+                if (!IsInternetAvailable())
+                {
+                    ShowMessageBox("учтеу", "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+
+                    SetProgressValue(progressBar2, 0);
+
+                    SetControlText(statusLabel, "");
+                    SetControlText(speedLabel2, "");
+                    SetControlText(percentLabel2, "");
+                    SetControlText(messageLabel, "");
+
+                    // The idle state is restored only when the form was marked busy.
+                    if (isBusy)
+                        ShowIdleState();
+
+                    SetToolStripItemEnabled(startButton, true);
+                }
+                else
+                {
+                    ShowMessageBox("", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+
+                    SetProgressValue(progressBar2, 0);
+
+                    SetControlText(statusLabel, "");
+                    SetControlText(speedLabel2, "");
+                    SetControlText(percentLabel2, "");
+                    SetControlText(messageLabel, "");
+
+                    if (isBusy)
+                        ShowIdleState();
+
+                    SetToolStripItemEnabled(startButton, true);
+                }
+            }
+            else
+            {
+                BackgroundWorker worker = CreateBackgroundWorker();
+                AddDoWorkHandler(worker, new DoWorkEventHandler(ExtractPackageWork));
+                AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnWorkerCompleted2));
+                // Both handlers are attached before starting, so the worker runs with them in
+                // place.
+                StartWorker(worker);
+            }
+        }
+        catch (Exception ex)
+        {
+            // Cleared again because the exception may be thrown before the earlier reset ran.
+            webClient = null;
+
+            ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+
+            SetToolStripItemEnabled(startButton, true);
+
+            if (isBusy)
+                ShowIdleState();
+        }
+    }
+}

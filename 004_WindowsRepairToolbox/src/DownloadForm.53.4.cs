@@ -1,0 +1,234 @@
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Net;
+using System.Windows.Forms;
+
+public partial class DownloadForm : Form
+{
+	private void ShowFinalStatus(object sender, AsyncCompletedEventArgs e)
+	{
+		try
+		{
+			ResetStopwatch(downloadTimer);
+			SetProgressValue(progressBar, 0);
+			if (IsCancelled(e) && !IsInternetAvailable())
+			{
+				ShowMessageBox("No internet connection", "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				if (FileExists(JoinThree(GetStartupPath(), "C:\\Windows_Repair_Toolbox\\Resources\\", fileName2)))
+				{
+					DeleteFile(JoinThree(GetStartupPath(), "C:\\Windows_Repair_Toolbox\\Resources\\", fileName2));
+				}
+			}
+			else if (IsCancelled(e) && IsInternetAvailable())
+			{
+				ShowMessageBox("Download canceled", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+				if (FileExists(JoinThree(GetStartupPath(), "C:\\Windows_Repair_Toolbox\\Resources\\", fileName2)))
+				{
+					DeleteFile(JoinThree(GetStartupPath(), "C:\\Windows_Repair_Toolbox\\Resources\\", fileName2));
+				}
+			}
+			SetControlText(sizeLabel, "...");
+			SetControlText(speedLabel, "...");
+			SetControlText(percentLabel, "...");
+			SetControlText(statusGroup, "Downloading update");
+			if (IsCancelled(e))
+			{
+				return;
+			}
+			if (GetFileLength(CreateFileInfo(JoinThree(GetStartupPath(), "C:\\Windows_Repair_Toolbox\\Resources\\", fileName2))) == totalBytes)
+			{
+				using (StreamWriter writer = CreateStreamWriter(ConcatStrings(GetStartupPath(), "\\Log.txt"), true))
+				{
+					writer.WriteLine("Download completed: {0}", DateTime.Now.ToShortTimeString());
+					writer.WriteLine("");
+					writer.Close();
+				}
+				StartDownload10();
+			}
+			else if (attempts >= 2)
+			{
+				if (File.Exists(Application.StartupPath + "C:\\Windows_Repair_Toolbox\\Resources\\" + fileName2))
+				{
+					File.Delete(Application.StartupPath + "C:\\Windows_Repair_Toolbox\\Resources\\" + fileName2);
+				}
+				MessageBox.Show("Critical error while checking for app update, update canceled", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				attempts = 0;
+				progressBar.Value = 0;
+				sizeLabel.Text = "...";
+				speedLabel.Text = "...";
+				percentLabel.Text = "...";
+				statusGroup.Text = "Downloading update";
+				CloseForm();
+			}
+			else
+			{
+				attempts++;
+				if (File.Exists(Application.StartupPath + "C:\\Windows_Repair_Toolbox\\Resources\\" + fileName2))
+				{
+					File.Delete(Application.StartupPath + "C:\\Windows_Repair_Toolbox\\Resources\\" + fileName2);
+				}
+				statusGroup.Text = "Downloading update";
+				RestartDownload();
+			}
+		}
+		catch (Exception ex)
+		{
+			MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			CloseForm();
+		}
+	}
+
+	private void StartDownload10()
+	{
+		if (GetCheckBoxChecked(EnableSoundCheckBox))
+		{
+			try
+			{
+				LoadConfiguration("Download progress: 0");
+				while (StringNotEquals(GetControlText(statusGroup), "Checking server..."))
+				{
+					SetControlText(statusGroup, "Checking server...");
+				}
+				using (WebClient client = webClient = CreateWebClient())
+				{
+					AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadFileCompleted3));
+					AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgress7));
+					StartStopwatch(downloadTimer);
+					StartFileDownload(webClient, CreateUri(downloadUrl2), JoinThree(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2));
+				}
+			}
+			catch (Exception ex)
+			{
+				webClient = null;
+				ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				CloseForm();
+			}
+		}
+		else
+		{
+			DownloadUpdate3();
+		}
+	}
+
+	private void OnDownloadProgress7(object sender, DownloadProgressChangedEventArgs e)
+	{
+		speedLabel.Text = string.Format("{0} MB/s", (GetBytesReceived(e) / 1024.0 / GetElapsed(downloadTimer).TotalSeconds).ToString("0.00"));
+		progressBar.Value = e.ProgressPercentage;
+		percentLabel.Text = e.ProgressPercentage + "%";
+		sizeLabel.Text = string.Format("{0} MB/{1} MB", (e.BytesReceived / 1024.0 / 1024.0).ToString("0.00"), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString("0.00"));
+		totalBytes = e.TotalBytesToReceive;
+	}
+
+	private void OnDownloadFileCompleted3(object sender, AsyncCompletedEventArgs e)
+	{
+		try
+		{
+			ResetStopwatch(downloadTimer);
+			SetProgressValue(progressBar, 0);
+			if (IsCancelled(e) && !IsInternetAvailable())
+			{
+				ShowMessageBox("No internet connection", "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				if (FileExists(JoinThree(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2)))
+				{
+					DeleteFile(JoinThree(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2));
+				}
+			}
+			else if (IsCancelled(e) && IsInternetAvailable())
+			{
+				ShowMessageBox("Download canceled", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+				if (FileExists(JoinThree(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2)))
+				{
+					DeleteFile(JoinThree(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2));
+				}
+			}
+			SetControlText(sizeLabel, "...");
+			SetControlText(speedLabel, "...");
+			SetControlText(percentLabel, "...");
+			SetControlText(statusGroup, "Downloading update");
+			if (!IsCancelled(e))
+			{
+				if (GetFileLength(CreateFileInfo(JoinThree(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2))) == totalBytes)
+				{
+					BeginFileDownload();
+				}
+				else if (errorCount2 < 2)
+				{
+					errorCount2++;
+					if (FileExists(JoinThree(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2)))
+					{
+						DeleteFile(JoinThree(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2));
+					}
+					SetControlText(statusGroup, "Downloading update");
+					StartDownload10();
+				}
+				else
+				{
+					if (FileExists(JoinThree(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2)))
+					{
+						DeleteFile(JoinThree(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2));
+					}
+					ShowMessageBox("Critical error while checking for app update, update canceled", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+					errorCount2 = 0;
+					SetProgressValue(progressBar, 0);
+					SetControlText(sizeLabel, "...");
+					SetControlText(speedLabel, "...");
+					SetControlText(percentLabel, "...");
+					SetControlText(statusGroup, "Downloading update");
+					CloseForm();
+				}
+			}
+		}
+		catch (Exception ex)
+		{
+			ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			CloseForm();
+		}
+	}
+
+	private void BeginFileDownload()
+	{
+		if (GetCheckBoxChecked(EnableSoundCheckBox))
+		{
+			try
+			{
+				LoadConfiguration("Download progress: 0");
+				while (StringNotEquals(GetControlText(statusGroup), "Getting server Ready..."))
+				{
+					SetControlText(statusGroup, "Getting server Ready...");
+				}
+				using (StreamWriter writer = CreateStreamWriter(ConcatStrings(GetStartupPath(), "\\Log.txt"), true))
+				{
+					writer.WriteLine("Download started: {0}", DateTime.Now.ToShortTimeString());
+					writer.Close();
+				}
+				using (WebClient client = webClient = new WebClient())
+				{
+					webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(CheckAndPrepare);
+					webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnFileDownloadProgress);
+					downloadTimer.Start();
+					webClient.DownloadFileAsync(new Uri(downloadUrl2), Application.StartupPath + "C:\\Windows_Repair_Toolbox\\Resources\\" + fileName2);
+				}
+			}
+			catch (Exception ex)
+			{
+				webClient = null;
+				MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				CloseForm();
+			}
+		}
+		else
+		{
+			DownloadUpdate3();
+		}
+	}
+
+	private void OnFileDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
+	{
+		speedLabel.Text = string.Format("{0} MB/s", (GetBytesReceived(e) / 1024.0 / GetElapsed(downloadTimer).TotalSeconds).ToString("0.00"));
+		progressBar.Value = e.ProgressPercentage;
+		percentLabel.Text = e.ProgressPercentage + "%";
+		sizeLabel.Text = string.Format("{0} MB/{1} MB", (e.BytesReceived / 1024.0 / 1024.0).ToString("0.00"), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString("0.00"));
+		totalBytes = e.TotalBytesToReceive;
+	}
+}

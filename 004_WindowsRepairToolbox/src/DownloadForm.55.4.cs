@@ -1,0 +1,249 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Windows.Forms;
+using System.Diagnostics;
+using System.Threading;
+using System.Net;
+using Ionic.Zip;
+
+public partial class DownloadForm : Form
+{
+    private void StartDownload12()
+        {
+          try
+          {
+            this.LoadConfiguration("Downloading Update");
+            if (this.statusGroup.Text != "Retrying download")
+              this.statusGroup.Text = "Downloading Update";
+            using (StreamWriter sw = new StreamWriter(Application.StartupPath + "\\PRISALOR_GO-logfile(Network).txt", true))
+            {
+              sw.WriteLine("{0})Update found ... Downloading", DateTime.Now.ToShortTimeString());
+              sw.Close();
+            }
+            using (this.webClient = new WebClient())
+            {
+              this.webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(this.OnDownloadCompleted56);
+              this.webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged56);
+              this.downloadTimer.Start();
+              this.webClient.DownloadFileAsync(new Uri(this.downloadUrl2), Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName);
+            }
+          }
+          catch (Exception ex)
+          {
+            this.webClient = (WebClient) null;
+            int num1 = (int) MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+            this.axj();
+          }
+        }
+
+        private void OnDownloadProgressChanged56(object sender, DownloadProgressChangedEventArgs e)
+        {
+          this.speedLabel.Text = string.Format("Download Speed: {0} kb/s", (object) ((double) e.BytesReceived / 1024.0 / this.downloadTimer.Elapsed.TotalSeconds).ToString("0.00"));
+          this.progressBar.Value = e.ProgressPercentage;
+          this.percentLabel.Text = e.ProgressPercentage.ToString() + "% Complete";
+          this.sizeLabel.Text = string.Format("{0} MB's / {1} MB's", (object) ((double) e.BytesReceived / 1024.0 / 1024.0).ToString("0.00"), (object) ((double) e.TotalBytesToReceive / 1024.0 / 1024.0).ToString("0.00"));
+          this.totalBytes = e.TotalBytesToReceive;
+        }
+
+    private void OnDownloadCompleted56(object sender, AsyncCompletedEventArgs e)
+    {
+      try
+      {
+        this.downloadTimer.Reset();
+        this.progressBar.Value = 0;
+        if (e.Cancelled)
+        {
+          if (!this.IsInternetAvailable())
+          {
+            int num = (int) MessageBox.Show("No internet connection - the update download has stopped", "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+            if (File.Exists(Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName))
+              File.Delete(Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName);
+          }
+          else if (this.IsInternetAvailable())
+          {
+            int num = (int) MessageBox.Show("Update canceled", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+            if (File.Exists(Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName))
+              File.Delete(Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName);
+          }
+        }
+        this.sizeLabel.Text = "Decompressing Files";
+        this.speedLabel.Text = "Status:";
+        this.percentLabel.Text = "Complete";
+        this.statusGroup.Text = "Please wait, installing update";
+        if (e.Cancelled)
+          return;
+        if (new FileInfo(Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName).Length != this.totalBytes)
+        {
+          if (this.retryCount17 < 2)
+          {
+            ++this.retryCount17;
+            if (File.Exists(Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName))
+              File.Delete(Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName);
+            this.statusGroup.Text = "Retrying download";
+            this.StartDownload12();
+            return;
+          }
+          if (File.Exists(Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName))
+            File.Delete(Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName);
+          int num = (int) MessageBox.Show("Sorry but something went wrong during downloading or installing of the update\n\nPlease try again later when you have a good internet connection", "Download/Install Failed", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+          this.retryCount17 = 0;
+          this.progressBar.Value = 0;
+          this.sizeLabel.Text = "";
+          this.speedLabel.Text = "Status: Download or Install failure - Please try again later";
+          this.percentLabel.Text = "Exiting update wizard";
+          this.statusGroup.Text = "Update failed please try again later";
+          this.axj();
+          return;
+        }
+        string str1 = Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName;
+        string folderPath = Application.StartupPath + "\\PRISALOR_GO-installer";
+        string folderRoot = Path.GetFullPath(folderPath).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+        using (ZipFile zipFile1 = ZipFile.Read(str1))
+        {
+          IEnumerator<ZipEntry> enumerator = zipFile1.GetEnumerator();
+          try
+          {
+            while (enumerator.MoveNext())
+            {
+              ZipEntry entry = enumerator.Current;
+              string entryPath = Path.GetFullPath(Path.Combine(folderPath, entry.FileName.Replace('/', Path.DirectorySeparatorChar)));
+              if (!entryPath.StartsWith(folderRoot, StringComparison.OrdinalIgnoreCase))
+                throw new IOException("Archive entry lies outside the installer folder: " + entry.FileName);
+              entry.Extract(folderPath);
+            }
+          }
+          finally
+          {
+            if (enumerator != null)
+              enumerator.Dispose();
+          }
+        }
+        using (StreamWriter tw = new StreamWriter(Application.StartupPath + "\\PRISALOR_GO-logfile(startup check).txt", true))
+        {
+          tw.WriteLine("{0})5) Starting Process to update PRISALOR_GO_ConvertIt", DateTime.Now.ToShortTimeString());
+          tw.WriteLine("");
+          tw.WriteLine("{0})Sending instructions to install to updater", DateTime.Now.ToShortTimeString());
+          tw.WriteLine("");
+          tw.Close();
+        }
+        this.ApplyUpdate();
+      }
+      catch (Exception ex)
+      {
+        int num1 = (int) MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+        this.axj();
+      }
+    }
+
+    private void ApplyUpdate()
+        {
+          this.isFinished = true;
+          if (this.NotifyOnUpdateCheckBox.Checked)
+          {
+            try
+            {
+              this.LoadConfiguration("running auto input");
+              using (StreamWriter sw = new StreamWriter(Application.StartupPath + "\\PRISALOR_GO-logfile(Network).txt", true))
+              {
+                sw.WriteLine("{0})Second instance of setup to confirm yes", DateTime.Now.ToShortTimeString());
+                sw.Close();
+              }
+              this.progressBar.Value = 10;
+              this.statusGroup.Text = "Acknowledging agreement";
+              using (StreamWriter streamWriter = new StreamWriter(Application.StartupPath + "\\autoinputtmpsco.bat", false))
+              {
+                streamWriter.WriteLine(Application.StartupPath + "\\" + AppDomain.CurrentDomain.FriendlyName);
+                streamWriter.WriteLine(Application.StartupPath + "\\PRISALOR_GO-tmp\\ConvertIt-Wizard-setup.exe");
+                streamWriter.WriteLine(Application.StartupPath + "\\PRISALOR_GO-tmp\\ConvertIt-Wizard101.exe");
+                streamWriter.Close();
+              }
+              using (StreamWriter streamWriter1 = new StreamWriter(Application.StartupPath + "\\securitycheck.bat", false))
+              {
+                streamWriter1.WriteLine("cd " + Application.StartupPath + "\\PRISALOR_GO-tmp");
+                streamWriter1.WriteLine(this.fileName2 + " \"" + Application.StartupPath + "\\PRISALOR_GO-tmp\" \"" + Application.StartupPath + "\\autoinputtmpsco.bat\"");
+                streamWriter1.Close();
+              }
+              Process.Start(new ProcessStartInfo()
+              {
+                WindowStyle = ProcessWindowStyle.Hidden,
+                FileName = Application.StartupPath + "\\securitycheck.bat"
+              });
+              if (Environment.Is64BitOperatingSystem)
+              {
+                this.LoadConfiguration("Waiting for setup (64-bit)");
+                while (!this.IsProcessRunning(this.processName))
+                {
+                  DateTime waitStart = DateTime.Now;
+                  while (DateTime.Now.Subtract(waitStart).Seconds < 1)
+                  {
+                    Application.DoEvents();
+                    Thread.Sleep(1);
+                  }
+                }
+              }
+              else
+              {
+                this.LoadConfiguration("Waiting for setup (32-bit)");
+                while (!this.IsProcessRunning(this.processName))
+                {
+                  DateTime waitStart = DateTime.Now;
+                  while (DateTime.Now.Subtract(waitStart).Seconds < 1)
+                  {
+                    Application.DoEvents();
+                    Thread.Sleep(1);
+                  }
+                }
+              }
+              if (Environment.Is64BitOperatingSystem)
+              {
+                this.LoadConfiguration("Waiting for setup (64-bit)");
+                while (this.IsProcessRunning(this.processName))
+                {
+                  DateTime waitStart = DateTime.Now;
+                  while (DateTime.Now.Subtract(waitStart).Seconds < 2)
+                  {
+                    Application.DoEvents();
+                    Thread.Sleep(1);
+                  }
+                }
+              }
+              else
+              {
+                this.LoadConfiguration("Waiting for setup (32-bit)");
+                while (this.IsProcessRunning(this.processName))
+                {
+                  DateTime waitStart = DateTime.Now;
+                  while (DateTime.Now.Subtract(waitStart).Seconds < 2)
+                  {
+                    Application.DoEvents();
+                    Thread.Sleep(1);
+                  }
+                }
+              }
+              if (File.Exists(Application.StartupPath + "\\BIOS114_STOP.txt"))
+              {
+                using (StreamWriter tw = new StreamWriter(Application.StartupPath + "\\BIOS114_STOP.txt", true))
+                {
+                  tw.WriteLine("{0}", DateTime.Now.ToShortTimeString());
+                  tw.WriteLine("");
+                  tw.Close();
+                }
+              }
+              if (this.stopRequested)
+                return;
+              this.ExecuteFullRun();
+              return;
+            }
+            catch (Exception ex)
+            {
+              int num1 = (int) MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+              this.axj();
+              return;
+            }
+          }
+          if (!this.stopRequested)
+            this.ExecuteFullRun();
+        }
+}

@@ -1,0 +1,360 @@
+/*
+ * Handles the end of three background workers that run as a chain. Each handler first checks
+ * whether the worker reported an error. On success it clears and recreates a helper file, then
+ * acts on isBusy: when set, it clicks the next button in the chain; when clear, it starts the
+ * helper or shows a dialog itself. Failures are appended to logText when isBusy is set, so the
+ * chain still moves on; otherwise they are shown to the user. Every path ends by resetting
+ * progressBar2 to zero and rewriting the status labels.
+ */
+using System;
+using System.ComponentModel;
+using System.Windows.Forms;
+
+public partial class DownloadForm : Form
+{
+	/// <summary>
+	/// Runs when the check worker finishes and hands off to CloseButton. The 64-bit test only
+	/// chooses the configuration caption and the label texts; the file preparation and the handoff
+	/// are the same in both branches.
+	/// </summary>
+	private void OnCheckCompleted(object sender, RunWorkerCompletedEventArgs e)
+	{
+		// A null error means the worker finished normally. Any reported error skips the file
+		// preparation and falls through to the error reporting at the end of the method.
+		if (this.GetError(e) == null)
+		{
+			try
+			{
+				if (this.Is64BitSystem())
+				{
+					this.LoadConfiguration("Running SFC Command");
+					// Enabled before any step that can throw, so cancelButton6 is usable again
+					// even if the file steps fail.
+					this.SetControlEnabled(this.cancelButton6, true);
+					// Any existing file at this path is deleted before TouchFiles runs on the same
+					// path, so TouchFiles never meets a file left from an earlier run.
+					if (this.FileExists(this.ConcatStrings(this.GetStartupPath(), "")))
+					{
+						this.DeleteFile(this.ConcatStrings(this.GetStartupPath(), ""));
+					}
+					this.TouchFiles(this.ConcatStrings(this.GetStartupPath(), ""));
+					// When isBusy is true, no process is started here; clicking CloseButton runs
+					// that button's handler and moves on to the next step. When it is false, the
+					// helper is launched with no arguments.
+					if (this.isBusy)
+					{
+						this.ClickButton(this.CloseButton);
+					}
+					else
+					{
+						this.LaunchProcess(this.ConcatStrings(this.GetStartupPath(), ""), "");
+					}
+					// statusLabel2 is only rewritten when isBusy is false; otherwise this method
+					// leaves it unchanged.
+					if (!this.isBusy)
+					{
+						this.SetControlText(this.statusLabel2, "System File Checker");
+					}
+					// Progress goes back to zero on every path, so the next step starts with an
+					// empty bar.
+					this.SetProgressValue(this.progressBar2, 0);
+					this.SetControlText(this.statusLabel, "SFC Scan Complete");
+					this.SetControlText(this.speedLabel2, "");
+					this.SetControlText(this.percentLabel2, "CHKDSK Scan Done");
+				}
+				else
+				{
+					this.LoadConfiguration("Running SFC Command (After CBS Servicing Update Installed)");
+					this.SetControlEnabled(this.cancelButton6, true);
+					if (this.FileExists(this.ConcatStrings(this.GetStartupPath(), "")))
+					{
+						this.DeleteFile(this.ConcatStrings(this.GetStartupPath(), ""));
+					}
+					this.TouchFiles(this.ConcatStrings(this.GetStartupPath(), ""));
+					if (this.isBusy)
+					{
+						this.ClickButton(this.CloseButton);
+					}
+					else
+					{
+						this.LaunchProcess(this.ConcatStrings(this.GetStartupPath(), ""), "");
+					}
+					if (!this.isBusy)
+					{
+						this.SetControlText(this.statusLabel2, "Check Disk Scan Required");
+					}
+					this.SetProgressValue(this.progressBar2, 0);
+					this.SetControlText(this.statusLabel, "Running SFC Command");
+					this.SetControlText(this.speedLabel2, "");
+					this.SetControlText(this.percentLabel2, "DISM Scan Running");
+				}
+				// Cleared only after the try succeeds; the catch clears it separately.
+				this.SetControlText(this.messageLabel, "");
+			}
+			catch (Exception ex)
+			{
+				// An exception from the file steps or the launch ends up here. When isBusy is
+				// true, the error is logged and CloseButton is still clicked, so the sequence
+				// continues. Otherwise the exception message appears in a message box with an
+				// error icon.
+				if (this.isBusy)
+				{
+					this.SetControlEnabled(this.cancelButton6, true);
+					// JoinThree appends the message and a newline to logText, so entries build up
+					// one per line.
+					this.logText = this.JoinThree(this.logText, "Error: Invalid Output From SFC Process", this.GetNewLine());
+					this.ClickButton(this.CloseButton);
+				}
+				else
+				{
+					this.ShowMessageBox(this.GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				}
+				if (!this.isBusy)
+				{
+					this.SetControlText(this.statusLabel2, "System File Checker");
+				}
+				this.SetProgressValue(this.progressBar2, 0);
+				this.SetControlText(this.statusLabel, "SFC Scan Complete");
+				this.SetControlText(this.speedLabel2, "");
+				this.SetControlText(this.percentLabel2, "DISM Scan Running");
+				this.SetControlText(this.messageLabel, "");
+			}
+			// Returning here keeps the worker-error handling below from running after a success or
+			// after a caught exception.
+			return;
+		}
+		// Reached only when the worker reported an error. When isBusy is true, a permission error
+		// is logged and the chain still moves on through CloseButton; otherwise the worker's error
+		// is shown through ShowMessage.
+		if (this.isBusy)
+		{
+			this.SetControlEnabled(this.cancelButton6, true);
+			this.logText = this.JoinThree(this.logText, "Error: Not Ran. No Permission.", this.GetNewLine());
+			this.ClickButton(this.CloseButton);
+		}
+		else
+		{
+			this.ShowMessage(this.GetExceptionMessage(this.GetError(e)));
+		}
+		if (!this.isBusy)
+		{
+			this.SetControlText(this.statusLabel2, "System File Checker");
+		}
+		this.SetProgressValue(this.progressBar2, 0);
+		this.SetControlText(this.statusLabel, "SFC Scan Complete");
+		this.SetControlText(this.speedLabel2, "DISM Scan Complete");
+		this.SetControlText(this.percentLabel2, "DISM Scan Running");
+		this.SetControlText(this.messageLabel, "");
+		// Enabled again at the end, so on the isBusy path it is set twice, which changes nothing
+		// further.
+		this.SetControlEnabled(this.cancelButton6, true);
+	}
+
+	/// <summary>
+	/// Same shape as OnCheckCompleted, but it guards cancelButton5, hands off to installButton and
+	/// passes fileName2 when it launches the helper itself.
+	/// </summary>
+	private void OnDownloadCompleted2(object sender, RunWorkerCompletedEventArgs e)
+	{
+		if (this.GetError(e) == null)
+		{
+			try
+			{
+				if (this.Is64BitSystem())
+				{
+					this.LoadConfiguration("Running DISM Command");
+					this.SetControlEnabled(this.cancelButton5, true);
+					if (this.FileExists(this.ConcatStrings(this.GetStartupPath(), "")))
+					{
+						this.DeleteFile(this.ConcatStrings(this.GetStartupPath(), ""));
+					}
+					this.TouchFiles(this.ConcatStrings(this.GetStartupPath(), ""));
+					if (this.isBusy)
+					{
+						this.ClickButton(this.installButton);
+					}
+					else
+					{
+						// fileName2 is the only argument the helper receives here, unlike the
+						// argument-less launch in the check step.
+						this.LaunchProcess(this.ConcatStrings(this.GetStartupPath(), ""), this.fileName2);
+					}
+					if (!this.isBusy)
+					{
+						this.SetControlText(this.statusLabel2, "DISM");
+					}
+					this.SetProgressValue(this.progressBar2, 0);
+					this.SetControlText(this.statusLabel, "SFC Scan Complete");
+					this.SetControlText(this.speedLabel2, "DISM Scan Complete");
+					this.SetControlText(this.percentLabel2, "DISM Scan Running");
+				}
+				else
+				{
+					this.LoadConfiguration("Running DISM Command");
+					this.SetControlEnabled(this.cancelButton5, true);
+					if (this.FileExists(this.ConcatStrings(this.GetStartupPath(), "")))
+					{
+						this.DeleteFile(this.ConcatStrings(this.GetStartupPath(), ""));
+					}
+					this.TouchFiles(this.ConcatStrings(this.GetStartupPath(), ""));
+					if (this.isBusy)
+					{
+						this.ClickButton(this.installButton);
+					}
+					else
+					{
+						this.LaunchProcess(this.ConcatStrings(this.GetStartupPath(), ""), this.fileName2);
+					}
+					if (!this.isBusy)
+					{
+						this.SetControlText(this.statusLabel2, "Check Disk Scan Required");
+					}
+					this.SetProgressValue(this.progressBar2, 0);
+					this.SetControlText(this.statusLabel, "SFC Scan Complete");
+					this.SetControlText(this.speedLabel2, "No Scan Required");
+					this.SetControlText(this.percentLabel2, "DISM Scan Running");
+				}
+				this.SetControlText(this.messageLabel, "");
+			}
+			catch (Exception ex)
+			{
+				// Mirrors the success path's handoff: when isBusy is true, the failure is logged
+				// and installButton is still clicked.
+				if (this.isBusy)
+				{
+					this.SetControlEnabled(this.cancelButton5, true);
+					this.logText = this.JoinThree(this.logText, "Error: Invalid Output From SFC Process", this.GetNewLine());
+					this.ClickButton(this.installButton);
+				}
+				else
+				{
+					this.ShowMessageBox(this.GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				}
+				if (!this.isBusy)
+				{
+					this.SetControlText(this.statusLabel2, "DISM");
+				}
+				this.SetProgressValue(this.progressBar2, 0);
+				this.SetControlText(this.statusLabel, "SFC Scan Complete");
+				this.SetControlText(this.speedLabel2, "No Scan Required");
+				this.SetControlText(this.percentLabel2, "DISM Scan Running");
+				this.SetControlText(this.messageLabel, "");
+			}
+			return;
+		}
+		// Worker error: when isBusy is true it is logged and control passes to installButton;
+		// otherwise the error is shown through ShowMessage.
+		if (this.isBusy)
+		{
+			this.SetControlEnabled(this.cancelButton5, true);
+			this.logText = this.JoinThree(this.logText, "Error: Not Ran. No Permission.", this.GetNewLine());
+			this.ClickButton(this.installButton);
+		}
+		else
+		{
+			this.ShowMessage(this.GetExceptionMessage(this.GetError(e)));
+		}
+		if (!this.isBusy)
+		{
+			this.SetControlText(this.statusLabel2, "Check Disk Scan Required");
+		}
+		this.SetProgressValue(this.progressBar2, 0);
+		this.SetControlText(this.statusLabel, "Running SFC Command");
+		this.SetControlText(this.speedLabel2, "DISM Scan Complete");
+		this.SetControlText(this.percentLabel2, "DISM Scan Running");
+		this.SetControlText(this.messageLabel, "");
+		this.SetControlEnabled(this.cancelButton5, true);
+	}
+
+	/// <summary>
+	/// Last handler in the chain. It prepares the helper file the same way, but starts no process:
+	/// it clicks startButton2 when isBusy is true, or shows a ProgressDialog when it is false.
+	/// </summary>
+	private void OnInstallCompleted(object sender, RunWorkerCompletedEventArgs e)
+	{
+		if (this.GetError(e) == null)
+		{
+			try
+			{
+				// installButton is re-enabled first, so it works again whether the steps below
+				// succeed or throw.
+				this.SetControlEnabled(this.installButton, true);
+				if (this.FileExists(this.ConcatStrings(this.GetStartupPath(), "")))
+				{
+					this.DeleteFile(this.ConcatStrings(this.GetStartupPath(), ""));
+				}
+				this.TouchFiles(this.ConcatStrings(this.GetStartupPath(), ""));
+				if (this.isBusy)
+				{
+					this.ClickButton(this.startButton2);
+				}
+				else
+				{
+					// A new dialog is created on each call, so no state carries over between runs.
+					// CenterParent positions it relative to this form.
+					ProgressDialog progressDialog = new ProgressDialog();
+					this.SetStartPosition(progressDialog, FormStartPosition.CenterParent);
+					this.ShowDialogForm(progressDialog);
+				}
+				if (!this.isBusy)
+				{
+					this.SetControlText(this.statusLabel2, "Check Disk Scan Required");
+				}
+				this.SetProgressValue(this.progressBar2, 0);
+				this.SetControlText(this.statusLabel, "SFC Scan Done");
+				this.SetControlText(this.speedLabel2, "DISM Scan Done");
+				this.SetControlText(this.percentLabel2, "CHKDSK Scan Done");
+				this.SetControlText(this.messageLabel, "");
+			}
+			catch (Exception ex)
+			{
+				// When isBusy is true, a failure while showing the result window is logged and
+				// startButton2 is still clicked, so the chain is not stopped.
+				if (this.isBusy)
+				{
+					this.logText = this.JoinThree(this.logText, "Error while showing Check Disk Result Window", this.GetNewLine());
+					this.ClickButton(this.startButton2);
+				}
+				else
+				{
+					this.ShowMessageBox(this.GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				}
+				if (!this.isBusy)
+				{
+					this.SetControlText(this.statusLabel2, "Check Disk Scan Required");
+				}
+				this.SetProgressValue(this.progressBar2, 0);
+				this.SetControlText(this.statusLabel, "SFC Scan Done");
+				this.SetControlText(this.speedLabel2, "DISM Scan Done");
+				this.SetControlText(this.percentLabel2, "DISM Scan Running");
+				this.SetControlText(this.messageLabel, "");
+				// Enabled again here because the exception may have been thrown before the
+				// matching step in the try finished.
+				this.SetControlEnabled(this.installButton, true);
+			}
+			return;
+		}
+		// Worker error: when isBusy is true, the same result-window message is logged and
+		// startButton2 is clicked; otherwise the worker's error is shown through ShowMessage.
+		if (this.isBusy)
+		{
+			this.SetControlEnabled(this.installButton, true);
+			this.logText = this.JoinThree(this.logText, "Error while showing Check Disk Result Window", this.GetNewLine());
+			this.ClickButton(this.startButton2);
+		}
+		else
+		{
+			this.ShowMessage(this.GetExceptionMessage(this.GetError(e)));
+		}
+		if (!this.isBusy)
+		{
+			this.SetControlText(this.statusLabel2, "Check Disk Scan Required");
+		}
+		this.SetProgressValue(this.progressBar2, 0);
+		this.SetControlText(this.statusLabel, "SFC Scan Complete");
+		this.SetControlText(this.speedLabel2, "DISM Scan Done");
+		this.SetControlText(this.percentLabel2, "CHKDSK Scan Done");
+		this.SetControlText(this.messageLabel, "");
+		this.SetControlEnabled(this.installButton, true);
+	}
+}

@@ -1,0 +1,16 @@
+using System.ComponentModel;
+using System.Windows.Forms;
+
+public partial class DownloadForm : Form
+{
+	private IContainer components;
+
+	protected override void Dispose(bool disposing)
+	{
+		if (disposing && components != null)
+		{
+			DisposeResource(components);
+		}
+		base.Dispose(disposing);
+	}
+}

@@ -1,0 +1,6 @@
+using System.Management;
+using System.Windows.Forms;
+
+public partial class DownloadForm : Form
+{
+}
