@@ -7,9 +7,17 @@ using System.Reflection;
 /// Resolves assemblies the runtime cannot find by loading copies embedded as manifest resources in
 /// the executing assembly.
 /// </summary>
-internal class Module
+internal partial class Module
 {
     private static Dictionary<string, Assembly> assemblies;
+
+    // Runs before the first use of Module, which Program.Main makes before any embedded library is
+    // needed.
+    static Module()
+    {
+        assemblies = new Dictionary<string, Assembly>();
+        AppDomain.CurrentDomain.AssemblyResolve += OnResolveAssembly;
+    }
 
     private static Assembly OnResolveAssembly(object sender, ResolveEventArgs args)
     {

@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+
+namespace Toolbox.Tests
+{
+    /// <summary>
+    /// A small HTTP server on 127.0.0.1 that the tests start themselves: it serves the bytes put
+    /// under a path (GET and HEAD, with Content-Length and Last-Modified) and records each request.
+    /// </summary>
+    internal sealed class LoopbackServer : IDisposable
+    {
+        private readonly HttpListener listener = new HttpListener();
+        private readonly ConcurrentDictionary<string, byte[]> files = new ConcurrentDictionary<string, byte[]>();
+        public readonly ConcurrentQueue<string> Requests = new ConcurrentQueue<string>();
+        public DateTime LastModified = new DateTime(2020, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+        public readonly int Port;
+
+        public LoopbackServer()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            Port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            listener.Prefixes.Add("http://127.0.0.1:" + Port + "/");
+            listener.Start();
+            new Thread(Serve) { IsBackground = true }.Start();
+        }
+
+        public string Url(string path) => "http://127.0.0.1:" + Port + "/" + path.TrimStart('/');
+
+        public void Put(string path, byte[] content) => files["/" + path.TrimStart('/')] = content;
+
+        public void Put(string path, string content) => Put(path, Encoding.UTF8.GetBytes(content));
+
+        /// <summary>A zip archive made of the given entries (name → text).</summary>
+        public static byte[] Zip(IDictionary<string, string> entries)
+        {
+            using (var stream = new MemoryStream())
+            {
+                using (var archive = new ZipArchive(stream, ZipArchiveMode.Create, true))
+                {
+                    foreach (var entry in entries)
+                    {
+                        using (var writer = new StreamWriter(archive.CreateEntry(entry.Key).Open()))
+                        {
+                            writer.Write(entry.Value);
+                        }
+                    }
+                }
+                return stream.ToArray();
+            }
+        }
+
+        private void Serve()
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext context;
+                try
+                {
+                    context = listener.GetContext();
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+                string path = context.Request.Url.AbsolutePath;
+                Requests.Enqueue(context.Request.HttpMethod + " " + path);
+                try
+                {
+                    byte[] body;
+                    if (files.TryGetValue(path, out body))
+                    {
+                        context.Response.ContentLength64 = body.Length;
+                        context.Response.Headers["Last-Modified"] = LastModified.ToString("R");
+                        if (context.Request.HttpMethod != "HEAD")
+                        {
+                            context.Response.OutputStream.Write(body, 0, body.Length);
+                        }
+                    }
+                    else
+                    {
+                        context.Response.StatusCode = 404;
+                    }
+                    context.Response.Close();
+                }
+                catch (Exception)
+                {
+                }
+            }
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                listener.Stop();
+                listener.Close();
+            }
+            catch (Exception)
+            {
+            }
+        }
+    }
+}
