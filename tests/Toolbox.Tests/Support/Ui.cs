@@ -1,0 +1,105 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace Toolbox.Tests
+{
+    /// <summary>Drives the program's windows under Xvfb as a user would: pumps events, finds controls, answers dialogs.</summary>
+    internal static class Ui
+    {
+        /// <summary>Runs the message loop for the given time.</summary>
+        public static void Pump(int milliseconds)
+        {
+            var watch = Stopwatch.StartNew();
+            do
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            } while (watch.ElapsedMilliseconds < milliseconds);
+        }
+
+        /// <summary>Runs the message loop until the condition holds; false when the time runs out first.</summary>
+        public static bool PumpUntil(Func<bool> condition, int timeoutMilliseconds = 20000)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (watch.ElapsedMilliseconds > timeoutMilliseconds)
+                {
+                    return false;
+                }
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            return true;
+        }
+
+        /// <summary>The control of that name under the root, at any depth.</summary>
+        public static T Find<T>(Control root, string name) where T : Control =>
+            (T)root.Controls.Find(name, true).FirstOrDefault(control => control is T);
+
+        /// <summary>The value of a field of the program's own code (controls, flags), by name.</summary>
+        public static T Field<T>(object owner, string name)
+        {
+            Type type = owner as Type ?? owner.GetType();
+            FieldInfo field = type.GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
+            return (T)field.GetValue(owner is Type ? null : owner);
+        }
+
+        public static IEnumerable<Form> OpenForms => Application.OpenForms.Cast<Form>().ToArray();
+
+        /// <summary>
+        /// While it lives, answers every message box and every other modal window that opens, as the
+        /// handler says, and keeps the text of each message box.
+        /// </summary>
+        public sealed class Dialogs : IDisposable
+        {
+            private readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
+            private readonly HashSet<Form> seen = new HashSet<Form>();
+            public readonly List<string> Messages = new List<string>();
+
+            /// <param name="answer">The answer to a message box, from its text.</param>
+            /// <param name="modal">What to do with another modal window; null leaves it open.</param>
+            public Dialogs(Func<string, DialogResult> answer, Action<Form> modal = null)
+            {
+                timer.Tick += (sender, e) =>
+                {
+                    foreach (Form form in OpenForms)
+                    {
+                        if (!form.Visible || seen.Contains(form))
+                        {
+                            continue;
+                        }
+                        if (form.GetType().Name == "MessageBoxForm")
+                        {
+                            seen.Add(form);
+                            string text = (string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                            Messages.Add(text);
+                            form.DialogResult = answer(text);
+                        }
+                        else if (form.Modal && modal != null)
+                        {
+                            seen.Add(form);
+                            modal(form);
+                        }
+                    }
+                };
+                timer.Start();
+            }
+
+            public Dialogs(DialogResult answer) : this(text => answer)
+            {
+            }
+
+            public void Dispose()
+            {
+                timer.Stop();
+                timer.Dispose();
+            }
+        }
+    }
+}
