@@ -28,6 +28,12 @@ namespace Toolbox.Tests
 
         public static string Stubs => Path.Combine(Root, "stubs");
 
+        /// <summary>
+        /// The program's folder (Application.StartupPath) when its code runs inside the tests: the
+        /// test host's folder. Its files are read and written there.
+        /// </summary>
+        public static string ProgramDir => System.Windows.Forms.Application.StartupPath;
+
         public static string Output(string project, string exe)
         {
             string config = AppDomain.CurrentDomain.BaseDirectory.Contains("/Release/") ? "Release" : "Debug";
