@@ -29,7 +29,7 @@ public class LoginForm : Form
             using (StreamReader reader = OpenReader(CombinePath(GetStartupPath(), Module.bz<string>(3570758716u)), false))
             {
                 string storedPassword = ReadFirstLine(reader);
-                if (TextComparer.cck(GetControlText(passwordTextBox), storedPassword))
+                if (PasswordHasher.Verify(GetControlText(passwordTextBox), storedPassword))
                 {
                     CloseReader(reader);
                     if (FileExists(CombinePath(GetStartupPath(), Module.cb<string>(3887037729u))))
@@ -78,13 +78,13 @@ public class LoginForm : Form
     private void ShowPasswordButton_MouseDown(object sender, MouseEventArgs e)
     {
         SetPasswordChar(passwordTextBox, false);
-        SetButtonImage(showPasswordButton, AppResources.cka);
+        SetButtonImage(showPasswordButton, ImageResources.Bitmap03);
     }
 
     private void ShowPasswordButton_MouseUp(object sender, MouseEventArgs e)
     {
         SetPasswordChar(passwordTextBox, true);
-        SetButtonImage(showPasswordButton, AppResources.cjz);
+        SetButtonImage(showPasswordButton, ImageResources.Bitmap02);
     }
 
     protected override void Dispose(bool disposing)
@@ -117,7 +117,7 @@ public class LoginForm : Form
         passwordTextBox.TabIndex = 2;
         passwordTextBox.UseSystemPasswordChar = true;
         passwordTextBox.KeyDown += PasswordTextBox_KeyDown;
-        showPasswordButton.Image = AppResources.cjz;
+        showPasswordButton.Image = ImageResources.Bitmap02;
         showPasswordButton.Location = new Point(237, 66);
         showPasswordButton.Name = Module.bx<string>(3556049752u);
         showPasswordButton.Size = new Size(27, 22);

@@ -3,17 +3,17 @@ using System.Diagnostics;
 using System.Windows.Forms;
 
 /// <summary>
-/// Start window: a read-only notice with accept and exit buttons. Accepting opens MainForm2, and
-/// every other way out ends the program.
+/// Start window: a read-only notice with accept and exit buttons. Accepting opens the countdown,
+/// and every other way out ends the program.
 /// </summary>
-public class MainForm : Form
+public class NoticeForm : Form
 {
 	private System.ComponentModel.IContainer components;
 	private RichTextBox outputBox;
 	private Button acceptButton;
 	private Button exitButton;
 
-	public MainForm()
+	public NoticeForm()
 	{
 		InitializeComponent();
 	}
@@ -22,8 +22,8 @@ public class MainForm : Form
 	{
 		try
 		{
-			// The setting is written first. If writing fails, the error is shown and the main
-			// window still opens.
+			// The setting is written first. If writing fails, the error is shown and the countdown
+			// still opens.
 			DownloadForm.UpdateXmlNode(Module.bq<string>(2842314910u), Module.bo<string>(1395587449u));
 		}
 		catch (Exception ex)
@@ -34,7 +34,7 @@ public class MainForm : Form
 		{
 			// The next window is shown before this one is hidden. Hide is used instead of Close
 			// because Close raises FormClosing with UserClosing, which would exit the program.
-			ShowControl(new MainForm2());
+			ShowControl(new CountdownForm());
 			HideControl(this);
 		}
 		catch (Exception ex2)
@@ -123,7 +123,7 @@ public class MainForm : Form
 
 	private void InitializeComponent()
 	{
-		System.ComponentModel.ComponentResourceManager componentResourceManager = CreateResourceManager(ResolveType(typeof(MainForm).TypeHandle));
+		System.ComponentModel.ComponentResourceManager componentResourceManager = CreateResourceManager(ResolveType(typeof(NoticeForm).TypeHandle));
 		outputBox = CreateOutputBox();
 		acceptButton = CreateButton();
 		exitButton = CreateButton();
