@@ -1,0 +1,106 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace Toolbox.Tests
+{
+    /// <summary>The other screens (backup, restore, checklist, input dialog, tools browser...), opened as the program opens them.</summary>
+    public class ScreensTests : IDisposable
+    {
+        private readonly List<string> made = new List<string>();
+
+        /// <summary>A folder under the program's folder (or elsewhere), removed after the test.</summary>
+        private string Folder(string path)
+        {
+            string full = Path.IsPathRooted(path) ? path : Path.Combine(Repo.ProgramDir, path);
+            if (Directory.Exists(full))
+            {
+                Directory.Delete(full, true);
+            }
+            Directory.CreateDirectory(full);
+            made.Add(full);
+            return full;
+        }
+
+        public void Dispose()
+        {
+            foreach (string path in made)
+            {
+                if (Directory.Exists(path))
+                {
+                    Directory.Delete(path, true);
+                }
+                else if (File.Exists(path))
+                {
+                    File.Delete(path);
+                }
+            }
+            Repo.WriteStrings(new Dictionary<uint, string>());
+        }
+
+        /// <summary>Answers the folder and file dialogs (Mono's CommonDialog window) as given, and message boxes with OK.</summary>
+        private static Ui.Dialogs CommonDialogs(DialogResult answer) =>
+            new Ui.Dialogs(text => DialogResult.OK, modal =>
+            {
+                if (modal.GetType().FullName == "System.Windows.Forms.CommonDialog+DialogForm")
+                {
+                    modal.DialogResult = answer;
+                }
+            });
+
+        private static string[] ZipEntries(string zip)
+        {
+            using (var archive = new ZipArchive(File.OpenRead(zip), ZipArchiveMode.Read))
+            {
+                return archive.Entries.Select(entry => entry.FullName).Where(name => !name.EndsWith("/")).OrderBy(name => name).ToArray();
+            }
+        }
+
+        // Backup (AppConfig.47 ShowAbout: new BackupForm().ShowDialog()): the tool folder is copied
+        // to a temporary folder, then the data folder and that copy are zipped into the chosen folder.
+        [Fact]
+        public void BackupZipsTheDataIntoTheChosenFolder()
+        {
+            string data = Folder("screens-data");
+            File.WriteAllText(Path.Combine(data, "settings.xml"), "<settings />");
+            string tool = Folder("screens-tool");
+            File.WriteAllText(Path.Combine(tool, "tool.ini"), "a=1");
+            Directory.CreateDirectory(Path.Combine(tool, "sub"));
+            File.WriteAllText(Path.Combine(tool, "sub", "log.txt"), "log");
+            string target = Folder(Path.Combine(Path.GetTempPath(), "screens-backup-target"));
+            Repo.WriteStrings(new Dictionary<uint, string>
+            {
+                [1574087240u] = "/screens-tool", [2085986582u] = "/screens-tool",
+                [317955860u] = "/screens-tool-copy", [3198688795u] = "/screens-tool-copy", [1780335388u] = "/screens-tool-copy", [2476701999u] = "/screens-tool-copy",
+                [653436139u] = "/screens-data", [3441832553u] = "/screens-data",
+                [2531374897u] = "/backup.zip", [970488333u] = "/backup.zip",
+            });
+            made.Add(Path.Combine(Repo.ProgramDir, "screens-tool-copy"));
+
+            // Cancelling the folder choice closes the window and writes nothing.
+            var form = new BackupForm();
+            Ui.Field<FolderBrowserDialog>(form, "folderBrowserDialog1").SelectedPath = target;
+            using (var dialogs = CommonDialogs(DialogResult.Cancel))
+            {
+                form.ShowDialog();
+                Assert.Empty(dialogs.Messages);
+            }
+            Assert.Empty(Directory.GetFileSystemEntries(target));
+            Assert.False(Directory.Exists(Path.Combine(Repo.ProgramDir, "screens-tool-copy")));
+
+            form = new BackupForm();
+            Ui.Field<FolderBrowserDialog>(form, "folderBrowserDialog1").SelectedPath = target;
+            using (var dialogs = CommonDialogs(DialogResult.OK))
+            {
+                form.ShowDialog();
+                Assert.Contains(dialogs.Messages, text => text.Contains(target));
+            }
+            Assert.Equal(new[] { "settings.xml", "sub/log.txt", "tool.ini" }, ZipEntries(Path.Combine(target, "backup.zip")));
+            Assert.False(Directory.Exists(Path.Combine(Repo.ProgramDir, "screens-tool-copy")));
+        }
+    }
+}
