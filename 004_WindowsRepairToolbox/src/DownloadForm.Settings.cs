@@ -13,12 +13,13 @@ public partial class DownloadForm : Form
 	public static string installPath;
 
 	/// <summary>
-	/// Leaves the value of the named setting in installPath. The whole file is scanned, so of two
-	/// elements with the same name the later one counts; a name that the file does not hold leaves
-	/// installPath as it was. A missing or malformed file throws to the caller.
+	/// Leaves the value of the named setting in installPath, in place of the last one. The whole
+	/// file is scanned, so of two elements with the same name the later one counts; a name that the
+	/// file does not hold leaves "". A missing or malformed file throws to the caller.
 	/// </summary>
 	public static void LoadGlobalSetting(string name)
 	{
+		installPath = "";
 		using (XmlReader reader = XmlReader.Create(Application.StartupPath + Module.bs<string>(461945573u)))
 		{
 			while (reader.Read())

@@ -1,0 +1,380 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.ExceptionServices;
+using System.Windows.Forms;
+using Xunit;
+
+namespace Toolbox.Tests
+{
+    /// <summary>
+    /// The start-up (program.2.cs): Program.Main, run in the test host through the program's entry
+    /// point with its data files in the program's folder, and the windows it opens, clicked as a
+    /// user would. A window that exits the program calls Application.Exit: a watch window, the
+    /// first open form, records each such call and cancels it, so the test host goes on.
+    /// </summary>
+    public class StartTests : IDisposable
+    {
+        private const uint RequiredFile = 386787313u;
+        private const uint PasswordFile = 3565257387u;
+        private const uint SettingsFile = 461945573u;
+        private const uint AgreementMarker = 3887037729u;
+
+        /// <summary>The hidden names that the start-up reads, pointed at this machine.</summary>
+        private static readonly Dictionary<uint, string> Names = new Dictionary<uint, string>
+        {
+            [RequiredFile] = "/StartTests.required",
+            [PasswordFile] = "/StartTests.password",
+            [3570758716u] = "/StartTests.password",            // the password file, as LoginForm reads it
+            [3400505314u] = "no password",                     // the first line that means no password
+            [SettingsFile] = "/StartTests.settings",
+            [1056635232u] = "setting",                         // the settings file's elements
+            [458957236u] = "name",
+            [45277806u] = "value",
+            [83150140u] = "notice",                            // the notice setting as Main reads it
+            [2842314910u] = "notice",                          // and as NoticeForm writes it
+            [386540908u] = "accepted",                         // its value once accepted, as Main compares it
+            [1395587449u] = "accepted",                        // and as NoticeForm writes it
+            [AgreementMarker] = "/StartTests.agreed",          // the agreement's marker, as LoginForm checks it
+            [179193041u] = "/StartTests.agreed",               // and as AgreementForm creates it
+            [2112632238u] = "wrong password",
+        };
+
+        private ExitWatch exits;
+
+        public StartTests()
+        {
+            Repo.WriteStrings(Names);
+            CountdownForm.IsCountdownActive = false;
+            DownloadForm.installPath = null;
+        }
+
+        public void Dispose()
+        {
+            foreach (Form form in Ui.OpenForms)
+            {
+                form.Dispose();
+            }
+            foreach (uint id in new[] { RequiredFile, PasswordFile, SettingsFile, AgreementMarker })
+            {
+                File.Delete(ProgramFile(id));
+            }
+            Repo.WriteStrings(new Dictionary<uint, string>());
+        }
+
+        private static string ProgramFile(uint id) => Repo.ProgramDir + Names[id];
+
+        /// <summary>The data files as the program ships them, with the password file's first line and the notice setting given.</summary>
+        private static void WriteDataFiles(string passwordLine, string noticeSetting)
+        {
+            File.WriteAllText(ProgramFile(RequiredFile), "");
+            File.WriteAllText(ProgramFile(PasswordFile), passwordLine == null ? "" : passwordLine + "\n");
+            File.WriteAllText(ProgramFile(SettingsFile),
+                "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<settings>\n  <setting name=\"notice\" value=\"" + noticeSetting + "\" />\n</settings>\n");
+        }
+
+        /// <summary>
+        /// Runs the program's Main, with a new exit watch. Each step is tried in its message loop
+        /// until it answers true; after the last one, a failed assertion or 30 s, every window is
+        /// closed and the loop ends.
+        /// </summary>
+        private void RunMain(params Func<bool>[] steps)
+        {
+            exits = new ExitWatch();
+            exits.Show();
+            int next = 0;
+            bool busy = false;
+            ExceptionDispatchInfo failure = null;
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            using (var timer = new Timer { Interval = 50 })
+            {
+                timer.Tick += (sender, e) =>
+                {
+                    // A step that opens a message box runs a loop of its own, in which this timer
+                    // ticks again: the step is not tried twice.
+                    if (busy)
+                    {
+                        return;
+                    }
+                    busy = true;
+                    try
+                    {
+                        while (next < steps.Length && steps[next]())
+                        {
+                            next++;
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        failure = ExceptionDispatchInfo.Capture(ex);
+                    }
+                    busy = false;
+                    if (failure != null || next == steps.Length || watch.ElapsedMilliseconds > 30000)
+                    {
+                        timer.Stop();
+                        Application.ExitThread();
+                    }
+                };
+                timer.Start();
+                typeof(CountdownForm).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] });
+            }
+            failure?.Throw();
+            Assert.True(next == steps.Length, "the start stopped before step " + (next + 1));
+        }
+
+        private static T Shown<T>() where T : Form => Ui.OpenForms.OfType<T>().FirstOrDefault(form => form.Visible);
+
+        private static void Click(Form form, string button) => Ui.Field<Button>(form, button).PerformClick();
+
+        /// <summary>Types the password into the login window and clicks its OK button.</summary>
+        private static void LogIn(string password)
+        {
+            LoginForm login = Shown<LoginForm>();
+            Ui.Field<TextBox>(login, "passwordTextBox").Text = password;
+            Click(login, "okButton");
+        }
+
+        /// <summary>A password file as the set-password dialog writes it (a low cost keeps the test fast).</summary>
+        private static string PasswordHash(string password) => PasswordHasher.HashWithSalt(password, PasswordHasher.GenerateSalt(4));
+
+        /// <summary>A window that records each Application.Exit and cancels it.</summary>
+        private sealed class ExitWatch : Form
+        {
+            public int Requests;
+
+            public ExitWatch()
+            {
+                ShowInTaskbar = false;
+                Size = new System.Drawing.Size(10, 10);
+                FormClosing += (sender, e) =>
+                {
+                    if (e.CloseReason == CloseReason.ApplicationExitCall)
+                    {
+                        Requests++;
+                        e.Cancel = true;
+                    }
+                };
+            }
+        }
+
+        [Fact]
+        public void StartWithoutPasswordCountsDownThenLoadsTheMainWindow()
+        {
+            WriteDataFiles("no password", "accepted");
+            bool loaded = false;
+            using (new Ui.Dialogs(DialogResult.OK))
+            {
+                RunMain(
+                    () => Shown<CountdownForm>() != null,
+                    () =>
+                    {
+                        if (Shown<DownloadForm>() == null)
+                        {
+                            return false;
+                        }
+                        // The loading window opened the main window and hid; so did the countdown.
+                        loaded = Ui.OpenForms.Any(form => form is ProgressForm && !form.Visible) && Shown<CountdownForm>() == null;
+                        return true;
+                    });
+            }
+            Assert.True(loaded);
+            Assert.False(CountdownForm.IsCountdownActive);
+        }
+
+        [Fact]
+        public void LiteStartFromTheCountdownsSecondButton()
+        {
+            WriteDataFiles("no password", "accepted");
+            using (new Ui.Dialogs(DialogResult.OK))
+            {
+                RunMain(
+                    () =>
+                    {
+                        CountdownForm countdown = Shown<CountdownForm>();
+                        if (countdown == null)
+                        {
+                            return false;
+                        }
+                        Click(countdown, "secondaryButton");
+                        return true;
+                    },
+                    () => Shown<DownloadForm>() != null && CountdownForm.IsCountdownActive);
+            }
+        }
+
+        [Fact]
+        public void LoginRefusesAWrongPasswordAndTheRightOneGoesThroughTheAgreement()
+        {
+            WriteDataFiles(PasswordHash("secret"), "accepted");
+            int exitsBefore = 0;
+            using (var dialogs = new Ui.Dialogs(DialogResult.OK))
+            {
+                RunMain(
+                    () =>
+                    {
+                        if (Shown<LoginForm>() == null)
+                        {
+                            return false;
+                        }
+                        exitsBefore = exits.Requests;
+                        LogIn("guess");
+                        return true;
+                    },
+                    () =>
+                    {
+                        // Refused: the message, then the program exits.
+                        Assert.Contains("wrong password", dialogs.Messages);
+                        Assert.Equal(exitsBefore + 1, exits.Requests);
+                        Assert.Null(Shown<AgreementForm>());
+                        LogIn("secret");
+                        return true;
+                    },
+                    () =>
+                    {
+                        // The agreement's marker is missing: the agreement comes first.
+                        AgreementForm agreement = Shown<AgreementForm>();
+                        if (agreement == null)
+                        {
+                            return false;
+                        }
+                        Assert.Null(Shown<LoginForm>());
+                        Click(agreement, "acceptButton");
+                        return true;
+                    },
+                    () => Shown<AppConfig>() != null && Shown<AgreementForm>() == null);
+            }
+            Assert.True(File.Exists(ProgramFile(AgreementMarker)));
+        }
+
+        [Fact]
+        public void LoginWithTheAgreementDoneOpensAppConfigAndADeclinedAgreementExits()
+        {
+            WriteDataFiles(PasswordHash("secret"), "accepted");
+            File.WriteAllText(ProgramFile(AgreementMarker), "");
+            using (new Ui.Dialogs(DialogResult.OK))
+            {
+                RunMain(
+                    () =>
+                    {
+                        if (Shown<LoginForm>() == null)
+                        {
+                            return false;
+                        }
+                        LogIn("secret");
+                        return true;
+                    },
+                    () => Shown<AppConfig>() != null && Shown<AgreementForm>() == null);
+
+                File.Delete(ProgramFile(AgreementMarker));
+                int exitsBefore = 0;
+                RunMain(
+                    () =>
+                    {
+                        if (Shown<LoginForm>() == null)
+                        {
+                            return false;
+                        }
+                        LogIn("secret");
+                        return true;
+                    },
+                    () =>
+                    {
+                        AgreementForm agreement = Shown<AgreementForm>();
+                        if (agreement == null)
+                        {
+                            return false;
+                        }
+                        exitsBefore = exits.Requests;
+                        Click(agreement, "declineButton");
+                        return true;
+                    },
+                    () => exits.Requests == exitsBefore + 1 && Shown<AppConfig>() == null);
+            }
+            Assert.False(File.Exists(ProgramFile(AgreementMarker)));
+        }
+
+        [Fact]
+        public void NoticeAcceptedIsStoredAndTheCountdownFollows()
+        {
+            WriteDataFiles("no password", "ask");
+            using (new Ui.Dialogs(DialogResult.OK))
+            {
+                RunMain(
+                    () =>
+                    {
+                        NoticeForm notice = Shown<NoticeForm>();
+                        if (notice == null)
+                        {
+                            return false;
+                        }
+                        Assert.Null(Shown<CountdownForm>());
+                        Click(notice, "acceptButton");
+                        return true;
+                    },
+                    () => Shown<CountdownForm>() != null && Shown<NoticeForm>() == null);
+            }
+            Assert.Contains("<setting name=\"notice\" value=\"accepted\" />", File.ReadAllText(ProgramFile(SettingsFile)));
+        }
+
+        [Fact]
+        public void NoticeDeclinedExits()
+        {
+            WriteDataFiles("no password", "ask");
+            int exitsBefore = 0;
+            using (new Ui.Dialogs(DialogResult.OK))
+            {
+                RunMain(
+                    () =>
+                    {
+                        NoticeForm notice = Shown<NoticeForm>();
+                        if (notice == null)
+                        {
+                            return false;
+                        }
+                        exitsBefore = exits.Requests;
+                        Click(notice, "exitButton");
+                        return true;
+                    },
+                    () => exits.Requests == exitsBefore + 1 && Shown<CountdownForm>() == null);
+            }
+            Assert.Contains("value=\"ask\"", File.ReadAllText(ProgramFile(SettingsFile)));
+        }
+
+        [Fact]
+        public void WithoutTheRequiredFileTheProgramEndsSilently()
+        {
+            WriteDataFiles("no password", "accepted");
+            File.Delete(ProgramFile(RequiredFile));
+            using (var dialogs = new Ui.Dialogs(DialogResult.OK))
+            {
+                RunMain();
+                Assert.Empty(dialogs.Messages);
+            }
+            Assert.Equal(1, exits.Requests);
+            Assert.Equal(new Form[] { exits }, Ui.OpenForms);
+        }
+
+        [Fact]
+        public void AnEmptyPasswordFileAsksForAPasswordThatNothingMatches()
+        {
+            WriteDataFiles(null, "accepted");
+            int exitsBefore = 0;
+            using (var dialogs = new Ui.Dialogs(DialogResult.OK))
+            {
+                RunMain(
+                    () =>
+                    {
+                        if (Shown<LoginForm>() == null)
+                        {
+                            return false;
+                        }
+                        exitsBefore = exits.Requests;
+                        LogIn("");
+                        return true;
+                    },
+                    () => dialogs.Messages.Count == 1 && exits.Requests == exitsBefore + 1 && Shown<AppConfig>() == null && Shown<AgreementForm>() == null);
+            }
+        }
+    }
+}
