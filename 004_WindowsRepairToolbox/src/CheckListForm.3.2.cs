@@ -243,8 +243,8 @@ public partial class CheckListForm : Form
 		catch (Exception error)
 		{
 			// An exception stops the loop part way, so earlier items keep their new tick and later
-			// ones do not. cbd.bm(error) goes to ba.bd with an empty caption and the Hand icon.
-			ba.bd(cbd.bm(error), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			// ones do not. The error text is shown with an empty caption and the Hand icon.
+			ShowMessageBox(GetExceptionMessage(error), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 		}
 	}
 
@@ -264,7 +264,7 @@ public partial class CheckListForm : Form
 		}
 		catch (Exception error)
 		{
-			ba.bd(cbd.bm(error), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			ShowMessageBox(GetExceptionMessage(error), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 		}
 	}
 
@@ -282,7 +282,7 @@ public partial class CheckListForm : Form
 		}
 		catch (Exception error)
 		{
-			ba.bd(cbd.bm(error), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			ShowMessageBox(GetExceptionMessage(error), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 		}
 	}
 
@@ -297,7 +297,7 @@ public partial class CheckListForm : Form
 		}
 		catch (Exception error)
 		{
-			ba.bd(cbd.bm(error), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			ShowMessageBox(GetExceptionMessage(error), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 		}
 	}
 
@@ -315,7 +315,7 @@ public partial class CheckListForm : Form
 		}
 		catch (Exception error)
 		{
-			ba.bd(cbd.bm(error), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			ShowMessageBox(GetExceptionMessage(error), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 		}
 	}
 
@@ -330,7 +330,7 @@ public partial class CheckListForm : Form
 		}
 		catch (Exception error)
 		{
-			ba.bd(cbd.bm(error), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			ShowMessageBox(GetExceptionMessage(error), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 		}
 	}
 
@@ -348,7 +348,7 @@ public partial class CheckListForm : Form
 		}
 		catch (Exception error)
 		{
-			ba.bd(cbd.bm(error), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			ShowMessageBox(GetExceptionMessage(error), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 		}
 	}
 
@@ -363,7 +363,7 @@ public partial class CheckListForm : Form
 		}
 		catch (Exception error)
 		{
-			ba.bd(cbd.bm(error), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			ShowMessageBox(GetExceptionMessage(error), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 		}
 	}
 
@@ -381,7 +381,7 @@ public partial class CheckListForm : Form
 		}
 		catch (Exception error)
 		{
-			ba.bd(cbd.bm(error), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			ShowMessageBox(GetExceptionMessage(error), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 		}
 	}
 
@@ -396,7 +396,7 @@ public partial class CheckListForm : Form
 		}
 		catch (Exception error)
 		{
-			ba.bd(cbd.bm(error), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			ShowMessageBox(GetExceptionMessage(error), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 		}
 	}
 
@@ -414,7 +414,7 @@ public partial class CheckListForm : Form
 		}
 		catch (Exception error)
 		{
-			ba.bd(cbd.bm(error), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			ShowMessageBox(GetExceptionMessage(error), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 		}
 	}
 }

@@ -163,7 +163,7 @@ public partial class CheckListForm : Form
         {
             // A failed load is reported, and the window still opens with whatever was filled
             // before the error.
-            LoadLists();
+            LoadChecksAndPassKeys();
         }
         catch (Exception ex)
         {

@@ -52,6 +52,11 @@ namespace Toolbox.Tests
                 }
             });
 
+        /// <summary>Clicks a link label as the mouse does: its LinkClicked event for its first link.</summary>
+        private static void Click(LinkLabel link) =>
+            typeof(LinkLabel).GetMethod("OnLinkClicked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(link, new object[] { new LinkLabelLinkClickedEventArgs(link.Links[0]) });
+
         private static string[] ZipEntries(string zip)
         {
             using (var archive = new ZipArchive(File.OpenRead(zip), ZipArchiveMode.Read))
@@ -101,6 +106,60 @@ namespace Toolbox.Tests
             }
             Assert.Equal(new[] { "settings.xml", "sub/log.txt", "tool.ini" }, ZipEntries(Path.Combine(target, "backup.zip")));
             Assert.False(Directory.Exists(Path.Combine(Repo.ProgramDir, "screens-tool-copy")));
+        }
+    
+        // Checklist of nine lists (DownloadForm.55.2 ShowAboutDialog, a left-out version, opens it
+        // as new CheckListForm() shown modal): the ticks are loaded from the settings XML on open and
+        // saved into it on close; the two links at the bottom tick and untick all.
+        [Fact]
+        public void ChecklistLoadsTicksAndSavesThemOnClose()
+        {
+            // The loader reads StartupPath\Data\Settings.xml through a URI, where the backslash is a
+            // separator; the saver's file names are hidden.
+            string settings = Path.Combine(Folder("Data"), "Settings.xml");
+            File.WriteAllText(settings, "<Settings><Setting Name=\"GetWindowsProductKey\" Value=\"disable\" /><Setting Name=\"GetOfficeProductKey\" Value=\"enable\" /></Settings>");
+            var strings = new Dictionary<uint, string>
+            {
+                [2901833388u] = "/Data/Settings.xml", [1606386677u] = "/Data/Settings.xml", [2615426024u] = "//Setting",
+                [2465810790u] = "GetWindowsProductKey", [95627865u] = "Windows key",
+                [320906715u] = "Value", [3929478906u] = "Value", [3637720132u] = "enable", [3432539185u] = "disable",
+            };
+            foreach (uint key in new[] { 1678614721u, 1322565239u, 2369540854u, 2875480136u, 3001968713u })
+            {
+                strings[key] = "Name";
+            }
+            Repo.WriteStrings(strings);
+
+            // Opens the checklist as its opener does, notes the first two ticks of the first list,
+            // clicks the link and closes the window.
+            bool[] OpenAndClick(string link)
+            {
+                bool[] loaded = null;
+                using (var dialogs = new Ui.Dialogs(text => DialogResult.OK, modal =>
+                {
+                    var list = Ui.Field<CheckedListBox>(modal, "FirstList");
+                    loaded = new[] { list.GetItemChecked(0), list.GetItemChecked(1) };
+                    Click(Ui.Field<LinkLabel>(modal, link));
+                    // Closed after this handler returns, so that the timer answers what closing shows.
+                    modal.BeginInvoke((Action)modal.Close);
+                }))
+                {
+                    var form = new CheckListForm();
+                    form.StartPosition = FormStartPosition.CenterParent;
+                    form.ShowDialog();
+                    Assert.Empty(dialogs.Messages);
+                }
+                return loaded;
+            }
+            string Saved() => System.Xml.Linq.XDocument.Load(settings).Descendants("Setting")
+                .First(node => (string)node.Attribute("Name") == "GetWindowsProductKey").Attribute("Value").Value;
+
+            // Opened: the Windows key is unticked, the Office key ticked; tick all, close: saved as enabled.
+            Assert.Equal(new[] { false, true }, OpenAndClick("linkLabel1"));
+            Assert.Equal("enable", Saved());
+            // Opened again: the Windows key is ticked now; untick all, close: saved as disabled.
+            Assert.True(OpenAndClick("linkLabel2")[0]);
+            Assert.Equal("disable", Saved());
         }
     }
 }

@@ -1,11 +1,8 @@
 using System.Windows.Forms;
 using Ionic.Zip;
 
-namespace Windows_Repair_Toolbox
-{
     public partial class CheckListForm : Form
     {
-        private System.ComponentModel.IContainer components;
         private GroupBox group1;
         private GroupBox group2;
         private GroupBox group3;
@@ -19,40 +16,15 @@ namespace Windows_Repair_Toolbox
         /// These nine lists are the ones both SelectAllOptions and ClearAllOptions walk; a list
         /// added here must be added to both methods or those commands will skip it.
         /// </summary>
-        private CheckedListBox firstCheckList;
-        private CheckedListBox optionList2;
-        private CheckedListBox optionList3;
-        private CheckedListBox firstList;
-        private CheckedListBox fifthCheckList;
-        private CheckedListBox auxFlagsOne;
-        private CheckedListBox auxFlagsTwo;
-        private CheckedListBox eighthCheckList;
-        private CheckedListBox extraFlagsTwo;
-        private LinkLabel linkLabel1;
-        private LinkLabel linkLabel2;
-        private LinkLabel linkLabel3;
-        private LinkLabel linkLabel4;
-        private LinkLabel linkLabel5;
-        private LinkLabel linkLabel6;
-        private LinkLabel linkLabel7;
-        private LinkLabel linkLabel8;
-        private LinkLabel linkLabel9;
-        private LinkLabel linkLabel10;
-        private LinkLabel linkLabel11;
-        private LinkLabel linkLabel12;
-        private LinkLabel linkLabel13;
-        private LinkLabel linkLabel14;
-        private LinkLabel linkLabel15;
-        private LinkLabel linkLabel16;
-        private LinkLabel linkLabel17;
-        private LinkLabel linkLabel18;
-        private LinkLabel linkLabel19;
-        private LinkLabel linkLabel20;
-
-        public CheckListForm()
-        {
-            InitializeComponent();
-        }
+        private CheckedListBox firstCheckList => FirstList;
+        private CheckedListBox optionList2 => SecondList;
+        private CheckedListBox optionList3 => ThirdList;
+        private CheckedListBox firstList => FourthList;
+        private CheckedListBox fifthCheckList => FifthList;
+        private CheckedListBox auxFlagsOne => SixthList;
+        private CheckedListBox auxFlagsTwo => SeventhList;
+        private CheckedListBox eighthCheckList => EighthList;
+        private CheckedListBox extraFlagsTwo => NinthList;
 
         /// <summary>
         /// Ticks every item in all nine lists. The group boxes and link labels are left unchanged.
@@ -109,4 +81,3 @@ namespace Windows_Repair_Toolbox
                 optionList2.SetItemChecked(i, false);
         }
     }
-}
