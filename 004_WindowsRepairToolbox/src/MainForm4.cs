@@ -364,6 +364,27 @@ public partial class MainForm4 : Form
 		this.PerformLayout();
 	}
 
+	/// <summary>
+	/// Runs the tool that the list has selected (Run button, Enter in the search box or the list,
+	/// double-click): the item names the tool under toolsFolder. With nothing selected it does
+	/// nothing.
+	/// </summary>
+	private void RunSelectedTool()
+	{
+		if (toolListBox.SelectedItem != null)
+		{
+			RunTool(toolListBox.GetItemText(toolListBox.SelectedItem));
+		}
+	}
+
+	/// <summary>
+	/// The description box is titled with the selected tool.
+	/// </summary>
+	private void ToolListBox_SelectedIndexChanged(object sender, EventArgs e)
+	{
+		descriptionGroupBox.Text = toolListBox.GetItemText(toolListBox.SelectedItem);
+	}
+
 	private bool MatchesSearch(string item)
 	{
 		// Matching ignores case and only looks at the start of each item. An empty searchText

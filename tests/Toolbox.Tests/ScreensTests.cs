@@ -40,6 +40,7 @@ namespace Toolbox.Tests
                 }
             }
             Repo.WriteStrings(new Dictionary<uint, string>());
+            Environment.SetEnvironmentVariable("STUBS_LOG", null);
         }
 
         /// <summary>Answers the folder and file dialogs (Mono's CommonDialog window) as given, and message boxes with OK.</summary>
@@ -52,10 +53,17 @@ namespace Toolbox.Tests
                 }
             });
 
-        /// <summary>Clicks a link label as the mouse does: its LinkClicked event for its first link.</summary>
-        private static void Click(LinkLabel link) =>
-            typeof(LinkLabel).GetMethod("OnLinkClicked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .Invoke(link, new object[] { new LinkLabelLinkClickedEventArgs(link.Links[0]) });
+        /// <summary>Raises a control's event as the mouse or keyboard does, through its On... method.</summary>
+        private static void Raise(Control control, string method, EventArgs args) =>
+            control.GetType().GetMethod(method, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(control, new object[] { args });
+
+        /// <summary>Clicks a link label: its LinkClicked event for its first link.</summary>
+        private static void Click(LinkLabel link) => Raise(link, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(link.Links[0]));
+
+        /// <summary>A name that, put after the program's folder, leads to the stand-in in stubs/.</summary>
+        private static string ToStub(string name) =>
+            string.Concat(Enumerable.Repeat("/..", Repo.ProgramDir.Split('/').Count(part => part.Length > 0))) + Path.Combine(Repo.Stubs, name);
 
         private static string[] ZipEntries(string zip)
         {
@@ -160,6 +168,49 @@ namespace Toolbox.Tests
             // Opened again: the Windows key is ticked now; untick all, close: saved as disabled.
             Assert.True(OpenAndClick("linkLabel2")[0]);
             Assert.Equal("disable", Saved());
+        }
+    
+        // Portable-tools browser (DownloadForm.28.4 opens it as ProgressDialog: new, CenterParent,
+        // modal): typing selects the first tool that starts with the text; the Run button, Enter
+        // in the search box and a double-click in the list each write the tool's script beside the
+        // program and start the launcher there.
+        [Fact]
+        public void ToolsBrowserFindsAToolAndStartsItThroughTheLauncher()
+        {
+            string log = Path.Combine(Folder(Path.Combine(Path.GetTempPath(), "screens-launcher")), "log.txt");
+            string script = Path.Combine(Repo.ProgramDir, "screens-launch.txt");
+            made.Add(script);
+            Environment.SetEnvironmentVariable("STUBS_LOG", log);
+            Repo.WriteStrings(new Dictionary<uint, string>
+            {
+                [1678841306u] = "Autoruns", [1163569540u] = "HWiNFO", [4060617217u] = "HWMonitor",
+                [3976422694u] = "/screens-tools", [3262732081u] = "/screens-launch.txt",
+                [876767619u] = "cd ", [2393487329u] = "start ", [920636191u] = " /run",
+                [831109085u] = ToStub("launcher"),
+            });
+            var selected = new List<object>();
+            using (var dialogs = new Ui.Dialogs(text => DialogResult.OK, modal =>
+            {
+                var search = Ui.Field<TextBox>(modal, "searchTextBox");
+                var list = Ui.Field<ListBox>(modal, "toolListBox");
+                search.Text = "hwm";
+                selected.Add(list.SelectedItem);
+                Ui.Field<Button>(modal, "runButton").PerformClick();
+                Raise(search, "OnKeyDown", new KeyEventArgs(Keys.Return));
+                search.Text = "AU";
+                selected.Add(list.SelectedItem);
+                Raise(list, "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, 5, 5, 0));
+                modal.BeginInvoke((Action)modal.Close);
+            }))
+            {
+                var form = new MainForm4();
+                form.StartPosition = FormStartPosition.CenterParent;
+                form.ShowDialog();
+                Assert.Empty(dialogs.Messages);
+            }
+            Assert.Equal(new object[] { "HWMonitor", "Autoruns" }, selected);
+            Assert.True(Ui.PumpUntil(() => File.Exists(log) && File.ReadAllLines(log).Length == 3, 10000));
+            Assert.Equal(new[] { "cd " + Repo.ProgramDir + "/screens-tools", "start " + Repo.ProgramDir + "/screens-tools/Autoruns /run" }, File.ReadAllLines(script));
         }
     }
 }
