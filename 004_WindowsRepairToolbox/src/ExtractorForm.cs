@@ -5,8 +5,7 @@ using System.Drawing;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
-using THWJciHAWyDgBdmTHDHSEdSTthXDb;
-public class ExtractorForm : Form {
+public class HelpForm : Form {
 	private int TotalFiles;
 	private int FinishedFiles;
 	private int FinishedProgress;
@@ -20,7 +19,7 @@ public class ExtractorForm : Form {
 	private string Result = "";
 	private string szFilepath = "";
 
-	public ExtractorForm() {
+	public HelpForm() {
 		this.InitializeComponent();
 	}
 
@@ -32,7 +31,7 @@ public class ExtractorForm : Form {
 	public static void DeleteDirectoryTree(string path) {
 		string[] directories = Directory.GetDirectories(path);
 		for (int i = 0; i < directories.Length; i++) {
-			ExtractorForm.DeleteDirectoryTree(directories[i]);
+			HelpForm.DeleteDirectoryTree(directories[i]);
 		}
 		try {
 			Thread.Sleep(3);
@@ -211,25 +210,25 @@ public class ExtractorForm : Form {
 		string savedValue7 = "";
 		string savedValue8 = "";
 		// The saved values must be read before the copy below replaces that file. Each value is
-		// taken from installDirectory2 right after its own LoadServerSetting call, so each pair
+		// taken from installPath right after its own LoadGlobalSetting call, so each pair
 		// must stay together.
 		if (File.Exists(Application.StartupPath + Module.bo<string>(1792566758u)) && File.Exists(Application.StartupPath + Module.bq<string>(1122059324u))) {
-			DownloadForm.LoadServerSetting(Module.bq<string>(2842314910u));
-			savedValue1 = DownloadForm.installDirectory2;
-			DownloadForm.LoadServerSetting(Module.bq<string>(1110715986u));
-			savedValue2 = DownloadForm.installDirectory2;
-			DownloadForm.LoadServerSetting(Module.bo<string>(4261330479u));
-			savedValue3 = DownloadForm.installDirectory2;
-			DownloadForm.LoadServerSetting(Module.bn<string>(2813916393u));
-			savedValue4 = DownloadForm.installDirectory2;
-			DownloadForm.LoadServerSetting(Module.bn<string>(1459262555u));
-			savedValue5 = DownloadForm.installDirectory2;
-			DownloadForm.LoadServerSetting(Module.bq<string>(3993550709u));
-			savedValue6 = DownloadForm.installDirectory2;
-			DownloadForm.LoadServerSetting(Module.br<string>(4009815112u));
-			savedValue7 = DownloadForm.installDirectory2;
-			DownloadForm.LoadServerSetting(Module.bq<string>(2295981799u));
-			savedValue8 = DownloadForm.installDirectory2;
+			DownloadForm.LoadGlobalSetting(Module.bq<string>(2842314910u));
+			savedValue1 = DownloadForm.installPath;
+			DownloadForm.LoadGlobalSetting(Module.bq<string>(1110715986u));
+			savedValue2 = DownloadForm.installPath;
+			DownloadForm.LoadGlobalSetting(Module.bo<string>(4261330479u));
+			savedValue3 = DownloadForm.installPath;
+			DownloadForm.LoadGlobalSetting(Module.bn<string>(2813916393u));
+			savedValue4 = DownloadForm.installPath;
+			DownloadForm.LoadGlobalSetting(Module.bn<string>(1459262555u));
+			savedValue5 = DownloadForm.installPath;
+			DownloadForm.LoadGlobalSetting(Module.bq<string>(3993550709u));
+			savedValue6 = DownloadForm.installPath;
+			DownloadForm.LoadGlobalSetting(Module.br<string>(4009815112u));
+			savedValue7 = DownloadForm.installPath;
+			DownloadForm.LoadGlobalSetting(Module.bq<string>(2295981799u));
+			savedValue8 = DownloadForm.installPath;
 		}
 		if (File.Exists(Application.StartupPath + Module.bq<string>(233573186u)) && File.Exists(Application.StartupPath + Module.bp<string>(618595405u))) {
 			File.Copy(Application.StartupPath + Module.bo<string>(2458264084u), Application.StartupPath + Module.bo<string>(1792566758u), true);

@@ -43,11 +43,25 @@ namespace Toolbox.Tests
             Environment.SetEnvironmentVariable("STUBS_LOG", null);
         }
 
-        /// <summary>Answers the folder and file dialogs (Mono's CommonDialog window) as given, and message boxes with OK.</summary>
+        /// <summary>
+        /// Answers the folder and file dialogs (Mono's CommonDialog window) as given, and message
+        /// boxes with OK. A file dialog answered OK opens the file name it was given, through its
+        /// Open button.
+        /// </summary>
         private static Ui.Dialogs CommonDialogs(DialogResult answer) =>
             new Ui.Dialogs(text => DialogResult.OK, modal =>
             {
-                if (modal.GetType().FullName == "System.Windows.Forms.CommonDialog+DialogForm")
+                if (modal.GetType().FullName != "System.Windows.Forms.CommonDialog+DialogForm")
+                {
+                    return;
+                }
+                if (answer == DialogResult.OK && Ui.Field<CommonDialog>(modal, "owner") is FileDialog file)
+                {
+                    Func<string, object> field = name => typeof(FileDialog).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(file);
+                    ((ComboBox)field("fileNameComboBox")).Text = file.FileName;
+                    ((Button)field("openSaveButton")).PerformClick();
+                }
+                else
                 {
                     modal.DialogResult = answer;
                 }
@@ -211,6 +225,85 @@ namespace Toolbox.Tests
             Assert.Equal(new object[] { "HWMonitor", "Autoruns" }, selected);
             Assert.True(Ui.PumpUntil(() => File.Exists(log) && File.ReadAllLines(log).Length == 3, 10000));
             Assert.Equal(new[] { "cd " + Repo.ProgramDir + "/screens-tools", "start " + Repo.ProgramDir + "/screens-tools/Autoruns /run" }, File.ReadAllLines(script));
+        }
+    
+        /// <summary>
+        /// Opens the restore window in an application domain of its own, where the program has no
+        /// entry assembly: there Application.Restart, which ends a good restore, throws instead of
+        /// starting the test host again (the window then shows that error and closes).
+        /// </summary>
+        public sealed class RestoreRun : MarshalByRefObject
+        {
+            public string[] Open(string zip)
+            {
+                // AppConfig.47 ShowOptions: new HelpForm().ShowDialog().
+                var form = new HelpForm();
+                Ui.Field<OpenFileDialog>(form, "openFileDialog").FileName = zip;
+                using (var dialogs = CommonDialogs(DialogResult.OK))
+                {
+                    form.ShowDialog();
+                    return dialogs.Messages.ToArray();
+                }
+            }
+        }
+
+        // Restore (the window AppConfig.47 ShowOptions opens as HelpForm): the chosen zip is
+        // unzipped under the program's folder, skipping entries that would land outside it, the
+        // unzipped tools folder takes the place of the old one, and the settings the user had are
+        // carried over into the new settings file.
+        [Fact]
+        public void RestoreUnzipsSwapsTheFolderAndKeepsTheSettings()
+        {
+            string source = Folder(Path.Combine(Path.GetTempPath(), "screens-restore-source"));
+            string zip = Path.Combine(source, "restore.zip");
+            File.WriteAllBytes(zip, LoopbackServer.Zip(new Dictionary<string, string>
+            {
+                ["Tools/new.txt"] = "new",
+                ["settings.xml"] = "<Settings><Setting Name=\"Theme\" Value=\"light\" /><Setting Name=\"Added\" Value=\"1\" /></Settings>",
+                ["../screens-escaped.txt"] = "outside",
+            }));
+            made.Add(Path.Combine(Repo.ProgramDir, "screens-escaped.txt"));
+            Folder("screens-restore");
+            string live = Folder("screens-tools-live");
+            File.WriteAllText(Path.Combine(live, "old.txt"), "old");
+            File.SetAttributes(Path.Combine(live, "old.txt"), FileAttributes.ReadOnly);
+            string settings = Path.Combine(Repo.ProgramDir, "screens-settings.xml");
+            made.Add(settings);
+            File.WriteAllText(settings, "<Settings><Setting Name=\"Theme\" Value=\"dark\" /></Settings>");
+            made.Add(Path.Combine(Repo.ProgramDir, "screens-made-a"));
+            made.Add(Path.Combine(Repo.ProgramDir, "screens-made-b"));
+            Repo.WriteStrings(new Dictionary<uint, string>
+            {
+                [955981029u] = "restore.zip", [2725110438u] = "Zip (*.zip)|*.zip", [2000801378u] = "/screens-restore", [1297757835u] = "Restored",
+                [3048262350u] = "/screens-made-a", [2188272485u] = "/screens-made-a", [2430168001u] = "/screens-made-b", [2620224344u] = "/screens-made-b",
+                [1347099839u] = "/screens-restore/Tools", [2217964141u] = "/screens-restore/Tools", [1388749407u] = "*",
+                [2384482120u] = "/screens-tools-live", [1328092295u] = "/screens-tools-live", [972550487u] = "/screens-tools-live",
+                // The settings file: the one the program reads (DownloadForm.LoadGlobalSetting) and the new one from the zip.
+                [461945573u] = "/screens-settings.xml", [1792566758u] = "/screens-settings.xml", [1122059324u] = "/screens-settings.xml", [2729794356u] = "/screens-settings.xml",
+                [233573186u] = "/screens-restore/settings.xml", [618595405u] = "/screens-restore/settings.xml", [2458264084u] = "/screens-restore/settings.xml",
+                [1056635232u] = "Setting", [458957236u] = "Name", [45277806u] = "Value",
+                [2842314910u] = "Theme", [1518684088u] = "Theme",
+            });
+
+            AppDomain domain = AppDomain.CreateDomain("restore", null, AppDomain.CurrentDomain.SetupInformation);
+            string[] messages;
+            try
+            {
+                var run = (RestoreRun)domain.CreateInstanceAndUnwrap(typeof(RestoreRun).Assembly.FullName, typeof(RestoreRun).FullName);
+                messages = run.Open(zip);
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+
+            Assert.Equal("Restored", messages[0]);
+            Assert.Contains("Restart", messages[1]);
+            Assert.Equal(new[] { "new.txt" }, Directory.GetFiles(live).Select(Path.GetFileName).ToArray());
+            Assert.False(Directory.Exists(Path.Combine(Repo.ProgramDir, "screens-restore", "Tools")));
+            Assert.False(File.Exists(Path.Combine(Repo.ProgramDir, "screens-escaped.txt")));
+            var kept = System.Xml.Linq.XDocument.Load(settings).Descendants("Setting").Select(node => (string)node.Attribute("Name") + "=" + (string)node.Attribute("Value"));
+            Assert.Equal(new[] { "Theme=dark", "Added=1" }, kept);
         }
     }
 }
