@@ -4,7 +4,7 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 
-public class MainForm : Form
+public class InputDialog : Form
 {
 	private IContainer components = null;
 
@@ -16,11 +16,13 @@ public class MainForm : Form
 
 	protected internal TextBox PasswordBox;
 
+	protected internal TextBox inputTextBox => PasswordBox;
+
 	private string firstPassword = "";
 
 	private string confirmPassword = "";
 
-	public MainForm()
+	public InputDialog()
 	{
 		InitializeComponent();
 	}
@@ -146,13 +148,13 @@ public class MainForm : Form
 	private void ShowPasswordButton_MouseDown(object sender, MouseEventArgs e)
 	{
 		SetPasswordChar(PasswordBox, false);
-		SetImage(ShowPasswordButton, AppImages.csj);
+		SetImage(ShowPasswordButton, ImageResources.Bitmap03);
 	}
 
 	private void ShowPasswordButton_MouseUp(object sender, MouseEventArgs e)
 	{
 		SetPasswordChar(PasswordBox, true);
-		SetImage(ShowPasswordButton, AppImages.csi);
+		SetImage(ShowPasswordButton, ImageResources.Bitmap02);
 	}
 
 	protected override void Dispose(bool disposing)
@@ -166,7 +168,7 @@ public class MainForm : Form
 
 	private void InitializeComponent()
 	{
-		ComponentResourceManager resources = CreateResourceManager(GetTypeOf(typeof(MainForm).TypeHandle));
+		ComponentResourceManager resources = CreateResourceManager(GetTypeOf(typeof(InputDialog).TypeHandle));
 		MessageLabel = CreateLabel();
 		PasswordBox = CreateTextBox();
 		ShowPasswordButton = CreateButton();
@@ -186,7 +188,7 @@ public class MainForm : Form
 		PasswordBox.TabIndex = 1;
 		PasswordBox.UseSystemPasswordChar = true;
 		PasswordBox.KeyDown += new KeyEventHandler(PasswordBox_KeyDown);
-		ShowPasswordButton.Image = (Image)AppImages.csi;
+		ShowPasswordButton.Image = (Image)ImageResources.Bitmap02;
 		ShowPasswordButton.Location = new Point(236, 66);
 		ShowPasswordButton.Name = Module.bv<string>(1371300651u);
 		ShowPasswordButton.Size = new Size(27, 22);

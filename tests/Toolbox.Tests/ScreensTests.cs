@@ -305,5 +305,51 @@ namespace Toolbox.Tests
             var kept = System.Xml.Linq.XDocument.Load(settings).Descendants("Setting").Select(node => (string)node.Attribute("Name") + "=" + (string)node.Attribute("Value"));
             Assert.Equal(new[] { "Theme=dark", "Added=1" }, kept);
         }
+    
+        // Input dialog (AppConfig.47 ExportData opens it as InputDialog while the password file
+        // still holds the no-password marker, and unticks its option when the dialog's box comes
+        // back empty): closing before the password is set twice leaves the box empty; typing it
+        // twice writes its hash into the password file and keeps the answer.
+        [Fact]
+        public void InputDialogAnswersEmptyUntilThePasswordIsSet()
+        {
+            string passwordFile = Path.Combine(Repo.ProgramDir, "screens-password.txt");
+            made.Add(passwordFile);
+            File.WriteAllText(passwordFile, "no password\n");
+            Repo.WriteStrings(new Dictionary<uint, string>
+            {
+                [3565257387u] = "/screens-password.txt", [3111441230u] = "/screens-password.txt", [3400505314u] = "no password",
+            });
+
+            // As ExportData: new InputDialog(), CenterParent, modal; "" unticks the option.
+            string Answer(params string[] typed)
+            {
+                using (var dialogs = new Ui.Dialogs(text => DialogResult.OK, modal =>
+                {
+                    var box = Ui.Field<TextBox>(modal, "PasswordBox");
+                    foreach (string text in typed)
+                    {
+                        box.Text = text;
+                        Raise(box, "OnKeyDown", new KeyEventArgs(Keys.Return));
+                    }
+                    if (modal.Visible)
+                    {
+                        Raise(box, "OnKeyDown", new KeyEventArgs(Keys.Escape));
+                    }
+                }))
+                {
+                    var dialog = new InputDialog();
+                    dialog.StartPosition = FormStartPosition.CenterParent;
+                    dialog.ShowDialog();
+                    Assert.Empty(dialogs.Messages);
+                    return dialog.inputTextBox.Text;
+                }
+            }
+
+            Assert.Equal("", Answer("secret"));
+            Assert.Equal("no password", File.ReadAllLines(passwordFile)[0]);
+            Assert.Equal("secret", Answer("secret", "secret"));
+            Assert.True(PasswordHasher.Verify("secret", File.ReadAllLines(passwordFile)[0]));
+        }
     }
 }
