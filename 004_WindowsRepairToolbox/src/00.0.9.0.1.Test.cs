@@ -1,20 +1,14 @@
+// The string getters that this file calls through aqw are Module's.
+using aqw = Module;
+
 public partial class AppConfig : System.Windows.Forms.Form {
-    private bool isBusy;
     /// <summary>
     /// Holds the expected download size in bytes, overwritten on every progress event by either
     /// handler.
     /// </summary>
-    private long totalBytes;
-    private System.Net.WebClient webClient;
-    private System.Windows.Forms.Label bytesLabel2;
-    private System.Windows.Forms.Label speedLabel2;
-    private System.Windows.Forms.Label percentLabel2;
-    private System.Windows.Forms.ProgressBar progressBar2;
     private System.Windows.Forms.Button startButton12;
-    private System.Windows.Forms.Label messageLabel;
     private System.Windows.Forms.Button retryButton3;
     private System.Windows.Forms.Button cancelButton9;
-    public static string targetPath2;
 
     /// <summary>
     /// Refreshes the speed, percentage, megabyte and bar displays from one progress event; speed is

@@ -5,25 +5,17 @@ using System.Windows.Forms;
 
 public partial class AppConfig : Form
 {
-    private bool isBusy;
 
-    private long totalBytes;
 
-    private WebClient webClient;
 
     private int retryCount16;
 
-    private Label bytesLabel2;
 
-    private Label speedLabel2;
 
-    private Label percentLabel2;
 
-    private ProgressBar progressBar2;
 
     private Label statusLabel5;
 
-    private Label messageLabel;
 
     private Button cancelButton;
 
@@ -31,7 +23,6 @@ public partial class AppConfig : Form
 
     private Button closeButton4;
 
-    public static string targetPath2;
 
     private void OnDownloadCompleted14(object sender, AsyncCompletedEventArgs e)
     {

@@ -56,7 +56,7 @@ public partial class AppConfig : Form
 						SetControlText(statusLabel5, Module.DecodeString3<string>(855117314u));
 					}
 					BackgroundWorker worker = CreateBackgroundWorker();
-					AddDoWorkHandler(worker, new DoWorkEventHandler(RunArchiveWork));
+					AddDoWorkHandler(worker, new DoWorkEventHandler(HandlerCache.Instance.ExtractZipArchive));
 					AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnInstallCompleted2));
 					StartWorkerAsync(worker);
 				}

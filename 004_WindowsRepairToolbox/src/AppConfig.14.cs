@@ -10,30 +10,19 @@ using System.Windows.Forms;
 
 public partial class AppConfig : Form
 {
-    private bool isBusy;
-    private long totalBytes;
-    private WebClient webClient;
     private int retryCount18;
-    private Label bytesLabel2;
-    private Label speedLabel2;
-    private Label percentLabel2;
-    private ProgressBar progressBar2;
-    private Label statusLabel5;
     private Button startButton11;
     private Button cancelButton14;
-    private Label messageLabel;
-    private Button closeButton4;
-    public static string targetPath2;
 
     private void OnStartClick2(object sender, EventArgs e)
     {
         if (Is64BitOperatingSystem())
         {
-            StartDownload3();
+            StartDownload3(sender, e);
         }
         else
         {
-            StartDownload2();
+            StartDownload3(sender, e);
         }
     }
 

@@ -82,7 +82,7 @@ public partial class AppConfig : Form
                         SetControlText(statusLabel5, Module.bq<string>(1144177410u));
                     }
                     BackgroundWorker worker = CreateBackgroundWorker();
-                    AddDoWorkHandler(worker, new DoWorkEventHandler(ExtractArchives2));
+                    AddDoWorkHandler(worker, new DoWorkEventHandler(HandlerCache.Instance.ExtractZipArchive));
                     AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnExtractCompleted3));
                     StartWorkerAsync(worker);
                 }

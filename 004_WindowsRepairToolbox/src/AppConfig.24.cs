@@ -173,7 +173,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
                 AddNameValue(GetHeaders(webClient), Module.bp<string>(511030216U), Module.bp<string>(88182293U));
                 AddNameValue(GetHeaders(webClient), Module.bn<string>(2920970014U), targetPath);
                 AddNameValue(GetHeaders(webClient), Module.bm<string>(2357384041U), Module.bm<string>(3279553074U));
-                AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(aju));
+                AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnToolDownloadCompleted));
                 AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged20));
                 StartStopwatch(lm);
                 StartDownloadFile(webClient, CreateUri(ly), JoinThreeStrings(GetStartupPath(), Module.bq<string>(1415411025U), lz));

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Windows.Forms;
-using Windows_Repair_Toolbox.My.Resources;
 
 public partial class AppConfig : Form
 {

@@ -6,18 +6,10 @@ using System.Windows.Forms;
 public partial class AppConfig : Form
 {
     private bool isBusy = false;
-    private long totalBytes;
-    private WebClient webClient;
     private int retryCount34;
-    private Label bytesLabel2;
-    private Label speedLabel2;
-    private Label percentLabel2;
-    private ProgressBar progressBar2;
     private Button ActionButton142;
     private Button ActionButton202;
-    private Label messageLabel;
     private Button closeButton2;
-    public static string targetPath2;
 
     private void OnDownloadCompleted29(object sender, AsyncCompletedEventArgs e)
     {

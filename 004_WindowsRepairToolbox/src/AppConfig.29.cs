@@ -5,31 +5,20 @@ using System.Windows.Forms;
 
 public partial class AppConfig : Form
 {
-    private bool isBusy;
 
-    private long totalBytes;
 
-    private WebClient webClient;
 
     private int retryCount35;
 
-    private Label bytesLabel2;
 
-    private Label speedLabel2;
 
-    private Label percentLabel2;
 
-    private ProgressBar progressBar2;
 
     private Button startButton8;
 
-    private Button ActionButton202;
 
-    private Label messageLabel;
 
-    private Button closeButton2;
 
-    public static string targetPath2;
 
     private void OnDownloadCompleted30(object sender, AsyncCompletedEventArgs e)
     {

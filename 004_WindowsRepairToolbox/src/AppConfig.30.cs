@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.IO;
 using System.Net;
 using System.Windows.Forms;
-using BPCYsaDuFyvvDPkrNygirHvxQdrR;
 
 public partial class AppConfig : Form
 {

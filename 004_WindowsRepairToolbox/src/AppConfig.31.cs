@@ -5,33 +5,23 @@ using System.Windows.Forms;
 
 public partial class AppConfig : Form
 {
-	private bool isBusy;
 
-	private long totalBytes;
 
-	private WebClient webClient;
 
 	private int retryCount38;
 
-	private Label bytesLabel2;
 
-	private Label speedLabel2;
 
-	private Label percentLabel2;
 
-	private ProgressBar progressBar2;
 
-	private Label statusLabel5;
 
 	private Button startButton9;
 
-	private Label messageLabel;
 
 	private Button openButton;
 
 	private Button closeButton;
 
-	public static string targetPath2;
 
 	private void OnDownloadCompleted34(object sender, AsyncCompletedEventArgs e)
 	{

@@ -10,7 +10,6 @@ using System.Threading;
 using System.Windows.Forms;
 
 public partial class AppConfig : System.Windows.Forms.Form {
-    public static string targetPath2;
 
     private void OnWorkerCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e) {
         try {

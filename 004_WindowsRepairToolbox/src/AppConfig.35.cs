@@ -7,14 +7,11 @@ using System.Windows.Forms;
 
 public partial class AppConfig : Form
 {
-	private bool isBusy;
 
 	/// <summary>
 	/// Declared as long, so byte counts beyond the int range can be held without overflow.
 	/// </summary>
-	private long totalBytes;
 
-	private WebClient webClient;
 	
 	private int retryCount43;
 
@@ -24,17 +21,11 @@ public partial class AppConfig : Form
 
 	private GroupBox statusGroup;
 
-	private Label bytesLabel2;
 
-	private Label speedLabel2;
 
-	private Label percentLabel2;
 
-	private ProgressBar progressBar2;
 
-	private Button startButton10;
 
 	private Button retryButton;
 
-	private Label messageLabel;
 }

@@ -7,17 +7,10 @@ using System.Windows.Forms;
 
 public partial class AppConfig : Form
 {
-    private bool isBusy;
-    private long totalBytes;
-    private WebClient webClient;
-    private Button downloadButton2;
-    private Button cancelButton10;
     private ProgressBar progressBar;
     private Label percentLabel;
     private Label bytesLabel;
     private Label speedLabel;
-    private static string outputPath;
-    public static string targetPath2;
 
     private void OnDownloadClick6(object sender, EventArgs e) //Download application
     {

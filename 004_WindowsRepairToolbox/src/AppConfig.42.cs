@@ -9,22 +9,10 @@ using System.Windows.Forms;
 
 public partial class AppConfig : Form
 {
-    private bool isBusy;
     /// <summary>
     /// Overwritten on every progress event with the size the transfer reports.
     /// </summary>
-    private long totalBytes;
-    private WebClient webClient;
     private int retryCount56;
-    private Button startButton4;
-    private Button ActionButton05;
-    private ProgressBar progressBar;
-    private GroupBox statusGroup;
-    private Label percentLabel;
-    private Label bytesLabel;
-    private Label speedLabel;
-    private Label messageLabel;
-    public static string targetPath2;
 
     private void OnDownloadProgressChanged41(object sender, DownloadProgressChangedEventArgs e)
     {

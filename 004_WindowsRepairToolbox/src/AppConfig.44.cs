@@ -179,24 +179,24 @@ public partial class AppConfig : Form
 	{
 		try
 		{
-			// The lowercase names are matched case-sensitively against the sender's name. The
+			// The names Left, Center and Right are matched case-sensitively against the sender's name. The
 			// match also sets the three buttons so that only one shows as checked.
 			string text = (sender as ToolStripButton).Name;
-			if (text.IndexOf("left") >= 0)
+			if (text.IndexOf("Left") >= 0)
 			{
 				richTextBox.SelectionAlignment = HorizontalAlignment.Left;
 				alignLeftButton.Checked = true;
 				alignCenterButton.Checked = false;
 				alignRightButton.Checked = false;
 			}
-			if (text.IndexOf("center") >= 0)
+			if (text.IndexOf("Center") >= 0)
 			{
 				richTextBox.SelectionAlignment = HorizontalAlignment.Center;
 				alignLeftButton.Checked = false;
 				alignCenterButton.Checked = true;
 				alignRightButton.Checked = false;
 			}
-			if (text.IndexOf("right") >= 0)
+			if (text.IndexOf("Right") >= 0)
 			{
 				richTextBox.SelectionAlignment = HorizontalAlignment.Right;
 				alignLeftButton.Checked = false;

@@ -22,7 +22,7 @@ public partial class AppConfig : Form {
             statusBox.ForeColor = Color.LightGray;
             statusBox.Text = Module.bp<string>(4163982276u);
             UpdateXmlValue(Module.bq<string>(790224884u), Module.bn<string>(3655157162u));
-            logoBox.Image = ImageResources.ResourceBitmap15;
+            logoBox.Image = ImageResources.Bitmap15;
             logoBox.Refresh();
             // The looked-up string must begin with its own path separator, because it is joined to
             // the folder path without one.

@@ -15,64 +15,64 @@ public partial class AppConfig : Form
 
             if (IsCancelled(e) && !IsInternetAvailable())
             {
-                ShowMessageBoxWithDefault(Resources.Resources.stringMessageBoxDownloadFailed, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                if (FileExists(JoinThreeStrings(GetStartupPath(), Resources.Resources.stringSetupFileName, downloadExtension)))
+                ShowMessageBoxWithDefault(Resources.stringMessageBoxDownloadFailed, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                if (FileExists(JoinThreeStrings(GetStartupPath(), Resources.stringSetupFileName, downloadExtension)))
                 {
-                    DeleteFile(JoinThreeStrings(GetStartupPath(), Resources.Resources.stringSetupFileName, downloadExtension));
+                    DeleteFile(JoinThreeStrings(GetStartupPath(), Resources.stringSetupFileName, downloadExtension));
                 }
             }
             else if (IsCancelled(e) && IsInternetAvailable())
             {
-                ShowMessageBoxWithDefault(Resources.Resources.stringMessageBoxDownloadCancelled, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
-                if (FileExists(JoinThreeStrings(GetStartupPath(), Resources.Resources.stringSetupFileName, downloadExtension)))
+                ShowMessageBoxWithDefault(Resources.stringMessageBoxDownloadCancelled, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+                if (FileExists(JoinThreeStrings(GetStartupPath(), Resources.stringSetupFileName, downloadExtension)))
                 {
-                    DeleteFile(JoinThreeStrings(GetStartupPath(), Resources.Resources.stringSetupFileName, downloadExtension));
+                    DeleteFile(JoinThreeStrings(GetStartupPath(), Resources.stringSetupFileName, downloadExtension));
                 }
             }
 
-            SetControlText(bytesLabel, Resources.Resources.stringLabelSize);
-            SetControlText(speedLabel, Resources.Resources.stringLabelSpeed);
-            SetControlText(percentLabel, Resources.Resources.stringLabelProgress);
-            SetControlText(statusGroup, Resources.Resources.stringGroupBoxDownloading);
+            SetControlText(bytesLabel, Resources.stringLabelSize);
+            SetControlText(speedLabel, Resources.stringLabelSpeed);
+            SetControlText(percentLabel, Resources.stringLabelProgress);
+            SetControlText(statusGroup, Resources.stringGroupBoxDownloading);
 
             if (IsCancelled(e))
             {
                 return;
             }
 
-            if (GetFileLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Resources.Resources.stringSetupFileName, downloadExtension))) != totalBytes)
+            if (GetFileLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Resources.stringSetupFileName, downloadExtension))) != totalBytes)
             {
                 if (primaryAttempts < 2)
                 {
                     primaryAttempts++;
-                    if (File.Exists(Application.StartupPath + Resources.Resources.stringSetupFileName + downloadExtension))
+                    if (File.Exists(Application.StartupPath + Resources.stringSetupFileName + downloadExtension))
                     {
-                        File.Delete(Application.StartupPath + Resources.Resources.stringSetupFileName + downloadExtension);
+                        File.Delete(Application.StartupPath + Resources.stringSetupFileName + downloadExtension);
                     }
-                    statusGroup.Text = Resources.Resources.stringGroupBoxRetry;
+                    statusGroup.Text = Resources.stringGroupBoxRetry;
                     DownloadUpdate3();
                 }
                 else
                 {
-                    if (File.Exists(Application.StartupPath + Resources.Resources.stringSetupFileName + downloadExtension))
+                    if (File.Exists(Application.StartupPath + Resources.stringSetupFileName + downloadExtension))
                     {
-                        File.Delete(Application.StartupPath + Resources.Resources.stringSetupFileName + downloadExtension);
+                        File.Delete(Application.StartupPath + Resources.stringSetupFileName + downloadExtension);
                     }
-                    MessageBox.Show(Resources.Resources.stringMessageBoxSetupDownloadFailed, Resources.Resources.stringMessageBoxDownloadTitle, MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                    MessageBox.Show(Resources.stringMessageBoxSetupDownloadFailed, Resources.stringMessageBoxDownloadTitle, MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                     primaryAttempts = 0;
                     progressBar.Value = 0;
-                    bytesLabel.Text = Resources.Resources.stringLabelSize;
-                    speedLabel.Text = Resources.Resources.stringLabelSpeed;
-                    percentLabel.Text = Resources.Resources.stringLabelProgress;
-                    statusGroup.Text = Resources.Resources.stringGroupBoxDownloading;
+                    bytesLabel.Text = Resources.stringLabelSize;
+                    speedLabel.Text = Resources.stringLabelSpeed;
+                    percentLabel.Text = Resources.stringLabelProgress;
+                    statusGroup.Text = Resources.stringGroupBoxDownloading;
                     ResetControlStates();
                 }
                 return;
             }
 
-            using (StreamWriter w = CreateStreamWriter(JoinStrings(GetStartupPath(), Resources.Resources.stringTextFilename), true))
+            using (StreamWriter w = CreateStreamWriter(JoinStrings(GetStartupPath(), Resources.stringTextFilename), true))
             {
-                w.WriteLine(Resources.Resources.stringTextSetupDownloaded, DateTime.Now.ToShortTimeString());
+                w.WriteLine(Resources.stringTextSetupDownloaded, DateTime.Now.ToShortTimeString());
                 w.WriteLine("");
                 w.Close();
             }
@@ -92,25 +92,25 @@ public partial class AppConfig : Form
         {
             if (IsCheckBoxChecked(KeepOpen))
             {
-                if (StringNotEquals(GetControlText(statusGroup), Resources.Resources.stringGroupBoxPrimary))
+                if (StringNotEquals(GetControlText(statusGroup), Resources.stringGroupBoxPrimary))
                 {
-                    SetControlText(statusGroup, Resources.Resources.stringGroupBoxPrimary);
+                    SetControlText(statusGroup, Resources.stringGroupBoxPrimary);
                 }
 
-                using (StreamWriter w = CreateStreamWriter(JoinStrings(GetStartupPath(), Resources.Resources.stringTextFilename), true))
+                using (StreamWriter w = CreateStreamWriter(JoinStrings(GetStartupPath(), Resources.stringTextFilename), true))
                 {
-                    w.WriteLine(Resources.Resources.stringTextSelectedZ, DateTime.Now.ToShortTimeString());
+                    w.WriteLine(Resources.stringTextSelectedZ, DateTime.Now.ToShortTimeString());
                     w.Close();
                 }
 
-                ReadConfig(Resources.Resources.stringPrimaryConfigKey);
+                ReadConfig(Resources.stringPrimaryConfigKey);
 
                 using (webClient = new WebClient())
                 {
                     webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(OnPrimaryDownloadCompleted);
                     webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnPrimaryProgressChanged);
                     downloadStopwatch.Start();
-                    webClient.DownloadFileAsync(new Uri(downloadUrl), Application.StartupPath + Resources.Resources.stringPrimaryFileName + downloadExtension);
+                    webClient.DownloadFileAsync(new Uri(downloadUrl), Application.StartupPath + Resources.stringPrimaryFileName + downloadExtension);
                 }
                 return;
             }
@@ -127,10 +127,10 @@ public partial class AppConfig : Form
 
     private void OnPrimaryProgressChanged(object sender, DownloadProgressChangedEventArgs e)
     {
-        speedLabel.Text = string.Format(Resources.Resources.stringLabelSpeedFormat, (GetBytesReceived(e) / 1024d / GetElapsed(downloadStopwatch).TotalSeconds).ToString(Resources.Resources.stringNumberFormat));
+        speedLabel.Text = string.Format(Resources.stringLabelSpeedFormat, (GetBytesReceived(e) / 1024d / GetElapsed(downloadStopwatch).TotalSeconds).ToString(Resources.stringNumberFormat));
         progressBar.Value = e.ProgressPercentage;
-        percentLabel.Text = e.ProgressPercentage.ToString() + Resources.Resources.stringPercentSuffix;
-        bytesLabel.Text = string.Format(Resources.Resources.stringLabelSizeFormat, (e.BytesReceived / 1024d / 1024d).ToString(Resources.Resources.stringNumberFormat), (e.TotalBytesToReceive / 1024d / 1024d).ToString(Resources.Resources.stringNumberFormat));
+        percentLabel.Text = e.ProgressPercentage.ToString() + Resources.stringPercentSuffix;
+        bytesLabel.Text = string.Format(Resources.stringLabelSizeFormat, (e.BytesReceived / 1024d / 1024d).ToString(Resources.stringNumberFormat), (e.TotalBytesToReceive / 1024d / 1024d).ToString(Resources.stringNumberFormat));
         totalBytes = e.TotalBytesToReceive;
     }
 
@@ -143,64 +143,64 @@ public partial class AppConfig : Form
 
             if (IsCancelled(e) && !IsInternetAvailable())
             {
-                ShowMessageBoxWithDefault(Resources.Resources.stringMessageBoxDownloadFailed, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                if (FileExists(JoinThreeStrings(GetStartupPath(), Resources.Resources.stringPrimaryFileName, downloadExtension)))
+                ShowMessageBoxWithDefault(Resources.stringMessageBoxDownloadFailed, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                if (FileExists(JoinThreeStrings(GetStartupPath(), Resources.stringPrimaryFileName, downloadExtension)))
                 {
-                    DeleteFile(JoinThreeStrings(GetStartupPath(), Resources.Resources.stringPrimaryFileName, downloadExtension));
+                    DeleteFile(JoinThreeStrings(GetStartupPath(), Resources.stringPrimaryFileName, downloadExtension));
                 }
             }
             else if (IsCancelled(e) && IsInternetAvailable())
             {
-                ShowMessageBoxWithDefault(Resources.Resources.stringMessageBoxDownloadCancelled, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
-                if (FileExists(JoinThreeStrings(GetStartupPath(), Resources.Resources.stringPrimaryFileName, downloadExtension)))
+                ShowMessageBoxWithDefault(Resources.stringMessageBoxDownloadCancelled, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+                if (FileExists(JoinThreeStrings(GetStartupPath(), Resources.stringPrimaryFileName, downloadExtension)))
                 {
-                    DeleteFile(JoinThreeStrings(GetStartupPath(), Resources.Resources.stringPrimaryFileName, downloadExtension));
+                    DeleteFile(JoinThreeStrings(GetStartupPath(), Resources.stringPrimaryFileName, downloadExtension));
                 }
             }
 
-            SetControlText(bytesLabel, Resources.Resources.stringLabelSize);
-            SetControlText(speedLabel, Resources.Resources.stringLabelSpeed);
-            SetControlText(percentLabel, Resources.Resources.stringLabelProgress);
-            SetControlText(statusGroup, Resources.Resources.stringGroupBoxDownloading);
+            SetControlText(bytesLabel, Resources.stringLabelSize);
+            SetControlText(speedLabel, Resources.stringLabelSpeed);
+            SetControlText(percentLabel, Resources.stringLabelProgress);
+            SetControlText(statusGroup, Resources.stringGroupBoxDownloading);
 
             if (IsCancelled(e))
             {
                 return;
             }
 
-            if (GetFileLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Resources.Resources.stringPrimaryFileName, downloadExtension))) != totalBytes)
+            if (GetFileLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Resources.stringPrimaryFileName, downloadExtension))) != totalBytes)
             {
                 if (batchIndex < 2)
                 {
                     batchIndex++;
-                    if (File.Exists(Application.StartupPath + Resources.Resources.stringPrimaryFileName + downloadExtension))
+                    if (File.Exists(Application.StartupPath + Resources.stringPrimaryFileName + downloadExtension))
                     {
-                        File.Delete(Application.StartupPath + Resources.Resources.stringPrimaryFileName + downloadExtension);
+                        File.Delete(Application.StartupPath + Resources.stringPrimaryFileName + downloadExtension);
                     }
-                    statusGroup.Text = Resources.Resources.stringGroupBoxRetry;
+                    statusGroup.Text = Resources.stringGroupBoxRetry;
                     StartPrimaryDownload();
                 }
                 else
                 {
-                    if (File.Exists(Application.StartupPath + Resources.Resources.stringPrimaryFileName + downloadExtension))
+                    if (File.Exists(Application.StartupPath + Resources.stringPrimaryFileName + downloadExtension))
                     {
-                        File.Delete(Application.StartupPath + Resources.Resources.stringPrimaryFileName + downloadExtension);
+                        File.Delete(Application.StartupPath + Resources.stringPrimaryFileName + downloadExtension);
                     }
-                    MessageBox.Show(Resources.Resources.stringMessageBoxPrimaryDownloadFailed, Resources.Resources.stringMessageBoxDownloadTitle, MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                    MessageBox.Show(Resources.stringMessageBoxPrimaryDownloadFailed, Resources.stringMessageBoxDownloadTitle, MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                     batchIndex = 0;
                     progressBar.Value = 0;
-                    bytesLabel.Text = Resources.Resources.stringLabelSize;
-                    speedLabel.Text = Resources.Resources.stringLabelSpeed;
-                    percentLabel.Text = Resources.Resources.stringLabelProgress;
-                    statusGroup.Text = Resources.Resources.stringGroupBoxDownloading;
+                    bytesLabel.Text = Resources.stringLabelSize;
+                    speedLabel.Text = Resources.stringLabelSpeed;
+                    percentLabel.Text = Resources.stringLabelProgress;
+                    statusGroup.Text = Resources.stringGroupBoxDownloading;
                     ResetControlStates();
                 }
                 return;
             }
 
-            using (StreamWriter w = CreateStreamWriter(JoinStrings(GetStartupPath(), Resources.Resources.stringTextFilename), true))
+            using (StreamWriter w = CreateStreamWriter(JoinStrings(GetStartupPath(), Resources.stringTextFilename), true))
             {
-                w.WriteLine(Resources.Resources.stringTextPrimaryDownloaded, DateTime.Now.ToShortTimeString());
+                w.WriteLine(Resources.stringTextPrimaryDownloaded, DateTime.Now.ToShortTimeString());
                 w.WriteLine("");
                 w.Close();
             }
@@ -220,39 +220,39 @@ public partial class AppConfig : Form
         {
             try
             {
-                if (StringNotEquals(GetControlText(statusGroup), Resources.Resources.stringGroupBoxFallback))
+                if (StringNotEquals(GetControlText(statusGroup), Resources.stringGroupBoxFallback))
                 {
-                    SetControlText(statusGroup, Resources.Resources.stringGroupBoxFallback);
+                    SetControlText(statusGroup, Resources.stringGroupBoxFallback);
                 }
 
-                using (StreamWriter w = CreateStreamWriter(JoinStrings(GetStartupPath(), Resources.Resources.stringTextFilename), true))
+                using (StreamWriter w = CreateStreamWriter(JoinStrings(GetStartupPath(), Resources.stringTextFilename), true))
                 {
-                    w.WriteLine(Resources.Resources.stringTextFallbackSelected, DateTime.Now.ToShortTimeString());
+                    w.WriteLine(Resources.stringTextFallbackSelected, DateTime.Now.ToShortTimeString());
                     w.Close();
                 }
 
                 if (Environment.Is64BitOperatingSystem)
                 {
-                    ReadConfig(Resources.Resources.stringFallbackConfigKey64);
+                    ReadConfig(Resources.stringFallbackConfigKey64);
 
                     using (webClient = new WebClient())
                     {
                         webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(OnCheckCompleted);
                         webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnFallbackProgressChanged);
                         downloadStopwatch.Start();
-                        webClient.DownloadFileAsync(new Uri(downloadUrl), Application.StartupPath + Resources.Resources.stringFallbackFileName64 + downloadExtension);
+                        webClient.DownloadFileAsync(new Uri(downloadUrl), Application.StartupPath + Resources.stringFallbackFileName64 + downloadExtension);
                     }
                     return;
                 }
 
-                ReadConfig(Resources.Resources.stringFallbackConfigKey32);
+                ReadConfig(Resources.stringFallbackConfigKey32);
 
                 using (webClient = new WebClient())
                 {
                     webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(OnCheckCompleted);
                     webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnFallbackProgressChanged);
                     downloadStopwatch.Start();
-                    webClient.DownloadFileAsync(new Uri(downloadUrl), Application.StartupPath + Resources.Resources.stringFallbackFileName32 + downloadExtension);
+                    webClient.DownloadFileAsync(new Uri(downloadUrl), Application.StartupPath + Resources.stringFallbackFileName32 + downloadExtension);
                 }
             }
             catch (Exception ex)
@@ -270,10 +270,10 @@ public partial class AppConfig : Form
 
     private void OnFallbackProgressChanged(object sender, DownloadProgressChangedEventArgs e)
     {
-        speedLabel.Text = string.Format(Resources.Resources.stringLabelSpeedFormat, (GetBytesReceived(e) / 1024d / GetElapsed(downloadStopwatch).TotalSeconds).ToString(Resources.Resources.stringNumberFormat));
+        speedLabel.Text = string.Format(Resources.stringLabelSpeedFormat, (GetBytesReceived(e) / 1024d / GetElapsed(downloadStopwatch).TotalSeconds).ToString(Resources.stringNumberFormat));
         progressBar.Value = e.ProgressPercentage;
-        percentLabel.Text = e.ProgressPercentage.ToString() + Resources.Resources.stringPercentSuffix;
-        bytesLabel.Text = string.Format(Resources.Resources.stringLabelSizeFormat, (e.BytesReceived / 1024d / 1024d).ToString(Resources.Resources.stringNumberFormat), (e.TotalBytesToReceive / 1024d / 1024d).ToString(Resources.Resources.stringNumberFormat));
+        percentLabel.Text = e.ProgressPercentage.ToString() + Resources.stringPercentSuffix;
+        bytesLabel.Text = string.Format(Resources.stringLabelSizeFormat, (e.BytesReceived / 1024d / 1024d).ToString(Resources.stringNumberFormat), (e.TotalBytesToReceive / 1024d / 1024d).ToString(Resources.stringNumberFormat));
         totalBytes = e.TotalBytesToReceive;
     }
 }

@@ -85,7 +85,7 @@ public partial class AppConfig : Form
 
 	private void StartDownload8()
 	{
-		if (!this.IsCheckBoxChecked(this.ConfirmCheckBox))
+		if (!IsCheckBoxChecked(this.ConfirmCheckBox))
 		{
 			this.DownloadLatestRelease();
 			return;
@@ -204,7 +204,7 @@ public partial class AppConfig : Form
 
 	private void BeginFileDownload()
 	{
-		if (!this.IsCheckBoxChecked(this.ConfirmCheckBox))
+		if (!IsCheckBoxChecked(this.ConfirmCheckBox))
 		{
 			this.DownloadLatestRelease();
 			return;

@@ -338,31 +338,21 @@ public partial class AppConfig : Form
 		totalBytes = e.TotalBytesToReceive;
 	}
 
-	private bool isBusy;
 
-	private long totalBytes;
 
-	private WebClient webClient;
 
 	private int retryCount5;
 
 	private Button ActionButton062;
 
-	private Label bytesLabel2;
 
-	private Label speedLabel2;
 
-	private Label percentLabel2;
 
-	private ProgressBar progressBar2;
 
-	private Label statusLabel5;
 
 	private Button cancelButton13;
 
 	private Button closeButton7;
 
-	private Label messageLabel;
 
-	public static string targetPath2;
 }

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Net;
 using System.IO;
 using Ionic.Zip;
-using WindowsRepair;
 
 public partial class AppConfig : System.Windows.Forms.Form
 {

@@ -59,7 +59,6 @@ public partial class AppConfig : Form
     /// ShowDiskCapacity.
     /// </summary>
     private string diskSummary;
-    private Button startButton3;
     private Label memoryLabel;
     private Label cpuLabel;
     private PerformanceCounter cpuCounter;
@@ -88,7 +87,6 @@ public partial class AppConfig : Form
     private Gauge temperatureGauge;
     private CheckBox unitCheck;
     private CheckBox diskCheck;
-    private Button cancelButton4;
     /// <summary>
     /// The %systemdrive% variable is stored unexpanded in this string.
     /// </summary>
@@ -96,7 +94,7 @@ public partial class AppConfig : Form
     /// <summary>
     /// Built once at type initialization from GetStartupPath followed by \Output.
     /// </summary>
-    private static string outputPath = JoinStrings(GetStartupPath(), @"\Output");
+    private static string outputPath = Application.StartupPath + @"\Output";
     public static string targetPath2 = "";
 
     private void CollectCpuUsage(object sender, DoWorkEventArgs e)
@@ -424,7 +422,7 @@ public partial class AppConfig : Form
                 // sets the image, and anything below clears it.
                 if (temperature >= 65)
                 {
-                    temperatureIcon.Image = ImageResources.ResourceBitmap08;
+                    temperatureIcon.Image = ImageResources.Bitmap08;
                 }
                 else
                 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Ionic.Zip;
-using BPCYsaDuFyvvDPkrNygirHvxQdrR;
 
 public partial class AppConfig
 {
@@ -17,8 +16,8 @@ public partial class AppConfig
       {
         if (this.isDownloading)
         {
-          if (GetPictureBoxImage(this.statusIcon) != ImageResources.ResourceBitmap04)
-            SetPictureBoxImage(this.statusIcon, ImageResources.ResourceBitmap04);
+          if (GetPictureBoxImage(this.statusIcon) != ImageResources.Bitmap04)
+            SetPictureBoxImage(this.statusIcon, ImageResources.Bitmap04);
           if (StringNotEquals(GetToolTipText(this.toolTip, this.statusIcon), downloadToolTipText))
             SetToolTipText(this.toolTip, this.statusIcon, downloadToolTipText);
           if (isBusy)
@@ -44,8 +43,8 @@ public partial class AppConfig
           }
           if (!IsControlEnabled(this.startButton3) && !IsControlEnabled(this.cancelButton4) && !hasStarted)
             ResetControlStates();
-          if (GetPictureBoxImage(this.statusIcon) != ImageResources.ResourceBitmap08)
-            SetPictureBoxImage(this.statusIcon, ImageResources.ResourceBitmap08);
+          if (GetPictureBoxImage(this.statusIcon) != ImageResources.Bitmap08)
+            SetPictureBoxImage(this.statusIcon, ImageResources.Bitmap08);
           if (StringNotEquals(GetToolTipText(this.toolTip, this.statusIcon), ""))
             SetToolTipText(this.toolTip, this.statusIcon, "");
           if (StringNotEquals(GetControlText(this.statusLabel5), Module.bn<string>(2486875509U)) && StringNotEquals(GetControlText(this.statusLabel5), Module.bm<string>(2621869730U)))

@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Windows_Repair_Toolbox;
 public partial class AppConfig : Form
 {
     private void HandleSetupCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)

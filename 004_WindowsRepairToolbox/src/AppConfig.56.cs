@@ -336,7 +336,7 @@ public partial class AppConfig : Form
                     TouchFilesRecursive(JoinStrings(GetStartupPath(), ""));
                     if (this.isBusy)
                     {
-                        PerformButtonClick(this.act);
+                        PerformButtonClick(this.actionButton);
                     }
                     else
                     {
@@ -372,7 +372,7 @@ public partial class AppConfig : Form
                 }
                 else
                 {
-                    PerformButtonClick(this.act);
+                    PerformButtonClick(this.actionButton);
                 }
 
                 if (!this.isBusy)
@@ -398,7 +398,7 @@ public partial class AppConfig : Form
                 {
                     SetEnabled(this.closeButton6, true);
                     this.oy = JoinThreeStrings(this.oy, "Database file is not locked.", GetNewLine());
-                    PerformButtonClick(this.act);
+                    PerformButtonClick(this.actionButton);
                 }
 
                 if (!this.isBusy)
@@ -427,7 +427,7 @@ public partial class AppConfig : Form
         {
             SetEnabled(this.closeButton6, true);
             this.oy = JoinThreeStrings(this.oy, "Database file is not locked.", GetNewLine());
-            PerformButtonClick(this.act);
+            PerformButtonClick(this.actionButton);
         }
 
         if (!this.isBusy)

@@ -20,38 +20,27 @@ public partial class AppConfig : Form
     /// statusLabel5. They click the next step's button instead, and on failure they also append a
     /// tag to oy.
     /// </summary>
-    private bool isBusy;
     /// <summary>
     /// These labels, progressBar2 and messageLabel are cleared on every exit from every completion
     /// handler, on success and on failure alike.
     /// </summary>
-    private Label bytesLabel2;
-    private Label speedLabel2;
-    private Label percentLabel2;
-    private ProgressBar progressBar2;
     /// <summary>
     /// Written only in manual mode: "Done." after a launch, or an error heading after a failure. In
     /// automatic mode it keeps whatever text it already had.
     /// </summary>
-    private Label statusLabel5;
     /// <summary>
     /// Re-enabled only by OnExtractCompleted4, on both its success and its failure paths.
     /// </summary>
-    private Button startButton8;
     /// <summary>
     /// Clicked by OnSaveCompleted to continue automatic mode, and re-enabled by OnUnzipCompleted.
     /// </summary>
-    private Button startButton9;
-    private Label messageLabel;
     /// <summary>
     /// Clicked by OnExtractCompleted4 to continue automatic mode, and re-enabled by
     /// OnSaveCompleted.
     /// </summary>
-    private Button openButton;
     /// <summary>
     /// The step that OnUnzipCompleted clicks next in automatic mode.
     /// </summary>
-    private Button closeButton;
 
     /// <summary>
     /// Completion handler that prepares and starts OutlookFileRecover.bat. Its 64- and 32-bit

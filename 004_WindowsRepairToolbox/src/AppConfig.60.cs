@@ -280,7 +280,7 @@ public partial class AppConfig : Form
                     ZipEntry current = enumerator.Current;
                     // Each entry goes through SetZipEntryPassword before Extract, so that setting
                     // applies when the entry is read.
-                    this.SetZipEntryPassword(current, "");
+                    SetZipEntryPassword(current, "");
                     // Extract recreates the entry's relative path under targetPath. An exception
                     // from any entry stops the loop, and entries already written are left on disk.
                     current.Extract(targetPath);

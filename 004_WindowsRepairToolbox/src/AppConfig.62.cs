@@ -1278,7 +1278,7 @@ public partial class AppConfig : Form
         /// <summary>
         /// Static delegate slot whose signature matches ReadValuePair.
         /// </summary>
-        public static Func<ManagementObject, MemoryUsage<double, double>> ReadingSelector;
+        public static Func<ManagementObject, MemoryInfo<double, double>> ReadingSelector;
         /// <summary>
         /// Slots typed as BackgroundWorker DoWork handlers, the signature ExtractZipArchive has.
         /// </summary>
@@ -1328,9 +1328,9 @@ public partial class AppConfig : Form
         /// current culture and throws on null or non-numeric text, so the first value fills the
         /// first slot and the second the second.
         /// </summary>
-        internal MemoryUsage<double, double> ReadValuePair(ManagementObject managementObject)
+        internal MemoryInfo<double, double> ReadValuePair(ManagementObject managementObject)
         {
-            return new MemoryUsage<double, double>(
+            return new MemoryInfo<double, double>(
                 double.Parse(ObjectToString(GetManagementProperty(managementObject, ""))),
                 double.Parse(ObjectToString(GetManagementProperty(managementObject, ""))));
         }

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Net;
 using System.Windows.Forms;
-using Windows_Repair_Toolbox.Properties;
 
 public partial class AppConfig : Form
 {

@@ -8,8 +8,9 @@
  * simulated click on cancelButton5 rather than a message box.
  */
 using System;
-using BPCYsaDuFyvvDPkrNygirHvxQdrR;
 using System.Windows.Forms;
+// The string getters that this file calls through TfnXmlNode are Module's.
+using TfnXmlNode = Module;
 using System.Net;
 using System.ComponentModel;
 

@@ -9,12 +9,10 @@ public partial class AppConfig : Form
 {
     #region Variables
 
-    private bool isBusy = false;
     private long totalBytes;
 
     private WebClient webClient = null;
     private int retryCount9 = 0;
-    public static string targetPath2 = string.Empty;
 
     private Label bytesLabel2;
     private Label speedLabel2;

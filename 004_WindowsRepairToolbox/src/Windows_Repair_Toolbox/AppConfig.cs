@@ -1,6 +1,6 @@
 /*
  * Collects system details while the main window loads and reports progress on a shared loading
- * overlay, moving from 5 to 100 in fixed steps. Each step checks MainForm.StopRequested, queries
+ * overlay, moving from 5 to 100 in fixed steps. Each step checks CountdownForm.IsCountdownActive, queries
  * WMI, the registry, a child process or local files, and writes the result into labels or into
  * fields that other code reads later. Every step has its own try/catch, so one failed query shows
  * a message or is skipped and loading goes on. It then restores saved settings through
@@ -16,9 +16,9 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using Microsoft.Win32;
+// The loading window that the start shows while this handler runs is ProgressForm.
+using LoadingOverlay = ProgressForm;
 
-namespace Windows_Repair_Toolbox
-{
 	public partial class AppConfig : Form
 	{
 		private void OnFormLoad(object sender, EventArgs e)
@@ -30,7 +30,7 @@ namespace Windows_Repair_Toolbox
 			// When a stop has been requested, the monitoring controls, checkboxes and timers are
 			// hidden or disabled first, and every later step guarded by the same flag is skipped.
 			// The steps from the logo load onward run in both cases.
-			if (MainForm.StopRequested)
+			if (CountdownForm.IsCountdownActive)
 			{
 				SetControlVisible(statusLabel2, false);
 				SetEnabled(secondaryCheck, false);
@@ -81,7 +81,7 @@ namespace Windows_Repair_Toolbox
 				SetEnabled(extraOptionCheck, false);
 			}
 
-			if (!MainForm.StopRequested)
+			if (!CountdownForm.IsCountdownActive)
 			{
 				try
 				{
@@ -90,7 +90,7 @@ namespace Windows_Repair_Toolbox
 					// busy loading.
 					LoadingOverlay.ProgressValue = 5;
 					LoadingOverlay.StatusText = Module.bm<string>(2817291598u);
-					LoadingOverlay.StatusSuffix = Module.bm<string>(2726459627u);
+					LoadingOverlay.TitleSuffix = Module.bm<string>(2726459627u);
 					ProcessEvents();
 					// The WMI query result is walked to the end. When several objects carry the
 					// checked property, the last one decides the processor label text.
@@ -122,13 +122,13 @@ namespace Windows_Repair_Toolbox
 				}
 			}
 
-			if (!MainForm.StopRequested)
+			if (!CountdownForm.IsCountdownActive)
 			{
 				try
 				{
 					LoadingOverlay.ProgressValue = 10;
 					LoadingOverlay.StatusText = Module.bo<string>(2748188996u);
-					LoadingOverlay.StatusSuffix = Module.bm<string>(1542770153u);
+					LoadingOverlay.TitleSuffix = Module.bm<string>(1542770153u);
 				}
 				catch (Exception)
 				{
@@ -147,13 +147,13 @@ namespace Windows_Repair_Toolbox
 				InitializeWorkerOne();
 			}
 
-			if (!MainForm.StopRequested)
+			if (!CountdownForm.IsCountdownActive)
 			{
 				try
 				{
 					LoadingOverlay.ProgressValue = 15;
 					LoadingOverlay.StatusText = Module.bn<string>(1768129716u);
-					LoadingOverlay.StatusSuffix = Module.bq<string>(2209888778u);
+					LoadingOverlay.TitleSuffix = Module.bq<string>(2209888778u);
 				}
 				catch (Exception)
 				{
@@ -168,13 +168,13 @@ namespace Windows_Repair_Toolbox
 				InitializeWorkerFive();
 			}
 
-			if (!MainForm.StopRequested)
+			if (!CountdownForm.IsCountdownActive)
 			{
 				try
 				{
 					LoadingOverlay.ProgressValue = 20;
 					LoadingOverlay.StatusText = Module.bp<string>(3560319167u);
-					LoadingOverlay.StatusSuffix = Module.bn<string>(2064861395u);
+					LoadingOverlay.TitleSuffix = Module.bn<string>(2064861395u);
 					ProcessEvents();
 					// The memory query reuses the same WMI scope as the processor query, with a
 					// different query string.
@@ -220,13 +220,13 @@ namespace Windows_Repair_Toolbox
 				}
 			}
 
-			if (!MainForm.StopRequested)
+			if (!CountdownForm.IsCountdownActive)
 			{
 				try
 				{
 					LoadingOverlay.ProgressValue = 25;
 					LoadingOverlay.StatusText = Module.bm<string>(3282946857u);
-					LoadingOverlay.StatusSuffix = Module.bo<string>(1311557030u);
+					LoadingOverlay.TitleSuffix = Module.bo<string>(1311557030u);
 				}
 				catch (Exception)
 				{
@@ -243,13 +243,13 @@ namespace Windows_Repair_Toolbox
 				InitializeWorkerTwo();
 			}
 
-			if (!MainForm.StopRequested)
+			if (!CountdownForm.IsCountdownActive)
 			{
 				try
 				{
 					LoadingOverlay.ProgressValue = 30;
 					LoadingOverlay.StatusText = Module.bo<string>(4213158484u);
-					LoadingOverlay.StatusSuffix = Module.bp<string>(2625269831u);
+					LoadingOverlay.TitleSuffix = Module.bp<string>(2625269831u);
 				}
 				catch (Exception)
 				{
@@ -264,13 +264,13 @@ namespace Windows_Repair_Toolbox
 				InitializeWorkerFour();
 			}
 
-			if (!MainForm.StopRequested)
+			if (!CountdownForm.IsCountdownActive)
 			{
 				try
 				{
 					LoadingOverlay.ProgressValue = 35;
 					LoadingOverlay.StatusText = Module.bo<string>(3322537846u);
-					LoadingOverlay.StatusSuffix = Module.bq<string>(202351719u);
+					LoadingOverlay.TitleSuffix = Module.bq<string>(202351719u);
 					Application.DoEvents();
 					// The output-monitoring work runs on its own thread so it can be given a time
 					// limit while this handler waits.
@@ -289,14 +289,14 @@ namespace Windows_Repair_Toolbox
 						toolTip.SetToolTip(activationLabel, activationHint);
 						toolTip.SetToolTip(activationIcon, activationHint);
 						activationLabel.Visible = true;
-						activationIcon.Image = ImageResources.ResourceBitmap08;
+						activationIcon.Image = ImageResources.Bitmap08;
 						activationLabel.Text = Module.bm<string>(3822190981u);
 					}
 					else
 					{
 						LoadingOverlay.ProgressValue = 40;
 						LoadingOverlay.StatusText = Module.bq<string>(605359816u);
-						LoadingOverlay.StatusSuffix = Module.bo<string>(2252908093u);
+						LoadingOverlay.TitleSuffix = Module.bo<string>(2252908093u);
 						Application.DoEvents();
 						activationIcon.Image = null;
 
@@ -425,13 +425,13 @@ namespace Windows_Repair_Toolbox
 				}
 			}
 
-			if (!MainForm.StopRequested)
+			if (!CountdownForm.IsCountdownActive)
 			{
 				try
 				{
 					LoadingOverlay.ProgressValue = 45;
 					LoadingOverlay.StatusText = Module.bn<string>(1807024201u);
-					LoadingOverlay.StatusSuffix = Module.bn<string>(2964672566u);
+					LoadingOverlay.TitleSuffix = Module.bn<string>(2964672566u);
 				}
 				catch (Exception)
 				{
@@ -446,13 +446,13 @@ namespace Windows_Repair_Toolbox
 				InitializeWorkerThree();
 			}
 
-			if (!MainForm.StopRequested)
+			if (!CountdownForm.IsCountdownActive)
 			{
 				try
 				{
 					LoadingOverlay.ProgressValue = 50;
 					LoadingOverlay.StatusText = Module.bm<string>(699417755u);
-					LoadingOverlay.StatusSuffix = Module.bo<string>(3423998696u);
+					LoadingOverlay.TitleSuffix = Module.bo<string>(3423998696u);
 					Application.DoEvents();
 					// Every DirectShow video input device name is added to the combo box, and
 					// index 0 is selected as each is added, so the first device ends up selected.
@@ -470,13 +470,13 @@ namespace Windows_Repair_Toolbox
 				}
 			}
 
-			if (!MainForm.StopRequested)
+			if (!CountdownForm.IsCountdownActive)
 			{
 				try
 				{
 					LoadingOverlay.ProgressValue = 55;
 					LoadingOverlay.StatusText = Module.bn<string>(2376017275u);
-					LoadingOverlay.StatusSuffix = Module.bq<string>(2141791340u);
+					LoadingOverlay.TitleSuffix = Module.bq<string>(2141791340u);
 					Application.DoEvents();
 					// The next three steps share one pattern: when the checked property is
 					// present, a prefix is joined to a property value and stored in a hardware
@@ -515,13 +515,13 @@ namespace Windows_Repair_Toolbox
 				}
 			}
 
-			if (!MainForm.StopRequested)
+			if (!CountdownForm.IsCountdownActive)
 			{
 				try
 				{
 					LoadingOverlay.ProgressValue = 60;
 					LoadingOverlay.StatusText = Module.bp<string>(3314070018u);
-					LoadingOverlay.StatusSuffix = Module.bp<string>(1778519882u);
+					LoadingOverlay.TitleSuffix = Module.bp<string>(1778519882u);
 					Application.DoEvents();
 					// Same pattern as the previous step, writing hardwareInfo2.
 					ManagementObjectSearcher searcher = new ManagementObjectSearcher(Module.bo<string>(1031087065u), Module.bp<string>(2668892473u));
@@ -554,13 +554,13 @@ namespace Windows_Repair_Toolbox
 				}
 			}
 
-			if (!MainForm.StopRequested)
+			if (!CountdownForm.IsCountdownActive)
 			{
 				try
 				{
 					LoadingOverlay.ProgressValue = 65;
 					LoadingOverlay.StatusText = Module.bn<string>(3232125894u);
-					LoadingOverlay.StatusSuffix = Module.bo<string>(3689540059u);
+					LoadingOverlay.TitleSuffix = Module.bo<string>(3689540059u);
 					Application.DoEvents();
 					// This step uses a different WMI scope from the two before it, and writes
 					// hardwareInfo3.
@@ -594,13 +594,13 @@ namespace Windows_Repair_Toolbox
 				}
 			}
 
-			if (!MainForm.StopRequested)
+			if (!CountdownForm.IsCountdownActive)
 			{
 				try
 				{
 					LoadingOverlay.ProgressValue = 70;
 					LoadingOverlay.StatusText = Module.bo<string>(514932941u);
-					LoadingOverlay.StatusSuffix = Module.bn<string>(1933323790u);
+					LoadingOverlay.TitleSuffix = Module.bn<string>(1933323790u);
 					Application.DoEvents();
 					// One searcher serves three passes. Each Get call runs the query again, and
 					// each pass fills one field: biosName, biosVersion and biosDate.
@@ -679,13 +679,13 @@ namespace Windows_Repair_Toolbox
 				}
 			}
 
-			if (!MainForm.StopRequested)
+			if (!CountdownForm.IsCountdownActive)
 			{
 				try
 				{
 					LoadingOverlay.ProgressValue = 75;
 					LoadingOverlay.StatusText = Module.bn<string>(3689243580u);
-					LoadingOverlay.StatusSuffix = Module.bn<string>(4024869744u);
+					LoadingOverlay.TitleSuffix = Module.bn<string>(4024869744u);
 					// The OS label starts from the WMI value plus one suffix, and the suffix is
 					// swapped for another when the OS is not 64-bit.
 					statusLabel2.Text = QueryWmiProperty() + Module.bo<string>(3934208201u);
@@ -753,13 +753,13 @@ namespace Windows_Repair_Toolbox
 				}
 			}
 
-			if (!MainForm.StopRequested)
+			if (!CountdownForm.IsCountdownActive)
 			{
 				try
 				{
 					LoadingOverlay.ProgressValue = 80;
 					LoadingOverlay.StatusText = Module.bq<string>(2442267901u);
-					LoadingOverlay.StatusSuffix = Module.bm<string>(2210206311u);
+					LoadingOverlay.TitleSuffix = Module.bm<string>(2210206311u);
 					Application.DoEvents();
 					// The timestamp comes from GetRegistryTimestamp for this machine's name and is
 					// shown as a short date plus a fixed suffix.
@@ -772,13 +772,13 @@ namespace Windows_Repair_Toolbox
 				}
 			}
 
-			if (!MainForm.StopRequested)
+			if (!CountdownForm.IsCountdownActive)
 			{
 				try
 				{
 					LoadingOverlay.ProgressValue = 85;
 					LoadingOverlay.StatusText = Module.bn<string>(1519908656u);
-					LoadingOverlay.StatusSuffix = Module.bn<string>(1481014171u);
+					LoadingOverlay.TitleSuffix = Module.bn<string>(1481014171u);
 					Application.DoEvents();
 					// The first NextValue reading is thrown away. Counters that are computed from
 					// two samples return 0 on their first read, so only the second value is used
@@ -802,7 +802,7 @@ namespace Windows_Repair_Toolbox
 			{
 				LoadingOverlay.ProgressValue = 90;
 				LoadingOverlay.StatusText = Module.bo<string>(3324057528u);
-				LoadingOverlay.StatusSuffix = Module.bm<string>(2945483632u);
+				LoadingOverlay.TitleSuffix = Module.bm<string>(2945483632u);
 				Application.DoEvents();
 				// The image is copied into a new Bitmap and the source is disposed. A Bitmap
 				// loaded from a file keeps the file locked for its whole life, and the copy avoids
@@ -832,7 +832,7 @@ namespace Windows_Repair_Toolbox
 				LoadConfig(Module.bq<string>(790224884u));
 				if (targetPath2 != Module.bm<string>(3217979545u))
 				{
-					if (!MainForm.StopRequested)
+					if (!CountdownForm.IsCountdownActive)
 					{
 						Text = targetPath2;
 					}
@@ -845,7 +845,7 @@ namespace Windows_Repair_Toolbox
 					statusBox.Text = Text;
 					statusBox.ForeColor = Color.Black;
 				}
-				else if (!MainForm.StopRequested)
+				else if (!CountdownForm.IsCountdownActive)
 				{
 					Text = Module.bn<string>(3095780222u);
 				}
@@ -860,7 +860,7 @@ namespace Windows_Repair_Toolbox
 				// When loading this setting fails, the status box is greyed and both title texts
 				// fall back to fixed values, which differ between normal and stop mode.
 				statusBox.ForeColor = Color.LightGray;
-				if (MainForm.StopRequested)
+				if (CountdownForm.IsCountdownActive)
 				{
 					statusBox.Text = Module.bm<string>(2942609781u);
 					Text = Module.bp<string>(4008140720u);
@@ -920,7 +920,7 @@ namespace Windows_Repair_Toolbox
 			{
 				LoadingOverlay.ProgressValue = 95;
 				LoadingOverlay.StatusText = Module.bq<string>(1363476576u);
-				LoadingOverlay.StatusSuffix = Module.bo<string>(1966493509u);
+				LoadingOverlay.TitleSuffix = Module.bo<string>(1966493509u);
 				try
 				{
 					Application.DoEvents();
@@ -940,7 +940,7 @@ namespace Windows_Repair_Toolbox
 			{
 				LoadingOverlay.ProgressValue = 96;
 				LoadingOverlay.StatusText = Module.bm<string>(2218827864u);
-				LoadingOverlay.StatusSuffix = Module.bo<string>(573127667u);
+				LoadingOverlay.TitleSuffix = Module.bo<string>(573127667u);
 				try
 				{
 					Application.DoEvents();
@@ -956,7 +956,7 @@ namespace Windows_Repair_Toolbox
 
 			LoadingOverlay.ProgressValue = 97;
 			LoadingOverlay.StatusText = Module.bo<string>(2469238713u);
-			LoadingOverlay.StatusSuffix = Module.bn<string>(3280636513u);
+			LoadingOverlay.TitleSuffix = Module.bn<string>(3280636513u);
 			try
 			{
 				Application.DoEvents();
@@ -1174,7 +1174,7 @@ namespace Windows_Repair_Toolbox
 			{
 				LoadingOverlay.ProgressValue = 98;
 				LoadingOverlay.StatusText = Module.bq<string>(2817959947u);
-				LoadingOverlay.StatusSuffix = Module.bo<string>(3288255705u);
+				LoadingOverlay.TitleSuffix = Module.bo<string>(3288255705u);
 				Application.DoEvents();
 				DateTime now = DateTime.Now;
 				copyrightLabel.Text = Module.bm<string>(3288694559u) + now.Year.ToString();
@@ -1261,13 +1261,13 @@ namespace Windows_Repair_Toolbox
 				MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 			}
 
-			if (!MainForm.StopRequested)
+			if (!CountdownForm.IsCountdownActive)
 			{
 				try
 				{
 					LoadingOverlay.ProgressValue = 100;
 					LoadingOverlay.StatusText = Module.bq<string>(24219319u);
-					LoadingOverlay.StatusSuffix = Module.bp<string>(2586592862u);
+					LoadingOverlay.TitleSuffix = Module.bp<string>(2586592862u);
 					try
 					{
 						Application.DoEvents();
@@ -1345,4 +1345,3 @@ namespace Windows_Repair_Toolbox
 			}
 		}
 	}
-}
