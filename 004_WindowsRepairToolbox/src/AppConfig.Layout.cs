@@ -1,7 +1,11 @@
 /*
  * The toolbox window's constructor and layout. No designer file of this window survives: the
  * controls that its code uses and that no file declares are declared here, every control that the
- * code uses is created and named in InitializeComponent, placed plainly on the tabs of mainTabs,
+ * code uses is created and named in InitializeComponent and placed plainly: the buttons beside the
+ * tabs of mainTabs (the batch run clicks them whichever tab it shows, and a button clicks only
+ * while it can be seen), the panels that UpdatePageLayout moves on the first tab, the download's
+ * progress on the second, the notes editor on the third, the system readings and settings on the
+ * fourth,
  * and every handler of the window is wired there to the event its signature and name imply, the
  * load handler (OnFormLoad) to Load.
  *
@@ -147,6 +151,7 @@ public partial class AppConfig : Form
     private ToolStripButton positionButton;
     private ToolStripButton pasteImageButton;
     private ToolStripButton dateButton;
+    private FlowLayoutPanel toolsFlow;
     private FlowLayoutPanel downloadFlow;
     private FlowLayoutPanel progressFlow;
     private FlowLayoutPanel statusFlow;
@@ -274,11 +279,6 @@ public partial class AppConfig : Form
         this.cancelButton5 = new Button();
         this.ActionButton45 = new Button();
         this.linkLabel = new LinkLabel();
-        this.statusGroup = new GroupBox();
-        this.progressBar = new ProgressBar();
-        this.bytesLabel = new Label();
-        this.speedLabel = new Label();
-        this.percentLabel = new Label();
         this.stepLabel = new Label();
         this.mainPanel = new Panel();
         this.welcomePanel = new Panel();
@@ -289,7 +289,12 @@ public partial class AppConfig : Form
         this.progressPanel = new Panel();
         this.versionLabel = new Label();
         this.summaryPanel = new Panel();
+        this.statusGroup = new GroupBox();
         this.optionsGroup = new GroupBox();
+        this.progressBar = new ProgressBar();
+        this.bytesLabel = new Label();
+        this.speedLabel = new Label();
+        this.percentLabel = new Label();
         this.progressBar2 = new ProgressBar();
         this.bytesLabel2 = new Label();
         this.speedLabel2 = new Label();
@@ -384,6 +389,7 @@ public partial class AppConfig : Form
         this.deviceComboBox = new ComboBox();
         this.homepageLink = new LinkLabel();
         this.supportLink = new LinkLabel();
+        this.toolsFlow = new FlowLayoutPanel();
         this.downloadFlow = new FlowLayoutPanel();
         this.progressFlow = new FlowLayoutPanel();
         this.statusFlow = new FlowLayoutPanel();
@@ -411,6 +417,7 @@ public partial class AppConfig : Form
         this.statusGroup.SuspendLayout();
         this.optionsGroup.SuspendLayout();
         this.editorStrip.SuspendLayout();
+        this.toolsFlow.SuspendLayout();
         this.downloadFlow.SuspendLayout();
         this.progressFlow.SuspendLayout();
         this.statusFlow.SuspendLayout();
@@ -422,7 +429,7 @@ public partial class AppConfig : Form
         // 
         this.mainTabs.Dock = System.Windows.Forms.DockStyle.Fill;
         this.mainTabs.SelectedIndex = 0;
-        this.mainTabs.Size = new System.Drawing.Size(984, 661);
+        this.mainTabs.Size = new System.Drawing.Size(624, 661);
         this.mainTabs.TabIndex = 0;
         this.mainTabs.Name = "mainTabs";
         this.mainTabs.Controls.Add(this.downloadTab);
@@ -464,110 +471,127 @@ public partial class AppConfig : Form
         this.resultsPage.Name = "resultsPage";
         this.resultsPage.Controls.Add(this.resultsFlow);
         // 
+        // toolsFlow
+        // 
+        this.toolsFlow.Dock = System.Windows.Forms.DockStyle.Left;
+        this.toolsFlow.AutoScroll = true;
+        this.toolsFlow.Size = new System.Drawing.Size(360, 661);
+        this.toolsFlow.Name = "toolsFlow";
+        this.toolsFlow.Controls.Add(this.ActionButton01);
+        this.toolsFlow.Controls.Add(this.startButton3);
+        this.toolsFlow.Controls.Add(this.startButton4);
+        this.toolsFlow.Controls.Add(this.ActionButton04);
+        this.toolsFlow.Controls.Add(this.ActionButton05);
+        this.toolsFlow.Controls.Add(this.ActionButton06);
+        this.toolsFlow.Controls.Add(this.ActionButton07);
+        this.toolsFlow.Controls.Add(this.ActionButton08);
+        this.toolsFlow.Controls.Add(this.ActionButton09);
+        this.toolsFlow.Controls.Add(this.runButton);
+        this.toolsFlow.Controls.Add(this.ActionButton11);
+        this.toolsFlow.Controls.Add(this.ActionButton12);
+        this.toolsFlow.Controls.Add(this.ActionButton13);
+        this.toolsFlow.Controls.Add(this.ActionButton14);
+        this.toolsFlow.Controls.Add(this.ActionButton15);
+        this.toolsFlow.Controls.Add(this.ActionButton16);
+        this.toolsFlow.Controls.Add(this.ActionButton17);
+        this.toolsFlow.Controls.Add(this.ActionButton18);
+        this.toolsFlow.Controls.Add(this.ActionButton19);
+        this.toolsFlow.Controls.Add(this.ActionButton20);
+        this.toolsFlow.Controls.Add(this.ActionButton21);
+        this.toolsFlow.Controls.Add(this.ActionButton22);
+        this.toolsFlow.Controls.Add(this.ActionButton23);
+        this.toolsFlow.Controls.Add(this.ActionButton082);
+        this.toolsFlow.Controls.Add(this.ActionButton25);
+        this.toolsFlow.Controls.Add(this.ActionButton26);
+        this.toolsFlow.Controls.Add(this.ActionButton272);
+        this.toolsFlow.Controls.Add(this.ActionButton28);
+        this.toolsFlow.Controls.Add(this.ActionButton292);
+        this.toolsFlow.Controls.Add(this.startButton6);
+        this.toolsFlow.Controls.Add(this.closeButton5);
+        this.toolsFlow.Controls.Add(this.ActionButton32);
+        this.toolsFlow.Controls.Add(this.ActionButton33);
+        this.toolsFlow.Controls.Add(this.ActionButton34);
+        this.toolsFlow.Controls.Add(this.ActionButton35);
+        this.toolsFlow.Controls.Add(this.ActionButton36);
+        this.toolsFlow.Controls.Add(this.downloadButton2);
+        this.toolsFlow.Controls.Add(this.ActionButton382);
+        this.toolsFlow.Controls.Add(this.ActionButton39);
+        this.toolsFlow.Controls.Add(this.startButton10);
+        this.toolsFlow.Controls.Add(this.ActionButton41);
+        this.toolsFlow.Controls.Add(this.ActionButton422);
+        this.toolsFlow.Controls.Add(this.ActionButton43);
+        this.toolsFlow.Controls.Add(this.cancelButton4);
+        this.toolsFlow.Controls.Add(this.startButton);
+        this.toolsFlow.Controls.Add(this.cancelButton6);
+        this.toolsFlow.Controls.Add(this.closeButton3);
+        this.toolsFlow.Controls.Add(this.cancelButton10);
+        this.toolsFlow.Controls.Add(this.ActionButton49);
+        this.toolsFlow.Controls.Add(this.retryButton3);
+        this.toolsFlow.Controls.Add(this.cancelButton9);
+        this.toolsFlow.Controls.Add(this.cancelButton);
+        this.toolsFlow.Controls.Add(this.retryButton2);
+        this.toolsFlow.Controls.Add(this.closeButton4);
+        this.toolsFlow.Controls.Add(this.startButton11);
+        this.toolsFlow.Controls.Add(this.cancelButton14);
+        this.toolsFlow.Controls.Add(this.ActionButton142);
+        this.toolsFlow.Controls.Add(this.ActionButton202);
+        this.toolsFlow.Controls.Add(this.closeButton2);
+        this.toolsFlow.Controls.Add(this.startButton8);
+        this.toolsFlow.Controls.Add(this.startButton9);
+        this.toolsFlow.Controls.Add(this.openButton);
+        this.toolsFlow.Controls.Add(this.closeButton);
+        this.toolsFlow.Controls.Add(this.retryButton);
+        this.toolsFlow.Controls.Add(this.ActionButton062);
+        this.toolsFlow.Controls.Add(this.cancelButton13);
+        this.toolsFlow.Controls.Add(this.closeButton7);
+        this.toolsFlow.Controls.Add(this.ActionButton052);
+        this.toolsFlow.Controls.Add(this.ActionButton112);
+        this.toolsFlow.Controls.Add(this.ActionButton162);
+        this.toolsFlow.Controls.Add(this.ActionButton252);
+        this.toolsFlow.Controls.Add(this.ActionButton37);
+        this.toolsFlow.Controls.Add(this.ActionButton38);
+        this.toolsFlow.Controls.Add(this.ActionButton42);
+        this.toolsFlow.Controls.Add(this.ActionButton47);
+        this.toolsFlow.Controls.Add(this.actionButton);
+        this.toolsFlow.Controls.Add(this.cancelButton2);
+        this.toolsFlow.Controls.Add(this.cancelButton3);
+        this.toolsFlow.Controls.Add(this.cancelButton7);
+        this.toolsFlow.Controls.Add(this.cancelButton8);
+        this.toolsFlow.Controls.Add(this.cancelButton11);
+        this.toolsFlow.Controls.Add(this.cancelButton12);
+        this.toolsFlow.Controls.Add(this.cancelButton15);
+        this.toolsFlow.Controls.Add(this.closeButton6);
+        this.toolsFlow.Controls.Add(this.downloadButton);
+        this.toolsFlow.Controls.Add(this.installButton);
+        this.toolsFlow.Controls.Add(this.startButton2);
+        this.toolsFlow.Controls.Add(this.startButton5);
+        this.toolsFlow.Controls.Add(this.NextButton);
+        this.toolsFlow.Controls.Add(this.ExitButton);
+        this.toolsFlow.Controls.Add(this.RemoveButton);
+        this.toolsFlow.Controls.Add(this.AddButton);
+        this.toolsFlow.Controls.Add(this.DeleteButton);
+        this.toolsFlow.Controls.Add(this.FirstOptionButton);
+        this.toolsFlow.Controls.Add(this.HelpButton);
+        this.toolsFlow.Controls.Add(this.startButton7);
+        this.toolsFlow.Controls.Add(this.cancelButton5);
+        this.toolsFlow.Controls.Add(this.ActionButton45);
+        this.toolsFlow.Controls.Add(this.linkLabel);
+        // 
         // downloadFlow
         // 
         this.downloadFlow.Dock = System.Windows.Forms.DockStyle.Fill;
         this.downloadFlow.AutoScroll = true;
         this.downloadFlow.Name = "downloadFlow";
-        this.downloadFlow.Controls.Add(this.ActionButton01);
-        this.downloadFlow.Controls.Add(this.startButton3);
-        this.downloadFlow.Controls.Add(this.startButton4);
-        this.downloadFlow.Controls.Add(this.ActionButton04);
-        this.downloadFlow.Controls.Add(this.ActionButton05);
-        this.downloadFlow.Controls.Add(this.ActionButton06);
-        this.downloadFlow.Controls.Add(this.ActionButton07);
-        this.downloadFlow.Controls.Add(this.ActionButton08);
-        this.downloadFlow.Controls.Add(this.ActionButton09);
-        this.downloadFlow.Controls.Add(this.runButton);
-        this.downloadFlow.Controls.Add(this.ActionButton11);
-        this.downloadFlow.Controls.Add(this.ActionButton12);
-        this.downloadFlow.Controls.Add(this.ActionButton13);
-        this.downloadFlow.Controls.Add(this.ActionButton14);
-        this.downloadFlow.Controls.Add(this.ActionButton15);
-        this.downloadFlow.Controls.Add(this.ActionButton16);
-        this.downloadFlow.Controls.Add(this.ActionButton17);
-        this.downloadFlow.Controls.Add(this.ActionButton18);
-        this.downloadFlow.Controls.Add(this.ActionButton19);
-        this.downloadFlow.Controls.Add(this.ActionButton20);
-        this.downloadFlow.Controls.Add(this.ActionButton21);
-        this.downloadFlow.Controls.Add(this.ActionButton22);
-        this.downloadFlow.Controls.Add(this.ActionButton23);
-        this.downloadFlow.Controls.Add(this.ActionButton082);
-        this.downloadFlow.Controls.Add(this.ActionButton25);
-        this.downloadFlow.Controls.Add(this.ActionButton26);
-        this.downloadFlow.Controls.Add(this.ActionButton272);
-        this.downloadFlow.Controls.Add(this.ActionButton28);
-        this.downloadFlow.Controls.Add(this.ActionButton292);
-        this.downloadFlow.Controls.Add(this.startButton6);
-        this.downloadFlow.Controls.Add(this.closeButton5);
-        this.downloadFlow.Controls.Add(this.ActionButton32);
-        this.downloadFlow.Controls.Add(this.ActionButton33);
-        this.downloadFlow.Controls.Add(this.ActionButton34);
-        this.downloadFlow.Controls.Add(this.ActionButton35);
-        this.downloadFlow.Controls.Add(this.ActionButton36);
-        this.downloadFlow.Controls.Add(this.downloadButton2);
-        this.downloadFlow.Controls.Add(this.ActionButton382);
-        this.downloadFlow.Controls.Add(this.ActionButton39);
-        this.downloadFlow.Controls.Add(this.startButton10);
-        this.downloadFlow.Controls.Add(this.ActionButton41);
-        this.downloadFlow.Controls.Add(this.ActionButton422);
-        this.downloadFlow.Controls.Add(this.ActionButton43);
-        this.downloadFlow.Controls.Add(this.cancelButton4);
-        this.downloadFlow.Controls.Add(this.startButton);
-        this.downloadFlow.Controls.Add(this.cancelButton6);
-        this.downloadFlow.Controls.Add(this.closeButton3);
-        this.downloadFlow.Controls.Add(this.cancelButton10);
-        this.downloadFlow.Controls.Add(this.ActionButton49);
-        this.downloadFlow.Controls.Add(this.retryButton3);
-        this.downloadFlow.Controls.Add(this.cancelButton9);
-        this.downloadFlow.Controls.Add(this.cancelButton);
-        this.downloadFlow.Controls.Add(this.retryButton2);
-        this.downloadFlow.Controls.Add(this.closeButton4);
-        this.downloadFlow.Controls.Add(this.startButton11);
-        this.downloadFlow.Controls.Add(this.cancelButton14);
-        this.downloadFlow.Controls.Add(this.ActionButton142);
-        this.downloadFlow.Controls.Add(this.ActionButton202);
-        this.downloadFlow.Controls.Add(this.closeButton2);
-        this.downloadFlow.Controls.Add(this.startButton8);
-        this.downloadFlow.Controls.Add(this.startButton9);
-        this.downloadFlow.Controls.Add(this.openButton);
-        this.downloadFlow.Controls.Add(this.closeButton);
-        this.downloadFlow.Controls.Add(this.retryButton);
-        this.downloadFlow.Controls.Add(this.ActionButton062);
-        this.downloadFlow.Controls.Add(this.cancelButton13);
-        this.downloadFlow.Controls.Add(this.closeButton7);
-        this.downloadFlow.Controls.Add(this.ActionButton052);
-        this.downloadFlow.Controls.Add(this.ActionButton112);
-        this.downloadFlow.Controls.Add(this.ActionButton162);
-        this.downloadFlow.Controls.Add(this.ActionButton252);
-        this.downloadFlow.Controls.Add(this.ActionButton37);
-        this.downloadFlow.Controls.Add(this.ActionButton38);
-        this.downloadFlow.Controls.Add(this.ActionButton42);
-        this.downloadFlow.Controls.Add(this.ActionButton47);
-        this.downloadFlow.Controls.Add(this.actionButton);
-        this.downloadFlow.Controls.Add(this.cancelButton2);
-        this.downloadFlow.Controls.Add(this.cancelButton3);
-        this.downloadFlow.Controls.Add(this.cancelButton7);
-        this.downloadFlow.Controls.Add(this.cancelButton8);
-        this.downloadFlow.Controls.Add(this.cancelButton11);
-        this.downloadFlow.Controls.Add(this.cancelButton12);
-        this.downloadFlow.Controls.Add(this.cancelButton15);
-        this.downloadFlow.Controls.Add(this.closeButton6);
-        this.downloadFlow.Controls.Add(this.downloadButton);
-        this.downloadFlow.Controls.Add(this.installButton);
-        this.downloadFlow.Controls.Add(this.startButton2);
-        this.downloadFlow.Controls.Add(this.startButton5);
-        this.downloadFlow.Controls.Add(this.NextButton);
-        this.downloadFlow.Controls.Add(this.ExitButton);
-        this.downloadFlow.Controls.Add(this.RemoveButton);
-        this.downloadFlow.Controls.Add(this.AddButton);
-        this.downloadFlow.Controls.Add(this.DeleteButton);
-        this.downloadFlow.Controls.Add(this.FirstOptionButton);
-        this.downloadFlow.Controls.Add(this.HelpButton);
-        this.downloadFlow.Controls.Add(this.startButton7);
-        this.downloadFlow.Controls.Add(this.cancelButton5);
-        this.downloadFlow.Controls.Add(this.ActionButton45);
-        this.downloadFlow.Controls.Add(this.linkLabel);
+        this.downloadFlow.Controls.Add(this.stepLabel);
+        this.downloadFlow.Controls.Add(this.mainPanel);
+        this.downloadFlow.Controls.Add(this.welcomePanel);
+        this.downloadFlow.Controls.Add(this.checkPanel);
+        this.downloadFlow.Controls.Add(this.installPanel);
+        this.downloadFlow.Controls.Add(this.finishPanel);
+        this.downloadFlow.Controls.Add(this.errorPanel);
+        this.downloadFlow.Controls.Add(this.progressPanel);
+        this.downloadFlow.Controls.Add(this.versionLabel);
+        this.downloadFlow.Controls.Add(this.summaryPanel);
         // 
         // progressFlow
         // 
@@ -575,21 +599,11 @@ public partial class AppConfig : Form
         this.progressFlow.AutoScroll = true;
         this.progressFlow.Name = "progressFlow";
         this.progressFlow.Controls.Add(this.statusGroup);
+        this.progressFlow.Controls.Add(this.optionsGroup);
         this.progressFlow.Controls.Add(this.progressBar);
         this.progressFlow.Controls.Add(this.bytesLabel);
         this.progressFlow.Controls.Add(this.speedLabel);
         this.progressFlow.Controls.Add(this.percentLabel);
-        this.progressFlow.Controls.Add(this.stepLabel);
-        this.progressFlow.Controls.Add(this.mainPanel);
-        this.progressFlow.Controls.Add(this.welcomePanel);
-        this.progressFlow.Controls.Add(this.checkPanel);
-        this.progressFlow.Controls.Add(this.installPanel);
-        this.progressFlow.Controls.Add(this.finishPanel);
-        this.progressFlow.Controls.Add(this.errorPanel);
-        this.progressFlow.Controls.Add(this.progressPanel);
-        this.progressFlow.Controls.Add(this.versionLabel);
-        this.progressFlow.Controls.Add(this.summaryPanel);
-        this.progressFlow.Controls.Add(this.optionsGroup);
         // 
         // statusFlow
         // 
@@ -1465,29 +1479,6 @@ public partial class AppConfig : Form
         this.linkLabel.Name = "linkLabel";
         this.linkLabel.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.OnLinkClicked);
         // 
-        // progressBar
-        // 
-        this.progressBar.Size = new System.Drawing.Size(200, 20);
-        this.progressBar.Name = "progressBar";
-        // 
-        // bytesLabel
-        // 
-        this.bytesLabel.Text = "bytesLabel";
-        this.bytesLabel.AutoSize = true;
-        this.bytesLabel.Name = "bytesLabel";
-        // 
-        // speedLabel
-        // 
-        this.speedLabel.Text = "speedLabel";
-        this.speedLabel.AutoSize = true;
-        this.speedLabel.Name = "speedLabel";
-        // 
-        // percentLabel
-        // 
-        this.percentLabel.Text = "percentLabel";
-        this.percentLabel.AutoSize = true;
-        this.percentLabel.Name = "percentLabel";
-        // 
         // stepLabel
         // 
         this.stepLabel.Text = "stepLabel";
@@ -1539,6 +1530,29 @@ public partial class AppConfig : Form
         // 
         this.summaryPanel.Size = new System.Drawing.Size(10, 10);
         this.summaryPanel.Name = "summaryPanel";
+        // 
+        // progressBar
+        // 
+        this.progressBar.Size = new System.Drawing.Size(200, 20);
+        this.progressBar.Name = "progressBar";
+        // 
+        // bytesLabel
+        // 
+        this.bytesLabel.Text = "bytesLabel";
+        this.bytesLabel.AutoSize = true;
+        this.bytesLabel.Name = "bytesLabel";
+        // 
+        // speedLabel
+        // 
+        this.speedLabel.Text = "speedLabel";
+        this.speedLabel.AutoSize = true;
+        this.speedLabel.Name = "speedLabel";
+        // 
+        // percentLabel
+        // 
+        this.percentLabel.Text = "percentLabel";
+        this.percentLabel.AutoSize = true;
+        this.percentLabel.Name = "percentLabel";
         // 
         // progressBar2
         // 
@@ -2142,6 +2156,7 @@ public partial class AppConfig : Form
         this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
         this.ClientSize = new System.Drawing.Size(984, 661);
         this.Controls.Add(this.mainTabs);
+        this.Controls.Add(this.toolsFlow);
         this.Name = "AppConfig";
         this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
         this.Load += new System.EventHandler(this.OnFormLoad);
@@ -2161,6 +2176,8 @@ public partial class AppConfig : Form
         this.optionsGroup.ResumeLayout(false);
         this.editorStrip.ResumeLayout(false);
         this.editorStrip.PerformLayout();
+        this.toolsFlow.ResumeLayout(false);
+        this.toolsFlow.PerformLayout();
         this.downloadFlow.ResumeLayout(false);
         this.downloadFlow.PerformLayout();
         this.progressFlow.ResumeLayout(false);

@@ -39,6 +39,18 @@ namespace Toolbox.Tests
 
         public void Put(string path, string content) => Put(path, Encoding.UTF8.GetBytes(content));
 
+        private readonly ConcurrentDictionary<string, bool> truncated = new ConcurrentDictionary<string, bool>();
+
+        /// <summary>
+        /// Serves the bytes as a download cut short: the announced length is twice theirs, and the
+        /// connection is cut after them.
+        /// </summary>
+        public void PutTruncated(string path, byte[] content)
+        {
+            Put(path, content);
+            truncated["/" + path.TrimStart('/')] = true;
+        }
+
         /// <summary>A zip archive made of the given entries (name → text).</summary>
         public static byte[] Zip(IDictionary<string, string> entries)
         {
@@ -78,11 +90,18 @@ namespace Toolbox.Tests
                     byte[] body;
                     if (files.TryGetValue(path, out body))
                     {
-                        context.Response.ContentLength64 = body.Length;
+                        bool cut = truncated.ContainsKey(path) && context.Request.HttpMethod != "HEAD";
+                        context.Response.ContentLength64 = cut ? 2 * body.Length : body.Length;
                         context.Response.Headers["Last-Modified"] = LastModified.ToString("R");
                         if (context.Request.HttpMethod != "HEAD")
                         {
                             context.Response.OutputStream.Write(body, 0, body.Length);
+                        }
+                        if (cut)
+                        {
+                            context.Response.OutputStream.Flush();
+                            context.Response.Abort();
+                            continue;
                         }
                     }
                     else
