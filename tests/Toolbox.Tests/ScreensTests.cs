@@ -39,32 +39,55 @@ namespace Toolbox.Tests
                     File.Delete(path);
                 }
             }
+            foreach (Form form in Ui.OpenForms)
+            {
+                form.Dispose();
+            }
             Repo.WriteStrings(new Dictionary<uint, string>());
             Environment.SetEnvironmentVariable("STUBS_LOG", null);
         }
 
         /// <summary>
-        /// Answers the folder and file dialogs (Mono's CommonDialog window) as given, and message
-        /// boxes with OK. A file dialog answered OK opens the file name it was given, through its
-        /// Open button.
+        /// The toolbox window AppConfig, opened as the agreement window opens it (new, shown), once
+        /// its load has ended; what the load shows on this machine is answered and not kept.
         /// </summary>
-        private static Ui.Dialogs CommonDialogs(DialogResult answer) =>
+        private static AppConfig OpenToolbox()
+        {
+            var window = new AppConfig();
+            using (new Ui.Dialogs(DialogResult.OK))
+            {
+                window.Show();
+                Assert.True(Ui.PumpUntil(() => window.Visible));
+                Ui.Pump(1000);
+            }
+            return window;
+        }
+
+        /// <summary>
+        /// Answers the folder and file dialogs (Mono's CommonDialog window) as given, and message
+        /// boxes with OK. Answered OK, a folder dialog chooses the path given; a file dialog opens
+        /// it (else the file name it was given), through its Open button.
+        /// </summary>
+        private static Ui.Dialogs CommonDialogs(DialogResult answer, string path = null) =>
             new Ui.Dialogs(text => DialogResult.OK, modal =>
             {
                 if (modal.GetType().FullName != "System.Windows.Forms.CommonDialog+DialogForm")
                 {
                     return;
                 }
-                if (answer == DialogResult.OK && Ui.Field<CommonDialog>(modal, "owner") is FileDialog file)
+                var dialog = Ui.Field<CommonDialog>(modal, "owner");
+                if (answer == DialogResult.OK && dialog is FileDialog file)
                 {
                     Func<string, object> field = name => typeof(FileDialog).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(file);
-                    ((ComboBox)field("fileNameComboBox")).Text = file.FileName;
+                    ((ComboBox)field("fileNameComboBox")).Text = path ?? file.FileName;
                     ((Button)field("openSaveButton")).PerformClick();
+                    return;
                 }
-                else
+                if (answer == DialogResult.OK && dialog is FolderBrowserDialog folder && path != null)
                 {
-                    modal.DialogResult = answer;
+                    folder.SelectedPath = path;
                 }
+                modal.DialogResult = answer;
             });
 
         /// <summary>Raises a control's event as the mouse or keyboard does, through its On... method.</summary>
@@ -87,8 +110,9 @@ namespace Toolbox.Tests
             }
         }
 
-        // Backup (AppConfig.47 ShowAbout: new BackupForm().ShowDialog()): the tool folder is copied
-        // to a temporary folder, then the data folder and that copy are zipped into the chosen folder.
+        // Backup (the toolbox's ActionButton16, AppConfig.47 ShowAbout: new BackupForm().ShowDialog()):
+        // the tool folder is copied to a temporary folder, then the data folder and that copy are
+        // zipped into the chosen folder.
         [Fact]
         public void BackupZipsTheDataIntoTheChosenFolder()
         {
@@ -108,22 +132,20 @@ namespace Toolbox.Tests
             });
             made.Add(Path.Combine(Repo.ProgramDir, "screens-tool-copy"));
 
+            Button backup = Ui.Field<Button>(OpenToolbox(), "ActionButton16");
+
             // Cancelling the folder choice closes the window and writes nothing.
-            var form = new BackupForm();
-            Ui.Field<FolderBrowserDialog>(form, "folderBrowserDialog1").SelectedPath = target;
             using (var dialogs = CommonDialogs(DialogResult.Cancel))
             {
-                form.ShowDialog();
+                backup.PerformClick();
                 Assert.Empty(dialogs.Messages);
             }
             Assert.Empty(Directory.GetFileSystemEntries(target));
             Assert.False(Directory.Exists(Path.Combine(Repo.ProgramDir, "screens-tool-copy")));
 
-            form = new BackupForm();
-            Ui.Field<FolderBrowserDialog>(form, "folderBrowserDialog1").SelectedPath = target;
-            using (var dialogs = CommonDialogs(DialogResult.OK))
+            using (var dialogs = CommonDialogs(DialogResult.OK, target))
             {
-                form.ShowDialog();
+                backup.PerformClick();
                 Assert.Contains(dialogs.Messages, text => text.Contains(target));
             }
             Assert.Equal(new[] { "settings.xml", "sub/log.txt", "tool.ini" }, ZipEntries(Path.Combine(target, "backup.zip")));
@@ -236,12 +258,11 @@ namespace Toolbox.Tests
         {
             public string[] Open(string zip)
             {
-                // AppConfig.47 ShowOptions: new HelpForm().ShowDialog().
-                var form = new HelpForm();
-                Ui.Field<OpenFileDialog>(form, "openFileDialog").FileName = zip;
-                using (var dialogs = CommonDialogs(DialogResult.OK))
+                // The toolbox's ActionButton17, AppConfig.47 ShowOptions: new HelpForm().ShowDialog().
+                Button restore = Ui.Field<Button>(OpenToolbox(), "ActionButton17");
+                using (var dialogs = CommonDialogs(DialogResult.OK, zip))
                 {
-                    form.ShowDialog();
+                    restore.PerformClick();
                     return dialogs.Messages.ToArray();
                 }
             }
@@ -306,10 +327,10 @@ namespace Toolbox.Tests
             Assert.Equal(new[] { "Theme=dark", "Added=1" }, kept);
         }
     
-        // Input dialog (AppConfig.47 ExportData opens it as InputDialog while the password file
-        // still holds the no-password marker, and unticks its option when the dialog's box comes
-        // back empty): closing before the password is set twice leaves the box empty; typing it
-        // twice writes its hash into the password file and keeps the answer.
+        // Input dialog (ticking the toolbox's backupCheck runs AppConfig.47 ExportData, which opens
+        // InputDialog while the password file still holds the no-password marker, and unticks the
+        // option when the dialog's box comes back empty): closing before the password is typed twice
+        // unticks it; typing it twice writes its hash into the password file and keeps it ticked.
         [Fact]
         public void InputDialogAnswersEmptyUntilThePasswordIsSet()
         {
@@ -318,11 +339,15 @@ namespace Toolbox.Tests
             File.WriteAllText(passwordFile, "no password\n");
             Repo.WriteStrings(new Dictionary<uint, string>
             {
-                [3565257387u] = "/screens-password.txt", [3111441230u] = "/screens-password.txt", [3400505314u] = "no password",
+                // The password file as ExportData, the dialog and the start's Program.Main name it,
+                // and its no-password marker.
+                [3887488982u] = "/screens-password.txt", [3120268611u] = "/screens-password.txt",
+                [3565257387u] = "/screens-password.txt", [3111441230u] = "/screens-password.txt",
+                [1335968844u] = "no password", [85311065u] = "no password", [3400505314u] = "no password",
             });
+            CheckBox option = Ui.Field<CheckBox>(OpenToolbox(), "backupCheck");
 
-            // As ExportData: new InputDialog(), CenterParent, modal; "" unticks the option.
-            string Answer(params string[] typed)
+            bool Answer(params string[] typed)
             {
                 using (var dialogs = new Ui.Dialogs(text => DialogResult.OK, modal =>
                 {
@@ -338,17 +363,15 @@ namespace Toolbox.Tests
                     }
                 }))
                 {
-                    var dialog = new InputDialog();
-                    dialog.StartPosition = FormStartPosition.CenterParent;
-                    dialog.ShowDialog();
+                    option.Checked = true;
                     Assert.Empty(dialogs.Messages);
-                    return dialog.inputTextBox.Text;
+                    return option.Checked;
                 }
             }
 
-            Assert.Equal("", Answer("secret"));
+            Assert.False(Answer("secret"));
             Assert.Equal("no password", File.ReadAllLines(passwordFile)[0]);
-            Assert.Equal("secret", Answer("secret", "secret"));
+            Assert.True(Answer("secret", "secret"));
             Assert.True(PasswordHasher.Verify("secret", File.ReadAllLines(passwordFile)[0]));
         }
     }
