@@ -69,7 +69,7 @@ public partial class DownloadForm : Form
 				BackgroundWorker backgroundWorker = CreateBackgroundWorker();
 				AddDoWorkHandler(backgroundWorker, RunExtraction);
 				AddRunWorkerCompletedHandler(backgroundWorker, OnVerifyCompleted);
-				StartWorker(backgroundWorker);
+				RunWorkerAsync(backgroundWorker);
 				return;
 			}
 
@@ -100,7 +100,7 @@ public partial class DownloadForm : Form
 			{
 				SetControlEnabled(closeButton4, true);
 				SetControlText(messageLabel, "");
-				logText = JoinThree(logText, Module.br<string>(2921867563u), GetNewLine());
+				logText = ConcatThreeStrings(logText, Module.br<string>(2921867563u), GetNewLine());
 				ClickButton(DonateButton);
 			}
 			else
@@ -122,7 +122,7 @@ public partial class DownloadForm : Form
 			if (isBusy)
 			{
 				SetControlEnabled(closeButton4, true);
-				logText = JoinThree(logText, Module.bp<string>(4196457632u), GetNewLine());
+				logText = ConcatThreeStrings(logText, Module.bp<string>(4196457632u), GetNewLine());
 				ClickButton(DonateButton);
 			}
 			else

@@ -8,7 +8,7 @@ public partial class DownloadForm : Form
     {
         try
         {
-            if (HasWebClient())
+            if (IsDownloading())
             {
                 ShowMessageBox(Module.bn<string>(1509011126u), Module.br<string>(2177511638u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                 return;
@@ -27,7 +27,7 @@ public partial class DownloadForm : Form
                     ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 }
             }
-            ReadServerConfig(Module.bo<string>(1910406242u));
+            LoadGlobalSetting(Module.bo<string>(1910406242u));
             while (true)
             {
                 if (isBusy && StringEquals(installPath, Module.bq<string>(2301097349u)))
@@ -38,7 +38,7 @@ public partial class DownloadForm : Form
                 SetControlEnabled(DonateButton, false);
                 if (!Is64BitSystem())
                 {
-                    LoadConfiguration(Module.br<string>(2171771536u));
+                    LoadConfig(Module.br<string>(2171771536u));
                     if (!DirectoryExists(ConcatStrings(GetStartupPath(), Module.bq<string>(1732322604u))))
                     {
                         CreateDirectory(ConcatStrings(GetStartupPath(), Module.br<string>(1582539883u)));
@@ -55,7 +55,7 @@ public partial class DownloadForm : Form
                             SetControlEnabled(DonateButton, true);
                             if (!isBusy)
                             {
-                                LaunchProcess(ConcatStrings(GetStartupPath(), Module.bn<string>(1539672177u)), Module.bp<string>(3118972841u));
+                                LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(1539672177u)), Module.bp<string>(3118972841u));
                             }
                             else
                             {
@@ -70,11 +70,11 @@ public partial class DownloadForm : Form
                         }
                         else
                         {
-                            DialogResult answer = ShowMessageBox(ConcatFour(Module.br<string>(3698382211u), GetNewLine(), GetNewLine(), Module.bp<string>(1618207943u)), Module.bo<string>(2326882239u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+                            DialogResult answer = ShowMessageBox(ConcatFourStrings(Module.br<string>(3698382211u), GetNewLine(), GetNewLine(), Module.bp<string>(1618207943u)), Module.bo<string>(2326882239u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
                             if (answer == DialogResult.No)
                             {
                                 SetControlEnabled(DonateButton, true);
-                                LaunchProcess(ConcatStrings(GetStartupPath(), Module.bq<string>(1732322604u)), Module.bq<string>(4082067611u));
+                                LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bq<string>(1732322604u)), Module.bq<string>(4082067611u));
                                 return;
                             }
                             if (answer != DialogResult.Yes)
@@ -89,7 +89,7 @@ public partial class DownloadForm : Form
                 }
                 else
                 {
-                    LoadConfiguration(Module.br<string>(3377900546u));
+                    LoadConfig(Module.br<string>(3377900546u));
                     if (!DirectoryExists(ConcatStrings(GetStartupPath(), Module.bo<string>(3317895492u))))
                     {
                         CreateDirectory(ConcatStrings(GetStartupPath(), Module.bp<string>(3422943456u)));
@@ -106,7 +106,7 @@ public partial class DownloadForm : Form
                             SetControlEnabled(DonateButton, true);
                             if (!isBusy)
                             {
-                                LaunchProcess(ConcatStrings(GetStartupPath(), Module.br<string>(1582539883u)), Module.br<string>(1448094130u));
+                                LaunchInstaller(ConcatStrings(GetStartupPath(), Module.br<string>(1582539883u)), Module.br<string>(1448094130u));
                             }
                             else
                             {
@@ -121,11 +121,11 @@ public partial class DownloadForm : Form
                         }
                         else
                         {
-                            DialogResult answer = ShowMessageBox(ConcatFour(Module.bo<string>(1492723116u), GetNewLine(), GetNewLine(), Module.bp<string>(1618207943u)), Module.bo<string>(2326882239u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+                            DialogResult answer = ShowMessageBox(ConcatFourStrings(Module.bo<string>(1492723116u), GetNewLine(), GetNewLine(), Module.bp<string>(1618207943u)), Module.bo<string>(2326882239u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
                             if (answer == DialogResult.No)
                             {
                                 SetControlEnabled(DonateButton, true);
-                                LaunchProcess(ConcatStrings(GetStartupPath(), Module.bq<string>(1732322604u)), Module.br<string>(1448094130u));
+                                LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bq<string>(1732322604u)), Module.br<string>(1448094130u));
                                 return;
                             }
                             if (answer == DialogResult.Yes)
@@ -141,41 +141,41 @@ public partial class DownloadForm : Form
             }
             if (!Is64BitSystem())
             {
-                LoadConfiguration(Module.br<string>(2171771536u));
-                if (!TryDownloadFile(downloadUrl2))
+                LoadConfig(Module.br<string>(2171771536u));
+                if (!TryFetchContent(downloadUrl2))
                 {
                     if (!isBusy)
                     {
-                        ShowMessageBoxFull(ConcatFour(Module.bo<string>(3030942162u), GetNewLine(), GetNewLine(), Module.bq<string>(3121632706u)), Module.bp<string>(561600378u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.bo<string>(1114857087u));
+                        ShowMessageBoxFull(ConcatFourStrings(Module.bo<string>(3030942162u), GetNewLine(), GetNewLine(), Module.bq<string>(3121632706u)), Module.bp<string>(561600378u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.bo<string>(1114857087u));
                         SetControlEnabled(DonateButton, true);
                         return;
                     }
                     SetControlEnabled(DonateButton, true);
-                    logText = JoinThree(logText, Module.bq<string>(1995573137u), GetNewLine());
+                    logText = ConcatThreeStrings(logText, Module.bq<string>(1995573137u), GetNewLine());
                     ClickButton(WikiButton);
                     return;
                 }
             }
             else
             {
-                LoadConfiguration(Module.br<string>(3377900546u));
-                if (!TryDownloadFile(downloadUrl2))
+                LoadConfig(Module.br<string>(3377900546u));
+                if (!TryFetchContent(downloadUrl2))
                 {
                     if (!isBusy)
                     {
-                        ShowMessageBoxFull(ConcatFour(Module.bq<string>(2878832694u), GetNewLine(), GetNewLine(), Module.bn<string>(413447571u)), Module.bo<string>(4080762198u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.bo<string>(1114857087u));
+                        ShowMessageBoxFull(ConcatFourStrings(Module.bq<string>(2878832694u), GetNewLine(), GetNewLine(), Module.bn<string>(413447571u)), Module.bo<string>(4080762198u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.bo<string>(1114857087u));
                         SetControlEnabled(DonateButton, true);
                         return;
                     }
                     SetControlEnabled(DonateButton, true);
-                    logText = JoinThree(logText, Module.bp<string>(620115747u), GetNewLine());
+                    logText = ConcatThreeStrings(logText, Module.bp<string>(620115747u), GetNewLine());
                     ClickButton(WikiButton);
                     return;
                 }
             }
             if (!Is64BitSystem())
             {
-                LoadConfiguration(Module.bn<string>(187275454u));
+                LoadConfig(Module.bn<string>(187275454u));
                 WebClient client = CreateWebClient();
                 webClient = client;
                 using (client)
@@ -188,7 +188,7 @@ public partial class DownloadForm : Form
             }
             else
             {
-                LoadConfiguration(Module.bp<string>(3072243935u));
+                LoadConfig(Module.bp<string>(3072243935u));
                 WebClient client = CreateWebClient();
                 webClient = client;
                 using (client)
@@ -210,7 +210,7 @@ public partial class DownloadForm : Form
             else
             {
                 SetControlEnabled(DonateButton, true);
-                logText = JoinThree(logText, Module.bp<string>(620115747u), GetNewLine());
+                logText = ConcatThreeStrings(logText, Module.bp<string>(620115747u), GetNewLine());
                 ClickButton(WikiButton);
             }
             SetControlEnabled(DonateButton, true);

@@ -8,36 +8,6 @@ using System.Windows.Forms;
 
 public partial class DownloadForm : Form
 {
-    private bool isBusy;
-
-    private bool isPaused;
-    private long totalBytes;
-
-    private WebClient webClient;
-
-    public static string installPath;
-
-    private int charIndex;
-    private bool isRetryPending;
-    private Label statusLabel;
-
-    private Label speedLabel2;
-    private Label percentLabel2;
-    private ProgressBar progressBar2;
-    private Label statusLabel2;
-
-    private Button WikiButton;
-
-    private Button ActionButton;
-    private Label messageLabel;
-
-    private Button cancelButton7;
-
-    private Stopwatch downloadTimer = new Stopwatch();
-
-    private string downloadUrl2;
-
-    private string logText;
 
     private void OnDownloadCompleted6(object sender, AsyncCompletedEventArgs e)
     {
@@ -47,7 +17,7 @@ public partial class DownloadForm : Form
             this.webClient = null;
             if (e.Cancelled)
             {
-                if (!this.IsInternetAvailable())
+                if (!IsInternetAvailable())
                 {
                     MessageBox.Show(Module.bq<string>(1107038985u), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                     if (File.Exists(Application.StartupPath + Module.bp<string>(2478833374u)))
@@ -66,7 +36,7 @@ public partial class DownloadForm : Form
                     this.WikiButton.Enabled = true;
                     return;
                 }
-                if (this.IsInternetAvailable())
+                if (IsInternetAvailable())
                 {
                     MessageBox.Show(Module.bo<string>(3133709899u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                     if (File.Exists(Application.StartupPath + Module.bo<string>(881359554u)))
@@ -164,7 +134,7 @@ public partial class DownloadForm : Form
         DialogResult dialogResult;
         try
         {
-            if (!this.HasWebClient())
+            if (!this.IsDownloading())
             {
                 this.PollSensorsIfDue();
             }
@@ -186,14 +156,14 @@ public partial class DownloadForm : Form
                     MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 }
             }
-            this.ReadServerConfig(Module.bo<string>(849884234u));
+            LoadGlobalSetting(Module.bo<string>(849884234u));
             if (this.isBusy && DownloadForm.installPath == Module.bp<string>(4186484471u))
             {
                 this.cancelButton7.PerformClick();
                 return;
             }
             this.ActionButton.Enabled = false;
-            this.LoadConfiguration(Module.bq<string>(2918793005u));
+            this.LoadConfig(Module.bq<string>(2918793005u));
             bool startDownload = true;
             if (Directory.Exists(Application.StartupPath + Module.bo<string>(2888933861u)))
             {
@@ -239,7 +209,7 @@ public partial class DownloadForm : Form
                 this.ActionButton.Enabled = true;
                 if (!this.isBusy)
                 {
-                    this.LaunchProcess(Application.StartupPath + Module.br<string>(2715153132u), Module.bo<string>(4291072125u));
+                    this.LaunchInstaller(Application.StartupPath + Module.br<string>(2715153132u), Module.bo<string>(4291072125u));
                 }
                 else
                 {
@@ -248,7 +218,7 @@ public partial class DownloadForm : Form
                 return;
             }
 
-            if (!this.TryDownloadFile(this.downloadUrl2))
+            if (!TryFetchContent(this.downloadUrl2))
             {
                 if (!this.isBusy)
                 {
@@ -266,7 +236,7 @@ public partial class DownloadForm : Form
 
             using (this.webClient = new WebClient())
             {
-                this.webClient.DownloadFileCompleted += this.OnDownloadFileCompleted;
+                this.webClient.DownloadFileCompleted += this.OnDownloadCompleted7;
                 this.webClient.DownloadProgressChanged += this.OnDownloadProgressChanged8;
                 this.downloadTimer.Start();
                 this.webClient.DownloadFileAsync(new Uri(this.downloadUrl2), Application.StartupPath + Module.bo<string>(4139568981u));

@@ -10,71 +10,71 @@ public partial class DownloadForm : Form
     try
     {
       this.webClient = null;
-      this.ResetStopwatch(this.downloadTimer);
-      this.SetProgressValue(this.progressBar2, 0);
-      this.SetControlEnabled(this.cancelButton7, true);
-      if (this.IsCancelled(e) && !this.IsInternetAvailable())
+      ResetStopwatch(this.downloadTimer);
+      SetProgressValue(this.progressBar2, 0);
+      SetControlEnabled(this.cancelButton7, true);
+      if (IsCancelled(e) && !IsInternetAvailable())
       {
-        this.ShowMessageBox(Module.br<string>(3236609126U), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-        if (this.FileExists(this.ConcatStrings(this.GetStartupPath(), Module.br<string>(1544570299U))))
-          this.DeleteFile(this.ConcatStrings(this.GetStartupPath(), Module.bo<string>(1485588468U)));
+        ShowMessageBox(Module.br<string>(3236609126U), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+        if (FileExists(ConcatStrings(GetStartupPath(), Module.br<string>(1544570299U))))
+          DeleteFile(ConcatStrings(GetStartupPath(), Module.bo<string>(1485588468U)));
         if (this.isBusy)
           this.ShowIdleState();
       }
-      else if (this.IsCancelled(e) && this.IsInternetAvailable())
+      else if (IsCancelled(e) && IsInternetAvailable())
       {
-        this.ShowMessageBox(Module.bn<string>(3275971376U), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
-        if (this.FileExists(this.ConcatStrings(this.GetStartupPath(), Module.bp<string>(3557224816U))))
-          this.DeleteFile(this.ConcatStrings(this.GetStartupPath(), Module.bq<string>(3822719036U)));
+        ShowMessageBox(Module.bn<string>(3275971376U), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+        if (FileExists(ConcatStrings(GetStartupPath(), Module.bp<string>(3557224816U))))
+          DeleteFile(ConcatStrings(GetStartupPath(), Module.bq<string>(3822719036U)));
         if (this.isBusy)
           this.ShowIdleState();
       }
-      this.SetControlText(this.statusLabel, Module.bp<string>(2680720866U));
-      this.SetControlText(this.speedLabel2, Module.bq<string>(1867163510U));
-      this.SetControlText(this.percentLabel2, Module.bp<string>(1649964981U));
-      this.SetControlText(this.messageLabel, "");
-      if (this.IsCancelled(e))
+      SetControlText(this.statusLabel, Module.bp<string>(2680720866U));
+      SetControlText(this.speedLabel2, Module.bq<string>(1867163510U));
+      SetControlText(this.percentLabel2, Module.bp<string>(1649964981U));
+      SetControlText(this.messageLabel, "");
+      if (IsCancelled(e))
         return;
-      if (this.GetFileLength(this.CreateFileInfo(this.ConcatStrings(this.GetStartupPath(), Module.bo<string>(1485588468U)))) == this.totalBytes)
+      if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bo<string>(1485588468U)))) == this.totalBytes)
       {
-        this.SetControlEnabled(this.cancelButton7, true);
+        SetControlEnabled(this.cancelButton7, true);
         if (!this.isBusy)
-          this.LaunchProcess(this.ConcatStrings(this.GetStartupPath(), Module.bp<string>(486741038U)), Module.bp<string>(3447888485U));
+          this.LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bp<string>(486741038U)), Module.bp<string>(3447888485U));
         else
-          this.ClickButton(this.startButton7);
+          ClickButton(this.startButton7);
       }
       else if (this.retryCount4 < 2)
       {
         ++this.retryCount4;
-        if (this.DirectoryExists(this.ConcatStrings(this.GetStartupPath(), Module.bp<string>(486741038U))))
-          this.DeleteDirectory(this.ConcatStrings(this.GetStartupPath(), Module.bo<string>(1448762162U)), true);
-        this.SetControlText(this.messageLabel, Module.bn<string>(3141692037U));
-        this.SetControlEnabled(this.cancelButton7, true);
-        this.ClickButton(this.cancelButton7);
-        this.SetControlEnabled(this.cancelButton7, false);
+        if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bp<string>(486741038U))))
+          DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bo<string>(1448762162U)), true);
+        SetControlText(this.messageLabel, Module.bn<string>(3141692037U));
+        SetControlEnabled(this.cancelButton7, true);
+        ClickButton(this.cancelButton7);
+        SetControlEnabled(this.cancelButton7, false);
       }
       else
       {
-        if (this.DirectoryExists(this.ConcatStrings(this.GetStartupPath(), Module.bn<string>(2932062159U))))
-          this.DeleteDirectory(this.ConcatStrings(this.GetStartupPath(), Module.bp<string>(486741038U)), true);
+        if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bn<string>(2932062159U))))
+          DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bp<string>(486741038U)), true);
         if (!this.isBusy)
         {
-          this.ShowMessageBox(Module.bn<string>(995374915U), Module.bo<string>(4080762198U), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+          ShowMessageBox(Module.bn<string>(995374915U), Module.bo<string>(4080762198U), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
         }
         else
         {
-          this.SetControlEnabled(this.cancelButton7, true);
-          this.SetControlText(this.messageLabel, "");
-          this.logText = this.JoinThree(this.logText, Module.bq<string>(1220056733U), this.GetNewLine());
-          this.ClickButton(this.startButton7);
+          SetControlEnabled(this.cancelButton7, true);
+          SetControlText(this.messageLabel, "");
+          this.logText = ConcatThreeStrings(this.logText, Module.bq<string>(1220056733U), GetNewLine());
+          ClickButton(this.startButton7);
         }
         this.retryCount4 = 0;
-        this.SetProgressValue(this.progressBar2, 0);
-        this.SetControlEnabled(this.cancelButton7, true);
-        this.SetControlText(this.statusLabel, Module.br<string>(3798316593U));
-        this.SetControlText(this.speedLabel2, Module.bq<string>(1867163510U));
-        this.SetControlText(this.percentLabel2, Module.bo<string>(4093824365U));
-        this.SetControlText(this.messageLabel, "");
+        SetProgressValue(this.progressBar2, 0);
+        SetControlEnabled(this.cancelButton7, true);
+        SetControlText(this.statusLabel, Module.br<string>(3798316593U));
+        SetControlText(this.speedLabel2, Module.bq<string>(1867163510U));
+        SetControlText(this.percentLabel2, Module.bo<string>(4093824365U));
+        SetControlText(this.messageLabel, "");
       }
     }
     catch (Exception ex)
@@ -82,17 +82,17 @@ public partial class DownloadForm : Form
       this.webClient = null;
       if (this.isBusy)
       {
-        this.SetControlEnabled(this.cancelButton7, true);
-        this.logText = this.JoinThree(this.logText, Module.bo<string>(2471250735U), this.GetNewLine());
-        this.ClickButton(this.startButton7);
+        SetControlEnabled(this.cancelButton7, true);
+        this.logText = ConcatThreeStrings(this.logText, Module.bo<string>(2471250735U), GetNewLine());
+        ClickButton(this.startButton7);
       }
       else
       {
-        this.ShowMessageBox(this.GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+        ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
         this.retryCount4 = 0;
-        this.SetProgressValue(this.progressBar2, 0);
-        this.SetControlEnabled(this.cancelButton7, true);
-        this.SetControlText(this.statusLabel, Module.br<string>(3798316593U));
+        SetProgressValue(this.progressBar2, 0);
+        SetControlEnabled(this.cancelButton7, true);
+        SetControlText(this.statusLabel, Module.br<string>(3798316593U));
       }
     }
   }
@@ -101,16 +101,16 @@ public partial class DownloadForm : Form
   {
     try
     {
-      if (this.IsLegacyWindows())
+      if (IsWindowsXpOrLater())
       {
-        this.ShowMessageBox(Module.bo<string>(399518659U), Module.br<string>(2871312210U), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
+        ShowMessageBox(Module.bo<string>(399518659U), Module.br<string>(2871312210U), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
         return;
       }
-      this.StartProcessFromPath(Module.bp<string>(1917179851U));
+      StartProcessFromPath(Module.bp<string>(1917179851U));
     }
     catch (Exception ex)
     {
-      this.ShowMessageBox(this.GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+      ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
     }
   }
 
@@ -118,9 +118,9 @@ public partial class DownloadForm : Form
   {
     try
     {
-      if (this.HasWebClient())
+      if (this.IsDownloading())
       {
-        this.ShowMessageBox(Module.br<string>(30616152U), Module.bn<string>(1035428424U), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
+        ShowMessageBox(Module.br<string>(30616152U), Module.bn<string>(1035428424U), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
         return;
       }
       this.PollSensorsIfDue();
@@ -134,28 +134,28 @@ public partial class DownloadForm : Form
         }
         catch (Exception ex)
         {
-          this.ShowMessageBox(this.GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+          ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
         }
       }
-      this.ReadServerConfig(Module.br<string>(3830546075U));
-      if (this.isBusy && this.StringEquals(installPath, Module.bo<string>(3348794279U)))
+      LoadGlobalSetting(Module.br<string>(3830546075U));
+      if (this.isBusy && StringEquals(installPath, Module.bo<string>(3348794279U)))
       {
-        this.ClickButton(this.PortScanButton);
+        ClickButton(this.PortScanButton);
         return;
       }
-      if (this.IsLegacyWindows())
+      if (IsWindowsXpOrLater())
       {
         if (this.isBusy)
-          this.ClickButton(this.PortScanButton);
+          ClickButton(this.PortScanButton);
         else
-          this.ShowMessageBox(Module.bo<string>(2925760167U), Module.bn<string>(3052162436U), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
+          ShowMessageBox(Module.bo<string>(2925760167U), Module.bn<string>(3052162436U), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
         return;
       }
       this.VerifyAndDownload();
     }
     catch (Exception ex)
     {
-      this.ShowMessageBox(this.GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+      ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
     }
   }
 
@@ -163,14 +163,14 @@ public partial class DownloadForm : Form
   {
     try
     {
-      if (this.Is64BitSystem())
+      if (Is64BitSystem())
         this.StartDownload();
       else
         this.DownloadFile();
     }
     catch (Exception ex)
     {
-      this.ShowMessageBox(this.GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+      ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
     }
   }
 
@@ -178,78 +178,78 @@ public partial class DownloadForm : Form
   {
     try
     {
-      if (this.HasWebClient())
+      if (this.IsDownloading())
       {
-        this.ShowMessageBox(Module.bq<string>(4211849875U), Module.br<string>(2177511638U), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
+        ShowMessageBox(Module.bq<string>(4211849875U), Module.br<string>(2177511638U), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
         return;
       }
-      this.SetControlEnabled(this.startButton7, false);
-      this.LoadConfiguration(Module.br<string>(279863945U));
-      if (!this.DirectoryExists(this.ConcatStrings(this.GetStartupPath(), Module.bq<string>(3596683540U))))
+      SetControlEnabled(this.startButton7, false);
+      this.LoadConfig(Module.br<string>(279863945U));
+      if (!DirectoryExists(ConcatStrings(GetStartupPath(), Module.bq<string>(3596683540U))))
       {
-        this.CreateDirectory(this.ConcatStrings(this.GetStartupPath(), Module.bo<string>(2560379772U)));
+        CreateDirectory(ConcatStrings(GetStartupPath(), Module.bo<string>(2560379772U)));
       }
-      else if (this.FileExists(this.ConcatStrings(this.GetStartupPath(), Module.br<string>(3248089330U))))
+      else if (FileExists(ConcatStrings(GetStartupPath(), Module.br<string>(3248089330U))))
       {
-        if (!this.IsDownloadNeeded(this.ConcatStrings(this.GetStartupPath(), Module.bq<string>(967139437U)), this.downloadUrl2))
+        if (!this.IsDownloadNeeded(ConcatStrings(GetStartupPath(), Module.bq<string>(967139437U)), this.downloadUrl2))
         {
-          this.SetControlEnabled(this.startButton7, true);
+          SetControlEnabled(this.startButton7, true);
           if (this.isBusy)
-            this.ClickButton(this.PortScanButton);
+            ClickButton(this.PortScanButton);
           else
-            this.LaunchProcess(this.ConcatStrings(this.GetStartupPath(), Module.bn<string>(1306380404U)), Module.bp<string>(902302485U));
+            this.LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(1306380404U)), Module.bp<string>(902302485U));
           return;
         }
         if (!this.isBusy && !this.isPaused)
         {
-          DialogResult dialogResult = this.ShowMessageBox(this.ConcatFour(Module.br<string>(3698382211U), this.GetNewLine(), this.GetNewLine(), Module.br<string>(294802362U)), Module.bq<string>(1551306061U), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+          DialogResult dialogResult = ShowMessageBox(ConcatFourStrings(Module.br<string>(3698382211U), GetNewLine(), GetNewLine(), Module.br<string>(294802362U)), Module.bq<string>(1551306061U), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
           if (dialogResult == DialogResult.No)
           {
-            this.SetControlEnabled(this.startButton7, true);
-            this.LaunchProcess(this.ConcatStrings(this.GetStartupPath(), Module.bp<string>(683629823U)), Module.bn<string>(1721034306U));
+            SetControlEnabled(this.startButton7, true);
+            this.LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bp<string>(683629823U)), Module.bn<string>(1721034306U));
           }
           else if (dialogResult == DialogResult.Yes)
           {
-            this.DeleteDirectory(this.ConcatStrings(this.GetStartupPath(), Module.bq<string>(3596683540U)), true);
-            this.CreateDirectory(this.ConcatStrings(this.GetStartupPath(), Module.bn<string>(1638624361U)));
+            DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bq<string>(3596683540U)), true);
+            CreateDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(1638624361U)));
           }
           else
           {
-            this.SetControlEnabled(this.startButton7, true);
+            SetControlEnabled(this.startButton7, true);
           }
           return;
         }
-        this.DeleteDirectory(this.ConcatStrings(this.GetStartupPath(), Module.bn<string>(1638624361U)), true);
-        this.CreateDirectory(this.ConcatStrings(this.GetStartupPath(), Module.bo<string>(2560379772U)));
+        DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(1638624361U)), true);
+        CreateDirectory(ConcatStrings(GetStartupPath(), Module.bo<string>(2560379772U)));
       }
       else
       {
-        this.DeleteDirectory(this.ConcatStrings(this.GetStartupPath(), Module.bo<string>(2560379772U)), true);
-        this.CreateDirectory(this.ConcatStrings(this.GetStartupPath(), Module.br<string>(2112088627U)));
+        DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bo<string>(2560379772U)), true);
+        CreateDirectory(ConcatStrings(GetStartupPath(), Module.br<string>(2112088627U)));
       }
-      if (!this.TryDownloadFile(this.downloadUrl2))
+      if (!TryFetchContent(this.downloadUrl2))
       {
         if (this.isBusy)
         {
-          this.SetControlEnabled(this.startButton7, true);
-          this.logText = this.JoinThree(this.logText, Module.bn<string>(3636452957U), this.GetNewLine());
+          SetControlEnabled(this.startButton7, true);
+          this.logText = ConcatThreeStrings(this.logText, Module.bn<string>(3636452957U), GetNewLine());
         }
-        this.ShowMessageBoxFull(this.ConcatFour(Module.bq<string>(2878832694U), this.GetNewLine(), this.GetNewLine(), Module.bq<string>(3121632706U)), Module.bn<string>(2859014547U), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.br<string>(3415799371U));
-        this.SetControlEnabled(this.startButton7, true);
+        ShowMessageBoxFull(ConcatFourStrings(Module.bq<string>(2878832694U), GetNewLine(), GetNewLine(), Module.bq<string>(3121632706U)), Module.bn<string>(2859014547U), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.br<string>(3415799371U));
+        SetControlEnabled(this.startButton7, true);
         return;
       }
-      WebClient client = this.webClient = this.CreateWebClient();
+      WebClient client = this.webClient = CreateWebClient();
       try
       {
-        this.AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.HandleCompletion));
-        this.AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged10));
-        this.StartStopwatch(this.downloadTimer);
-        this.StartFileDownload(this.webClient, this.CreateUri(this.downloadUrl2), this.ConcatStrings(this.GetStartupPath(), Module.bn<string>(733875643U)));
+        AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnDownloadCompleted8));
+        AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged10));
+        StartStopwatch(this.downloadTimer);
+        StartFileDownload(this.webClient, CreateUri(this.downloadUrl2), ConcatStrings(GetStartupPath(), Module.bn<string>(733875643U)));
       }
       finally
       {
         if (client != null)
-          this.DisposeObject(client);
+          DisposeObject(client);
       }
     }
     catch (Exception ex)
@@ -257,21 +257,21 @@ public partial class DownloadForm : Form
       this.webClient = null;
       if (this.isBusy)
       {
-        this.SetControlEnabled(this.startButton7, true);
-        this.logText = this.JoinThree(this.logText, Module.bn<string>(3636452957U), this.GetNewLine());
-        this.ClickButton(this.PortScanButton);
+        SetControlEnabled(this.startButton7, true);
+        this.logText = ConcatThreeStrings(this.logText, Module.bn<string>(3636452957U), GetNewLine());
+        ClickButton(this.PortScanButton);
       }
       else
       {
-        this.ShowMessageBox(this.GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+        ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
       }
-      this.SetControlEnabled(this.startButton7, true);
+      SetControlEnabled(this.startButton7, true);
     }
   }
 
   private void OnDownloadProgressChanged10(object sender, DownloadProgressChangedEventArgs e)
   {
-    this.speedLabel2.Text = string.Format(Module.bo<string>(2275786637U), (this.GetBytesReceived(e) / 1024.0 / this.GetElapsed(this.downloadTimer).TotalSeconds).ToString(Module.br<string>(2346398003U)));
+    this.speedLabel2.Text = string.Format(Module.bo<string>(2275786637U), (GetBytesReceived(e) / 1024.0 / GetElapsed(this.downloadTimer).TotalSeconds).ToString(Module.br<string>(2346398003U)));
     this.progressBar2.Value = e.ProgressPercentage;
     this.percentLabel2.Text = e.ProgressPercentage.ToString() + Module.bq<string>(4287436633U);
     this.statusLabel.Text = string.Format(Module.bo<string>(1795729404U), (e.BytesReceived / 1024.0 / 1024.0).ToString(Module.bq<string>(640948751U)), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Module.bo<string>(2427289781U)));

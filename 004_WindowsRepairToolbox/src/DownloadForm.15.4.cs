@@ -62,7 +62,7 @@ public partial class DownloadForm : Form
 					BackgroundWorker worker = CreateBackgroundWorker();
 					AddDoWorkHandler(worker, HandlerCache.CachedDoWorkHandler06 ?? (HandlerCache.CachedDoWorkHandler06 = new DoWorkEventHandler(HandlerCache.Instance.ArchiveDirectories)));
 					AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnThirdTaskCompleted));
-					StartWorker(worker);
+					RunWorkerAsync(worker);
 				}
 				else if (retryCount5 < 2)
 				{
@@ -86,7 +86,7 @@ public partial class DownloadForm : Form
 					{
 						SetControlEnabled(startButton7, true);
 						SetControlText(messageLabel, "");
-						logText = JoinThree(logText, Module.bq<string>(3935736784u), GetNewLine());
+						logText = ConcatThreeStrings(logText, Module.bq<string>(3935736784u), GetNewLine());
 						ClickButton(PortScanButton);
 					}
 					else
@@ -109,7 +109,7 @@ public partial class DownloadForm : Form
 			if (isBusy)
 			{
 				SetControlEnabled(startButton7, true);
-				logText = JoinThree(logText, Module.bp<string>(2854477924u), GetNewLine());
+				logText = ConcatThreeStrings(logText, Module.bp<string>(2854477924u), GetNewLine());
 				ClickButton(PortScanButton);
 			}
 			else
@@ -130,7 +130,7 @@ public partial class DownloadForm : Form
 	{
 		try
 		{
-			if (HasWebClient())
+			if (IsDownloading())
 			{
 				ShowMessageBox(Module.bo<string>(1098804129u), Module.bn<string>(1035428424u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 				return;
@@ -149,24 +149,24 @@ public partial class DownloadForm : Form
 					ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 				}
 			}
-			ReadServerConfig(Module.bn<string>(2258242037u));
+			LoadGlobalSetting(Module.bn<string>(2258242037u));
 			if (isBusy && StringEquals(installPath, Module.bq<string>(2301097349u)))
 			{
 				ClickButton(startButton8);
 				return;
 			}
 			SetControlEnabled(PortScanButton, false);
-			LoadConfiguration(Module.br<string>(1218348532u));
+			LoadConfig(Module.br<string>(1218348532u));
 			if (!DirectoryExists(ConcatStrings(GetStartupPath(), Module.br<string>(1026572518u))))
 			{
 				CreateDirectory(ConcatStrings(GetStartupPath(), Module.bp<string>(3797681355u)));
 			}
-			else if (!FileExists(JoinThree(GetStartupPath(), Module.br<string>(2503733405u), fileName2)))
+			else if (!FileExists(ConcatThreeStrings(GetStartupPath(), Module.br<string>(2503733405u), fileName2)))
 			{
 				DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bq<string>(872042889u)), true);
 				CreateDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(967167416u)));
 			}
-			else if (IsDownloadNeeded(JoinThree(GetStartupPath(), Module.bn<string>(3704774215u), fileName2), downloadUrl2))
+			else if (IsDownloadNeeded(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(3704774215u), fileName2), downloadUrl2))
 			{
 				if (isBusy || isPaused)
 				{
@@ -175,11 +175,11 @@ public partial class DownloadForm : Form
 				}
 				else
 				{
-					DialogResult result = ShowMessageBox(ConcatFour(Module.bn<string>(2486717081u), GetNewLine(), GetNewLine(), Module.br<string>(294802362u)), Module.bq<string>(1551306061u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+					DialogResult result = ShowMessageBox(ConcatFourStrings(Module.bn<string>(2486717081u), GetNewLine(), GetNewLine(), Module.br<string>(294802362u)), Module.bq<string>(1551306061u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
 					if (result == DialogResult.No)
 					{
 						SetControlEnabled(PortScanButton, true);
-						LaunchProcess(ConcatStrings(GetStartupPath(), Module.bn<string>(967167416u)), fileName2);
+						LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(967167416u)), fileName2);
 						return;
 					}
 					if (result != DialogResult.Yes)
@@ -199,19 +199,19 @@ public partial class DownloadForm : Form
 					ClickButton(startButton8);
 					return;
 				}
-				LaunchProcess(ConcatStrings(GetStartupPath(), Module.br<string>(1026572518u)), fileName2);
+				LaunchInstaller(ConcatStrings(GetStartupPath(), Module.br<string>(1026572518u)), fileName2);
 				return;
 			}
-			if (!TryDownloadFile(downloadUrl2))
+			if (!TryFetchContent(downloadUrl2))
 			{
 				if (isBusy)
 				{
 					SetControlEnabled(PortScanButton, true);
-					logText = JoinThree(logText, Module.bn<string>(2825990319u), GetNewLine());
+					logText = ConcatThreeStrings(logText, Module.bn<string>(2825990319u), GetNewLine());
 					ClickButton(startButton8);
 					return;
 				}
-				ShowMessageBoxFull(ConcatFour(Module.bo<string>(3030942162u), GetNewLine(), GetNewLine(), Module.bp<string>(852853626u)), Module.bp<string>(561600378u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, 0, Module.bp<string>(824723192u));
+				ShowMessageBoxFull(ConcatFourStrings(Module.bo<string>(3030942162u), GetNewLine(), GetNewLine(), Module.bp<string>(852853626u)), Module.bp<string>(561600378u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, 0, Module.bp<string>(824723192u));
 				SetControlEnabled(PortScanButton, true);
 				return;
 			}
@@ -237,7 +237,7 @@ public partial class DownloadForm : Form
 			if (isBusy)
 			{
 				SetControlEnabled(PortScanButton, true);
-				logText = JoinThree(logText, Module.br<string>(1538830197u), GetNewLine());
+				logText = ConcatThreeStrings(logText, Module.br<string>(1538830197u), GetNewLine());
 				ClickButton(startButton8);
 			}
 			else

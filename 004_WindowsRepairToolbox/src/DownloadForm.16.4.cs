@@ -4,7 +4,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 	{
 		try
 		{
-			if (HasWebClient())
+			if (IsDownloading())
 			{
 				ShowMessageBox(Module.bn<string>(1509011126u), Module.bq<string>(3859934073u), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button1);
 				return;
@@ -23,7 +23,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 					ShowMessageBox(GetExceptionMessage(ex), "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1);
 				}
 			}
-			ReadServerConfig(Module.bn<string>(3966333737u));
+			LoadGlobalSetting(Module.bn<string>(3966333737u));
 			if (isBusy && StringEquals(installPath, Module.br<string>(1203480874u)))
 			{
 				ClickButton(stopButton);
@@ -32,7 +32,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 			SetControlEnabled(startButton8, false);
 			if (Is64BitSystem())
 			{
-				LoadConfiguration(Module.bq<string>(3513292866u));
+				LoadConfig(Module.bq<string>(3513292866u));
 				if (!DirectoryExists(ConcatStrings(GetStartupPath(), Module.br<string>(61669310u))))
 				{
 					CreateDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(88383520u)));
@@ -50,7 +50,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 						ClickButton(stopButton);
 						return;
 					}
-					LaunchProcess(ConcatStrings(GetStartupPath(), Module.br<string>(61669310u)), Module.bp<string>(1871357596u));
+					LaunchInstaller(ConcatStrings(GetStartupPath(), Module.br<string>(61669310u)), Module.bp<string>(1871357596u));
 					return;
 				}
 				else if (isBusy || isPaused)
@@ -60,11 +60,11 @@ public partial class DownloadForm : System.Windows.Forms.Form
 				}
 				else
 				{
-					System.Windows.Forms.DialogResult updateChoice = ShowMessageBox(ConcatFour(Module.bq<string>(3343766244u), GetNewLine(), GetNewLine(), Module.bo<string>(2175379095u)), Module.bq<string>(1551306061u), System.Windows.Forms.MessageBoxButtons.YesNoCancel, System.Windows.Forms.MessageBoxIcon.Question, System.Windows.Forms.MessageBoxDefaultButton.Button1);
+					System.Windows.Forms.DialogResult updateChoice = ShowMessageBox(ConcatFourStrings(Module.bq<string>(3343766244u), GetNewLine(), GetNewLine(), Module.bo<string>(2175379095u)), Module.bq<string>(1551306061u), System.Windows.Forms.MessageBoxButtons.YesNoCancel, System.Windows.Forms.MessageBoxIcon.Question, System.Windows.Forms.MessageBoxDefaultButton.Button1);
 					if (updateChoice == System.Windows.Forms.DialogResult.No)
 					{
 						SetControlEnabled(startButton8, true);
-						LaunchProcess(ConcatStrings(GetStartupPath(), Module.bo<string>(2383328827u)), Module.bq<string>(1426798392u));
+						LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bo<string>(2383328827u)), Module.bq<string>(1426798392u));
 						return;
 					}
 					if (updateChoice != System.Windows.Forms.DialogResult.Yes)
@@ -78,7 +78,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 			}
 			else
 			{
-				LoadConfiguration(Module.bn<string>(1473653846u));
+				LoadConfig(Module.bn<string>(1473653846u));
 				if (!DirectoryExists(ConcatStrings(GetStartupPath(), Module.bn<string>(88383520u))))
 				{
 					CreateDirectory(ConcatStrings(GetStartupPath(), Module.bo<string>(2383328827u)));
@@ -96,7 +96,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 						ClickButton(stopButton);
 						return;
 					}
-					LaunchProcess(ConcatStrings(GetStartupPath(), Module.bp<string>(2657589139u)), Module.br<string>(3636346654u));
+					LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bp<string>(2657589139u)), Module.br<string>(3636346654u));
 					return;
 				}
 				else if (isBusy || isPaused)
@@ -106,11 +106,11 @@ public partial class DownloadForm : System.Windows.Forms.Form
 				}
 				else
 				{
-					System.Windows.Forms.DialogResult reinstallChoice = ShowMessageBox(ConcatFour(Module.bq<string>(3343766244u), GetNewLine(), GetNewLine(), Module.bp<string>(1618207943u)), Module.br<string>(3624866450u), System.Windows.Forms.MessageBoxButtons.YesNoCancel, System.Windows.Forms.MessageBoxIcon.Question, System.Windows.Forms.MessageBoxDefaultButton.Button1);
+					System.Windows.Forms.DialogResult reinstallChoice = ShowMessageBox(ConcatFourStrings(Module.bq<string>(3343766244u), GetNewLine(), GetNewLine(), Module.bp<string>(1618207943u)), Module.br<string>(3624866450u), System.Windows.Forms.MessageBoxButtons.YesNoCancel, System.Windows.Forms.MessageBoxIcon.Question, System.Windows.Forms.MessageBoxDefaultButton.Button1);
 					if (reinstallChoice == System.Windows.Forms.DialogResult.No)
 					{
 						SetControlEnabled(startButton8, true);
-						LaunchProcess(ConcatStrings(GetStartupPath(), Module.bq<string>(61840769u)), Module.br<string>(3636346654u));
+						LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bq<string>(61840769u)), Module.br<string>(3636346654u));
 						return;
 					}
 					if (reinstallChoice != System.Windows.Forms.DialogResult.Yes)
@@ -124,34 +124,34 @@ public partial class DownloadForm : System.Windows.Forms.Form
 			}
 			if (!Is64BitSystem())
 			{
-				LoadConfiguration(Module.br<string>(1512411576u));
-				if (!TryDownloadFile(downloadUrl2))
+				LoadConfig(Module.br<string>(1512411576u));
+				if (!TryFetchContent(downloadUrl2))
 				{
 					if (isBusy)
 					{
 						SetControlEnabled(startButton8, true);
-						logText = JoinThree(logText, Module.bn<string>(2658716877u), GetNewLine());
+						logText = ConcatThreeStrings(logText, Module.bn<string>(2658716877u), GetNewLine());
 						ClickButton(stopButton);
 						return;
 					}
-					ShowMessageBoxFull(ConcatFour(Module.bp<string>(269881678u), GetNewLine(), GetNewLine(), Module.bp<string>(852853626u)), Module.bq<string>(2494976450u), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1, default(System.Windows.Forms.MessageBoxOptions), Module.bp<string>(668657955u));
+					ShowMessageBoxFull(ConcatFourStrings(Module.bp<string>(269881678u), GetNewLine(), GetNewLine(), Module.bp<string>(852853626u)), Module.bq<string>(2494976450u), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1, default(System.Windows.Forms.MessageBoxOptions), Module.bp<string>(668657955u));
 					SetControlEnabled(startButton8, true);
 					return;
 				}
 			}
 			else
 			{
-				LoadConfiguration(Module.br<string>(3951088217u));
-				if (!TryDownloadFile(downloadUrl2))
+				LoadConfig(Module.br<string>(3951088217u));
+				if (!TryFetchContent(downloadUrl2))
 				{
 					if (isBusy)
 					{
 						SetControlEnabled(startButton8, true);
-						logText = JoinThree(logText, Module.bp<string>(3276851380u), GetNewLine());
+						logText = ConcatThreeStrings(logText, Module.bp<string>(3276851380u), GetNewLine());
 						ClickButton(stopButton);
 						return;
 					}
-					ShowMessageBoxFull(ConcatFour(Module.br<string>(199502517u), GetNewLine(), GetNewLine(), Module.bp<string>(852853626u)), Module.bo<string>(4080762198u), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1, default(System.Windows.Forms.MessageBoxOptions), Module.bo<string>(326442580u));
+					ShowMessageBoxFull(ConcatFourStrings(Module.br<string>(199502517u), GetNewLine(), GetNewLine(), Module.bp<string>(852853626u)), Module.bo<string>(4080762198u), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1, default(System.Windows.Forms.MessageBoxOptions), Module.bo<string>(326442580u));
 					SetControlEnabled(startButton8, true);
 					return;
 				}
@@ -159,7 +159,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 			System.Net.WebClient client;
 			if (!Is64BitSystem())
 			{
-				LoadConfiguration(Module.bq<string>(2531034803u));
+				LoadConfig(Module.bq<string>(2531034803u));
 				webClient = client = CreateWebClient();
 				try
 				{
@@ -178,7 +178,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 			}
 			else
 			{
-				LoadConfiguration(Module.bn<string>(1996682515u));
+				LoadConfig(Module.bn<string>(1996682515u));
 				webClient = client = CreateWebClient();
 				try
 				{

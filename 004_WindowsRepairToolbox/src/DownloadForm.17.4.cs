@@ -23,15 +23,15 @@ public partial class DownloadForm : Form
 			{
 				if (!IsInternetAvailable())
 				{
-					ShowMessageBox(bp.bo<string>(1467175315u), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-					if (FileExists(ConcatStrings(GetStartupPath(), bp.bn<string>(3023894687u))))
+					ShowMessageBox(Module.bo<string>(1467175315u), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+					if (FileExists(ConcatStrings(GetStartupPath(), Module.bn<string>(3023894687u))))
 					{
-						DeleteFile(ConcatStrings(GetStartupPath(), bp.bn<string>(3023894687u)));
+						DeleteFile(ConcatStrings(GetStartupPath(), Module.bn<string>(3023894687u)));
 					}
 					SetProgressValue(progressBar2, 0);
-					SetControlText(statusLabel, bp.br<string>(3798316593u));
-					SetControlText(speedLabel2, bp.bq<string>(1867163510u));
-					SetControlText(percentLabel2, bp.bn<string>(2861317474u));
+					SetControlText(statusLabel, Module.br<string>(3798316593u));
+					SetControlText(speedLabel2, Module.bq<string>(1867163510u));
+					SetControlText(percentLabel2, Module.bn<string>(2861317474u));
 					SetControlText(messageLabel, "");
 					// Only when isBusy is set is the form returned to its idle state.
 					if (isBusy)
@@ -42,15 +42,15 @@ public partial class DownloadForm : Form
 				}
 				else if (IsInternetAvailable())
 				{
-					ShowMessageBox(bp.br<string>(2954026286u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
-					if (FileExists(ConcatStrings(GetStartupPath(), bp.bq<string>(3879227910u))))
+					ShowMessageBox(Module.br<string>(2954026286u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+					if (FileExists(ConcatStrings(GetStartupPath(), Module.bq<string>(3879227910u))))
 					{
-						DeleteFile(ConcatStrings(GetStartupPath(), bp.bn<string>(3023894687u)));
+						DeleteFile(ConcatStrings(GetStartupPath(), Module.bn<string>(3023894687u)));
 					}
 					SetProgressValue(progressBar2, 0);
-					SetControlText(statusLabel, bp.bo<string>(278914302u));
-					SetControlText(speedLabel2, bp.bn<string>(67114927u));
-					SetControlText(percentLabel2, bp.bp<string>(1649964981u));
+					SetControlText(statusLabel, Module.bo<string>(278914302u));
+					SetControlText(speedLabel2, Module.bn<string>(67114927u));
+					SetControlText(percentLabel2, Module.bp<string>(1649964981u));
 					SetControlText(messageLabel, "");
 					if (isBusy)
 					{
@@ -59,19 +59,19 @@ public partial class DownloadForm : Form
 					SetControlEnabled(startButton8, true);
 				}
 			}
-			else if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), bp.bp<string>(3058178718u)))) == totalBytes)
+			else if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bp<string>(3058178718u)))) == totalBytes)
 			{
 				// The status text is shown only when isBusy is off.
 				if (!isBusy)
 				{
-					SetControlText(statusLabel2, bp.bo<string>(3765270276u));
+					SetControlText(statusLabel2, Module.bo<string>(3765270276u));
 				}
 				// The worker gets its DoWork and RunWorkerCompleted handlers before StartWorker,
 				// so none of its events is missed.
 				BackgroundWorker backgroundWorker = CreateBackgroundWorker();
 				AddDoWorkHandler(backgroundWorker, new DoWorkEventHandler(RunBackgroundWork));
 				AddRunWorkerCompletedHandler(backgroundWorker, new RunWorkerCompletedEventHandler(OnLoadCompleted2));
-				StartWorker(backgroundWorker);
+				RunWorkerAsync(backgroundWorker);
 			}
 			else if (maxWidth < 2)
 			{
@@ -79,11 +79,11 @@ public partial class DownloadForm : Form
 				// it 2, so two retries are made. A third mismatch fails this test and falls
 				// through to the final failure branch.
 				maxWidth++;
-				if (DirectoryExists(ConcatStrings(GetStartupPath(), bp.bn<string>(88383520u))))
+				if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bn<string>(88383520u))))
 				{
-					DeleteDirectory(ConcatStrings(GetStartupPath(), bp.bn<string>(88383520u)), true);
+					DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(88383520u)), true);
 				}
-				SetControlText(messageLabel, bp.bp<string>(3839411554u));
+				SetControlText(messageLabel, Module.bp<string>(3839411554u));
 				SetControlEnabled(startButton8, true);
 				// The button is enabled only for this programmatic click, then disabled so it
 				// cannot be pressed again while the retry runs.
@@ -92,13 +92,13 @@ public partial class DownloadForm : Form
 			}
 			else
 			{
-				if (DirectoryExists(ConcatStrings(GetStartupPath(), bp.bq<string>(61840769u))))
+				if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bq<string>(61840769u))))
 				{
-					DeleteDirectory(ConcatStrings(GetStartupPath(), bp.bq<string>(61840769u)), true);
+					DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bq<string>(61840769u)), true);
 				}
 				if (!isBusy)
 				{
-					ShowMessageBox(bp.bn<string>(995374915u), bp.bp<string>(561600378u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+					ShowMessageBox(Module.bn<string>(995374915u), Module.bp<string>(561600378u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 				}
 				else
 				{
@@ -106,15 +106,15 @@ public partial class DownloadForm : Form
 					SetControlText(messageLabel, "");
 					// The failure line and a newline are appended to logText, and clicking
 					// stopButton ends the batch run.
-					logText = JoinThree(logText, bp.bq<string>(3291159328u), GetNewLine());
+					logText = ConcatThreeStrings(logText, Module.bq<string>(3291159328u), GetNewLine());
 					ClickButton(stopButton);
 				}
 				// Resetting the counter gives the next download its full two retries.
 				maxWidth = 0;
 				SetProgressValue(progressBar2, 0);
-				SetControlText(statusLabel, bp.bq<string>(124780922u));
-				SetControlText(speedLabel2, bp.bn<string>(67114927u));
-				SetControlText(percentLabel2, bp.br<string>(2712800484u));
+				SetControlText(statusLabel, Module.bq<string>(124780922u));
+				SetControlText(speedLabel2, Module.bn<string>(67114927u));
+				SetControlText(percentLabel2, Module.br<string>(2712800484u));
 				SetControlText(messageLabel, "");
 				SetControlEnabled(startButton8, true);
 			}
@@ -129,16 +129,16 @@ public partial class DownloadForm : Form
 				ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 				maxWidth = 0;
 				SetProgressValue(progressBar2, 0);
-				SetControlText(statusLabel, bp.bp<string>(2680720866u));
-				SetControlText(speedLabel2, bp.bn<string>(67114927u));
-				SetControlText(percentLabel2, bp.bn<string>(2861317474u));
+				SetControlText(statusLabel, Module.bp<string>(2680720866u));
+				SetControlText(speedLabel2, Module.bn<string>(67114927u));
+				SetControlText(percentLabel2, Module.bn<string>(2861317474u));
 				SetControlText(messageLabel, "");
 				SetControlEnabled(startButton8, true);
 			}
 			else
 			{
 				SetControlEnabled(startButton8, true);
-				logText = JoinThree(logText, bp.bn<string>(2658716877u), GetNewLine());
+				logText = ConcatThreeStrings(logText, Module.bn<string>(2658716877u), GetNewLine());
 				ClickButton(stopButton);
 			}
 		}

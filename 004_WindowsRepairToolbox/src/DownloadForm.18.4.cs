@@ -9,7 +9,7 @@ public partial class DownloadForm : Form
     {
         try
         {
-            if (HasWebClient())
+            if (IsDownloading())
             {
                 ShowMessageBox(Module.bq<string>(4211849875u), Module.bp<string>(915461051u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                 return;
@@ -31,7 +31,7 @@ public partial class DownloadForm : Form
                 }
             }
 
-            ReadServerConfig(Module.br<string>(1297675154u));
+            LoadGlobalSetting(Module.br<string>(1297675154u));
 
             if (isBusy && StringEquals(installPath, Module.bp<string>(4186484471u)))
             {
@@ -43,7 +43,7 @@ public partial class DownloadForm : Form
 
             if (!Is64BitSystem())
             {
-                LoadConfiguration(Module.br<string>(956585729u));
+                LoadConfig(Module.br<string>(956585729u));
 
                 if (!DirectoryExists(ConcatStrings(GetStartupPath(), Module.bn<string>(2251152506u))))
                 {
@@ -63,11 +63,11 @@ public partial class DownloadForm : Form
                     }
                     else
                     {
-                        DialogResult answer = ShowMessageBox(ConcatFour(Module.bo<string>(1492723116u), GetNewLine(), GetNewLine(), Module.bp<string>(1618207943u)), Module.bp<string>(743517295u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+                        DialogResult answer = ShowMessageBox(ConcatFourStrings(Module.bo<string>(1492723116u), GetNewLine(), GetNewLine(), Module.bp<string>(1618207943u)), Module.bp<string>(743517295u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
                         if (answer == DialogResult.No)
                         {
                             SetControlEnabled(stopButton, true);
-                            LaunchProcess(ConcatStrings(GetStartupPath(), Module.br<string>(3007005046u)), Module.bo<string>(4072474484u));
+                            LaunchInstaller(ConcatStrings(GetStartupPath(), Module.br<string>(3007005046u)), Module.bo<string>(4072474484u));
                             return;
                         }
 
@@ -90,13 +90,13 @@ public partial class DownloadForm : Form
                 else
                 {
                     SetControlEnabled(stopButton, true);
-                    LaunchProcess(ConcatStrings(GetStartupPath(), Module.bp<string>(1277947035u)), Module.bo<string>(4072474484u));
+                    LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bp<string>(1277947035u)), Module.bo<string>(4072474484u));
                     return;
                 }
             }
             else
             {
-                LoadConfiguration(Module.bq<string>(3653408367u));
+                LoadConfig(Module.bq<string>(3653408367u));
 
                 if (!DirectoryExists(ConcatStrings(GetStartupPath(), Module.bn<string>(2251152506u))))
                 {
@@ -116,11 +116,11 @@ public partial class DownloadForm : Form
                     }
                     else
                     {
-                        DialogResult answer = ShowMessageBox(ConcatFour(Module.bo<string>(1492723116u), GetNewLine(), GetNewLine(), Module.br<string>(294802362u)), Module.bn<string>(1084904516u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+                        DialogResult answer = ShowMessageBox(ConcatFourStrings(Module.bo<string>(1492723116u), GetNewLine(), GetNewLine(), Module.br<string>(294802362u)), Module.bn<string>(1084904516u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
                         if (answer == DialogResult.No)
                         {
                             SetControlEnabled(stopButton, true);
-                            LaunchProcess(ConcatStrings(GetStartupPath(), Module.bo<string>(1774379523u)), Module.br<string>(2162714739u));
+                            LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bo<string>(1774379523u)), Module.br<string>(2162714739u));
                             return;
                         }
 
@@ -143,25 +143,25 @@ public partial class DownloadForm : Form
                 else
                 {
                     SetControlEnabled(stopButton, true);
-                    LaunchProcess(ConcatStrings(GetStartupPath(), Module.bq<string>(2499094361u)), Module.bo<string>(2405939900u));
+                    LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bq<string>(2499094361u)), Module.bo<string>(2405939900u));
                     return;
                 }
             }
 
             if (Is64BitSystem())
             {
-                LoadConfiguration(Module.bn<string>(274562378u));
-                if (!TryDownloadFile(downloadUrl2))
+                LoadConfig(Module.bn<string>(274562378u));
+                if (!TryFetchContent(downloadUrl2))
                 {
                     if (isBusy)
                     {
                         SetControlEnabled(stopButton, true);
-                        logText = JoinThree(logText, Module.br<string>(1486134473u), GetNewLine());
+                        logText = ConcatThreeStrings(logText, Module.br<string>(1486134473u), GetNewLine());
                         ClickButton(LogOffButton);
                     }
                     else
                     {
-                        ShowMessageBoxFull(ConcatFour(Module.bp<string>(269881678u), GetNewLine(), GetNewLine(), Module.bn<string>(413447571u)), Module.bq<string>(2494976450u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, 0, Module.bq<string>(828612526u));
+                        ShowMessageBoxFull(ConcatFourStrings(Module.bp<string>(269881678u), GetNewLine(), GetNewLine(), Module.bn<string>(413447571u)), Module.bq<string>(2494976450u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, 0, Module.bq<string>(828612526u));
                         SetControlEnabled(stopButton, true);
                     }
 
@@ -170,18 +170,18 @@ public partial class DownloadForm : Form
             }
             else
             {
-                LoadConfiguration(Module.bq<string>(1516836298u));
-                if (!TryDownloadFile(downloadUrl2))
+                LoadConfig(Module.bq<string>(1516836298u));
+                if (!TryFetchContent(downloadUrl2))
                 {
                     if (isBusy)
                     {
                         SetControlEnabled(stopButton, true);
-                        logText = JoinThree(logText, Module.bn<string>(2802539299u), GetNewLine());
+                        logText = ConcatThreeStrings(logText, Module.bn<string>(2802539299u), GetNewLine());
                         ClickButton(LogOffButton);
                     }
                     else
                     {
-                        ShowMessageBoxFull(ConcatFour(Module.br<string>(199502517u), GetNewLine(), GetNewLine(), Module.br<string>(3021801945u)), Module.bn<string>(2859014547u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, 0, Module.br<string>(38779661u));
+                        ShowMessageBoxFull(ConcatFourStrings(Module.br<string>(199502517u), GetNewLine(), GetNewLine(), Module.br<string>(3021801945u)), Module.bn<string>(2859014547u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, 0, Module.br<string>(38779661u));
                         SetControlEnabled(stopButton, true);
                     }
 
@@ -192,7 +192,7 @@ public partial class DownloadForm : Form
             WebClient client;
             if (!Is64BitSystem())
             {
-                LoadConfiguration(Module.bp<string>(2090030258u));
+                LoadConfig(Module.bp<string>(2090030258u));
                 webClient = client = CreateWebClient();
                 try
                 {
@@ -211,7 +211,7 @@ public partial class DownloadForm : Form
             }
             else
             {
-                LoadConfiguration(Module.bp<string>(1933965021u));
+                LoadConfig(Module.bp<string>(1933965021u));
                 webClient = client = CreateWebClient();
                 try
                 {
@@ -235,7 +235,7 @@ public partial class DownloadForm : Form
             if (isBusy)
             {
                 SetControlEnabled(stopButton, true);
-                logText = JoinThree(logText, Module.bn<string>(2802539299u), GetNewLine());
+                logText = ConcatThreeStrings(logText, Module.bn<string>(2802539299u), GetNewLine());
                 ClickButton(LogOffButton);
             }
             else

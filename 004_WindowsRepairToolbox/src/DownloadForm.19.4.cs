@@ -10,109 +10,109 @@ public partial class DownloadForm : Form
 	{
 		try
 		{
-			this.ResetStopwatch(this.downloadTimer);
+			ResetStopwatch(this.downloadTimer);
 			this.webClient = null;
-			if (this.IsCancelled(e))
+			if (IsCancelled(e))
 			{
-				if (!this.IsInternetAvailable())
+				if (!IsInternetAvailable())
 				{
-					this.ShowMessageBox(Module.bo<string>(1467175315u), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-					if (this.FileExists(this.ConcatStrings(this.GetStartupPath(), Module.bp<string>(3199272087u))))
+					ShowMessageBox(Module.bo<string>(1467175315u), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+					if (FileExists(ConcatStrings(GetStartupPath(), Module.bp<string>(3199272087u))))
 					{
-						this.DeleteFile(this.ConcatStrings(this.GetStartupPath(), Module.br<string>(3489456650u)));
+						DeleteFile(ConcatStrings(GetStartupPath(), Module.br<string>(3489456650u)));
 					}
-					this.SetProgressValue(this.progressBar2, 0);
-					this.SetControlText(this.statusLabel, Module.bn<string>(2653990523u));
-					this.SetControlText(this.speedLabel2, Module.bp<string>(3118066190u));
-					this.SetControlText(this.percentLabel2, Module.bp<string>(1649964981u));
-					this.SetControlText(this.messageLabel, "");
+					SetProgressValue(this.progressBar2, 0);
+					SetControlText(this.statusLabel, Module.bn<string>(2653990523u));
+					SetControlText(this.speedLabel2, Module.bp<string>(3118066190u));
+					SetControlText(this.percentLabel2, Module.bp<string>(1649964981u));
+					SetControlText(this.messageLabel, "");
 					if (this.isBusy)
 					{
 						this.ShowIdleState();
 					}
-					this.SetControlEnabled(this.stopButton, true);
+					SetControlEnabled(this.stopButton, true);
 				}
-				else if (this.IsInternetAvailable())
+				else if (IsInternetAvailable())
 				{
-					this.ShowMessageBox(Module.br<string>(2954026286u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
-					if (this.FileExists(this.ConcatStrings(this.GetStartupPath(), Module.bo<string>(1823691463u))))
+					ShowMessageBox(Module.br<string>(2954026286u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+					if (FileExists(ConcatStrings(GetStartupPath(), Module.bo<string>(1823691463u))))
 					{
-						this.DeleteFile(this.ConcatStrings(this.GetStartupPath(), Module.bp<string>(3199272087u)));
+						DeleteFile(ConcatStrings(GetStartupPath(), Module.bp<string>(3199272087u)));
 					}
-					this.SetProgressValue(this.progressBar2, 0);
-					this.SetControlText(this.statusLabel, Module.bp<string>(2680720866u));
-					this.SetProgressValue(this.progressBar2, 0);
-					this.SetControlText(this.statusLabel, Module.bp<string>(2680720866u));
-					this.SetControlEnabled(this.stopButton, true);
+					SetProgressValue(this.progressBar2, 0);
+					SetControlText(this.statusLabel, Module.bp<string>(2680720866u));
+					SetProgressValue(this.progressBar2, 0);
+					SetControlText(this.statusLabel, Module.bp<string>(2680720866u));
+					SetControlEnabled(this.stopButton, true);
 				}
 				return;
 			}
-			if (this.GetFileLength(this.CreateFileInfo(this.ConcatStrings(this.GetStartupPath(), Module.bo<string>(1823691463u)))) != this.totalBytes)
+			if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bo<string>(1823691463u)))) != this.totalBytes)
 			{
 				if (this.maxHeight < 2)
 				{
 					this.maxHeight++;
-					if (this.DirectoryExists(this.ConcatStrings(this.GetStartupPath(), Module.br<string>(4138371212u))))
+					if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.br<string>(4138371212u))))
 					{
-						this.DeleteDirectory(this.ConcatStrings(this.GetStartupPath(), Module.bq<string>(2140531327u)), true);
+						DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bq<string>(2140531327u)), true);
 					}
-					this.SetControlText(this.messageLabel, Module.bq<string>(4141321759u));
-					this.SetControlEnabled(this.stopButton, true);
-					this.ClickButton(this.stopButton);
-					this.SetControlEnabled(this.stopButton, false);
+					SetControlText(this.messageLabel, Module.bq<string>(4141321759u));
+					SetControlEnabled(this.stopButton, true);
+					ClickButton(this.stopButton);
+					SetControlEnabled(this.stopButton, false);
 					return;
 				}
-				if (this.DirectoryExists(this.ConcatStrings(this.GetStartupPath(), Module.bn<string>(2251152506u))))
+				if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bn<string>(2251152506u))))
 				{
-					this.DeleteDirectory(this.ConcatStrings(this.GetStartupPath(), Module.bq<string>(2140531327u)), true);
+					DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bq<string>(2140531327u)), true);
 				}
 				if (!this.isBusy)
 				{
-					this.ShowMessageBox(Module.bq<string>(368737618u), Module.bo<string>(4080762198u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+					ShowMessageBox(Module.bq<string>(368737618u), Module.bo<string>(4080762198u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 				}
 				else
 				{
-					this.SetControlEnabled(this.stopButton, true);
-					this.SetControlText(this.messageLabel, "");
-					this.logText = this.JoinThree(this.logText, Module.br<string>(1486134473u), this.GetNewLine());
-					this.ClickButton(this.LogOffButton);
+					SetControlEnabled(this.stopButton, true);
+					SetControlText(this.messageLabel, "");
+					this.logText = ConcatThreeStrings(this.logText, Module.br<string>(1486134473u), GetNewLine());
+					ClickButton(this.LogOffButton);
 				}
 				this.maxHeight = 0;
-				this.SetProgressValue(this.progressBar2, 0);
-				this.SetControlText(this.statusLabel, Module.bp<string>(2680720866u));
-				this.SetControlText(this.speedLabel2, Module.br<string>(2350961781u));
-				this.SetControlText(this.percentLabel2, Module.bp<string>(1649964981u));
-				this.SetControlText(this.messageLabel, "");
-				this.SetControlEnabled(this.stopButton, true);
+				SetProgressValue(this.progressBar2, 0);
+				SetControlText(this.statusLabel, Module.bp<string>(2680720866u));
+				SetControlText(this.speedLabel2, Module.br<string>(2350961781u));
+				SetControlText(this.percentLabel2, Module.bp<string>(1649964981u));
+				SetControlText(this.messageLabel, "");
+				SetControlEnabled(this.stopButton, true);
 				return;
 			}
 			if (!this.isBusy)
 			{
-				this.SetControlText(this.statusLabel2, Module.br<string>(2109735979u));
+				SetControlText(this.statusLabel2, Module.br<string>(2109735979u));
 			}
-			BackgroundWorker backgroundWorker = this.CreateBackgroundWorker();
-			this.AddDoWorkHandler(backgroundWorker, HandlerCache.CachedDoWorkHandler08 ?? (HandlerCache.CachedDoWorkHandler08 = new DoWorkEventHandler(HandlerCache.Instance.RunExtractionWithFallback)));
-			this.AddRunWorkerCompletedHandler(backgroundWorker, new RunWorkerCompletedEventHandler(this.OnSaveCompleted));
-			this.StartWorker(backgroundWorker);
+			BackgroundWorker backgroundWorker = CreateBackgroundWorker();
+			AddDoWorkHandler(backgroundWorker, HandlerCache.CachedDoWorkHandler08 ?? (HandlerCache.CachedDoWorkHandler08 = new DoWorkEventHandler(HandlerCache.Instance.RunExtractionWithFallback)));
+			AddRunWorkerCompletedHandler(backgroundWorker, new RunWorkerCompletedEventHandler(this.OnSaveCompleted));
+			RunWorkerAsync(backgroundWorker);
 		}
 		catch (Exception ex)
 		{
 			this.webClient = null;
 			if (this.isBusy)
 			{
-				this.SetControlEnabled(this.stopButton, true);
-				this.logText = this.JoinThree(this.logText, Module.bq<string>(3381197234u), this.GetNewLine());
-				this.ClickButton(this.LogOffButton);
+				SetControlEnabled(this.stopButton, true);
+				this.logText = ConcatThreeStrings(this.logText, Module.bq<string>(3381197234u), GetNewLine());
+				ClickButton(this.LogOffButton);
 				return;
 			}
-			this.ShowMessageBox(this.GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 			this.maxHeight = 0;
-			this.SetProgressValue(this.progressBar2, 0);
-			this.SetControlText(this.statusLabel, Module.bo<string>(278914302u));
-			this.SetControlText(this.speedLabel2, Module.bn<string>(67114927u));
-			this.SetControlText(this.percentLabel2, Module.bo<string>(4093824365u));
-			this.SetControlText(this.messageLabel, "");
-			this.SetControlEnabled(this.stopButton, true);
+			SetProgressValue(this.progressBar2, 0);
+			SetControlText(this.statusLabel, Module.bo<string>(278914302u));
+			SetControlText(this.speedLabel2, Module.bn<string>(67114927u));
+			SetControlText(this.percentLabel2, Module.bo<string>(4093824365u));
+			SetControlText(this.messageLabel, "");
+			SetControlEnabled(this.stopButton, true);
 		}
 	}
 
@@ -131,64 +131,64 @@ public partial class DownloadForm : Form
 				}
 				catch (Exception innerEx)
 				{
-					this.ShowMessageBox(this.GetExceptionMessage(innerEx), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+					ShowMessageBox(GetExceptionMessage(innerEx), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 				}
 			}
-			if (this.IsLegacyWindows())
+			if (IsWindowsXpOrLater())
 			{
 				if (!this.isBusy)
 				{
-					this.ShowMessageBox(Module.bo<string>(1546232976u), Module.bp<string>(3494617391u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
+					ShowMessageBox(Module.bo<string>(1546232976u), Module.bp<string>(3494617391u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 					return;
 				}
-				this.ClickButton(this.cancelButton11);
+				ClickButton(this.cancelButton11);
 				return;
 			}
-			if (this.HasWebClient())
+			if (this.IsDownloading())
 			{
-				this.ShowMessageBox(Module.bp<string>(1930338417u), Module.bn<string>(1035428424u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
+				ShowMessageBox(Module.bp<string>(1930338417u), Module.bn<string>(1035428424u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 				return;
 			}
-			this.ReadServerConfig(Module.br<string>(1780126758u));
-			if (this.isBusy && this.StringEquals(DownloadForm.installPath, Module.bn<string>(2267664620u)))
+			LoadGlobalSetting(Module.br<string>(1780126758u));
+			if (this.isBusy && StringEquals(DownloadForm.installPath, Module.bn<string>(2267664620u)))
 			{
-				this.ClickButton(this.cancelButton11);
+				ClickButton(this.cancelButton11);
 				return;
 			}
-			this.SetControlEnabled(this.LogOffButton, false);
-			this.LoadConfiguration(Module.bn<string>(3294876792u));
-			if (!this.DirectoryExists(this.ConcatStrings(this.GetStartupPath(), Module.br<string>(2932242202u))))
+			SetControlEnabled(this.LogOffButton, false);
+			this.LoadConfig(Module.bn<string>(3294876792u));
+			if (!DirectoryExists(ConcatStrings(GetStartupPath(), Module.br<string>(2932242202u))))
 			{
-				this.CreateDirectory(this.ConcatStrings(this.GetStartupPath(), Module.bo<string>(2651292471u)));
+				CreateDirectory(ConcatStrings(GetStartupPath(), Module.bo<string>(2651292471u)));
 			}
-			else if (!this.FileExists(this.JoinThree(this.GetStartupPath(), Module.bp<string>(419134906u), this.fileName2)))
+			else if (!FileExists(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(419134906u), this.fileName2)))
 			{
-				this.DeleteDirectory(this.ConcatStrings(this.GetStartupPath(), Module.br<string>(2932242202u)), true);
-				this.CreateDirectory(this.ConcatStrings(this.GetStartupPath(), Module.bp<string>(1158637543u)));
+				DeleteDirectory(ConcatStrings(GetStartupPath(), Module.br<string>(2932242202u)), true);
+				CreateDirectory(ConcatStrings(GetStartupPath(), Module.bp<string>(1158637543u)));
 			}
 			else
 			{
 				bool needed = false;
-				if (this.IsInternetAvailable())
+				if (IsInternetAvailable())
 				{
-					WebClient client = this.CreateWebClient();
+					WebClient client = CreateWebClient();
 					this.webClient = client;
 					try
 					{
 						string page = string.Empty;
-						page = this.DownloadText(this.webClient, this.downloadUrl2);
-						Match versionMatch = this.MatchRegex(this.CreateRegex(Module.bp<string>(1419040404u)), page);
-						if (this.IsGroupSuccess(versionMatch))
+						page = DownloadText(this.webClient, this.downloadUrl2);
+						Match versionMatch = MatchRegex(CreateRegex(Module.bp<string>(1419040404u)), page);
+						if (IsGroupSuccess(versionMatch))
 						{
-							string version = this.ObjectToText(versionMatch);
-							needed = this.IsDownloadNeeded(this.JoinThree(this.GetStartupPath(), Module.bq<string>(2814951810u), this.fileName2), version);
+							string version = ObjectToText(versionMatch);
+							needed = this.IsDownloadNeeded(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(2814951810u), this.fileName2), version);
 						}
 					}
 					finally
 					{
 						if (client != null)
 						{
-							this.DisposeObject(client);
+							DisposeObject(client);
 						}
 					}
 					this.webClient = null;
@@ -197,71 +197,71 @@ public partial class DownloadForm : Form
 				{
 					if (this.isBusy)
 					{
-						this.SetControlEnabled(this.LogOffButton, true);
-						this.ClickButton(this.cancelButton11);
+						SetControlEnabled(this.LogOffButton, true);
+						ClickButton(this.cancelButton11);
 						return;
 					}
-					this.SetControlEnabled(this.LogOffButton, true);
-					this.LaunchProcess(this.ConcatStrings(this.GetStartupPath(), Module.bn<string>(78930812u)), this.fileName2);
+					SetControlEnabled(this.LogOffButton, true);
+					this.LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(78930812u)), this.fileName2);
 					return;
 				}
 				if (this.isBusy || this.isPaused)
 				{
-					this.DeleteDirectory(this.ConcatStrings(this.GetStartupPath(), Module.bo<string>(2651292471u)), true);
-					this.CreateDirectory(this.ConcatStrings(this.GetStartupPath(), Module.bp<string>(1158637543u)));
+					DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bo<string>(2651292471u)), true);
+					CreateDirectory(ConcatStrings(GetStartupPath(), Module.bp<string>(1158637543u)));
 				}
 				else
 				{
-					DialogResult answer = this.ShowMessageBox(this.ConcatFour(Module.br<string>(3698382211u), this.GetNewLine(), this.GetNewLine(), Module.bq<string>(2361508181u)), Module.bp<string>(743517295u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+					DialogResult answer = ShowMessageBox(ConcatFourStrings(Module.br<string>(3698382211u), GetNewLine(), GetNewLine(), Module.bq<string>(2361508181u)), Module.bp<string>(743517295u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
 					if (answer == DialogResult.No)
 					{
-						this.SetControlEnabled(this.LogOffButton, true);
-						this.LaunchProcess(this.ConcatStrings(this.GetStartupPath(), Module.br<string>(2932242202u)), this.fileName2);
+						SetControlEnabled(this.LogOffButton, true);
+						this.LaunchInstaller(ConcatStrings(GetStartupPath(), Module.br<string>(2932242202u)), this.fileName2);
 						return;
 					}
 					if (answer != DialogResult.Yes)
 					{
-						this.SetControlEnabled(this.LogOffButton, true);
+						SetControlEnabled(this.LogOffButton, true);
 						return;
 					}
-					this.DeleteDirectory(this.ConcatStrings(this.GetStartupPath(), Module.bp<string>(1158637543u)), true);
-					this.CreateDirectory(this.ConcatStrings(this.GetStartupPath(), Module.bp<string>(1158637543u)));
+					DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bp<string>(1158637543u)), true);
+					CreateDirectory(ConcatStrings(GetStartupPath(), Module.bp<string>(1158637543u)));
 				}
 			}
-			if (!this.TryDownloadFile(this.downloadUrl2))
+			if (!TryFetchContent(this.downloadUrl2))
 			{
 				if (this.isBusy)
 				{
-					this.SetControlEnabled(this.LogOffButton, true);
-					this.logText = this.JoinThree(this.logText, Module.bp<string>(388284519u), this.GetNewLine());
-					this.ClickButton(this.cancelButton11);
+					SetControlEnabled(this.LogOffButton, true);
+					this.logText = ConcatThreeStrings(this.logText, Module.bp<string>(388284519u), GetNewLine());
+					ClickButton(this.cancelButton11);
 					return;
 				}
-				this.ShowMessageBoxFull(this.ConcatFour(Module.bn<string>(2489110383u), this.GetNewLine(), this.GetNewLine(), Module.bp<string>(852853626u)), Module.bn<string>(2859014547u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.bo<string>(660978251u));
-				this.SetControlEnabled(this.LogOffButton, true);
+				ShowMessageBoxFull(ConcatFourStrings(Module.bn<string>(2489110383u), GetNewLine(), GetNewLine(), Module.bp<string>(852853626u)), Module.bn<string>(2859014547u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.bo<string>(660978251u));
+				SetControlEnabled(this.LogOffButton, true);
 				return;
 			}
 			string text = string.Empty;
-			WebClient downloader = this.CreateWebClient();
+			WebClient downloader = CreateWebClient();
 			this.webClient = downloader;
 			try
 			{
-				text = this.DownloadText(this.webClient, this.downloadUrl2);
-				Match urlMatch = this.MatchRegex(this.CreateRegex(Module.bn<string>(3650692269u)), text);
-				if (this.IsGroupSuccess(urlMatch))
+				text = DownloadText(this.webClient, this.downloadUrl2);
+				Match urlMatch = MatchRegex(CreateRegex(Module.bn<string>(3650692269u)), text);
+				if (IsGroupSuccess(urlMatch))
 				{
-					string fileUrl = this.ObjectToText(urlMatch);
-					this.AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnDownloadCompleted11));
-					this.AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged15));
-					this.StartStopwatch(this.downloadTimer);
-					this.StartFileDownload(this.webClient, this.CreateUri(fileUrl), this.ConcatStrings(this.GetStartupPath(), Module.bq<string>(1488581861u)));
+					string fileUrl = ObjectToText(urlMatch);
+					AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnDownloadCompleted11));
+					AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged15));
+					StartStopwatch(this.downloadTimer);
+					StartFileDownload(this.webClient, CreateUri(fileUrl), ConcatStrings(GetStartupPath(), Module.bq<string>(1488581861u)));
 				}
 			}
 			finally
 			{
 				if (downloader != null)
 				{
-					this.DisposeObject(downloader);
+					DisposeObject(downloader);
 				}
 			}
 		}
@@ -270,21 +270,21 @@ public partial class DownloadForm : Form
 			this.webClient = null;
 			if (this.isBusy)
 			{
-				this.SetControlEnabled(this.LogOffButton, true);
-				this.logText = this.JoinThree(this.logText, Module.bn<string>(2979235324u), this.GetNewLine());
-				this.ClickButton(this.cancelButton11);
+				SetControlEnabled(this.LogOffButton, true);
+				this.logText = ConcatThreeStrings(this.logText, Module.bn<string>(2979235324u), GetNewLine());
+				ClickButton(this.cancelButton11);
 			}
 			else
 			{
-				this.ShowMessageBox(this.GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 			}
-			this.SetControlEnabled(this.LogOffButton, true);
+			SetControlEnabled(this.LogOffButton, true);
 		}
 	}
 
 	private void OnDownloadProgressChanged15(object sender, DownloadProgressChangedEventArgs e)
 	{
-		this.speedLabel2.Text = string.Format(Module.br<string>(3960286532u), (this.GetBytesReceived(e) / 1024.0 / this.GetElapsed(this.downloadTimer).TotalSeconds).ToString(Module.bq<string>(2813363220u)));
+		this.speedLabel2.Text = string.Format(Module.br<string>(3960286532u), (GetBytesReceived(e) / 1024.0 / GetElapsed(this.downloadTimer).TotalSeconds).ToString(Module.bq<string>(2813363220u)));
 		this.progressBar2.Value = e.ProgressPercentage;
 		this.percentLabel2.Text = e.ProgressPercentage.ToString() + Module.bn<string>(2701163688u);
 		this.statusLabel.Text = string.Format(Module.bp<string>(3695598232u), ((double)e.BytesReceived / 1024.0 / 1024.0).ToString(Module.bo<string>(2427289781u)), ((double)e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Module.br<string>(2995383324u)));

@@ -76,7 +76,7 @@ public partial class DownloadForm : Form
 				// reuse the same handler.
 				AddDoWorkHandler(backgroundWorker, DownloadForm.HandlerCache.CachedDoWorkHandler09 ?? (DownloadForm.HandlerCache.CachedDoWorkHandler09 = new DoWorkEventHandler(DownloadForm.HandlerCache.Instance.ExtractIgnoringEmpty)));
 				AddRunWorkerCompletedHandler(backgroundWorker, new RunWorkerCompletedEventHandler(OnCancelCompleted));
-				StartWorker(backgroundWorker);
+				RunWorkerAsync(backgroundWorker);
 				return;
 			}
 
@@ -106,7 +106,7 @@ public partial class DownloadForm : Form
 			{
 				SetControlEnabled(LogOffButton, true);
 				SetControlText(messageLabel, "");
-				logText = JoinThree(logText, Module.bo<string>(2732710327u), GetNewLine());
+				logText = ConcatThreeStrings(logText, Module.bo<string>(2732710327u), GetNewLine());
 				ClickButton(cancelButton11);
 			}
 			else
@@ -130,7 +130,7 @@ public partial class DownloadForm : Form
 			if (isBusy)
 			{
 				SetControlEnabled(LogOffButton, true);
-				logText = JoinThree(logText, Module.bn<string>(2979235324u), GetNewLine());
+				logText = ConcatThreeStrings(logText, Module.bn<string>(2979235324u), GetNewLine());
 				ClickButton(cancelButton11);
 			}
 			else

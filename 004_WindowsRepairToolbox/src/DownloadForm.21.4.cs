@@ -7,37 +7,6 @@ using System.Windows.Forms;
 
 public partial class DownloadForm : Form
 {
-    private bool isBusy = false;
-
-    private bool isPaused = false;
-
-    private long totalBytes;
-
-    private WebClient webClient;
-
-    public static string installPath;
-
-    private bool isRetryPending = false;
-
-    private Button cancelButton11;
-
-    private Label statusLabel;
-
-    private Label speedLabel2;
-
-    private Label percentLabel2;
-
-    private ProgressBar progressBar2;
-
-    private Button cancelButton3;
-
-    private Stopwatch downloadTimer;
-
-    private string downloadUrl2;
-
-    private string fileName2;
-
-    private string logText;
 
     private void HandleStartClick3(object sender, EventArgs e)
     {
@@ -47,7 +16,7 @@ public partial class DownloadForm : Form
         DialogResult answer;
         try
         {
-            if (HasWebClient())
+            if (IsDownloading())
             {
                 ShowMessageBox(Module.bn<string>(1509011126u), Module.bp<string>(915461051u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                 return;
@@ -66,7 +35,7 @@ public partial class DownloadForm : Form
                     ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 }
             }
-            ReadServerConfig(Module.bq<string>(909257926u));
+            LoadGlobalSetting(Module.bq<string>(909257926u));
             if (isBusy && StringEquals(installPath, Module.bp<string>(4186484471u)))
             {
                 ClickButton(cancelButton3);
@@ -75,14 +44,14 @@ public partial class DownloadForm : Form
             SetControlEnabled(cancelButton11, false);
             if (Is64BitSystem())
             {
-                LoadConfiguration(Module.bp<string>(4073962735u));
+                LoadConfig(Module.bp<string>(4073962735u));
                 if (!DirectoryExists(ConcatStrings(GetStartupPath(), Module.bn<string>(3080460310u))))
                 {
                     CreateDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(3080460310u)));
                     StartToolDownload();
                     return;
                 }
-                if (!FileExists(JoinThree(GetStartupPath(), Module.bp<string>(2496525195u), fileName2)))
+                if (!FileExists(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(2496525195u), fileName2)))
                 {
                     DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(3080460310u)), true);
                     CreateDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(3080460310u)));
@@ -101,7 +70,7 @@ public partial class DownloadForm : Form
                         if (IsGroupSuccess(match))
                         {
                             string version = ObjectToText(match);
-                            updateNeeded = IsDownloadNeeded(JoinThree(GetStartupPath(), Module.br<string>(2818616486u), fileName2), version);
+                            updateNeeded = IsDownloadNeeded(ConcatThreeStrings(GetStartupPath(), Module.br<string>(2818616486u), fileName2), version);
                         }
                     }
                     finally
@@ -118,7 +87,7 @@ public partial class DownloadForm : Form
                     if (!isBusy)
                     {
                         SetControlEnabled(cancelButton11, true);
-                        LaunchProcess(ConcatStrings(GetStartupPath(), Module.bo<string>(3762910081u)), fileName2);
+                        LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bo<string>(3762910081u)), fileName2);
                         return;
                     }
                     SetControlEnabled(cancelButton11, true);
@@ -132,11 +101,11 @@ public partial class DownloadForm : Form
                     StartToolDownload();
                     return;
                 }
-                answer = ShowMessageBox(ConcatFour(Module.bp<string>(1946216936u), GetNewLine(), GetNewLine(), Module.bp<string>(1618207943u)), Module.bq<string>(1551306061u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+                answer = ShowMessageBox(ConcatFourStrings(Module.bp<string>(1946216936u), GetNewLine(), GetNewLine(), Module.bp<string>(1618207943u)), Module.bq<string>(1551306061u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
                 if (answer == DialogResult.No)
                 {
                     SetControlEnabled(cancelButton11, true);
-                    LaunchProcess(ConcatStrings(GetStartupPath(), Module.br<string>(3655919608u)), fileName2);
+                    LaunchInstaller(ConcatStrings(GetStartupPath(), Module.br<string>(3655919608u)), fileName2);
                     return;
                 }
                 if (answer == DialogResult.Yes)
@@ -149,14 +118,14 @@ public partial class DownloadForm : Form
                 SetControlEnabled(cancelButton11, true);
                 return;
             }
-            LoadConfiguration(Module.br<string>(3589391032u));
+            LoadConfig(Module.br<string>(3589391032u));
             if (!DirectoryExists(ConcatStrings(GetStartupPath(), Module.br<string>(3655919608u))))
             {
                 CreateDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(3080460310u)));
                 StartToolDownload();
                 return;
             }
-            if (!FileExists(JoinThree(GetStartupPath(), Module.br<string>(2818616486u), fileName2)))
+            if (!FileExists(ConcatThreeStrings(GetStartupPath(), Module.br<string>(2818616486u), fileName2)))
             {
                 DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bq<string>(3072711795u)), true);
                 CreateDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(3080460310u)));
@@ -175,7 +144,7 @@ public partial class DownloadForm : Form
                     if (IsGroupSuccess(match))
                     {
                         string version = ObjectToText(match);
-                        updateNeeded2 = IsDownloadNeeded(JoinThree(GetStartupPath(), Module.bq<string>(800358089u), fileName2), version);
+                        updateNeeded2 = IsDownloadNeeded(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(800358089u), fileName2), version);
                     }
                 }
                 finally
@@ -196,7 +165,7 @@ public partial class DownloadForm : Form
                     return;
                 }
                 SetControlEnabled(cancelButton11, true);
-                LaunchProcess(ConcatStrings(GetStartupPath(), Module.bn<string>(3080460310u)), fileName2);
+                LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(3080460310u)), fileName2);
                 return;
             }
             if (isBusy || isPaused)
@@ -206,11 +175,11 @@ public partial class DownloadForm : Form
                 StartToolDownload();
                 return;
             }
-            answer = ShowMessageBox(ConcatFour(Module.br<string>(3698382211u), GetNewLine(), GetNewLine(), Module.br<string>(294802362u)), Module.bn<string>(1084904516u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+            answer = ShowMessageBox(ConcatFourStrings(Module.br<string>(3698382211u), GetNewLine(), GetNewLine(), Module.br<string>(294802362u)), Module.bn<string>(1084904516u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
             if (answer == DialogResult.No)
             {
                 SetControlEnabled(cancelButton11, true);
-                LaunchProcess(ConcatStrings(GetStartupPath(), Module.bo<string>(3762910081u)), fileName2);
+                LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bo<string>(3762910081u)), fileName2);
                 return;
             }
             if (answer == DialogResult.Yes)
@@ -232,7 +201,7 @@ public partial class DownloadForm : Form
             else
             {
                 SetControlEnabled(cancelButton11, true);
-                logText = JoinThree(logText, Module.br<string>(2142036220u), GetNewLine());
+                logText = ConcatThreeStrings(logText, Module.br<string>(2142036220u), GetNewLine());
                 ClickButton(cancelButton3);
             }
             SetControlEnabled(cancelButton11, true);
@@ -241,16 +210,16 @@ public partial class DownloadForm : Form
 
     private void StartToolDownload()
     {
-        if (!TryDownloadFile(downloadUrl2))
+        if (!TryFetchContent(downloadUrl2))
         {
             if (isBusy)
             {
                 SetControlEnabled(cancelButton11, true);
-                logText = JoinThree(logText, Module.bo<string>(2984621013u), GetNewLine());
+                logText = ConcatThreeStrings(logText, Module.bo<string>(2984621013u), GetNewLine());
                 ClickButton(cancelButton3);
                 return;
             }
-            ShowMessageBoxFull(ConcatFour(Module.bn<string>(2489110383u), GetNewLine(), GetNewLine(), Module.bn<string>(413447571u)), Module.bp<string>(561600378u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, (MessageBoxOptions)0, Module.bp<string>(1590984160u));
+            ShowMessageBoxFull(ConcatFourStrings(Module.bn<string>(2489110383u), GetNewLine(), GetNewLine(), Module.bn<string>(413447571u)), Module.bp<string>(561600378u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, (MessageBoxOptions)0, Module.bp<string>(1590984160u));
             SetControlEnabled(cancelButton11, true);
             return;
         }

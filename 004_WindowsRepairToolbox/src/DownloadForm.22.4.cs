@@ -25,7 +25,7 @@ public partial class DownloadForm : Form
 		try
 		{
 			// When HasWebClient reports true, only a warning is shown and nothing else runs.
-			if (HasWebClient())
+			if (IsDownloading())
 			{
 				ShowMessageBox(Module.br<string>(30616152u), Module.bq<string>(3859934073u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 				return;
@@ -47,7 +47,7 @@ public partial class DownloadForm : Form
 					ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 				}
 			}
-			ReadServerConfig(Module.bq<string>(3289786691u));
+			LoadGlobalSetting(Module.bq<string>(3289786691u));
 			// A busy run whose installPath matches this fixed value skips all folder work and goes
 			// straight to retryButton.
 			if (isBusy && StringEquals(installPath, Module.br<string>(1203480874u)))
@@ -62,7 +62,7 @@ public partial class DownloadForm : Form
 			// the remaining case asks the user.
 			if (Is64BitSystem())
 			{
-				LoadConfiguration(Module.br<string>(1936427354u));
+				LoadConfig(Module.br<string>(1936427354u));
 				if (!DirectoryExists(ConcatStrings(GetStartupPath(), Module.bp<string>(1861384435u))))
 				{
 					CreateDirectory(ConcatStrings(GetStartupPath(), Module.br<string>(1484887390u)));
@@ -81,7 +81,7 @@ public partial class DownloadForm : Form
 					}
 					else
 					{
-						LaunchProcess(ConcatStrings(GetStartupPath(), Module.br<string>(1484887390u)), Module.bn<string>(4275036299u));
+						LaunchInstaller(ConcatStrings(GetStartupPath(), Module.br<string>(1484887390u)), Module.bn<string>(4275036299u));
 					}
 					return;
 				}
@@ -92,14 +92,14 @@ public partial class DownloadForm : Form
 				}
 				else
 				{
-					answer = ShowMessageBox(ConcatFour(Module.br<string>(3698382211u), GetNewLine(), GetNewLine(), Module.bq<string>(2361508181u)), Module.bo<string>(2326882239u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+					answer = ShowMessageBox(ConcatFourStrings(Module.br<string>(3698382211u), GetNewLine(), GetNewLine(), Module.bq<string>(2361508181u)), Module.bo<string>(2326882239u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
 					// Yes falls through to clear the folder and download, No launches the existing
 					// copy, and any other answer, such as Cancel, just re-enables the button and
 					// stops.
 					if (answer == DialogResult.No)
 					{
 						SetControlEnabled(CameraSnapshotButton, true);
-						LaunchProcess(ConcatStrings(GetStartupPath(), Module.br<string>(1484887390u)), Module.bp<string>(3465580306u));
+						LaunchInstaller(ConcatStrings(GetStartupPath(), Module.br<string>(1484887390u)), Module.bp<string>(3465580306u));
 						return;
 					}
 					if (answer != DialogResult.Yes)
@@ -115,7 +115,7 @@ public partial class DownloadForm : Form
 			{
 				// This 32-bit branch follows the same order as the 64-bit one, using its own
 				// configuration and path constants.
-				LoadConfiguration(Module.bp<string>(3902925630u));
+				LoadConfig(Module.bp<string>(3902925630u));
 				if (!DirectoryExists(ConcatStrings(GetStartupPath(), Module.bn<string>(29454720u))))
 				{
 					CreateDirectory(ConcatStrings(GetStartupPath(), Module.br<string>(1484887390u)));
@@ -134,7 +134,7 @@ public partial class DownloadForm : Form
 					}
 					else
 					{
-						LaunchProcess(ConcatStrings(GetStartupPath(), Module.br<string>(1484887390u)), Module.bo<string>(3393385829u));
+						LaunchInstaller(ConcatStrings(GetStartupPath(), Module.br<string>(1484887390u)), Module.bo<string>(3393385829u));
 					}
 					return;
 				}
@@ -145,11 +145,11 @@ public partial class DownloadForm : Form
 				}
 				else
 				{
-					answer = ShowMessageBox(ConcatFour(Module.bo<string>(1492723116u), GetNewLine(), GetNewLine(), Module.br<string>(294802362u)), Module.br<string>(3624866450u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+					answer = ShowMessageBox(ConcatFourStrings(Module.bo<string>(1492723116u), GetNewLine(), GetNewLine(), Module.br<string>(294802362u)), Module.br<string>(3624866450u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
 					if (answer == DialogResult.No)
 					{
 						SetControlEnabled(CameraSnapshotButton, true);
-						LaunchProcess(ConcatStrings(GetStartupPath(), Module.br<string>(1484887390u)), Module.br<string>(2707201900u));
+						LaunchInstaller(ConcatStrings(GetStartupPath(), Module.br<string>(1484887390u)), Module.br<string>(2707201900u));
 						return;
 					}
 					if (answer != DialogResult.Yes)
@@ -165,43 +165,43 @@ public partial class DownloadForm : Form
 			// package that is about to be downloaded.
 			if (Is64BitSystem())
 			{
-				LoadConfiguration(Module.br<string>(1936427354u));
+				LoadConfig(Module.br<string>(1936427354u));
 				// A false result ends the click here: busy runs append to logText and retry, and
 				// interactive runs get an error box.
-				if (!TryDownloadFile(downloadUrl2))
+				if (!TryFetchContent(downloadUrl2))
 				{
 					if (isBusy)
 					{
 						SetControlEnabled(CameraSnapshotButton, true);
-						logText = JoinThree(logText, Module.bq<string>(1745401115u), GetNewLine());
+						logText = ConcatThreeStrings(logText, Module.bq<string>(1745401115u), GetNewLine());
 						ClickButton(retryButton);
 						return;
 					}
-					ShowMessageBoxFull(ConcatFour(Module.bp<string>(269881678u), GetNewLine(), GetNewLine(), Module.bn<string>(413447571u)), Module.bn<string>(2859014547u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.bo<string>(841596520u));
+					ShowMessageBoxFull(ConcatFourStrings(Module.bp<string>(269881678u), GetNewLine(), GetNewLine(), Module.bn<string>(413447571u)), Module.bn<string>(2859014547u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.bo<string>(841596520u));
 					SetControlEnabled(CameraSnapshotButton, true);
 					return;
 				}
 			}
 			else
 			{
-				LoadConfiguration(Module.br<string>(4180975333u));
-				if (!TryDownloadFile(downloadUrl2))
+				LoadConfig(Module.br<string>(4180975333u));
+				if (!TryFetchContent(downloadUrl2))
 				{
 					if (isBusy)
 					{
 						SetControlEnabled(CameraSnapshotButton, true);
-						logText = JoinThree(logText, Module.bq<string>(1745401115u), GetNewLine());
+						logText = ConcatThreeStrings(logText, Module.bq<string>(1745401115u), GetNewLine());
 						ClickButton(retryButton);
 						return;
 					}
-					ShowMessageBoxFull(ConcatFour(Module.bp<string>(269881678u), GetNewLine(), GetNewLine(), Module.bq<string>(3121632706u)), Module.br<string>(4177446361u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.bo<string>(841596520u));
+					ShowMessageBoxFull(ConcatFourStrings(Module.bp<string>(269881678u), GetNewLine(), GetNewLine(), Module.bq<string>(3121632706u)), Module.br<string>(4177446361u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.bo<string>(841596520u));
 					SetControlEnabled(CameraSnapshotButton, true);
 					return;
 				}
 			}
 			if (Is64BitSystem())
 			{
-				LoadConfiguration(Module.bp<string>(3090842407u));
+				LoadConfig(Module.bp<string>(3090842407u));
 				// client and the webClient field hold the same instance, so the finally block can
 				// dispose it even if registering a handler throws.
 				client = webClient = CreateWebClient();
@@ -224,7 +224,7 @@ public partial class DownloadForm : Form
 			}
 			else
 			{
-				LoadConfiguration(Module.bp<string>(3902925630u));
+				LoadConfig(Module.bp<string>(3902925630u));
 				client = webClient = CreateWebClient();
 				try
 				{
@@ -250,7 +250,7 @@ public partial class DownloadForm : Form
 			if (isBusy)
 			{
 				SetControlEnabled(CameraSnapshotButton, true);
-				logText = JoinThree(logText, Module.bp<string>(4277663529u), GetNewLine());
+				logText = ConcatThreeStrings(logText, Module.bp<string>(4277663529u), GetNewLine());
 				ClickButton(retryButton);
 			}
 			else

@@ -104,7 +104,7 @@ public partial class DownloadForm : Form
                         {
                             SetControlEnabled(NotifyMuteButton, true);
                             SetControlText(messageLabel, "");
-                            logText = JoinThree(logText, Module.br<string>(2954167804u), GetNewLine());
+                            logText = ConcatThreeStrings(logText, Module.br<string>(2954167804u), GetNewLine());
                             ClickButton(cancelButton13);
                         }
                     }
@@ -133,7 +133,7 @@ public partial class DownloadForm : Form
                     BackgroundWorker worker = CreateBackgroundWorker();
                     AddDoWorkHandler(worker, new DoWorkEventHandler(HandlerCache.Instance.ExtractUpdatedEntries));
                     AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnSaveCompleted2));
-                    StartWorker(worker);
+                    RunWorkerAsync(worker);
                 }
             }
         }
@@ -150,7 +150,7 @@ public partial class DownloadForm : Form
             SetControlEnabled(NotifyMuteButton, true);
             if (isBusy)
             {
-                logText = JoinThree(logText, Module.bq<string>(1545090735u), GetNewLine());
+                logText = ConcatThreeStrings(logText, Module.bq<string>(1545090735u), GetNewLine());
                 ClickButton(cancelButton13);
             }
         }
@@ -161,7 +161,7 @@ public partial class DownloadForm : Form
         bool needsDownload = false;
         try
         {
-            if (HasWebClient())
+            if (IsDownloading())
             {
                 ShowMessageBox(Module.br<string>(30616152u), Module.bp<string>(915461051u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                 return;
@@ -182,7 +182,7 @@ public partial class DownloadForm : Form
                 }
             }
 
-            ReadServerConfig(Module.bp<string>(797058210u));
+            LoadGlobalSetting(Module.bp<string>(797058210u));
             if (isBusy && StringEquals(installPath, Module.bp<string>(4186484471u)))
             {
                 ClickButton(cancelButton13);
@@ -190,7 +190,7 @@ public partial class DownloadForm : Form
             }
 
             SetControlEnabled(NotifyMuteButton, false);
-            LoadConfiguration(Module.bn<string>(4234982790u));
+            LoadConfig(Module.bn<string>(4234982790u));
 
             bool directDownload = false;
             if (!DirectoryExists(ConcatStrings(GetStartupPath(), Module.bp<string>(4250905198u))))
@@ -198,7 +198,7 @@ public partial class DownloadForm : Form
                 CreateDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(2093301647u)));
                 directDownload = true;
             }
-            else if (!FileExists(JoinThree(GetStartupPath(), Module.bq<string>(2396409850u), fileName2)))
+            else if (!FileExists(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(2396409850u), fileName2)))
             {
                 DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bq<string>(1746341846u)), true);
                 CreateDirectory(ConcatStrings(GetStartupPath(), Module.br<string>(2376274837u)));
@@ -207,17 +207,17 @@ public partial class DownloadForm : Form
 
             if (directDownload)
             {
-                if (!TryDownloadFile(downloadUrl2))
+                if (!TryFetchContent(downloadUrl2))
                 {
                     if (isBusy)
                     {
                         SetControlEnabled(NotifyMuteButton, true);
-                        logText = JoinThree(logText, Module.br<string>(2954167804u), GetNewLine());
+                        logText = ConcatThreeStrings(logText, Module.br<string>(2954167804u), GetNewLine());
                         ClickButton(cancelButton13);
                     }
                     else
                     {
-                        ShowMessageBoxFull(ConcatFour(Module.bq<string>(2878832694u), GetNewLine(), GetNewLine(), Module.br<string>(3021801945u)),
+                        ShowMessageBoxFull(ConcatFourStrings(Module.bq<string>(2878832694u), GetNewLine(), GetNewLine(), Module.br<string>(3021801945u)),
                             Module.bq<string>(2494976450u),
                             MessageBoxButtons.OK, MessageBoxIcon.Hand,
                             MessageBoxDefaultButton.Button1, 0, Module.bp<string>(935872825u));
@@ -238,7 +238,7 @@ public partial class DownloadForm : Form
                         if (IsGroupSuccess(versionMatch))
                         {
                             string version = ObjectToText(versionMatch);
-                            needsDownload = IsDownloadNeeded(JoinThree(GetStartupPath(), Module.bq<string>(2396409850u), fileName2), version);
+                            needsDownload = IsDownloadNeeded(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(2396409850u), fileName2), version);
                         }
                     }
                     webClient = null;
@@ -249,7 +249,7 @@ public partial class DownloadForm : Form
                     SetControlEnabled(NotifyMuteButton, true);
                     if (!isBusy)
                     {
-                        LaunchProcess(ConcatStrings(GetStartupPath(), Module.bn<string>(1768267721u)), fileName2);
+                        LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(1768267721u)), fileName2);
                     }
                     else
                     {
@@ -265,13 +265,13 @@ public partial class DownloadForm : Form
                 }
                 else
                 {
-                    DialogResult answer = ShowMessageBox(ConcatFour(Module.bp<string>(1946216936u), GetNewLine(), GetNewLine(), Module.bn<string>(1963688412u)),
+                    DialogResult answer = ShowMessageBox(ConcatFourStrings(Module.bp<string>(1946216936u), GetNewLine(), GetNewLine(), Module.bn<string>(1963688412u)),
                         Module.bp<string>(743517295u),
                         MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
                     if (answer == DialogResult.No)
                     {
                         SetControlEnabled(NotifyMuteButton, true);
-                        LaunchProcess(ConcatStrings(GetStartupPath(), Module.br<string>(973806035u)), fileName2);
+                        LaunchInstaller(ConcatStrings(GetStartupPath(), Module.br<string>(973806035u)), fileName2);
                         return;
                     }
                     if (answer != DialogResult.Yes)
@@ -293,7 +293,7 @@ public partial class DownloadForm : Form
                 if (IsGroupSuccess(linkMatch))
                 {
                     string packageUrl = ObjectToText(linkMatch);
-                    AddDownloadFileCompletedHandler(webClient, OnPackageDownloadCompleted);
+                    AddDownloadFileCompletedHandler(webClient, OnDownloadCompleted14);
                     AddDownloadProgressHandler(webClient, OnDownloadProgressChanged20);
                     StartStopwatch(downloadTimer);
                     StartFileDownload(webClient, CreateUri(packageUrl), ConcatStrings(GetStartupPath(), Module.bp<string>(1747956048u)));
@@ -306,7 +306,7 @@ public partial class DownloadForm : Form
             SetControlEnabled(NotifyMuteButton, true);
             if (isBusy)
             {
-                logText = JoinThree(logText, Module.br<string>(2954167804u), GetNewLine());
+                logText = ConcatThreeStrings(logText, Module.br<string>(2954167804u), GetNewLine());
                 ClickButton(cancelButton13);
             }
             webClient = null;

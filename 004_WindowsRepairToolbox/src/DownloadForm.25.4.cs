@@ -15,7 +15,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
         try
         {
             // A download is already running.
-            if (HasWebClient())
+            if (IsDownloading())
             {
                 ShowMessageBox(
                     Module.br<string>(30616152u),
@@ -49,7 +49,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 }
             }
 
-            ReadServerConfig(Module.bn<string>(3601155927u));
+            LoadGlobalSetting(Module.bn<string>(3601155927u));
 
             if (isBusy)
             {
@@ -82,18 +82,18 @@ public partial class DownloadForm : System.Windows.Forms.Form
 
             if (Is64BitSystem())
             {
-                LoadConfiguration(Module.bp<string>(655499389u));
+                LoadConfig(Module.bp<string>(655499389u));
                 if (!DirectoryExists(ConcatStrings(GetStartupPath(), Module.bp<string>(658684794u))))
                 {
                     CreateDirectory(ConcatStrings(GetStartupPath(), Module.br<string>(928920025u)));
                 }
-                else if (FileExists(JoinThree(GetStartupPath(), Module.bq<string>(1307565318u), fileName2)))
+                else if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(1307565318u), fileName2)))
                 {
-                    if (!IsDownloadNeeded(JoinThree(GetStartupPath(), Module.bo<string>(2044703362u), fileName2), downloadUrl2))
+                    if (!IsDownloadNeeded(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(2044703362u), fileName2), downloadUrl2))
                     {
                         // The installed copy is current: run it.
                         SetControlEnabled(closeButton3, true);
-                        LaunchProcess(ConcatStrings(GetStartupPath(), Module.bp<string>(658684794u)), fileName2);
+                        LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bp<string>(658684794u)), fileName2);
                         return;
                     }
 
@@ -105,7 +105,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     else
                     {
                         DialogResult dialogResult = ShowMessageBox(
-                            ConcatFour(Module.bn<string>(2486717081u), GetNewLine(), GetNewLine(), Module.bo<string>(2175379095u)),
+                            ConcatFourStrings(Module.bn<string>(2486717081u), GetNewLine(), GetNewLine(), Module.bo<string>(2175379095u)),
                             Module.bq<string>(1551306061u),
                             MessageBoxButtons.YesNoCancel,
                             MessageBoxIcon.Question,
@@ -114,7 +114,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                         if (dialogResult == DialogResult.No)
                         {
                             SetControlEnabled(closeButton3, true);
-                            LaunchProcess(ConcatStrings(GetStartupPath(), Module.bn<string>(2043825555u)), fileName2);
+                            LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(2043825555u)), fileName2);
                             return;
                         }
                         if (dialogResult != DialogResult.Yes)
@@ -127,11 +127,11 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     }
                 }
 
-                LoadConfiguration(Module.bn<string>(1461988586u));
-                if (!TryDownloadFile(downloadUrl2))
+                LoadConfig(Module.bn<string>(1461988586u));
+                if (!TryFetchContent(downloadUrl2))
                 {
                     ShowMessageBoxFull(
-                        ConcatFour(Module.bn<string>(2489110383u), GetNewLine(), GetNewLine(), Module.bn<string>(413447571u)),
+                        ConcatFourStrings(Module.bn<string>(2489110383u), GetNewLine(), GetNewLine(), Module.bn<string>(413447571u)),
                         Module.bq<string>(2494976450u),
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Hand,
@@ -143,29 +143,29 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     return;
                 }
 
-                LoadConfiguration(Module.bo<string>(3484875061u));
+                LoadConfig(Module.bo<string>(3484875061u));
                 using (webClient = CreateWebClient())
                 {
                     AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted17));
                     AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged22));
                     StartStopwatch(downloadTimer);
-                    StartFileDownload(webClient, CreateUri(downloadUrl2), JoinThree(GetStartupPath(), Module.bq<string>(1307565318u), archiveName));
+                    StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatThreeStrings(GetStartupPath(), Module.bq<string>(1307565318u), archiveName));
                 }
             }
             else
             {
-                LoadConfiguration(Module.bq<string>(3688094083u));
+                LoadConfig(Module.bq<string>(3688094083u));
                 if (!DirectoryExists(ConcatStrings(GetStartupPath(), Module.br<string>(928920025u))))
                 {
                     CreateDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(2043825555u)));
                 }
-                else if (FileExists(JoinThree(GetStartupPath(), Module.br<string>(3050643973u), fileName2)))
+                else if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.br<string>(3050643973u), fileName2)))
                 {
-                    if (!IsDownloadNeeded(JoinThree(GetStartupPath(), Module.bq<string>(1307565318u), fileName2), downloadUrl2))
+                    if (!IsDownloadNeeded(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(1307565318u), fileName2), downloadUrl2))
                     {
                         // The installed copy is current: run it.
                         SetControlEnabled(closeButton3, true);
-                        LaunchProcess(ConcatStrings(GetStartupPath(), Module.bq<string>(1868320194u)), fileName2);
+                        LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bq<string>(1868320194u)), fileName2);
                         return;
                     }
 
@@ -177,7 +177,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     else
                     {
                         DialogResult dialogResult = ShowMessageBox(
-                            ConcatFour(Module.br<string>(3698382211u), GetNewLine(), GetNewLine(), Module.bn<string>(1963688412u)),
+                            ConcatFourStrings(Module.br<string>(3698382211u), GetNewLine(), GetNewLine(), Module.bn<string>(1963688412u)),
                             Module.bo<string>(2326882239u),
                             MessageBoxButtons.YesNoCancel,
                             MessageBoxIcon.Question,
@@ -186,7 +186,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                         if (dialogResult == DialogResult.No)
                         {
                             SetControlEnabled(closeButton3, true);
-                            LaunchProcess(ConcatStrings(GetStartupPath(), Module.bn<string>(2043825555u)), fileName2);
+                            LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(2043825555u)), fileName2);
                             return;
                         }
                         if (dialogResult != DialogResult.Yes)
@@ -199,11 +199,11 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     }
                 }
 
-                LoadConfiguration(Module.bo<string>(1564646129u));
-                if (!TryDownloadFile(downloadUrl2))
+                LoadConfig(Module.bo<string>(1564646129u));
+                if (!TryFetchContent(downloadUrl2))
                 {
                     ShowMessageBoxFull(
-                        ConcatFour(Module.br<string>(199502517u), GetNewLine(), GetNewLine(), Module.bo<string>(1998328150u)),
+                        ConcatFourStrings(Module.br<string>(199502517u), GetNewLine(), GetNewLine(), Module.bo<string>(1998328150u)),
                         Module.bq<string>(2494976450u),
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Hand,
@@ -215,13 +215,13 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     return;
                 }
 
-                LoadConfiguration(Module.bn<string>(2291296390u));
+                LoadConfig(Module.bn<string>(2291296390u));
                 using (webClient = CreateWebClient())
                 {
                     AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted17));
                     AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged22));
                     StartStopwatch(downloadTimer);
-                    StartFileDownload(webClient, CreateUri(downloadUrl2), JoinThree(GetStartupPath(), Module.br<string>(3050643973u), archiveName));
+                    StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatThreeStrings(GetStartupPath(), Module.br<string>(3050643973u), archiveName));
                 }
             }
         }
@@ -231,7 +231,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
             if (isBusy)
             {
                 SetControlEnabled(closeButton3, true);
-                logText = JoinThree(logText, Module.br<string>(2509615025u), GetNewLine());
+                logText = ConcatThreeStrings(logText, Module.br<string>(2509615025u), GetNewLine());
                 ClickButton(cancelButton6);
             }
             else

@@ -15,9 +15,9 @@ public partial class DownloadForm : Form
             if (IsCancelled(e) && !IsInternetAvailable())
             {
                 ShowMessageBox(Module.bq<string>(1107038985u), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                if (FileExists(JoinThree(GetStartupPath(), Module.bo<string>(2044703362u), archiveName)))
+                if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(2044703362u), archiveName)))
                 {
-                    DeleteFile(JoinThree(GetStartupPath(), Module.bq<string>(1307565318u), archiveName));
+                    DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(1307565318u), archiveName));
                 }
                 SetProgressValue(progressBar2, 0);
                 SetControlText(statusLabel, Module.bn<string>(2653990523u));
@@ -33,9 +33,9 @@ public partial class DownloadForm : Form
             else if (IsCancelled(e) && IsInternetAvailable())
             {
                 ShowMessageBox(Module.bp<string>(3008729859u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
-                if (FileExists(JoinThree(GetStartupPath(), Module.br<string>(3050643973u), archiveName)))
+                if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.br<string>(3050643973u), archiveName)))
                 {
-                    DeleteFile(JoinThree(GetStartupPath(), Module.bn<string>(2083969439u), archiveName));
+                    DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(2083969439u), archiveName));
                 }
                 SetProgressValue(progressBar2, 0);
                 SetControlText(statusLabel, Module.bp<string>(2680720866u));
@@ -50,13 +50,13 @@ public partial class DownloadForm : Form
             }
             if (!IsCancelled(e))
             {
-                if (GetFileLength(CreateFileInfo(JoinThree(GetStartupPath(), Module.bp<string>(983508382u), archiveName))) == totalBytes)
+                if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(983508382u), archiveName))) == totalBytes)
                 {
                     SetControlText(statusLabel2, Module.bo<string>(3765270276u));
                     BackgroundWorker worker = CreateBackgroundWorker();
                     AddDoWorkHandler(worker, new DoWorkEventHandler(ExtractArchive));
                     AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnExtractionCompleted2));
-                    StartWorker(worker);
+                    RunWorkerAsync(worker);
                 }
                 else if (RetryCount2 < 2)
                 {
@@ -79,7 +79,7 @@ public partial class DownloadForm : Form
                     if (isBusy)
                     {
                         SetControlEnabled(closeButton3, true);
-                        logText = JoinThree(logText, Module.bn<string>(3704894715u), GetNewLine());
+                        logText = ConcatThreeStrings(logText, Module.bn<string>(3704894715u), GetNewLine());
                         ClickButton(cancelButton6);
                     }
                     else
@@ -102,7 +102,7 @@ public partial class DownloadForm : Form
             if (isBusy)
             {
                 SetControlEnabled(closeButton3, true);
-                logText = JoinThree(logText, Module.bn<string>(3704894715u), GetNewLine());
+                logText = ConcatThreeStrings(logText, Module.bn<string>(3704894715u), GetNewLine());
                 ClickButton(cancelButton6);
             }
             else

@@ -66,7 +66,7 @@ public partial class DownloadForm : Form
                 {
                     SetControlEnabled(CloseButton, true);
                     SetControlText(messageLabel, "");
-                    logText = JoinThree(logText, Module.bo<string>(1785081495u), GetNewLine());
+                    logText = ConcatThreeStrings(logText, Module.bo<string>(1785081495u), GetNewLine());
                     ClickButton(cancelButton5);
                 }
                 SetProgressValue(progressBar2, 0);
@@ -82,7 +82,7 @@ public partial class DownloadForm : Form
                 if (isBusy)
                     ClickButton(cancelButton5);
                 else
-                    LaunchProcess(ConcatStrings(GetStartupPath(), Module.bo<string>(163660931u)), Module.br<string>(3450381501u));
+                    LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bo<string>(163660931u)), Module.br<string>(3450381501u));
             }
         }
         catch (Exception ex)
@@ -91,7 +91,7 @@ public partial class DownloadForm : Form
             if (isBusy)
             {
                 SetControlEnabled(CloseButton, true);
-                logText = JoinThree(logText, Module.bq<string>(3614820693u), GetNewLine());
+                logText = ConcatThreeStrings(logText, Module.bq<string>(3614820693u), GetNewLine());
                 ClickButton(cancelButton5);
             }
             else
@@ -111,7 +111,7 @@ public partial class DownloadForm : Form
     {
         try
         {
-            if (HasWebClient())
+            if (IsDownloading())
             {
                 ShowMessageBox(Module.bq<string>(4211849875u), Module.bp<string>(915461051u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                 return;
@@ -132,7 +132,7 @@ public partial class DownloadForm : Form
                 }
             }
 
-            ReadServerConfig(Module.bq<string>(3705799330u));
+            LoadGlobalSetting(Module.bq<string>(3705799330u));
             if (isBusy && StringEquals(installPath, Module.bp<string>(4186484471u)))
             {
                 ClickButton(installButton);
@@ -142,16 +142,16 @@ public partial class DownloadForm : Form
             SetControlEnabled(cancelButton5, false);
             if (!Is64BitSystem())
             {
-                LoadConfiguration(Module.br<string>(2894414136u));
+                LoadConfig(Module.br<string>(2894414136u));
                 if (!DirectoryExists(ConcatStrings(GetStartupPath(), Module.bq<string>(4076793016u))))
                     CreateDirectory(ConcatStrings(GetStartupPath(), Module.bo<string>(48407560u)));
 
-                if (!FileExists(JoinThree(GetStartupPath(), Module.bq<string>(374012213u), fileName2)))
+                if (!FileExists(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(374012213u), fileName2)))
                 {
                     DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bo<string>(48407560u)), true);
                     CreateDirectory(ConcatStrings(GetStartupPath(), Module.bq<string>(4076793016u)));
                 }
-                else if (IsDownloadNeeded(JoinThree(GetStartupPath(), Module.br<string>(2170736730u), fileName2), downloadUrl2))
+                else if (IsDownloadNeeded(ConcatThreeStrings(GetStartupPath(), Module.br<string>(2170736730u), fileName2), downloadUrl2))
                 {
                     if (isBusy || isPaused)
                     {
@@ -160,11 +160,11 @@ public partial class DownloadForm : Form
                     }
                     else
                     {
-                        DialogResult answer = ShowMessageBox(ConcatFour(Module.bp<string>(1946216936u), GetNewLine(), GetNewLine(), Module.bn<string>(1963688412u)), Module.bp<string>(743517295u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+                        DialogResult answer = ShowMessageBox(ConcatFourStrings(Module.bp<string>(1946216936u), GetNewLine(), GetNewLine(), Module.bn<string>(1963688412u)), Module.bp<string>(743517295u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
                         if (answer == DialogResult.No)
                         {
                             SetControlEnabled(cancelButton5, true);
-                            LaunchProcess(ConcatStrings(GetStartupPath(), Module.bq<string>(4076793016u)), fileName2);
+                            LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bq<string>(4076793016u)), fileName2);
                             return;
                         }
                         if (answer != DialogResult.Yes)
@@ -182,22 +182,22 @@ public partial class DownloadForm : Form
                     if (isBusy)
                         ClickButton(installButton);
                     else
-                        LaunchProcess(ConcatStrings(GetStartupPath(), Module.bn<string>(2606907733u)), fileName2);
+                        LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(2606907733u)), fileName2);
                     return;
                 }
             }
             else
             {
-                LoadConfiguration(Module.bo<string>(1379884003u));
+                LoadConfig(Module.bo<string>(1379884003u));
                 if (!DirectoryExists(ConcatStrings(GetStartupPath(), Module.bn<string>(2606907733u))))
                     CreateDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(2606907733u)));
 
-                if (!FileExists(JoinThree(GetStartupPath(), Module.bo<string>(3603119223u), fileName2)))
+                if (!FileExists(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(3603119223u), fileName2)))
                 {
                     DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bo<string>(48407560u)), true);
                     CreateDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(2606907733u)));
                 }
-                else if (IsDownloadNeeded(JoinThree(GetStartupPath(), Module.bn<string>(1780023356u), fileName2), downloadUrl2))
+                else if (IsDownloadNeeded(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(1780023356u), fileName2), downloadUrl2))
                 {
                     if (isBusy || isPaused)
                     {
@@ -206,11 +206,11 @@ public partial class DownloadForm : Form
                     }
                     else
                     {
-                        DialogResult answer = ShowMessageBox(ConcatFour(Module.br<string>(3698382211u), GetNewLine(), GetNewLine(), Module.bp<string>(1618207943u)), Module.bp<string>(743517295u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+                        DialogResult answer = ShowMessageBox(ConcatFourStrings(Module.br<string>(3698382211u), GetNewLine(), GetNewLine(), Module.bp<string>(1618207943u)), Module.bp<string>(743517295u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
                         if (answer == DialogResult.No)
                         {
                             SetControlEnabled(cancelButton5, true);
-                            LaunchProcess(ConcatStrings(GetStartupPath(), Module.bo<string>(48407560u)), fileName2);
+                            LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bo<string>(48407560u)), fileName2);
                             return;
                         }
                         if (answer != DialogResult.Yes)
@@ -228,22 +228,22 @@ public partial class DownloadForm : Form
                     if (isBusy)
                         ClickButton(installButton);
                     else
-                        LaunchProcess(ConcatStrings(GetStartupPath(), Module.br<string>(2182146175u)), fileName2);
+                        LaunchInstaller(ConcatStrings(GetStartupPath(), Module.br<string>(2182146175u)), fileName2);
                     return;
                 }
             }
 
-            if (!TryDownloadFile(downloadUrl2))
+            if (!TryFetchContent(downloadUrl2))
             {
                 if (!isBusy)
                 {
-                    ShowMessageBoxFull(ConcatFour(Module.bo<string>(3030942162u), GetNewLine(), GetNewLine(), Module.bq<string>(3121632706u)), Module.bq<string>(2494976450u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, 0, Module.bn<string>(3902768958u));
+                    ShowMessageBoxFull(ConcatFourStrings(Module.bo<string>(3030942162u), GetNewLine(), GetNewLine(), Module.bq<string>(3121632706u)), Module.bq<string>(2494976450u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, 0, Module.bn<string>(3902768958u));
                     SetControlEnabled(cancelButton5, true);
                 }
                 else
                 {
                     SetControlEnabled(cancelButton5, true);
-                    logText = JoinThree(logText, Module.bn<string>(2194677258u), GetNewLine());
+                    logText = ConcatThreeStrings(logText, Module.bn<string>(2194677258u), GetNewLine());
                 }
                 return;
             }
@@ -262,7 +262,7 @@ public partial class DownloadForm : Form
             if (isBusy)
             {
                 SetControlEnabled(cancelButton5, true);
-                logText = JoinThree(logText, Module.bp<string>(1500246301u), GetNewLine());
+                logText = ConcatThreeStrings(logText, Module.bp<string>(1500246301u), GetNewLine());
                 ClickButton(installButton);
             }
             else

@@ -78,7 +78,7 @@ public partial class DownloadForm : Form
                         {
                             SetControlEnabled(cancelButton5, true);
                             SetControlText(messageLabel, "");
-                            logText = JoinThree(logText, Module.bo<string>(2643004757u), GetNewLine());
+                            logText = ConcatThreeStrings(logText, Module.bo<string>(2643004757u), GetNewLine());
                             ClickButton(installButton);
                         }
                         lineHeight = 0;
@@ -99,7 +99,7 @@ public partial class DownloadForm : Form
                     BackgroundWorker worker = CreateBackgroundWorker();
                     AddDoWorkHandler(worker, new DoWorkEventHandler(HandlerCache.Instance.ExtractArchive2));
                     AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnDownloadCompleted2));
-                    StartWorker(worker);
+                    RunWorkerAsync(worker);
                 }
             }
         }
@@ -109,7 +109,7 @@ public partial class DownloadForm : Form
             if (isBusy)
             {
                 SetControlEnabled(cancelButton5, true);
-                logText = JoinThree(logText, Module.br<string>(1447059324u), GetNewLine());
+                logText = ConcatThreeStrings(logText, Module.br<string>(1447059324u), GetNewLine());
                 ClickButton(installButton);
             }
             else
@@ -130,7 +130,7 @@ public partial class DownloadForm : Form
     {
         try
         {
-            if (HasWebClient())
+            if (IsDownloading())
             {
                 ShowMessageBox(Module.br<string>(30616152u), Module.br<string>(2177511638u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                 return;
@@ -150,7 +150,7 @@ public partial class DownloadForm : Form
                 }
             }
 
-            ReadServerConfig(Module.bq<string>(48978211u));
+            LoadGlobalSetting(Module.bq<string>(48978211u));
             if (isBusy && StringEquals(installPath, Module.bo<string>(3348794279u)))
             {
                 ClickButton(startButton2);
@@ -158,23 +158,23 @@ public partial class DownloadForm : Form
             }
 
             SetControlEnabled(installButton, false);
-            LoadConfiguration(Module.bp<string>(469049217u));
+            LoadConfig(Module.bp<string>(469049217u));
             if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bn<string>(434686039u))))
             {
-                if (!FileExists(JoinThree(GetStartupPath(), Module.br<string>(3938573207u), fileName2)))
+                if (!FileExists(ConcatThreeStrings(GetStartupPath(), Module.br<string>(3938573207u), fileName2)))
                 {
                     DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bp<string>(2580009846u)), true);
                     CreateDirectory(ConcatStrings(GetStartupPath(), Module.bq<string>(1990298542u)));
                 }
-                else if (IsDownloadNeeded(JoinThree(GetStartupPath(), Module.bn<string>(1077935485u), fileName2), downloadUrl2))
+                else if (IsDownloadNeeded(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(1077935485u), fileName2), downloadUrl2))
                 {
                     if (!isBusy && !isPaused)
                     {
-                        DialogResult result = ShowMessageBox(ConcatFour(Module.br<string>(3698382211u), GetNewLine(), GetNewLine(), Module.br<string>(294802362u)), Module.bn<string>(1084904516u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+                        DialogResult result = ShowMessageBox(ConcatFourStrings(Module.br<string>(3698382211u), GetNewLine(), GetNewLine(), Module.br<string>(294802362u)), Module.bn<string>(1084904516u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
                         if (result == DialogResult.No)
                         {
                             SetControlEnabled(installButton, true);
-                            ProgressDialog dialog = new ProgressDialog();
+                            MainForm4 dialog = new MainForm4();
                             SetStartPosition(dialog, FormStartPosition.CenterParent);
                             ShowDialogForm(dialog);
                             return;
@@ -198,7 +198,7 @@ public partial class DownloadForm : Form
                     SetControlEnabled(installButton, true);
                     if (!isBusy)
                     {
-                        ProgressDialog dialog = new ProgressDialog();
+                        MainForm4 dialog = new MainForm4();
                         SetStartPosition(dialog, FormStartPosition.CenterParent);
                         ShowDialogForm(dialog);
                     }
@@ -214,17 +214,17 @@ public partial class DownloadForm : Form
                 CreateDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(434686039u)));
             }
 
-            if (!TryDownloadFile(downloadUrl2))
+            if (!TryFetchContent(downloadUrl2))
             {
                 if (isBusy)
                 {
                     SetControlEnabled(installButton, true);
-                    logText = JoinThree(logText, Module.bo<string>(823183367u), GetNewLine());
+                    logText = ConcatThreeStrings(logText, Module.bo<string>(823183367u), GetNewLine());
                     ClickButton(startButton2);
                 }
                 else
                 {
-                    ShowMessageBoxFull(ConcatFour(Module.bq<string>(2878832694u), GetNewLine(), GetNewLine(), Module.bn<string>(413447571u)), Module.bp<string>(561600378u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.bn<string>(1907243289u));
+                    ShowMessageBoxFull(ConcatFourStrings(Module.bq<string>(2878832694u), GetNewLine(), GetNewLine(), Module.bn<string>(413447571u)), Module.bp<string>(561600378u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.bn<string>(1907243289u));
                     SetControlEnabled(installButton, true);
                 }
                 return;
@@ -232,7 +232,7 @@ public partial class DownloadForm : Form
 
             using (webClient = CreateWebClient())
             {
-                AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted21));
+                AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted22));
                 AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged24));
                 StartStopwatch(downloadTimer);
                 StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatStrings(GetStartupPath(), Module.bn<string>(298103773u)));
@@ -248,7 +248,7 @@ public partial class DownloadForm : Form
             else
             {
                 SetControlEnabled(installButton, true);
-                logText = JoinThree(logText, Module.br<string>(2853057098u), GetNewLine());
+                logText = ConcatThreeStrings(logText, Module.br<string>(2853057098u), GetNewLine());
                 ClickButton(startButton2);
             }
             SetControlEnabled(installButton, true);

@@ -1,4 +1,3 @@
-using IHgRpEPEIuGQAvQjtHnwwNpbCvxm;
 using System;
 using System.ComponentModel;
 using System.Net;
@@ -77,7 +76,7 @@ public partial class DownloadForm : Form
                 {
                     SetControlEnabled(startButton2, true);
                     SetControlText(messageLabel, "");
-                    logText = JoinThree(logText, Module.bo<string>(3278132458u), GetNewLine());
+                    logText = ConcatThreeStrings(logText, Module.bo<string>(3278132458u), GetNewLine());
                     ClickButton(closeButton);
                 }
                 else
@@ -101,7 +100,7 @@ public partial class DownloadForm : Form
             BackgroundWorker worker = CreateBackgroundWorker();
             AddDoWorkHandler(worker, HandlerCache.Instance.ExtractArchiveAll);
             AddRunWorkerCompletedHandler(worker, OnSaveCompleted3);
-            StartWorker(worker);
+            RunWorkerAsync(worker);
         }
         catch (Exception ex)
         {
@@ -109,7 +108,7 @@ public partial class DownloadForm : Form
             if (isBusy)
             {
                 SetControlEnabled(startButton2, true);
-                logText = JoinThree(logText, Module.bn<string>(774019527u), GetNewLine());
+                logText = ConcatThreeStrings(logText, Module.bn<string>(774019527u), GetNewLine());
                 ClickButton(closeButton);
             }
             else
@@ -142,7 +141,7 @@ public partial class DownloadForm : Form
     {
         try
         {
-            if (HasWebClient())
+            if (IsDownloading())
             {
                 ShowMessageBox(Module.bq<string>(4211849875u), Module.bq<string>(3859934073u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                 return;
@@ -163,7 +162,7 @@ public partial class DownloadForm : Form
                 }
             }
 
-            ReadServerConfig(Module.bo<string>(3173526996u));
+            LoadGlobalSetting(Module.bo<string>(3173526996u));
             if (isBusy && StringEquals(installPath, Module.bo<string>(3348794279u)))
             {
                 ClickButton(NotifyCloseButton);
@@ -171,17 +170,17 @@ public partial class DownloadForm : Form
             }
 
             SetControlEnabled(closeButton, false);
-            LoadConfiguration(Module.bq<string>(2151080517u));
+            LoadConfig(Module.bq<string>(2151080517u));
             if (!DirectoryExists(ConcatStrings(GetStartupPath(), Module.bo<string>(2094591835u))))
             {
                 CreateDirectory(ConcatStrings(GetStartupPath(), Module.bq<string>(2284332833u)));
             }
-            else if (!FileExists(JoinThree(GetStartupPath(), Module.bo<string>(3758189691u), fileName2)))
+            else if (!FileExists(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(3758189691u), fileName2)))
             {
                 DeleteDirectory(ConcatStrings(GetStartupPath(), Module.br<string>(614178462u)), true);
                 CreateDirectory(ConcatStrings(GetStartupPath(), Module.br<string>(614178462u)));
             }
-            else if (!IsDownloadNeeded(JoinThree(GetStartupPath(), Module.bq<string>(3893463105u), fileName2), downloadUrl2))
+            else if (!IsDownloadNeeded(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(3893463105u), fileName2), downloadUrl2))
             {
                 SetControlEnabled(closeButton, true);
                 if (isBusy)
@@ -190,7 +189,7 @@ public partial class DownloadForm : Form
                 }
                 else
                 {
-                    LaunchProcess(ConcatStrings(GetStartupPath(), Module.br<string>(614178462u)), fileName2);
+                    LaunchInstaller(ConcatStrings(GetStartupPath(), Module.br<string>(614178462u)), fileName2);
                 }
                 return;
             }
@@ -201,11 +200,11 @@ public partial class DownloadForm : Form
             }
             else
             {
-                DialogResult answer = ShowMessageBox(ConcatFour(Module.bn<string>(2486717081u), GetNewLine(), GetNewLine(), Module.br<string>(294802362u)), Module.br<string>(3624866450u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+                DialogResult answer = ShowMessageBox(ConcatFourStrings(Module.bn<string>(2486717081u), GetNewLine(), GetNewLine(), Module.br<string>(294802362u)), Module.br<string>(3624866450u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
                 if (answer == DialogResult.No)
                 {
                     SetControlEnabled(closeButton, true);
-                    LaunchProcess(ConcatStrings(GetStartupPath(), Module.bo<string>(2094591835u)), fileName2);
+                    LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bo<string>(2094591835u)), fileName2);
                     return;
                 }
                 if (answer != DialogResult.Yes)
@@ -217,17 +216,17 @@ public partial class DownloadForm : Form
                 CreateDirectory(ConcatStrings(GetStartupPath(), Module.br<string>(614178462u)));
             }
 
-            if (!TryDownloadFile(downloadUrl2))
+            if (!TryFetchContent(downloadUrl2))
             {
                 if (isBusy)
                 {
                     SetControlEnabled(closeButton, true);
-                    logText = JoinThree(logText, Module.br<string>(14642929u), GetNewLine());
+                    logText = ConcatThreeStrings(logText, Module.br<string>(14642929u), GetNewLine());
                     ClickButton(NotifyCloseButton);
                 }
                 else
                 {
-                    ShowMessageBoxFull(ConcatFour(Module.bq<string>(2878832694u), GetNewLine(), GetNewLine(), Module.bp<string>(852853626u)), Module.bq<string>(2494976450u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.bo<string>(3049985911u));
+                    ShowMessageBoxFull(ConcatFourStrings(Module.bq<string>(2878832694u), GetNewLine(), GetNewLine(), Module.bp<string>(852853626u)), Module.bq<string>(2494976450u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.bo<string>(3049985911u));
                     SetControlEnabled(closeButton, true);
                 }
                 return;
@@ -247,7 +246,7 @@ public partial class DownloadForm : Form
             if (isBusy)
             {
                 SetControlEnabled(closeButton, true);
-                logText = JoinThree(logText, Module.bp<string>(1282480290u), GetNewLine());
+                logText = ConcatThreeStrings(logText, Module.bp<string>(1282480290u), GetNewLine());
                 ClickButton(NotifyCloseButton);
             }
             else

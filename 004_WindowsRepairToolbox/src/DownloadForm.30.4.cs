@@ -1,32 +1,5 @@
 public partial class DownloadForm : System.Windows.Forms.Form
 {
-	private bool isBusy = false;
-
-	private long totalBytes = 0L;
-
-	private System.Net.WebClient webClient;
-
-	private int retryCount10 = 0;
-
-	private System.Windows.Forms.Label statusLabel;
-
-	private System.Windows.Forms.Label speedLabel2;
-
-	private System.Windows.Forms.Label percentLabel2;
-
-	private System.Windows.Forms.ProgressBar progressBar2;
-
-	private System.Windows.Forms.Label statusLabel2;
-
-	private System.Windows.Forms.Button NotifyCloseButton;
-
-	private System.Windows.Forms.Label messageLabel;
-
-	private System.Windows.Forms.Button closeButton;
-
-	private System.Diagnostics.Stopwatch downloadTimer;
-
-	private string logText;
 
 	private void OnDownloadCompleted23(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
 	{
@@ -34,7 +7,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 		{
 			ResetStopwatch(this.downloadTimer);
 			this.webClient = null;
-			if (IsCancelled(e) && !this.IsInternetAvailable())
+			if (IsCancelled(e) && !IsInternetAvailable())
 			{
 				ShowMessageBox(Module.bo<string>(1467175315u), "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1);
 				if (FileExists(ConcatStrings(GetStartupPath(), Module.bn<string>(1959082558u))))
@@ -49,7 +22,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 			}
 			if (IsCancelled(e))
 			{
-				if (this.IsInternetAvailable())
+				if (IsInternetAvailable())
 				{
 					ShowMessageBox(Module.bp<string>(3008729859u), "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk, System.Windows.Forms.MessageBoxDefaultButton.Button1);
 					if (FileExists(ConcatStrings(GetStartupPath(), Module.br<string>(2741642512u))))
@@ -97,7 +70,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 					SetControlText(this.percentLabel2, Module.bp<string>(1649964981u));
 					SetProgressValue(this.progressBar2, 0);
 					SetControlText(this.statusLabel, Module.bo<string>(278914302u));
-					this.logText = JoinThree(this.logText, Module.bq<string>(3721407162u), GetNewLine());
+					this.logText = ConcatThreeStrings(this.logText, Module.bq<string>(3721407162u), GetNewLine());
 					ClickButton(this.NotifyCloseButton);
 				}
 				else
@@ -120,7 +93,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 			System.ComponentModel.BackgroundWorker worker = CreateBackgroundWorker();
 			AddDoWorkHandler(worker, HandlerCache.CachedDoWorkHandler20 ?? (HandlerCache.CachedDoWorkHandler20 = new System.ComponentModel.DoWorkEventHandler(HandlerCache.Instance.ExtractArchiveWhenPresent)));
 			AddRunWorkerCompletedHandler(worker, new System.ComponentModel.RunWorkerCompletedEventHandler(this.OnVerifyCompleted2));
-			StartWorker(worker);
+			RunWorkerAsync(worker);
 		}
 		catch (System.Exception ex)
 		{
@@ -139,7 +112,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 			else
 			{
 				SetControlEnabled(this.closeButton, true);
-				this.logText = JoinThree(this.logText, Module.bo<string>(2418425534u), GetNewLine());
+				this.logText = ConcatThreeStrings(this.logText, Module.bo<string>(2418425534u), GetNewLine());
 				ClickButton(this.NotifyCloseButton);
 			}
 		}
@@ -149,7 +122,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 	{
 		try
 		{
-			this.LaunchProcess(ConcatStrings(GetStartupPath(), Module.bn<string>(2265361693u)), Module.bn<string>(4180780344u));
+			this.LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(2265361693u)), Module.bn<string>(4180780344u));
 		}
 		catch (System.Exception ex)
 		{
@@ -161,7 +134,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 	{
 		try
 		{
-			this.LaunchProcess(ConcatStrings(GetStartupPath(), Module.bp<string>(2469301412u)), Module.bp<string>(1329209196u));
+			this.LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bp<string>(2469301412u)), Module.bp<string>(1329209196u));
 		}
 		catch (System.Exception ex)
 		{
@@ -197,7 +170,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 	{
 		try
 		{
-			if (this.HasVmRegistryEntries())
+			if (HasVmRegistryEntries())
 			{
 				StartProcessFromPath(Module.bq<string>(2811049852u));
 			}
@@ -216,7 +189,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 	{
 		try
 		{
-			if (this.IsLegacyWindows())
+			if (IsWindowsXpOrLater())
 			{
 				ShowMessageBox(Module.bo<string>(1710221754u), Module.bn<string>(3052162436u), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button1);
 			}

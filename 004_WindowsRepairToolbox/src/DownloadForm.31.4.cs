@@ -19,7 +19,7 @@ public partial class DownloadForm : Form
     {
         try
         {
-            if (HasWebClient() == true)
+            if (IsDownloading() == true)
             {
                 ShowMessageBox(Module.bp<string>(1930338417u), Module.bp<string>(915461051u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                 return;
@@ -36,11 +36,11 @@ public partial class DownloadForm : Form
                 }
                 catch (Exception ex)
                 {
-                    ShowMessageBox(GetExceptionMessage(ex), bbf(3033372340u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                    ShowMessageBox(GetExceptionMessage(ex), Module.bp<string>(3033372340u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 }
             }
 
-            ReadServerConfig(Module.bq<string>(3999833621u));
+            LoadGlobalSetting(Module.bq<string>(3999833621u));
             if (this.isBusy == true && StringEquals(DownloadForm.installPath, Module.br<string>(1203480874u)) == true)
             {
                 ClickButton(this.startButton5);
@@ -52,12 +52,12 @@ public partial class DownloadForm : Form
             bool updateNeeded = false;
             if (Is64BitSystem())
             {
-                LoadConfiguration(Module.bo<string>(2392877733u));
+                LoadConfig(Module.bo<string>(2392877733u));
                 if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bq<string>(2112276890u))) == false)
                 {
                     CreateDirectory(ConcatStrings(GetStartupPath(), Module.bp<string>(3282756738u)));
                 }
-                else if (FileExists(JoinThree(GetStartupPath(), Module.bq<string>(36331606u), this.fileName2)) == false)
+                else if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(36331606u), this.fileName2)) == false)
                 {
                     DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bo<string>(2625744670u)), true);
                     CreateDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(3120513819u)));
@@ -75,7 +75,7 @@ public partial class DownloadForm : Form
                             if (IsGroupSuccess(match) == true)
                             {
                                 string webVersion = ObjectToText(match);
-                                updateNeeded = IsDownloadNeeded(JoinThree(GetStartupPath(), Module.br<string>(744060437u), this.fileName2), webVersion);
+                                updateNeeded = IsDownloadNeeded(ConcatThreeStrings(GetStartupPath(), Module.br<string>(744060437u), this.fileName2), webVersion);
                             }
                         }
                         this.webClient = null;
@@ -86,7 +86,7 @@ public partial class DownloadForm : Form
                         if (this.isBusy == false)
                         {
                             SetControlEnabled(this.NotifyCloseButton, true);
-                            LaunchProcess(ConcatStrings(GetStartupPath(), Module.bq<string>(2882950605u)), this.fileName2);
+                            LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bq<string>(2882950605u)), this.fileName2);
                         }
                         else
                         {
@@ -103,11 +103,11 @@ public partial class DownloadForm : Form
                     }
                     else
                     {
-                        DialogResult dialogResult = ShowMessageBox(ConcatFour(Module.bq<string>(3343766244u), GetNewLine(), GetNewLine(), Module.bp<string>(1618207943u)), Module.bn<string>(1084904516u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+                        DialogResult dialogResult = ShowMessageBox(ConcatFourStrings(Module.bq<string>(3343766244u), GetNewLine(), GetNewLine(), Module.bp<string>(1618207943u)), Module.bn<string>(1084904516u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
                         if (dialogResult == DialogResult.No)
                         {
                             SetControlEnabled(this.NotifyCloseButton, true);
-                            LaunchProcess(ConcatStrings(GetStartupPath(), Module.bq<string>(2882950605u)), this.fileName2);
+                            LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bq<string>(2882950605u)), this.fileName2);
                             return;
                         }
                         if (dialogResult != DialogResult.Yes)
@@ -122,12 +122,12 @@ public partial class DownloadForm : Form
             }
             else
             {
-                LoadConfiguration(Module.bq<string>(3987187016u));
+                LoadConfig(Module.bq<string>(3987187016u));
                 if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bn<string>(3120513819u))) == false)
                 {
                     CreateDirectory(ConcatStrings(GetStartupPath(), Module.bq<string>(2112276890u)));
                 }
-                else if (FileExists(JoinThree(GetStartupPath(), Module.br<string>(744060437u), this.fileName2)) == false)
+                else if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.br<string>(744060437u), this.fileName2)) == false)
                 {
                     DeleteDirectory(ConcatStrings(GetStartupPath(), Module.br<string>(2952920721u)), true);
                     CreateDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(3120513819u)));
@@ -145,7 +145,7 @@ public partial class DownloadForm : Form
                             if (IsGroupSuccess(match) == true)
                             {
                                 string webVersion = ObjectToText(match);
-                                updateNeeded = IsDownloadNeeded(JoinThree(GetStartupPath(), Module.bn<string>(2234730767u), this.fileName2), webVersion);
+                                updateNeeded = IsDownloadNeeded(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(2234730767u), this.fileName2), webVersion);
                             }
                         }
                         this.webClient = null;
@@ -156,7 +156,7 @@ public partial class DownloadForm : Form
                         if (this.isBusy == false)
                         {
                             SetControlEnabled(this.NotifyCloseButton, true);
-                            LaunchProcess(ConcatStrings(GetStartupPath(), Module.bq<string>(2882950605u)), this.fileName2);
+                            LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bq<string>(2882950605u)), this.fileName2);
                         }
                         else
                         {
@@ -173,11 +173,11 @@ public partial class DownloadForm : Form
                     }
                     else
                     {
-                        DialogResult dialogResult = ShowMessageBox(ConcatFour(Module.br<string>(3698382211u), GetNewLine(), GetNewLine(), Module.bo<string>(2175379095u)), Module.bo<string>(2326882239u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+                        DialogResult dialogResult = ShowMessageBox(ConcatFourStrings(Module.br<string>(3698382211u), GetNewLine(), GetNewLine(), Module.bo<string>(2175379095u)), Module.bo<string>(2326882239u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
                         if (dialogResult == DialogResult.No)
                         {
                             SetControlEnabled(this.NotifyCloseButton, true);
-                            LaunchProcess(ConcatStrings(GetStartupPath(), Module.br<string>(4194737426u)), this.fileName2);
+                            LaunchInstaller(ConcatStrings(GetStartupPath(), Module.br<string>(4194737426u)), this.fileName2);
                             return;
                         }
                         if (dialogResult != DialogResult.Yes)
@@ -217,17 +217,17 @@ public partial class DownloadForm : Form
                 return;
             }
 
-            if (TryDownloadFile(this.downloadUrl2) == false)
+            if (TryFetchContent(this.downloadUrl2) == false)
             {
                 if (this.isBusy == true)
                 {
                     SetControlEnabled(this.NotifyCloseButton, true);
-                    this.logText = JoinThree(this.logText, Module.br<string>(184634859u), GetNewLine());
+                    this.logText = ConcatThreeStrings(this.logText, Module.br<string>(184634859u), GetNewLine());
                     ClickButton(this.startButton5);
                     return;
                 }
 
-                ShowMessageBoxFull(ConcatFour(Module.bp<string>(269881678u), GetNewLine(), GetNewLine(), Module.br<string>(3021801945u)), Module.bn<string>(2859014547u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.bq<string>(981374632u));
+                ShowMessageBoxFull(ConcatFourStrings(Module.bp<string>(269881678u), GetNewLine(), GetNewLine(), Module.br<string>(3021801945u)), Module.bn<string>(2859014547u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.bq<string>(981374632u));
                 SetControlEnabled(this.NotifyCloseButton, true);
 
                 if (ShowMessageBox(JoinStrings(new string[] { Module.bq<string>(3017791511u), GetNewLine(), GetNewLine(), Module.bn<string>(418264300u), GetNewLine(), Module.bp<string>(1158172091u), GetNewLine(), Module.br<string>(1899634094u), GetNewLine(), Module.br<string>(814117985u), GetNewLine(), Module.br<string>(1946731234u), GetNewLine(), Module.bp<string>(1751582652u), GetNewLine(), Module.bo<string>(3522908496u), GetNewLine(), Module.br<string>(3829440510u), GetNewLine(), GetNewLine(), Module.bp<string>(2885328311u) }), Module.bp<string>(3563571373u), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
@@ -270,13 +270,13 @@ public partial class DownloadForm : Form
             if (this.isBusy == true)
             {
                 SetControlEnabled(this.NotifyCloseButton, true);
-                this.logText = JoinThree(this.logText, Module.bq<string>(3533959340u), GetNewLine());
+                this.logText = ConcatThreeStrings(this.logText, Module.bq<string>(3533959340u), GetNewLine());
                 ClickButton(this.startButton5);
                 SetControlEnabled(this.NotifyCloseButton, true);
                 return;
             }
 
-            ShowMessageBox(GetExceptionMessage(ex), bbf(3033372340u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+            ShowMessageBox(GetExceptionMessage(ex), Module.bp<string>(3033372340u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
             SetControlEnabled(this.NotifyCloseButton, true);
         }
     }

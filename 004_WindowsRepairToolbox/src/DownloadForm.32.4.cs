@@ -75,7 +75,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 BackgroundWorker worker = CreateBackgroundWorker();
                 AddDoWorkHandler(worker, new DoWorkEventHandler(HandlerCache.Instance.ExtractArchiveThenDirectories));
                 AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnRestoreCompleted));
-                StartWorker(worker);
+                RunWorkerAsync(worker);
             }
             else if (attemptCount < 2)
             {
@@ -103,7 +103,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 {
                     SetControlEnabled(NotifyCloseButton, true);
                     SetControlText(messageLabel, "");
-                    logText = JoinThree(logText, Module.bo<string>(3269214148u), GetNewLine());
+                    logText = ConcatThreeStrings(logText, Module.bo<string>(3269214148u), GetNewLine());
                     ClickButton(startButton5);
                 }
                 attemptCount = 0;
@@ -121,7 +121,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
             if (isBusy)
             {
                 SetControlEnabled(NotifyCloseButton, true);
-                logText = JoinThree(logText, Module.bo<string>(3269214148u), GetNewLine());
+                logText = ConcatThreeStrings(logText, Module.bo<string>(3269214148u), GetNewLine());
                 ClickButton(startButton5);
             }
             else
@@ -142,7 +142,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
     {
         try
         {
-            if (HasWebClient())
+            if (IsDownloading())
             {
                 ShowMessageBox(Module.bn<string>(1509011126u), Module.bo<string>(558156451u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                 return;
@@ -163,7 +163,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 }
             }
 
-            ReadServerConfig(Module.br<string>(1874321038u));
+            LoadGlobalSetting(Module.br<string>(1874321038u));
             if (isBusy && StringEquals(installPath, Module.br<string>(1203480874u)))
             {
                 ClickButton(LatencyTestButton);
@@ -183,18 +183,18 @@ public partial class DownloadForm : System.Windows.Forms.Form
             }
 
             SetControlEnabled(startButton5, false);
-            LoadConfiguration(Module.bo<string>(3723723580u));
+            LoadConfig(Module.bo<string>(3723723580u));
 
             if (!DirectoryExists(ConcatStrings(GetStartupPath(), Module.bp<string>(2252000853u))))
             {
                 CreateDirectory(ConcatStrings(GetStartupPath(), Module.br<string>(1867404612u)));
             }
-            else if (!FileExists(JoinThree(GetStartupPath(), Module.bq<string>(659085904u), fileName2)))
+            else if (!FileExists(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(659085904u), fileName2)))
             {
                 DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bp<string>(2252000853u)), true);
                 CreateDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(3327840770u)));
             }
-            else if (IsDownloadNeeded(JoinThree(GetStartupPath(), Module.bq<string>(659085904u), fileName2), downloadUrl2))
+            else if (IsDownloadNeeded(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(659085904u), fileName2), downloadUrl2))
             {
                 if (isBusy || isPaused)
                 {
@@ -203,11 +203,11 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 }
                 else
                 {
-                    DialogResult answer = ShowMessageBox(ConcatFour(Module.bp<string>(1946216936u), GetNewLine(), GetNewLine(), Module.bo<string>(2175379095u)), Module.bo<string>(2326882239u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+                    DialogResult answer = ShowMessageBox(ConcatFourStrings(Module.bp<string>(1946216936u), GetNewLine(), GetNewLine(), Module.bo<string>(2175379095u)), Module.bo<string>(2326882239u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
                     if (answer == DialogResult.No)
                     {
                         SetControlEnabled(startButton5, true);
-                        LaunchProcess(ConcatStrings(GetStartupPath(), Module.bq<string>(2057356606u)), fileName2);
+                        LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bq<string>(2057356606u)), fileName2);
                         return;
                     }
                     if (answer != DialogResult.Yes)
@@ -228,22 +228,22 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 }
                 else
                 {
-                    LaunchProcess(ConcatStrings(GetStartupPath(), Module.br<string>(3132181725u)), fileName2);
+                    LaunchInstaller(ConcatStrings(GetStartupPath(), Module.br<string>(3132181725u)), fileName2);
                 }
                 return;
             }
 
-            if (!TryDownloadFile(downloadUrl2))
+            if (!TryFetchContent(downloadUrl2))
             {
                 if (isBusy)
                 {
                     SetControlEnabled(startButton5, true);
-                    logText = JoinThree(logText, Module.br<string>(2890955923u), GetNewLine());
+                    logText = ConcatThreeStrings(logText, Module.br<string>(2890955923u), GetNewLine());
                     ClickButton(LatencyTestButton);
                 }
                 else
                 {
-                    ShowMessageBoxFull(ConcatFour(Module.bo<string>(3030942162u), GetNewLine(), GetNewLine(), Module.bn<string>(413447571u)), Module.br<string>(4177446361u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.bn<string>(1426631306u));
+                    ShowMessageBoxFull(ConcatFourStrings(Module.bo<string>(3030942162u), GetNewLine(), GetNewLine(), Module.bn<string>(413447571u)), Module.br<string>(4177446361u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.bn<string>(1426631306u));
                     SetControlEnabled(startButton5, true);
                 }
                 return;
@@ -251,10 +251,10 @@ public partial class DownloadForm : System.Windows.Forms.Form
 
             using (webClient = CreateWebClient())
             {
-                AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(DownloadCompleted2));
+                AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnToolDownloadCompleted));
                 AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged28));
                 StartStopwatch(downloadTimer);
-                StartFileDownload(webClient, CreateUri(downloadUrl2), JoinThree(GetStartupPath(), Module.bq<string>(4215751833u), archiveName));
+                StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatThreeStrings(GetStartupPath(), Module.bq<string>(4215751833u), archiveName));
             }
         }
         catch (Exception ex)
@@ -263,7 +263,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
             if (isBusy)
             {
                 SetControlEnabled(startButton5, true);
-                logText = JoinThree(logText, Module.bp<string>(2611301432u), GetNewLine());
+                logText = ConcatThreeStrings(logText, Module.bp<string>(2611301432u), GetNewLine());
                 ClickButton(LatencyTestButton);
                 SetControlEnabled(startButton5, true);
             }

@@ -28,9 +28,9 @@ public partial class DownloadForm : Form
                 if (!IsInternetAvailable())
                 {
                     ShowMessageBox(Module.br<string>(3236609126u), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                    if (FileExists(JoinThree(GetStartupPath(), Module.br<string>(2685347057u), this.fileName2)))
+                    if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.br<string>(2685347057u), this.fileName2)))
                     {
-                        DeleteFile(JoinThree(GetStartupPath(), Module.bo<string>(3524692158u), this.fileName2));
+                        DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(3524692158u), this.fileName2));
                     }
                     if (this.isBusy)
                     {
@@ -40,9 +40,9 @@ public partial class DownloadForm : Form
                 else if (IsInternetAvailable())
                 {
                     ShowMessageBox(Module.br<string>(2954026286u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
-                    if (FileExists(JoinThree(GetStartupPath(), Module.bq<string>(4034735290u), this.fileName2)))
+                    if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(4034735290u), this.fileName2)))
                     {
-                        DeleteFile(JoinThree(GetStartupPath(), Module.bn<string>(1330042299u), this.fileName2));
+                        DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(1330042299u), this.fileName2));
                     }
                     if (this.isBusy)
                     {
@@ -58,7 +58,7 @@ public partial class DownloadForm : Form
             {
                 return;
             }
-            if (GetFileLength(CreateFileInfo(JoinThree(GetStartupPath(), Module.bp<string>(1331022498u), this.fileName2))) == this.totalBytes)
+            if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(1331022498u), this.fileName2))) == this.totalBytes)
             {
                 SetControlEnabled(this.LatencyTestButton, true);
                 if (this.isBusy)
@@ -67,7 +67,7 @@ public partial class DownloadForm : Form
                 }
                 else
                 {
-                    LaunchProcess(ConcatStrings(GetStartupPath(), Module.br<string>(661275602u)), this.fileName2);
+                    LaunchInstaller(ConcatStrings(GetStartupPath(), Module.br<string>(661275602u)), this.fileName2);
                 }
                 return;
             }
@@ -92,7 +92,7 @@ public partial class DownloadForm : Form
             {
                 SetControlEnabled(this.LatencyTestButton, true);
                 SetControlText(this.messageLabel, "");
-                this.logText = JoinThree(this.logText, Module.br<string>(755540641u), GetNewLine());
+                this.logText = ConcatThreeStrings(this.logText, Module.br<string>(755540641u), GetNewLine());
                 ClickButton(this.SleepButton);
             }
             else
@@ -113,7 +113,7 @@ public partial class DownloadForm : Form
             if (this.isBusy)
             {
                 SetControlEnabled(this.LatencyTestButton, true);
-                this.logText = JoinThree(this.logText, Module.bq<string>(2414331050u), GetNewLine());
+                this.logText = ConcatThreeStrings(this.logText, Module.bq<string>(2414331050u), GetNewLine());
                 ClickButton(this.SleepButton);
             }
             else
@@ -130,7 +130,7 @@ public partial class DownloadForm : Form
         }
     }
 
-    private void OnUpdateClick(object sender, EventArgs e)
+    private void OnUpdateClick3(object sender, EventArgs e)
     {
         if (StringNotEquals(GetControlText(this.messageLabel), Module.br<string>(3723766026u)) && !this.isBusy)
         {
@@ -156,7 +156,7 @@ public partial class DownloadForm : Form
         }
         try
         {
-            if (HasWebClient())
+            if (IsDownloading())
             {
                 ShowMessageBox(Module.bq<string>(4211849875u), Module.bo<string>(558156451u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                 return;
@@ -175,14 +175,14 @@ public partial class DownloadForm : Form
                     ShowMessageBox(GetExceptionMessage(ex2), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 }
             }
-            ReadServerConfig(Module.bn<string>(1735213368u));
+            LoadGlobalSetting(Module.bn<string>(1735213368u));
             if (this.isBusy && StringEquals(installPath, Module.bn<string>(2267664620u)))
             {
                 ClickButton(this.StartButton);
                 return;
             }
             SetControlEnabled(this.SleepButton, false);
-            LoadConfiguration(Module.bn<string>(1735213368u));
+            LoadConfig(Module.bn<string>(1735213368u));
             if (!DirectoryExists(ConcatStrings(GetStartupPath(), Module.bo<string>(857018882u))))
             {
                 CreateDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(3071037727u)));
@@ -203,7 +203,7 @@ public partial class DownloadForm : Form
                     }
                     else
                     {
-                        LaunchProcess(ConcatStrings(GetStartupPath(), Module.bp<string>(1705319198u)), Module.bp<string>(515778123u));
+                        LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bp<string>(1705319198u)), Module.bp<string>(515778123u));
                     }
                     return;
                 }
@@ -214,11 +214,11 @@ public partial class DownloadForm : Form
                 }
                 else
                 {
-                    DialogResult dialogResult = ShowMessageBox(ConcatFour(Module.br<string>(3698382211u), GetNewLine(), GetNewLine(), Module.bp<string>(1618207943u)), Module.br<string>(3624866450u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+                    DialogResult dialogResult = ShowMessageBox(ConcatFourStrings(Module.br<string>(3698382211u), GetNewLine(), GetNewLine(), Module.bp<string>(1618207943u)), Module.br<string>(3624866450u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
                     if (dialogResult == DialogResult.No)
                     {
                         SetControlEnabled(this.SleepButton, true);
-                        LaunchProcess(ConcatStrings(GetStartupPath(), Module.br<string>(3870726789u)), Module.br<string>(4064926210u));
+                        LaunchInstaller(ConcatStrings(GetStartupPath(), Module.br<string>(3870726789u)), Module.br<string>(4064926210u));
                         return;
                     }
                     if (dialogResult != DialogResult.Yes)
@@ -230,17 +230,17 @@ public partial class DownloadForm : Form
                     CreateDirectory(ConcatStrings(GetStartupPath(), Module.br<string>(3870726789u)));
                 }
             }
-            if (!TryDownloadFile(this.downloadUrl2))
+            if (!TryFetchContent(this.downloadUrl2))
             {
                 if (this.isBusy)
                 {
                     SetControlEnabled(this.SleepButton, true);
-                    this.logText = JoinThree(this.logText, Module.bp<string>(1737517435u), GetNewLine());
+                    this.logText = ConcatThreeStrings(this.logText, Module.bp<string>(1737517435u), GetNewLine());
                     ClickButton(this.StartButton);
                 }
                 else
                 {
-                    ShowMessageBoxFull(ConcatFour(Module.bn<string>(2489110383u), GetNewLine(), GetNewLine(), Module.bq<string>(3121632706u)), Module.br<string>(4177446361u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.bq<string>(1403818550u));
+                    ShowMessageBoxFull(ConcatFourStrings(Module.bn<string>(2489110383u), GetNewLine(), GetNewLine(), Module.bq<string>(3121632706u)), Module.br<string>(4177446361u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.bq<string>(1403818550u));
                     SetControlEnabled(this.SleepButton, true);
                 }
                 return;
@@ -249,7 +249,7 @@ public partial class DownloadForm : Form
             try
             {
                 AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnDownloadCompleted25));
-                AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged));
+                AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged2));
                 StartStopwatch(this.downloadTimer);
                 StartFileDownload(this.webClient, CreateUri(this.downloadUrl2), ConcatStrings(GetStartupPath(), Module.br<string>(1605571050u)));
             }
@@ -267,7 +267,7 @@ public partial class DownloadForm : Form
             if (this.isBusy)
             {
                 SetControlEnabled(this.SleepButton, true);
-                this.logText = JoinThree(this.logText, Module.br<string>(252410518u), GetNewLine());
+                this.logText = ConcatThreeStrings(this.logText, Module.br<string>(252410518u), GetNewLine());
                 ClickButton(this.StartButton);
             }
             else
@@ -278,7 +278,7 @@ public partial class DownloadForm : Form
         }
     }
 
-    private void OnDownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
+    private void OnDownloadProgressChanged2(object sender, DownloadProgressChangedEventArgs e)
     {
         this.speedLabel2.Text = string.Format(Module.bo<string>(2275786637u), (GetBytesReceived(e) / 1024.0 / GetElapsed(this.downloadTimer).TotalSeconds).ToString(Module.bp<string>(2488365336u)));
         this.progressBar2.Value = e.ProgressPercentage;

@@ -6,25 +6,6 @@ using System.Windows.Forms;
 
 public partial class DownloadForm : Form
 {
-    private bool isBusy;
-    private bool isPaused;
-    private long totalBytes;
-    private WebClient webClient;
-    public static string installPath;
-    private int cpuLoadPercent;
-    private bool isRetryPending;
-    private Button StartButton;
-    private Label statusLabel;
-    private Label speedLabel2;
-    private Label percentLabel2;
-    private ProgressBar progressBar2;
-    private Label messageLabel;
-    private Button SleepButton;
-    private Button TrayButton;
-    private Stopwatch downloadTimer;
-    private string downloadUrl2;
-    private string fileName2;
-    private string logText;
 
     private void OnDownloadCompleted25(object sender, AsyncCompletedEventArgs e)
     {
@@ -78,7 +59,7 @@ public partial class DownloadForm : Form
                 }
                 else
                 {
-                    LaunchProcess(ConcatStrings(GetStartupPath(), Module.bp<string>(1705319198u)), Module.bp<string>(3314954975u));
+                    LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bp<string>(1705319198u)), Module.bp<string>(3314954975u));
                 }
             }
             else if (cpuLoadPercent < 2)
@@ -103,7 +84,7 @@ public partial class DownloadForm : Form
                 {
                     SetControlEnabled(SleepButton, true);
                     SetControlText(messageLabel, "");
-                    logText = JoinThree(logText, Module.bn<string>(1655166600u), GetNewLine());
+                    logText = ConcatThreeStrings(logText, Module.bn<string>(1655166600u), GetNewLine());
                     ClickButton(StartButton);
                 }
                 else
@@ -125,7 +106,7 @@ public partial class DownloadForm : Form
             if (isBusy)
             {
                 SetControlEnabled(SleepButton, true);
-                logText = JoinThree(logText, Module.bo<string>(62100323u), GetNewLine());
+                logText = ConcatThreeStrings(logText, Module.bo<string>(62100323u), GetNewLine());
                 ClickButton(StartButton);
                 return;
             }
@@ -146,7 +127,7 @@ public partial class DownloadForm : Form
 
         try
         {
-            if (HasWebClient())
+            if (IsDownloading())
             {
                 ShowMessageBox(Module.br<string>(30616152u), Module.bp<string>(915461051u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                 return;
@@ -167,7 +148,7 @@ public partial class DownloadForm : Form
                 }
             }
 
-            ReadServerConfig(Module.bq<string>(3017575558u));
+            LoadGlobalSetting(Module.bq<string>(3017575558u));
             if (isBusy && StringEquals(installPath, Module.br<string>(1203480874u)))
             {
                 ClickButton(TrayButton);
@@ -177,21 +158,21 @@ public partial class DownloadForm : Form
 
             if (Is64BitSystem())
             {
-                LoadConfiguration(Module.bo<string>(845163844u));
+                LoadConfig(Module.bo<string>(845163844u));
                 if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.br<string>(299436899u))))
                 {
-                    if (FileExists(JoinThree(GetStartupPath(), Module.bp<string>(1518844773u), fileName2)) &&
-                        !IsDownloadNeeded(JoinThree(GetStartupPath(), Module.br<string>(1411442388u), fileName2), downloadUrl2))
+                    if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(1518844773u), fileName2)) &&
+                        !IsDownloadNeeded(ConcatThreeStrings(GetStartupPath(), Module.br<string>(1411442388u), fileName2), downloadUrl2))
                     {
                         SetControlEnabled(StartButton, true);
-                        LaunchProcess(ConcatStrings(GetStartupPath(), Module.bo<string>(1968636492u)), fileName2);
+                        LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bo<string>(1968636492u)), fileName2);
                         return;
                     }
-                    answer = ShowMessageBox(ConcatFour(Module.bq<string>(3343766244u), GetNewLine(), GetNewLine(), Module.br<string>(294802362u)), Module.bq<string>(1551306061u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+                    answer = ShowMessageBox(ConcatFourStrings(Module.bq<string>(3343766244u), GetNewLine(), GetNewLine(), Module.br<string>(294802362u)), Module.bq<string>(1551306061u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
                     if (answer == DialogResult.No)
                     {
                         SetControlEnabled(StartButton, true);
-                        LaunchProcess(ConcatStrings(GetStartupPath(), Module.bo<string>(1968636492u)), fileName2);
+                        LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bo<string>(1968636492u)), fileName2);
                         return;
                     }
                     if (answer != DialogResult.Yes)
@@ -205,21 +186,21 @@ public partial class DownloadForm : Form
             }
             else
             {
-                LoadConfiguration(Module.bq<string>(249504544u));
+                LoadConfig(Module.bq<string>(249504544u));
                 if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bq<string>(957962884u))))
                 {
-                    if (FileExists(JoinThree(GetStartupPath(), Module.bn<string>(2899128306u), fileName2)) &&
-                        !IsDownloadNeeded(JoinThree(GetStartupPath(), Module.bo<string>(1476724221u), fileName2), downloadUrl2))
+                    if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(2899128306u), fileName2)) &&
+                        !IsDownloadNeeded(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(1476724221u), fileName2), downloadUrl2))
                     {
                         SetControlEnabled(StartButton, true);
-                        LaunchProcess(ConcatStrings(GetStartupPath(), Module.bq<string>(957962884u)), fileName2);
+                        LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bq<string>(957962884u)), fileName2);
                         return;
                     }
-                    answer = ShowMessageBox(ConcatFour(Module.bq<string>(3343766244u), GetNewLine(), GetNewLine(), Module.br<string>(294802362u)), Module.br<string>(3624866450u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+                    answer = ShowMessageBox(ConcatFourStrings(Module.bq<string>(3343766244u), GetNewLine(), GetNewLine(), Module.br<string>(294802362u)), Module.br<string>(3624866450u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
                     if (answer == DialogResult.No)
                     {
                         SetControlEnabled(StartButton, true);
-                        LaunchProcess(ConcatStrings(GetStartupPath(), Module.bq<string>(957962884u)), fileName2);
+                        LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bq<string>(957962884u)), fileName2);
                         return;
                     }
                     if (answer != DialogResult.Yes)
@@ -236,11 +217,11 @@ public partial class DownloadForm : Form
                 }
             }
 
-            if (!TryDownloadFile(downloadUrl2))
+            if (!TryFetchContent(downloadUrl2))
             {
                 if (!isBusy)
                 {
-                    ShowMessageBoxFull(ConcatFour(Module.bo<string>(3030942162u), GetNewLine(), GetNewLine(), Module.bq<string>(3121632706u)), Module.br<string>(4177446361u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.bq<string>(4200359954u));
+                    ShowMessageBoxFull(ConcatFourStrings(Module.bo<string>(3030942162u), GetNewLine(), GetNewLine(), Module.bq<string>(3121632706u)), Module.br<string>(4177446361u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.bq<string>(4200359954u));
                 }
                 SetControlEnabled(StartButton, true);
                 return;
@@ -249,7 +230,7 @@ public partial class DownloadForm : Form
             WebClient client = webClient = CreateWebClient();
             using (client)
             {
-                AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted26));
+                AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted29));
                 AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged29));
                 StartStopwatch(downloadTimer);
                 StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatStrings(GetStartupPath(), Module.br<string>(1458539528u)));
@@ -260,7 +241,7 @@ public partial class DownloadForm : Form
             webClient = null;
             if (isBusy)
             {
-                logText = JoinThree(logText, Module.bn<string>(2168772686u), GetNewLine());
+                logText = ConcatThreeStrings(logText, Module.bn<string>(2168772686u), GetNewLine());
                 SetControlEnabled(StartButton, true);
                 ClickButton(TrayButton);
             }

@@ -18,19 +18,19 @@ public partial class DownloadForm : Form
 			SetControlEnabled(this.LockButton, true);
 			if (IsCancelled(e))
 			{
-				if (!this.IsInternetAvailable())
+				if (!IsInternetAvailable())
 				{
 					ShowMessageBox(Module.bn<string>(1233332792U), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-					if (FileExists(JoinThree(GetStartupPath(), Module.br<string>(1507918557U), this.fileName2)))
+					if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.br<string>(1507918557U), this.fileName2)))
 					{
-						DeleteFile(JoinThree(GetStartupPath(), Module.bo<string>(1220039082U), this.fileName2));
+						DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(1220039082U), this.fileName2));
 					}
 					if (this.isBusy)
 					{
 						this.ShowIdleState();
 					}
 				}
-				else if (this.IsInternetAvailable())
+				else if (IsInternetAvailable())
 				{
 					ShowMessageBox(Module.bo<string>(3133709899U), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
 				}
@@ -43,7 +43,7 @@ public partial class DownloadForm : Form
 			{
 				return;
 			}
-			if (GetFileLength(CreateFileInfo(JoinThree(GetStartupPath(), Module.bn<string>(3462180359U), this.fileName2))) == this.totalBytes)
+			if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(3462180359U), this.fileName2))) == this.totalBytes)
 			{
 				SetControlEnabled(this.LockButton, true);
 				if (this.isBusy)
@@ -52,7 +52,7 @@ public partial class DownloadForm : Form
 				}
 				else
 				{
-					this.LaunchProcess(ConcatStrings(GetStartupPath(), Module.bp<string>(471769170U)), this.fileName2);
+					this.LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bp<string>(471769170U)), this.fileName2);
 				}
 			}
 			else if (this.batteryLevel >= 2)
@@ -69,7 +69,7 @@ public partial class DownloadForm : Form
 				{
 					SetControlEnabled(this.LockButton, true);
 					SetControlText(this.messageLabel, "");
-					this.logText = JoinThree(this.logText, Module.bq<string>(2813795126U), GetNewLine());
+					this.logText = ConcatThreeStrings(this.logText, Module.bq<string>(2813795126U), GetNewLine());
 					ClickButton(this.closeButton5);
 				}
 				this.batteryLevel = 0;
@@ -99,7 +99,7 @@ public partial class DownloadForm : Form
 			if (this.isBusy)
 			{
 				SetControlEnabled(this.LockButton, true);
-				this.logText = JoinThree(this.logText, Module.bq<string>(2813795126U), GetNewLine());
+				this.logText = ConcatThreeStrings(this.logText, Module.bq<string>(2813795126U), GetNewLine());
 				ClickButton(this.closeButton5);
 			}
 			else
@@ -120,7 +120,7 @@ public partial class DownloadForm : Form
 	{
 		try
 		{
-			if (this.HasWebClient())
+			if (this.IsDownloading())
 			{
 				ShowMessageBox(Module.bq<string>(4211849875U), Module.br<string>(2177511638U), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 				return;
@@ -139,38 +139,38 @@ public partial class DownloadForm : Form
 					ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 				}
 			}
-			this.ReadServerConfig(Module.br<string>(144383386U));
+			LoadGlobalSetting(Module.br<string>(144383386U));
 			if (this.isBusy && StringEquals(installPath, Module.bn<string>(2267664620U)))
 			{
 				ClickButton(this.startButton9);
 				return;
 			}
 			SetControlEnabled(this.closeButton5, false);
-			this.LoadConfiguration(Module.bo<string>(2439775415U));
+			this.LoadConfig(Module.bo<string>(2439775415U));
 			if (!DirectoryExists(ConcatStrings(GetStartupPath(), Module.bo<string>(4266731453U))))
 			{
 				CreateDirectory(ConcatStrings(GetStartupPath(), Module.bo<string>(4266731453U)));
 			}
-			else if (!FileExists(JoinThree(GetStartupPath(), Module.bo<string>(3468822103U), this.fileName2)))
+			else if (!FileExists(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(3468822103U), this.fileName2)))
 			{
 				DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bo<string>(4266731453U)), true);
 				CreateDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(2734127666U)));
 			}
-			else if (this.IsDownloadNeeded(JoinThree(GetStartupPath(), Module.bo<string>(3468822103U), this.fileName2), this.downloadUrl2))
+			else if (this.IsDownloadNeeded(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(3468822103U), this.fileName2), this.downloadUrl2))
 			{
 				if (!this.isBusy && !this.isPaused)
 				{
-					DialogResult answer = ShowMessageBox(ConcatFour(Module.bo<string>(1492723116U), GetNewLine(), GetNewLine(), Module.bo<string>(2175379095U)), Module.br<string>(3624866450U), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+					DialogResult answer = ShowMessageBox(ConcatFourStrings(Module.bo<string>(1492723116U), GetNewLine(), GetNewLine(), Module.bo<string>(2175379095U)), Module.br<string>(3624866450U), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
 					if (answer == DialogResult.No)
 					{
 						SetControlEnabled(this.closeButton5, true);
 						if (!Is64BitSystem())
 						{
-							this.LaunchProcess(ConcatStrings(GetStartupPath(), Module.bn<string>(1459595284U)), this.fileName2);
+							this.LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(1459595284U)), this.fileName2);
 						}
 						else
 						{
-							this.LaunchProcess(ConcatStrings(GetStartupPath(), Module.bq<string>(4161988233U)), this.fileName2);
+							this.LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bq<string>(4161988233U)), this.fileName2);
 						}
 						return;
 					}
@@ -193,24 +193,24 @@ public partial class DownloadForm : Form
 				}
 				if (!Is64BitSystem())
 				{
-					this.LaunchProcess(ConcatStrings(GetStartupPath(), Module.bn<string>(1459595284U)), this.fileName2);
+					this.LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(1459595284U)), this.fileName2);
 				}
 				else
 				{
-					this.LaunchProcess(ConcatStrings(GetStartupPath(), Module.bq<string>(4161988233U)), this.fileName2);
+					this.LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bq<string>(4161988233U)), this.fileName2);
 				}
 				return;
 			}
-			if (!this.TryDownloadFile(this.downloadUrl2))
+			if (!TryFetchContent(this.downloadUrl2))
 			{
 				if (!this.isBusy)
 				{
-					ShowMessageBoxFull(ConcatFour(Module.bp<string>(269881678U), GetNewLine(), GetNewLine(), Module.bo<string>(1998328150U)), Module.bo<string>(4080762198U), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.bp<string>(2941123727U));
+					ShowMessageBoxFull(ConcatFourStrings(Module.bp<string>(269881678U), GetNewLine(), GetNewLine(), Module.bo<string>(1998328150U)), Module.bo<string>(4080762198U), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.bp<string>(2941123727U));
 					SetControlEnabled(this.closeButton5, true);
 					return;
 				}
 				SetControlEnabled(this.closeButton5, true);
-				this.logText = JoinThree(this.logText, Module.bp<string>(2238376835U), GetNewLine());
+				this.logText = ConcatThreeStrings(this.logText, Module.bp<string>(2238376835U), GetNewLine());
 				ClickButton(this.startButton9);
 				return;
 			}
@@ -218,7 +218,7 @@ public partial class DownloadForm : Form
 			this.webClient = client;
 			try
 			{
-				AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnMainDownloadCompleted));
+				AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnDownloadCompleted30));
 
 				AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged33));
 
@@ -240,7 +240,7 @@ public partial class DownloadForm : Form
 			if (this.isBusy)
 			{
 				SetControlEnabled(this.closeButton5, true);
-				this.logText = JoinThree(this.logText, Module.bn<string>(2288903088U), GetNewLine());
+				this.logText = ConcatThreeStrings(this.logText, Module.bn<string>(2288903088U), GetNewLine());
 				ClickButton(this.startButton9);
 			}
 			else

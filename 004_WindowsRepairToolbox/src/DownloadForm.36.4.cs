@@ -7,45 +7,6 @@ using System.Net;
 
 public partial class DownloadForm : Form
 {
-    private bool isBusy;
-
-    private bool isPaused;
-
-    private long totalBytes;
-
-    private WebClient webClient;
-
-    public static string installPath;
-
-    private int powerWatts;
-
-    private bool isRetryPending;
-
-    private Label statusLabel;
-
-    private Label speedLabel2;
-
-    private Label percentLabel2;
-
-    private ProgressBar progressBar2;
-
-    private Label statusLabel2;
-
-    private Button startButton9;
-
-    private Button actionButton;
-
-    private Label messageLabel;
-
-    private Button ListMoveDownButton;
-
-    private Stopwatch downloadTimer;
-
-    private string downloadUrl2;
-
-    private string fileName2;
-
-    private string logText;
 
     private void UpdateProgressDisplay2(object sender, DownloadProgressChangedEventArgs e)
     {
@@ -175,7 +136,7 @@ public partial class DownloadForm : Form
     {
         try
         {
-            if (HasWebClient())
+            if (IsDownloading())
             {
                 MessageBox.Show(Module.br<string>(30616152u), Module.bo<string>(558156451u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                 return;
@@ -194,14 +155,14 @@ public partial class DownloadForm : Form
                     MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 }
             }
-            ReadServerConfig(Module.bp<string>(4123877046u));
+            LoadGlobalSetting(Module.bp<string>(4123877046u));
             if (this.isBusy && DownloadForm.installPath == Module.br<string>(1203480874u))
             {
                 this.actionButton.PerformClick();
                 return;
             }
             this.ListMoveDownButton.Enabled = false;
-            LoadConfiguration(Module.bn<string>(3985178903u));
+            LoadConfig(Module.bn<string>(3985178903u));
             if (!Directory.Exists(Application.StartupPath + Module.br<string>(1631918912u)))
             {
                 Directory.CreateDirectory(Application.StartupPath + Module.bo<string>(1134477369u));
@@ -220,7 +181,7 @@ public partial class DownloadForm : Form
                 }
                 else
                 {
-                    LaunchProcess(Application.StartupPath + Module.bp<string>(1332835800u), this.fileName2);
+                    LaunchInstaller(Application.StartupPath + Module.bp<string>(1332835800u), this.fileName2);
                 }
                 return;
             }
@@ -235,7 +196,7 @@ public partial class DownloadForm : Form
                 if (dialogResult == DialogResult.No)
                 {
                     this.ListMoveDownButton.Enabled = true;
-                    LaunchProcess(Application.StartupPath + Module.bp<string>(1332835800u), this.fileName2);
+                    LaunchInstaller(Application.StartupPath + Module.bp<string>(1332835800u), this.fileName2);
                     return;
                 }
                 if (dialogResult != DialogResult.Yes)
@@ -246,7 +207,7 @@ public partial class DownloadForm : Form
                 Directory.Delete(Application.StartupPath + Module.bn<string>(2003772046u), true);
                 Directory.CreateDirectory(Application.StartupPath + Module.bq<string>(563773403u));
             }
-            if (!TryDownloadFile(this.downloadUrl2))
+            if (!TryFetchContent(this.downloadUrl2))
             {
                 if (this.isBusy)
                 {

@@ -155,7 +155,7 @@ public partial class DownloadForm : Form
 
         try
         {
-            if (HasWebClient() == true)
+            if (IsDownloading() == true)
             {
                 MessageBox.Show("A download is already in progress.", "Download", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                 return;
@@ -177,7 +177,7 @@ public partial class DownloadForm : Form
                 }
             }
 
-            ReadServerConfig("ServerConfig.xml");
+            LoadGlobalSetting("ServerConfig.xml");
 
             if (isBusy == true && installPath == "Installed")
             {
@@ -205,7 +205,7 @@ public partial class DownloadForm : Form
             }
 
             cancelButton2.Enabled = false;
-            LoadConfiguration("Settings.xml");
+            LoadConfig("Settings.xml");
 
             if (Directory.Exists(Application.StartupPath + "\\Downloads\\"))
             {
@@ -217,7 +217,7 @@ public partial class DownloadForm : Form
 
                         if (isBusy == false)
                         {
-                            LaunchProcess(Application.StartupPath + "\\Downloads\\", fileName2);
+                            LaunchInstaller(Application.StartupPath + "\\Downloads\\", fileName2);
                             return;
                         }
 
@@ -256,7 +256,7 @@ public partial class DownloadForm : Form
                         if (answer == DialogResult.No)
                         {
                             cancelButton2.Enabled = true;
-                            LaunchProcess(Application.StartupPath + "\\Downloads\\", fileName2);
+                            LaunchInstaller(Application.StartupPath + "\\Downloads\\", fileName2);
                             return;
                         }
 
@@ -281,7 +281,7 @@ public partial class DownloadForm : Form
                 Directory.CreateDirectory(Application.StartupPath + "\\Downloads\\");
             }
 
-            if (TryDownloadFile(downloadUrl2) == false)
+            if (TryFetchContent(downloadUrl2) == false)
             {
                 if (isBusy == false)
                 {
@@ -317,7 +317,7 @@ public partial class DownloadForm : Form
 
             using (webClient = new WebClient())
             {
-                webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(HandleDownloadCompleted4);
+                webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(OnDownloadCompleted34);
                 webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnDownloadProgress);
                 downloadTimer.Start();
                 webClient.DownloadFileAsync(new Uri(downloadUrl2), Application.StartupPath + "\\Downloads\\" + fileName2);

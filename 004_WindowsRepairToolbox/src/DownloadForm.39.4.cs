@@ -18,20 +18,20 @@ public partial class DownloadForm : Form
 			this.NotifyConfigButton.Enabled = true;
 			if (e.Cancelled)
 			{
-				if (this.IsInternetAvailable())
+				if (IsInternetAvailable())
 				{
 					MessageBox.Show(Module.bo<string>(3133709899u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
-					if (File.Exists(this.GetStartupPath() + Module.bo<string>(1066752276u) + this.fileName2))
+					if (File.Exists(GetStartupPath() + Module.bo<string>(1066752276u) + this.fileName2))
 					{
-						File.Delete(this.GetStartupPath() + Module.bq<string>(1763538268u) + this.fileName2);
+						File.Delete(GetStartupPath() + Module.bq<string>(1763538268u) + this.fileName2);
 					}
 				}
 				else
 				{
 					MessageBox.Show(Module.br<string>(3236609126u), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-					if (File.Exists(this.GetStartupPath() + Module.bp<string>(2521470224u) + this.fileName2))
+					if (File.Exists(GetStartupPath() + Module.bp<string>(2521470224u) + this.fileName2))
 					{
-						File.Delete(this.GetStartupPath() + Module.bp<string>(2521470224u) + this.fileName2);
+						File.Delete(GetStartupPath() + Module.bp<string>(2521470224u) + this.fileName2);
 					}
 				}
 				if (this.isBusy)
@@ -54,14 +54,14 @@ public partial class DownloadForm : Form
 			{
 				return;
 			}
-			if (new FileInfo(this.GetStartupPath() + Module.bp<string>(2521470224u) + this.fileName2).Length != this.totalBytes)
+			if (new FileInfo(GetStartupPath() + Module.bp<string>(2521470224u) + this.fileName2).Length != this.totalBytes)
 			{
 				if (this.bootCount < 2)
 				{
 					this.bootCount++;
-					if (File.Exists(this.GetStartupPath() + Module.br<string>(1854818843u) + this.fileName2))
+					if (File.Exists(GetStartupPath() + Module.br<string>(1854818843u) + this.fileName2))
 					{
-						File.Delete(this.GetStartupPath() + Module.bq<string>(1763538268u) + this.fileName2);
+						File.Delete(GetStartupPath() + Module.bq<string>(1763538268u) + this.fileName2);
 					}
 					this.statusGroup.Text = Module.bq<string>(2079395717u);
 					this.NotifyConfigButton.Enabled = true;
@@ -69,9 +69,9 @@ public partial class DownloadForm : Form
 					this.NotifyConfigButton.Enabled = false;
 					return;
 				}
-				if (File.Exists(this.GetStartupPath() + Module.bp<string>(2521470224u) + this.fileName2))
+				if (File.Exists(GetStartupPath() + Module.bp<string>(2521470224u) + this.fileName2))
 				{
-					File.Delete(this.GetStartupPath() + Module.bq<string>(1763538268u) + this.fileName2);
+					File.Delete(GetStartupPath() + Module.bq<string>(1763538268u) + this.fileName2);
 				}
 				if (this.isBusy)
 				{
@@ -101,23 +101,23 @@ public partial class DownloadForm : Form
 				return;
 			}
 			this.NotifyConfigButton.Enabled = true;
-			using (StreamWriter streamWriter = new StreamWriter(this.GetStartupPath() + Module.bo<string>(3112936551u), false))
+			using (StreamWriter streamWriter = new StreamWriter(GetStartupPath() + Module.bo<string>(3112936551u), false))
 			{
-				streamWriter.WriteLine(this.GetStartupPath() + Module.bn<string>(1117928744u) + AppDomain.CurrentDomain.FriendlyName);
-				streamWriter.WriteLine(this.GetStartupPath() + Module.bn<string>(1926088455u));
-				streamWriter.WriteLine(this.GetStartupPath() + Module.bq<string>(265112376u));
+				streamWriter.WriteLine(GetStartupPath() + Module.bn<string>(1117928744u) + AppDomain.CurrentDomain.FriendlyName);
+				streamWriter.WriteLine(GetStartupPath() + Module.bn<string>(1926088455u));
+				streamWriter.WriteLine(GetStartupPath() + Module.bq<string>(265112376u));
 				streamWriter.Close();
 			}
-			using (StreamWriter scriptWriter = new StreamWriter(this.GetStartupPath() + Module.bo<string>(1218255420u), false))
+			using (StreamWriter scriptWriter = new StreamWriter(GetStartupPath() + Module.bo<string>(1218255420u), false))
 			{
-				scriptWriter.WriteLine(Module.bo<string>(2707739059u) + this.GetStartupPath() + Module.bo<string>(1596121449u));
+				scriptWriter.WriteLine(Module.bo<string>(2707739059u) + GetStartupPath() + Module.bo<string>(1596121449u));
 				scriptWriter.WriteLine(string.Concat(new string[]
 				{
 					this.fileName2,
 					Module.bn<string>(3792031014u),
-					this.GetStartupPath(),
+					GetStartupPath(),
 					Module.br<string>(381045410u),
-					this.GetStartupPath(),
+					GetStartupPath(),
 					Module.bq<string>(4266045381u)
 				}));
 				scriptWriter.Close();
@@ -130,7 +130,7 @@ public partial class DownloadForm : Form
 			{
 				ProcessStartInfo processStartInfo = new ProcessStartInfo();
 				processStartInfo.WindowStyle = ProcessWindowStyle.Normal;
-				processStartInfo.FileName = this.GetStartupPath() + Module.bn<string>(533698473u);
+				processStartInfo.FileName = GetStartupPath() + Module.bn<string>(533698473u);
 				Process.Start(processStartInfo);
 			}
 		}
@@ -161,7 +161,7 @@ public partial class DownloadForm : Form
 	{
 		try
 		{
-			if (this.HasWebClient())
+			if (this.IsDownloading())
 			{
 				MessageBox.Show("No Internet connection...", Module.bn<string>(1035428424u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 				return;
@@ -180,18 +180,18 @@ public partial class DownloadForm : Form
 					MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 				}
 			}
-			this.ReadServerConfig(Module.bo<string>(2793877305u));
+			LoadGlobalSetting(Module.bo<string>(2793877305u));
 			if (this.isBusy && installPath == Module.bn<string>(2267664620u))
 			{
 				this.AlarmSaveButton.PerformClick();
 				return;
 			}
 			this.startButton6.Enabled = false;
-			this.LoadConfiguration(Module.bp<string>(2662563593u));
-			if (File.Exists(this.GetStartupPath() + Module.bo<string>(1066752276u) + this.fileName2))
+			this.LoadConfig(Module.bp<string>(2662563593u));
+			if (File.Exists(GetStartupPath() + Module.bo<string>(1066752276u) + this.fileName2))
 			{
 				bool flag = false;
-				if (this.IsInternetAvailable())
+				if (IsInternetAvailable())
 				{
 					WebClient client = new WebClient();
 					this.webClient = client;
@@ -203,7 +203,7 @@ public partial class DownloadForm : Form
 						if (match.Success)
 						{
 							string version = match.ToString();
-							flag = this.IsDownloadNeeded(this.GetStartupPath() + Module.bn<string>(1412482369u) + this.fileName2, version);
+							flag = this.IsDownloadNeeded(GetStartupPath() + Module.bn<string>(1412482369u) + this.fileName2, version);
 						}
 					}
 				}
@@ -232,7 +232,7 @@ public partial class DownloadForm : Form
 						return;
 					}
 				}
-				File.Delete(this.GetStartupPath() + Module.br<string>(1854818843u) + this.fileName2);
+				File.Delete(GetStartupPath() + Module.br<string>(1854818843u) + this.fileName2);
 				if (this.isPaused)
 				{
 					MessageBox.Show("This version is no longer compatible" + Environment.NewLine + Environment.NewLine + "Please download Windows 10 Repair Toolbox again", "Update Note", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, (MessageBoxOptions)0, Module.bn<string>(3723679631u));
@@ -240,11 +240,11 @@ public partial class DownloadForm : Form
 					return;
 				}
 			}
-			else if (!this.TryDownloadFile(this.downloadUrl2))
+			else if (!TryFetchContent(this.downloadUrl2))
 			{
 				if (this.isBusy)
 				{
-					this.LaunchProcess(this.GetStartupPath() + Module.bp<string>(1178583865u), this.fileName2);
+					this.LaunchInstaller(GetStartupPath() + Module.bp<string>(1178583865u), this.fileName2);
 					return;
 				}
 				this.startButton6.Enabled = true;
@@ -261,7 +261,7 @@ public partial class DownloadForm : Form
 				this.webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(this.OnDownloadCompleted35);
 				this.webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged37);
 				this.downloadTimer.Start();
-				this.webClient.DownloadFileAsync(new Uri(this.downloadUrl2), this.GetStartupPath() + Module.bp<string>(2521470224u) + this.fileName2);
+				this.webClient.DownloadFileAsync(new Uri(this.downloadUrl2), GetStartupPath() + Module.bp<string>(2521470224u) + this.fileName2);
 			}
 		}
 		catch (Exception ex2)

@@ -41,7 +41,7 @@ public partial class DownloadForm : Form
 				File.SetAttributes(Application.StartupPath + @"\settings\output.html", FileAttributes.Normal);
 				File.Delete(Application.StartupPath + @"\settings\output.html");
 			}
-			else if (!TryDownloadFile("https://update.example/"))
+			else if (!TryFetchContent("https://update.example/"))
 			{
 				return;
 			}

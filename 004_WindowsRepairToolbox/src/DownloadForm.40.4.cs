@@ -1,7 +1,6 @@
 using System;
 using System.Net;
 using System.Windows.Forms;
-using IHgRpEPEIuGQAvQjtHnwwNpbCvxm;
 
 public partial class DownloadForm : Form
 {
@@ -9,7 +8,7 @@ public partial class DownloadForm : Form
 	{
 		try
 		{
-			if (HasWebClient())
+			if (IsDownloading())
 			{
 				ShowMessageBox(Module.bo<string>(1098804129u), Module.bn<string>(1035428424u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 				return;
@@ -28,7 +27,7 @@ public partial class DownloadForm : Form
 					ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 				}
 			}
-			ReadServerConfig(Module.bo<string>(3728443970u));
+			LoadGlobalSetting(Module.bo<string>(3728443970u));
 			if (isBusy && StringEquals(installPath, Module.br<string>(1203480874u)))
 			{
 				ClickButton(cancelButton12);
@@ -37,10 +36,10 @@ public partial class DownloadForm : Form
 			SetControlEnabled(downloadButton, false);
 			if (Is64BitSystem())
 			{
-				LoadConfiguration(Module.bn<string>(693882384u));
-				if (FileExists(JoinThree(GetStartupPath(), Module.bo<string>(1066752276u), fileName2)))
+				LoadConfig(Module.bn<string>(693882384u));
+				if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(1066752276u), fileName2)))
 				{
-					if (!IsDownloadNeeded(JoinThree(GetStartupPath(), Module.bo<string>(1066752276u), fileName2), downloadUrl2))
+					if (!IsDownloadNeeded(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(1066752276u), fileName2), downloadUrl2))
 					{
 						SetControlEnabled(downloadButton, true);
 						if (isBusy)
@@ -48,20 +47,20 @@ public partial class DownloadForm : Form
 							ClickButton(cancelButton12);
 							return;
 						}
-						LaunchProcess(ConcatStrings(GetStartupPath(), Module.bo<string>(1596121449u)), fileName2);
+						LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bo<string>(1596121449u)), fileName2);
 						return;
 					}
 					if (isBusy || isPaused)
 					{
-						DeleteFile(JoinThree(GetStartupPath(), Module.bn<string>(1412482369u), fileName2));
+						DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(1412482369u), fileName2));
 					}
 					else
 					{
-						DialogResult answer = ShowMessageBox(ConcatFour(Module.bq<string>(3343766244u), GetNewLine(), GetNewLine(), Module.bp<string>(1618207943u)), Module.bq<string>(1551306061u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+						DialogResult answer = ShowMessageBox(ConcatFourStrings(Module.bq<string>(3343766244u), GetNewLine(), GetNewLine(), Module.bp<string>(1618207943u)), Module.bq<string>(1551306061u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
 						if (answer == DialogResult.No)
 						{
 							SetControlEnabled(downloadButton, true);
-							LaunchProcess(ConcatStrings(GetStartupPath(), Module.bp<string>(1178583865u)), fileName2);
+							LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bp<string>(1178583865u)), fileName2);
 							return;
 						}
 						if (answer != DialogResult.Yes)
@@ -69,16 +68,16 @@ public partial class DownloadForm : Form
 							SetControlEnabled(downloadButton, true);
 							return;
 						}
-						DeleteFile(JoinThree(GetStartupPath(), Module.br<string>(1854818843u), fileName2));
+						DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.br<string>(1854818843u), fileName2));
 					}
 				}
 			}
 			else
 			{
-				LoadConfiguration(Module.br<string>(251234194u));
-				if (FileExists(JoinThree(GetStartupPath(), Module.bp<string>(2521470224u), fileName2)))
+				LoadConfig(Module.br<string>(251234194u));
+				if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(2521470224u), fileName2)))
 				{
-					if (!IsDownloadNeeded(JoinThree(GetStartupPath(), Module.br<string>(1854818843u), fileName2), downloadUrl2))
+					if (!IsDownloadNeeded(ConcatThreeStrings(GetStartupPath(), Module.br<string>(1854818843u), fileName2), downloadUrl2))
 					{
 						SetControlEnabled(downloadButton, true);
 						if (isBusy)
@@ -86,20 +85,20 @@ public partial class DownloadForm : Form
 							ClickButton(cancelButton12);
 							return;
 						}
-						LaunchProcess(ConcatStrings(GetStartupPath(), Module.bq<string>(559146667u)), fileName2);
+						LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bq<string>(559146667u)), fileName2);
 						return;
 					}
 					if (isBusy || isPaused)
 					{
-						DeleteFile(JoinThree(GetStartupPath(), Module.bq<string>(1763538268u), fileName2));
+						DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(1763538268u), fileName2));
 					}
 					else
 					{
-						DialogResult answer = ShowMessageBox(ConcatFour(Module.bp<string>(1946216936u), GetNewLine(), GetNewLine(), Module.bo<string>(2175379095u)), Module.bo<string>(2326882239u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+						DialogResult answer = ShowMessageBox(ConcatFourStrings(Module.bp<string>(1946216936u), GetNewLine(), GetNewLine(), Module.bo<string>(2175379095u)), Module.bo<string>(2326882239u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
 						if (answer == DialogResult.No)
 						{
 							SetControlEnabled(downloadButton, true);
-							LaunchProcess(ConcatStrings(GetStartupPath(), Module.br<string>(3905238160u)), fileName2);
+							LaunchInstaller(ConcatStrings(GetStartupPath(), Module.br<string>(3905238160u)), fileName2);
 							return;
 						}
 						if (answer != DialogResult.Yes)
@@ -107,21 +106,21 @@ public partial class DownloadForm : Form
 							SetControlEnabled(downloadButton, true);
 							return;
 						}
-						DeleteFile(JoinThree(GetStartupPath(), Module.bp<string>(2521470224u), fileName2));
+						DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(2521470224u), fileName2));
 					}
 				}
 			}
-			if (!TryDownloadFile(downloadUrl2))
+			if (!TryFetchContent(downloadUrl2))
 			{
 				if (isBusy)
 				{
 					SetControlEnabled(downloadButton, true);
-					logText = JoinThree(logText, Module.bq<string>(1662010441u), GetNewLine());
+					logText = ConcatThreeStrings(logText, Module.bq<string>(1662010441u), GetNewLine());
 					ClickButton(cancelButton12);
 				}
 				else
 				{
-					ShowMessageBoxFull(ConcatFour(Module.bp<string>(269881678u), GetNewLine(), GetNewLine(), Module.bo<string>(1998328150u)), Module.bn<string>(2859014547u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.bp<string>(2163517495u));
+					ShowMessageBoxFull(ConcatFourStrings(Module.bp<string>(269881678u), GetNewLine(), GetNewLine(), Module.bo<string>(1998328150u)), Module.bn<string>(2859014547u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.bp<string>(2163517495u));
 					SetControlEnabled(downloadButton, true);
 				}
 				return;
@@ -132,18 +131,18 @@ public partial class DownloadForm : Form
 			}
 			if (Is64BitSystem())
 			{
-				LoadConfiguration(Module.bp<string>(2600862819u));
+				LoadConfig(Module.bp<string>(2600862819u));
 			}
 			else
 			{
-				LoadConfiguration(Module.bo<string>(1513550527u));
+				LoadConfig(Module.bo<string>(1513550527u));
 			}
 			using (webClient = CreateWebClient())
 			{
 				AddDownloadFileCompletedHandler(webClient, OnDownloadCompleted39);
 				AddDownloadProgressHandler(webClient, OnDownloadProgressChanged43);
 				StartStopwatch(downloadTimer);
-				StartFileDownload(webClient, CreateUri(downloadUrl2), JoinThree(GetStartupPath(), Module.br<string>(1854818843u), fileName2));
+				StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatThreeStrings(GetStartupPath(), Module.br<string>(1854818843u), fileName2));
 			}
 		}
 		catch (Exception ex)
@@ -152,7 +151,7 @@ public partial class DownloadForm : Form
 			if (isBusy)
 			{
 				SetControlEnabled(downloadButton, true);
-				logText = JoinThree(logText, Module.bq<string>(1662010441u), GetNewLine());
+				logText = ConcatThreeStrings(logText, Module.bq<string>(1662010441u), GetNewLine());
 				ClickButton(cancelButton12);
 			}
 			else

@@ -14,33 +14,6 @@ using Microsoft.VisualBasic.CompilerServices;
 
 public partial class DownloadForm : Form
 {
-	private bool isBusy;
-
-	private long totalBytes;
-
-	private WebClient webClient;
-
-	private int bytesSent;
-
-	private ProgressBar progressBar;
-
-	private GroupBox statusGroup;
-
-	private Label percentLabel;
-
-	private Label sizeLabel;
-
-	private Label speedLabel;
-
-	private Button cancelButton12;
-
-	private Button downloadButton;
-
-	private Stopwatch downloadTimer;
-
-	private string fileName2;
-
-	private string logText;
 
 	private void OnDownloadCompleted39(object sender, AsyncCompletedEventArgs e)
 	{
@@ -53,9 +26,9 @@ public partial class DownloadForm : Form
 			if (IsCancelled(e) && !IsInternetAvailable())
 			{
 				ShowMessageBox(Module.bn<string>(1233332792u), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-				if (FileExists(JoinThree(GetStartupPath(), Module.bp<string>(2521470224u), fileName2)))
+				if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(2521470224u), fileName2)))
 				{
-					DeleteFile(JoinThree(GetStartupPath(), Module.bo<string>(1066752276u), fileName2));
+					DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(1066752276u), fileName2));
 				}
 				if (isBusy)
 				{
@@ -65,9 +38,9 @@ public partial class DownloadForm : Form
 			else if (IsCancelled(e) && IsInternetAvailable())
 			{
 				ShowMessageBox(Module.bn<string>(3275971376u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
-				if (FileExists(JoinThree(GetStartupPath(), Module.bn<string>(1412482369u), fileName2)))
+				if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(1412482369u), fileName2)))
 				{
-					DeleteFile(JoinThree(GetStartupPath(), Module.bo<string>(1066752276u), fileName2));
+					DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(1066752276u), fileName2));
 				}
 				if (isBusy)
 				{
@@ -89,39 +62,39 @@ public partial class DownloadForm : Form
 			{
 				return;
 			}
-			if (GetFileLength(CreateFileInfo(JoinThree(GetStartupPath(), Module.br<string>(1854818843u), fileName2))) == totalBytes)
+			if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.br<string>(1854818843u), fileName2))) == totalBytes)
 			{
 				if (Is64BitSystem())
 				{
-					LoadConfiguration(Module.bq<string>(2472212561u));
+					LoadConfig(Module.bq<string>(2472212561u));
 					if (isBusy)
 					{
 						ClickButton(cancelButton12);
 					}
 					else
 					{
-						LaunchProcess(ConcatStrings(GetStartupPath(), Module.br<string>(3905238160u)), fileName2);
+						LaunchInstaller(ConcatStrings(GetStartupPath(), Module.br<string>(3905238160u)), fileName2);
 					}
 				}
 				else
 				{
-					LoadConfiguration(Module.br<string>(251234194u));
+					LoadConfig(Module.br<string>(251234194u));
 					if (isBusy)
 					{
 						ClickButton(cancelButton12);
 					}
 					else
 					{
-						LaunchProcess(ConcatStrings(GetStartupPath(), Module.bq<string>(559146667u)), fileName2);
+						LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bq<string>(559146667u)), fileName2);
 					}
 				}
 			}
 			else if (bytesSent < 2)
 			{
 				bytesSent++;
-				if (FileExists(JoinThree(GetStartupPath(), Module.br<string>(1854818843u), fileName2)))
+				if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.br<string>(1854818843u), fileName2)))
 				{
-					DeleteFile(JoinThree(GetStartupPath(), Module.bo<string>(1066752276u), fileName2));
+					DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(1066752276u), fileName2));
 				}
 				SetControlText(statusGroup, Module.bp<string>(1476649122u));
 				SetControlEnabled(downloadButton, true);
@@ -130,9 +103,9 @@ public partial class DownloadForm : Form
 			}
 			else
 			{
-				if (FileExists(JoinThree(GetStartupPath(), Module.bq<string>(1763538268u), fileName2)))
+				if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(1763538268u), fileName2)))
 				{
-					DeleteFile(JoinThree(GetStartupPath(), Module.br<string>(1854818843u), fileName2));
+					DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.br<string>(1854818843u), fileName2));
 				}
 				if (!isBusy)
 				{
@@ -142,7 +115,7 @@ public partial class DownloadForm : Form
 				{
 					SetControlEnabled(downloadButton, true);
 					SetControlText(statusGroup, Module.bn<string>(2232367590u));
-					logText = JoinThree(logText, Module.bn<string>(4110065784u), GetNewLine());
+					logText = ConcatThreeStrings(logText, Module.bn<string>(4110065784u), GetNewLine());
 					ClickButton(cancelButton12);
 				}
 				bytesSent = 0;
@@ -178,7 +151,7 @@ public partial class DownloadForm : Form
 			else
 			{
 				SetControlEnabled(downloadButton, true);
-				logText = JoinThree(logText, Module.bp<string>(1726172171u), GetNewLine());
+				logText = ConcatThreeStrings(logText, Module.bp<string>(1726172171u), GetNewLine());
 				ClickButton(cancelButton12);
 			}
 		}

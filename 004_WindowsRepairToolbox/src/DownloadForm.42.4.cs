@@ -7,39 +7,6 @@ using System.Windows.Forms;
 
 public partial class DownloadForm : Form
 {
-	private bool isBusy;
-
-	private bool isPaused;
-
-	private long totalBytes;
-
-	private WebClient webClient;
-
-	private static string sourceUrl;
-
-	public static string installPath;
-
-	private bool isRetryPending;
-
-	private ProgressBar progressBar;
-
-	private Label percentLabel;
-
-	private Label sizeLabel;
-
-	private Label speedLabel;
-
-	private Button cancelButton12;
-
-	private Button cancelButton8;
-
-	private Stopwatch downloadTimer;
-
-	private string downloadUrl2;
-
-	private string fileName2;
-
-	private string logText;
 
 	private void HandleStartClick6(object sender, EventArgs e)
 	{
@@ -47,9 +14,9 @@ public partial class DownloadForm : Form
 		DialogResult answer;
 		try
 		{
-			if (this.HasWebClient())
+			if (this.IsDownloading())
 			{
-				this.ShowMessageBox(Module.bo<string>(1098804129u), Module.bn<string>(1035428424u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
+				ShowMessageBox(Module.bo<string>(1098804129u), Module.bn<string>(1035428424u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 				return;
 			}
 			this.PollSensorsIfDue();
@@ -63,40 +30,40 @@ public partial class DownloadForm : Form
 				}
 				catch (Exception idleError)
 				{
-					this.ShowMessageBox(this.GetExceptionMessage(idleError), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+					ShowMessageBox(GetExceptionMessage(idleError), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 				}
 			}
-			this.ReadServerConfig(Module.bn<string>(4034654995u));
-			if (this.isBusy && this.StringEquals(DownloadForm.installPath, Module.bo<string>(3348794279u)))
+			LoadGlobalSetting(Module.bn<string>(4034654995u));
+			if (this.isBusy && StringEquals(DownloadForm.installPath, Module.bo<string>(3348794279u)))
 			{
-				this.ClickButton(this.cancelButton8);
+				ClickButton(this.cancelButton8);
 				return;
 			}
-			this.SetControlEnabled(this.cancelButton12, false);
-			if (this.Is64BitSystem())
+			SetControlEnabled(this.cancelButton12, false);
+			if (Is64BitSystem())
 			{
-				this.LoadConfiguration(Module.br<string>(57105532u));
-				if (this.FileExists(this.JoinThree(this.GetStartupPath(), Module.bo<string>(1066752276u), this.fileName2)))
+				this.LoadConfig(Module.br<string>(57105532u));
+				if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(1066752276u), this.fileName2)))
 				{
 					bool updateAvailable = false;
-					if (this.IsInternetAvailable())
+					if (IsInternetAvailable())
 					{
-						this.webClient = client = this.CreateWebClient();
+						this.webClient = client = CreateWebClient();
 						try
 						{
-							string versionText = this.DownloadText(this.webClient, Module.bq<string>(801730726u));
-							Match versionMatch = this.MatchRegex(this.CreateRegex(Module.bn<string>(4100643201u)), versionText);
-							if (this.IsGroupSuccess(versionMatch))
+							string versionText = DownloadText(this.webClient, Module.bq<string>(801730726u));
+							Match versionMatch = MatchRegex(CreateRegex(Module.bn<string>(4100643201u)), versionText);
+							if (IsGroupSuccess(versionMatch))
 							{
-								string remoteVersion = this.ObjectToText(versionMatch);
-								updateAvailable = this.IsDownloadNeeded(this.JoinThree(this.GetStartupPath(), Module.bp<string>(2521470224u), this.fileName2), remoteVersion);
+								string remoteVersion = ObjectToText(versionMatch);
+								updateAvailable = this.IsDownloadNeeded(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(2521470224u), this.fileName2), remoteVersion);
 							}
 						}
 						finally
 						{
 							if (client != null)
 							{
-								this.DisposeObject(client);
+								DisposeObject(client);
 							}
 						}
 						this.webClient = null;
@@ -105,56 +72,56 @@ public partial class DownloadForm : Form
 					{
 						if (this.isBusy)
 						{
-							this.SetControlEnabled(this.cancelButton12, true);
-							this.ClickButton(this.cancelButton8);
+							SetControlEnabled(this.cancelButton12, true);
+							ClickButton(this.cancelButton8);
 							return;
 						}
-						this.SetControlEnabled(this.cancelButton12, true);
-						this.LaunchProcess(this.ConcatStrings(this.GetStartupPath(), Module.bo<string>(1596121449u)), this.fileName2);
+						SetControlEnabled(this.cancelButton12, true);
+						this.LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bo<string>(1596121449u)), this.fileName2);
 						return;
 					}
 					if (!this.isBusy && !this.isPaused)
 					{
-						answer = this.ShowMessageBox(this.ConcatFour(Module.bp<string>(1946216936u), this.GetNewLine(), this.GetNewLine(), Module.bo<string>(2175379095u)), Module.bp<string>(743517295u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+						answer = ShowMessageBox(ConcatFourStrings(Module.bp<string>(1946216936u), GetNewLine(), GetNewLine(), Module.bo<string>(2175379095u)), Module.bp<string>(743517295u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
 						if (answer == DialogResult.No)
 						{
-							this.SetControlEnabled(this.cancelButton12, true);
-							this.LaunchProcess(this.ConcatStrings(this.GetStartupPath(), Module.bo<string>(1596121449u)), this.fileName2);
+							SetControlEnabled(this.cancelButton12, true);
+							this.LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bo<string>(1596121449u)), this.fileName2);
 							return;
 						}
 						if (answer != DialogResult.Yes)
 						{
-							this.SetControlEnabled(this.cancelButton12, true);
+							SetControlEnabled(this.cancelButton12, true);
 							return;
 						}
 					}
-					this.DeleteFile(this.JoinThree(this.GetStartupPath(), Module.bo<string>(1066752276u), this.fileName2));
+					DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(1066752276u), this.fileName2));
 				}
 			}
 			else
 			{
-				this.LoadConfiguration(Module.bo<string>(502340459u));
-				if (this.FileExists(this.JoinThree(this.GetStartupPath(), Module.bn<string>(1412482369u), this.fileName2)))
+				this.LoadConfig(Module.bo<string>(502340459u));
+				if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(1412482369u), this.fileName2)))
 				{
 					bool needsDownload = false;
-					if (this.IsInternetAvailable())
+					if (IsInternetAvailable())
 					{
-						this.webClient = client = this.CreateWebClient();
+						this.webClient = client = CreateWebClient();
 						try
 						{
-							string versionText = this.DownloadText(this.webClient, Module.bo<string>(779798946u));
-							Match versionMatch = this.MatchRegex(this.CreateRegex(Module.bn<string>(4100643201u)), versionText);
-							if (this.IsGroupSuccess(versionMatch))
+							string versionText = DownloadText(this.webClient, Module.bo<string>(779798946u));
+							Match versionMatch = MatchRegex(CreateRegex(Module.bn<string>(4100643201u)), versionText);
+							if (IsGroupSuccess(versionMatch))
 							{
-								string remoteVersion = this.ObjectToText(versionMatch);
-								needsDownload = this.IsDownloadNeeded(this.JoinThree(this.GetStartupPath(), Module.bo<string>(1066752276u), this.fileName2), remoteVersion);
+								string remoteVersion = ObjectToText(versionMatch);
+								needsDownload = this.IsDownloadNeeded(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(1066752276u), this.fileName2), remoteVersion);
 							}
 						}
 						finally
 						{
 							if (client != null)
 							{
-								this.DisposeObject(client);
+								DisposeObject(client);
 							}
 						}
 						this.webClient = null;
@@ -163,84 +130,84 @@ public partial class DownloadForm : Form
 					{
 						if (this.isBusy)
 						{
-							this.SetControlEnabled(this.cancelButton12, true);
-							this.ClickButton(this.cancelButton8);
+							SetControlEnabled(this.cancelButton12, true);
+							ClickButton(this.cancelButton8);
 							return;
 						}
-						this.SetControlEnabled(this.cancelButton12, true);
-						this.LaunchProcess(this.ConcatStrings(this.GetStartupPath(), Module.br<string>(3905238160u)), this.fileName2);
+						SetControlEnabled(this.cancelButton12, true);
+						this.LaunchInstaller(ConcatStrings(GetStartupPath(), Module.br<string>(3905238160u)), this.fileName2);
 						return;
 					}
 					if (!this.isBusy && !this.isPaused)
 					{
-						answer = this.ShowMessageBox(this.ConcatFour(Module.bn<string>(2486717081u), this.GetNewLine(), this.GetNewLine(), Module.bn<string>(1963688412u)), Module.bn<string>(1084904516u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+						answer = ShowMessageBox(ConcatFourStrings(Module.bn<string>(2486717081u), GetNewLine(), GetNewLine(), Module.bn<string>(1963688412u)), Module.bn<string>(1084904516u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
 						if (answer == DialogResult.No)
 						{
-							this.SetControlEnabled(this.cancelButton12, true);
-							this.LaunchProcess(this.ConcatStrings(this.GetStartupPath(), Module.bp<string>(1178583865u)), this.fileName2);
+							SetControlEnabled(this.cancelButton12, true);
+							this.LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bp<string>(1178583865u)), this.fileName2);
 							return;
 						}
 						if (answer != DialogResult.Yes)
 						{
-							this.SetControlEnabled(this.cancelButton12, true);
+							SetControlEnabled(this.cancelButton12, true);
 							return;
 						}
 					}
-					this.DeleteFile(this.JoinThree(this.GetStartupPath(), Module.br<string>(1854818843u), this.fileName2));
+					DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.br<string>(1854818843u), this.fileName2));
 				}
 			}
-			if (!this.DirectoryExists(DownloadForm.sourceUrl))
+			if (!DirectoryExists(DownloadForm.sourceUrl))
 			{
-				this.CreateDirectory(DownloadForm.sourceUrl);
+				CreateDirectory(DownloadForm.sourceUrl);
 			}
-			if (!this.TryDownloadFile(this.downloadUrl2))
+			if (!TryFetchContent(this.downloadUrl2))
 			{
 				if (this.isBusy)
 				{
-					this.SetControlEnabled(this.cancelButton12, true);
-					this.logText = this.JoinThree(this.logText, Module.br<string>(3796105463u), this.GetNewLine());
-					this.ClickButton(this.cancelButton8);
+					SetControlEnabled(this.cancelButton12, true);
+					this.logText = ConcatThreeStrings(this.logText, Module.br<string>(3796105463u), GetNewLine());
+					ClickButton(this.cancelButton8);
 					return;
 				}
-				this.ShowMessageBoxFull(this.ConcatFour(Module.bp<string>(269881678u), this.GetNewLine(), this.GetNewLine(), Module.br<string>(3021801945u)), Module.bp<string>(561600378u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.bn<string>(3843840158u));
-				this.SetControlEnabled(this.cancelButton12, true);
+				ShowMessageBoxFull(ConcatFourStrings(Module.bp<string>(269881678u), GetNewLine(), GetNewLine(), Module.br<string>(3021801945u)), Module.bp<string>(561600378u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.bn<string>(3843840158u));
+				SetControlEnabled(this.cancelButton12, true);
 				return;
 			}
-			if (this.Is64BitSystem())
+			if (Is64BitSystem())
 			{
-				this.LoadConfiguration(Module.bn<string>(2915580170u));
-				this.webClient = client = this.CreateWebClient();
+				this.LoadConfig(Module.bn<string>(2915580170u));
+				this.webClient = client = CreateWebClient();
 				try
 				{
-					this.AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.HandleDownloadCompleted5));
-					this.AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged44));
-					this.StartStopwatch(this.downloadTimer);
-					this.StartFileDownload(this.webClient, this.CreateUri(this.downloadUrl2), this.JoinThree(this.GetStartupPath(), Module.bn<string>(1412482369u), this.fileName2));
+					AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.HandleDownloadCompleted5));
+					AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged44));
+					StartStopwatch(this.downloadTimer);
+					StartFileDownload(this.webClient, CreateUri(this.downloadUrl2), ConcatThreeStrings(GetStartupPath(), Module.bn<string>(1412482369u), this.fileName2));
 				}
 				finally
 				{
 					if (client != null)
 					{
-						this.DisposeObject(client);
+						DisposeObject(client);
 					}
 				}
 			}
 			else
 			{
-				this.LoadConfiguration(Module.bo<string>(502340459u));
-				this.webClient = client = this.CreateWebClient();
+				this.LoadConfig(Module.bo<string>(502340459u));
+				this.webClient = client = CreateWebClient();
 				try
 				{
-					this.AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.HandleDownloadCompleted5));
-					this.AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged44));
-					this.StartStopwatch(this.downloadTimer);
-					this.StartFileDownload(this.webClient, this.CreateUri(this.downloadUrl2), this.JoinThree(this.GetStartupPath(), Module.bp<string>(2521470224u), this.fileName2));
+					AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.HandleDownloadCompleted5));
+					AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged44));
+					StartStopwatch(this.downloadTimer);
+					StartFileDownload(this.webClient, CreateUri(this.downloadUrl2), ConcatThreeStrings(GetStartupPath(), Module.bp<string>(2521470224u), this.fileName2));
 				}
 				finally
 				{
 					if (client != null)
 					{
-						this.DisposeObject(client);
+						DisposeObject(client);
 					}
 				}
 			}
@@ -250,21 +217,21 @@ public partial class DownloadForm : Form
 			this.webClient = null;
 			if (this.isBusy)
 			{
-				this.SetControlEnabled(this.cancelButton12, true);
-				this.logText = this.JoinThree(this.logText, Module.bo<string>(3205632912u), this.GetNewLine());
-				this.ClickButton(this.cancelButton8);
+				SetControlEnabled(this.cancelButton12, true);
+				this.logText = ConcatThreeStrings(this.logText, Module.bo<string>(3205632912u), GetNewLine());
+				ClickButton(this.cancelButton8);
 			}
 			else
 			{
-				this.ShowMessageBox(this.GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 			}
-			this.SetControlEnabled(this.cancelButton12, true);
+			SetControlEnabled(this.cancelButton12, true);
 		}
 	}
 
 	private void OnDownloadProgressChanged44(object sender, DownloadProgressChangedEventArgs e)
 	{
-		this.speedLabel.Text = string.Format(Module.br<string>(3960286532u), (object)((double)this.GetBytesReceived(e) / 1024.0 / this.GetElapsed(this.downloadTimer).TotalSeconds).ToString(Module.bo<string>(900979836u)));
+		this.speedLabel.Text = string.Format(Module.br<string>(3960286532u), (object)((double)GetBytesReceived(e) / 1024.0 / GetElapsed(this.downloadTimer).TotalSeconds).ToString(Module.bo<string>(900979836u)));
 		this.progressBar.Value = e.ProgressPercentage;
 		this.percentLabel.Text = e.ProgressPercentage.ToString() + Module.bn<string>(2701163688u);
 		this.sizeLabel.Text = string.Format(Module.bn<string>(1904789737u), (object)((double)e.BytesReceived / 1024.0 / 1024.0).ToString(Module.br<string>(2995383324u)), (object)((double)e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Module.bn<string>(818678890u)));

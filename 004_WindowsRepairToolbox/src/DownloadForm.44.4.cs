@@ -10,7 +10,7 @@ public partial class DownloadForm : Form
     {
         try
         {
-            if (HasWebClient())
+            if (IsDownloading())
             {
                 ShowMessageBox(Module.bn<string>(1509011126u), Module.bn<string>(1035428424u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                 return;
@@ -29,7 +29,7 @@ public partial class DownloadForm : Form
                     ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 }
             }
-            ReadServerConfig(Module.bo<string>(2060125724u));
+            LoadGlobalSetting(Module.bo<string>(2060125724u));
             if (isBusy && StringEquals(installPath, Module.bn<string>(2267664620u)))
             {
                 ClickButton(browseButton);
@@ -38,24 +38,24 @@ public partial class DownloadForm : Form
             SetControlEnabled(cancelButton10, false);
             if (!Is64BitSystem())
             {
-                LoadConfiguration(Module.bp<string>(3024142926u));
+                LoadConfig(Module.bp<string>(3024142926u));
                 if (!DirectoryExists(ConcatStrings(GetStartupPath(), Module.bp<string>(2159449692u))))
                 {
                     CreateDirectory(ConcatStrings(GetStartupPath(), Module.bp<string>(2159449692u)));
                 }
-                else if (!FileExists(JoinThree(GetStartupPath(), Module.bp<string>(1228032724u), fileName2)))
+                else if (!FileExists(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(1228032724u), fileName2)))
                 {
                     DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(1047244309u)), true);
                     CreateDirectory(ConcatStrings(GetStartupPath(), Module.br<string>(1311437247u)));
                 }
                 else
                 {
-                    if (IsDownloadNeeded(JoinThree(GetStartupPath(), Module.bn<string>(53056365u), fileName2), downloadUrl2))
+                    if (IsDownloadNeeded(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(53056365u), fileName2), downloadUrl2))
                     {
                         SetControlEnabled(cancelButton10, true);
                         if (!isBusy)
                         {
-                            LaunchProcess(ConcatStrings(GetStartupPath(), Module.bn<string>(1047244309u)), fileName2);
+                            LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(1047244309u)), fileName2);
                             return;
                         }
                         ClickButton(browseButton);
@@ -64,7 +64,7 @@ public partial class DownloadForm : Form
                     SetControlEnabled(cancelButton10, true);
                     if (!isBusy)
                     {
-                        LaunchProcess(ConcatStrings(GetStartupPath(), Module.bn<string>(1047244309u)), fileName2);
+                        LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(1047244309u)), fileName2);
                         return;
                     }
                     ClickButton(browseButton);
@@ -74,25 +74,25 @@ public partial class DownloadForm : Form
             }
             else
             {
-                LoadConfiguration(Module.bo<string>(4156829068u));
+                LoadConfig(Module.bo<string>(4156829068u));
                 if (!DirectoryExists(ConcatStrings(GetStartupPath(), Module.br<string>(1311437247u))))
                 {
                     CreateDirectory(ConcatStrings(GetStartupPath(), Module.bp<string>(2159449692u)));
                 }
-                else if (!FileExists(JoinThree(GetStartupPath(), Module.bo<string>(3297122144u), fileName2)))
+                else if (!FileExists(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(3297122144u), fileName2)))
                 {
                     DeleteDirectory(ConcatStrings(GetStartupPath(), Module.br<string>(1311437247u)), true);
                     CreateDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(1047244309u)));
                 }
-                else if (IsDownloadNeeded(JoinThree(GetStartupPath(), Module.bp<string>(1228032724u), fileName2), downloadUrl2))
+                else if (IsDownloadNeeded(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(1228032724u), fileName2), downloadUrl2))
                 {
                     if (!isBusy && !isPaused)
                     {
-                        DialogResult dialogResult = ShowMessageBox(ConcatFour(Module.br<string>(3698382211u), GetNewLine(), GetNewLine(), Module.bn<string>(1963688412u)), Module.bo<string>(2326882239u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+                        DialogResult dialogResult = ShowMessageBox(ConcatFourStrings(Module.br<string>(3698382211u), GetNewLine(), GetNewLine(), Module.bn<string>(1963688412u)), Module.bo<string>(2326882239u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
                         if (dialogResult == DialogResult.No)
                         {
                             SetControlEnabled(cancelButton10, true);
-                            LaunchProcess(ConcatStrings(GetStartupPath(), Module.bp<string>(2159449692u)), fileName2);
+                            LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bp<string>(2159449692u)), fileName2);
                             return;
                         }
                         if (dialogResult != DialogResult.Yes)
@@ -114,23 +114,23 @@ public partial class DownloadForm : Form
                     SetControlEnabled(cancelButton10, true);
                     if (!isBusy)
                     {
-                        LaunchProcess(ConcatStrings(GetStartupPath(), Module.bn<string>(1047244309u)), fileName2);
+                        LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(1047244309u)), fileName2);
                         return;
                     }
                     ClickButton(browseButton);
                     return;
                 }
             }
-            if (!TryDownloadFile(downloadUrl2))
+            if (!TryFetchContent(downloadUrl2))
             {
                 if (!isBusy)
                 {
-                    ShowMessageBoxFull(ConcatFour(Module.br<string>(199502517u), GetNewLine(), GetNewLine(), Module.bo<string>(1998328150u)), Module.bq<string>(2494976450u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.br<string>(3295257229u));
+                    ShowMessageBoxFull(ConcatFourStrings(Module.br<string>(199502517u), GetNewLine(), GetNewLine(), Module.bo<string>(1998328150u)), Module.bq<string>(2494976450u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.br<string>(3295257229u));
                     SetControlEnabled(cancelButton10, true);
                     return;
                 }
                 SetControlEnabled(cancelButton10, true);
-                logText = JoinThree(logText, Module.bn<string>(3883893667u), GetNewLine());
+                logText = ConcatThreeStrings(logText, Module.bn<string>(3883893667u), GetNewLine());
                 ClickButton(browseButton);
                 return;
             }
@@ -139,7 +139,7 @@ public partial class DownloadForm : Form
                 AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted44));
                 AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged48));
                 StartStopwatch(downloadTimer);
-                StartFileDownload(webClient, CreateUri(downloadUrl2), JoinThree(GetStartupPath(), Module.bn<string>(53056365u), archiveName));
+                StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatThreeStrings(GetStartupPath(), Module.bn<string>(53056365u), archiveName));
             }
         }
         catch (Exception ex)
@@ -153,7 +153,7 @@ public partial class DownloadForm : Form
             else
             {
                 SetControlEnabled(cancelButton10, true);
-                logText = JoinThree(logText, Module.br<string>(447644745u), GetNewLine());
+                logText = ConcatThreeStrings(logText, Module.br<string>(447644745u), GetNewLine());
                 ClickButton(browseButton);
             }
         }
@@ -191,14 +191,14 @@ public partial class DownloadForm : Form
                 if (!isBusy)
                 {
                     ShowMessageBox(Module.bq<string>(2971399921u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
-                    if (FileExists(JoinThree(GetStartupPath(), Module.bq<string>(291994176u), archiveName)))
+                    if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(291994176u), archiveName)))
                     {
-                        DeleteFile(JoinThree(GetStartupPath(), Module.bq<string>(291994176u), archiveName));
+                        DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(291994176u), archiveName));
                     }
                 }
-                else if (FileExists(JoinThree(GetStartupPath(), Module.br<string>(1171322151u), archiveName)))
+                else if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.br<string>(1171322151u), archiveName)))
                 {
-                    DeleteFile(JoinThree(GetStartupPath(), Module.bn<string>(53056365u), archiveName));
+                    DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(53056365u), archiveName));
                 }
                 SetProgressValue(progressBar, 0);
                 SetControlText(sizeLabel, Module.br<string>(3798316593u));
@@ -208,14 +208,14 @@ public partial class DownloadForm : Form
                 SetControlEnabled(cancelButton10, true);
                 return;
             }
-            if (GetFileLength(CreateFileInfo(JoinThree(GetStartupPath(), Module.bp<string>(1228032724u), archiveName))) == totalBytes)
+            if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(1228032724u), archiveName))) == totalBytes)
             {
                 SetControlText(statusGroup, Module.bq<string>(4075636332u));
                 SetControlEnabled(cancelButton10, false);
                 BackgroundWorker worker = CreateBackgroundWorker();
                 AddDoWorkHandler(worker, new DoWorkEventHandler(ExtractSelectedWork));
                 AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnVerifyCompleted3));
-                StartWorker(worker);
+                RunWorkerAsync(worker);
                 return;
             }
             if (lastMemValue < 2)
@@ -239,7 +239,7 @@ public partial class DownloadForm : Form
                 SetControlEnabled(cancelButton10, true);
                 SetControlText(speedLabel, Module.bn<string>(67114927u));
                 SetControlText(percentLabel, Module.bq<string>(2505309687u));
-                logText = JoinThree(logText, Module.bo<string>(2488510822u), GetNewLine());
+                logText = ConcatThreeStrings(logText, Module.bo<string>(2488510822u), GetNewLine());
                 ClickButton(browseButton);
                 SetControlText(messageLabel, "");
                 lastMemValue = 0;
@@ -268,49 +268,10 @@ public partial class DownloadForm : Form
             }
             SetProgressValue(progressBar, 0);
             SetControlEnabled(cancelButton10, true);
-            logText = JoinThree(logText, Module.bq<string>(4242849586u), GetNewLine());
+            logText = ConcatThreeStrings(logText, Module.bq<string>(4242849586u), GetNewLine());
             ClickButton(browseButton);
             lastMemValue = 0;
         }
     }
 
-    private Button browseButton;
-
-    private bool isBusy;
-
-    private bool isPaused;
-
-    private bool isRetryPending;
-
-    private Button cancelButton10;
-
-    private ProgressBar progressBar;
-
-    private GroupBox statusGroup;
-
-    private Label percentLabel;
-
-    private Label sizeLabel;
-
-    private Label speedLabel;
-
-    private Label messageLabel;
-
-    private Stopwatch downloadTimer;
-
-    private long totalBytes;
-
-    private WebClient webClient;
-
-    public static string installPath;
-
-    private string downloadUrl2;
-
-    private string fileName2;
-
-    private string archiveName;
-
-    private int lastMemValue;
-
-    private string logText;
 }

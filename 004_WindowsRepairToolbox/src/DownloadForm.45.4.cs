@@ -6,18 +6,11 @@ using System.Windows.Forms;
 
 public partial class DownloadForm : Form
 {
-    private bool isBusy;
-    private bool isPaused;
-    private long totalBytes;
-    private WebClient webClient;
-    public static string installPath;
-    private int lastDiskValue;
-    private bool isRetryPending;
     private void StartButtonClick(object sender, EventArgs e)
     {
         try
         {
-            if (HasWebClient())
+            if (IsDownloading())
             {
                 ShowMessageBox(Module.br<string>(30616152u), Module.bo<string>(558156451u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                 return;
@@ -38,7 +31,7 @@ public partial class DownloadForm : Form
                 }
             }
 
-            ReadServerConfig(Module.bq<string>(2057140653u));
+            LoadGlobalSetting(Module.bq<string>(2057140653u));
             if (isBusy && StringEquals(installPath, Module.br<string>(1203480874u)))
             {
                 ClickButton(ShutdownApplyButton);
@@ -55,18 +48,18 @@ public partial class DownloadForm : Form
                 }
             }
 
-            LoadConfiguration(Module.bn<string>(528972119u));
-            if (FileExists(JoinThree(GetStartupPath(), Module.bo<string>(3957797646u), fileName2)))
+            LoadConfig(Module.bn<string>(528972119u));
+            if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(3957797646u), fileName2)))
             {
-                if (IsDownloadNeeded(JoinThree(GetStartupPath(), Module.bq<string>(3667643562u), fileName2), downloadUrl2))
+                if (IsDownloadNeeded(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(3667643562u), fileName2), downloadUrl2))
                 {
                     if (!isBusy && !isPaused)
                     {
-                        DialogResult result = ShowMessageBox(ConcatFour(Module.br<string>(3698382211u), GetNewLine(), GetNewLine(), Module.bn<string>(1963688412u)), Module.bq<string>(1551306061u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+                        DialogResult result = ShowMessageBox(ConcatFourStrings(Module.br<string>(3698382211u), GetNewLine(), GetNewLine(), Module.bn<string>(1963688412u)), Module.bq<string>(1551306061u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
                         if (result == DialogResult.No)
                         {
                             SetControlEnabled(browseButton, true);
-                            LaunchProcess(ConcatStrings(GetStartupPath(), Module.bq<string>(4255280238u)), fileName2);
+                            LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bq<string>(4255280238u)), fileName2);
                             return;
                         }
 
@@ -76,12 +69,12 @@ public partial class DownloadForm : Form
                             return;
                         }
 
-                        DeleteFile(JoinThree(GetStartupPath(), Module.bq<string>(3667643562u), fileName2));
-                        LaunchProcess(ConcatStrings(GetStartupPath(), Module.bq<string>(4255280238u)), fileName2);
+                        DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(3667643562u), fileName2));
+                        LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bq<string>(4255280238u)), fileName2);
                         return;
                     }
 
-                    DeleteFile(JoinThree(GetStartupPath(), Module.bo<string>(3957797646u), fileName2));
+                    DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(3957797646u), fileName2));
                 }
                 else
                 {
@@ -92,24 +85,24 @@ public partial class DownloadForm : Form
                     }
                     else
                     {
-                        LaunchProcess(ConcatStrings(GetStartupPath(), Module.bq<string>(4255280238u)), fileName2);
+                        LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bq<string>(4255280238u)), fileName2);
                     }
 
                     return;
                 }
             }
 
-            if (!TryDownloadFile(downloadUrl2))
+            if (!TryFetchContent(downloadUrl2))
             {
                 if (isBusy)
                 {
                     SetControlEnabled(browseButton, true);
-                    logText = JoinThree(logText, Module.br<string>(1642293551u), GetNewLine());
+                    logText = ConcatThreeStrings(logText, Module.br<string>(1642293551u), GetNewLine());
                     ClickButton(ShutdownApplyButton);
                     return;
                 }
 
-                ShowMessageBoxFull(ConcatFour(Module.bn<string>(2489110383u), GetNewLine(), GetNewLine(), Module.bo<string>(1998328150u)), Module.bn<string>(2859014547u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, 0, Module.bn<string>(4152482470u));
+                ShowMessageBoxFull(ConcatFourStrings(Module.bn<string>(2489110383u), GetNewLine(), GetNewLine(), Module.bo<string>(1998328150u)), Module.bn<string>(2859014547u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, 0, Module.bn<string>(4152482470u));
                 SetControlEnabled(browseButton, true);
                 return;
             }
@@ -126,7 +119,7 @@ public partial class DownloadForm : Form
                 AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted45));
                 AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged49));
                 StartStopwatch(downloadTimer);
-                StartFileDownload(webClient, CreateUri(downloadUrl2), JoinThree(GetStartupPath(), Module.bn<string>(2237063819u), fileName2));
+                StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatThreeStrings(GetStartupPath(), Module.bn<string>(2237063819u), fileName2));
             }
             finally
             {
@@ -142,7 +135,7 @@ public partial class DownloadForm : Form
             if (isBusy)
             {
                 SetControlEnabled(browseButton, true);
-                logText = JoinThree(logText, Module.bq<string>(2391351208u), GetNewLine());
+                logText = ConcatThreeStrings(logText, Module.bq<string>(2391351208u), GetNewLine());
                 ClickButton(ShutdownApplyButton);
             }
             else
@@ -174,9 +167,9 @@ public partial class DownloadForm : Form
                 if (!IsInternetAvailable())
                 {
                     ShowMessageBox(Module.bn<string>(1233332792u), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                    if (FileExists(JoinThree(GetStartupPath(), Module.br<string>(2848422561u), fileName2)))
+                    if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.br<string>(2848422561u), fileName2)))
                     {
-                        DeleteFile(JoinThree(GetStartupPath(), Module.bp<string>(3805375762u), fileName2));
+                        DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(3805375762u), fileName2));
                     }
 
                     if (isBusy)
@@ -187,9 +180,9 @@ public partial class DownloadForm : Form
                 else if (IsInternetAvailable())
                 {
                     ShowMessageBox(Module.bq<string>(2971399921u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
-                    if (FileExists(JoinThree(GetStartupPath(), Module.bp<string>(3805375762u), fileName2)))
+                    if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(3805375762u), fileName2)))
                     {
-                        DeleteFile(JoinThree(GetStartupPath(), Module.bn<string>(2237063819u), fileName2));
+                        DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(2237063819u), fileName2));
                     }
 
                     if (isBusy)
@@ -216,7 +209,7 @@ public partial class DownloadForm : Form
                 return;
             }
 
-            if (GetFileLength(CreateFileInfo(JoinThree(GetStartupPath(), Module.bn<string>(2237063819u), fileName2))) == totalBytes)
+            if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(2237063819u), fileName2))) == totalBytes)
             {
                 if (isBusy)
                 {
@@ -224,7 +217,7 @@ public partial class DownloadForm : Form
                 }
                 else
                 {
-                    LaunchProcess(ConcatStrings(GetStartupPath(), Module.br<string>(105308237u)), fileName2);
+                    LaunchInstaller(ConcatStrings(GetStartupPath(), Module.br<string>(105308237u)), fileName2);
                 }
 
                 return;
@@ -233,9 +226,9 @@ public partial class DownloadForm : Form
             if (lastDiskValue < 2)
             {
                 lastDiskValue++;
-                if (FileExists(JoinThree(GetStartupPath(), Module.bn<string>(2237063819u), fileName2)))
+                if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(2237063819u), fileName2)))
                 {
-                    DeleteFile(JoinThree(GetStartupPath(), Module.bp<string>(3805375762u), fileName2));
+                    DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(3805375762u), fileName2));
                 }
 
                 SetControlText(statusGroup, Module.br<string>(3498584206u));
@@ -245,16 +238,16 @@ public partial class DownloadForm : Form
                 return;
             }
 
-            if (FileExists(JoinThree(GetStartupPath(), Module.bo<string>(3957797646u), fileName2)))
+            if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(3957797646u), fileName2)))
             {
-                DeleteFile(JoinThree(GetStartupPath(), Module.bp<string>(3805375762u), fileName2));
+                DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(3805375762u), fileName2));
             }
 
             if (isBusy)
             {
                 SetControlEnabled(browseButton, true);
                 SetControlText(statusGroup, Module.br<string>(2069626024u));
-                logText = JoinThree(logText, Module.bn<string>(943626021u), GetNewLine());
+                logText = ConcatThreeStrings(logText, Module.bn<string>(943626021u), GetNewLine());
                 ClickButton(ShutdownApplyButton);
             }
             else
@@ -283,7 +276,7 @@ public partial class DownloadForm : Form
             if (isBusy)
             {
                 SetControlEnabled(browseButton, true);
-                logText = JoinThree(logText, Module.br<string>(1642293551u), GetNewLine());
+                logText = ConcatThreeStrings(logText, Module.br<string>(1642293551u), GetNewLine());
                 ClickButton(ShutdownApplyButton);
                 return;
             }
@@ -298,16 +291,4 @@ public partial class DownloadForm : Form
             SetControlText(statusGroup, Module.bo<string>(3739145942u));
         }
     }
-    private System.Windows.Forms.Button browseButton;
-    private System.Windows.Forms.ProgressBar progressBar;
-    private System.Windows.Forms.GroupBox statusGroup;
-    private System.Windows.Forms.Label percentLabel;
-    private System.Windows.Forms.Label sizeLabel;
-    private System.Windows.Forms.Label speedLabel;
-    private System.Windows.Forms.Label GpuTempLabel;
-    private System.Windows.Forms.Button ShutdownApplyButton;
-    private System.Diagnostics.Stopwatch downloadTimer;
-    private string downloadUrl2;
-    private string fileName2;
-    private string logText;
 }

@@ -10,7 +10,7 @@ public partial class DownloadForm : Form
     {
         try
         {
-            if (HasWebClient())
+            if (IsDownloading())
             {
                 ShowMessageBox
                 (
@@ -45,7 +45,7 @@ public partial class DownloadForm : Form
                 }
             }
 
-            ReadServerConfig(Module.bn<string>(3047496332u));
+            LoadGlobalSetting(Module.bn<string>(3047496332u));
             if (isBusy && StringEquals(installPath, Module.bp<string>(4186484471u)))
             {
                 isBusy = false;
@@ -70,7 +70,7 @@ public partial class DownloadForm : Form
             }
 
             ShutdownResetButton.Enabled = false;
-            LoadConfiguration(Module.bq<string>(1246938533u));
+            LoadConfig(Module.bq<string>(1246938533u));
             if (!Directory.Exists(Application.StartupPath + Module.bp<string>(1503431706u)))
             {
                 Directory.CreateDirectory(Application.StartupPath + Module.bq<string>(892493410u));
@@ -82,7 +82,7 @@ public partial class DownloadForm : Form
                     ShutdownResetButton.Enabled = true;
                     if (!isBusy)
                     {
-                        LaunchProcess(Application.StartupPath + Module.bq<string>(892493410u), fileName2);
+                        LaunchInstaller(Application.StartupPath + Module.bq<string>(892493410u), fileName2);
                         return;
                     }
 
@@ -129,7 +129,7 @@ public partial class DownloadForm : Form
                     if (dialogResult == DialogResult.No)
                     {
                         ShutdownResetButton.Enabled = true;
-                        LaunchProcess(Application.StartupPath + Module.bq<string>(892493410u), fileName2);
+                        LaunchInstaller(Application.StartupPath + Module.bq<string>(892493410u), fileName2);
                         return;
                     }
 
@@ -144,7 +144,7 @@ public partial class DownloadForm : Form
                 }
             }
 
-            if (!TryDownloadFile(downloadUrl2))
+            if (!TryFetchContent(downloadUrl2))
             {
                 if (!isBusy)
                 {

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Windows.Forms;
-using Module = IHgRpEPEIuGQAvQjtHnwwNpbCvxm.GZKGXh3nFDPIHx6iHjAftzywPotZ;
 
 public partial class DownloadForm : Form
 {	
@@ -57,7 +56,7 @@ public partial class DownloadForm : Form
 		{
 			if (FileExists(ConcatStrings(GetStartupPath(), Module.bq<string>(4139733169u))))
 			{
-				if (HasWebClient())
+				if (IsDownloading())
 				{
 					ShowMessageBox(Module.bn<string>(1509011126u), Module.bq<string>(3859934073u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 					return;
@@ -72,13 +71,13 @@ public partial class DownloadForm : Form
 				{
 					CreateDirectory(ConcatStrings(GetStartupPath(), Module.bq<string>(1068451311u)));
 				}
-				else if (FileExists(JoinThree(GetStartupPath(), Module.bn<string>(3525895763u), fileName2)))
+				else if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(3525895763u), fileName2)))
 				{
 					DialogResult result = ShowMessageBox(Module.bp<string>(3518238823u), Module.br<string>(2685134780u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
 					if (result == DialogResult.No)
 					{
 						SetControlEnabled(ListAddButton, true);
-						LaunchProcess(ConcatStrings(GetStartupPath(), Module.br<string>(2903541692u)), JoinThree(GetStartupPath(), Module.bq<string>(1026609538u), fileName2));
+						LaunchInstaller(ConcatStrings(GetStartupPath(), Module.br<string>(2903541692u)), ConcatThreeStrings(GetStartupPath(), Module.bq<string>(1026609538u), fileName2));
 						return;
 					}
 					if (result != DialogResult.Yes)
@@ -86,9 +85,9 @@ public partial class DownloadForm : Form
 						SetControlEnabled(ListAddButton, true);
 						return;
 					}
-					DeleteFile(JoinThree(GetStartupPath(), Module.br<string>(3088330521u), fileName2));
+					DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.br<string>(3088330521u), fileName2));
 				}
-				if (!TryDownloadFile(downloadUrl2))
+				if (!TryFetchContent(downloadUrl2))
 				{
 					ShowMessageBox(Module.bp<string>(2424875513u), Module.bo<string>(4080762198u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 					SetControlEnabled(ListAddButton, true);
@@ -100,7 +99,7 @@ public partial class DownloadForm : Form
 					AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted49));
 					AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged53));
 					StartStopwatch(downloadTimer);
-					StartFileDownload(webClient, CreateUri(downloadUrl2), JoinThree(GetStartupPath(), Module.bo<string>(477423254u), fileName2));
+					StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatThreeStrings(GetStartupPath(), Module.bo<string>(477423254u), fileName2));
 				}
 				finally
 				{
@@ -143,17 +142,17 @@ public partial class DownloadForm : Form
 			if (IsCancelled(e) && !IsInternetAvailable())
 			{
 				ShowMessageBox(Module.bn<string>(1233332792u), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-				if (FileExists(JoinThree(GetStartupPath(), Module.bq<string>(1026609538u), fileName2)))
+				if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(1026609538u), fileName2)))
 				{
-					DeleteFile(JoinThree(GetStartupPath(), Module.bo<string>(477423254u), fileName2));
+					DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(477423254u), fileName2));
 				}
 			}
 			else if (IsCancelled(e) && IsInternetAvailable())
 			{
 				ShowMessageBox(Module.bn<string>(3275971376u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
-				if (FileExists(JoinThree(GetStartupPath(), Module.bp<string>(3549089210u), fileName2)))
+				if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(3549089210u), fileName2)))
 				{
-					DeleteFile(JoinThree(GetStartupPath(), Module.br<string>(3088330521u), fileName2));
+					DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.br<string>(3088330521u), fileName2));
 				}
 			}
 			SetControlText(sizeLabel, Module.bn<string>(2653990523u));
@@ -162,7 +161,7 @@ public partial class DownloadForm : Form
 			SetControlText(statusGroup, Module.br<string>(3482469465u));
 			if (!IsCancelled(e))
 			{
-				LaunchProcess(ConcatStrings(GetStartupPath(), Module.br<string>(2903541692u)), JoinThree(GetStartupPath(), Module.bn<string>(3525895763u), fileName2));
+				LaunchInstaller(ConcatStrings(GetStartupPath(), Module.br<string>(2903541692u)), ConcatThreeStrings(GetStartupPath(), Module.bn<string>(3525895763u), fileName2));
 			}
 		}
 		catch (Exception ex)
@@ -179,7 +178,7 @@ public partial class DownloadForm : Form
 			string value;
 			if (filePaths.TryGetValue(GetItemText(EntryListBox, GetSelectedItem(EntryListBox)), out value))
 			{
-				LaunchProcess(GetDirectoryNameOf(value), GetItemText(EntryListBox, GetSelectedItem(EntryListBox)));
+				LaunchInstaller(GetDirectoryNameOf(value), GetItemText(EntryListBox, GetSelectedItem(EntryListBox)));
 			}
 		}
 		catch (Exception ex)

@@ -8,51 +8,18 @@ using System.Windows.Forms;
 
 public partial class DownloadForm : Form
 {
-    private bool isBusy;
-
-    private bool isPaused;
-
-    private WebClient webClient;
-
-    public static string installPath;
-
-    private TabControl mainTabs;
-
-    private TabPage HelpTabPage;
-
-    private CheckBox ShowProcessCheckBox;
-
-    private Button ZoomInButton;
-
-    private Label statusLabel;
-
-    private Label speedLabel2;
-
-    private Label percentLabel2;
-
-    private ProgressBar progressBar2;
-
-    private ToolStripButton FindToolButton;
-
-    private Stopwatch downloadTimer;
-
-    private string downloadUrl2;
-
-    private string fileName2;
-
-    private string logText;
 
     private void StartUpdate3(object sender, EventArgs e)
     {
         try
         {
-            if (HasWebClient())
+            if (IsDownloading())
             {
                 ShowMessageBox(Module.bp<string>(1930338417u), Module.bq<string>(3859934073u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                 return;
             }
 
-            ReadServerConfig(Module.bo<string>(2565730758u));
+            LoadGlobalSetting(Module.bo<string>(2565730758u));
             if (isBusy && StringEquals(installPath, Module.bq<string>(2301097349u)))
             {
                 isBusy = false;
@@ -69,7 +36,7 @@ public partial class DownloadForm : Form
             }
 
             ZoomInButton.Enabled = false;
-            LoadConfiguration(Module.bo<string>(2565730758u));
+            LoadConfig(Module.bo<string>(2565730758u));
             if (!Directory.Exists(Application.StartupPath + Module.bp<string>(738077389u)))
             {
                 Directory.CreateDirectory(Application.StartupPath + Module.br<string>(1961598892u));
@@ -88,7 +55,7 @@ public partial class DownloadForm : Form
                     if (answer == DialogResult.No)
                     {
                         ZoomInButton.Enabled = true;
-                        LaunchProcess(Application.StartupPath + Module.bq<string>(3273022175u), fileName2);
+                        LaunchInstaller(Application.StartupPath + Module.bq<string>(3273022175u), fileName2);
                         ShowProcessCheckBox.Checked = true;
                         return;
                     }
@@ -104,7 +71,7 @@ public partial class DownloadForm : Form
             else if (!isBusy)
             {
                 ZoomInButton.Enabled = true;
-                LaunchProcess(Application.StartupPath + Module.bn<string>(2646961242u), fileName2);
+                LaunchInstaller(Application.StartupPath + Module.bn<string>(2646961242u), fileName2);
                 ShowProcessCheckBox.Checked = true;
                 return;
             }
@@ -124,7 +91,7 @@ public partial class DownloadForm : Form
                 return;
             }
 
-            if (!TryDownloadFile(downloadUrl2))
+            if (!TryFetchContent(downloadUrl2))
             {
                 if (isBusy)
                 {
@@ -200,9 +167,9 @@ public partial class DownloadForm : Form
             if (IsCancelled(e) && !IsInternetAvailable())
             {
                 ShowMessageBox(Module.bq<string>(1107038985u), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                if (FileExists(JoinThree(GetStartupPath(), Module.bp<string>(4158378290u), fileName2)))
+                if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(4158378290u), fileName2)))
                 {
-                    DeleteFile(JoinThree(GetStartupPath(), Module.bn<string>(493735339u), fileName2));
+                    DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(493735339u), fileName2));
                 }
                 SetProgressValue(progressBar2, 0);
                 SetControlText(statusLabel, Module.bn<string>(2653990523u));
@@ -218,9 +185,9 @@ public partial class DownloadForm : Form
             else if (IsCancelled(e) && IsInternetAvailable())
             {
                 ShowMessageBox(Module.bn<string>(3275971376u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
-                if (FileExists(JoinThree(GetStartupPath(), Module.bo<string>(1537945262u), fileName2)))
+                if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(1537945262u), fileName2)))
                 {
-                    DeleteFile(JoinThree(GetStartupPath(), Module.bp<string>(4158378290u), fileName2));
+                    DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(4158378290u), fileName2));
                 }
                 SetProgressValue(progressBar2, 0);
                 SetControlText(statusLabel, Module.bp<string>(2680720866u));
@@ -246,7 +213,7 @@ public partial class DownloadForm : Form
                     TouchFiles(ConcatStrings(GetStartupPath(), Module.bq<string>(3273022175u)));
                     if (!isBusy)
                     {
-                        LaunchProcess(ConcatStrings(GetStartupPath(), Module.bn<string>(2646961242u)), fileName2);
+                        LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(2646961242u)), fileName2);
                     }
                     else
                     {

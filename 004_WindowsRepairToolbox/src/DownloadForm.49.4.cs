@@ -11,30 +11,30 @@ public partial class DownloadForm : Form
     private void OpenFileButtonClick(object sender, EventArgs e)
     {
         DataFormats.Format bitmapFormat = default(DataFormats.Format);
-        OpenFileDialog openFileDialog = this.CreateOpenFileDialog();
+        OpenFileDialog openFileDialog = CreateOpenFileDialog();
         try
         {
-            this.SetDialogTitle(openFileDialog, "Open image");
-            this.SetDialogDefaultExt(openFileDialog, "bmp");
-            this.SetDialogFilter(openFileDialog, "Bitmap files (*.bmp)|*.bmp");
+            SetDialogTitle(openFileDialog, "Open image");
+            SetDialogDefaultExt(openFileDialog, "bmp");
+            SetDialogFilter(openFileDialog, "Bitmap files (*.bmp)|*.bmp");
             // FilterIndex is 1-based, so 1 selects the single bitmap filter.
-            this.SetFilterIndex(openFileDialog, 1);
-            if (this.ShowCommonDialog(openFileDialog) == DialogResult.OK)
+            SetFilterIndex(openFileDialog, 1);
+            if (ShowCommonDialog(openFileDialog) == DialogResult.OK)
             {
                 try
                 {
                     // The bare catch covers loading, the clipboard step and the paste, so any
                     // failure among them shows one error message.
-                    this.SetClipboardData(this.LoadImageFile(this.GetDialogFileName(openFileDialog)));
-                    bitmapFormat = this.GetDataFormat(DataFormats.Bitmap);
-                    if (this.CanPasteFormat(this.logBox, bitmapFormat))
-                        this.PasteFormat(this.logBox, bitmapFormat);
+                    SetClipboardData(LoadImageFile(GetDialogFileName(openFileDialog)));
+                    bitmapFormat = GetDataFormat(DataFormats.Bitmap);
+                    if (CanPasteFormat(this.logBox, bitmapFormat))
+                        PasteFormat(this.logBox, bitmapFormat);
                     // Returning here still runs the outer finally, which disposes the dialog.
                     return;
                 }
                 catch
                 {
-                    this.ShowMessageBox("The image could not be loaded.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    ShowMessageBox("The image could not be loaded.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     return;
                 }
             }
@@ -42,7 +42,7 @@ public partial class DownloadForm : Form
         finally
         {
             if (openFileDialog != null)
-                this.DisposeObject(openFileDialog);
+                DisposeObject(openFileDialog);
         }
     }
 
@@ -50,6 +50,6 @@ public partial class DownloadForm : Form
     {
         RichTextBoxPrintCtrl.RichTextBoxPrintCtrl richTextBoxPrintCtrl = this.logBox;
         // DateTime.ToString uses the current culture, so the timestamp format varies by machine.
-        richTextBoxPrintCtrl.Text = this.GetControlText(richTextBoxPrintCtrl) + this.GetNewLine() + this.GetNewLine() + DateTime.Now.ToString() + ": ";
+        richTextBoxPrintCtrl.Text = GetControlText(richTextBoxPrintCtrl) + GetNewLine() + GetNewLine() + DateTime.Now.ToString() + ": ";
     }
 }

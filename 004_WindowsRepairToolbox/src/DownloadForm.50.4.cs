@@ -63,7 +63,7 @@ public partial class DownloadForm : Form
                 AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnWorkerCompleted2));
                 // Both handlers are attached before starting, so the worker runs with them in
                 // place.
-                StartWorker(worker);
+                RunWorkerAsync(worker);
             }
         }
         catch (Exception ex)

@@ -52,7 +52,7 @@ public partial class DownloadForm : Form
 		try
 		{
 			// Both branches start the same program and differ only in the argument text.
-			if (IsLegacyWindows())
+			if (IsWindowsXpOrLater())
 			{
 				ProcessStartInfo legacyInfo = CreateProcessStartInfo();
 				SetCreateNoWindow(legacyInfo, true);

@@ -15,20 +15,20 @@ public partial class DownloadForm : Form {
             SetProgressValue(progressBar, 0);
             if (IsCancelled(e) && !IsInternetAvailable()) {
                 ShowMessageBox(Module.bo<string>(1467175315u), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                if (FileExists(JoinThree(GetStartupPath(), Module.br<string>(3050643973u), archiveName))) {
-                    DeleteFile(JoinThree(GetStartupPath(), Module.bp<string>(983508382u), archiveName));
+                if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.br<string>(3050643973u), archiveName))) {
+                    DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(983508382u), archiveName));
                 }
             } else if (IsCancelled(e) && IsInternetAvailable()) {
                 ShowMessageBox(Module.br<string>(2954026286u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
-                if (FileExists(JoinThree(GetStartupPath(), Module.bo<string>(2044703362u), archiveName))) {
-                    DeleteFile(JoinThree(GetStartupPath(), Module.bp<string>(983508382u), archiveName));
+                if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(2044703362u), archiveName))) {
+                    DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(983508382u), archiveName));
                 }
             }
             SetControlText(sizeLabel, Module.bo<string>(278914302u));
             SetControlText(speedLabel, Module.bp<string>(3118066190u));
             SetControlText(percentLabel, Module.br<string>(2712800484u));
             if (!IsCancelled(e)) {
-                if (GetFileLength(CreateFileInfo(JoinThree(GetStartupPath(), Module.bp<string>(983508382u), archiveName))) == totalBytes) {
+                if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(983508382u), archiveName))) == totalBytes) {
                     using (StreamWriter logWriter = CreateStreamWriter(ConcatStrings(GetStartupPath(), Module.bp<string>(55742271u)), true)) {
                         logWriter.WriteLine(Module.bq<string>(578656457u), DateTime.Now.ToShortTimeString());
                         logWriter.WriteLine("");
@@ -71,7 +71,7 @@ public partial class DownloadForm : Form {
                 logWriter.Close();
             }
             if (Environment.Is64BitOperatingSystem) {
-                LoadConfiguration(Module.bn<string>(1461988586u));
+                LoadConfig(Module.bn<string>(1461988586u));
                 string archivePath = Application.StartupPath + Module.bp<string>(983508382u) + archiveName;
                 string targetFolder = Application.StartupPath + Module.bq<string>(1868320194u);
                 using (ZipFile zip = ZipFile.Read(archivePath)) {
@@ -98,7 +98,7 @@ public partial class DownloadForm : Form {
                     }
                 }
             } else {
-                LoadConfiguration(Module.bo<string>(1564646129u));
+                LoadConfig(Module.bo<string>(1564646129u));
                 string archivePath = Application.StartupPath + Module.br<string>(3050643973u) + archiveName;
                 string targetFolder = Application.StartupPath + Module.bo<string>(1868228950u);
                 using (ZipFile zip = ZipFile.Read(archivePath)) {
@@ -151,7 +151,7 @@ public partial class DownloadForm : Form {
                     logWriter.WriteLine(Module.br<string>(2812593348u), DateTime.Now.ToShortTimeString());
                     logWriter.Close();
                 }
-                LoadConfiguration(Module.br<string>(1372367239u));
+                LoadConfig(Module.br<string>(1372367239u));
                 var page = String.Empty;
                 using (webClient = new WebClient()) {
                     page = webClient.DownloadString(downloadUrl2);

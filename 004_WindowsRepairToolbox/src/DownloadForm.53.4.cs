@@ -15,17 +15,17 @@ public partial class DownloadForm : Form
 			if (IsCancelled(e) && !IsInternetAvailable())
 			{
 				ShowMessageBox("No internet connection", "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-				if (FileExists(JoinThree(GetStartupPath(), "C:\\Windows_Repair_Toolbox\\Resources\\", fileName2)))
+				if (FileExists(ConcatThreeStrings(GetStartupPath(), "C:\\Windows_Repair_Toolbox\\Resources\\", fileName2)))
 				{
-					DeleteFile(JoinThree(GetStartupPath(), "C:\\Windows_Repair_Toolbox\\Resources\\", fileName2));
+					DeleteFile(ConcatThreeStrings(GetStartupPath(), "C:\\Windows_Repair_Toolbox\\Resources\\", fileName2));
 				}
 			}
 			else if (IsCancelled(e) && IsInternetAvailable())
 			{
 				ShowMessageBox("Download canceled", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
-				if (FileExists(JoinThree(GetStartupPath(), "C:\\Windows_Repair_Toolbox\\Resources\\", fileName2)))
+				if (FileExists(ConcatThreeStrings(GetStartupPath(), "C:\\Windows_Repair_Toolbox\\Resources\\", fileName2)))
 				{
-					DeleteFile(JoinThree(GetStartupPath(), "C:\\Windows_Repair_Toolbox\\Resources\\", fileName2));
+					DeleteFile(ConcatThreeStrings(GetStartupPath(), "C:\\Windows_Repair_Toolbox\\Resources\\", fileName2));
 				}
 			}
 			SetControlText(sizeLabel, "...");
@@ -36,7 +36,7 @@ public partial class DownloadForm : Form
 			{
 				return;
 			}
-			if (GetFileLength(CreateFileInfo(JoinThree(GetStartupPath(), "C:\\Windows_Repair_Toolbox\\Resources\\", fileName2))) == totalBytes)
+			if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), "C:\\Windows_Repair_Toolbox\\Resources\\", fileName2))) == totalBytes)
 			{
 				using (StreamWriter writer = CreateStreamWriter(ConcatStrings(GetStartupPath(), "\\Log.txt"), true))
 				{
@@ -85,7 +85,7 @@ public partial class DownloadForm : Form
 		{
 			try
 			{
-				LoadConfiguration("Download progress: 0");
+				LoadConfig("Download progress: 0");
 				while (StringNotEquals(GetControlText(statusGroup), "Checking server..."))
 				{
 					SetControlText(statusGroup, "Checking server...");
@@ -95,7 +95,7 @@ public partial class DownloadForm : Form
 					AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadFileCompleted3));
 					AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgress7));
 					StartStopwatch(downloadTimer);
-					StartFileDownload(webClient, CreateUri(downloadUrl2), JoinThree(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2));
+					StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatThreeStrings(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2));
 				}
 			}
 			catch (Exception ex)
@@ -129,17 +129,17 @@ public partial class DownloadForm : Form
 			if (IsCancelled(e) && !IsInternetAvailable())
 			{
 				ShowMessageBox("No internet connection", "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-				if (FileExists(JoinThree(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2)))
+				if (FileExists(ConcatThreeStrings(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2)))
 				{
-					DeleteFile(JoinThree(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2));
+					DeleteFile(ConcatThreeStrings(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2));
 				}
 			}
 			else if (IsCancelled(e) && IsInternetAvailable())
 			{
 				ShowMessageBox("Download canceled", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
-				if (FileExists(JoinThree(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2)))
+				if (FileExists(ConcatThreeStrings(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2)))
 				{
-					DeleteFile(JoinThree(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2));
+					DeleteFile(ConcatThreeStrings(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2));
 				}
 			}
 			SetControlText(sizeLabel, "...");
@@ -148,25 +148,25 @@ public partial class DownloadForm : Form
 			SetControlText(statusGroup, "Downloading update");
 			if (!IsCancelled(e))
 			{
-				if (GetFileLength(CreateFileInfo(JoinThree(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2))) == totalBytes)
+				if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2))) == totalBytes)
 				{
 					BeginFileDownload();
 				}
 				else if (errorCount2 < 2)
 				{
 					errorCount2++;
-					if (FileExists(JoinThree(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2)))
+					if (FileExists(ConcatThreeStrings(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2)))
 					{
-						DeleteFile(JoinThree(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2));
+						DeleteFile(ConcatThreeStrings(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2));
 					}
 					SetControlText(statusGroup, "Downloading update");
 					StartDownload10();
 				}
 				else
 				{
-					if (FileExists(JoinThree(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2)))
+					if (FileExists(ConcatThreeStrings(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2)))
 					{
-						DeleteFile(JoinThree(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2));
+						DeleteFile(ConcatThreeStrings(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2));
 					}
 					ShowMessageBox("Critical error while checking for app update, update canceled", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 					errorCount2 = 0;
@@ -192,7 +192,7 @@ public partial class DownloadForm : Form
 		{
 			try
 			{
-				LoadConfiguration("Download progress: 0");
+				LoadConfig("Download progress: 0");
 				while (StringNotEquals(GetControlText(statusGroup), "Getting server Ready..."))
 				{
 					SetControlText(statusGroup, "Getting server Ready...");

@@ -20,17 +20,17 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 if (IsInternetAvailable())
                 {
                     ShowMessageBox(Module.bq<string>(2971399921u), "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk, System.Windows.Forms.MessageBoxDefaultButton.Button1);
-                    if (FileExists(JoinThree(GetStartupPath(), Module.bp<string>(4126131547u), archiveName)))
+                    if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(4126131547u), archiveName)))
                     {
-                        DeleteFile(JoinThree(GetStartupPath(), Module.bq<string>(4215751833u), archiveName));
+                        DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(4215751833u), archiveName));
                     }
                 }
                 else
                 {
                     ShowMessageBox(Module.bq<string>(1107038985u), "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1);
-                    if (FileExists(JoinThree(GetStartupPath(), Module.bn<string>(2819021288u), archiveName)))
+                    if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(2819021288u), archiveName)))
                     {
-                        DeleteFile(JoinThree(GetStartupPath(), Module.bn<string>(2819021288u), archiveName));
+                        DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(2819021288u), archiveName));
                     }
                 }
             }
@@ -40,9 +40,9 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 SetControlText(speedLabel, Module.bn<string>(67114927u));
                 SetControlText(percentLabel, Module.br<string>(2712800484u));
                 SetControlText(statusGroup, Module.br<string>(3482469465u));
-                if (GetFileLength(CreateFileInfo(JoinThree(GetStartupPath(), Module.bo<string>(9221059u), archiveName))) == totalBytes)
+                if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(9221059u), archiveName))) == totalBytes)
                 {
-                    string archivePath = JoinThree(GetStartupPath(), Module.bp<string>(4126131547u), archiveName);
+                    string archivePath = ConcatThreeStrings(GetStartupPath(), Module.bp<string>(4126131547u), archiveName);
                     string targetPath = ConcatStrings(GetStartupPath(), Module.bn<string>(3327840770u));
                     using (Ionic.Zip.ZipFile zip = OpenZipFile(archivePath))
                     {
@@ -103,7 +103,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
         {
             try
             {
-                LoadConfiguration(Module.bp<string>(3024142926u));
+                LoadConfig(Module.bp<string>(3024142926u));
                 if (StringNotEquals(GetControlText(statusGroup), Module.br<string>(2692192724u)))
                 {
                     SetControlText(statusGroup, Module.bp<string>(2418970155u));
@@ -161,17 +161,17 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 if (IsInternetAvailable())
                 {
                     ShowMessageBox(Module.bn<string>(3275971376u), "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk, System.Windows.Forms.MessageBoxDefaultButton.Button1);
-                    if (FileExists(JoinThree(GetStartupPath(), Module.bo<string>(3297122144u), archiveName)))
+                    if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(3297122144u), archiveName)))
                     {
-                        DeleteFile(JoinThree(GetStartupPath(), Module.bo<string>(3297122144u), archiveName));
+                        DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(3297122144u), archiveName));
                     }
                 }
                 else
                 {
                     ShowMessageBox(Module.bn<string>(1233332792u), "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1);
-                    if (FileExists(JoinThree(GetStartupPath(), Module.bn<string>(53056365u), archiveName)))
+                    if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(53056365u), archiveName)))
                     {
-                        DeleteFile(JoinThree(GetStartupPath(), Module.bn<string>(53056365u), archiveName));
+                        DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(53056365u), archiveName));
                     }
                 }
             }
@@ -181,9 +181,9 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 SetControlText(speedLabel, Module.bq<string>(1867163510u));
                 SetControlText(percentLabel, Module.bq<string>(2505309687u));
                 SetControlText(statusGroup, Module.bq<string>(1946652226u));
-                if (GetFileLength(CreateFileInfo(JoinThree(GetStartupPath(), Module.bp<string>(1228032724u), archiveName))) == totalBytes)
+                if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(1228032724u), archiveName))) == totalBytes)
                 {
-                    string archivePath = JoinThree(GetStartupPath(), Module.br<string>(1171322151u), archiveName);
+                    string archivePath = ConcatThreeStrings(GetStartupPath(), Module.br<string>(1171322151u), archiveName);
                     string targetPath = ConcatStrings(GetStartupPath(), Module.br<string>(1311437247u));
                     using (Ionic.Zip.ZipFile zip = OpenZipFile(archivePath))
                     {

@@ -14,7 +14,7 @@ public partial class DownloadForm : Form
         {
           try
           {
-            this.LoadConfiguration("Downloading Update");
+            this.LoadConfig("Downloading Update");
             if (this.statusGroup.Text != "Retrying download")
               this.statusGroup.Text = "Downloading Update";
             using (StreamWriter sw = new StreamWriter(Application.StartupPath + "\\PRISALOR_GO-logfile(Network).txt", true))
@@ -55,13 +55,13 @@ public partial class DownloadForm : Form
         this.progressBar.Value = 0;
         if (e.Cancelled)
         {
-          if (!this.IsInternetAvailable())
+          if (!IsInternetAvailable())
           {
             int num = (int) MessageBox.Show("No internet connection - the update download has stopped", "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
             if (File.Exists(Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName))
               File.Delete(Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName);
           }
-          else if (this.IsInternetAvailable())
+          else if (IsInternetAvailable())
           {
             int num = (int) MessageBox.Show("Update canceled", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
             if (File.Exists(Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName))
@@ -144,7 +144,7 @@ public partial class DownloadForm : Form
           {
             try
             {
-              this.LoadConfiguration("running auto input");
+              this.LoadConfig("running auto input");
               using (StreamWriter sw = new StreamWriter(Application.StartupPath + "\\PRISALOR_GO-logfile(Network).txt", true))
               {
                 sw.WriteLine("{0})Second instance of setup to confirm yes", DateTime.Now.ToShortTimeString());
@@ -172,8 +172,8 @@ public partial class DownloadForm : Form
               });
               if (Environment.Is64BitOperatingSystem)
               {
-                this.LoadConfiguration("Waiting for setup (64-bit)");
-                while (!this.IsProcessRunning(this.processName))
+                this.LoadConfig("Waiting for setup (64-bit)");
+                while (!IsProcessRunning(this.processName))
                 {
                   DateTime waitStart = DateTime.Now;
                   while (DateTime.Now.Subtract(waitStart).Seconds < 1)
@@ -185,8 +185,8 @@ public partial class DownloadForm : Form
               }
               else
               {
-                this.LoadConfiguration("Waiting for setup (32-bit)");
-                while (!this.IsProcessRunning(this.processName))
+                this.LoadConfig("Waiting for setup (32-bit)");
+                while (!IsProcessRunning(this.processName))
                 {
                   DateTime waitStart = DateTime.Now;
                   while (DateTime.Now.Subtract(waitStart).Seconds < 1)
@@ -198,8 +198,8 @@ public partial class DownloadForm : Form
               }
               if (Environment.Is64BitOperatingSystem)
               {
-                this.LoadConfiguration("Waiting for setup (64-bit)");
-                while (this.IsProcessRunning(this.processName))
+                this.LoadConfig("Waiting for setup (64-bit)");
+                while (IsProcessRunning(this.processName))
                 {
                   DateTime waitStart = DateTime.Now;
                   while (DateTime.Now.Subtract(waitStart).Seconds < 2)
@@ -211,8 +211,8 @@ public partial class DownloadForm : Form
               }
               else
               {
-                this.LoadConfiguration("Waiting for setup (32-bit)");
-                while (this.IsProcessRunning(this.processName))
+                this.LoadConfig("Waiting for setup (32-bit)");
+                while (IsProcessRunning(this.processName))
                 {
                   DateTime waitStart = DateTime.Now;
                   while (DateTime.Now.Subtract(waitStart).Seconds < 2)

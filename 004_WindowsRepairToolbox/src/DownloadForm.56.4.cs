@@ -31,7 +31,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
         {
             try
             {
-                LoadConfiguration("Checked 2C : Advanced Repairs");
+                LoadConfig("Checked 2C : Advanced Repairs");
                 // The start stamp is written in append mode, so each run adds to 2.log rather than
                 // replacing it. The end stamp further down uses the same text, so each step leaves
                 // a pair of times.
@@ -172,7 +172,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     // file-system redirection would otherwise send to SysWOW64.
                     if (Environment.Is64BitOperatingSystem)
                     {
-                        LoadConfiguration("Checked 2B : Check Disk (64-bit)");
+                        LoadConfig("Checked 2B : Check Disk (64-bit)");
                         // FirstOptionRadio produces /f, which fixes errors; LargeSizeRadioButton
                         // produces /f /r, which also locates bad sectors. The script keeps
                         // %SystemDrive% as written, and cmd expands it when the script runs.
@@ -191,7 +191,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     }
                     else
                     {
-                        LoadConfiguration("Checked 2B : Check Disk (32-bit)");
+                        LoadConfig("Checked 2B : Check Disk (32-bit)");
                         if (FirstOptionRadio.Checked)
                         {
                             sw.WriteLine("CD /D \"" + Application.StartupPath + "\"");
@@ -296,7 +296,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
         {
             try
             {
-                LoadConfiguration("Checked 2F : Adware fighters");
+                LoadConfig("Checked 2F : Adware fighters");
                 StreamWriter sw2 = CreateStreamWriter(ConcatStrings(GetStartupPath(), @"\2.log"), true);
                 try{
                     sw2.WriteLine("2F - Adware removal scans: " + DateTime.Now.ToShortTimeString());

@@ -118,7 +118,7 @@ public partial class DownloadForm : Form
                     {
                         if (DarkThemeRadioButton.Checked)
                         {
-                            LoadConfiguration(ConfigDark64);
+                            LoadConfig(ConfigDark64);
                             streamWriter.WriteLine(LinePrefix64 + Application.StartupPath + LineSuffixDark64);
                             // Path.GetPathRoot of the system directory gives the system drive
                             // root, for example "C:\" when Environment.SystemDirectory is
@@ -128,7 +128,7 @@ public partial class DownloadForm : Form
                         }
                         if (LightThemeRadioButton.Checked)
                         {
-                            LoadConfiguration(ConfigLight64);
+                            LoadConfig(ConfigLight64);
                             streamWriter.WriteLine(LinePrefix64 + Application.StartupPath + LineSuffix);
                             streamWriter.WriteLine(fileName2 + DriveLinePrefixLight64 + Path.GetPathRoot(Environment.SystemDirectory));
                             streamWriter.Close();
@@ -138,14 +138,14 @@ public partial class DownloadForm : Form
                     {
                         if (DarkThemeRadioButton.Checked)
                         {
-                            LoadConfiguration(ConfigDark32);
+                            LoadConfig(ConfigDark32);
                             streamWriter.WriteLine(LinePrefixDark32 + Application.StartupPath + LineSuffix);
                             streamWriter.WriteLine(fileName2 + DriveLinePrefixDark32 + Path.GetPathRoot(Environment.SystemDirectory) + DriveLineSuffixDark32);
                             streamWriter.Close();
                         }
                         if (LightThemeRadioButton.Checked)
                         {
-                            LoadConfiguration(ConfigLight32);
+                            LoadConfig(ConfigLight32);
                             streamWriter.WriteLine(LinePrefixLight32 + Application.StartupPath + LineSuffix);
                             streamWriter.WriteLine(fileName2 + DriveLinePrefix + Path.GetPathRoot(Environment.SystemDirectory));
                             streamWriter.Close();
@@ -165,11 +165,11 @@ public partial class DownloadForm : Form
                 // a different value at each stage.
                 if (Environment.Is64BitOperatingSystem)
                 {
-                    LoadConfiguration(ConfigWait64);
+                    LoadConfig(ConfigWait64);
                 }
                 else
                 {
-                    LoadConfiguration(ConfigLight32);
+                    LoadConfig(ConfigLight32);
                 }
 
                 // This polls until the process appears. Each pass spins for about one second,
@@ -187,11 +187,11 @@ public partial class DownloadForm : Form
 
                 if (Environment.Is64BitOperatingSystem)
                 {
-                    LoadConfiguration(ConfigWait64);
+                    LoadConfig(ConfigWait64);
                 }
                 else
                 {
-                    LoadConfiguration(ConfigFinish32);
+                    LoadConfig(ConfigFinish32);
                 }
 
                 // Once the process has started, this polls in two-second slices until it exits.

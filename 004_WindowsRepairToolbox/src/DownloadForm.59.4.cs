@@ -157,9 +157,9 @@ public partial class DownloadForm : Form
 
     private void ReadLoad(object sender, DoWorkEventArgs e)
     {
-        // The counter reading is passed through Median with the bounds 0 and 100 and then taken
+        // The counter reading is passed through MiddleOfThree with the bounds 0 and 100 and then taken
         // from 100, so a result of 20 stores 80 in cameraFrameWidth.
-        cameraFrameWidth = 100 - Median((int)loadCounter.NextValue(), 0, 100);
+        cameraFrameWidth = 100 - MiddleOfThree((int)loadCounter.NextValue(), 0, 100);
 
         cpuWorker2 = null;
     }

@@ -9,62 +9,6 @@ using System.Windows.Forms;
 
 public partial class DownloadForm : Form
 {
-	/// <summary>
-	/// Each button field below appears in exactly one of the four arrays, so calling all four
-	/// methods covers all 52 buttons on the window.
-	/// </summary>
-	private Button ResetButton;
-	private Button startButton6;
-	private Button browseButton;
-	private Button SaveButton;
-	private Button cancelButton10;
-	private Button CloseButton2;
-	private Button ZoomInButton;
-	private Button ZoomOutButton;
-	private Button FitWidthButton;
-	private Button FitPageButton;
-	private Button PrevPageButton;
-	private Button NextPageButton;
-	private Button FirstPageButton;
-	private Button LastPageButton;
-	private Button PrintButton;
-	private Button PrintSetupButton;
-	private Button PreviewButton;
-	private Button RefreshButton;
-	private Button ConnectButton;
-	private Button DisconnectButton;
-	private Button AlarmTestButton;
-	private Button AlarmClearButton;
-	private Button AlarmAddButton;
-	private Button AlarmRemoveButton;
-	private Button AlarmUpButton;
-	private Button AlarmDownButton;
-	private Button AlarmSaveButton;
-	private Button CheckUpdateButton;
-	private Button DownloadUpdateButton;
-	private Button InstallUpdateButton;
-	private Button ProxyTestButton;
-	private Button ActionButton2;
-	private Button cancelButton12;
-	private Button LogExportButton;
-	private Button NotifyTestButton;
-	private Button NotifyConfigButton;
-	private Button NotifyDismissButton;
-	private ToolStripButton FindToolButton;
-	private ToolStripButton startButton;
-	private ToolStripButton cancelButton;
-	private ToolStripButton HelpToolButton;
-	private Button ListAddButton;
-	private Button NetworkPingButton;
-	private Button downloadButton;
-	private Button WifiScanButton;
-	private Button closeButton2;
-	private Button startButton3;
-	private Button cancelButton8;
-	private Button ShutdownSkipButton;
-	private Button cancelButton9;
-	private Button ShutdownApplyButton;
-	private Button ShutdownResetButton;
 
 	private void UpdateMainButtonStates()
 	{

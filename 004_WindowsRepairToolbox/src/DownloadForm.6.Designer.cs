@@ -229,7 +229,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
         SetRedirectStandardOutput(GetStartInfo(process), true);
         SetRedirectStandardInput(GetStartInfo(process), true);
         StartProcess(process);
-        WriteLineText(GetStandardInput(process), JoinThree("moddirectx", GetStartupPath(), ""));
+        WriteLineText(GetStandardInput(process), ConcatThreeStrings("moddirectx", GetStartupPath(), ""));
         WriteLineText(GetStandardInput(process), ConcatStrings("dtpath", fileName2));
 
         while (!IsProcessRunning("vcredist_x86.exe"))

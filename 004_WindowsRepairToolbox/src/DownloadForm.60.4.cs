@@ -69,12 +69,12 @@ public partial class DownloadForm : Form
 						CancelAsync(webClient);
 						webClient = null;
 					}
-					// ResetDownloadState runs only when startButton6 and downloadButton are both
+					// ShowIdleState runs only when startButton6 and downloadButton are both
 					// disabled and isFinished is false. Otherwise UpdateMainButtonStates runs
 					// after the refresh calls below.
 					if (!IsControlEnabled(startButton6) && !IsControlEnabled(downloadButton) && !isFinished)
 					{
-						ResetDownloadState();
+						ShowIdleState();
 					}
 					if (GetImage(LegendPictureBox) != Resources.CancelIcon)
 					{
@@ -139,7 +139,7 @@ public partial class DownloadForm : Form
 	{
 		if (Is64BitSystem())
 		{
-			LoadConfiguration("Downloading Users.zip");
+			LoadConfig("Downloading Users.zip");
 			string text = ConcatStrings(GetStartupPath(), "Shared_files\\Custom\\Users\\Users.zip");
 			string extractDirectory = ConcatStrings(GetStartupPath(), "Shared_files\\Custom\\Users\\tmp\\");
 			// The nested using blocks dispose the enumerator and then the archive, even if an
@@ -156,7 +156,7 @@ public partial class DownloadForm : Form
 			}
 			return;
 		}
-		LoadConfiguration("Extracting Users.zip");
+		LoadConfig("Extracting Users.zip");
 		string tobeExtractPath = ConcatStrings(GetStartupPath(), "Shared_files\\Reference\\Users\\Users.zip");
 		string text2 = ConcatStrings(GetStartupPath(), "Shared_files\\Custom\\Users\\");
 		using (ZipFile zipFile2 = OpenZipFile(tobeExtractPath))
@@ -184,7 +184,7 @@ public partial class DownloadForm : Form
 			{
 				if (Is64BitSystem())
 				{
-					LoadConfiguration("All good");
+					LoadConfig("All good");
 					SetControlEnabled(retryButton2, true);
 					if (FileExists(ConcatStrings(GetStartupPath(), "Shared_files\\Custom\\Users\\Users.zip")))
 					{
@@ -197,7 +197,7 @@ public partial class DownloadForm : Form
 					}
 					else
 					{
-						LaunchProcess(ConcatStrings(GetStartupPath(), "Shared_files\\Reference\\Users\\Users.zip"), fileName2);
+						LaunchInstaller(ConcatStrings(GetStartupPath(), "Shared_files\\Reference\\Users\\Users.zip"), fileName2);
 					}
 					// When busy, statusLabel2 keeps its text; only the progress bar and the other
 					// labels are reset.
@@ -213,7 +213,7 @@ public partial class DownloadForm : Form
 				}
 				else
 				{
-					LoadConfiguration("Done");
+					LoadConfig("Done");
 					SetControlEnabled(retryButton2, true);
 					if (FileExists(ConcatStrings(GetStartupPath(), "Shared_files\\Reference\\Users\\users.zip")))
 					{
@@ -226,7 +226,7 @@ public partial class DownloadForm : Form
 					}
 					else
 					{
-						LaunchProcess(ConcatStrings(GetStartupPath(), "Shared_files\\Custom\\Users\\"), fileName2);
+						LaunchInstaller(ConcatStrings(GetStartupPath(), "Shared_files\\Custom\\Users\\"), fileName2);
 					}
 					if (!isBusy)
 					{
@@ -247,7 +247,7 @@ public partial class DownloadForm : Form
 				if (isBusy)
 				{
 					SetControlEnabled(retryButton2, true);
-					logText = JoinThree(logText, "Error while copying files", GetNewLine());
+					logText = ConcatThreeStrings(logText, "Error while copying files", GetNewLine());
 					ClickButton(MinimizeButton);
 				}
 				else
@@ -272,7 +272,7 @@ public partial class DownloadForm : Form
 		if (isBusy)
 		{
 			SetControlEnabled(retryButton2, true);
-			logText = JoinThree(logText, "Error while copying files", GetNewLine());
+			logText = ConcatThreeStrings(logText, "Error while copying files", GetNewLine());
 			ClickButton(MinimizeButton);
 		}
 		else
@@ -306,7 +306,7 @@ public partial class DownloadForm : Form
 			{
 				if (Is64BitSystem())
 				{
-					LoadConfiguration("All good");
+					LoadConfig("All good");
 					SetControlEnabled(MinimizeButton, true);
 					// The project file is deleted if present, then TouchFiles is called on the
 					// same path before it is launched or handed off.
@@ -321,7 +321,7 @@ public partial class DownloadForm : Form
 					}
 					else
 					{
-						LaunchProcess(ConcatStrings(GetStartupPath(), "Shared_files\\Reference\\backup.bcproj"), fileName2);
+						LaunchInstaller(ConcatStrings(GetStartupPath(), "Shared_files\\Reference\\backup.bcproj"), fileName2);
 					}
 					if (!isBusy)
 					{
@@ -335,7 +335,7 @@ public partial class DownloadForm : Form
 				}
 				else
 				{
-					LoadConfiguration("Done");
+					LoadConfig("Done");
 					SetControlEnabled(MinimizeButton, true);
 					if (FileExists(ConcatStrings(GetStartupPath(), "Shared_files\\Reference\\Check_and_copy_Windows_user_data.bcproj")))
 					{
@@ -350,7 +350,7 @@ public partial class DownloadForm : Form
 					}
 					else
 					{
-						LaunchProcess(ConcatStrings(GetStartupPath(), "Check_and_copy_Windows_user_data.bcproj"), fileName2);
+						LaunchInstaller(ConcatStrings(GetStartupPath(), "Check_and_copy_Windows_user_data.bcproj"), fileName2);
 					}
 					if (!isBusy)
 					{
@@ -371,7 +371,7 @@ public partial class DownloadForm : Form
 				if (isBusy)
 				{
 					SetControlEnabled(MinimizeButton, true);
-					logText = JoinThree(logText, "Error while copying files", GetNewLine());
+					logText = ConcatThreeStrings(logText, "Error while copying files", GetNewLine());
 					ClickButton(ShutdownScheduleButton);
 				}
 				else
@@ -397,7 +397,7 @@ public partial class DownloadForm : Form
 		if (isBusy)
 		{
 			SetControlEnabled(MinimizeButton, true);
-			logText = JoinThree(logText, "Error while copying files", GetNewLine());
+			logText = ConcatThreeStrings(logText, "Error while copying files", GetNewLine());
 			ClickButton(ShutdownScheduleButton);
 		}
 		else

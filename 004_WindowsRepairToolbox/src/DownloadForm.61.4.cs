@@ -31,7 +31,7 @@ public partial class DownloadForm : Form
 			{
 				if (Is64BitSystem())
 				{
-					LoadConfiguration(Module.bq<string>(172329196u));
+					LoadConfig(Module.bq<string>(172329196u));
 					SetControlEnabled(WikiButton, true);
 					// The checked path and the deleted path are each built from the startup path
 					// plus a Module value. When the file is absent, nothing is deleted and the
@@ -49,7 +49,7 @@ public partial class DownloadForm : Form
 					}
 					else
 					{
-						LaunchProcess(ConcatStrings(GetStartupPath(), Module.bo<string>(2989341403u)), fileName2);
+						LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bo<string>(2989341403u)), fileName2);
 						SetControlText(statusLabel2, Module.bp<string>(2446218191u));
 					}
 					// Progress goes back to 0 so the next download starts from an empty bar.
@@ -61,7 +61,7 @@ public partial class DownloadForm : Form
 				}
 				else
 				{
-					LoadConfiguration(Module.bq<string>(1104509664u));
+					LoadConfig(Module.bq<string>(1104509664u));
 					SetControlEnabled(WikiButton, true);
 					if (FileExists(ConcatStrings(GetStartupPath(), Module.bq<string>(1692578246u))))
 					{
@@ -74,7 +74,7 @@ public partial class DownloadForm : Form
 					}
 					else
 					{
-						LaunchProcess(ConcatStrings(GetStartupPath(), Module.bn<string>(868215232u)), fileName2);
+						LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(868215232u)), fileName2);
 						SetControlText(statusLabel2, Module.bq<string>(855571245u));
 					}
 					SetProgressValue(progressBar2, 0);
@@ -94,7 +94,7 @@ public partial class DownloadForm : Form
 					SetControlEnabled(WikiButton, true);
 					// JoinThree appends a Module text and a newline to logText, so each failure
 					// adds one line.
-					logText = JoinThree(logText, Module.bp<string>(2588169705u), GetNewLine());
+					logText = ConcatThreeStrings(logText, Module.bp<string>(2588169705u), GetNewLine());
 					ClickButton(ActionButton);
 				}
 				else
@@ -117,7 +117,7 @@ public partial class DownloadForm : Form
 		if (isBusy)
 		{
 			SetControlEnabled(WikiButton, true);
-			logText = JoinThree(logText, Module.bq<string>(2208746075u), GetNewLine());
+			logText = ConcatThreeStrings(logText, Module.bq<string>(2208746075u), GetNewLine());
 			ClickButton(ActionButton);
 		}
 		else
@@ -158,7 +158,7 @@ public partial class DownloadForm : Form
 				}
 				else
 				{
-					LaunchProcess(ConcatStrings(GetStartupPath(), Module.br<string>(447573986u)), Module.br<string>(4018863876u));
+					LaunchInstaller(ConcatStrings(GetStartupPath(), Module.br<string>(447573986u)), Module.br<string>(4018863876u));
 					SetControlText(statusLabel2, Module.bn<string>(3316356260u));
 				}
 				SetProgressValue(progressBar2, 0);
@@ -174,7 +174,7 @@ public partial class DownloadForm : Form
 				if (isBusy)
 				{
 					SetControlEnabled(startButton7, true);
-					logText = JoinThree(logText, Module.bn<string>(3636452957u), GetNewLine());
+					logText = ConcatThreeStrings(logText, Module.bn<string>(3636452957u), GetNewLine());
 					ClickButton(PortScanButton);
 				}
 				else
@@ -195,7 +195,7 @@ public partial class DownloadForm : Form
 		if (isBusy)
 		{
 			SetControlEnabled(startButton7, true);
-			logText = JoinThree(logText, Module.bo<string>(3360072784u), GetNewLine());
+			logText = ConcatThreeStrings(logText, Module.bo<string>(3360072784u), GetNewLine());
 			ClickButton(PortScanButton);
 		}
 		else
@@ -233,7 +233,7 @@ public partial class DownloadForm : Form
 				}
 				else
 				{
-					LaunchProcess(ConcatStrings(GetStartupPath(), Module.bp<string>(683629823u)), Module.bq<string>(2215177354u));
+					LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bp<string>(683629823u)), Module.bq<string>(2215177354u));
 					SetControlText(statusLabel2, Module.bq<string>(855571245u));
 				}
 				SetProgressValue(progressBar2, 0);
@@ -247,7 +247,7 @@ public partial class DownloadForm : Form
 				if (isBusy)
 				{
 					SetControlEnabled(startButton7, true);
-					logText = JoinThree(logText, Module.bp<string>(2854477924u), GetNewLine());
+					logText = ConcatThreeStrings(logText, Module.bp<string>(2854477924u), GetNewLine());
 					ClickButton(PortScanButton);
 				}
 				else
@@ -268,7 +268,7 @@ public partial class DownloadForm : Form
 			SetControlEnabled(startButton7, true);
 			// Logs the same Module text as the catch block, so a worker error and a launch
 			// exception give an identical log line here.
-			logText = JoinThree(logText, Module.bp<string>(2854477924u), GetNewLine());
+			logText = ConcatThreeStrings(logText, Module.bp<string>(2854477924u), GetNewLine());
 			ClickButton(PortScanButton);
 		}
 		else
@@ -306,7 +306,7 @@ public partial class DownloadForm : Form
 				}
 				else
 				{
-					LaunchProcess(ConcatStrings(GetStartupPath(), Module.bq<string>(872042889u)), fileName2);
+					LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bq<string>(872042889u)), fileName2);
 					SetControlText(statusLabel2, Module.bo<string>(1997859743u));
 				}
 				SetProgressValue(progressBar2, 0);
@@ -320,7 +320,7 @@ public partial class DownloadForm : Form
 				if (isBusy)
 				{
 					SetControlEnabled(PortScanButton, true);
-					logText = JoinThree(logText, Module.bp<string>(1043395854u), GetNewLine());
+					logText = ConcatThreeStrings(logText, Module.bp<string>(1043395854u), GetNewLine());
 					ClickButton(startButton8);
 				}
 				else
@@ -339,7 +339,7 @@ public partial class DownloadForm : Form
 		if (isBusy)
 		{
 			SetControlEnabled(PortScanButton, true);
-			logText = JoinThree(logText, Module.br<string>(1538830197u), GetNewLine());
+			logText = ConcatThreeStrings(logText, Module.br<string>(1538830197u), GetNewLine());
 			ClickButton(startButton8);
 		}
 		else

@@ -30,7 +30,7 @@ public partial class DownloadForm : Form
                 // copied into the other.
                 if (Is64BitSystem())
                 {
-                    LoadConfiguration("");
+                    LoadConfig("");
                     // cancelButton11 is enabled before any file work, so it is already usable if a
                     // later step throws into the catch block.
                     SetControlEnabled(cancelButton11, true);
@@ -50,7 +50,7 @@ public partial class DownloadForm : Form
                     }
                     else
                     {
-                        LaunchProcess(ConcatStrings(GetStartupPath(), ""), fileName2);
+                        LaunchInstaller(ConcatStrings(GetStartupPath(), ""), fileName2);
                     }
                     // statusLabel2 is left untouched while isBusy is set. The progress bar and the
                     // other four labels below are reset in every case.
@@ -66,7 +66,7 @@ public partial class DownloadForm : Form
                 }
                 else
                 {
-                    LoadConfiguration("");
+                    LoadConfig("");
                     SetControlEnabled(cancelButton11, true);
                     if (FileExists(ConcatStrings(GetStartupPath(), "")))
                     {
@@ -75,7 +75,7 @@ public partial class DownloadForm : Form
                     TouchFiles(ConcatStrings(GetStartupPath(), ""));
                     if (!isBusy)
                     {
-                        LaunchProcess(ConcatStrings(GetStartupPath(), ""), fileName2);
+                        LaunchInstaller(ConcatStrings(GetStartupPath(), ""), fileName2);
                     }
                     else
                     {
@@ -100,7 +100,7 @@ public partial class DownloadForm : Form
                 if (isBusy)
                 {
                     SetControlEnabled(cancelButton11, true);
-                    logText = JoinThree(logText, "", GetNewLine());
+                    logText = ConcatThreeStrings(logText, "", GetNewLine());
                     ClickButton(cancelButton3);
                 }
                 else
@@ -128,7 +128,7 @@ public partial class DownloadForm : Form
             if (isBusy)
             {
                 SetControlEnabled(cancelButton11, true);
-                logText = JoinThree(logText, "", GetNewLine());
+                logText = ConcatThreeStrings(logText, "", GetNewLine());
                 ClickButton(cancelButton3);
             }
             else
@@ -172,7 +172,7 @@ public partial class DownloadForm : Form
                 {
                     // The tool is launched only outside busy mode, and fileName2 is passed as the
                     // second argument, as in the extract handler.
-                    LaunchProcess(ConcatStrings(GetStartupPath(), ""), fileName2);
+                    LaunchInstaller(ConcatStrings(GetStartupPath(), ""), fileName2);
                 }
                 else
                 {
@@ -195,7 +195,7 @@ public partial class DownloadForm : Form
                     SetControlEnabled(cancelButton3, true);
                     // Busy-mode failures are logged to logText and passed on through
                     // CameraSnapshotButton instead of being shown to the user.
-                    logText = JoinThree(logText, "", GetNewLine());
+                    logText = ConcatThreeStrings(logText, "", GetNewLine());
                     ClickButton(CameraSnapshotButton);
                 }
                 else
@@ -218,7 +218,7 @@ public partial class DownloadForm : Form
             if (isBusy)
             {
                 SetControlEnabled(cancelButton3, true);
-                logText = JoinThree(logText, "", GetNewLine());
+                logText = ConcatThreeStrings(logText, "", GetNewLine());
                 ClickButton(CameraSnapshotButton);
             }
             else
@@ -247,7 +247,7 @@ public partial class DownloadForm : Form
     {
         if (Is64BitSystem())
         {
-            LoadConfiguration("");
+            LoadConfig("");
             // archivePath is the zip that is opened; targetPath is the folder each entry is
             // extracted into.
             string archivePath = ConcatStrings(GetStartupPath(), "");
@@ -291,7 +291,7 @@ public partial class DownloadForm : Form
         {
             // Same sequence as the 64-bit branch: load the configuration, build the paths, extract
             // all entries, dispose, then move.
-            LoadConfiguration("");
+            LoadConfig("");
             string archivePath = ConcatStrings(GetStartupPath(), "");
             string targetPath = ConcatStrings(GetStartupPath(), "");
             ZipFile archive = OpenZipFile(archivePath);
@@ -337,7 +337,7 @@ public partial class DownloadForm : Form
             {
                 if (Is64BitSystem())
                 {
-                    LoadConfiguration("");
+                    LoadConfig("");
                     SetControlEnabled(CameraSnapshotButton, true);
                     if (FileExists(ConcatStrings(GetStartupPath(), "")))
                     {
@@ -354,7 +354,7 @@ public partial class DownloadForm : Form
                     {
                         // Unlike the other handlers, fileName2 is not passed as the second
                         // argument here.
-                        LaunchProcess(ConcatStrings(GetStartupPath(), ""), "");
+                        LaunchInstaller(ConcatStrings(GetStartupPath(), ""), "");
                     }
                     if (!isBusy)
                     {
@@ -368,7 +368,7 @@ public partial class DownloadForm : Form
                 }
                 else
                 {
-                    LoadConfiguration("");
+                    LoadConfig("");
                     SetControlEnabled(CameraSnapshotButton, true);
                     if (FileExists(ConcatStrings(GetStartupPath(), "")))
                     {
@@ -377,7 +377,7 @@ public partial class DownloadForm : Form
                     TouchFiles(ConcatStrings(GetStartupPath(), ""));
                     if (!isBusy)
                     {
-                        LaunchProcess(ConcatStrings(GetStartupPath(), ""), "");
+                        LaunchInstaller(ConcatStrings(GetStartupPath(), ""), "");
                     }
                     else
                     {
@@ -401,7 +401,7 @@ public partial class DownloadForm : Form
                 if (isBusy)
                 {
                     SetControlEnabled(CameraSnapshotButton, true);
-                    logText = JoinThree(logText, "", GetNewLine());
+                    logText = ConcatThreeStrings(logText, "", GetNewLine());
                     ClickButton(retryButton);
                 }
                 else
@@ -428,7 +428,7 @@ public partial class DownloadForm : Form
             if (isBusy)
             {
                 SetControlEnabled(CameraSnapshotButton, true);
-                logText = JoinThree(logText, "", GetNewLine());
+                logText = ConcatThreeStrings(logText, "", GetNewLine());
                 ClickButton(retryButton);
             }
             else

@@ -21,75 +21,75 @@ public partial class DownloadForm : Form
 	{
 		// A null error means the worker finished normally. Any reported error skips the file
 		// preparation and falls through to the error reporting at the end of the method.
-		if (this.GetError(e) == null)
+		if (GetError(e) == null)
 		{
 			try
 			{
-				if (this.Is64BitSystem())
+				if (Is64BitSystem())
 				{
-					this.LoadConfiguration("Running SFC Command");
+					this.LoadConfig("Running SFC Command");
 					// Enabled before any step that can throw, so cancelButton6 is usable again
 					// even if the file steps fail.
-					this.SetControlEnabled(this.cancelButton6, true);
+					SetControlEnabled(this.cancelButton6, true);
 					// Any existing file at this path is deleted before TouchFiles runs on the same
 					// path, so TouchFiles never meets a file left from an earlier run.
-					if (this.FileExists(this.ConcatStrings(this.GetStartupPath(), "")))
+					if (FileExists(ConcatStrings(GetStartupPath(), "")))
 					{
-						this.DeleteFile(this.ConcatStrings(this.GetStartupPath(), ""));
+						DeleteFile(ConcatStrings(GetStartupPath(), ""));
 					}
-					this.TouchFiles(this.ConcatStrings(this.GetStartupPath(), ""));
+					this.TouchFiles(ConcatStrings(GetStartupPath(), ""));
 					// When isBusy is true, no process is started here; clicking CloseButton runs
 					// that button's handler and moves on to the next step. When it is false, the
 					// helper is launched with no arguments.
 					if (this.isBusy)
 					{
-						this.ClickButton(this.CloseButton);
+						ClickButton(this.CloseButton);
 					}
 					else
 					{
-						this.LaunchProcess(this.ConcatStrings(this.GetStartupPath(), ""), "");
+						this.LaunchInstaller(ConcatStrings(GetStartupPath(), ""), "");
 					}
 					// statusLabel2 is only rewritten when isBusy is false; otherwise this method
 					// leaves it unchanged.
 					if (!this.isBusy)
 					{
-						this.SetControlText(this.statusLabel2, "System File Checker");
+						SetControlText(this.statusLabel2, "System File Checker");
 					}
 					// Progress goes back to zero on every path, so the next step starts with an
 					// empty bar.
-					this.SetProgressValue(this.progressBar2, 0);
-					this.SetControlText(this.statusLabel, "SFC Scan Complete");
-					this.SetControlText(this.speedLabel2, "");
-					this.SetControlText(this.percentLabel2, "CHKDSK Scan Done");
+					SetProgressValue(this.progressBar2, 0);
+					SetControlText(this.statusLabel, "SFC Scan Complete");
+					SetControlText(this.speedLabel2, "");
+					SetControlText(this.percentLabel2, "CHKDSK Scan Done");
 				}
 				else
 				{
-					this.LoadConfiguration("Running SFC Command (After CBS Servicing Update Installed)");
-					this.SetControlEnabled(this.cancelButton6, true);
-					if (this.FileExists(this.ConcatStrings(this.GetStartupPath(), "")))
+					this.LoadConfig("Running SFC Command (After CBS Servicing Update Installed)");
+					SetControlEnabled(this.cancelButton6, true);
+					if (FileExists(ConcatStrings(GetStartupPath(), "")))
 					{
-						this.DeleteFile(this.ConcatStrings(this.GetStartupPath(), ""));
+						DeleteFile(ConcatStrings(GetStartupPath(), ""));
 					}
-					this.TouchFiles(this.ConcatStrings(this.GetStartupPath(), ""));
+					this.TouchFiles(ConcatStrings(GetStartupPath(), ""));
 					if (this.isBusy)
 					{
-						this.ClickButton(this.CloseButton);
+						ClickButton(this.CloseButton);
 					}
 					else
 					{
-						this.LaunchProcess(this.ConcatStrings(this.GetStartupPath(), ""), "");
+						this.LaunchInstaller(ConcatStrings(GetStartupPath(), ""), "");
 					}
 					if (!this.isBusy)
 					{
-						this.SetControlText(this.statusLabel2, "Check Disk Scan Required");
+						SetControlText(this.statusLabel2, "Check Disk Scan Required");
 					}
-					this.SetProgressValue(this.progressBar2, 0);
-					this.SetControlText(this.statusLabel, "Running SFC Command");
-					this.SetControlText(this.speedLabel2, "");
-					this.SetControlText(this.percentLabel2, "DISM Scan Running");
+					SetProgressValue(this.progressBar2, 0);
+					SetControlText(this.statusLabel, "Running SFC Command");
+					SetControlText(this.speedLabel2, "");
+					SetControlText(this.percentLabel2, "DISM Scan Running");
 				}
 				// Cleared only after the try succeeds; the catch clears it separately.
-				this.SetControlText(this.messageLabel, "");
+				SetControlText(this.messageLabel, "");
 			}
 			catch (Exception ex)
 			{
@@ -99,25 +99,25 @@ public partial class DownloadForm : Form
 				// error icon.
 				if (this.isBusy)
 				{
-					this.SetControlEnabled(this.cancelButton6, true);
+					SetControlEnabled(this.cancelButton6, true);
 					// JoinThree appends the message and a newline to logText, so entries build up
 					// one per line.
-					this.logText = this.JoinThree(this.logText, "Error: Invalid Output From SFC Process", this.GetNewLine());
-					this.ClickButton(this.CloseButton);
+					this.logText = ConcatThreeStrings(this.logText, "Error: Invalid Output From SFC Process", GetNewLine());
+					ClickButton(this.CloseButton);
 				}
 				else
 				{
-					this.ShowMessageBox(this.GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+					ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 				}
 				if (!this.isBusy)
 				{
-					this.SetControlText(this.statusLabel2, "System File Checker");
+					SetControlText(this.statusLabel2, "System File Checker");
 				}
-				this.SetProgressValue(this.progressBar2, 0);
-				this.SetControlText(this.statusLabel, "SFC Scan Complete");
-				this.SetControlText(this.speedLabel2, "");
-				this.SetControlText(this.percentLabel2, "DISM Scan Running");
-				this.SetControlText(this.messageLabel, "");
+				SetProgressValue(this.progressBar2, 0);
+				SetControlText(this.statusLabel, "SFC Scan Complete");
+				SetControlText(this.speedLabel2, "");
+				SetControlText(this.percentLabel2, "DISM Scan Running");
+				SetControlText(this.messageLabel, "");
 			}
 			// Returning here keeps the worker-error handling below from running after a success or
 			// after a caught exception.
@@ -128,26 +128,26 @@ public partial class DownloadForm : Form
 		// is shown through ShowMessage.
 		if (this.isBusy)
 		{
-			this.SetControlEnabled(this.cancelButton6, true);
-			this.logText = this.JoinThree(this.logText, "Error: Not Ran. No Permission.", this.GetNewLine());
-			this.ClickButton(this.CloseButton);
+			SetControlEnabled(this.cancelButton6, true);
+			this.logText = ConcatThreeStrings(this.logText, "Error: Not Ran. No Permission.", GetNewLine());
+			ClickButton(this.CloseButton);
 		}
 		else
 		{
-			this.ShowMessage(this.GetExceptionMessage(this.GetError(e)));
+			ShowMessage(GetExceptionMessage(GetError(e)));
 		}
 		if (!this.isBusy)
 		{
-			this.SetControlText(this.statusLabel2, "System File Checker");
+			SetControlText(this.statusLabel2, "System File Checker");
 		}
-		this.SetProgressValue(this.progressBar2, 0);
-		this.SetControlText(this.statusLabel, "SFC Scan Complete");
-		this.SetControlText(this.speedLabel2, "DISM Scan Complete");
-		this.SetControlText(this.percentLabel2, "DISM Scan Running");
-		this.SetControlText(this.messageLabel, "");
+		SetProgressValue(this.progressBar2, 0);
+		SetControlText(this.statusLabel, "SFC Scan Complete");
+		SetControlText(this.speedLabel2, "DISM Scan Complete");
+		SetControlText(this.percentLabel2, "DISM Scan Running");
+		SetControlText(this.messageLabel, "");
 		// Enabled again at the end, so on the isBusy path it is set twice, which changes nothing
 		// further.
-		this.SetControlEnabled(this.cancelButton6, true);
+		SetControlEnabled(this.cancelButton6, true);
 	}
 
 	/// <summary>
@@ -156,65 +156,65 @@ public partial class DownloadForm : Form
 	/// </summary>
 	private void OnDownloadCompleted2(object sender, RunWorkerCompletedEventArgs e)
 	{
-		if (this.GetError(e) == null)
+		if (GetError(e) == null)
 		{
 			try
 			{
-				if (this.Is64BitSystem())
+				if (Is64BitSystem())
 				{
-					this.LoadConfiguration("Running DISM Command");
-					this.SetControlEnabled(this.cancelButton5, true);
-					if (this.FileExists(this.ConcatStrings(this.GetStartupPath(), "")))
+					this.LoadConfig("Running DISM Command");
+					SetControlEnabled(this.cancelButton5, true);
+					if (FileExists(ConcatStrings(GetStartupPath(), "")))
 					{
-						this.DeleteFile(this.ConcatStrings(this.GetStartupPath(), ""));
+						DeleteFile(ConcatStrings(GetStartupPath(), ""));
 					}
-					this.TouchFiles(this.ConcatStrings(this.GetStartupPath(), ""));
+					this.TouchFiles(ConcatStrings(GetStartupPath(), ""));
 					if (this.isBusy)
 					{
-						this.ClickButton(this.installButton);
+						ClickButton(this.installButton);
 					}
 					else
 					{
 						// fileName2 is the only argument the helper receives here, unlike the
 						// argument-less launch in the check step.
-						this.LaunchProcess(this.ConcatStrings(this.GetStartupPath(), ""), this.fileName2);
+						this.LaunchInstaller(ConcatStrings(GetStartupPath(), ""), this.fileName2);
 					}
 					if (!this.isBusy)
 					{
-						this.SetControlText(this.statusLabel2, "DISM");
+						SetControlText(this.statusLabel2, "DISM");
 					}
-					this.SetProgressValue(this.progressBar2, 0);
-					this.SetControlText(this.statusLabel, "SFC Scan Complete");
-					this.SetControlText(this.speedLabel2, "DISM Scan Complete");
-					this.SetControlText(this.percentLabel2, "DISM Scan Running");
+					SetProgressValue(this.progressBar2, 0);
+					SetControlText(this.statusLabel, "SFC Scan Complete");
+					SetControlText(this.speedLabel2, "DISM Scan Complete");
+					SetControlText(this.percentLabel2, "DISM Scan Running");
 				}
 				else
 				{
-					this.LoadConfiguration("Running DISM Command");
-					this.SetControlEnabled(this.cancelButton5, true);
-					if (this.FileExists(this.ConcatStrings(this.GetStartupPath(), "")))
+					this.LoadConfig("Running DISM Command");
+					SetControlEnabled(this.cancelButton5, true);
+					if (FileExists(ConcatStrings(GetStartupPath(), "")))
 					{
-						this.DeleteFile(this.ConcatStrings(this.GetStartupPath(), ""));
+						DeleteFile(ConcatStrings(GetStartupPath(), ""));
 					}
-					this.TouchFiles(this.ConcatStrings(this.GetStartupPath(), ""));
+					this.TouchFiles(ConcatStrings(GetStartupPath(), ""));
 					if (this.isBusy)
 					{
-						this.ClickButton(this.installButton);
+						ClickButton(this.installButton);
 					}
 					else
 					{
-						this.LaunchProcess(this.ConcatStrings(this.GetStartupPath(), ""), this.fileName2);
+						this.LaunchInstaller(ConcatStrings(GetStartupPath(), ""), this.fileName2);
 					}
 					if (!this.isBusy)
 					{
-						this.SetControlText(this.statusLabel2, "Check Disk Scan Required");
+						SetControlText(this.statusLabel2, "Check Disk Scan Required");
 					}
-					this.SetProgressValue(this.progressBar2, 0);
-					this.SetControlText(this.statusLabel, "SFC Scan Complete");
-					this.SetControlText(this.speedLabel2, "No Scan Required");
-					this.SetControlText(this.percentLabel2, "DISM Scan Running");
+					SetProgressValue(this.progressBar2, 0);
+					SetControlText(this.statusLabel, "SFC Scan Complete");
+					SetControlText(this.speedLabel2, "No Scan Required");
+					SetControlText(this.percentLabel2, "DISM Scan Running");
 				}
-				this.SetControlText(this.messageLabel, "");
+				SetControlText(this.messageLabel, "");
 			}
 			catch (Exception ex)
 			{
@@ -222,23 +222,23 @@ public partial class DownloadForm : Form
 				// and installButton is still clicked.
 				if (this.isBusy)
 				{
-					this.SetControlEnabled(this.cancelButton5, true);
-					this.logText = this.JoinThree(this.logText, "Error: Invalid Output From SFC Process", this.GetNewLine());
-					this.ClickButton(this.installButton);
+					SetControlEnabled(this.cancelButton5, true);
+					this.logText = ConcatThreeStrings(this.logText, "Error: Invalid Output From SFC Process", GetNewLine());
+					ClickButton(this.installButton);
 				}
 				else
 				{
-					this.ShowMessageBox(this.GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+					ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 				}
 				if (!this.isBusy)
 				{
-					this.SetControlText(this.statusLabel2, "DISM");
+					SetControlText(this.statusLabel2, "DISM");
 				}
-				this.SetProgressValue(this.progressBar2, 0);
-				this.SetControlText(this.statusLabel, "SFC Scan Complete");
-				this.SetControlText(this.speedLabel2, "No Scan Required");
-				this.SetControlText(this.percentLabel2, "DISM Scan Running");
-				this.SetControlText(this.messageLabel, "");
+				SetProgressValue(this.progressBar2, 0);
+				SetControlText(this.statusLabel, "SFC Scan Complete");
+				SetControlText(this.speedLabel2, "No Scan Required");
+				SetControlText(this.percentLabel2, "DISM Scan Running");
+				SetControlText(this.messageLabel, "");
 			}
 			return;
 		}
@@ -246,65 +246,65 @@ public partial class DownloadForm : Form
 		// otherwise the error is shown through ShowMessage.
 		if (this.isBusy)
 		{
-			this.SetControlEnabled(this.cancelButton5, true);
-			this.logText = this.JoinThree(this.logText, "Error: Not Ran. No Permission.", this.GetNewLine());
-			this.ClickButton(this.installButton);
+			SetControlEnabled(this.cancelButton5, true);
+			this.logText = ConcatThreeStrings(this.logText, "Error: Not Ran. No Permission.", GetNewLine());
+			ClickButton(this.installButton);
 		}
 		else
 		{
-			this.ShowMessage(this.GetExceptionMessage(this.GetError(e)));
+			ShowMessage(GetExceptionMessage(GetError(e)));
 		}
 		if (!this.isBusy)
 		{
-			this.SetControlText(this.statusLabel2, "Check Disk Scan Required");
+			SetControlText(this.statusLabel2, "Check Disk Scan Required");
 		}
-		this.SetProgressValue(this.progressBar2, 0);
-		this.SetControlText(this.statusLabel, "Running SFC Command");
-		this.SetControlText(this.speedLabel2, "DISM Scan Complete");
-		this.SetControlText(this.percentLabel2, "DISM Scan Running");
-		this.SetControlText(this.messageLabel, "");
-		this.SetControlEnabled(this.cancelButton5, true);
+		SetProgressValue(this.progressBar2, 0);
+		SetControlText(this.statusLabel, "Running SFC Command");
+		SetControlText(this.speedLabel2, "DISM Scan Complete");
+		SetControlText(this.percentLabel2, "DISM Scan Running");
+		SetControlText(this.messageLabel, "");
+		SetControlEnabled(this.cancelButton5, true);
 	}
 
 	/// <summary>
 	/// Last handler in the chain. It prepares the helper file the same way, but starts no process:
-	/// it clicks startButton2 when isBusy is true, or shows a ProgressDialog when it is false.
+	/// it clicks startButton2 when isBusy is true, or shows a MainForm4 when it is false.
 	/// </summary>
 	private void OnInstallCompleted(object sender, RunWorkerCompletedEventArgs e)
 	{
-		if (this.GetError(e) == null)
+		if (GetError(e) == null)
 		{
 			try
 			{
 				// installButton is re-enabled first, so it works again whether the steps below
 				// succeed or throw.
-				this.SetControlEnabled(this.installButton, true);
-				if (this.FileExists(this.ConcatStrings(this.GetStartupPath(), "")))
+				SetControlEnabled(this.installButton, true);
+				if (FileExists(ConcatStrings(GetStartupPath(), "")))
 				{
-					this.DeleteFile(this.ConcatStrings(this.GetStartupPath(), ""));
+					DeleteFile(ConcatStrings(GetStartupPath(), ""));
 				}
-				this.TouchFiles(this.ConcatStrings(this.GetStartupPath(), ""));
+				this.TouchFiles(ConcatStrings(GetStartupPath(), ""));
 				if (this.isBusy)
 				{
-					this.ClickButton(this.startButton2);
+					ClickButton(this.startButton2);
 				}
 				else
 				{
 					// A new dialog is created on each call, so no state carries over between runs.
 					// CenterParent positions it relative to this form.
-					ProgressDialog progressDialog = new ProgressDialog();
-					this.SetStartPosition(progressDialog, FormStartPosition.CenterParent);
-					this.ShowDialogForm(progressDialog);
+					MainForm4 progressDialog = new MainForm4();
+					SetStartPosition(progressDialog, FormStartPosition.CenterParent);
+					ShowDialogForm(progressDialog);
 				}
 				if (!this.isBusy)
 				{
-					this.SetControlText(this.statusLabel2, "Check Disk Scan Required");
+					SetControlText(this.statusLabel2, "Check Disk Scan Required");
 				}
-				this.SetProgressValue(this.progressBar2, 0);
-				this.SetControlText(this.statusLabel, "SFC Scan Done");
-				this.SetControlText(this.speedLabel2, "DISM Scan Done");
-				this.SetControlText(this.percentLabel2, "CHKDSK Scan Done");
-				this.SetControlText(this.messageLabel, "");
+				SetProgressValue(this.progressBar2, 0);
+				SetControlText(this.statusLabel, "SFC Scan Done");
+				SetControlText(this.speedLabel2, "DISM Scan Done");
+				SetControlText(this.percentLabel2, "CHKDSK Scan Done");
+				SetControlText(this.messageLabel, "");
 			}
 			catch (Exception ex)
 			{
@@ -312,25 +312,25 @@ public partial class DownloadForm : Form
 				// startButton2 is still clicked, so the chain is not stopped.
 				if (this.isBusy)
 				{
-					this.logText = this.JoinThree(this.logText, "Error while showing Check Disk Result Window", this.GetNewLine());
-					this.ClickButton(this.startButton2);
+					this.logText = ConcatThreeStrings(this.logText, "Error while showing Check Disk Result Window", GetNewLine());
+					ClickButton(this.startButton2);
 				}
 				else
 				{
-					this.ShowMessageBox(this.GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+					ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 				}
 				if (!this.isBusy)
 				{
-					this.SetControlText(this.statusLabel2, "Check Disk Scan Required");
+					SetControlText(this.statusLabel2, "Check Disk Scan Required");
 				}
-				this.SetProgressValue(this.progressBar2, 0);
-				this.SetControlText(this.statusLabel, "SFC Scan Done");
-				this.SetControlText(this.speedLabel2, "DISM Scan Done");
-				this.SetControlText(this.percentLabel2, "DISM Scan Running");
-				this.SetControlText(this.messageLabel, "");
+				SetProgressValue(this.progressBar2, 0);
+				SetControlText(this.statusLabel, "SFC Scan Done");
+				SetControlText(this.speedLabel2, "DISM Scan Done");
+				SetControlText(this.percentLabel2, "DISM Scan Running");
+				SetControlText(this.messageLabel, "");
 				// Enabled again here because the exception may have been thrown before the
 				// matching step in the try finished.
-				this.SetControlEnabled(this.installButton, true);
+				SetControlEnabled(this.installButton, true);
 			}
 			return;
 		}
@@ -338,23 +338,23 @@ public partial class DownloadForm : Form
 		// startButton2 is clicked; otherwise the worker's error is shown through ShowMessage.
 		if (this.isBusy)
 		{
-			this.SetControlEnabled(this.installButton, true);
-			this.logText = this.JoinThree(this.logText, "Error while showing Check Disk Result Window", this.GetNewLine());
-			this.ClickButton(this.startButton2);
+			SetControlEnabled(this.installButton, true);
+			this.logText = ConcatThreeStrings(this.logText, "Error while showing Check Disk Result Window", GetNewLine());
+			ClickButton(this.startButton2);
 		}
 		else
 		{
-			this.ShowMessage(this.GetExceptionMessage(this.GetError(e)));
+			ShowMessage(GetExceptionMessage(GetError(e)));
 		}
 		if (!this.isBusy)
 		{
-			this.SetControlText(this.statusLabel2, "Check Disk Scan Required");
+			SetControlText(this.statusLabel2, "Check Disk Scan Required");
 		}
-		this.SetProgressValue(this.progressBar2, 0);
-		this.SetControlText(this.statusLabel, "SFC Scan Complete");
-		this.SetControlText(this.speedLabel2, "DISM Scan Done");
-		this.SetControlText(this.percentLabel2, "CHKDSK Scan Done");
-		this.SetControlText(this.messageLabel, "");
-		this.SetControlEnabled(this.installButton, true);
+		SetProgressValue(this.progressBar2, 0);
+		SetControlText(this.statusLabel, "SFC Scan Complete");
+		SetControlText(this.speedLabel2, "DISM Scan Done");
+		SetControlText(this.percentLabel2, "CHKDSK Scan Done");
+		SetControlText(this.messageLabel, "");
+		SetControlEnabled(this.installButton, true);
 	}
 }

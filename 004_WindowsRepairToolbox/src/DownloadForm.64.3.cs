@@ -34,7 +34,7 @@ public partial class DownloadForm : Form
 			{
 				if (Is64BitSystem())
 				{
-					LoadConfiguration(Module.br<string>(2597998444u));
+					LoadConfig(Module.br<string>(2597998444u));
 					SetControlEnabled(startButton2, true);
 					// The existence check keeps DeleteFile from being called on a missing path.
 					if (FileExists(ConcatStrings(GetStartupPath(), Module.bn<string>(2432635135u))))
@@ -44,7 +44,7 @@ public partial class DownloadForm : Form
 				}
 				else
 				{
-					LoadConfiguration(Module.bn<string>(3078127258u));
+					LoadConfig(Module.bn<string>(3078127258u));
 					SetControlEnabled(startButton2, true);
 					// The delete happens only when both files exist; if either is missing the file
 					// stays.
@@ -67,7 +67,7 @@ public partial class DownloadForm : Form
 				}
 				else
 				{
-					LaunchProcess(ConcatStrings(GetStartupPath(), Module.bo<string>(2717864498u)), fileName2);
+					LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bo<string>(2717864498u)), fileName2);
 				}
 
 				if (!isBusy)
@@ -91,7 +91,7 @@ public partial class DownloadForm : Form
 					SetControlEnabled(startButton2, true);
 					// The failure line and a line break are added to logText before closeButton is
 					// clicked, so the entry already exists when that button's logic runs.
-					this.logText = JoinThree(this.logText, Module.bp<string>(3390720966u), GetNewLine());
+					this.logText = ConcatThreeStrings(this.logText, Module.bp<string>(3390720966u), GetNewLine());
 					ClickButton(closeButton);
 				}
 				else
@@ -119,7 +119,7 @@ public partial class DownloadForm : Form
 		if (isBusy)
 		{
 			SetControlEnabled(startButton2, true);
-			this.logText = JoinThree(this.logText, Module.bp<string>(3390720966u), GetNewLine());
+			this.logText = ConcatThreeStrings(this.logText, Module.bp<string>(3390720966u), GetNewLine());
 			ClickButton(closeButton);
 		}
 		else
@@ -171,7 +171,7 @@ public partial class DownloadForm : Form
 				{
 					// The same path that was just touched is passed to LaunchProcess together with
 					// fileName2.
-					LaunchProcess(ConcatStrings(GetStartupPath(), Module.bn<string>(2764758592u)), fileName2);
+					LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(2764758592u)), fileName2);
 				}
 
 				if (!isBusy)
@@ -192,7 +192,7 @@ public partial class DownloadForm : Form
 				if (isBusy)
 				{
 					SetControlEnabled(closeButton, true);
-					this.logText = JoinThree(this.logText, Module.bo<string>(2418425534u), GetNewLine());
+					this.logText = ConcatThreeStrings(this.logText, Module.bo<string>(2418425534u), GetNewLine());
 					ClickButton(NotifyCloseButton);
 				}
 				else
@@ -219,7 +219,7 @@ public partial class DownloadForm : Form
 		if (isBusy)
 		{
 			SetControlEnabled(closeButton, true);
-			this.logText = JoinThree(this.logText, Module.bp<string>(1282480290u), GetNewLine());
+			this.logText = ConcatThreeStrings(this.logText, Module.bp<string>(1282480290u), GetNewLine());
 			ClickButton(NotifyCloseButton);
 		}
 		else
@@ -255,11 +255,11 @@ public partial class DownloadForm : Form
 			{
 				if (Is64BitSystem())
 				{
-					LoadConfiguration(Module.bn<string>(1612749914u));
+					LoadConfig(Module.bn<string>(1612749914u));
 				}
 				else
 				{
-					LoadConfiguration(Module.bo<string>(144094712u));
+					LoadConfig(Module.bo<string>(144094712u));
 					SetControlEnabled(NotifyCloseButton, true);
 				}
 
@@ -279,7 +279,7 @@ public partial class DownloadForm : Form
 				}
 				else
 				{
-					LaunchProcess(ConcatStrings(GetStartupPath(), Module.bn<string>(2856711620u)), fileName2);
+					LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(2856711620u)), fileName2);
 				}
 
 				if (!isBusy)
@@ -300,7 +300,7 @@ public partial class DownloadForm : Form
 				if (isBusy)
 				{
 					SetControlEnabled(NotifyCloseButton, true);
-					this.logText = JoinThree(this.logText, Module.bo<string>(3269214148u), GetNewLine());
+					this.logText = ConcatThreeStrings(this.logText, Module.bo<string>(3269214148u), GetNewLine());
 					ClickButton(startButton5);
 				}
 				else
@@ -327,7 +327,7 @@ public partial class DownloadForm : Form
 		if (isBusy)
 		{
 			SetControlEnabled(NotifyCloseButton, true);
-			this.logText = JoinThree(this.logText, Module.bq<string>(3533959340u), GetNewLine());
+			this.logText = ConcatThreeStrings(this.logText, Module.bq<string>(3533959340u), GetNewLine());
 			ClickButton(startButton5);
 		}
 		else
@@ -356,7 +356,7 @@ public partial class DownloadForm : Form
 	/// </summary>
 	private void ExtractArchive2(object sender, DoWorkEventArgs e)
 	{
-		string archivePath = JoinThree(GetStartupPath(), Module.bp<string>(4126131547u), this.archiveName);
+		string archivePath = ConcatThreeStrings(GetStartupPath(), Module.bp<string>(4126131547u), this.archiveName);
 		string targetFolder = ConcatStrings(GetStartupPath(), Module.bp<string>(2252000853u));
 
 		ZipFile zip = OpenZipFile(archivePath);

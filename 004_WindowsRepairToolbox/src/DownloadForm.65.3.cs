@@ -13,7 +13,7 @@ public partial class DownloadForm : Form
 	{
 		if (Is64BitSystem())
 		{
-			LoadConfiguration(Module.br<string>(3377900546u));
+			LoadConfig(Module.br<string>(3377900546u));
 			string fileName = ConcatStrings(GetStartupPath(), Module.bo<string>(786302998u));
 			string text = ConcatStrings(GetStartupPath(), Module.bp<string>(3422943456u));
 			using (ZipFile zipFile = OpenZipFile(fileName))
@@ -29,7 +29,7 @@ public partial class DownloadForm : Form
 			MoveFile(ConcatStrings(GetStartupPath(), Module.bn<string>(3690956653u)), ConcatStrings(GetStartupPath(), Module.bo<string>(4121155828u)));
 			return;
 		}
-		LoadConfiguration(Module.bn<string>(187275454u));
+		LoadConfig(Module.bn<string>(187275454u));
 		string fileName2 = ConcatStrings(GetStartupPath(), Module.bp<string>(1432198970u));
 		string text2 = ConcatStrings(GetStartupPath(), Module.bq<string>(1732322604u));
 		using (ZipFile zipFile2 = OpenZipFile(fileName2))
@@ -53,13 +53,13 @@ public partial class DownloadForm : Form
 			{
 				if (Is64BitSystem())
 				{
-					LoadConfiguration(Module.bp<string>(3072243935u));
+					LoadConfig(Module.bp<string>(3072243935u));
 					SetControlEnabled(ActionButton2, true);
 					if (FileExists(ConcatStrings(GetStartupPath(), Module.bo<string>(786302998u))))
 					{
 						DeleteFile(ConcatStrings(GetStartupPath(), Module.bn<string>(29424595u)));
 					}
-					LaunchProcess(ConcatStrings(GetStartupPath(), Module.bo<string>(3317895492u)), Module.bp<string>(1057461071u));
+					LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bo<string>(3317895492u)), Module.bp<string>(1057461071u));
 					SetControlText(ActionButton2, Module.bq<string>(2442369534u));
 					SetCheckBoxChecked(EnableRestart, true);
 					SetProgressValue(progressBar2, 0);
@@ -69,13 +69,13 @@ public partial class DownloadForm : Form
 				}
 				else
 				{
-					LoadConfiguration(Module.bq<string>(1407504555u));
+					LoadConfig(Module.bq<string>(1407504555u));
 					SetControlEnabled(ActionButton2, true);
 					if (FileExists(ConcatStrings(GetStartupPath(), Module.bn<string>(29424595u))))
 					{
 						DeleteFile(ConcatStrings(GetStartupPath(), Module.bo<string>(786302998u)));
 					}
-					LaunchProcess(ConcatStrings(GetStartupPath(), Module.br<string>(1582539883u)), Module.bo<string>(1923468409u));
+					LaunchInstaller(ConcatStrings(GetStartupPath(), Module.br<string>(1582539883u)), Module.bo<string>(1923468409u));
 					SetControlText(ActionButton2, Module.br<string>(1105828381u));
 					SetCheckBoxChecked(EnableRestart, true);
 					SetProgressValue(progressBar2, 0);
@@ -128,8 +128,8 @@ public partial class DownloadForm : Form
 					StreamWriter streamWriter = CreateStreamWriter(ConcatStrings(GetStartupPath(), Module.bo<string>(649123213u)), false);
 					try
 					{
-						WriteLineText(streamWriter, JoinThree(Module.bo<string>(2707739059u), GetStartupPath(), Module.bn<string>(467830767u)));
-						WriteLineText(streamWriter, JoinThree(Module.bo<string>(3023861577u), GetStartupPath(), Module.br<string>(1181484513u)));
+						WriteLineText(streamWriter, ConcatThreeStrings(Module.bo<string>(2707739059u), GetStartupPath(), Module.bn<string>(467830767u)));
+						WriteLineText(streamWriter, ConcatThreeStrings(Module.bo<string>(3023861577u), GetStartupPath(), Module.br<string>(1181484513u)));
 						CloseWriter(streamWriter);
 					}
 					finally
@@ -292,7 +292,7 @@ public partial class DownloadForm : Form
 
 	private void ExtractPackageWork(object sender, System.ComponentModel.DoWorkEventArgs e)
 	{
-		LoadConfiguration(Module.bo<string>(3784944621u));
+		LoadConfig(Module.bo<string>(3784944621u));
 		string fileName = ConcatStrings(GetStartupPath(), Module.bn<string>(1782476908u));
 		string text = ConcatStrings(GetStartupPath(), Module.bn<string>(3756794234u));
 		using (ZipFile zipFile = OpenZipFile(fileName))

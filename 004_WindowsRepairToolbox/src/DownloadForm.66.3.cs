@@ -119,7 +119,7 @@ public partial class DownloadForm : Form
                 // The source path is rebuilt by joining the startup path, a fixed segment and the
                 // directory's string form. A null element would pass null as the last segment. The
                 // destination is the same for every directory in the loop.
-                MoveDirectory(CombinePath(GetStartupPath(), Module.bo<string>(321830316u), directory == null ? null : ObjectToString(directory)), ConcatPaths(GetStartupPath(), Module.bo<string>(378168778u)));
+                MoveDirectory(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(321830316u), directory == null ? null : ObjectToString(directory)), ConcatPaths(GetStartupPath(), Module.bo<string>(378168778u)));
             }
 
             // One DirectoryInfo serves both file sweeps. Each sweep lists the folder again, so the
@@ -132,7 +132,7 @@ public partial class DownloadForm : Form
             for (int i = 0; i < files.Length; i++)
             {
                 FileInfo file = files[i];
-                MoveFile(CombinePath(GetStartupPath(), Module.bo<string>(2596161138u), file == null ? null : ObjectToString(file)), ConcatPaths(GetStartupPath(), Module.bp<string>(1186302525u)));
+                MoveFile(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(2596161138u), file == null ? null : ObjectToString(file)), ConcatPaths(GetStartupPath(), Module.bp<string>(1186302525u)));
             }
 
             // The second pattern is matched after the first batch has moved, so a file that
@@ -141,7 +141,7 @@ public partial class DownloadForm : Form
             for (int i = 0; i < files.Length; i++)
             {
                 FileInfo file = files[i];
-                MoveFile(CombinePath(GetStartupPath(), Module.br<string>(2813088661u), file == null ? null : ObjectToString(file)), ConcatPaths(GetStartupPath(), Module.bp<string>(2170329504u)));
+                MoveFile(ConcatThreeStrings(GetStartupPath(), Module.br<string>(2813088661u), file == null ? null : ObjectToString(file)), ConcatPaths(GetStartupPath(), Module.bp<string>(2170329504u)));
             }
         }
 
@@ -357,7 +357,7 @@ public partial class DownloadForm : Form
                 DirectoryInfo directory = directories[i];
                 // The source is rebuilt from a fixed segment plus the directory's string form.
                 // Every directory in the loop goes to the same destination path.
-                MoveDirectory(CombinePath(GetStartupPath(), Module.bo<string>(675932206u), directory == null ? null : ObjectToString(directory)), ConcatPaths(GetStartupPath(), Module.bq<string>(2882950605u)));
+                MoveDirectory(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(675932206u), directory == null ? null : ObjectToString(directory)), ConcatPaths(GetStartupPath(), Module.bq<string>(2882950605u)));
             }
         }
 
@@ -449,7 +449,7 @@ public partial class DownloadForm : Form
                 DirectoryInfo directory = directories[i];
                 // All subdirectories are moved to the single destination built here. A failing
                 // move throws out of the loop, and the directories after it stay in place.
-                MoveDirectory(CombinePath(GetStartupPath(), Module.bn<string>(3288058386u), directory == null ? null : ObjectToString(directory)), ConcatPaths(GetStartupPath(), Module.bn<string>(3245430825u)));
+                MoveDirectory(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(3288058386u), directory == null ? null : ObjectToString(directory)), ConcatPaths(GetStartupPath(), Module.bn<string>(3245430825u)));
             }
         }
 

@@ -1,7 +1,7 @@
 /*
- * Runs the main window's load sequence on the UI thread. Each step raises the shared StatusInfo
+ * Runs the main window's load sequence on the UI thread. Each step raises ProgressForm's
  * progress value, from 5 to 100, updates its caption and details, and pumps the message loop so
- * the display repaints. Most system-query steps run only while CountdownForm.StopRequested is
+ * the display repaints. Most system-query steps run only while CountdownForm.IsCountdownActive is
  * false; when it is true, the first block instead disables or hides the monitoring controls and
  * their timers. Each step has its own try/catch, so a failure shows a message box or is swallowed
  * and the next step still runs. Saved settings come back through ReadServerConfig, which leaves
@@ -53,7 +53,7 @@ public partial class DownloadForm : Form
 		// When StopRequested is set, the sensor, disk, filter and chart controls are made inert
 		// and their timers are stopped before anything else runs. The later blocks guarded by the
 		// same flag are skipped, so nothing in this method fills or re-enables these controls.
-		if (CountdownForm.StopRequested)
+		if (CountdownForm.IsCountdownActive)
 		{
 			SetControlEnabled(CameraFlipCheckBox, false);
 			SetControlEnabled(FilterApplyButton, false);
@@ -105,15 +105,15 @@ public partial class DownloadForm : Form
 		}
 		// Every step rereads StopRequested instead of testing it once at the top, so if the flag
 		// changes while messages are pumped, all later guarded steps are skipped.
-		if (!(CountdownForm.StopRequested))
+		if (!(CountdownForm.IsCountdownActive))
 		{
 			try
 			{
 				// The caption and details are set before the blocking query starts, so the user
 				// can see which step is running while the window cannot respond.
-				StatusInfo.Progress = 5;
-				StatusInfo.Caption = Module.br<string>(3205626727u);
-				StatusInfo.Details = Module.bo<string>(3204425783u);
+				ProgressForm.ProgressValue = 5;
+				ProgressForm.StatusText = Module.br<string>(3205626727u);
+				ProgressForm.TitleSuffix = Module.bo<string>(3204425783u);
 				ProcessEvents();
 				// The enumerator is walked through the wrapper helpers, and the using block
 				// disposes it even when a property read throws partway through.
@@ -139,13 +139,13 @@ public partial class DownloadForm : Form
 				ShowMessageBox(JoinStrings(new string[] { Module.bo<string>(3987489304u), GetNewLine(), GetNewLine(), Module.bo<string>(2446910063u), GetNewLine(), GetNewLine(), GetExceptionMessage(ex) }), Module.bq<string>(1750243804u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 			}
 		}
-		if (!(CountdownForm.StopRequested))
+		if (!(CountdownForm.IsCountdownActive))
 		{
 			try
 			{
-				StatusInfo.Progress = 10;
-				StatusInfo.Caption = Module.bo<string>(2118355974u);
-				StatusInfo.Details = Module.bn<string>(2472628394u);
+				ProgressForm.ProgressValue = 10;
+				ProgressForm.StatusText = Module.bo<string>(2118355974u);
+				ProgressForm.TitleSuffix = Module.bn<string>(2472628394u);
 			}
 			catch (Exception)
 			{
@@ -161,13 +161,13 @@ public partial class DownloadForm : Form
 			}
 			EnsureSensorWorker();
 		}
-		if (!(CountdownForm.StopRequested))
+		if (!(CountdownForm.IsCountdownActive))
 		{
 			try
 			{
-				StatusInfo.Progress = 15;
-				StatusInfo.Caption = Module.bq<string>(2510368329u);
-				StatusInfo.Details = Module.br<string>(358014243u);
+				ProgressForm.ProgressValue = 15;
+				ProgressForm.StatusText = Module.bq<string>(2510368329u);
+				ProgressForm.TitleSuffix = Module.br<string>(358014243u);
 			}
 			catch (Exception)
 			{
@@ -181,13 +181,13 @@ public partial class DownloadForm : Form
 			}
 			EnsureMemoryWorker();
 		}
-		if (!(CountdownForm.StopRequested))
+		if (!(CountdownForm.IsCountdownActive))
 		{
 			try
 			{
-				StatusInfo.Progress = 20;
-				StatusInfo.Caption = Module.bn<string>(656161927u);
-				StatusInfo.Details = Module.bo<string>(601540872u);
+				ProgressForm.ProgressValue = 20;
+				ProgressForm.StatusText = Module.bn<string>(656161927u);
+				ProgressForm.TitleSuffix = Module.bo<string>(601540872u);
 				ProcessEvents();
 				using (ManagementObjectCollection.ManagementObjectEnumerator managementObjectEnumerator2 = GetManagementEnumerator(GetManagementObjects(CreateManagementSearcherWithScope(Module.bp<string>(442732085u), Module.br<string>(1611240393u)))))
 				{
@@ -221,13 +221,13 @@ public partial class DownloadForm : Form
 				MessageBox.Show(Module.bo<string>(3178877982u) + Environment.NewLine + Environment.NewLine + Module.bn<string>(2936758388u) + Environment.NewLine + Environment.NewLine + ex2.Message, Module.bq<string>(3048359316u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 			}
 		}
-		if (!(CountdownForm.StopRequested))
+		if (!(CountdownForm.IsCountdownActive))
 		{
 			try
 			{
-				StatusInfo.Progress = 25;
-				StatusInfo.Caption = Module.bq<string>(4152595727u);
-				StatusInfo.Details = Module.br<string>(3299821007u);
+				ProgressForm.ProgressValue = 25;
+				ProgressForm.StatusText = Module.bq<string>(4152595727u);
+				ProgressForm.TitleSuffix = Module.br<string>(3299821007u);
 			}
 			catch (Exception)
 			{
@@ -241,13 +241,13 @@ public partial class DownloadForm : Form
 			}
 			EnsureDataWorker();
 		}
-		if (!(CountdownForm.StopRequested))
+		if (!(CountdownForm.IsCountdownActive))
 		{
 			try
 			{
-				StatusInfo.Progress = 30;
-				StatusInfo.Caption = Module.bq<string>(151662722u);
-				StatusInfo.Details = Module.br<string>(3740915573u);
+				ProgressForm.ProgressValue = 30;
+				ProgressForm.StatusText = Module.bq<string>(151662722u);
+				ProgressForm.TitleSuffix = Module.br<string>(3740915573u);
 			}
 			catch (Exception)
 			{
@@ -261,13 +261,13 @@ public partial class DownloadForm : Form
 			}
 			EnsureNetworkWorker();
 		}
-		if (!(CountdownForm.StopRequested))
+		if (!(CountdownForm.IsCountdownActive))
 		{
 			try
 			{
-				StatusInfo.Progress = 35;
-				StatusInfo.Caption = Module.bo<string>(1813566024u);
-				StatusInfo.Details = Module.bo<string>(1485011935u);
+				ProgressForm.ProgressValue = 35;
+				ProgressForm.StatusText = Module.bo<string>(1813566024u);
+				ProgressForm.TitleSuffix = Module.bo<string>(1485011935u);
 				System.Windows.Forms.Application.DoEvents();
 				// RunProcessAndScan runs on its own thread, and this step waits for it for at most
 				// 20 seconds. The Join result and isBusy3 choose one of three paths: a timeout, a
@@ -290,14 +290,14 @@ public partial class DownloadForm : Form
 				}
 				else
 				{
-					StatusInfo.Progress = 40;
-					StatusInfo.Caption = Module.bn<string>(1918968799u);
-					StatusInfo.Details = Module.bn<string>(2126295750u);
+					ProgressForm.ProgressValue = 40;
+					ProgressForm.StatusText = Module.bn<string>(1918968799u);
+					ProgressForm.TitleSuffix = Module.bn<string>(2126295750u);
 					System.Windows.Forms.Application.DoEvents();
 					CameraPictureBox.Image = null;
 					// Legacy Windows and the Vista RTM release skip the external command entirely
 					// and get a fixed pair of label texts.
-					if (IsLegacyWindows() || IsWindowsVistaRtm())
+					if (IsWindowsXpOrLater() || IsWindowsVista())
 					{
 						CameraStatusLabel.Visible = true;
 						CameraStatusLabel.Text = Module.bo<string>(3907278577u);
@@ -419,13 +419,13 @@ public partial class DownloadForm : Form
 				MessageBox.Show(ex3.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 			}
 		}
-		if (!(CountdownForm.StopRequested))
+		if (!(CountdownForm.IsCountdownActive))
 		{
 			try
 			{
-				StatusInfo.Progress = 45;
-				StatusInfo.Caption = Module.bp<string>(3207897398u);
-				StatusInfo.Details = Module.br<string>(3737457360u);
+				ProgressForm.ProgressValue = 45;
+				ProgressForm.StatusText = Module.bp<string>(3207897398u);
+				ProgressForm.TitleSuffix = Module.br<string>(3737457360u);
 			}
 			catch (Exception)
 			{
@@ -439,13 +439,13 @@ public partial class DownloadForm : Form
 			}
 			EnsureCpuWorker();
 		}
-		if (!(CountdownForm.StopRequested))
+		if (!(CountdownForm.IsCountdownActive))
 		{
 			try
 			{
-				StatusInfo.Progress = 50;
-				StatusInfo.Caption = Module.bo<string>(1001963911u);
-				StatusInfo.Details = Module.br<string>(92651709u);
+				ProgressForm.ProgressValue = 50;
+				ProgressForm.StatusText = Module.bo<string>(1001963911u);
+				ProgressForm.TitleSuffix = Module.br<string>(92651709u);
 				System.Windows.Forms.Application.DoEvents();
 				// Lists the DirectShow video input devices into the videoDevices field and their
 				// names into PrinterComboBox. SelectedIndex is set back to 0 after each add, so
@@ -463,13 +463,13 @@ public partial class DownloadForm : Form
 				MessageBox.Show(ex4.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 			}
 		}
-		if (!(CountdownForm.StopRequested))
+		if (!(CountdownForm.IsCountdownActive))
 		{
 			try
 			{
-				StatusInfo.Progress = 55;
-				StatusInfo.Caption = Module.bq<string>(1417837792u);
-				StatusInfo.Details = Module.br<string>(3905167401u);
+				ProgressForm.ProgressValue = 55;
+				ProgressForm.StatusText = Module.bq<string>(1417837792u);
+				ProgressForm.TitleSuffix = Module.br<string>(3905167401u);
 				System.Windows.Forms.Application.DoEvents();
 				// Builds deviceId from a prefix plus one WMI property. A result equal to the
 				// compared text is replaced by a fallback, and if several objects match, the last
@@ -491,13 +491,13 @@ public partial class DownloadForm : Form
 			{
 			}
 		}
-		if (!(CountdownForm.StopRequested))
+		if (!(CountdownForm.IsCountdownActive))
 		{
 			try
 			{
-				StatusInfo.Progress = 60;
-				StatusInfo.Caption = Module.br<string>(3590425838u);
-				StatusInfo.Details = Module.bn<string>(2828353496u);
+				ProgressForm.ProgressValue = 60;
+				ProgressForm.StatusText = Module.br<string>(3590425838u);
+				ProgressForm.TitleSuffix = Module.bn<string>(2828353496u);
 				System.Windows.Forms.Application.DoEvents();
 				ManagementObjectSearcher managementObjectSearcher2 = new ManagementObjectSearcher(Module.bn<string>(4131244002u), Module.bq<string>(2350018260u));
 				foreach (ManagementObject managementObject6 in managementObjectSearcher2.Get())
@@ -519,13 +519,13 @@ public partial class DownloadForm : Form
 			{
 			}
 		}
-		if (!(CountdownForm.StopRequested))
+		if (!(CountdownForm.IsCountdownActive))
 		{
 			try
 			{
-				StatusInfo.Progress = 65;
-				StatusInfo.Caption = Module.bq<string>(335424539u);
-				StatusInfo.Details = Module.bo<string>(1456473343u);
+				ProgressForm.ProgressValue = 65;
+				ProgressForm.StatusText = Module.bq<string>(335424539u);
+				ProgressForm.TitleSuffix = Module.bo<string>(1456473343u);
 				System.Windows.Forms.Application.DoEvents();
 				ManagementObjectSearcher managementObjectSearcher3 = new ManagementObjectSearcher(Module.br<string>(2361336420u), Module.bp<string>(1474394621u));
 				foreach (ManagementObject managementObject7 in managementObjectSearcher3.Get())
@@ -546,13 +546,13 @@ public partial class DownloadForm : Form
 			{
 			}
 		}
-		if (!(CountdownForm.StopRequested))
+		if (!(CountdownForm.IsCountdownActive))
 		{
 			try
 			{
-				StatusInfo.Progress = 70;
-				StatusInfo.Caption = Module.br<string>(2148811128u);
-				StatusInfo.Details = Module.bo<string>(242664529u);
+				ProgressForm.ProgressValue = 70;
+				ProgressForm.StatusText = Module.br<string>(2148811128u);
+				ProgressForm.TitleSuffix = Module.bo<string>(242664529u);
 				System.Windows.Forms.Application.DoEvents();
 				// Every Get() call runs the WMI query again, so the three loops below each receive
 				// a fresh result set from the same searcher.
@@ -592,13 +592,13 @@ public partial class DownloadForm : Form
 			{
 			}
 		}
-		if (!(CountdownForm.StopRequested))
+		if (!(CountdownForm.IsCountdownActive))
 		{
 			try
 			{
-				StatusInfo.Progress = 75;
-				StatusInfo.Caption = Module.bp<string>(3177047011u);
-				StatusInfo.Details = Module.br<string>(3354940138u);
+				ProgressForm.ProgressValue = 75;
+				ProgressForm.StatusText = Module.bp<string>(3177047011u);
+				ProgressForm.TitleSuffix = Module.br<string>(3354940138u);
 				System.Windows.Forms.Application.DoEvents();
 				string releaseId64 = "";
 				// The OS name gets a suffix that depends on bitness. When the name holds a marker,
@@ -664,30 +664,30 @@ public partial class DownloadForm : Form
 				MessageBox.Show(ex5.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 			}
 		}
-		if (!(CountdownForm.StopRequested))
+		if (!(CountdownForm.IsCountdownActive))
 		{
 			try
 			{
-				StatusInfo.Progress = 80;
-				StatusInfo.Caption = Module.bq<string>(1999475095u);
-				StatusInfo.Details = Module.br<string>(3931586022u);
+				ProgressForm.ProgressValue = 80;
+				ProgressForm.StatusText = Module.bq<string>(1999475095u);
+				ProgressForm.TitleSuffix = Module.br<string>(3931586022u);
 				System.Windows.Forms.Application.DoEvents();
 				// The date comes from GetRegistryTimestamp for the local machine name, formatted
 				// with the current culture's short date pattern.
-				LogCountLabel.Text = GetRegistryTimestamp(Environment.MachineName).ToShortDateString() + Module.bq<string>(2931655563u);
+				LogCountLabel.Text = ReadRegistryTimestamp(Environment.MachineName).ToShortDateString() + Module.bq<string>(2931655563u);
 			}
 			catch (Exception ex6)
 			{
 				MessageBox.Show(ex6.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 			}
 		}
-		if (!(CountdownForm.StopRequested))
+		if (!(CountdownForm.IsCountdownActive))
 		{
 			try
 			{
-				StatusInfo.Progress = 85;
-				StatusInfo.Caption = Module.br<string>(2484231210u);
-				StatusInfo.Details = Module.br<string>(1581363559u);
+				ProgressForm.ProgressValue = 85;
+				ProgressForm.StatusText = Module.br<string>(2484231210u);
+				ProgressForm.TitleSuffix = Module.br<string>(1581363559u);
 				System.Windows.Forms.Application.DoEvents();
 				// The first NextValue result is thrown away, and the second sample is taken as a
 				// number of seconds.
@@ -706,9 +706,9 @@ public partial class DownloadForm : Form
 		// flag themselves.
 		try
 		{
-			StatusInfo.Progress = 90;
-			StatusInfo.Caption = Module.bp<string>(1350086422u);
-			StatusInfo.Details = Module.bp<string>(209994206u);
+			ProgressForm.ProgressValue = 90;
+			ProgressForm.StatusText = Module.bp<string>(1350086422u);
+			ProgressForm.TitleSuffix = Module.bp<string>(209994206u);
 			System.Windows.Forms.Application.DoEvents();
 			if (System.IO.File.Exists(System.Windows.Forms.Application.StartupPath + Module.br<string>(2546266767u)))
 			{
@@ -733,13 +733,13 @@ public partial class DownloadForm : Form
 			// ReadServerConfig leaves its result in the shared installPath field, and each block
 			// below reads that field right away. Reordering these calls would make one block see
 			// another block's value.
-			ReadServerConfig(Module.bn<string>(903542387u));
+			LoadGlobalSetting(Module.bn<string>(903542387u));
 			if (installPath != Module.br<string>(831267532u))
 			{
 				// With StopRequested set, a suffix is added to the stored title. The text box
 				// mirrors the window title and gets black text, in place of the grey placeholder
 				// colour set in the catch below.
-				if (CountdownForm.StopRequested)
+				if (CountdownForm.IsCountdownActive)
 				{
 					this.Text = installPath + Module.bp<string>(2787337244u);
 				}
@@ -750,7 +750,7 @@ public partial class DownloadForm : Form
 				FilterTextBox.Text = this.Text;
 				FilterTextBox.ForeColor = System.Drawing.Color.Black;
 			}
-			else if (CountdownForm.StopRequested)
+			else if (CountdownForm.IsCountdownActive)
 			{
 				FilterTextBox.Text = Module.br<string>(348815928u);
 				this.Text = Module.bo<string>(2469467073u);
@@ -762,7 +762,7 @@ public partial class DownloadForm : Form
 			// On failure the text box goes back to grey placeholder text, and both it and the
 			// window title get default texts chosen by StopRequested.
 			FilterTextBox.ForeColor = System.Drawing.Color.LightGray;
-			if (CountdownForm.StopRequested)
+			if (CountdownForm.IsCountdownActive)
 			{
 				FilterTextBox.Text = Module.bo<string>(2469467073u);
 				this.Text = Module.bo<string>(2469467073u);
@@ -775,7 +775,7 @@ public partial class DownloadForm : Form
 		}
 		try
 		{
-			ReadServerConfig(Module.bo<string>(1578284829u));
+			LoadGlobalSetting(Module.bo<string>(1578284829u));
 			// The port is restored only when the stored value differs from the compared default
 			// text.
 			if (installPath != Module.br<string>(2110912303u))
@@ -790,7 +790,7 @@ public partial class DownloadForm : Form
 		}
 		try
 		{
-			ReadServerConfig(Module.bp<string>(858758984u));
+			LoadGlobalSetting(Module.bp<string>(858758984u));
 			// This block and the next ones only ever set a checkbox to checked. When the stored
 			// value does not match, the checkbox keeps its designer default.
 			if (installPath == Module.bo<string>(3348794279u))
@@ -804,7 +804,7 @@ public partial class DownloadForm : Form
 		}
 		try
 		{
-			ReadServerConfig(Module.bo<string>(1501641426u));
+			LoadGlobalSetting(Module.bo<string>(1501641426u));
 			if (installPath == Module.bp<string>(1765206670u))
 			{
 				AutoStartEnabledCheckBox.Checked = true;
@@ -816,7 +816,7 @@ public partial class DownloadForm : Form
 		}
 		try
 		{
-			ReadServerConfig(Module.bn<string>(3954547977u));
+			LoadGlobalSetting(Module.bn<string>(3954547977u));
 			if (installPath == Module.bn<string>(1744635951u))
 			{
 				AutoStartDelayCheckBox.Checked = true;
@@ -828,7 +828,7 @@ public partial class DownloadForm : Form
 		}
 		try
 		{
-			ReadServerConfig(Module.bp<string>(1311982827u));
+			LoadGlobalSetting(Module.bp<string>(1311982827u));
 			if (installPath == Module.bn<string>(1744635951u))
 			{
 				AutoStartHiddenCheckBox.Checked = true;
@@ -840,7 +840,7 @@ public partial class DownloadForm : Form
 		}
 		try
 		{
-			ReadServerConfig(Module.bq<string>(1140352064u));
+			LoadGlobalSetting(Module.bq<string>(1140352064u));
 			if (installPath == Module.bp<string>(1765206670u))
 			{
 				ListSortCheckBox.Checked = true;
@@ -852,9 +852,9 @@ public partial class DownloadForm : Form
 		}
 		try
 		{
-			StatusInfo.Progress = 95;
-			StatusInfo.Caption = Module.bq<string>(2406527134u);
-			StatusInfo.Details = Module.bq<string>(492088603u);
+			ProgressForm.ProgressValue = 95;
+			ProgressForm.StatusText = Module.bq<string>(2406527134u);
+			ProgressForm.TitleSuffix = Module.bq<string>(492088603u);
 			try
 			{
 				System.Windows.Forms.Application.DoEvents();
@@ -871,9 +871,9 @@ public partial class DownloadForm : Form
 		RefreshFileList();
 		try
 		{
-			StatusInfo.Progress = 96;
-			StatusInfo.Caption = Module.bo<string>(2192008586u);
-			StatusInfo.Details = Module.bp<string>(3162075143u);
+			ProgressForm.ProgressValue = 96;
+			ProgressForm.StatusText = Module.bo<string>(2192008586u);
+			ProgressForm.TitleSuffix = Module.bp<string>(3162075143u);
 			try
 			{
 				System.Windows.Forms.Application.DoEvents();
@@ -886,9 +886,9 @@ public partial class DownloadForm : Form
 		{
 		}
 		EnsureDiskWorker();
-		StatusInfo.Progress = 97;
-		StatusInfo.Caption = Module.bp<string>(225872725u);
-		StatusInfo.Details = Module.bp<string>(3974158366u);
+		ProgressForm.ProgressValue = 97;
+		ProgressForm.StatusText = Module.bp<string>(225872725u);
+		ProgressForm.TitleSuffix = Module.bp<string>(3974158366u);
 		try
 		{
 			System.Windows.Forms.Application.DoEvents();
@@ -899,7 +899,7 @@ public partial class DownloadForm : Form
 		DownloadUpdate();
 		try
 		{
-			LoadConfiguration(Module.bo<string>(1534900408u));
+			LoadConfig(Module.bo<string>(1534900408u));
 			Version version = Version.Parse(configSection);
 			NotifyTitleLabel.Text = version.ToString();
 		}
@@ -909,7 +909,7 @@ public partial class DownloadForm : Form
 		}
 		// The update check runs only when both remote checks pass; otherwise the user gets the
 		// message in the final else branch.
-		if (VerifyRemoteContent(Module.bp<string>(3864822035u)) && TryLoadRemoteXml(Module.br<string>(2037396542u)))
+		if (IsUrlReachable(Module.bp<string>(3864822035u)) && TryRegisterComponent(Module.br<string>(2037396542u)))
 		{
 			bool updateFeedRejected = false;
 			try
@@ -987,7 +987,7 @@ public partial class DownloadForm : Form
 					{
 						try
 						{
-							LaunchProcess(System.Windows.Forms.Application.StartupPath, Module.bn<string>(1843558010u));
+							LaunchInstaller(System.Windows.Forms.Application.StartupPath, Module.bn<string>(1843558010u));
 						}
 						catch (Exception ex17)
 						{
@@ -1016,7 +1016,7 @@ public partial class DownloadForm : Form
 				{
 					// This second feed is parsed the same way as the first and again overwrites
 					// downloadUrl and currentVersion.
-					if (VerifyRemoteContent(Module.bq<string>(1781243515u)) && TryLoadRemoteXml(Module.bn<string>(3551649710u)))
+					if (IsUrlReachable(Module.bq<string>(1781243515u)) && TryRegisterComponent(Module.bn<string>(3551649710u)))
 					{
 						try
 						{
@@ -1059,13 +1059,13 @@ public partial class DownloadForm : Form
 						}
 						try
 						{
-							LoadConfiguration(Module.bn<string>(1605600133u));
+							LoadConfig(Module.bn<string>(1605600133u));
 							// Version's != operator compares values, so any difference between the
 							// stored version and the feed version, higher or lower, starts
 							// StartDownload9.
 							if (Version.Parse(configSection) != currentVersion)
 							{
-								StartDownload9();
+								StartDownload9(sender, e);
 							}
 						}
 						catch (Exception ex18)
@@ -1086,9 +1086,9 @@ public partial class DownloadForm : Form
 		}
 		try
 		{
-			StatusInfo.Progress = 98;
-			StatusInfo.Caption = Module.br<string>(665839380u);
-			StatusInfo.Details = Module.bp<string>(2709757951u);
+			ProgressForm.ProgressValue = 98;
+			ProgressForm.StatusText = Module.br<string>(665839380u);
+			ProgressForm.TitleSuffix = Module.bp<string>(2709757951u);
 			System.Windows.Forms.Application.DoEvents();
 			System.DateTime today = System.DateTime.Now;
 			// The label text ends with the current year. If this throws, a fixed fallback text is
@@ -1107,7 +1107,7 @@ public partial class DownloadForm : Form
 		}
 		try
 		{
-			LoadConfiguration(Module.bo<string>(1578284829u));
+			LoadConfig(Module.bo<string>(1578284829u));
 			// fileName2 is read as it stands after LoadConfiguration. If building the text or
 			// setting the tooltip throws, a shorter fallback tooltip without it is set.
 			string updateTip = Module.bp<string>(1460329404u) + Environment.NewLine + Environment.NewLine + Module.bp<string>(445452038u) + Environment.NewLine + Module.bq<string>(2857225489u) + Environment.NewLine + Environment.NewLine + Module.bo<string>(85810399u) + fileName2 + Module.bo<string>(2460548763u);
@@ -1176,13 +1176,13 @@ public partial class DownloadForm : Form
 		}
 		// Each monitoring timer is gated by its own flag, so when one flag is set, only that timer
 		// stays off. None of these timers start while StopRequested is set.
-		if (!(CountdownForm.StopRequested))
+		if (!(CountdownForm.IsCountdownActive))
 		{
 			try
 			{
-				StatusInfo.Progress = 100;
-				StatusInfo.Caption = Module.bo<string>(3727236841u);
-				StatusInfo.Details = Module.bp<string>(711760257u);
+				ProgressForm.ProgressValue = 100;
+				ProgressForm.StatusText = Module.bo<string>(3727236841u);
+				ProgressForm.TitleSuffix = Module.bp<string>(711760257u);
 				try
 				{
 					System.Windows.Forms.Application.DoEvents();

@@ -17,10 +17,10 @@ public partial class DownloadForm : System.Windows.Forms.Form
             // the loop a no-op, and exceptions are swallowed so closing continues.
             try
             {
-                Process[] processes = bfm(Module.br<string>(658363721u));
+                Process[] processes = GetProcessesByName(Module.br<string>(658363721u));
                 for (int index = 0; index < processes.Length; index++)
                 {
-                    bfn(processes[index]);
+                    KillProcess(processes[index]);
                 }
             }
             catch (System.Exception)
@@ -28,46 +28,46 @@ public partial class DownloadForm : System.Windows.Forms.Form
             }
             try
             {
-                // The process name to stop depends on bdf(), so only one of the two variants is
+                // The process name to stop depends on Is64BitSystem(), so only one of the two variants is
                 // looked up and stopped.
-                if (bdf())
+                if (Is64BitSystem())
                 {
-                    Process[] processes = bfm(Module.bp<string>(1658502587u));
+                    Process[] processes = GetProcessesByName(Module.bp<string>(1658502587u));
                     for (int index = 0; index < processes.Length; index++)
                     {
-                        bfn(processes[index]);
+                        KillProcess(processes[index]);
                     }
                 }
                 else
                 {
-                    Process[] processes = bfm(Module.br<string>(105814462u));
+                    Process[] processes = GetProcessesByName(Module.br<string>(105814462u));
                     for (int index = 0; index < processes.Length; index++)
                     {
-                        bfn(processes[index]);
+                        KillProcess(processes[index]);
                     }
                 }
             }
             catch (System.Exception)
             {
             }
-            // The log is saved only when documentPath is not empty and the file is not locked by
+            // The log is saved only when selectedPath is not empty and the file is not locked by
             // another handle. Writing into a locked file would throw or leave a partial file.
-            if (bex(documentPath, "") && !IsFileLocked(bdq(documentPath)))
+            if (StringNotEquals(selectedPath, "") && !IsFileLocked(CreateFileInfo(selectedPath)))
             {
                 try
                 {
-                    bkn(logBox, documentPath, System.Windows.Forms.RichTextBoxStreamType.RichText);
+                    SaveRichTextFile(logBox, selectedPath, System.Windows.Forms.RichTextBoxStreamType.RichText);
                 }
                 catch (System.Exception ex)
                 {
                     // A failed save is reported through bje and does not abort the rest of the
                     // shutdown.
-                    bje(bdd(Module.br<string>(2521580949u), bci(ex)));
+                    ShowMessage(ConcatStrings(Module.br<string>(2521580949u), GetExceptionMessage(ex)));
                 }
             }
             try
             {
-                if (videoSource != null)
+                if (captureDevice != null)
                 {
                     // This loops for as long as bkg reports the source as still active. Each pass
                     // stops it, clears the preview image and re-enables the control button. It
@@ -75,11 +75,11 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     // would keep this loop running.
                     while (true)
                     {
-                        if (bkg(videoSource))
+                        if (IsCaptureRunning(captureDevice))
                         {
-                            bkh(videoSource);
-                            bkf(previewBox, null);
-                            bdx(ControlButtonUe, true);
+                            StopVideoCapture(captureDevice);
+                            SetPictureImage(CameraPictureBox, null);
+                            SetControlEnabled(cancelButton3, true);
                         }
                         else
                         {
@@ -92,22 +92,22 @@ public partial class DownloadForm : System.Windows.Forms.Form
             {
                 // Errors while stopping the preview are shown in a message box, and closing
                 // continues after it is dismissed.
-                bcj(bci(ex), "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1);
+                ShowMessageBox(GetExceptionMessage(ex), "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1);
             }
             // The larger cleanup runs only when neither startButton4 nor cancelButton6 passes bhi.
-            // It sets advancedMode and calls axn() before stopping the remaining helper processes.
-            if (!bhi(startButton4) && !bhi(cancelButton6))
+            // It sets stopRequested and calls RefreshButtonStates() before stopping the remaining helper processes.
+            if (!IsControlEnabled(startButton4) && !IsControlEnabled(cancelButton6))
             {
-                advancedMode = true;
-                axn();
+                stopRequested = true;
+                RefreshButtonStates();
                 // Each helper name has its own try block, so one missing or inaccessible process
                 // does not skip the others.
                 try
                 {
-                    Process[] processes = bfm(Module.bq<string>(2949227730u));
+                    Process[] processes = GetProcessesByName(Module.bq<string>(2949227730u));
                     for (int index = 0; index < processes.Length; index++)
                     {
-                        bfn(processes[index]);
+                        KillProcess(processes[index]);
                     }
                 }
                 catch (System.Exception)
@@ -115,10 +115,10 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 }
                 try
                 {
-                    Process[] processes = bfm(Module.bn<string>(3411151635u));
+                    Process[] processes = GetProcessesByName(Module.bn<string>(3411151635u));
                     for (int index = 0; index < processes.Length; index++)
                     {
-                        bfn(processes[index]);
+                        KillProcess(processes[index]);
                     }
                 }
                 catch (System.Exception)
@@ -126,20 +126,20 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 }
                 try
                 {
-                    if (bdf())
+                    if (Is64BitSystem())
                     {
-                        Process[] processes = bfm(Module.bp<string>(2920493917u));
+                        Process[] processes = GetProcessesByName(Module.bp<string>(2920493917u));
                         for (int index = 0; index < processes.Length; index++)
                         {
-                            bfn(processes[index]);
+                            KillProcess(processes[index]);
                         }
                     }
                     else
                     {
-                        Process[] processes = bfm(Module.bq<string>(589596842u));
+                        Process[] processes = GetProcessesByName(Module.bq<string>(589596842u));
                         for (int index = 0; index < processes.Length; index++)
                         {
-                            bfn(processes[index]);
+                            KillProcess(processes[index]);
                         }
                     }
                 }
@@ -148,10 +148,10 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 }
                 try
                 {
-                    Process[] processes = bfm(Module.bq<string>(1348876369u));
+                    Process[] processes = GetProcessesByName(Module.bq<string>(1348876369u));
                     for (int index = 0; index < processes.Length; index++)
                     {
-                        bfn(processes[index]);
+                        KillProcess(processes[index]);
                     }
                 }
                 catch (System.Exception)
@@ -159,10 +159,10 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 }
                 try
                 {
-                    Process[] processes = bfm(Module.br<string>(2640373338u));
+                    Process[] processes = GetProcessesByName(Module.br<string>(2640373338u));
                     for (int index = 0; index < processes.Length; index++)
                     {
-                        bfn(processes[index]);
+                        KillProcess(processes[index]);
                     }
                 }
                 catch (System.Exception)
@@ -170,10 +170,10 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 }
                 try
                 {
-                    Process[] processes = bfm(Module.bo<string>(2003790796u));
+                    Process[] processes = GetProcessesByName(Module.bo<string>(2003790796u));
                     for (int index = 0; index < processes.Length; index++)
                     {
-                        bfn(processes[index]);
+                        KillProcess(processes[index]);
                     }
                 }
                 catch (System.Exception)
@@ -181,10 +181,10 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 }
                 try
                 {
-                    Process[] processes = bfm(Module.bp<string>(3449816503u));
+                    Process[] processes = GetProcessesByName(Module.bp<string>(3449816503u));
                     for (int index = 0; index < processes.Length; index++)
                     {
-                        bfn(processes[index]);
+                        KillProcess(processes[index]);
                     }
                 }
                 catch (System.Exception)
@@ -192,54 +192,54 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 }
                 try
                 {
-                    Process[] processes = bfm(Module.bp<string>(1407208722u));
+                    Process[] processes = GetProcessesByName(Module.bp<string>(1407208722u));
                     for (int index = 0; index < processes.Length; index++)
                     {
-                        bfn(processes[index]);
+                        KillProcess(processes[index]);
                     }
                 }
                 catch (System.Exception)
                 {
                 }
-                // As above, the process name picked here depends on bdf().
+                // As above, the process name picked here depends on Is64BitSystem().
                 try
                 {
-                    if (bdf())
+                    if (Is64BitSystem())
                     {
-                        Process[] processes = bfm(Module.bq<string>(1749723392u));
+                        Process[] processes = GetProcessesByName(Module.bq<string>(1749723392u));
                         for (int index = 0; index < processes.Length; index++)
                         {
-                            bfn(processes[index]);
-                        }
-                    }
-                    else
-                    {
-                        Process[] processes = bfm(Module.bn<string>(2044393541u));
-                        for (int index = 0; index < processes.Length; index++)
-                        {
-                            bfn(processes[index]);
-                        }
-                    }
-                }
-                catch (System.Exception)
-                {
-                }
-                try
-                {
-                    if (bdf())
-                    {
-                        Process[] processes = bfm(Module.bp<string>(148698318u));
-                        for (int index = 0; index < processes.Length; index++)
-                        {
-                            bfn(processes[index]);
+                            KillProcess(processes[index]);
                         }
                     }
                     else
                     {
-                        Process[] processes = bfm(Module.bo<string>(564775567u));
+                        Process[] processes = GetProcessesByName(Module.bn<string>(2044393541u));
                         for (int index = 0; index < processes.Length; index++)
                         {
-                            bfn(processes[index]);
+                            KillProcess(processes[index]);
+                        }
+                    }
+                }
+                catch (System.Exception)
+                {
+                }
+                try
+                {
+                    if (Is64BitSystem())
+                    {
+                        Process[] processes = GetProcessesByName(Module.bp<string>(148698318u));
+                        for (int index = 0; index < processes.Length; index++)
+                        {
+                            KillProcess(processes[index]);
+                        }
+                    }
+                    else
+                    {
+                        Process[] processes = GetProcessesByName(Module.bo<string>(564775567u));
+                        for (int index = 0; index < processes.Length; index++)
+                        {
+                            KillProcess(processes[index]);
                         }
                     }
                 }
@@ -253,27 +253,27 @@ public partial class DownloadForm : System.Windows.Forms.Form
             {
                 if (hardwareComputer != null)
                 {
-                    bpm(hardwareComputer);
+                    CloseComputer(hardwareComputer);
                 }
             }
             catch (System.Exception ex)
             {
-                bcj(bci(ex), "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1);
+                ShowMessageBox(GetExceptionMessage(ex), "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1);
             }
             // While isBusy is set, the current process is force-ended instead of going through the
-            // normal exit in bna(). The same force-end is the fallback in the outer catch.
+            // normal exit in ExitApplication(). The same force-end is the fallback in the outer catch.
             if (isBusy)
             {
-                bfn(bnb());
+                KillProcess(GetCurrentProcess());
             }
             else
             {
-                bna();
+                ExitApplication();
             }
         }
         catch (System.Exception)
         {
-            bfn(bnb());
+            KillProcess(GetCurrentProcess());
         }
     }
 }

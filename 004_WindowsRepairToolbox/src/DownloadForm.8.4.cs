@@ -23,7 +23,7 @@ public partial class DownloadForm : Form
                     BackgroundWorker worker = CreateBackgroundWorker();
                     AddDoWorkHandler(worker, new DoWorkEventHandler(HandlerCache.Instance.ExtractArchive));
                     AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnExtractionCompleted));
-                    StartWorker(worker);
+                    RunWorkerAsync(worker);
                 }
                 else if (retryCount2 < 2)
                 {
@@ -49,7 +49,7 @@ public partial class DownloadForm : Form
                     {
                         SetControlEnabled(MinimizeButton, true);
                         SetControlText(messageLabel, "");
-                        logText = JoinThree(logText, Module.bp<string>(3618018939u), GetNewLine());
+                        logText = ConcatThreeStrings(logText, Module.bp<string>(3618018939u), GetNewLine());
                         ClickButton(ShutdownScheduleButton);
                     }
                     else
@@ -116,7 +116,7 @@ public partial class DownloadForm : Form
             if (isBusy)
             {
                 SetControlEnabled(MinimizeButton, true);
-                logText = JoinThree(logText, Module.bo<string>(4194231907u), GetNewLine());
+                logText = ConcatThreeStrings(logText, Module.bo<string>(4194231907u), GetNewLine());
                 ClickButton(ShutdownScheduleButton);
             }
             else
@@ -169,14 +169,14 @@ public partial class DownloadForm : Form
                 return;
             }
 
-            if (HasWebClient())
+            if (IsDownloading())
             {
                 ShowMessageBox(Module.bn<string>(1509011126u), Module.bn<string>(1035428424u), MessageBoxButtons.OK,
                     MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                 return;
             }
 
-            ReadServerConfig(Module.br<string>(3180384430u));
+            LoadGlobalSetting(Module.br<string>(3180384430u));
             if (isBusy && StringEquals(installPath, Module.bn<string>(2267664620u)))
             {
                 ClickButton(ForumButton);
@@ -184,7 +184,7 @@ public partial class DownloadForm : Form
             }
 
             SetControlEnabled(ShutdownScheduleButton, false);
-            LoadConfiguration(Module.bq<string>(2579739761u));
+            LoadConfig(Module.bq<string>(2579739761u));
             if (!DirectoryExists(ConcatStrings(GetStartupPath(), Module.bn<string>(2003802171u))))
             {
                 CreateDirectory(ConcatStrings(GetStartupPath(), Module.bq<string>(2076434490u)));
@@ -199,7 +199,7 @@ public partial class DownloadForm : Form
                 SetControlEnabled(ShutdownScheduleButton, true);
                 if (!isBusy)
                 {
-                    LaunchProcess(ConcatStrings(GetStartupPath(), Module.bn<string>(2003802171u)), Module.bq<string>(1413935834u));
+                    LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(2003802171u)), Module.bq<string>(1413935834u));
                 }
                 else
                 {
@@ -215,14 +215,14 @@ public partial class DownloadForm : Form
             }
             else
             {
-                DialogResult result = ShowMessageBox(ConcatFour(Module.bp<string>(1946216936u), GetNewLine(),
+                DialogResult result = ShowMessageBox(ConcatFourStrings(Module.bp<string>(1946216936u), GetNewLine(),
                         GetNewLine(), Module.bp<string>(1618207943u)), Module.bo<string>(2326882239u),
                     MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question,
                     MessageBoxDefaultButton.Button1);
                 if (result == DialogResult.No)
                 {
                     SetControlEnabled(ShutdownScheduleButton, true);
-                    LaunchProcess(ConcatStrings(GetStartupPath(), Module.br<string>(3271120497u)), Module.bp<string>(1884516162u));
+                    LaunchInstaller(ConcatStrings(GetStartupPath(), Module.br<string>(3271120497u)), Module.bp<string>(1884516162u));
                     return;
                 }
 
@@ -236,17 +236,17 @@ public partial class DownloadForm : Form
                 CreateDirectory(ConcatStrings(GetStartupPath(), Module.bo<string>(4126506814u)));
             }
 
-            if (!TryDownloadFile(downloadUrl2))
+            if (!TryFetchContent(downloadUrl2))
             {
                 if (isBusy)
                 {
                     SetControlEnabled(ShutdownScheduleButton, true);
-                    logText = JoinThree(logText, Module.bq<string>(2518172245u), GetNewLine());
+                    logText = ConcatThreeStrings(logText, Module.bq<string>(2518172245u), GetNewLine());
                     ClickButton(ForumButton);
                 }
                 else
                 {
-                    ShowMessageBoxFull(ConcatFour(Module.br<string>(199502517u), GetNewLine(), GetNewLine(),
+                    ShowMessageBoxFull(ConcatFourStrings(Module.br<string>(199502517u), GetNewLine(), GetNewLine(),
                             Module.bp<string>(852853626u)), Module.bo<string>(4080762198u), MessageBoxButtons.OK,
                         MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, 0, Module.bq<string>(2346116302u));
                     SetControlEnabled(ShutdownScheduleButton, true);
@@ -258,7 +258,7 @@ public partial class DownloadForm : Form
             WebClient client = webClient = CreateWebClient();
             try
             {
-                AddDownloadFileCompletedHandler(webClient, new System.ComponentModel.AsyncCompletedEventHandler(DownloadCompleted));
+                AddDownloadFileCompletedHandler(webClient, new System.ComponentModel.AsyncCompletedEventHandler(OnDownloadCompleted4));
                 AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged4));
                 StartStopwatch(downloadTimer);
                 StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatStrings(GetStartupPath(), Module.bn<string>(3129906277u)));
@@ -277,7 +277,7 @@ public partial class DownloadForm : Form
             if (isBusy)
             {
                 SetControlEnabled(ShutdownScheduleButton, true);
-                logText = JoinThree(logText, Module.bo<string>(1622245783u), GetNewLine());
+                logText = ConcatThreeStrings(logText, Module.bo<string>(1622245783u), GetNewLine());
                 ClickButton(ForumButton);
             }
             else

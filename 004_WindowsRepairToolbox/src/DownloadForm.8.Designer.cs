@@ -3,8 +3,6 @@ using System.Windows.Forms;
 
 public partial class DownloadForm : Form
 {
-	private IContainer components;
-
 	protected override void Dispose(bool disposing)
 	{
 		if (disposing && components != null)

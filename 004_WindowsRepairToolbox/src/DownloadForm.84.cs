@@ -1,6 +1,6 @@
 /*
  * Builds the toolbox's main window and the work that runs behind it. The constructor binds the
- * entry list and hooks up printing. Unless CountdownForm.StopRequested is set, it also opens the
+ * entry list and hooks up printing. Unless CountdownForm.IsCountdownActive is set, it also opens the
  * hardware monitor with CPU readings on and keeps one CPU temperature sensor in cpuSensor.
  * Printing goes from the toolbar button through the print dialog to the PrintDocument events,
  * which share printPageIndex to walk the rich text log one page at a time. Each Ensure method
@@ -35,7 +35,7 @@ public partial class DownloadForm : Form
     private int printPageIndex;
     /// <summary>
     /// Hardware monitor opened in the constructor with CPU readings enabled. It stays null when
-    /// CountdownForm.StopRequested is set or when setup throws before the assignment.
+    /// CountdownForm.IsCountdownActive is set or when setup throws before the assignment.
     /// </summary>
     private Computer hardwareComputer;
     /// <summary>
@@ -74,7 +74,6 @@ public partial class DownloadForm : Form
     private string currentLine;
     private bool isCheckingUpdate;
     private static string sourceUrl;
-    public static string installPath;
     private int retryCount;
     private int retryCount2;
     private int retryCount3;
@@ -562,9 +561,9 @@ public partial class DownloadForm : Form
         // EntryListBox and the group boxes, exist before they are touched.
         InitializeComponent();
 
-        // When CountdownForm.StopRequested is set, the captions of the counters and print options
+        // When CountdownForm.IsCountdownActive is set, the captions of the counters and print options
         // group boxes are blanked. Any failure doing this is swallowed so the window still opens.
-        if (CountdownForm.StopRequested)
+        if (CountdownForm.IsCountdownActive)
         {
             try
             {
@@ -586,9 +585,9 @@ public partial class DownloadForm : Form
         // dialog before anything is sent to the printer.
         AddClickHandler(PrintToolButton, new EventHandler(OnPrintToolClick));
 
-        // Hardware setup runs only when CountdownForm.StopRequested is not set. Otherwise
+        // Hardware setup runs only when CountdownForm.IsCountdownActive is not set. Otherwise
         // hardwareComputer and cpuSensor stay null.
-        if (!CountdownForm.StopRequested)
+        if (!CountdownForm.IsCountdownActive)
         {
             try
             {
@@ -736,7 +735,7 @@ public partial class DownloadForm : Form
             cpuWorker = CreateBackgroundWorker();
             AddDoWorkHandler(cpuWorker, new DoWorkEventHandler(ReadCpuCounter));
             AddRunWorkerCompletedHandler(cpuWorker, new RunWorkerCompletedEventHandler(OnCpuCompleted));
-            StartWorker(cpuWorker);
+            RunWorkerAsync(cpuWorker);
         }
     }
 
@@ -751,7 +750,7 @@ public partial class DownloadForm : Form
             dataWorker = CreateBackgroundWorker();
             AddDoWorkHandler(dataWorker, new DoWorkEventHandler(ReadMemory));
             AddRunWorkerCompletedHandler(dataWorker, new RunWorkerCompletedEventHandler(OnMemoryCompleted));
-            StartWorker(dataWorker);
+            RunWorkerAsync(dataWorker);
         }
     }
 
@@ -765,7 +764,7 @@ public partial class DownloadForm : Form
             cpuWorker2 = CreateBackgroundWorker();
             AddDoWorkHandler(cpuWorker2, new DoWorkEventHandler(ReadLoad));
             AddRunWorkerCompletedHandler(cpuWorker2, new RunWorkerCompletedEventHandler(OnLoadCompleted));
-            StartWorker(cpuWorker2);
+            RunWorkerAsync(cpuWorker2);
         }
     }
 
@@ -780,7 +779,7 @@ public partial class DownloadForm : Form
             diskWorker2 = CreateBackgroundWorker();
             AddDoWorkHandler(diskWorker2, new DoWorkEventHandler(ReadDiskSpace));
             AddRunWorkerCompletedHandler(diskWorker2, new RunWorkerCompletedEventHandler(OnDiskCompleted));
-            StartWorker(diskWorker2);
+            RunWorkerAsync(diskWorker2);
         }
     }
 
@@ -795,7 +794,7 @@ public partial class DownloadForm : Form
             memoryWorker = CreateBackgroundWorker();
             AddDoWorkHandler(memoryWorker, new DoWorkEventHandler(ReadSensor));
             AddRunWorkerCompletedHandler(memoryWorker, new RunWorkerCompletedEventHandler(OnSensorCompleted));
-            StartWorker(memoryWorker);
+            RunWorkerAsync(memoryWorker);
         }
     }
 
@@ -810,7 +809,7 @@ public partial class DownloadForm : Form
             diskWorker = CreateBackgroundWorker();
             AddDoWorkHandler(diskWorker, new DoWorkEventHandler(ProbeAgent));
             AddRunWorkerCompletedHandler(diskWorker, new RunWorkerCompletedEventHandler(OnDownloadCompleted));
-            StartWorker(diskWorker);
+            RunWorkerAsync(diskWorker);
         }
     }
 }

@@ -72,7 +72,7 @@ public partial class DownloadForm : Form
 					{
 						SetControlEnabled(ForumButton, true);
 						SetControlText(messageLabel, "");
-						logText = JoinThree(logText, Module.bq<string>(3228219175U), GetNewLine());
+						logText = ConcatThreeStrings(logText, Module.bq<string>(3228219175U), GetNewLine());
 						ClickButton(closeButton4);
 					}
 					columnIndex = 0;
@@ -93,7 +93,7 @@ public partial class DownloadForm : Form
 				BackgroundWorker worker = CreateBackgroundWorker();
 				AddDoWorkHandler(worker, HandlerCache.Instance.ExtractArchiveOnCondition);
 				AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnExtractCompleted));
-				StartWorker(worker);
+				RunWorkerAsync(worker);
 			}
 		}
 		catch (Exception ex)
@@ -113,7 +113,7 @@ public partial class DownloadForm : Form
 			else
 			{
 				SetControlEnabled(ForumButton, true);
-				logText = JoinThree(logText, Module.bo<string>(2631672189U), GetNewLine());
+				logText = ConcatThreeStrings(logText, Module.bo<string>(2631672189U), GetNewLine());
 				ClickButton(closeButton4);
 			}
 		}
@@ -123,7 +123,7 @@ public partial class DownloadForm : Form
 	{
 		try
 		{
-			if (HasWebClient())
+			if (IsDownloading())
 			{
 				ShowMessageBox(Module.bn<string>(1509011126U), Module.br<string>(2177511638U), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 				return;
@@ -142,20 +142,20 @@ public partial class DownloadForm : Form
 					ShowMessageBox(GetExceptionMessage(retryException), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 				}
 			}
-			ReadServerConfig(Module.bo<string>(2390463475U));
+			LoadGlobalSetting(Module.bo<string>(2390463475U));
 			if (isBusy && StringEquals(installPath, Module.bo<string>(3348794279U)))
 			{
 				ClickButton(DonateButton);
 				return;
 			}
 			SetControlEnabled(closeButton4, false);
-			LoadConfiguration(Module.bq<string>(3472175871U));
+			LoadConfig(Module.bq<string>(3472175871U));
 			WebClient client;
 			if (!DirectoryExists(ConcatStrings(GetStartupPath(), Module.bo<string>(2206277882U))))
 			{
 				CreateDirectory(ConcatStrings(GetStartupPath(), Module.bo<string>(2206277882U)));
 			}
-			else if (!FileExists(JoinThree(GetStartupPath(), Module.bp<string>(3384374409U), fileName2)))
+			else if (!FileExists(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(3384374409U), fileName2)))
 			{
 				DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bq<string>(3008614958U)), true);
 				CreateDirectory(ConcatStrings(GetStartupPath(), Module.bo<string>(2206277882U)));
@@ -174,7 +174,7 @@ public partial class DownloadForm : Form
 						if (IsGroupSuccess(versionMatch))
 						{
 							string latestVersion = ObjectToText(versionMatch);
-							updateNeeded = IsDownloadNeeded(JoinThree(GetStartupPath(), Module.bo<string>(1317455833U), fileName2), latestVersion);
+							updateNeeded = IsDownloadNeeded(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(1317455833U), fileName2), latestVersion);
 						}
 					}
 					finally
@@ -191,7 +191,7 @@ public partial class DownloadForm : Form
 					if (!isBusy)
 					{
 						SetControlEnabled(closeButton4, true);
-						LaunchProcess(ConcatStrings(GetStartupPath(), Module.br<string>(858862477U)), fileName2);
+						LaunchInstaller(ConcatStrings(GetStartupPath(), Module.br<string>(858862477U)), fileName2);
 					}
 					else
 					{
@@ -207,19 +207,19 @@ public partial class DownloadForm : Form
 				}
 				else
 				{
-					DialogResult answer = ShowMessageBox(ConcatFour(Module.bo<string>(1492723116U), GetNewLine(), GetNewLine(), Module.bn<string>(1963688412U)), Module.bo<string>(2326882239U), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+					DialogResult answer = ShowMessageBox(ConcatFourStrings(Module.bo<string>(1492723116U), GetNewLine(), GetNewLine(), Module.bn<string>(1963688412U)), Module.bo<string>(2326882239U), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
 					if (answer == DialogResult.No)
 					{
 						if (!Is64BitSystem())
 						{
-							LoadConfiguration(Module.bp<string>(666844653U));
+							LoadConfig(Module.bp<string>(666844653U));
 						}
 						else
 						{
-							LoadConfiguration(Module.br<string>(2439415959U));
+							LoadConfig(Module.br<string>(2439415959U));
 						}
 						SetControlEnabled(closeButton4, true);
-						LaunchProcess(ConcatStrings(GetStartupPath(), Module.bn<string>(2833109975U)), fileName2);
+						LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(2833109975U)), fileName2);
 						return;
 					}
 					if (answer != DialogResult.Yes)
@@ -231,17 +231,17 @@ public partial class DownloadForm : Form
 					CreateDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(2833109975U)));
 				}
 			}
-			if (!TryDownloadFile(downloadUrl2))
+			if (!TryFetchContent(downloadUrl2))
 			{
 				if (isBusy)
 				{
 					SetControlEnabled(closeButton4, true);
-					logText = JoinThree(logText, Module.bn<string>(246174129U), GetNewLine());
+					logText = ConcatThreeStrings(logText, Module.bn<string>(246174129U), GetNewLine());
 					ClickButton(DonateButton);
 				}
 				else
 				{
-					ShowMessageBoxFull(ConcatFour(Module.bn<string>(2489110383U), GetNewLine(), GetNewLine(), Module.br<string>(3021801945U)), Module.bo<string>(4080762198U), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, 0, Module.br<string>(1474512751U));
+					ShowMessageBoxFull(ConcatFourStrings(Module.bn<string>(2489110383U), GetNewLine(), GetNewLine(), Module.br<string>(3021801945U)), Module.bo<string>(4080762198U), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, 0, Module.br<string>(1474512751U));
 					SetControlEnabled(closeButton4, true);
 				}
 				return;
@@ -278,7 +278,7 @@ public partial class DownloadForm : Form
 			}
 			else
 			{
-				logText = JoinThree(logText, Module.bo<string>(3212136964U), GetNewLine());
+				logText = ConcatThreeStrings(logText, Module.bo<string>(3212136964U), GetNewLine());
 				ClickButton(DonateButton);
 			}
 			SetControlEnabled(closeButton4, true);

@@ -1,0 +1,974 @@
+/*
+ * Pieces of the series-4 tool sections that stand in no file, written from their siblings (the
+ * other sections' completions and HandlerCache's extraction workers), so that every section's
+ * click, download completion and extraction worker is wired: the extraction workers' completions
+ * that the sections' download completions name, the extraction workers that no HandlerCache file
+ * holds, and the download completions of seven sections whose own completion is lost. Each unpacks
+ * the archive that its section downloads into the folder that its section starts the tool from.
+ */
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Windows.Forms;
+using Ionic.Zip;
+
+public partial class DownloadForm : Form
+{
+	/// <summary>
+	/// Completion of the extraction worker that OnDownloadCompleted4 (DownloadForm.9.4.cs) starts (written from its siblings: the section's
+	/// tool is started, or in the "run all" mode the next section's button clicked).
+	/// </summary>
+	private void OnExtractCompleted(object sender, RunWorkerCompletedEventArgs e)
+	{
+		if (GetError(e) != null)
+		{
+			if (isBusy)
+			{
+				logText = ConcatThreeStrings(logText, GetExceptionMessage(GetError(e)), GetNewLine());
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+		}
+		else if (!isBusy)
+		{
+			LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(2003802171u)), fileName2);
+		}
+		SetControlEnabled(ForumButton, true);
+		if (isBusy)
+		{
+			ClickButton(closeButton4);
+		}
+	}
+
+	/// <summary>
+	/// Completion of the extraction worker that OnDownloadCompleted5 (DownloadForm.10.4.cs) starts (written from its siblings: the section's
+	/// tool is started, or in the "run all" mode the next section's button clicked).
+	/// </summary>
+	private void OnVerifyCompleted(object sender, RunWorkerCompletedEventArgs e)
+	{
+		if (GetError(e) != null)
+		{
+			if (isBusy)
+			{
+				logText = ConcatThreeStrings(logText, GetExceptionMessage(GetError(e)), GetNewLine());
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+		}
+		else if (!isBusy)
+		{
+			LaunchInstaller(ConcatStrings(GetStartupPath(), Module.br<string>(858862477U)), fileName2);
+		}
+		SetControlEnabled(closeButton4, true);
+		if (isBusy)
+		{
+			ClickButton(DonateButton);
+		}
+	}
+
+	/// <summary>
+	/// Completion of the extraction worker that OnDownloadCompleted9 (DownloadForm.17.4.cs) starts (written from its siblings: the section's
+	/// tool is started, or in the "run all" mode the next section's button clicked).
+	/// </summary>
+	private void OnLoadCompleted2(object sender, RunWorkerCompletedEventArgs e)
+	{
+		if (GetError(e) != null)
+		{
+			if (isBusy)
+			{
+				logText = ConcatThreeStrings(logText, GetExceptionMessage(GetError(e)), GetNewLine());
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+		}
+		else if (!isBusy)
+		{
+			LaunchInstaller(ConcatStrings(GetStartupPath(), Module.br<string>(61669310u)), fileName2);
+		}
+		SetControlEnabled(startButton8, true);
+		if (isBusy)
+		{
+			ClickButton(stopButton);
+		}
+	}
+
+	/// <summary>
+	/// Completion of the extraction worker that OnDownloadCompleted10 (DownloadForm.19.4.cs) starts (written from its siblings: the section's
+	/// tool is started, or in the "run all" mode the next section's button clicked).
+	/// </summary>
+	private void OnSaveCompleted(object sender, RunWorkerCompletedEventArgs e)
+	{
+		if (GetError(e) != null)
+		{
+			if (isBusy)
+			{
+				logText = ConcatThreeStrings(logText, GetExceptionMessage(GetError(e)), GetNewLine());
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+		}
+		else if (!isBusy)
+		{
+			LaunchInstaller(ConcatStrings(GetStartupPath(), Module.br<string>(3007005046u)), fileName2);
+		}
+		SetControlEnabled(stopButton, true);
+		if (isBusy)
+		{
+			ClickButton(LogOffButton);
+		}
+	}
+
+	/// <summary>
+	/// Completion of the extraction worker that OnDownloadCompleted11 (DownloadForm.20.4.cs) starts (written from its siblings: the section's
+	/// tool is started, or in the "run all" mode the next section's button clicked).
+	/// </summary>
+	private void OnCancelCompleted(object sender, RunWorkerCompletedEventArgs e)
+	{
+		if (GetError(e) != null)
+		{
+			if (isBusy)
+			{
+				logText = ConcatThreeStrings(logText, GetExceptionMessage(GetError(e)), GetNewLine());
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+		}
+		else if (!isBusy)
+		{
+			LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(78930812u)), fileName2);
+		}
+		SetControlEnabled(LogOffButton, true);
+		if (isBusy)
+		{
+			ClickButton(cancelButton11);
+		}
+	}
+
+	/// <summary>
+	/// Completion of the extraction worker that OnDownloadCompleted14 (DownloadForm.24.4.cs) starts (written from its siblings: the section's
+	/// tool is started, or in the "run all" mode the next section's button clicked).
+	/// </summary>
+	private void OnSaveCompleted2(object sender, RunWorkerCompletedEventArgs e)
+	{
+		if (GetError(e) != null)
+		{
+			if (isBusy)
+			{
+				logText = ConcatThreeStrings(logText, GetExceptionMessage(GetError(e)), GetNewLine());
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+		}
+		else if (!isBusy)
+		{
+			LaunchInstaller(ConcatStrings(GetStartupPath(), Module.br<string>(1484887390u)), fileName2);
+		}
+		SetControlEnabled(NotifyMuteButton, true);
+		if (isBusy)
+		{
+			ClickButton(cancelButton13);
+		}
+	}
+
+	/// <summary>
+	/// Completion of the extraction worker that OnDownloadCompleted17 (DownloadForm.26.4.cs) starts (written from its siblings: the section's
+	/// tool is started, or in the "run all" mode the next section's button clicked).
+	/// </summary>
+	private void OnExtractionCompleted2(object sender, RunWorkerCompletedEventArgs e)
+	{
+		if (GetError(e) != null)
+		{
+			if (isBusy)
+			{
+				logText = ConcatThreeStrings(logText, GetExceptionMessage(GetError(e)), GetNewLine());
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+		}
+		else if (!isBusy)
+		{
+			LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bp<string>(658684794u)), fileName2);
+		}
+		SetControlEnabled(closeButton3, true);
+		if (isBusy)
+		{
+			ClickButton(cancelButton6);
+		}
+	}
+
+	/// <summary>
+	/// Completion of the extraction worker that OnDownloadCompleted30 (DownloadForm.36.4.cs) starts (written from its siblings: the section's
+	/// tool is started, or in the "run all" mode the next section's button clicked).
+	/// </summary>
+	private void OnSecondTaskCompleted2(object sender, RunWorkerCompletedEventArgs e)
+	{
+		if (GetError(e) != null)
+		{
+			if (isBusy)
+			{
+				logText = ConcatThreeStrings(logText, GetExceptionMessage(GetError(e)), GetNewLine());
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+		}
+		else if (!isBusy)
+		{
+			LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(1459595284U)), fileName2);
+		}
+	}
+
+	/// <summary>
+	/// Completion of the extraction worker that OnDownloadCompleted33 (DownloadForm.38.4.cs) starts (written from its siblings: the section's
+	/// tool is started, or in the "run all" mode the next section's button clicked).
+	/// </summary>
+	private void HandleExtractCompleted2(object sender, RunWorkerCompletedEventArgs e)
+	{
+		if (GetError(e) != null)
+		{
+			if (isBusy)
+			{
+				logText = ConcatThreeStrings(logText, GetExceptionMessage(GetError(e)), GetNewLine());
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+		}
+		else if (!isBusy)
+		{
+			LaunchInstaller(Application.StartupPath + Module.bp<string>(1332835800u), fileName2);
+		}
+	}
+
+	/// <summary>
+	/// Completion of the extraction worker that OnDownloadCompleted43 (DownloadForm.43.4.cs) starts (written from its siblings: the section's
+	/// tool is started, or in the "run all" mode the next section's button clicked).
+	/// </summary>
+	private void OnExtractCompleted2(object sender, RunWorkerCompletedEventArgs e)
+	{
+		if (GetError(e) != null)
+		{
+			if (isBusy)
+			{
+				logText = ConcatThreeStrings(logText, GetExceptionMessage(GetError(e)), GetNewLine());
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+		}
+		else if (!isBusy)
+		{
+			LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bp<string>(3970066310u)), fileName2);
+		}
+		SetControlEnabled(NotifyDismissButton, true);
+	}
+
+	/// <summary>
+	/// Completion of the extraction worker that OnDownloadCompleted44 (DownloadForm.44.4.cs) starts (written from its siblings: the section's
+	/// tool is started, or in the "run all" mode the next section's button clicked).
+	/// </summary>
+	private void OnVerifyCompleted3(object sender, RunWorkerCompletedEventArgs e)
+	{
+		if (GetError(e) != null)
+		{
+			if (isBusy)
+			{
+				logText = ConcatThreeStrings(logText, GetExceptionMessage(GetError(e)), GetNewLine());
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+		}
+		else if (!isBusy)
+		{
+			LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(1047244309u)), fileName2);
+		}
+		SetControlEnabled(cancelButton10, true);
+		if (isBusy)
+		{
+			ClickButton(browseButton);
+		}
+	}
+
+	/// <summary>
+	/// Completion of the extraction worker that OnDownloadCompleted52 (DownloadForm.50.4.cs) starts (written from its siblings: the section's
+	/// tool is started, or in the "run all" mode the next section's button clicked).
+	/// </summary>
+	private void OnWorkerCompleted2(object sender, RunWorkerCompletedEventArgs e)
+	{
+		if (GetError(e) != null)
+		{
+			if (isBusy)
+			{
+				logText = ConcatThreeStrings(logText, GetExceptionMessage(GetError(e)), GetNewLine());
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Unpacks the archive that OnDownloadCompleted17 (DownloadForm.26.4.cs) downloaded into the section's tool folder (written from the
+	/// extraction workers of HandlerCache).
+	/// </summary>
+	internal void ExtractArchive(object sender, DoWorkEventArgs e)
+	{
+		ZipFile zip = OpenZipFile(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(983508382u), archiveName));
+		try
+		{
+			IEnumerator<ZipEntry> entries = GetZipEntries(zip);
+			try
+			{
+				while (MoveNextEntry(entries))
+				{
+					ExtractEntry(entries.Current, ConcatStrings(GetStartupPath(), Module.bp<string>(658684794u)));
+				}
+			}
+			finally
+			{
+				DisposeResource(entries);
+			}
+		}
+		finally
+		{
+			DisposeResource(zip);
+		}
+	}
+
+	/// <summary>
+	/// Unpacks the archive that OnDownloadCompleted5 (DownloadForm.10.4.cs) downloaded into the section's tool folder (written from the
+	/// extraction workers of HandlerCache).
+	/// </summary>
+	internal void RunExtraction(object sender, DoWorkEventArgs e)
+	{
+		ZipFile zip = OpenZipFile(ConcatStrings(GetStartupPath(), Module.bo<string>(1823060867u)));
+		try
+		{
+			IEnumerator<ZipEntry> entries = GetZipEntries(zip);
+			try
+			{
+				while (MoveNextEntry(entries))
+				{
+					ExtractEntry(entries.Current, ConcatStrings(GetStartupPath(), Module.br<string>(858862477U)));
+				}
+			}
+			finally
+			{
+				DisposeResource(entries);
+			}
+		}
+		finally
+		{
+			DisposeResource(zip);
+		}
+	}
+
+	/// <summary>
+	/// Unpacks the archive that OnDownloadCompleted43 (DownloadForm.43.4.cs) downloaded into the section's tool folder (written from the
+	/// extraction workers of HandlerCache).
+	/// </summary>
+	internal void ExtractAllWork(object sender, DoWorkEventArgs e)
+	{
+		ZipFile zip = OpenZipFile(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(2819021288u), archiveName));
+		try
+		{
+			IEnumerator<ZipEntry> entries = GetZipEntries(zip);
+			try
+			{
+				while (MoveNextEntry(entries))
+				{
+					ExtractEntry(entries.Current, ConcatStrings(GetStartupPath(), Module.bp<string>(3970066310u)));
+				}
+			}
+			finally
+			{
+				DisposeResource(entries);
+			}
+		}
+		finally
+		{
+			DisposeResource(zip);
+		}
+	}
+
+	/// <summary>
+	/// Unpacks the archive that OnDownloadCompleted44 (DownloadForm.44.4.cs) downloaded into the section's tool folder (written from the
+	/// extraction workers of HandlerCache).
+	/// </summary>
+	internal void ExtractSelectedWork(object sender, DoWorkEventArgs e)
+	{
+		ZipFile zip = OpenZipFile(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(1228032724u), archiveName));
+		try
+		{
+			IEnumerator<ZipEntry> entries = GetZipEntries(zip);
+			try
+			{
+				while (MoveNextEntry(entries))
+				{
+					ExtractEntry(entries.Current, ConcatStrings(GetStartupPath(), Module.bn<string>(1047244309u)));
+				}
+			}
+			finally
+			{
+				DisposeResource(entries);
+			}
+		}
+		finally
+		{
+			DisposeResource(zip);
+		}
+	}
+
+	/// <summary>
+	/// Completion of the download that OnUpdateButtonClick2 starts (its own completion stands in no file; written
+	/// from its siblings): a cancelled, failed or short download is deleted, otherwise the archive
+	/// is unpacked on a worker.
+	/// </summary>
+	private void HandleDownloadCompleted(object sender, AsyncCompletedEventArgs e)
+	{
+		ResetStopwatch(downloadTimer);
+		webClient = null;
+		if (IsCancelled(e) || GetError(e) != null || GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bo<string>(174939436u)))) != totalBytes)
+		{
+			if (FileExists(ConcatStrings(GetStartupPath(), Module.bo<string>(174939436u))))
+			{
+				DeleteFile(ConcatStrings(GetStartupPath(), Module.bo<string>(174939436u)));
+			}
+			if (GetError(e) != null && !isBusy)
+			{
+				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+			SetControlEnabled(PortScanButton, true);
+			if (isBusy)
+			{
+				ClickButton(startButton8);
+			}
+			return;
+		}
+		BackgroundWorker worker = CreateBackgroundWorker();
+		AddDoWorkHandler(worker, new DoWorkEventHandler(UnpackSection15));
+		AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnSection15Unpacked));
+		RunWorkerAsync(worker);
+	}
+
+	/// <summary>
+	/// Unpacks the archive that OnUpdateButtonClick2 downloaded into the section's tool folder (written from the
+	/// extraction workers of HandlerCache).
+	/// </summary>
+	internal void UnpackSection15(object sender, DoWorkEventArgs e)
+	{
+		ZipFile zip = OpenZipFile(ConcatStrings(GetStartupPath(), Module.bo<string>(174939436u)));
+		try
+		{
+			IEnumerator<ZipEntry> entries = GetZipEntries(zip);
+			try
+			{
+				while (MoveNextEntry(entries))
+				{
+					ExtractEntry(entries.Current, ConcatStrings(GetStartupPath(), Module.bn<string>(967167416u)));
+				}
+			}
+			finally
+			{
+				DisposeResource(entries);
+			}
+		}
+		finally
+		{
+			DisposeResource(zip);
+		}
+	}
+
+	/// <summary>
+	/// Completion of the extraction worker that HandleDownloadCompleted starts (written from its siblings: the section's
+	/// tool is started, or in the "run all" mode the next section's button clicked).
+	/// </summary>
+	private void OnSection15Unpacked(object sender, RunWorkerCompletedEventArgs e)
+	{
+		if (GetError(e) != null)
+		{
+			if (isBusy)
+			{
+				logText = ConcatThreeStrings(logText, GetExceptionMessage(GetError(e)), GetNewLine());
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+		}
+		else if (!isBusy)
+		{
+			LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(967167416u)), fileName2);
+		}
+		SetControlEnabled(PortScanButton, true);
+		if (isBusy)
+		{
+			ClickButton(startButton8);
+		}
+	}
+
+	/// <summary>
+	/// Completion of the download that HandleStartClick3 starts (its own completion stands in no file; written
+	/// from its siblings): a cancelled, failed or short download is deleted, otherwise the archive
+	/// is unpacked on a worker.
+	/// </summary>
+	private void HandleWorkerCompleted(object sender, AsyncCompletedEventArgs e)
+	{
+		ResetStopwatch(downloadTimer);
+		webClient = null;
+		if (IsCancelled(e) || GetError(e) != null || GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.br<string>(3998326875u)))) != totalBytes)
+		{
+			if (FileExists(ConcatStrings(GetStartupPath(), Module.br<string>(3998326875u))))
+			{
+				DeleteFile(ConcatStrings(GetStartupPath(), Module.br<string>(3998326875u)));
+			}
+			if (GetError(e) != null && !isBusy)
+			{
+				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+			SetControlEnabled(cancelButton11, true);
+			if (isBusy)
+			{
+				ClickButton(cancelButton3);
+			}
+			return;
+		}
+		BackgroundWorker worker = CreateBackgroundWorker();
+		AddDoWorkHandler(worker, new DoWorkEventHandler(UnpackSection21));
+		AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnSection21Unpacked));
+		RunWorkerAsync(worker);
+	}
+
+	/// <summary>
+	/// Unpacks the archive that HandleStartClick3 downloaded into the section's tool folder (written from the
+	/// extraction workers of HandlerCache).
+	/// </summary>
+	internal void UnpackSection21(object sender, DoWorkEventArgs e)
+	{
+		ZipFile zip = OpenZipFile(ConcatStrings(GetStartupPath(), Module.br<string>(3998326875u)));
+		try
+		{
+			IEnumerator<ZipEntry> entries = GetZipEntries(zip);
+			try
+			{
+				while (MoveNextEntry(entries))
+				{
+					ExtractEntry(entries.Current, ConcatStrings(GetStartupPath(), Module.bo<string>(3762910081u)));
+				}
+			}
+			finally
+			{
+				DisposeResource(entries);
+			}
+		}
+		finally
+		{
+			DisposeResource(zip);
+		}
+	}
+
+	/// <summary>
+	/// Completion of the extraction worker that HandleWorkerCompleted starts (written from its siblings: the section's
+	/// tool is started, or in the "run all" mode the next section's button clicked).
+	/// </summary>
+	private void OnSection21Unpacked(object sender, RunWorkerCompletedEventArgs e)
+	{
+		if (GetError(e) != null)
+		{
+			if (isBusy)
+			{
+				logText = ConcatThreeStrings(logText, GetExceptionMessage(GetError(e)), GetNewLine());
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+		}
+		else if (!isBusy)
+		{
+			LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bo<string>(3762910081u)), fileName2);
+		}
+		SetControlEnabled(cancelButton11, true);
+		if (isBusy)
+		{
+			ClickButton(cancelButton3);
+		}
+	}
+
+	/// <summary>
+	/// Completion of the download that OnStartClick starts (its own completion stands in no file; written
+	/// from its siblings): a cancelled, failed or short download is deleted, otherwise the archive
+	/// is unpacked on a worker.
+	/// </summary>
+	private void HandleWorkerCompleted2(object sender, AsyncCompletedEventArgs e)
+	{
+		ResetStopwatch(downloadTimer);
+		webClient = null;
+		if (IsCancelled(e) || GetError(e) != null || GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.br<string>(777395484u)))) != totalBytes)
+		{
+			if (FileExists(ConcatStrings(GetStartupPath(), Module.br<string>(777395484u))))
+			{
+				DeleteFile(ConcatStrings(GetStartupPath(), Module.br<string>(777395484u)));
+			}
+			if (GetError(e) != null && !isBusy)
+			{
+				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+			SetControlEnabled(CameraSnapshotButton, true);
+			if (isBusy)
+			{
+				ClickButton(retryButton);
+			}
+			return;
+		}
+		BackgroundWorker worker = CreateBackgroundWorker();
+		AddDoWorkHandler(worker, new DoWorkEventHandler(UnpackSection22));
+		AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnSection22Unpacked));
+		RunWorkerAsync(worker);
+	}
+
+	/// <summary>
+	/// Unpacks the archive that OnStartClick downloaded into the section's tool folder (written from the
+	/// extraction workers of HandlerCache).
+	/// </summary>
+	internal void UnpackSection22(object sender, DoWorkEventArgs e)
+	{
+		ZipFile zip = OpenZipFile(ConcatStrings(GetStartupPath(), Module.br<string>(777395484u)));
+		try
+		{
+			IEnumerator<ZipEntry> entries = GetZipEntries(zip);
+			try
+			{
+				while (MoveNextEntry(entries))
+				{
+					ExtractEntry(entries.Current, ConcatStrings(GetStartupPath(), Module.br<string>(1484887390u)));
+				}
+			}
+			finally
+			{
+				DisposeResource(entries);
+			}
+		}
+		finally
+		{
+			DisposeResource(zip);
+		}
+	}
+
+	/// <summary>
+	/// Completion of the extraction worker that HandleWorkerCompleted2 starts (written from its siblings: the section's
+	/// tool is started, or in the "run all" mode the next section's button clicked).
+	/// </summary>
+	private void OnSection22Unpacked(object sender, RunWorkerCompletedEventArgs e)
+	{
+		if (GetError(e) != null)
+		{
+			if (isBusy)
+			{
+				logText = ConcatThreeStrings(logText, GetExceptionMessage(GetError(e)), GetNewLine());
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+		}
+		else if (!isBusy)
+		{
+			LaunchInstaller(ConcatStrings(GetStartupPath(), Module.br<string>(1484887390u)), fileName2);
+		}
+		SetControlEnabled(CameraSnapshotButton, true);
+		if (isBusy)
+		{
+			ClickButton(retryButton);
+		}
+	}
+
+	/// <summary>
+	/// Completion of the download that OnStartClicked3 starts (its own completion stands in no file; written
+	/// from its siblings): a cancelled, failed or short download is deleted, otherwise the archive
+	/// is unpacked on a worker.
+	/// </summary>
+	private void OnDownloadCompleted31(object sender, AsyncCompletedEventArgs e)
+	{
+		ResetStopwatch(downloadTimer);
+		webClient = null;
+		if (IsCancelled(e) || GetError(e) != null || GetFileLength(CreateFileInfo(Application.StartupPath + Module.bo<string>(1930026524u))) != totalBytes)
+		{
+			if (FileExists(Application.StartupPath + Module.bo<string>(1930026524u)))
+			{
+				DeleteFile(Application.StartupPath + Module.bo<string>(1930026524u));
+			}
+			if (GetError(e) != null && !isBusy)
+			{
+				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+			return;
+		}
+		BackgroundWorker worker = CreateBackgroundWorker();
+		AddDoWorkHandler(worker, new DoWorkEventHandler(UnpackSection36));
+		AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnSection36Unpacked));
+		RunWorkerAsync(worker);
+	}
+
+	/// <summary>
+	/// Unpacks the archive that OnStartClicked3 downloaded into the section's tool folder (written from the
+	/// extraction workers of HandlerCache).
+	/// </summary>
+	internal void UnpackSection36(object sender, DoWorkEventArgs e)
+	{
+		ZipFile zip = OpenZipFile(Application.StartupPath + Module.bo<string>(1930026524u));
+		try
+		{
+			IEnumerator<ZipEntry> entries = GetZipEntries(zip);
+			try
+			{
+				while (MoveNextEntry(entries))
+				{
+					ExtractEntry(entries.Current, Application.StartupPath + Module.bp<string>(1332835800u));
+				}
+			}
+			finally
+			{
+				DisposeResource(entries);
+			}
+		}
+		finally
+		{
+			DisposeResource(zip);
+		}
+	}
+
+	/// <summary>
+	/// Completion of the extraction worker that OnDownloadCompleted31 starts (written from its siblings: the section's
+	/// tool is started, or in the "run all" mode the next section's button clicked).
+	/// </summary>
+	private void OnSection36Unpacked(object sender, RunWorkerCompletedEventArgs e)
+	{
+		if (GetError(e) != null)
+		{
+			if (isBusy)
+			{
+				logText = ConcatThreeStrings(logText, GetExceptionMessage(GetError(e)), GetNewLine());
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+		}
+		else if (!isBusy)
+		{
+			LaunchInstaller(Application.StartupPath + Module.bp<string>(1332835800u), fileName2);
+		}
+	}
+
+	/// <summary>
+	/// Completion of the download that OnDownloadClick2 starts (its own completion stands in no file; written
+	/// from its siblings that download a program to run): a cancelled, failed or short download is
+	/// deleted, otherwise the program is started, or in the "run all" mode the next button clicked.
+	/// </summary>
+	private void OnDownloadCompleted35(object sender, AsyncCompletedEventArgs e)
+	{
+		ResetStopwatch(downloadTimer);
+		webClient = null;
+		if (IsCancelled(e) || GetError(e) != null || GetFileLength(CreateFileInfo(GetStartupPath() + Module.bp<string>(2521470224u) + fileName2)) != totalBytes)
+		{
+			if (FileExists(GetStartupPath() + Module.bp<string>(2521470224u) + fileName2))
+			{
+				DeleteFile(GetStartupPath() + Module.bp<string>(2521470224u) + fileName2);
+			}
+			if (GetError(e) != null && !isBusy)
+			{
+				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+		}
+		else if (!isBusy)
+		{
+			LaunchInstaller(GetStartupPath() + Module.bp<string>(2521470224u), fileName2);
+		}
+	}
+
+	/// <summary>
+	/// Completion of the download that HandleStartClick6 starts (its own completion stands in no file; written
+	/// from its siblings that download a program to run): a cancelled, failed or short download is
+	/// deleted, otherwise the program is started, or in the "run all" mode the next button clicked.
+	/// </summary>
+	private void HandleDownloadCompleted5(object sender, AsyncCompletedEventArgs e)
+	{
+		ResetStopwatch(downloadTimer);
+		webClient = null;
+		if (IsCancelled(e) || GetError(e) != null || GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(1412482369u), fileName2))) != totalBytes)
+		{
+			if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(1412482369u), fileName2)))
+			{
+				DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(1412482369u), fileName2));
+			}
+			if (GetError(e) != null && !isBusy)
+			{
+				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+		}
+		else if (!isBusy)
+		{
+			LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(1412482369u)), fileName2);
+		}
+		SetControlEnabled(cancelButton12, true);
+		if (isBusy)
+		{
+			ClickButton(cancelButton8);
+		}
+	}
+
+	/// <summary>
+	/// Completion of the download that OnUpdateButtonClick3 starts (its own completion stands in no file; written
+	/// from its siblings that download a program to run): a cancelled, failed or short download is
+	/// deleted, otherwise the program is started, or in the "run all" mode the next button clicked.
+	/// </summary>
+	private void OnDownloadCompleted48(object sender, AsyncCompletedEventArgs e)
+	{
+		ResetStopwatch(downloadTimer);
+		webClient = null;
+		if (IsCancelled(e) || GetError(e) != null || GetFileLength(CreateFileInfo(Application.StartupPath + Module.bn<string>(340490334u) + fileName2)) != totalBytes)
+		{
+			if (FileExists(Application.StartupPath + Module.bn<string>(340490334u) + fileName2))
+			{
+				DeleteFile(Application.StartupPath + Module.bn<string>(340490334u) + fileName2);
+			}
+			if (GetError(e) != null && !isBusy)
+			{
+				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+		}
+		else if (!isBusy)
+		{
+			LaunchInstaller(Application.StartupPath + Module.bn<string>(340490334u), fileName2);
+		}
+	}
+
+	/// <summary>
+	/// The 64-bit download routine that VerifyAndDownload (DownloadForm.14.4.cs) calls stands in no
+	/// file; its section's download routine DownloadFile is the one that stands.
+	/// </summary>
+	private void StartDownload()
+	{
+		DownloadFile();
+	}
+
+	private sealed partial class HandlerCache
+	{
+		internal static readonly HandlerCache Instance = new HandlerCache();
+
+		internal static DoWorkEventHandler CachedDoWorkHandler03;
+
+		internal static DoWorkEventHandler CachedDoWorkHandler06;
+
+		internal static DoWorkEventHandler CachedDoWorkHandler08;
+
+		internal static DoWorkEventHandler CachedDoWorkHandler09;
+
+		internal static DoWorkEventHandler CachedDoWorkHandler20;
+
+		/// <summary>
+		/// Unpacks the archive that OnDownloadCompleted3 (DownloadForm.8.4.cs) downloaded into the section's tool folder (written from the
+		/// extraction workers of HandlerCache).
+		/// </summary>
+		internal void ExtractArchive(object sender, DoWorkEventArgs e)
+		{
+			ZipFile zip = OpenZipFile(ConcatStrings(GetStartupPath(), Module.bn<string>(3631726603u)));
+			try
+			{
+				IEnumerator<ZipEntry> entries = GetZipEntries(zip);
+				try
+				{
+					while (MoveNextEntry(entries))
+					{
+						ExtractEntry(entries.Current, ConcatStrings(GetStartupPath(), Module.bo<string>(59686065u)));
+					}
+				}
+				finally
+				{
+					DisposeResource(entries);
+				}
+			}
+			finally
+			{
+				DisposeResource(zip);
+			}
+		}
+
+		/// <summary>
+		/// Unpacks the archive that OnDownloadCompleted4 (DownloadForm.9.4.cs) downloaded into the section's tool folder (written from the
+		/// extraction workers of HandlerCache).
+		/// </summary>
+		internal void ExtractArchiveOnCondition(object sender, DoWorkEventArgs e)
+		{
+			ZipFile zip = OpenZipFile(ConcatStrings(GetStartupPath(), Module.bp<string>(3149823228U)));
+			try
+			{
+				IEnumerator<ZipEntry> entries = GetZipEntries(zip);
+				try
+				{
+					while (MoveNextEntry(entries))
+					{
+						ExtractEntry(entries.Current, ConcatStrings(GetStartupPath(), Module.bn<string>(2003802171u)));
+					}
+				}
+				finally
+				{
+					DisposeResource(entries);
+				}
+			}
+			finally
+			{
+				DisposeResource(zip);
+			}
+		}
+
+		/// <summary>
+		/// Unpacks the archive that OnCheckCompleted (DownloadForm.12.4.cs) downloaded into the section's tool folder (written from the
+		/// extraction workers of HandlerCache).
+		/// </summary>
+		internal void RunArchiveJob(object sender, DoWorkEventArgs e)
+		{
+			ZipFile zip = OpenZipFile(ConcatStrings(GetStartupPath(), Module.br<string>(409675161u)));
+			try
+			{
+				IEnumerator<ZipEntry> entries = GetZipEntries(zip);
+				try
+				{
+					while (MoveNextEntry(entries))
+					{
+						ExtractEntry(entries.Current, ConcatStrings(GetStartupPath(), Module.bn<string>(1539672177u)));
+					}
+				}
+				finally
+				{
+					DisposeResource(entries);
+				}
+			}
+			finally
+			{
+				DisposeResource(zip);
+			}
+		}
+	}
+}
