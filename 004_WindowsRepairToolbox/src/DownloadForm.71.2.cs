@@ -50,13 +50,13 @@ public partial class DownloadForm : System.Windows.Forms.Form
             catch (System.Exception)
             {
             }
-            // The log is saved only when selectedPath is not empty and the file is not locked by
+            // The log is saved only when importPath is not empty and the file is not locked by
             // another handle. Writing into a locked file would throw or leave a partial file.
-            if (StringNotEquals(selectedPath, "") && !IsFileLocked(CreateFileInfo(selectedPath)))
+            if (StringNotEquals(importPath, "") && !IsFileLocked(CreateFileInfo(importPath)))
             {
                 try
                 {
-                    SaveRichTextFile(logBox, selectedPath, System.Windows.Forms.RichTextBoxStreamType.RichText);
+                    SaveRichTextFile(logBox, importPath, System.Windows.Forms.RichTextBoxStreamType.RichText);
                 }
                 catch (System.Exception ex)
                 {

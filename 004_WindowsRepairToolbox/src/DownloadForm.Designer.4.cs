@@ -940,8 +940,6 @@ public partial class DownloadForm : Form
 		// 
 		// CameraFlowPanel
 		// 
-		this.CameraFlowPanel.Controls.Add(this.CameraTabPage);
-		this.CameraTabPage.Name = "CameraTabPage";
 		this.CameraFlowPanel.Controls.Add(this.CameraPictureBox);
 		this.CameraPictureBox.Name = "CameraPictureBox";
 		this.CameraPictureBox.Size = new System.Drawing.Size(64, 64);

@@ -600,12 +600,6 @@ public partial class DownloadForm : Form
 		return first + second;
 	}
 
-	// from DownloadForm.61.cs
-	static internal string CombinePaths(string first, string second)
-	{
-		return Path.Combine(first, second);
-	}
-
 	// from DownloadForm.52.5.cs
 	internal static void SetEntryPassword(ZipEntry entry, string password)
 	{
@@ -653,6 +647,14 @@ public partial class DownloadForm : Form
 	internal static void ExitApplication()
 	{
 		Application.Exit();
+	}
+
+	// from DownloadForm.59.5.cs
+	internal static string CombinePaths(string first, string second)
+	{
+		// This inserts no separator, unlike Path.Combine. For example, "C:\Tools" + "\x.txt" gives
+		// "C:\Tools\x.txt", but "C:\Tools" + "x.txt" gives "C:\Toolsx.txt".
+		return first + second;
 	}
 
 }

@@ -169,7 +169,9 @@ namespace Toolbox.Tests
                     () => Shown<CountdownForm>() != null,
                     () =>
                     {
-                        if (Shown<DownloadForm>() == null)
+                        // The main window's load shows message boxes, whose loops this step runs in:
+                        // the step ends once the load is over and the loading window has hidden.
+                        if (Shown<DownloadForm>() == null || Shown<ProgressForm>() != null)
                         {
                             return false;
                         }
@@ -199,7 +201,7 @@ namespace Toolbox.Tests
                         Click(countdown, "secondaryButton");
                         return true;
                     },
-                    () => Shown<DownloadForm>() != null && CountdownForm.IsCountdownActive);
+                    () => Shown<DownloadForm>() != null && Shown<ProgressForm>() == null && CountdownForm.IsCountdownActive);
             }
         }
 

@@ -70,15 +70,18 @@ namespace Toolbox.Tests
                 {
                     foreach (Form form in OpenForms)
                     {
-                        if (!form.Visible || seen.Contains(form))
+                        if (!form.Visible || form.InvokeRequired || seen.Contains(form))
                         {
                             continue;
                         }
                         if (form.GetType().Name == "MessageBoxForm")
                         {
-                            seen.Add(form);
                             string text = (string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-                            Messages.Add(text);
+                            lock (seen)
+                            {
+                                seen.Add(form);
+                                Messages.Add(text);
+                            }
                             form.DialogResult = answer(text);
                         }
                         else if (form.Modal && modal != null)
@@ -89,6 +92,41 @@ namespace Toolbox.Tests
                     }
                 };
                 timer.Start();
+                // A message box that a worker thread shows runs its own loop on that thread; the
+                // timer above cannot reach it while the window's thread waits for the worker.
+                otherThreads = new System.Threading.Timer(state => AnswerOtherThreads(answer), null, 100, 100);
+            }
+
+            private readonly System.Threading.Timer otherThreads;
+
+            private void AnswerOtherThreads(Func<string, DialogResult> answer)
+            {
+                try
+                {
+                    foreach (Form form in OpenForms)
+                    {
+                        if (form.GetType().Name == "MessageBoxForm" && form.InvokeRequired && form.IsHandleCreated)
+                        {
+                            form.BeginInvoke((Action)(() =>
+                            {
+                                string text = (string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                                lock (seen)
+                                {
+                                    if (!form.Visible || !seen.Add(form))
+                                    {
+                                        return;
+                                    }
+                                    Messages.Add(text);
+                                }
+                                form.DialogResult = answer(text);
+                            }));
+                        }
+                    }
+                }
+                catch (Exception)
+                {
+                    // The list of windows changed while it was read: the next tick tries again.
+                }
             }
 
             public Dialogs(DialogResult answer) : this(text => answer)
@@ -97,6 +135,7 @@ namespace Toolbox.Tests
 
             public void Dispose()
             {
+                otherThreads.Dispose();
                 timer.Stop();
                 timer.Dispose();
             }
