@@ -2,13 +2,13 @@
  * The images that the main window takes from its resources (Resources.WarningIcon, cow,
  * SuccessIcon, CancelIcon): no file held the class or the images. Written from its callers in the
  * style of the program's other resource classes; the images are blank placeholders
- * (Resources/Resources.resx).
+ * (Resources/Resources.resx). The toolbox window's texts stand in the same class (Resources.Toolbox.cs).
  */
 using System.ComponentModel;
 using System.Drawing;
 using System.Globalization;
 
-internal class Resources
+internal partial class Resources
 {
 	private static System.Resources.ResourceManager resourceMan;
 	private static CultureInfo resourceCulture;

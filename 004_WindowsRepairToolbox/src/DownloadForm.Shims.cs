@@ -1,7 +1,8 @@
 /*
- * The one-line wrappers that the built DownloadForm calls and that neither DownloadForm.3.Designer.cs
- * nor DownloadForm.6.Designer.cs holds, one copy each, taken as they stand from the shim files
- * (each marked with the file it comes from). Those files stay out of the build.
+ * The one-line wrappers that the built DownloadForm calls and that DownloadForm.3.Designer.cs does
+ * not hold, one copy each, taken as they stand from the shim files and the other files that hold
+ * them (each marked with the file it comes from; those files stay out of the build), and three
+ * written from their callers.
  */
 using System;
 using System.Collections;

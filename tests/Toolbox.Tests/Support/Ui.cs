@@ -70,16 +70,24 @@ namespace Toolbox.Tests
                 {
                     foreach (Form form in OpenForms)
                     {
-                        if (!form.Visible || form.InvokeRequired || seen.Contains(form))
+                        if (!form.Visible || seen.Contains(form))
                         {
                             continue;
                         }
                         if (form.GetType().Name == "MessageBoxForm")
                         {
+                            if (form.InvokeRequired)
+                            {
+                                // Answered on its own thread (AnswerOtherThreads).
+                                continue;
+                            }
                             string text = (string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
                             lock (seen)
                             {
-                                seen.Add(form);
+                                if (!seen.Add(form))
+                                {
+                                    continue;
+                                }
                                 Messages.Add(text);
                             }
                             form.DialogResult = answer(text);
@@ -105,7 +113,7 @@ namespace Toolbox.Tests
                 {
                     foreach (Form form in OpenForms)
                     {
-                        if (form.GetType().Name == "MessageBoxForm" && form.InvokeRequired && form.IsHandleCreated)
+                        if (form.GetType().Name == "MessageBoxForm" && form.IsHandleCreated)
                         {
                             form.BeginInvoke((Action)(() =>
                             {
