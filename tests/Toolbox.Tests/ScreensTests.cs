@@ -65,8 +65,8 @@ namespace Toolbox.Tests
 
         /// <summary>
         /// Answers the folder and file dialogs (Mono's CommonDialog window) as given, and message
-        /// boxes with OK. Answered OK, a folder dialog chooses the path given; a file dialog opens
-        /// it (else the file name it was given), through its Open button.
+        /// boxes with OK. Answered OK, a folder dialog chooses the path given, a file dialog the
+        /// file given (else the name it was given).
         /// </summary>
         private static Ui.Dialogs CommonDialogs(DialogResult answer, string path = null) =>
             new Ui.Dialogs(text => DialogResult.OK, modal =>
@@ -78,10 +78,9 @@ namespace Toolbox.Tests
                 var dialog = Ui.Field<CommonDialog>(modal, "owner");
                 if (answer == DialogResult.OK && dialog is FileDialog file)
                 {
-                    Func<string, object> field = name => typeof(FileDialog).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(file);
-                    ((ComboBox)field("fileNameComboBox")).Text = path ?? file.FileName;
-                    ((Button)field("openSaveButton")).PerformClick();
-                    return;
+                    file.FileName = path ?? file.FileName;
+                    // Closed as its Open button closes it: without the close handler that answers Cancel.
+                    typeof(FileDialog).GetField("disable_form_closed_event", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(file, true);
                 }
                 if (answer == DialogResult.OK && dialog is FolderBrowserDialog folder && path != null)
                 {
@@ -206,27 +205,54 @@ namespace Toolbox.Tests
             Assert.Equal("disable", Saved());
         }
     
-        // Portable-tools browser (DownloadForm.28.4 opens it as ProgressDialog: new, CenterParent,
-        // modal): typing selects the first tool that starts with the text; the Run button, Enter
-        // in the search box and a double-click in the list each write the tool's script beside the
-        // program and start the launcher there.
+        // Portable-tools browser (the main window's installButton, DownloadForm.28.4 OnInstallClick2,
+        // opens it once the browser's folder holds its file and no newer one can be fetched):
+        // typing selects the first tool that starts with the text; the Run button, Enter in the
+        // search box and a double-click in the list each write the tool's script beside the program
+        // and start the launcher there.
         [Fact]
         public void ToolsBrowserFindsAToolAndStartsItThroughTheLauncher()
         {
             string log = Path.Combine(Folder(Path.Combine(Path.GetTempPath(), "screens-launcher")), "log.txt");
             string script = Path.Combine(Repo.ProgramDir, "screens-launch.txt");
             made.Add(script);
+            string tools = Folder("screens-tools");
+            File.WriteAllText(Path.Combine(tools, "browser.exe"), "");
+            string settings = Path.Combine(Repo.ProgramDir, "screens-settings.xml");
+            string catalogue = Path.Combine(Repo.ProgramDir, "screens-catalogue.xml");
+            made.Add(settings);
+            made.Add(catalogue);
+            File.WriteAllText(settings, "<settings />");
+            File.WriteAllText(catalogue, "<tools><tool name=\"browser\" url=\"http://127.0.0.1:9/browser.exe\" file=\"/browser.exe\" /></tools>");
             Environment.SetEnvironmentVariable("STUBS_LOG", log);
             Repo.WriteStrings(new Dictionary<uint, string>
             {
+                // What OnInstallClick2 reads: the settings file, the tool catalogue and its entry
+                // for the browser, the browser's folder and file.
+                [461945573u] = "/screens-settings.xml", [1056635232u] = "setting", [458957236u] = "name", [45277806u] = "value",
+                [736170991u] = "/screens-catalogue.xml", [3755959675u] = "tool", [1630606498u] = "name", [2795160567u] = "url", [1911253594u] = "file",
+                [469049217u] = "browser", [434686039u] = "/screens-tools", [3938573207u] = "/screens-tools", [1077935485u] = "/screens-tools",
                 [1678841306u] = "Autoruns", [1163569540u] = "HWiNFO", [4060617217u] = "HWMonitor",
                 [3976422694u] = "/screens-tools", [3262732081u] = "/screens-launch.txt",
                 [876767619u] = "cd ", [2393487329u] = "start ", [920636191u] = " /run",
                 [831109085u] = ToStub("launcher"),
             });
+            var main = new DownloadForm();
+            using (new Ui.Dialogs(DialogResult.OK))
+            {
+                // As the loading window opens it; what its load shows on this machine is answered.
+                main.Show();
+                Assert.True(Ui.PumpUntil(() => main.Visible));
+                Ui.Pump(1000);
+            }
+
             var selected = new List<object>();
             using (var dialogs = new Ui.Dialogs(text => DialogResult.OK, modal =>
             {
+                if (!(modal is MainForm4))
+                {
+                    return;
+                }
                 var search = Ui.Field<TextBox>(modal, "searchTextBox");
                 var list = Ui.Field<ListBox>(modal, "toolListBox");
                 search.Text = "hwm";
@@ -239,9 +265,7 @@ namespace Toolbox.Tests
                 modal.BeginInvoke((Action)modal.Close);
             }))
             {
-                var form = new MainForm4();
-                form.StartPosition = FormStartPosition.CenterParent;
-                form.ShowDialog();
+                Ui.Field<Button>(main, "installButton").PerformClick();
                 Assert.Empty(dialogs.Messages);
             }
             Assert.Equal(new object[] { "HWMonitor", "Autoruns" }, selected);
