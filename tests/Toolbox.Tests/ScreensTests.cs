@@ -150,7 +150,7 @@ namespace Toolbox.Tests
             Assert.Equal(new[] { "settings.xml", "sub/log.txt", "tool.ini" }, ZipEntries(Path.Combine(target, "backup.zip")));
             Assert.False(Directory.Exists(Path.Combine(Repo.ProgramDir, "screens-tool-copy")));
         }
-    
+
         // Checklist of nine lists (DownloadForm.55.2 ShowAboutDialog, a left-out version, opens it
         // as new CheckListForm() shown modal): the ticks are loaded from the settings XML on open and
         // saved into it on close; the two links at the bottom tick and untick all.
@@ -204,7 +204,7 @@ namespace Toolbox.Tests
             Assert.True(OpenAndClick("linkLabel2")[0]);
             Assert.Equal("disable", Saved());
         }
-    
+
         // Portable-tools browser (the main window's installButton, DownloadForm.28.4 OnInstallClick2,
         // opens it once the browser's folder holds its file and no newer one can be fetched):
         // typing selects the first tool that starts with the text; the Run button, Enter in the
@@ -272,7 +272,7 @@ namespace Toolbox.Tests
             Assert.True(Ui.PumpUntil(() => File.Exists(log) && File.ReadAllLines(log).Length == 3, 10000));
             Assert.Equal(new[] { "cd " + Repo.ProgramDir + "/screens-tools", "start " + Repo.ProgramDir + "/screens-tools/Autoruns /run" }, File.ReadAllLines(script));
         }
-    
+
         /// <summary>
         /// Opens the restore window in an application domain of its own, where the program has no
         /// entry assembly: there Application.Restart, which ends a good restore, throws instead of
@@ -350,7 +350,7 @@ namespace Toolbox.Tests
             var kept = System.Xml.Linq.XDocument.Load(settings).Descendants("Setting").Select(node => (string)node.Attribute("Name") + "=" + (string)node.Attribute("Value"));
             Assert.Equal(new[] { "Theme=dark", "Added=1" }, kept);
         }
-    
+
         // Input dialog (ticking the toolbox's backupCheck runs AppConfig.47 ExportData, which opens
         // InputDialog while the password file still holds the no-password marker, and unticks the
         // option when the dialog's box comes back empty): closing before the password is typed twice
