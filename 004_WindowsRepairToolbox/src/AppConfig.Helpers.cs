@@ -276,7 +276,7 @@ public partial class AppConfig : Form
                 return false;
             }
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
-            request.Method = Module.bw<string>(4195691276u);
+            request.Method = "HEAD";
             request.Timeout = 5000;
             if (referer != null)
             {
@@ -303,7 +303,7 @@ public partial class AppConfig : Form
         try
         {
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
-            request.Method = Module.bw<string>(4195691276u);
+            request.Method = "HEAD";
             request.Timeout = 5000;
             using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
             {
@@ -644,6 +644,39 @@ public partial class AppConfig : Form
         }
     }
 
+    // The monitors' timers, which the load starts for each monitor whose first reading did not
+    // fail and which a failed reading stops: each tick reads again through the monitor's worker.
+
+    private void OnCpuTimerTick(object sender, EventArgs e)
+    {
+        InitializeWorkerOne();
+    }
+
+    private void OnMemoryTimerTick(object sender, EventArgs e)
+    {
+        InitializeWorkerTwo();
+    }
+
+    private void OnSecondaryTimerTick(object sender, EventArgs e)
+    {
+        InitializeWorkerThree();
+    }
+
+    private void OnDiskTimerTick(object sender, EventArgs e)
+    {
+        InitializeWorkerFour();
+    }
+
+    private void OnTemperatureTimerTick(object sender, EventArgs e)
+    {
+        InitializeWorkerFive();
+    }
+
+    private void OnConnectionTimerTick(object sender, EventArgs e)
+    {
+        InitializeWorkerSix();
+    }
+
     /// <summary>
     /// The load's own thread: runs the licence tool hidden and reads its output; the licence
     /// information counts as there unless the last line carries the marker
@@ -695,15 +728,12 @@ public partial class AppConfig : Form
     }
 
     /// <summary>
-    /// DownloadForm.47.4's RefreshFileList refreshes the list of saved entries, which this window
-    /// does not show; what remains of it here is that the entries' folder is there.
+    /// What the load and the cleaners call to show the files again. The list that the main
+    /// window's RefreshFileList (DownloadForm.47.4) fills, its saved entries, is not on this
+    /// window, which has no list: there is nothing here to refresh.
     /// </summary>
     private void RefreshFileList()
     {
-        if (!DirectoryExists(ConcatStrings(GetStartupPath(), Module.bn<string>(1299351123u))))
-        {
-            CreateDirectory(ConcatStrings(GetStartupPath(), Module.br<string>(3306737433u)));
-        }
     }
 
     /// <summary>
@@ -784,6 +814,37 @@ public partial class AppConfig : Form
         catch (Exception)
         {
             webClient = null;
+        }
+    }
+
+    /// <summary>
+    /// The notes editor's save, which no file holds: written from the wrappers of AppConfig.62
+    /// that are its steps and that nothing else calls, as AppConfig.44 writes the open.
+    /// </summary>
+    private void OnSaveFileClick(object sender, EventArgs e)
+    {
+        SaveFileDialog saveFileDialog = CreateSaveFileDialog();
+        try
+        {
+            SetFileDialogFilter(saveFileDialog, "All Text files | *.txt");
+            SetFilterIndex(saveFileDialog, 0);
+            SetOverwritePrompt(saveFileDialog, true);
+            if (ShowCommonDialog(saveFileDialog) == DialogResult.OK)
+            {
+                try
+                {
+                    SaveRichText(richTextBox, GetFileName(saveFileDialog), RichTextBoxStreamType.RichText);
+                    ox = GetFileName(saveFileDialog);
+                }
+                catch (IOException ex)
+                {
+                    MessageBox.Show("Error Message: " + ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                }
+            }
+        }
+        finally
+        {
+            DisposeObject(saveFileDialog);
         }
     }
 }

@@ -141,6 +141,7 @@ public partial class AppConfig : Form
     private LinkLabel supportLink;
     private ToolStrip editorStrip;
     private ToolStripButton openFileButton;
+    private ToolStripButton saveFileButton;
     private ToolStripButton fontButton;
     private ToolStripButton colorButton;
     private ToolStripButton BoldButton;
@@ -158,9 +159,41 @@ public partial class AppConfig : Form
     private FlowLayoutPanel optionsFlow;
     private FlowLayoutPanel resultsFlow;
 
+    /// <summary>The hardware monitor whose processor temperature sensor the temperature monitor reads.</summary>
+    private OpenHardwareMonitor.Hardware.Computer hardwareComputer;
+
     public AppConfig()
     {
         InitializeComponent();
+        // The hardware setup of the main window's constructor (DownloadForm.84): unless the lite
+        // start was chosen, the hardware monitor is opened with CPU readings on and its last CPU
+        // temperature sensor kept for the temperature monitor (AppConfig.53).
+        if (!CountdownForm.IsCountdownActive)
+        {
+            try
+            {
+                hardwareComputer = CreateHardwareComputer();
+                OpenComputer(hardwareComputer);
+                SetCpuEnabled(hardwareComputer, true);
+                foreach (OpenHardwareMonitor.Hardware.IHardware hardware in GetHardwareItems(hardwareComputer))
+                {
+                    if (GetHardwareType(hardware) == OpenHardwareMonitor.Hardware.HardwareType.CPU)
+                    {
+                        foreach (OpenHardwareMonitor.Hardware.ISensor sensor in GetSensors(hardware))
+                        {
+                            if (GetSensorType(sensor) == OpenHardwareMonitor.Hardware.SensorType.Temperature)
+                            {
+                                CpuTemperatureSensor = sensor;
+                            }
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+            }
+        }
     }
 
     protected override void Dispose(bool disposing)
@@ -320,6 +353,7 @@ public partial class AppConfig : Form
         this.editorStrip = new ToolStrip();
         this.richTextBox = new RichTextBox();
         this.openFileButton = new ToolStripButton();
+        this.saveFileButton = new ToolStripButton();
         this.fontSizeBox = new ToolStripComboBox();
         this.fontButton = new ToolStripButton();
         this.colorButton = new ToolStripButton();
@@ -714,6 +748,7 @@ public partial class AppConfig : Form
         this.editorStrip.Dock = System.Windows.Forms.DockStyle.Top;
         this.editorStrip.Name = "editorStrip";
         this.editorStrip.Items.Add(this.openFileButton);
+        this.editorStrip.Items.Add(this.saveFileButton);
         this.editorStrip.Items.Add(this.fontSizeBox);
         this.editorStrip.Items.Add(this.fontButton);
         this.editorStrip.Items.Add(this.colorButton);
@@ -1691,6 +1726,12 @@ public partial class AppConfig : Form
         this.openFileButton.Name = "openFileButton";
         this.openFileButton.Click += new System.EventHandler(this.OnOpenFileClick);
         // 
+        // saveFileButton
+        // 
+        this.saveFileButton.Text = "saveFileButton";
+        this.saveFileButton.Name = "saveFileButton";
+        this.saveFileButton.Click += new System.EventHandler(this.OnSaveFileClick);
+        // 
         // fontSizeBox
         // 
         this.fontSizeBox.Name = "fontSizeBox";
@@ -2124,22 +2165,27 @@ public partial class AppConfig : Form
         // cpuTimer
         // 
         this.cpuTimer.Interval = 1000;
+        this.cpuTimer.Tick += new System.EventHandler(this.OnCpuTimerTick);
         // 
         // memoryTimer
         // 
         this.memoryTimer.Interval = 1000;
+        this.memoryTimer.Tick += new System.EventHandler(this.OnMemoryTimerTick);
         // 
         // secondaryTimer
         // 
         this.secondaryTimer.Interval = 1000;
+        this.secondaryTimer.Tick += new System.EventHandler(this.OnSecondaryTimerTick);
         // 
         // temperatureTimer
         // 
         this.temperatureTimer.Interval = 1000;
+        this.temperatureTimer.Tick += new System.EventHandler(this.OnTemperatureTimerTick);
         // 
         // DelayTimer
         // 
         this.DelayTimer.Interval = 1000;
+        this.DelayTimer.Tick += new System.EventHandler(this.OnDiskTimerTick);
         // 
         // uptimeCounter
         // 
@@ -2149,6 +2195,7 @@ public partial class AppConfig : Form
         // progressTimer
         // 
         this.progressTimer.Interval = 1000;
+        this.progressTimer.Tick += new System.EventHandler(this.OnConnectionTimerTick);
         // 
         // AppConfig
         // 

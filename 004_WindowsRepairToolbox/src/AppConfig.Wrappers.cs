@@ -506,4 +506,39 @@ public partial class AppConfig : Form
     {
         return Process.Start(startInfo);
     }
+
+    internal static OpenHardwareMonitor.Hardware.Computer CreateHardwareComputer()
+    {
+        return new OpenHardwareMonitor.Hardware.Computer();
+    }
+
+    internal static void OpenComputer(OpenHardwareMonitor.Hardware.Computer computer)
+    {
+        computer.Open();
+    }
+
+    internal static void SetCpuEnabled(OpenHardwareMonitor.Hardware.Computer computer, bool enabled)
+    {
+        computer.CPUEnabled = enabled;
+    }
+
+    internal static OpenHardwareMonitor.Hardware.IHardware[] GetHardwareItems(OpenHardwareMonitor.Hardware.Computer computer)
+    {
+        return computer.Hardware;
+    }
+
+    internal static OpenHardwareMonitor.Hardware.HardwareType GetHardwareType(OpenHardwareMonitor.Hardware.IHardware hardware)
+    {
+        return hardware.HardwareType;
+    }
+
+    internal static OpenHardwareMonitor.Hardware.ISensor[] GetSensors(OpenHardwareMonitor.Hardware.IHardware hardware)
+    {
+        return hardware.Sensors;
+    }
+
+    internal static OpenHardwareMonitor.Hardware.SensorType GetSensorType(OpenHardwareMonitor.Hardware.ISensor sensor)
+    {
+        return sensor.SensorType;
+    }
 }

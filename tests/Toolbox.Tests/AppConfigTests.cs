@@ -39,6 +39,8 @@ namespace Toolbox.Tests
         private readonly List<string> made = new List<string>();
         private readonly string path = Environment.GetEnvironmentVariable("PATH");
         private readonly string log = Path.GetTempFileName();
+        private readonly string desktop = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
+        private readonly bool hadDesktop = Directory.Exists(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
         private readonly Dictionary<string, string> settings = new Dictionary<string, string>();
         private readonly List<string> tools = new List<string>();
 
@@ -74,6 +76,10 @@ namespace Toolbox.Tests
             Environment.SetEnvironmentVariable("PATH", path);
             Environment.SetEnvironmentVariable("STUBS_LOG", null);
             File.Delete(log);
+            if (!hadDesktop && Directory.Exists(desktop))
+            {
+                Directory.Delete(desktop, true);
+            }
         }
 
         /// <summary>What the stand-ins of the programs that the window started have logged.</summary>
@@ -368,6 +374,331 @@ namespace Toolbox.Tests
                 Assert.True(Ui.PumpUntil(() => Started().Length == 3));
                 Assert.Equal(new[] { "tool  (in ", "tool  (in ", "tool /validate (in " }, Started().Select(line => line.Substring(0, line.IndexOf("(in ") + 4)).OrderBy(line => line, StringComparer.Ordinal));
                 Assert.Equal(messages, dialogs.Messages.Count);
+            }
+        }
+
+        /// <summary>Raises a control's event as the mouse or keyboard does, through its On... method.</summary>
+        private static void Raise(Control control, string method, EventArgs args) =>
+            control.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { args });
+
+        /// <summary>
+        /// Answers message boxes with OK and the file, font and colour dialogs (Mono's CommonDialog
+        /// window) with OK, a file dialog with the file given (cancelled without one), a font or
+        /// colour dialog with the font or colour given; other modal windows are recorded and closed.
+        /// </summary>
+        private static Ui.Dialogs Answering(List<Form> windows, string file = null, System.Drawing.Font font = null, System.Drawing.Color? color = null) =>
+            new Ui.Dialogs(text => DialogResult.OK, modal =>
+            {
+                if (modal.GetType().FullName != "System.Windows.Forms.CommonDialog+DialogForm")
+                {
+                    windows.Add(modal);
+                    // Closed once this answer has returned, so that what its closing shows is answered too.
+                    modal.BeginInvoke((Action)modal.Close);
+                    return;
+                }
+                object owner = Ui.Field<CommonDialog>(modal, "owner");
+                if (owner is FileDialog && file == null)
+                {
+                    modal.DialogResult = DialogResult.Cancel;
+                    return;
+                }
+                if (owner is FileDialog dialog)
+                {
+                    // The dialog checks its starting folder (the desktop) when it is answered.
+                    Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
+                    ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).Text = file;
+                    var open = (Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+                    // Clicked once this answer has returned, so that what the click opens is answered too.
+                    modal.BeginInvoke((Action)(() => open.PerformClick()));
+                    return;
+                }
+                if (owner is FontDialog fontDialog)
+                {
+                    fontDialog.Font = font;
+                }
+                if (owner is ColorDialog colorDialog)
+                {
+                    colorDialog.Color = color.Value;
+                }
+                modal.DialogResult = DialogResult.OK;
+            });
+
+        [Fact]
+        public void SystemMonitorShowsItsReadingsAgainOnEachTickAndSwitchesOffAMonitorWhoseReadingFails()
+        {
+            using (var dialogs = new Ui.Dialogs(DialogResult.OK))
+            {
+                AppConfig window = Open(dialogs);
+                // The processor load, through its counter: the gauge and its label; the timer reads it again.
+                var cpuGauge = Ui.Field<ProgressBar>(window, "CounterSensor");
+                Label cpu = Ui.Field<Label>(window, "cpuLabel");
+                Assert.True(Ui.PumpUntil(() => cpu.Text == cpuGauge.Value + "%"));
+                cpu.Text = "";
+                Assert.True(Ui.PumpUntil(() => cpu.Text == cpuGauge.Value + "%"));
+                Assert.True(Ui.Field<Timer>(window, "cpuTimer").Enabled);
+
+                // The temperature, through the sensors' stand-in: in Celsius, then in Fahrenheit.
+                var temperatureGauge = Ui.Field<ProgressBar>(window, "temperatureGauge");
+                Label temperature = Ui.Field<Label>(window, "temperatureLabel");
+                Assert.True(Ui.PumpUntil(() => temperature.Text == temperatureGauge.Value + "°C"));
+                Ui.Field<CheckBox>(window, "unitCheck").Checked = true;
+                Assert.True(Ui.PumpUntil(() => temperature.Text == (int)(1.8 * temperatureGauge.Value + 32) + "°F"));
+                Assert.Equal("Fahrenheit", Ui.Field<Label>(window, "temperatureNoteLabel").Text);
+
+                // The memory reading asks WMI, which answers nothing here: that monitor is switched
+                // off, its box cleared, with the message its code gives.
+                Assert.False(Ui.Field<CheckBox>(window, "memoryCheck").Checked);
+                Assert.False(Ui.Field<Timer>(window, "memoryTimer").Enabled);
+                Assert.Contains(dialogs.Messages, text => text.StartsWith("There was a problem reading the Memory usage of this PC."));
+            }
+        }
+
+        [Fact]
+        public void ConnectionMonitorReportsTheConnectionUpThenDown()
+        {
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 80);
+            listener.Start();
+            try
+            {
+                using (var dialogs = new Ui.Dialogs(DialogResult.OK))
+                {
+                    AppConfig window = Open(dialogs);
+                    Label title = Ui.Field<Label>(window, "titleLabel");
+                    // Up: the connection's title.
+                    Assert.True(Ui.PumpUntil(() => title.Text == "<string 35395310>"));
+                    // Down: the other title, and the buttons are enabled again for the next try.
+                    listener.Stop();
+                    Ui.Field<Button>(window, "runButton").Enabled = false;
+                    Assert.True(Ui.PumpUntil(() => title.Text == "<string 1562704316>"));
+                    Assert.True(Ui.Field<Button>(window, "runButton").Enabled);
+                }
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
+        [Fact]
+        public void NotesEditorOpensSavesAndStylesItsText()
+        {
+            string rtf = Name("AppConfigTests.notes.rtf");
+            var windows = new List<Form>();
+            using (var dialogs = Answering(windows, rtf, new System.Drawing.Font("DejaVu Sans", 14f), System.Drawing.Color.Red))
+            {
+                AppConfig window = Open(dialogs);
+                int messages = dialogs.Messages.Count;
+                RichTextBox notes = Ui.Field<RichTextBox>(window, "richTextBox");
+                Func<string, ToolStripItem> item = name => Ui.Field<ToolStrip>(window, "editorStrip").Items[name];
+                notes.Text = "repair notes";
+                notes.SelectAll();
+
+                // Font and colour from their dialogs, then bold, italic and underline toggled on.
+                item("fontButton").PerformClick();
+                Assert.Equal(14f, notes.SelectionFont.Size);
+                item("colorButton").PerformClick();
+                Assert.Equal(System.Drawing.Color.Red.ToArgb(), notes.SelectionColor.ToArgb());
+                item("BoldButton").PerformClick();
+                item("ItalicButton").PerformClick();
+                item("UnderlineButton").PerformClick();
+                Assert.Equal(System.Drawing.FontStyle.Bold | System.Drawing.FontStyle.Italic | System.Drawing.FontStyle.Underline, notes.SelectionFont.Style);
+                item("BoldButton").PerformClick();
+                Assert.False(notes.SelectionFont.Bold);
+
+                // Saved as RTF, then opened again.
+                item("saveFileButton").PerformClick();
+                Assert.StartsWith("{\\rtf", File.ReadAllText(rtf));
+                notes.Clear();
+                item("openFileButton").PerformClick();
+                Assert.Equal("repair notes", notes.Text.TrimEnd());
+                notes.SelectAll();
+                Assert.True(notes.SelectionFont.Italic);
+
+                // A size that is no number is refused with its message.
+                var size = (ToolStripComboBox)item("fontSizeBox");
+                size.Text = "big";
+                Raise(size.Control, "OnLeave", EventArgs.Empty);
+                Assert.Equal(new[] { "Conversion from string \"big\" to type 'Single' is not valid." }, dialogs.Messages.Skip(messages));
+                Assert.Empty(windows);
+            }
+        }
+
+        /// <summary>The value of a setting in the settings file.</summary>
+        private string Setting(string name) =>
+            System.Xml.Linq.XDocument.Load(Repo.ProgramDir + names[SettingsFile]).Root.Elements("setting").Single(e => (string)e.Attribute("name") == name).Attribute("value").Value;
+
+        /// <summary>A window that records each Application.Exit and cancels it, so the test goes on.</summary>
+        private sealed class ExitWatch : Form
+        {
+            public int Requests;
+
+            public ExitWatch()
+            {
+                ShowInTaskbar = false;
+                FormClosing += (sender, e) =>
+                {
+                    if (e.CloseReason == CloseReason.ApplicationExitCall)
+                    {
+                        Requests++;
+                        e.Cancel = true;
+                    }
+                };
+            }
+        }
+
+        [Fact]
+        public void LoadReadsTheUpdateAndPatchFeedsAndStartsTheUpdaterForANewerVersion()
+        {
+            using (var server = new LoopbackServer())
+            using (var exits = new ExitWatch())
+            {
+                exits.Show();
+                server.Put("status", "up");
+                server.Put("update.xml", "<update><version>99.0.0.0</version><notes>new</notes></update>");
+                server.Put("patch.xml", "<patch><version>2.0</version><notes>patch</notes></patch>");
+                names[4074628786u] = server.Url("status");            // the update server's status and its host
+                names[206155247u] = "127.0.0.1";
+                names[2933956819u] = server.Url("update.xml");        // the update feed: root, version and notes
+                names[1308844474u] = "update";
+                names[4175639617u] = "version";
+                names[3017991252u] = "notes";
+                Name("AppConfigTests.updater", 2220570454u);          // the updater, started by name
+                File.WriteAllText(Repo.ProgramDir + names[2220570454u], "");
+                names[3036488355u] = "tool";
+                names[2925366675u] = server.Url("status");            // the patch feed, read the same way
+                names[2726067640u] = server.Url("patch.xml");
+                names[1636592111u] = "patch";
+                names[3896751272u] = "version";
+                names[2672987719u] = "notes";
+                names[1384680358u] = "patch";                         // the patch version that is installed
+                Tool("patch", "", "2.0");
+                using (var dialogs = new Ui.Dialogs(text => DialogResult.Yes))
+                {
+                    Open(dialogs);
+                    // The feed's version is newer than the program's: asked, and answered yes, the
+                    // updater is started and the program asked to end.
+                    Assert.Contains("<string 2470482378>" + Environment.NewLine + Environment.NewLine + "<string 2286669027>", dialogs.Messages);
+                    Assert.Equal(new[] { "tool  (in " + Repo.ProgramDir + ")" }, Started());
+                    Assert.Equal(1, exits.Requests);
+                    // The patch feed was read too; its version is the one installed: nothing is fetched.
+                    Assert.Equal(new[] { "GET /update.xml", "GET /patch.xml" }, server.Requests.Where(request => request.EndsWith(".xml")));
+                }
+            }
+        }
+
+        [Fact]
+        public void PathAndTitleBoxesAreSavedAndTheLogoIsPicked()
+        {
+            settings["path"] = "old path";
+            settings["title"] = "old title";
+            string picture = Name("AppConfigTests.logo.png");
+            new System.Drawing.Bitmap(4, 4).Save(picture, System.Drawing.Imaging.ImageFormat.Png);
+            // The logo's folder and files, as the code names them after the program's folder (with backslashes).
+            string images = Repo.ProgramDir + "\\Images";
+            foreach (string name in new[] { images + "\\AppConfigTests.logo.png", images + "\\logo.png", images + "\\logo.ico", images })
+            {
+                made.Add(name);
+            }
+            File.Copy(Path.Combine(Repo.Root, "004_WindowsRepairToolbox", "Resources", "blank.ico"), images + "\\logo.ico");
+            var windows = new List<Form>();
+            using (var dialogs = Answering(windows, picture))
+            {
+                AppConfig window = Open(dialogs);
+                int messages = dialogs.Messages.Count;
+                TextBox path = Ui.Field<TextBox>(window, "pathBox");
+                path.Text = "D:\\Tools";
+                Raise(path, "OnLeave", EventArgs.Empty);
+                Assert.Equal("D:\\Tools", Setting("path"));
+                // An empty box gets its grey hint back, and the setting stays.
+                path.Text = "";
+                Raise(path, "OnLeave", EventArgs.Empty);
+                Assert.Equal("Path...", path.Text);
+                Assert.Equal(System.Drawing.Color.LightGray, path.ForeColor);
+                Assert.Equal("D:\\Tools", Setting("path"));
+
+                TextBox title = Ui.Field<TextBox>(window, "statusBox");
+                title.Text = "Bench toolbox";
+                Assert.Equal("Bench toolbox", window.Text);
+                Raise(title, "OnLeave", EventArgs.Empty);
+                Assert.Equal("Bench toolbox", Setting("title"));
+
+                // The logo: the picked picture is copied beside the program as logo.png and shown.
+                Ui.Field<Button>(window, "ActionButton14").PerformClick();
+                Assert.True(Ui.PumpUntil(() => Ui.Field<PictureBox>(window, "logoBox").Image != null));
+                Assert.True(File.Exists(images + "\\logo.png"));
+                Assert.False(File.Exists(images + "\\AppConfigTests.logo.png"));
+                Assert.Equal(messages, dialogs.Messages.Count);
+            }
+        }
+
+        [Fact]
+        public void SettingsPageAppliesItsOptionsResetsAndOpensItsScreensAndLinks()
+        {
+            names[182539094u] = "autostart";                      // the option's setting, as checked
+            names[1471827986u] = "on";
+            names[192688099u] = "autostart";                      // and as unchecked
+            names[3214235376u] = "off";
+            settings["autostart"] = "off";
+            Name("AppConfigTests.backup", 3887488982u, 3120268611u);     // the backup marker
+            names[1335968844u] = "ask";
+            names[85311065u] = "marked";
+            Name("AppConfigTests.password", 3111441230u);                // the input dialog's password file, without a password
+            names[3400505314u] = "no password";
+            string icon = Name("AppConfigTests.ico", 1041464649u);        // the icon that the reset sets
+            names[2375587326u] = "tool";                                  // the homepage, the support page
+            names[815074521u] = "tool";                                   // and what the reset starts
+            names[3316393205u] = "tool";
+            names[2725110438u] = "Zip files (*.zip)|*.zip";              // the restore screen's file filter
+            var windows = new List<Form>();
+            using (var dialogs = Answering(windows))
+            {
+                AppConfig window = Open(dialogs);
+                int messages = dialogs.Messages.Count;
+                var tabs = Ui.Field<TabControl>(window, "mainTabs");
+                TabPage results = Ui.Field<TabPage>(window, "resultsPage");
+                CheckBox autoStart = Ui.Field<CheckBox>(window, "autoStartCheck");
+                autoStart.Checked = true;
+                Assert.DoesNotContain(results, tabs.TabPages.Cast<TabPage>());
+                Assert.Equal("on", Setting("autostart"));
+                autoStart.Checked = false;
+                Assert.Contains(results, tabs.TabPages.Cast<TabPage>());
+                Assert.Equal("off", Setting("autostart"));
+
+                // The backup option: without its marker file the error is shown; with the marker
+                // asking for it, the input dialog opens, and left empty the option is cleared.
+                CheckBox backup = Ui.Field<CheckBox>(window, "backupCheck");
+                backup.Checked = true;
+                Assert.Single(dialogs.Messages.Skip(messages));
+                Assert.Contains("AppConfigTests.backup", dialogs.Messages.Last());
+                backup.Checked = false;
+                File.WriteAllText(Repo.ProgramDir + names[3111441230u], "no password\n");
+                File.WriteAllText(Repo.ProgramDir + names[3887488982u], "ask\n");
+                backup.Checked = true;
+                Assert.IsType<InputDialog>(windows.Single());
+                Assert.True(Ui.PumpUntil(() => !backup.Checked));
+
+                // The reset: without the icon file it stops at once with its message; with it,
+                // the title setting is reset and both options cleared.
+                autoStart.Checked = true;
+                messages = dialogs.Messages.Count;
+                Ui.Field<Button>(window, "ActionButton15").PerformClick();
+                Assert.Single(dialogs.Messages.Skip(messages));
+                Assert.True(autoStart.Checked);
+                settings["title"] = "";
+                File.Copy(Path.Combine(Repo.Root, "004_WindowsRepairToolbox", "Resources", "blank.ico"), icon);
+                Ui.Field<Button>(window, "ActionButton15").PerformClick();
+                Assert.False(autoStart.Checked);
+                Assert.Equal("<string 3217979545>", window.Text);
+
+                // The about and help buttons open the backup and restore screens; the reset's
+                // question answered OK starts what it names; the two links open their pages.
+                Ui.Field<Button>(window, "ActionButton16").PerformClick();
+                Ui.Field<Button>(window, "ActionButton17").PerformClick();
+                Assert.Equal(new[] { typeof(InputDialog), typeof(BackupForm), typeof(HelpForm) }, windows.Select(form => form.GetType()));
+                Ui.Field<Button>(window, "ActionButton18").PerformClick();
+                Raise(Ui.Field<LinkLabel>(window, "homepageLink"), "OnLinkClicked", new LinkLabelLinkClickedEventArgs(Ui.Field<LinkLabel>(window, "homepageLink").Links[0]));
+                Raise(Ui.Field<LinkLabel>(window, "supportLink"), "OnLinkClicked", new LinkLabelLinkClickedEventArgs(Ui.Field<LinkLabel>(window, "supportLink").Links[0]));
+                Assert.True(Ui.PumpUntil(() => Started().Length == 3));
             }
         }
     }
