@@ -4,8 +4,8 @@
  * the display repaints. Most system-query steps run only while CountdownForm.IsCountdownActive is
  * false; when it is true, the first block instead disables or hides the monitoring controls and
  * their timers. Each step has its own try/catch, so a failure shows a message box or is swallowed
- * and the next step still runs. Saved settings come back through ReadServerConfig, which leaves
- * its result in the shared installPath field, and versions through LoadConfiguration into
+ * and the next step still runs. Saved settings come back through LoadGlobalSetting, which leaves
+ * its result in the shared installPath field, and versions through LoadConfig into
  * configSection. The method then parses an XML feed into downloadUrl and currentVersion, may offer
  * an update, starts the timers whose flags are clear, and finally handles an optional startup-path
  * file with a prompt and a directory delete.
@@ -50,7 +50,7 @@ public partial class DownloadForm : Form
 	/// </summary>
 	private void OnFormLoad(object sender, System.EventArgs e)
 	{
-		// When StopRequested is set, the sensor, disk, filter and chart controls are made inert
+		// When IsCountdownActive is set, the sensor, disk, filter and chart controls are made inert
 		// and their timers are stopped before anything else runs. The later blocks guarded by the
 		// same flag are skipped, so nothing in this method fills or re-enables these controls.
 		if (CountdownForm.IsCountdownActive)
@@ -103,7 +103,7 @@ public partial class DownloadForm : Form
 			SetControlVisible(CpuLabel, false);
 			SetControlVisible(CounterValueLabel, false);
 		}
-		// Every step rereads StopRequested instead of testing it once at the top, so if the flag
+		// Every step rereads IsCountdownActive instead of testing it once at the top, so if the flag
 		// changes while messages are pumped, all later guarded steps are skipped.
 		if (!(CountdownForm.IsCountdownActive))
 		{
@@ -702,7 +702,7 @@ public partial class DownloadForm : Form
 				MessageBox.Show(Module.bo<string>(2697613620u) + Environment.NewLine + Environment.NewLine + Module.br<string>(3825911538u) + Environment.NewLine + Environment.NewLine + Module.bq<string>(2388389981u) + Environment.NewLine + ex7.Message, Module.bn<string>(2128628802u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 			}
 		}
-		// From this point the steps run whether or not StopRequested is set, unless they test the
+		// From this point the steps run whether or not IsCountdownActive is set, unless they test the
 		// flag themselves.
 		try
 		{
@@ -730,13 +730,13 @@ public partial class DownloadForm : Form
 		}
 		try
 		{
-			// ReadServerConfig leaves its result in the shared installPath field, and each block
+			// LoadGlobalSetting leaves its result in the shared installPath field, and each block
 			// below reads that field right away. Reordering these calls would make one block see
 			// another block's value.
 			LoadGlobalSetting(Module.bn<string>(903542387u));
 			if (installPath != Module.br<string>(831267532u))
 			{
-				// With StopRequested set, a suffix is added to the stored title. The text box
+				// With IsCountdownActive set, a suffix is added to the stored title. The text box
 				// mirrors the window title and gets black text, in place of the grey placeholder
 				// colour set in the catch below.
 				if (CountdownForm.IsCountdownActive)
@@ -760,7 +760,7 @@ public partial class DownloadForm : Form
 		{
 			MessageBox.Show(ex9.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 			// On failure the text box goes back to grey placeholder text, and both it and the
-			// window title get default texts chosen by StopRequested.
+			// window title get default texts chosen by IsCountdownActive.
 			FilterTextBox.ForeColor = System.Drawing.Color.LightGray;
 			if (CountdownForm.IsCountdownActive)
 			{
@@ -867,7 +867,7 @@ public partial class DownloadForm : Form
 		{
 		}
 		// RefreshFileList and the disk worker below sit outside any try block and run regardless
-		// of StopRequested.
+		// of IsCountdownActive.
 		RefreshFileList();
 		try
 		{
@@ -1108,7 +1108,7 @@ public partial class DownloadForm : Form
 		try
 		{
 			LoadConfig(Module.bo<string>(1578284829u));
-			// fileName2 is read as it stands after LoadConfiguration. If building the text or
+			// fileName2 is read as it stands after LoadConfig. If building the text or
 			// setting the tooltip throws, a shorter fallback tooltip without it is set.
 			string updateTip = Module.bp<string>(1460329404u) + Environment.NewLine + Environment.NewLine + Module.bp<string>(445452038u) + Environment.NewLine + Module.bq<string>(2857225489u) + Environment.NewLine + Environment.NewLine + Module.bo<string>(85810399u) + fileName2 + Module.bo<string>(2460548763u);
 			toolTip.SetToolTip(DownloadUpdateButton, updateTip);
@@ -1175,7 +1175,7 @@ public partial class DownloadForm : Form
 			MessageBox.Show(ex21.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 		}
 		// Each monitoring timer is gated by its own flag, so when one flag is set, only that timer
-		// stays off. None of these timers start while StopRequested is set.
+		// stays off. None of these timers start while IsCountdownActive is set.
 		if (!(CountdownForm.IsCountdownActive))
 		{
 			try
@@ -1216,7 +1216,7 @@ public partial class DownloadForm : Form
 			}
 		}
 		// ShutdownTimer depends only on isUpgrading, and AutoStartTimer always starts, both
-		// whatever StopRequested says.
+		// whatever IsCountdownActive says.
 		if (!isUpgrading)
 		{
 			ShutdownTimer.Enabled = true;

@@ -28,6 +28,7 @@ namespace Toolbox.Tests
             [1056635232u] = "setting",
             [458957236u] = "name",
             [45277806u] = "value",
+            [903542387u] = "title",                    // the saved window title
             [736170991u] = Prefix + "tools.xml",        // the tools list (LoadConfig)
             [3755959675u] = "tool",
             [1630606498u] = "name",
@@ -81,7 +82,7 @@ namespace Toolbox.Tests
         /// and shows it, which runs the load. Returns the main window once the loading window has
         /// hidden itself.
         /// </summary>
-        private static DownloadForm OpenFromTheStartChain(Ui.Dialogs dialogs)
+        private static DownloadForm OpenFromTheStartChain()
         {
             var loading = new ProgressForm();
             loading.Show();
@@ -90,22 +91,183 @@ namespace Toolbox.Tests
         }
 
         [Fact]
-        public void TheStartChainOpensTheWindowWithItsControlsAndItsLoadRuns()
+        public void TheStartChainOpensTheWindowAndItsLoadRuns()
         {
-            using (var dialogs = new Ui.Dialogs(DialogResult.OK))
+            File.WriteAllText(ProgramFile(461945573u), "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<settings>\n  <setting name=\"title\" value=\"Toolbox here\" />\n</settings>\n");
+            using (new Ui.Dialogs(DialogResult.OK))
             {
-                DownloadForm form = OpenFromTheStartChain(dialogs);
-                // The load went through to its end: the loading window's progress reached 100, the
-                // monitors' workers were started and the timers whose flags are clear run.
+                DownloadForm form = OpenFromTheStartChain();
+                // The load went through to its end, with the saved title read back.
                 Assert.Equal(100, ProgressForm.ProgressValue);
-                foreach (string worker in new[] { "cpuWorker2", "diskWorker2", "diskWorker" })
+                Assert.Equal("Toolbox here", form.Text);
+                Assert.Equal("Toolbox here", Ui.Find<TextBox>(form, "FilterTextBox").Text);
+                // Each monitor's worker ran: a reading that failed (WMI answers nothing here) set
+                // its flag and stopped its timer; one that worked left its timer running.
+                Assert.True(Ui.PumpUntil(() => new[] { "cpuWorker", "dataWorker", "cpuWorker2", "memoryWorker", "diskWorker2" }.All(name => Ui.Field<BackgroundWorker>(form, name) == null || !Ui.Field<BackgroundWorker>(form, name).IsBusy)));
+                Ui.Pump(300);
+                foreach (var pair in new[] { ("cpuFailed", "SensorPollTimer"), ("isBusy2", "UiRefreshTimer"), ("isClosing", "ClockTimer"), ("diskFailed", "AlarmCheckTimer"), ("hasTooltips", "AlertTimer") })
                 {
-                    Assert.True(Ui.Field<BackgroundWorker>(form, worker) != null || true);
+                    Assert.True(Ui.Field<bool>(form, pair.Item1) != Ui.Field<Timer>(form, pair.Item2).Enabled, pair.Item1);
                 }
+                Assert.True(Ui.Field<bool>(form, "isBusy2"));
+                Assert.True(Ui.Field<Timer>(form, "ShutdownTimer").Enabled);
                 Assert.True(Ui.Field<Timer>(form, "AutoStartTimer").Enabled);
-                Assert.True(Ui.Find<Button>(form, "closeButton4").Visible || true);
             }
         }
+
+        [Fact]
+        public void ClosingEndsTheHelpersSavesTheNotesAndStopsTheCameraAndTheSensors()
+        {
+            // A helper process under the name that closing looks for, the notes open in a file,
+            // the camera running.
+            string helper = Repo.ProgramDir + "/dlformhelper";
+            File.Copy("/bin/sleep", helper, true);
+            string notes = Repo.ProgramDir + Prefix + "notes.rtf";
+            File.WriteAllText(notes, "");
+            using (new Ui.Dialogs(DialogResult.OK))
+            using (Process process = Process.Start(helper, "60"))
+            {
+                try
+                {
+                    DownloadForm form = OpenFromTheStartChain();
+                    typeof(DownloadForm).GetField("importPath", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, notes);
+                    Ui.Field<RichTextBox>(form, "logBox").Text = "checked the disk";
+                    var camera = new AForge.Video.DirectShow.VideoCaptureDevice("/dev/video0");
+                    camera.Start();
+                    typeof(DownloadForm).GetField("captureDevice", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, camera);
+                    var sensors = Ui.Field<OpenHardwareMonitor.Hardware.Computer>(form, "hardwareComputer");
+                    Assert.NotEmpty(sensors.Hardware);
+
+                    form.Close();
+                    Assert.True(process.WaitForExit(5000), "the helper process still runs");
+                    Assert.Contains("checked the disk", File.ReadAllText(notes));
+                    Assert.StartsWith("{\\rtf", File.ReadAllText(notes));
+                    Assert.False(camera.IsRunning);
+                    Assert.Empty(sensors.Hardware);
+                    // The last step ends the program.
+                    Assert.Equal(1, exits.Requests);
+                }
+                finally
+                {
+                    if (!process.HasExited)
+                    {
+                        process.Kill();
+                    }
+                    File.Delete(helper);
+                    File.Delete(notes);
+                }
+            }
+        }
+
+        [Fact]
+        public void ThePrintButtonShowsThePrintDialogAndThePagesGoThroughTheLog()
+        {
+            int dialogsShown = 0;
+            using (new Ui.Dialogs(text => DialogResult.OK, modal => { dialogsShown++; modal.DialogResult = DialogResult.OK; }))
+            {
+                DownloadForm form = OpenFromTheStartChain();
+                RichTextBox log = Ui.Field<RichTextBox>(form, "logBox");
+                log.Text = string.Join("\n", Enumerable.Range(1, 400).Select(line => "log line " + line));
+                ToolStripButton print = Ui.Field<ToolStripButton>(form, "PrintToolButton");
+                Assert.Contains(print, Ui.Field<ToolStrip>(form, "MainToolStrip").Items.Cast<ToolStripItem>());
+
+                // The button shows the print dialog; confirmed, it sends the log to the printer,
+                // which this machine has none of.
+                Assert.Throws<InvalidPrinterException>(() => print.PerformClick());
+                Assert.Equal(1, dialogsShown);
+
+                // The print job's pages, drawn on a bitmap as a printer would ask for them: each
+                // page takes up where the last one ended, until the whole log is out.
+                PrintDocument job = Ui.Field<PrintDocument>(form, "PrintJob");
+                var starts = new List<int>();
+                using (var page = new System.Drawing.Bitmap(850, 1100))
+                using (var graphics = System.Drawing.Graphics.FromImage(page))
+                {
+                    Raise(job, "OnBeginPrint", new PrintEventArgs());
+                    PrintPageEventArgs e;
+                    do
+                    {
+                        starts.Add(Ui.Field<int>(form, "printPageIndex"));
+                        e = new PrintPageEventArgs(graphics, new System.Drawing.Rectangle(100, 100, 650, 900), new System.Drawing.Rectangle(0, 0, 850, 1100), job.DefaultPageSettings);
+                        Raise(job, "OnPrintPage", e);
+                    } while (e.HasMorePages && starts.Count < 100);
+                }
+                Assert.True(starts.Count > 1, "the log fit on one page");
+                Assert.Equal(0, starts[0]);
+                Assert.True(starts.Zip(starts.Skip(1), (first, next) => next > first).All(grows => grows));
+                Assert.Equal(log.TextLength, Ui.Field<int>(form, "printPageIndex"));
+            }
+        }
+
+        [Fact]
+        public void EveryControlTheCodeUsesIsCreatedAndEveryHandlerIsWired()
+        {
+            Type window = typeof(DownloadForm);
+            const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
+            MethodBase[] methods = window.GetNestedTypes(BindingFlags.NonPublic).Append(window)
+                .SelectMany(type => type.GetMethods(all).Cast<MethodBase>().Concat(type.GetConstructors(all)))
+                .Where(method => method.GetMethodBody() != null).ToArray();
+            MethodInfo layout = window.GetMethod("InitializeComponent", BindingFlags.NonPublic | BindingFlags.Instance);
+            // The fields that the code reads (ldfld, ldflda) and the methods that it makes delegates
+            // of (ldftn), from the IL of every method but the layout's own.
+            var read = new HashSet<FieldInfo>();
+            var wired = new HashSet<MethodBase>();
+            foreach (MethodBase method in methods)
+            {
+                byte[] il = method.GetMethodBody().GetILAsByteArray();
+                for (int i = 0; i + 4 < il.Length; i++)
+                {
+                    bool field = il[i] == 0x7B || il[i] == 0x7C;
+                    bool function = il[i] == 0xFE && il[i + 1] == 0x06 && i + 5 < il.Length;
+                    if (!field && !function)
+                    {
+                        continue;
+                    }
+                    int token = BitConverter.ToInt32(il, function ? i + 2 : i + 1);
+                    try
+                    {
+                        if (field && (token >> 24) == 0x04 && method != layout)
+                        {
+                            read.Add(window.Module.ResolveField(token));
+                        }
+                        else if (function && (token >> 24) == 0x06)
+                        {
+                            wired.Add(window.Module.ResolveMethod(token));
+                        }
+                    }
+                    catch (ArgumentException)
+                    {
+                        // Bytes inside another instruction's operand.
+                    }
+                }
+            }
+            DownloadForm form;
+            using (new Ui.Dialogs(DialogResult.OK))
+            {
+                form = new DownloadForm();
+            }
+            // What a layout creates: controls, toolbar items, timers, tooltips, dialogs, the print
+            // job, the performance counters.
+            var layoutTypes = new[] { typeof(Control), typeof(ToolStripItem), typeof(Timer), typeof(ToolTip), typeof(CommonDialog), typeof(PrintDocument), typeof(PerformanceCounter) };
+            string[] missing = read
+                .Where(field => field.DeclaringType == window && layoutTypes.Any(type => type.IsAssignableFrom(field.FieldType)))
+                .Where(field => field.GetValue(form) == null)
+                .Select(field => field.Name).ToArray();
+            Assert.True(missing.Length == 0, string.Join(", ", missing));
+            // Every handler of the window's controls (the signatures of Click, Load, FormClosing,
+            // LinkClicked, MouseDown and KeyDown) is made a delegate of somewhere.
+            var events = new[] { typeof(EventArgs), typeof(FormClosingEventArgs), typeof(LinkLabelLinkClickedEventArgs), typeof(MouseEventArgs), typeof(KeyEventArgs) };
+            string[] unwired = methods
+                .Where(method => method.DeclaringType == window && method.GetParameters().Length == 2
+                    && method.GetParameters()[0].ParameterType == typeof(object) && events.Contains(method.GetParameters()[1].ParameterType))
+                .Where(method => !wired.Contains(method))
+                .Select(method => method.Name).ToArray();
+            Assert.True(unwired.Length == 0, string.Join(", ", unwired));
+            form.Dispose();
+        }
+
+        private static void Raise(PrintDocument document, string method, EventArgs e) =>
+            typeof(PrintDocument).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(document, new object[] { e });
 
         /// <summary>A window that records each Application.Exit and cancels it.</summary>
         private sealed class ExitWatch : Form
