@@ -5,6 +5,9 @@
  * that the sections' download completions name, the extraction workers that no HandlerCache file
  * holds, and the download completions of seven sections whose own completion is lost. Each unpacks
  * the archive that its section downloads into the folder that its section starts the tool from.
+ * Three of those completions hand the unpacked tool on to worker completions that stood unwired in
+ * 61.4 and 62.4 (OnFourthTaskCompleted, HandleExtractCompleted, HandleTestCompleted): they enable
+ * that section's button and click the next section's, so they are its own.
  */
 using System;
 using System.Collections.Generic;
@@ -467,7 +470,7 @@ public partial class DownloadForm : Form
 		}
 		BackgroundWorker worker = CreateBackgroundWorker();
 		AddDoWorkHandler(worker, new DoWorkEventHandler(UnpackSection15));
-		AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnSection15Unpacked));
+		AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnFourthTaskCompleted));
 		RunWorkerAsync(worker);
 	}
 
@@ -500,34 +503,6 @@ public partial class DownloadForm : Form
 	}
 
 	/// <summary>
-	/// Completion of the extraction worker that HandleDownloadCompleted starts (written from its siblings: the section's
-	/// tool is started, or in the "run all" mode the next section's button clicked).
-	/// </summary>
-	private void OnSection15Unpacked(object sender, RunWorkerCompletedEventArgs e)
-	{
-		if (GetError(e) != null)
-		{
-			if (isBusy)
-			{
-				logText = ConcatThreeStrings(logText, GetExceptionMessage(GetError(e)), GetNewLine());
-			}
-			else
-			{
-				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-			}
-		}
-		else if (!isBusy)
-		{
-			LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(967167416u)), fileName2);
-		}
-		SetControlEnabled(PortScanButton, true);
-		if (isBusy)
-		{
-			ClickButton(startButton8);
-		}
-	}
-
-	/// <summary>
 	/// Completion of the download that HandleStartClick3 starts (its own completion stands in no file; written
 	/// from its siblings): a cancelled, failed or short download is deleted, otherwise the archive
 	/// is unpacked on a worker.
@@ -555,7 +530,7 @@ public partial class DownloadForm : Form
 		}
 		BackgroundWorker worker = CreateBackgroundWorker();
 		AddDoWorkHandler(worker, new DoWorkEventHandler(UnpackSection21));
-		AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnSection21Unpacked));
+		AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(HandleExtractCompleted));
 		RunWorkerAsync(worker);
 	}
 
@@ -588,34 +563,6 @@ public partial class DownloadForm : Form
 	}
 
 	/// <summary>
-	/// Completion of the extraction worker that HandleWorkerCompleted starts (written from its siblings: the section's
-	/// tool is started, or in the "run all" mode the next section's button clicked).
-	/// </summary>
-	private void OnSection21Unpacked(object sender, RunWorkerCompletedEventArgs e)
-	{
-		if (GetError(e) != null)
-		{
-			if (isBusy)
-			{
-				logText = ConcatThreeStrings(logText, GetExceptionMessage(GetError(e)), GetNewLine());
-			}
-			else
-			{
-				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-			}
-		}
-		else if (!isBusy)
-		{
-			LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bo<string>(3762910081u)), fileName2);
-		}
-		SetControlEnabled(cancelButton11, true);
-		if (isBusy)
-		{
-			ClickButton(cancelButton3);
-		}
-	}
-
-	/// <summary>
 	/// Completion of the download that OnStartClick starts (its own completion stands in no file; written
 	/// from its siblings): a cancelled, failed or short download is deleted, otherwise the archive
 	/// is unpacked on a worker.
@@ -643,7 +590,7 @@ public partial class DownloadForm : Form
 		}
 		BackgroundWorker worker = CreateBackgroundWorker();
 		AddDoWorkHandler(worker, new DoWorkEventHandler(UnpackSection22));
-		AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnSection22Unpacked));
+		AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(HandleTestCompleted));
 		RunWorkerAsync(worker);
 	}
 
@@ -672,34 +619,6 @@ public partial class DownloadForm : Form
 		finally
 		{
 			DisposeResource(zip);
-		}
-	}
-
-	/// <summary>
-	/// Completion of the extraction worker that HandleWorkerCompleted2 starts (written from its siblings: the section's
-	/// tool is started, or in the "run all" mode the next section's button clicked).
-	/// </summary>
-	private void OnSection22Unpacked(object sender, RunWorkerCompletedEventArgs e)
-	{
-		if (GetError(e) != null)
-		{
-			if (isBusy)
-			{
-				logText = ConcatThreeStrings(logText, GetExceptionMessage(GetError(e)), GetNewLine());
-			}
-			else
-			{
-				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-			}
-		}
-		else if (!isBusy)
-		{
-			LaunchInstaller(ConcatStrings(GetStartupPath(), Module.br<string>(1484887390u)), fileName2);
-		}
-		SetControlEnabled(CameraSnapshotButton, true);
-		if (isBusy)
-		{
-			ClickButton(retryButton);
 		}
 	}
 
