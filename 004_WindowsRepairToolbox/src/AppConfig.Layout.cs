@@ -1482,6 +1482,7 @@ public partial class AppConfig : Form
         this.HelpButton.AutoSize = true;
         this.HelpButton.UseVisualStyleBackColor = true;
         this.HelpButton.Name = "HelpButton";
+        this.HelpButton.Click += new System.EventHandler(this.OnCleanersClick);
         // 
         // startButton7
         // 
@@ -1836,6 +1837,7 @@ public partial class AppConfig : Form
         // 
         this.ToolBarButton03.Text = "ToolBarButton03";
         this.ToolBarButton03.Name = "ToolBarButton03";
+        this.ToolBarButton03.Click += new System.EventHandler(this.OnImageRepairClick);
         // 
         // launchButton
         // 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -106,7 +107,7 @@ namespace Toolbox.Tests
         }
 
         private void Tool(string name, string url, string file) =>
-            tools.Add("  <tool name=\"" + name + "\" url=\"" + url + "\" file=\"" + file + "\" />");
+            tools.Add(new System.Xml.Linq.XElement("tool", new System.Xml.Linq.XAttribute("name", name), new System.Xml.Linq.XAttribute("url", url), new System.Xml.Linq.XAttribute("file", file)).ToString());
 
         /// <summary>
         /// Writes strings.txt, the settings file and the tool catalogue, then opens the window as
@@ -699,6 +700,145 @@ namespace Toolbox.Tests
                 Raise(Ui.Field<LinkLabel>(window, "homepageLink"), "OnLinkClicked", new LinkLabelLinkClickedEventArgs(Ui.Field<LinkLabel>(window, "homepageLink").Links[0]));
                 Raise(Ui.Field<LinkLabel>(window, "supportLink"), "OnLinkClicked", new LinkLabelLinkClickedEventArgs(Ui.Field<LinkLabel>(window, "supportLink").Links[0]));
                 Assert.True(Ui.PumpUntil(() => Started().Length == 3));
+            }
+        }
+
+        /// <summary>Runs a private step of the window as the code that calls it does.</summary>
+        private static void Call(AppConfig window, string method) =>
+            typeof(AppConfig).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(window, new object[0]);
+
+        /// <summary>A file named as the code names it after the program's folder, removed after the test.</summary>
+        private string Beside(string name)
+        {
+            made.Add(Repo.ProgramDir + name);
+            return Repo.ProgramDir + name;
+        }
+
+        [Fact]
+        public void StepByStepRepairGoesThroughItsTickedStepsAndEndsInTheReset()
+        {
+            using (var server = new LoopbackServer())
+            {
+                server.Put("setup.exe", "the setup");
+                server.Put("repair.html", "<a href=\"" + server.Url("setup.exe") + "\">setup</a>");
+                server.PutTruncated("primary.bin", ToolZip());
+                // The Compress step: a page whose link (the pattern) names the setup to fetch.
+                names[2015570143u] = "repair-page";
+                Tool("repair-page", server.Url("repair.html"), "setup.exe");
+                names[4037751921u] = "http://127\\.0\\.0\\.1:[0-9]+/setup\\.exe";
+                names[2606945661u] = "<stringSetupFileName>";              // fetched where the next step checks it
+                Name("AppConfigTests.repair.log", 1896738572u);
+                // The KeepOpen step's file, which the server cuts short.
+                Tool("<stringPrimaryConfigKey>", server.Url("primary.bin"), "setup.exe");
+                string setup = Beside("<stringSetupFileName>setup.exe");
+                Beside("<stringTextFilename>");
+                Beside("<stringPrimaryFileName>setup.exe");
+                using (var dialogs = new Ui.Dialogs(DialogResult.OK))
+                {
+                    AppConfig window = Open(dialogs);
+                    int messages = dialogs.Messages.Count;
+                    foreach (string box in new[] { "Compress", "KeepOpen", "AutoStart", "ConfirmCheckBox", "ShowHidden", "ShowTips", "Overwrite", "Verbose" })
+                    {
+                        Ui.Field<CheckBox>(window, box).Checked = box == "Compress" || box == "KeepOpen";
+                    }
+                    GroupBox status = Ui.Field<GroupBox>(window, "statusGroup");
+                    Button tool = Ui.Field<Button>(window, "startButton10");
+
+                    // As the update's end starts it: the setup is fetched; the next step's file,
+                    // short three times, stops the repair with its message and the reset.
+                    tool.Enabled = false;
+                    Call(window, "DownloadUpdate3");
+                    Assert.True(Ui.PumpUntil(() => dialogs.Messages.Count > messages));
+                    Assert.Equal(new[] { "<stringMessageBoxPrimaryDownloadFailed>" }, dialogs.Messages.Skip(messages));
+                    Assert.Equal("the setup", File.ReadAllText(setup));
+                    Assert.Equal(3, Gets(server, "primary.bin"));
+                    Assert.Equal("<string 981822620>", status.Text);
+                    Assert.True(tool.Enabled);
+
+                    // With that step's box clear, the repair goes on through the clear boxes to its end.
+                    Ui.Field<CheckBox>(window, "KeepOpen").Checked = false;
+                    tool.Enabled = false;
+                    status.Text = "";
+                    Call(window, "DownloadUpdate3");
+                    Assert.True(Ui.PumpUntil(() => tool.Enabled));
+                    Assert.Equal("<string 981822620>", status.Text);
+                    Assert.Equal(3, Gets(server, "primary.bin"));
+                    Assert.Equal(2, Gets(server, "setup.exe"));
+                    Assert.Equal(messages + 1, dialogs.Messages.Count);
+                }
+            }
+        }
+
+        [Fact]
+        public void ImageRepairRunsItsScriptThroughTheCommandStandInAndShowsItsLog()
+        {
+            // The repair's data, and the Windows script it starts: here a script that the cmd
+            // stand-in runs (the program is started by its path with the backslash as a separator).
+            File.WriteAllBytes(Beside("\\glassassure-data.zip"), LoopbackServer.Zip(new Dictionary<string, string> { ["data.txt"] = "data" }));
+            Beside("\\glassassure-data");
+            string script = Beside("/bitscli_x64.cmd");
+            File.WriteAllText(script, "#!" + Repo.Stubs + "/cmd\n");
+            Process.Start("chmod", "+x \"" + script + "\"").WaitForExit();
+            string image = Beside("\\install.wim");
+            string output = Beside("\\bitscli_download_out.txt");
+            Beside("\\install.esd");
+            using (var dialogs = new Ui.Dialogs(DialogResult.OK))
+            {
+                AppConfig window = Open(dialogs);
+                // What the script does on Windows: the image arrives, and its log grows.
+                var work = new System.Threading.Thread(() =>
+                {
+                    while (!File.Exists(log) || !File.ReadAllText(log).Contains("bitscli_x64.cmd"))
+                    {
+                        System.Threading.Thread.Sleep(50);
+                    }
+                    File.WriteAllText(image, "image");
+                    File.AppendAllText(output, new string('.', 10001) + "\nimage downloaded\n");
+                });
+                work.Start();
+                ToolStripItem button = Ui.Field<ToolStripItem>(window, "ToolBarButton03");
+                button.PerformClick();
+                RichTextBox notes = Ui.Field<RichTextBox>(window, "richTextBox");
+                Assert.True(Ui.PumpUntil(() => notes.Text.Contains("image downloaded")));
+                Assert.Equal("data", File.ReadAllText(Repo.ProgramDir + "\\glassassure-data/data.txt"));
+                Assert.Equal(new[] { "cmd " + script }, Started());
+                Assert.True(button.Enabled);
+                work.Join();
+            }
+        }
+
+        [Fact]
+        public void CleanersRemoveTheToolsFoldersStepByStepAndStopAtAMissingOne()
+        {
+            string[] folders =
+            {
+                Repo.ProgramDir + "\\Output\\Farbar\\recovery\\", Repo.ProgramDir + "\\RK\\", Repo.ProgramDir + "\\RKu\\",
+                Repo.ProgramDir + "\\Output\\FSS\\", Repo.ProgramDir + "\\Output\\GooredMBAM\\",
+            };
+            made.AddRange(folders);
+            Beside("\\service");
+            Beside("\\logs");
+            using (var dialogs = new Ui.Dialogs(DialogResult.No))
+            {
+                AppConfig window = Open(dialogs);
+                int messages = dialogs.Messages.Count;
+                Button cleaners = Ui.Field<Button>(window, "HelpButton");
+                foreach (string folder in folders)
+                {
+                    Directory.CreateDirectory(folder);
+                }
+                cleaners.PerformClick();
+                Assert.True(Ui.PumpUntil(() => dialogs.Messages.Count > messages));
+                Assert.Equal(new[] { "All items are clean" }, dialogs.Messages.Skip(messages));
+                Assert.DoesNotContain(folders, Directory.Exists);
+                Assert.Equal("Cleaners", cleaners.Text);
+                Assert.True(cleaners.Enabled);
+
+                // A tool whose folder is not there stops the cleaners with its message.
+                messages = dialogs.Messages.Count;
+                cleaners.PerformClick();
+                Assert.True(Ui.PumpUntil(() => dialogs.Messages.Count > messages));
+                Assert.StartsWith("Exit.\r\n\r\nJunkware Removal Tool has stopped.", dialogs.Messages.Last());
             }
         }
     }

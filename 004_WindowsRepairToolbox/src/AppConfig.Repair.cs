@@ -1,0 +1,247 @@
+/*
+ * The steps of the toolbox window's step-by-step repair (AppConfig.48 to .51, after Program.2.4's
+ * update) that its code calls but no file holds, each written from the steps beside it. The
+ * repair goes from step to step in the order of its check boxes (Compress, KeepOpen, AutoStart,
+ * ConfirmCheckBox, ShowHidden, ShowTips, Overwrite, Verbose): a step whose box is clear passes
+ * on to the next, a step whose box is ticked fetches its file, checks its size (two more tries)
+ * and runs it, and the repair ends in ResetControlStates.
+ */
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Net;
+using System.Windows.Forms;
+
+public partial class AppConfig : Form
+{
+    /// <summary>The size check's retries of the ShowTips step's file.</summary>
+    private int retryCountTips;
+
+    /// <summary>
+    /// Fetches the update package that Program.2.4's InstallUpdate checks and ApplyUpdate unpacks
+    /// (the same catalogue entries and file): written as DownloadUpdate3 fetches its file.
+    /// </summary>
+    private void DownloadUpdate2()
+    {
+        try
+        {
+            ReadConfig(Environment.Is64BitOperatingSystem ? Module.bp<string>(3109660147U) : Module.bq<string>(3334652642U));
+            using (webClient = new WebClient())
+            {
+                webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(InstallUpdate);
+                webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnDownloadProgressChanged46);
+                lm.Start();
+                webClient.DownloadFileAsync(new Uri(ly), Application.StartupPath + Module.bq<string>(719429793U) + ma);
+            }
+        }
+        catch (Exception ex)
+        {
+            webClient = null;
+            MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+            ResetControlStates();
+        }
+    }
+
+    // The ConfirmCheckBox step's script (AppConfig.50 OnCheckCompleted2) and the ShowHidden step's
+    // file (OnMirrorDownloadCompleted) run on a worker; the repair then goes on with the next step.
+
+    private void RunFinalSetup(object sender, DoWorkEventArgs e)
+    {
+        RunAndWait(Application.StartupPath + Module.bp<string>(983096138u) + lz);
+    }
+
+    private void OnInstallationCompleted(object sender, RunWorkerCompletedEventArgs e)
+    {
+        GoOn(e, DownloadLatestRelease);
+    }
+
+    private void RunBackgroundJob(object sender, DoWorkEventArgs e)
+    {
+        RunAndWait(Application.StartupPath + Module.bo<string>(3548254776u) + oc);
+    }
+
+    private void OnBackgroundJobCompleted(object sender, RunWorkerCompletedEventArgs e)
+    {
+        GoOn(e, BeginUpdate);
+    }
+
+    /// <summary>A step's worker has ended: on an error the repair stops with its message, else the next step runs.</summary>
+    private void GoOn(RunWorkerCompletedEventArgs e, Action next)
+    {
+        if (GetAsyncError(e) != null)
+        {
+            MessageBox.Show(GetExceptionMessage(GetAsyncError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+            ResetControlStates();
+            return;
+        }
+        try
+        {
+            next();
+        }
+        catch (Exception ex)
+        {
+            MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+            ResetControlStates();
+        }
+    }
+
+    /// <summary>
+    /// The ShowTips step's download (AppConfig.50 BeginUpdate) has ended: written as that file's
+    /// OnMirrorDownloadCompleted; the file is run, then the Overwrite step follows.
+    /// </summary>
+    private void aug(object sender, AsyncCompletedEventArgs e)
+    {
+        try
+        {
+            ResetStopwatch(lm);
+            string file = Application.StartupPath + Module.bm<string>(1247986158u) + lz;
+            if (IsCancelled(e))
+            {
+                ShowMessageBoxWithDefault(IsInternetAvailable() ? Module.bp<string>(1449971122u) : Module.bm<string>(3720474935u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+                if (FileExists(file))
+                {
+                    DeleteFile(file);
+                }
+                ResetControlStates();
+                return;
+            }
+            if (GetFileLength(CreateFileInfo(file)) != totalBytes)
+            {
+                if (FileExists(file))
+                {
+                    DeleteFile(file);
+                }
+                if (retryCountTips < 2)
+                {
+                    retryCountTips++;
+                    tf_SetRetryText();
+                    BeginUpdate();
+                    return;
+                }
+                retryCountTips = 0;
+                MessageBox.Show(Module.bq<string>(3172297852u), Module.bo<string>(2745149632u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                ResetControlStates();
+                return;
+            }
+            SetProgressValue(progressBar, 100);
+            BackgroundWorker worker = new BackgroundWorker();
+            worker.DoWork += (s, args) => RunAndWait(file);
+            worker.RunWorkerCompleted += (s, args) => GoOn(args, () => { if (Overwrite.Checked) auh(); else auk(); });
+            worker.RunWorkerAsync();
+        }
+        catch (Exception ex)
+        {
+            MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+            ResetControlStates();
+        }
+    }
+
+    /// <summary>The Overwrite step: the package that AppConfig.51's ExtractDownloadedUpdate checks and unpacks.</summary>
+    private void auh()
+    {
+        StartUpdateDownload();
+    }
+
+    /// <summary>After the Overwrite step: the Verbose step, as ExtractDownloadedUpdate goes on.</summary>
+    private void auk()
+    {
+        if (Verbose.Checked)
+        {
+            StartDownload9();
+        }
+        else
+        {
+            RunPrimaryWorkflow();
+        }
+    }
+
+    /// <summary>
+    /// Fetches the Overwrite step's package: written as AppConfig.51's StartDownload9, with the
+    /// two handlers of that file that nothing else wires (ExtractDownloadedUpdate, UpdateProgressDisplay).
+    /// </summary>
+    private void StartUpdateDownload()
+    {
+        try
+        {
+            ReadConfig("Bits");
+            using (webClient = new WebClient())
+            {
+                webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(ExtractDownloadedUpdate);
+                webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(UpdateProgressDisplay);
+                downloadStopwatch.Start();
+                webClient.DownloadFileAsync(new Uri(downloadUrl), Application.StartupPath + @"\Saves\Bits\" + fileName);
+            }
+        }
+        catch (Exception ex)
+        {
+            webClient = null;
+            MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            ResetControlStates();
+        }
+    }
+
+    /// <summary>The last step: the repair is over and the window back to its idle state.</summary>
+    private void RunPrimaryWorkflow()
+    {
+        ResetControlStates();
+    }
+}
+
+public partial class AppConfig : Form
+{
+    // -- The cleaners (AppConfig.61) and the Windows image repair (AppConfig.60): their handlers
+    // survive, their start does not. The cleaners' button is HelpButton, which their last step
+    // gives back its "Cleaners" text; the image repair's is ToolBarButton03, which its completion
+    // enables again.
+
+    /// <summary>Stops the helpers and clears the work folders (CleanUpInstallFiles), then removes the tools' folders step by step.</summary>
+    private void OnCleanersClick(object sender, EventArgs e)
+    {
+        HelpButton.Enabled = false;
+        StartWorkerPair(CleanUpInstallFiles, (s, args) => GoOn(args, () => StartWorkerPair(RunRepairWork, HandleRepairCompleted)));
+    }
+
+    private void StartSyncWorker()
+    {
+        StartWorkerPair(LaunchInstallerWork, HandleSyncCompleted);
+    }
+
+    /// <summary>The updater's folder is removed while it is there, then the next tool's.</summary>
+    private void OnBackgroundCheck()
+    {
+        if (Directory.Exists(Application.StartupPath + "\\RKu\\"))
+        {
+            StartWorkerPair(LaunchUpdaterWork, HandleUpdaterCompleted);
+        }
+        else
+        {
+            StartWorkerPair(RunPostInstallWork, HandlePatchCompleted);
+        }
+    }
+
+    private void StartDownloadWorker()
+    {
+        StartWorkerPair(RunShortcutWork, HandleSetupCompleted2);
+    }
+
+    /// <summary>Unpacks the repair's data (ExtractArchive3), then runs it (OnBackupCompleted2).</summary>
+    private void OnImageRepairClick(object sender, EventArgs e)
+    {
+        ToolBarButton03.Enabled = false;
+        StartWorkerPair(ExtractArchive3, OnBackupCompleted2);
+    }
+
+    private void StartWorkerPair(DoWorkEventHandler work, RunWorkerCompletedEventHandler completed)
+    {
+        BackgroundWorker worker = CreateBackgroundWorker();
+        AddDoWorkHandler(worker, work);
+        AddRunWorkerCompletedHandler(worker, completed);
+        StartWorkerAsync(worker);
+    }
+}
+
+/// <summary>The folder that the repair's packages are unpacked into (AppConfig.51): the toolbox's own.</summary>
+internal static class PubVar
+{
+    internal static string AIOfolder = Application.StartupPath;
+}
