@@ -16,6 +16,12 @@ namespace Toolbox.Tests
     /// </summary>
     public class AppConfigTests : IDisposable
     {
+        /// <summary>
+        /// The start of the names of this run's own files in the program's folder, which other
+        /// runs of the tests on this machine share.
+        /// </summary>
+        private static readonly string Own = "AppConfigTests" + Process.GetCurrentProcess().Id;
+
         private const uint SettingsFile = 461945573u;
         private const uint Catalogue = 736170991u;
         private const uint AgreementMarker = 179193041u;
@@ -23,16 +29,16 @@ namespace Toolbox.Tests
         /// <summary>The hidden names that every test points at this machine.</summary>
         private readonly Dictionary<uint, string> names = new Dictionary<uint, string>
         {
-            [SettingsFile] = "/AppConfigTests.settings",       // the start's settings file (DownloadForm.LoadGlobalSetting)
+            [SettingsFile] = "/" + Own + ".settings",       // the start's settings file (DownloadForm.LoadGlobalSetting)
             [1056635232u] = "setting",
             [458957236u] = "name",
             [45277806u] = "value",
-            [Catalogue] = "/AppConfigTests.catalogue",         // the tool catalogue (ReadConfig)
+            [Catalogue] = "/" + Own + ".catalogue",         // the tool catalogue (ReadConfig)
             [3755959675u] = "tool",
             [1630606498u] = "name",
             [2795160567u] = "url",
             [1911253594u] = "file",
-            [AgreementMarker] = "/AppConfigTests.agreed",
+            [AgreementMarker] = "/" + Own + ".agreed",
             [790224884u] = "title",                            // the title setting, as the load reads it
             [4228626630u] = "version",                         // the catalogue entry whose file is the version
         };
@@ -190,9 +196,9 @@ namespace Toolbox.Tests
         {
             names[2091732835u] = "t162";
             Tool("t162", server.Url(ToolArchive), "tool");
-            Name("AppConfigTests.t162/", InFolder162);
-            Name("AppConfigTests.t162.zip", Archive162);
-            return Name("AppConfigTests.t162", Folder162);
+            Name(Own + ".t162/", InFolder162);
+            Name(Own + ".t162.zip", Archive162);
+            return Name(Own + ".t162", Folder162);
         }
 
         private static byte[] ToolZip() => LoopbackServer.Zip(new Dictionary<string, string> { ["tool"] = "the tool" });
@@ -209,8 +215,8 @@ namespace Toolbox.Tests
                 string folder162 = Tool162(server);
                 names[310661401u] = "setup";
                 Tool("setup", server.Url("setup"), "tool");
-                Name("AppConfigTests.setup/", InFolderSetup);
-                string folderSetup = Name("AppConfigTests.setup", FolderSetup);
+                Name(Own + ".setup/", InFolderSetup);
+                string folderSetup = Name(Own + ".setup", FolderSetup);
                 using (var dialogs = new Ui.Dialogs(text => DialogResult.Yes))
                 {
                     AppConfig window = Open(dialogs);
@@ -223,7 +229,7 @@ namespace Toolbox.Tests
                     Assert.True(Ui.PumpUntil(() => Started().Length == 1));
                     Assert.Equal("tool  (in " + folder162 + ")", Started()[0]);
                     Assert.Equal("the tool", File.ReadAllText(folder162 + "/tool"));
-                    Assert.False(File.Exists(Repo.ProgramDir + "/AppConfigTests.t162.zip"));
+                    Assert.False(File.Exists(Repo.ProgramDir + "/" + Own + ".t162.zip"));
                     Assert.Equal(2, Gets(server, ToolArchive));
                     Assert.True(tool162.Enabled);
 
@@ -280,7 +286,7 @@ namespace Toolbox.Tests
             }
             names[2091732835u] = "t162";
             Tool("t162", url, "tool");
-            Name("AppConfigTests.t162", Folder162);
+            Name(Own + ".t162", Folder162);
             using (var dialogs = new Ui.Dialogs(text => DialogResult.OK))
             {
                 AppConfig window = Open(dialogs);
@@ -311,8 +317,8 @@ namespace Toolbox.Tests
                 // Tool ActionButton04 (AppConfig.43), whose download ends the run.
                 names[2804301653u] = "t04";
                 Tool("t04", server.Url("t04"), "tool");
-                Name("AppConfigTests.t04", 2139479066u, 383480778u, 52824207u, 4228106698u, 4184010233u);
-                string last = Name("AppConfigTests.t04.download", 1224074772u);
+                Name(Own + ".t04", 2139479066u, 383480778u, 52824207u, 4228106698u, 4184010233u);
+                string last = Name(Own + ".t04.download", 1224074772u);
                 using (var dialogs = new Ui.Dialogs(text => DialogResult.OK))
                 {
                     AppConfig window = Open(dialogs);
@@ -483,7 +489,7 @@ namespace Toolbox.Tests
         [Fact]
         public void NotesEditorOpensSavesAndStylesItsText()
         {
-            string rtf = Name("AppConfigTests.notes.rtf");
+            string rtf = Name(Own + ".notes.rtf");
             var windows = new List<Form>();
             using (var dialogs = Answering(windows, rtf, new System.Drawing.Font("DejaVu Sans", 14f), System.Drawing.Color.Red))
             {
@@ -563,7 +569,7 @@ namespace Toolbox.Tests
                 names[1308844474u] = "update";
                 names[4175639617u] = "version";
                 names[3017991252u] = "notes";
-                Name("AppConfigTests.updater", 2220570454u);          // the updater, started by name
+                Name(Own + ".updater", 2220570454u);          // the updater, started by name
                 File.WriteAllText(Repo.ProgramDir + names[2220570454u], "");
                 names[3036488355u] = "tool";
                 names[2925366675u] = server.Url("status");            // the patch feed, read the same way
@@ -592,11 +598,11 @@ namespace Toolbox.Tests
         {
             settings["path"] = "old path";
             settings["title"] = "old title";
-            string picture = Name("AppConfigTests.logo.png");
+            string picture = Name(Own + ".logo.png");
             new System.Drawing.Bitmap(4, 4).Save(picture, System.Drawing.Imaging.ImageFormat.Png);
             // The logo's folder and files, as the code names them after the program's folder (with backslashes).
             string images = Repo.ProgramDir + "\\Images";
-            foreach (string name in new[] { images + "\\AppConfigTests.logo.png", images + "\\logo.png", images + "\\logo.ico", images })
+            foreach (string name in new[] { images + "\\" + Own + ".logo.png", images + "\\logo.png", images + "\\logo.ico", images })
             {
                 made.Add(name);
             }
@@ -627,7 +633,7 @@ namespace Toolbox.Tests
                 Ui.Field<Button>(window, "ActionButton14").PerformClick();
                 Assert.True(Ui.PumpUntil(() => Ui.Field<PictureBox>(window, "logoBox").Image != null));
                 Assert.True(File.Exists(images + "\\logo.png"));
-                Assert.False(File.Exists(images + "\\AppConfigTests.logo.png"));
+                Assert.False(File.Exists(images + "\\" + Own + ".logo.png"));
                 Assert.Equal(messages, dialogs.Messages.Count);
             }
         }
@@ -640,12 +646,12 @@ namespace Toolbox.Tests
             names[192688099u] = "autostart";                      // and as unchecked
             names[3214235376u] = "off";
             settings["autostart"] = "off";
-            Name("AppConfigTests.backup", 3887488982u, 3120268611u);     // the backup marker
+            Name(Own + ".backup", 3887488982u, 3120268611u);     // the backup marker
             names[1335968844u] = "ask";
             names[85311065u] = "marked";
-            Name("AppConfigTests.password", 3111441230u);                // the input dialog's password file, without a password
+            Name(Own + ".password", 3111441230u);                // the input dialog's password file, without a password
             names[3400505314u] = "no password";
-            string icon = Name("AppConfigTests.ico", 1041464649u);        // the icon that the reset sets
+            string icon = Name(Own + ".ico", 1041464649u);        // the icon that the reset sets
             names[2375587326u] = "tool";                                  // the homepage, the support page
             names[815074521u] = "tool";                                   // and what the reset starts
             names[3316393205u] = "tool";
@@ -670,7 +676,7 @@ namespace Toolbox.Tests
                 CheckBox backup = Ui.Field<CheckBox>(window, "backupCheck");
                 backup.Checked = true;
                 Assert.Single(dialogs.Messages.Skip(messages));
-                Assert.Contains("AppConfigTests.backup", dialogs.Messages.Last());
+                Assert.Contains(Own + ".backup", dialogs.Messages.Last());
                 backup.Checked = false;
                 File.WriteAllText(Repo.ProgramDir + names[3111441230u], "no password\n");
                 File.WriteAllText(Repo.ProgramDir + names[3887488982u], "ask\n");
@@ -727,7 +733,7 @@ namespace Toolbox.Tests
                 Tool("repair-page", server.Url("repair.html"), "setup.exe");
                 names[4037751921u] = "http://127\\.0\\.0\\.1:[0-9]+/setup\\.exe";
                 names[2606945661u] = "<stringSetupFileName>";              // fetched where the next step checks it
-                Name("AppConfigTests.repair.log", 1896738572u);
+                Name(Own + ".repair.log", 1896738572u);
                 // The KeepOpen step's file, which the server cuts short.
                 Tool("<stringPrimaryConfigKey>", server.Url("primary.bin"), "setup.exe");
                 string setup = Beside("<stringSetupFileName>setup.exe");
