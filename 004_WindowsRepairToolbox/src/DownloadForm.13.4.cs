@@ -236,7 +236,7 @@ public partial class DownloadForm : Form
 
             using (this.webClient = new WebClient())
             {
-                this.webClient.DownloadFileCompleted += this.OnDownloadCompleted7;
+                this.webClient.DownloadFileCompleted += this.OnDownloadFileCompleted;
                 this.webClient.DownloadProgressChanged += this.OnDownloadProgressChanged8;
                 this.downloadTimer.Start();
                 this.webClient.DownloadFileAsync(new Uri(this.downloadUrl2), Application.StartupPath + Module.bo<string>(4139568981u));

@@ -232,7 +232,7 @@ public partial class DownloadForm : Form
 
             using (webClient = CreateWebClient())
             {
-                AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted22));
+                AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted21));
                 AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged24));
                 StartStopwatch(downloadTimer);
                 StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatStrings(GetStartupPath(), Module.bn<string>(298103773u)));

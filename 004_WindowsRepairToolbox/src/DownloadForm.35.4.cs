@@ -218,7 +218,7 @@ public partial class DownloadForm : Form
 			this.webClient = client;
 			try
 			{
-				AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnDownloadCompleted30));
+				AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnMainDownloadCompleted));
 
 				AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged33));
 

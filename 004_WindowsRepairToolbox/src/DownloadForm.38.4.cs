@@ -317,7 +317,7 @@ public partial class DownloadForm : Form
 
             using (webClient = new WebClient())
             {
-                webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(OnDownloadCompleted34);
+                webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(HandleDownloadCompleted4);
                 webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnDownloadProgress);
                 downloadTimer.Start();
                 webClient.DownloadFileAsync(new Uri(downloadUrl2), Application.StartupPath + "\\Downloads\\" + fileName2);

@@ -258,7 +258,7 @@ public partial class DownloadForm : Form
             WebClient client = webClient = CreateWebClient();
             try
             {
-                AddDownloadFileCompletedHandler(webClient, new System.ComponentModel.AsyncCompletedEventHandler(OnDownloadCompleted4));
+                AddDownloadFileCompletedHandler(webClient, new System.ComponentModel.AsyncCompletedEventHandler(DownloadCompleted));
                 AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged4));
                 StartStopwatch(downloadTimer);
                 StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatStrings(GetStartupPath(), Module.bn<string>(3129906277u)));

@@ -1,13 +1,18 @@
 /*
  * Pieces of the series-4 tool sections that stand in no file, written from their siblings (the
  * other sections' completions and HandlerCache's extraction workers), so that every section's
- * click, download completion and extraction worker is wired: the extraction workers' completions
- * that the sections' download completions name, the extraction workers that no HandlerCache file
- * holds, and the download completions of seven sections whose own completion is lost. Each unpacks
- * the archive that its section downloads into the folder that its section starts the tool from.
- * Three of those completions hand the unpacked tool on to worker completions that stood unwired in
- * 61.4 and 62.4 (OnFourthTaskCompleted, HandleExtractCompleted, HandleTestCompleted): they enable
- * that section's button and click the next section's, so they are its own.
+ * click, download completion and extraction worker is wired. The sections form a chain of
+ * buttons: a click disables its own button, and in the "run all" mode clicks the next section's;
+ * its download completion retries by clicking the section's own button and goes on to the next.
+ * By that chain, the download completions that stand at the top of a file belong as often to a
+ * section whose click is lost as to the click before them, so the clicks whose completion stands
+ * nowhere get one here: a short, failed or cancelled download is deleted, otherwise the archive is
+ * unpacked into the folder that the section starts its tool from (or, for a program, it is
+ * started). Also written: the extraction workers' completions that the sections' download
+ * completions name, and the extraction workers that no HandlerCache file holds. Four of these
+ * sections hand the unpacked tool on to worker completions that stood unwired in 61.4, 62.4 and
+ * 63.3 (OnFourthTaskCompleted, HandleExtractCompleted, HandleTestCompleted, OnInstallCompleted):
+ * they enable that section's button and click the next section's, so they are its own.
  */
 using System;
 using System.Collections.Generic;
@@ -443,6 +448,182 @@ public partial class DownloadForm : Form
 	}
 
 	/// <summary>
+	/// Completion of the download that OnStartClicked starts (its own completion stands in no file; written
+	/// from its siblings): a cancelled, failed or short download is deleted, otherwise the archive
+	/// is unpacked on a worker.
+	/// </summary>
+	private void DownloadCompleted(object sender, AsyncCompletedEventArgs e)
+	{
+		ResetStopwatch(downloadTimer);
+		webClient = null;
+		if (IsCancelled(e) || GetError(e) != null || GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bn<string>(3129906277u)))) != totalBytes)
+		{
+			if (FileExists(ConcatStrings(GetStartupPath(), Module.bn<string>(3129906277u))))
+			{
+				DeleteFile(ConcatStrings(GetStartupPath(), Module.bn<string>(3129906277u)));
+			}
+			if (GetError(e) != null && !isBusy)
+			{
+				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+			SetControlEnabled(ShutdownScheduleButton, true);
+			if (isBusy)
+			{
+				ClickButton(ForumButton);
+			}
+			return;
+		}
+		BackgroundWorker worker = CreateBackgroundWorker();
+		AddDoWorkHandler(worker, new DoWorkEventHandler(UnpackSection8));
+		AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnSection8Unpacked));
+		RunWorkerAsync(worker);
+	}
+
+	/// <summary>
+	/// Unpacks the archive that OnStartClicked downloaded into the section's tool folder (written from the
+	/// extraction workers of HandlerCache).
+	/// </summary>
+	internal void UnpackSection8(object sender, DoWorkEventArgs e)
+	{
+		ZipFile zip = OpenZipFile(ConcatStrings(GetStartupPath(), Module.bn<string>(3129906277u)));
+		try
+		{
+			IEnumerator<ZipEntry> entries = GetZipEntries(zip);
+			try
+			{
+				while (MoveNextEntry(entries))
+				{
+					ExtractEntry(entries.Current, ConcatStrings(GetStartupPath(), Module.bn<string>(2003802171u)));
+				}
+			}
+			finally
+			{
+				DisposeResource(entries);
+			}
+		}
+		finally
+		{
+			DisposeResource(zip);
+		}
+	}
+
+	/// <summary>
+	/// Completion of the extraction worker that DownloadCompleted starts (written from its siblings: the section's
+	/// tool is started, or in the "run all" mode the next section's button clicked).
+	/// </summary>
+	private void OnSection8Unpacked(object sender, RunWorkerCompletedEventArgs e)
+	{
+		if (GetError(e) != null)
+		{
+			if (isBusy)
+			{
+				logText = ConcatThreeStrings(logText, GetExceptionMessage(GetError(e)), GetNewLine());
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+		}
+		else if (!isBusy)
+		{
+			LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(2003802171u)), fileName2);
+		}
+		SetControlEnabled(ShutdownScheduleButton, true);
+		if (isBusy)
+		{
+			ClickButton(ForumButton);
+		}
+	}
+
+	/// <summary>
+	/// Completion of the download that OnUpdateClick2 starts (its own completion stands in no file; written
+	/// from its siblings): a cancelled, failed or short download is deleted, otherwise the archive
+	/// is unpacked on a worker.
+	/// </summary>
+	private void OnDownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
+	{
+		ResetStopwatch(downloadTimer);
+		webClient = null;
+		if (IsCancelled(e) || GetError(e) != null || GetFileLength(CreateFileInfo(Application.StartupPath + Module.bo<string>(4139568981u))) != totalBytes)
+		{
+			if (FileExists(Application.StartupPath + Module.bo<string>(4139568981u)))
+			{
+				DeleteFile(Application.StartupPath + Module.bo<string>(4139568981u));
+			}
+			if (GetError(e) != null && !isBusy)
+			{
+				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+			SetControlEnabled(ActionButton, true);
+			if (isBusy)
+			{
+				ClickButton(cancelButton7);
+			}
+			return;
+		}
+		BackgroundWorker worker = CreateBackgroundWorker();
+		AddDoWorkHandler(worker, new DoWorkEventHandler(UnpackSection13));
+		AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnSection13Unpacked));
+		RunWorkerAsync(worker);
+	}
+
+	/// <summary>
+	/// Unpacks the archive that OnUpdateClick2 downloaded into the section's tool folder (written from the
+	/// extraction workers of HandlerCache).
+	/// </summary>
+	internal void UnpackSection13(object sender, DoWorkEventArgs e)
+	{
+		ZipFile zip = OpenZipFile(Application.StartupPath + Module.bo<string>(4139568981u));
+		try
+		{
+			IEnumerator<ZipEntry> entries = GetZipEntries(zip);
+			try
+			{
+				while (MoveNextEntry(entries))
+				{
+					ExtractEntry(entries.Current, Application.StartupPath + Module.br<string>(2715153132u));
+				}
+			}
+			finally
+			{
+				DisposeResource(entries);
+			}
+		}
+		finally
+		{
+			DisposeResource(zip);
+		}
+	}
+
+	/// <summary>
+	/// Completion of the extraction worker that OnDownloadFileCompleted starts (written from its siblings: the section's
+	/// tool is started, or in the "run all" mode the next section's button clicked).
+	/// </summary>
+	private void OnSection13Unpacked(object sender, RunWorkerCompletedEventArgs e)
+	{
+		if (GetError(e) != null)
+		{
+			if (isBusy)
+			{
+				logText = ConcatThreeStrings(logText, GetExceptionMessage(GetError(e)), GetNewLine());
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+		}
+		else if (!isBusy)
+		{
+			LaunchInstaller(Application.StartupPath + Module.br<string>(2715153132u), fileName2);
+		}
+		SetControlEnabled(ActionButton, true);
+		if (isBusy)
+		{
+			ClickButton(cancelButton7);
+		}
+	}
+
+	/// <summary>
 	/// Completion of the download that OnUpdateButtonClick2 starts (its own completion stands in no file; written
 	/// from its siblings): a cancelled, failed or short download is deleted, otherwise the archive
 	/// is unpacked on a worker.
@@ -501,6 +682,7 @@ public partial class DownloadForm : Form
 			DisposeResource(zip);
 		}
 	}
+
 
 	/// <summary>
 	/// Completion of the download that HandleStartClick3 starts (its own completion stands in no file; written
@@ -562,6 +744,7 @@ public partial class DownloadForm : Form
 		}
 	}
 
+
 	/// <summary>
 	/// Completion of the download that OnStartClick starts (its own completion stands in no file; written
 	/// from its siblings): a cancelled, failed or short download is deleted, otherwise the archive
@@ -622,6 +805,331 @@ public partial class DownloadForm : Form
 		}
 	}
 
+
+	/// <summary>
+	/// Completion of the download that OnInstallClick2 starts (its own completion stands in no file; written
+	/// from its siblings): a cancelled, failed or short download is deleted, otherwise the archive
+	/// is unpacked on a worker.
+	/// </summary>
+	private void OnDownloadCompleted21(object sender, AsyncCompletedEventArgs e)
+	{
+		ResetStopwatch(downloadTimer);
+		webClient = null;
+		if (IsCancelled(e) || GetError(e) != null || GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bn<string>(298103773u)))) != totalBytes)
+		{
+			if (FileExists(ConcatStrings(GetStartupPath(), Module.bn<string>(298103773u))))
+			{
+				DeleteFile(ConcatStrings(GetStartupPath(), Module.bn<string>(298103773u)));
+			}
+			if (GetError(e) != null && !isBusy)
+			{
+				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+			SetControlEnabled(installButton, true);
+			if (isBusy)
+			{
+				ClickButton(startButton2);
+			}
+			return;
+		}
+		BackgroundWorker worker = CreateBackgroundWorker();
+		AddDoWorkHandler(worker, new DoWorkEventHandler(UnpackSection28));
+		AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnInstallCompleted));
+		RunWorkerAsync(worker);
+	}
+
+	/// <summary>
+	/// Unpacks the archive that OnInstallClick2 downloaded into the section's tool folder (written from the
+	/// extraction workers of HandlerCache).
+	/// </summary>
+	internal void UnpackSection28(object sender, DoWorkEventArgs e)
+	{
+		ZipFile zip = OpenZipFile(ConcatStrings(GetStartupPath(), Module.bn<string>(298103773u)));
+		try
+		{
+			IEnumerator<ZipEntry> entries = GetZipEntries(zip);
+			try
+			{
+				while (MoveNextEntry(entries))
+				{
+					ExtractEntry(entries.Current, ConcatStrings(GetStartupPath(), Module.bn<string>(434686039u)));
+				}
+			}
+			finally
+			{
+				DisposeResource(entries);
+			}
+		}
+		finally
+		{
+			DisposeResource(zip);
+		}
+	}
+
+	/// <summary>
+	/// Completion of the download that OnUpdateClicked starts (its own completion stands in no file; written
+	/// from its siblings): a cancelled, failed or short download is deleted, otherwise the archive
+	/// is unpacked on a worker.
+	/// </summary>
+	private void DownloadCompleted2(object sender, AsyncCompletedEventArgs e)
+	{
+		ResetStopwatch(downloadTimer);
+		webClient = null;
+		if (IsCancelled(e) || GetError(e) != null || GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(4215751833u), archiveName))) != totalBytes)
+		{
+			if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(4215751833u), archiveName)))
+			{
+				DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(4215751833u), archiveName));
+			}
+			if (GetError(e) != null && !isBusy)
+			{
+				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+			SetControlEnabled(startButton5, true);
+			if (isBusy)
+			{
+				ClickButton(LatencyTestButton);
+			}
+			return;
+		}
+		BackgroundWorker worker = CreateBackgroundWorker();
+		AddDoWorkHandler(worker, new DoWorkEventHandler(UnpackSection32));
+		AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnSection32Unpacked));
+		RunWorkerAsync(worker);
+	}
+
+	/// <summary>
+	/// Unpacks the archive that OnUpdateClicked downloaded into the section's tool folder (written from the
+	/// extraction workers of HandlerCache).
+	/// </summary>
+	internal void UnpackSection32(object sender, DoWorkEventArgs e)
+	{
+		ZipFile zip = OpenZipFile(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(4215751833u), archiveName));
+		try
+		{
+			IEnumerator<ZipEntry> entries = GetZipEntries(zip);
+			try
+			{
+				while (MoveNextEntry(entries))
+				{
+					ExtractEntry(entries.Current, ConcatStrings(GetStartupPath(), Module.bq<string>(2057356606u)));
+				}
+			}
+			finally
+			{
+				DisposeResource(entries);
+			}
+		}
+		finally
+		{
+			DisposeResource(zip);
+		}
+	}
+
+	/// <summary>
+	/// Completion of the extraction worker that DownloadCompleted2 starts (written from its siblings: the section's
+	/// tool is started, or in the "run all" mode the next section's button clicked).
+	/// </summary>
+	private void OnSection32Unpacked(object sender, RunWorkerCompletedEventArgs e)
+	{
+		if (GetError(e) != null)
+		{
+			if (isBusy)
+			{
+				logText = ConcatThreeStrings(logText, GetExceptionMessage(GetError(e)), GetNewLine());
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+		}
+		else if (!isBusy)
+		{
+			LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bq<string>(2057356606u)), fileName2);
+		}
+		SetControlEnabled(startButton5, true);
+		if (isBusy)
+		{
+			ClickButton(LatencyTestButton);
+		}
+	}
+
+	/// <summary>
+	/// Completion of the download that OnUpdateClick4 starts (its own completion stands in no file; written
+	/// from its siblings): a cancelled, failed or short download is deleted, otherwise the archive
+	/// is unpacked on a worker.
+	/// </summary>
+	private void OnDownloadCompleted26(object sender, AsyncCompletedEventArgs e)
+	{
+		ResetStopwatch(downloadTimer);
+		webClient = null;
+		if (IsCancelled(e) || GetError(e) != null || GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.br<string>(1458539528u)))) != totalBytes)
+		{
+			if (FileExists(ConcatStrings(GetStartupPath(), Module.br<string>(1458539528u))))
+			{
+				DeleteFile(ConcatStrings(GetStartupPath(), Module.br<string>(1458539528u)));
+			}
+			if (GetError(e) != null && !isBusy)
+			{
+				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+			SetControlEnabled(StartButton, true);
+			if (isBusy)
+			{
+				ClickButton(TrayButton);
+			}
+			return;
+		}
+		BackgroundWorker worker = CreateBackgroundWorker();
+		AddDoWorkHandler(worker, new DoWorkEventHandler(UnpackSection34));
+		AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnSection34Unpacked));
+		RunWorkerAsync(worker);
+	}
+
+	/// <summary>
+	/// Unpacks the archive that OnUpdateClick4 downloaded into the section's tool folder (written from the
+	/// extraction workers of HandlerCache).
+	/// </summary>
+	internal void UnpackSection34(object sender, DoWorkEventArgs e)
+	{
+		ZipFile zip = OpenZipFile(ConcatStrings(GetStartupPath(), Module.br<string>(1458539528u)));
+		try
+		{
+			IEnumerator<ZipEntry> entries = GetZipEntries(zip);
+			try
+			{
+				while (MoveNextEntry(entries))
+				{
+					ExtractEntry(entries.Current, ConcatStrings(GetStartupPath(), Module.bo<string>(1968636492u)));
+				}
+			}
+			finally
+			{
+				DisposeResource(entries);
+			}
+		}
+		finally
+		{
+			DisposeResource(zip);
+		}
+	}
+
+	/// <summary>
+	/// Completion of the extraction worker that OnDownloadCompleted26 starts (written from its siblings: the section's
+	/// tool is started, or in the "run all" mode the next section's button clicked).
+	/// </summary>
+	private void OnSection34Unpacked(object sender, RunWorkerCompletedEventArgs e)
+	{
+		if (GetError(e) != null)
+		{
+			if (isBusy)
+			{
+				logText = ConcatThreeStrings(logText, GetExceptionMessage(GetError(e)), GetNewLine());
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+		}
+		else if (!isBusy)
+		{
+			LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bo<string>(1968636492u)), fileName2);
+		}
+		SetControlEnabled(StartButton, true);
+		if (isBusy)
+		{
+			ClickButton(TrayButton);
+		}
+	}
+
+	/// <summary>
+	/// Completion of the download that OnStartClick3 starts (its own completion stands in no file; written
+	/// from its siblings): a cancelled, failed or short download is deleted, otherwise the archive
+	/// is unpacked on a worker.
+	/// </summary>
+	private void OnMainDownloadCompleted(object sender, AsyncCompletedEventArgs e)
+	{
+		ResetStopwatch(downloadTimer);
+		webClient = null;
+		if (IsCancelled(e) || GetError(e) != null || GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bp<string>(3050460058U)))) != totalBytes)
+		{
+			if (FileExists(ConcatStrings(GetStartupPath(), Module.bp<string>(3050460058U))))
+			{
+				DeleteFile(ConcatStrings(GetStartupPath(), Module.bp<string>(3050460058U)));
+			}
+			if (GetError(e) != null && !isBusy)
+			{
+				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+			SetControlEnabled(closeButton5, true);
+			if (isBusy)
+			{
+				ClickButton(startButton9);
+			}
+			return;
+		}
+		BackgroundWorker worker = CreateBackgroundWorker();
+		AddDoWorkHandler(worker, new DoWorkEventHandler(UnpackSection35));
+		AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnSection35Unpacked));
+		RunWorkerAsync(worker);
+	}
+
+	/// <summary>
+	/// Unpacks the archive that OnStartClick3 downloaded into the section's tool folder (written from the
+	/// extraction workers of HandlerCache).
+	/// </summary>
+	internal void UnpackSection35(object sender, DoWorkEventArgs e)
+	{
+		ZipFile zip = OpenZipFile(ConcatStrings(GetStartupPath(), Module.bp<string>(3050460058U)));
+		try
+		{
+			IEnumerator<ZipEntry> entries = GetZipEntries(zip);
+			try
+			{
+				while (MoveNextEntry(entries))
+				{
+					ExtractEntry(entries.Current, ConcatStrings(GetStartupPath(), Module.bn<string>(1459595284U)));
+				}
+			}
+			finally
+			{
+				DisposeResource(entries);
+			}
+		}
+		finally
+		{
+			DisposeResource(zip);
+		}
+	}
+
+	/// <summary>
+	/// Completion of the extraction worker that OnMainDownloadCompleted starts (written from its siblings: the section's
+	/// tool is started, or in the "run all" mode the next section's button clicked).
+	/// </summary>
+	private void OnSection35Unpacked(object sender, RunWorkerCompletedEventArgs e)
+	{
+		if (GetError(e) != null)
+		{
+			if (isBusy)
+			{
+				logText = ConcatThreeStrings(logText, GetExceptionMessage(GetError(e)), GetNewLine());
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+		}
+		else if (!isBusy)
+		{
+			LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(1459595284U)), fileName2);
+		}
+		SetControlEnabled(closeButton5, true);
+		if (isBusy)
+		{
+			ClickButton(startButton9);
+		}
+	}
+
 	/// <summary>
 	/// Completion of the download that OnStartClicked3 starts (its own completion stands in no file; written
 	/// from its siblings): a cancelled, failed or short download is deleted, otherwise the archive
@@ -640,6 +1148,11 @@ public partial class DownloadForm : Form
 			if (GetError(e) != null && !isBusy)
 			{
 				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+			SetControlEnabled(ListMoveDownButton, true);
+			if (isBusy)
+			{
+				ClickButton(actionButton);
 			}
 			return;
 		}
@@ -698,6 +1211,42 @@ public partial class DownloadForm : Form
 		{
 			LaunchInstaller(Application.StartupPath + Module.bp<string>(1332835800u), fileName2);
 		}
+		SetControlEnabled(ListMoveDownButton, true);
+		if (isBusy)
+		{
+			ClickButton(actionButton);
+		}
+	}
+
+	/// <summary>
+	/// Completion of the download that OnUpdateClicked3 starts (its own completion stands in no file; written
+	/// from its siblings that download a program to run): a cancelled, failed or short download is
+	/// deleted, otherwise the program is started, or in the "run all" mode the next button clicked.
+	/// </summary>
+	private void HandleDownloadCompleted4(object sender, AsyncCompletedEventArgs e)
+	{
+		ResetStopwatch(downloadTimer);
+		webClient = null;
+		if (IsCancelled(e) || GetError(e) != null || GetFileLength(CreateFileInfo(Application.StartupPath + "\\Downloads\\" + fileName2)) != totalBytes)
+		{
+			if (FileExists(Application.StartupPath + "\\Downloads\\" + fileName2))
+			{
+				DeleteFile(Application.StartupPath + "\\Downloads\\" + fileName2);
+			}
+			if (GetError(e) != null && !isBusy)
+			{
+				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+		}
+		else if (!isBusy)
+		{
+			LaunchInstaller(Application.StartupPath + "\\Downloads\\", fileName2);
+		}
+		SetControlEnabled(cancelButton2, true);
+		if (isBusy)
+		{
+			ClickButton(NotifyConfigButton);
+		}
 	}
 
 	/// <summary>
@@ -723,6 +1272,11 @@ public partial class DownloadForm : Form
 		else if (!isBusy)
 		{
 			LaunchInstaller(GetStartupPath() + Module.bp<string>(2521470224u), fileName2);
+		}
+		SetControlEnabled(startButton6, true);
+		if (isBusy)
+		{
+			ClickButton(AlarmSaveButton);
 		}
 	}
 
@@ -780,6 +1334,11 @@ public partial class DownloadForm : Form
 		else if (!isBusy)
 		{
 			LaunchInstaller(Application.StartupPath + Module.bn<string>(340490334u), fileName2);
+		}
+		SetControlEnabled(ShutdownResetButton, true);
+		if (isBusy)
+		{
+			ClickButton(ZoomInButton);
 		}
 	}
 
