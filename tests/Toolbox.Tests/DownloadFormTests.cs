@@ -19,7 +19,10 @@ namespace Toolbox.Tests
     /// </summary>
     public class DownloadFormTests : IDisposable
     {
-        private const string Prefix = "/DownloadFormTests.";
+        // The program's folder is shared by every test run on this machine: this run's files carry
+        // its process id.
+        private static readonly string Prefix = "/DownloadFormTests." + Process.GetCurrentProcess().Id + ".";
+        private static readonly string Helper = "dlf" + Process.GetCurrentProcess().Id;
 
         /// <summary>The hidden names that the window's load and close read, pointed at this machine.</summary>
         private static readonly Dictionary<uint, string> Names = new Dictionary<uint, string>
@@ -41,7 +44,7 @@ namespace Toolbox.Tests
             [2552483048u] = ".exe",
             [358806235u] = Prefix + "camera",           // the camera option file
             [693680115u] = Prefix + "scan",             // the helper tool that the load's scan runs
-            [658363721u] = "dlformhelper",              // the first helper process that closing ends
+            [658363721u] = Helper,                      // the first helper process that closing ends
         };
 
         private ExitWatch exits;
@@ -120,7 +123,7 @@ namespace Toolbox.Tests
         {
             // A helper process under the name that closing looks for, the notes open in a file,
             // the camera running.
-            string helper = Repo.ProgramDir + "/dlformhelper";
+            string helper = Repo.ProgramDir + "/" + Helper;
             File.Copy("/bin/sleep", helper, true);
             string notes = Repo.ProgramDir + Prefix + "notes.rtf";
             File.WriteAllText(notes, "");
