@@ -51,7 +51,7 @@ public partial class DownloadForm : global::System.Windows.Forms.Form
 				}
 				global::System.ComponentModel.BackgroundWorker worker = CreateBackgroundWorker();
 				AddDoWorkHandler(worker, global::DownloadForm.HandlerCache.CachedDoWorkHandler03 ?? (global::DownloadForm.HandlerCache.CachedDoWorkHandler03 = new global::System.ComponentModel.DoWorkEventHandler(global::DownloadForm.HandlerCache.Instance.RunArchiveJob)));
-				AddRunWorkerCompletedHandler(worker, new global::System.ComponentModel.RunWorkerCompletedEventHandler(this.OnFirstTaskCompleted));
+				AddRunWorkerCompletedHandler(worker, new global::System.ComponentModel.RunWorkerCompletedEventHandler(this.OnRepairCompleted));
 				RunWorkerAsync(worker);
 				return;
 			}

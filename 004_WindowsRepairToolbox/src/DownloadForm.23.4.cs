@@ -14,7 +14,7 @@ if(Is64BitSystem())
 StartDownload2();
 return;
 }
-RunUpdate(sender, e);
+RunUpdate();
 }
 
 private void OnDownloadProgressChanged19(object sender,DownloadProgressChangedEventArgs e)

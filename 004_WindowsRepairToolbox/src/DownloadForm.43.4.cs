@@ -302,7 +302,7 @@ public partial class DownloadForm : Form
                 {
                     SetControlText(this.statusGroup, Module.br<string>(2109735979u));
                     BackgroundWorker worker = CreateBackgroundWorker();
-                    AddDoWorkHandler(worker, new DoWorkEventHandler(this.ExtractAllWork));
+                    AddDoWorkHandler(worker, new DoWorkEventHandler(this.ExtractArchive2));
                     AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(this.OnExtractCompleted2));
                     RunWorkerAsync(worker);
                 }

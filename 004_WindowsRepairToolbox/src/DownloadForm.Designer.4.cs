@@ -982,12 +982,13 @@ public partial class DownloadForm : Form
 		// 
 		this.Load += new System.EventHandler(this.OnFormLoad);
 		this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.HandleFormClosing);
+		this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.HandleKeyDown2);
 		this.ShutdownScheduleButton.Click += new System.EventHandler(this.OnStartClicked);
 		this.closeButton4.Click += new System.EventHandler(this.StartDownload);
 		this.DonateButton.Click += new System.EventHandler(this.HandleStartClick);
 		this.WikiButton.Click += new System.EventHandler(this.OnUpdateClick);
 		this.ActionButton.Click += new System.EventHandler(this.OnUpdateClick2);
-		this.cancelButton7.Click += new System.EventHandler(this.RunUpdate);
+		this.startButton7.Click += new System.EventHandler(this.RunUpdate);
 		this.DownloadUpdateButton.Click += new System.EventHandler(this.StartUpdateCheck);
 		this.PortScanButton.Click += new System.EventHandler(this.OnUpdateButtonClick2);
 		this.startButton8.Click += new System.EventHandler(this.HandleStartClick2);
@@ -995,7 +996,7 @@ public partial class DownloadForm : Form
 		this.LogOffButton.Click += new System.EventHandler(this.OnStartClicked2);
 		this.cancelButton11.Click += new System.EventHandler(this.HandleStartClick3);
 		this.CameraSnapshotButton.Click += new System.EventHandler(this.OnStartClick);
-		this.retryButton.Click += new System.EventHandler(this.OnFormShown);
+		this.NotifyMuteButton.Click += new System.EventHandler(this.OnFormShown);
 		this.closeButton3.Click += new System.EventHandler(this.HandleStartClick4);
 		this.cancelButton5.Click += new System.EventHandler(this.StartDownload4);
 		this.installButton.Click += new System.EventHandler(this.OnInstallClick2);
@@ -1033,6 +1034,7 @@ public partial class DownloadForm : Form
 		// DownloadForm
 		// 
 		this.ClientSize = new System.Drawing.Size(800, 600);
+		this.KeyPreview = true;
 		this.Controls.Add(this.mainTabs);
 		this.Controls.Add(this.MainToolStrip);
 		this.Name = "DownloadForm";

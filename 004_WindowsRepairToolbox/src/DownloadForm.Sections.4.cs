@@ -9,10 +9,12 @@
  * nowhere get one here: a short, failed or cancelled download is deleted, otherwise the archive is
  * unpacked into the folder that the section starts its tool from (or, for a program, it is
  * started). Also written: the extraction workers' completions that the sections' download
- * completions name, and the extraction workers that no HandlerCache file holds. Four of these
- * sections hand the unpacked tool on to worker completions that stood unwired in 61.4, 62.4 and
- * 63.3 (OnFourthTaskCompleted, HandleExtractCompleted, HandleTestCompleted, OnInstallCompleted):
- * they enable that section's button and click the next section's, so they are its own.
+ * completions name, and the extraction workers that no file holds (where a HandlerCache worker
+ * unpacks into a section's tool folder, that one is the section's). Four of these sections hand
+ * the unpacked tool on to worker completions that stood unwired in 61.4, 62.4 and 63.3
+ * (OnFourthTaskCompleted, HandleExtractCompleted, HandleTestCompleted, OnInstallCompleted): they
+ * enable that section's button and click the next section's, so they are its own. Last, the two
+ * download routines that a bitness switch calls but no file holds, and the window's Esc key.
  */
 using System;
 using System.Collections.Generic;
@@ -47,6 +49,34 @@ public partial class DownloadForm : Form
 		if (isBusy)
 		{
 			ClickButton(closeButton4);
+		}
+	}
+
+	/// <summary>
+	/// Completion of the extraction worker that OnCheckCompleted (DownloadForm.12.4.cs) starts (written from its siblings: the section's
+	/// tool is started, or in the "run all" mode the next section's button clicked).
+	/// </summary>
+	private void OnRepairCompleted(object sender, RunWorkerCompletedEventArgs e)
+	{
+		if (GetError(e) != null)
+		{
+			if (isBusy)
+			{
+				logText = ConcatThreeStrings(logText, GetExceptionMessage(GetError(e)), GetNewLine());
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+		}
+		else if (!isBusy)
+		{
+			LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(1539672177u)), Module.bp<string>(3118972841u));
+		}
+		SetControlEnabled(DonateButton, true);
+		if (isBusy)
+		{
+			ClickButton(WikiButton);
 		}
 	}
 
@@ -392,34 +422,6 @@ public partial class DownloadForm : Form
 	}
 
 	/// <summary>
-	/// Unpacks the archive that OnDownloadCompleted43 (DownloadForm.43.4.cs) downloaded into the section's tool folder (written from the
-	/// extraction workers of HandlerCache).
-	/// </summary>
-	internal void ExtractAllWork(object sender, DoWorkEventArgs e)
-	{
-		ZipFile zip = OpenZipFile(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(2819021288u), archiveName));
-		try
-		{
-			IEnumerator<ZipEntry> entries = GetZipEntries(zip);
-			try
-			{
-				while (MoveNextEntry(entries))
-				{
-					ExtractEntry(entries.Current, ConcatStrings(GetStartupPath(), Module.bp<string>(3970066310u)));
-				}
-			}
-			finally
-			{
-				DisposeResource(entries);
-			}
-		}
-		finally
-		{
-			DisposeResource(zip);
-		}
-	}
-
-	/// <summary>
 	/// Unpacks the archive that OnDownloadCompleted44 (DownloadForm.44.4.cs) downloaded into the section's tool folder (written from the
 	/// extraction workers of HandlerCache).
 	/// </summary>
@@ -650,37 +652,9 @@ public partial class DownloadForm : Form
 			return;
 		}
 		BackgroundWorker worker = CreateBackgroundWorker();
-		AddDoWorkHandler(worker, new DoWorkEventHandler(UnpackSection15));
+		AddDoWorkHandler(worker, new DoWorkEventHandler(HandlerCache.Instance.ExtractEntriesFromSource));
 		AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnFourthTaskCompleted));
 		RunWorkerAsync(worker);
-	}
-
-	/// <summary>
-	/// Unpacks the archive that OnUpdateButtonClick2 downloaded into the section's tool folder (written from the
-	/// extraction workers of HandlerCache).
-	/// </summary>
-	internal void UnpackSection15(object sender, DoWorkEventArgs e)
-	{
-		ZipFile zip = OpenZipFile(ConcatStrings(GetStartupPath(), Module.bo<string>(174939436u)));
-		try
-		{
-			IEnumerator<ZipEntry> entries = GetZipEntries(zip);
-			try
-			{
-				while (MoveNextEntry(entries))
-				{
-					ExtractEntry(entries.Current, ConcatStrings(GetStartupPath(), Module.bn<string>(967167416u)));
-				}
-			}
-			finally
-			{
-				DisposeResource(entries);
-			}
-		}
-		finally
-		{
-			DisposeResource(zip);
-		}
 	}
 
 
@@ -711,37 +685,9 @@ public partial class DownloadForm : Form
 			return;
 		}
 		BackgroundWorker worker = CreateBackgroundWorker();
-		AddDoWorkHandler(worker, new DoWorkEventHandler(UnpackSection21));
+		AddDoWorkHandler(worker, new DoWorkEventHandler(HandlerCache.Instance.ExtractArchiveAlternate));
 		AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(HandleExtractCompleted));
 		RunWorkerAsync(worker);
-	}
-
-	/// <summary>
-	/// Unpacks the archive that HandleStartClick3 downloaded into the section's tool folder (written from the
-	/// extraction workers of HandlerCache).
-	/// </summary>
-	internal void UnpackSection21(object sender, DoWorkEventArgs e)
-	{
-		ZipFile zip = OpenZipFile(ConcatStrings(GetStartupPath(), Module.br<string>(3998326875u)));
-		try
-		{
-			IEnumerator<ZipEntry> entries = GetZipEntries(zip);
-			try
-			{
-				while (MoveNextEntry(entries))
-				{
-					ExtractEntry(entries.Current, ConcatStrings(GetStartupPath(), Module.bo<string>(3762910081u)));
-				}
-			}
-			finally
-			{
-				DisposeResource(entries);
-			}
-		}
-		finally
-		{
-			DisposeResource(zip);
-		}
 	}
 
 
@@ -833,37 +779,9 @@ public partial class DownloadForm : Form
 			return;
 		}
 		BackgroundWorker worker = CreateBackgroundWorker();
-		AddDoWorkHandler(worker, new DoWorkEventHandler(UnpackSection28));
+		AddDoWorkHandler(worker, new DoWorkEventHandler(HandlerCache.Instance.ExtractArchiveSkipping));
 		AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnInstallCompleted));
 		RunWorkerAsync(worker);
-	}
-
-	/// <summary>
-	/// Unpacks the archive that OnInstallClick2 downloaded into the section's tool folder (written from the
-	/// extraction workers of HandlerCache).
-	/// </summary>
-	internal void UnpackSection28(object sender, DoWorkEventArgs e)
-	{
-		ZipFile zip = OpenZipFile(ConcatStrings(GetStartupPath(), Module.bn<string>(298103773u)));
-		try
-		{
-			IEnumerator<ZipEntry> entries = GetZipEntries(zip);
-			try
-			{
-				while (MoveNextEntry(entries))
-				{
-					ExtractEntry(entries.Current, ConcatStrings(GetStartupPath(), Module.bn<string>(434686039u)));
-				}
-			}
-			finally
-			{
-				DisposeResource(entries);
-			}
-		}
-		finally
-		{
-			DisposeResource(zip);
-		}
 	}
 
 	/// <summary>
@@ -981,37 +899,9 @@ public partial class DownloadForm : Form
 			return;
 		}
 		BackgroundWorker worker = CreateBackgroundWorker();
-		AddDoWorkHandler(worker, new DoWorkEventHandler(UnpackSection34));
+		AddDoWorkHandler(worker, new DoWorkEventHandler(HandlerCache.Instance.ExtractArchiveConditional));
 		AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnSection34Unpacked));
 		RunWorkerAsync(worker);
-	}
-
-	/// <summary>
-	/// Unpacks the archive that OnUpdateClick4 downloaded into the section's tool folder (written from the
-	/// extraction workers of HandlerCache).
-	/// </summary>
-	internal void UnpackSection34(object sender, DoWorkEventArgs e)
-	{
-		ZipFile zip = OpenZipFile(ConcatStrings(GetStartupPath(), Module.br<string>(1458539528u)));
-		try
-		{
-			IEnumerator<ZipEntry> entries = GetZipEntries(zip);
-			try
-			{
-				while (MoveNextEntry(entries))
-				{
-					ExtractEntry(entries.Current, ConcatStrings(GetStartupPath(), Module.bo<string>(1968636492u)));
-				}
-			}
-			finally
-			{
-				DisposeResource(entries);
-			}
-		}
-		finally
-		{
-			DisposeResource(zip);
-		}
 	}
 
 	/// <summary>
@@ -1069,37 +959,9 @@ public partial class DownloadForm : Form
 			return;
 		}
 		BackgroundWorker worker = CreateBackgroundWorker();
-		AddDoWorkHandler(worker, new DoWorkEventHandler(UnpackSection35));
+		AddDoWorkHandler(worker, new DoWorkEventHandler(HandlerCache.Instance.ExtractArchiveReverse));
 		AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnSection35Unpacked));
 		RunWorkerAsync(worker);
-	}
-
-	/// <summary>
-	/// Unpacks the archive that OnStartClick3 downloaded into the section's tool folder (written from the
-	/// extraction workers of HandlerCache).
-	/// </summary>
-	internal void UnpackSection35(object sender, DoWorkEventArgs e)
-	{
-		ZipFile zip = OpenZipFile(ConcatStrings(GetStartupPath(), Module.bp<string>(3050460058U)));
-		try
-		{
-			IEnumerator<ZipEntry> entries = GetZipEntries(zip);
-			try
-			{
-				while (MoveNextEntry(entries))
-				{
-					ExtractEntry(entries.Current, ConcatStrings(GetStartupPath(), Module.bn<string>(1459595284U)));
-				}
-			}
-			finally
-			{
-				DisposeResource(entries);
-			}
-		}
-		finally
-		{
-			DisposeResource(zip);
-		}
 	}
 
 	/// <summary>
@@ -1157,37 +1019,9 @@ public partial class DownloadForm : Form
 			return;
 		}
 		BackgroundWorker worker = CreateBackgroundWorker();
-		AddDoWorkHandler(worker, new DoWorkEventHandler(UnpackSection36));
+		AddDoWorkHandler(worker, new DoWorkEventHandler(HandlerCache.Instance.ExtractArchiveChecked));
 		AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnSection36Unpacked));
 		RunWorkerAsync(worker);
-	}
-
-	/// <summary>
-	/// Unpacks the archive that OnStartClicked3 downloaded into the section's tool folder (written from the
-	/// extraction workers of HandlerCache).
-	/// </summary>
-	internal void UnpackSection36(object sender, DoWorkEventArgs e)
-	{
-		ZipFile zip = OpenZipFile(Application.StartupPath + Module.bo<string>(1930026524u));
-		try
-		{
-			IEnumerator<ZipEntry> entries = GetZipEntries(zip);
-			try
-			{
-				while (MoveNextEntry(entries))
-				{
-					ExtractEntry(entries.Current, Application.StartupPath + Module.bp<string>(1332835800u));
-				}
-			}
-			finally
-			{
-				DisposeResource(entries);
-			}
-		}
-		finally
-		{
-			DisposeResource(zip);
-		}
 	}
 
 	/// <summary>
@@ -1349,6 +1183,33 @@ public partial class DownloadForm : Form
 	private void StartDownload()
 	{
 		DownloadFile();
+	}
+
+	/// <summary>
+	/// Esc during a "run all" sets the flag that each section's click reads first: the next click
+	/// of the chain returns the window to its idle state instead of going on. This window's own
+	/// key handler stands in no file; written from DownloadForm.2.2.Designer.cs's HandleKeyDown2,
+	/// the other series' version, whose flag is needsCleanup (isRetryPending here) and which also
+	/// clicks two buttons of tabs that this window has not.
+	/// </summary>
+	private void HandleKeyDown2(object sender, KeyEventArgs e)
+	{
+		if (GetKeyCode(e) == Keys.Escape)
+		{
+			if (isBusy)
+			{
+				isRetryPending = true;
+			}
+		}
+	}
+
+	/// <summary>
+	/// The 32-bit download routine that OnFormShown (DownloadForm.23.4.cs) calls stands in no file;
+	/// its section's other routine StartDownload2 (DownloadForm.24.4.cs) is the one that stands.
+	/// </summary>
+	private void RunUpdate()
+	{
+		StartDownload2();
 	}
 
 	private sealed partial class HandlerCache

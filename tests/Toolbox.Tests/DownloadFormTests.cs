@@ -25,7 +25,7 @@ namespace Toolbox.Tests
         private static readonly string Helper = "dlf" + Process.GetCurrentProcess().Id;
 
         /// <summary>The hidden names that the window's load and close read, pointed at this machine.</summary>
-        private static readonly Dictionary<uint, string> Names = new Dictionary<uint, string>
+        internal static readonly Dictionary<uint, string> Names = new Dictionary<uint, string>
         {
             [461945573u] = Prefix + "settings",        // the settings file (LoadGlobalSetting)
             [1056635232u] = "setting",
@@ -47,7 +47,7 @@ namespace Toolbox.Tests
             [658363721u] = Helper,                      // the first helper process that closing ends
         };
 
-        private ExitWatch exits;
+        internal ExitWatch exits;
 
         public DownloadFormTests()
         {
@@ -78,14 +78,14 @@ namespace Toolbox.Tests
             Repo.WriteStrings(new Dictionary<uint, string>());
         }
 
-        private static string ProgramFile(uint id) => Repo.ProgramDir + Names[id];
+        internal static string ProgramFile(uint id) => Repo.ProgramDir + Names[id];
 
         /// <summary>
         /// Shows the loading window as the countdown does; its Shown handler creates the main window
         /// and shows it, which runs the load. Returns the main window once the loading window has
         /// hidden itself.
         /// </summary>
-        private static DownloadForm OpenFromTheStartChain()
+        internal static DownloadForm OpenFromTheStartChain()
         {
             var loading = new ProgressForm();
             loading.Show();
@@ -273,7 +273,7 @@ namespace Toolbox.Tests
             typeof(PrintDocument).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(document, new object[] { e });
 
         /// <summary>A window that records each Application.Exit and cancels it.</summary>
-        private sealed class ExitWatch : Form
+        internal sealed class ExitWatch : Form
         {
             public int Requests;
 

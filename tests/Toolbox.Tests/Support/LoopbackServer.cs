@@ -39,6 +39,38 @@ namespace Toolbox.Tests
 
         public void Put(string path, string content) => Put(path, Encoding.UTF8.GetBytes(content));
 
+        private readonly ConcurrentDictionary<string, string> types = new ConcurrentDictionary<string, string>();
+
+        /// <summary>Serves the text under the path with that content type.</summary>
+        public void Put(string path, string content, string contentType)
+        {
+            Put(path, content);
+            types["/" + path.TrimStart('/')] = contentType;
+        }
+
+        private static LoopbackServer answering;
+
+        /// <summary>
+        /// While this server lives, it answers what the program asks of an address that the code
+        /// names in plain text (such as https://update.example/): the address is registered in this
+        /// process as a WebRequest prefix whose requests come here, on the same path. Once no
+        /// server answers, they go to a port where nothing listens.
+        /// </summary>
+        public void Answer(string address)
+        {
+            answering = this;
+            WebRequest.RegisterPrefix(address, new Forward());
+        }
+
+        private sealed class Forward : IWebRequestCreate
+        {
+            public WebRequest Create(Uri uri)
+            {
+                LoopbackServer server = answering;
+                return WebRequest.Create((server != null ? "http://127.0.0.1:" + server.Port : "http://127.0.0.1:9") + uri.PathAndQuery);
+            }
+        }
+
         private readonly ConcurrentDictionary<string, bool> truncated = new ConcurrentDictionary<string, bool>();
 
         /// <summary>
@@ -92,6 +124,11 @@ namespace Toolbox.Tests
                     {
                         bool cut = truncated.ContainsKey(path) && context.Request.HttpMethod != "HEAD";
                         context.Response.ContentLength64 = cut ? 2 * body.Length : body.Length;
+                        string type;
+                        if (types.TryGetValue(path, out type))
+                        {
+                            context.Response.ContentType = type;
+                        }
                         context.Response.Headers["Last-Modified"] = LastModified.ToString("R");
                         if (context.Request.HttpMethod != "HEAD")
                         {
@@ -118,6 +155,10 @@ namespace Toolbox.Tests
 
         public void Dispose()
         {
+            if (answering == this)
+            {
+                answering = null;
+            }
             try
             {
                 listener.Stop();

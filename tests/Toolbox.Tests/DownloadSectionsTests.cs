@@ -1,0 +1,502 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using Xunit;
+
+namespace Toolbox.Tests
+{
+    /// <summary>
+    /// The main window's tool sections, in the window as the start chain opens it (DownloadFormTests'
+    /// way, with its files): each button reads its tool's entry from the tools list, fetches the
+    /// archive from a server on this machine, unpacks it into the tool's folder under the program's
+    /// folder and starts the tool, which stubs/tool stands in for (it logs each start). Also the "run
+    /// all" chain, and the load's settings-file and program updates.
+    /// </summary>
+    public class DownloadSectionsTests : IDisposable
+    {
+        private static readonly string Own = "DownloadSectionsTests" + Process.GetCurrentProcess().Id;
+
+        /// <summary>A tool section: its button and the hidden names that its code reads, by what they name.</summary>
+        private sealed class Section
+        {
+            public string Button;
+            public uint[] Keys = { };             // the tool's entry in the tools list
+            public uint[] Folder = { };           // the tool's folder
+            public uint[] InFolder = { };         // the tool's folder, followed by the tool's file name
+            public uint[] Archive = { };          // the downloaded archive
+            public uint[] ArchiveFolder = { };    // the folder that the archive's name (from the list) follows
+            public uint[] Processes = { };        // a program that the section ends first
+        }
+
+        // 29.4 OnInstallClick3 → 30.4 OnDownloadCompleted23 → 66.3 ExtractArchiveWhenPresent → 64.3 OnVerifyCompleted2
+        private static readonly Section CloseButton = new Section
+        {
+            Button = "closeButton",
+            Keys = new[] { 2151080517u },
+            Folder = new[] { 1330581299u, 2094591835u, 2284332833u, 2764758592u, 614178462u },
+            InFolder = new[] { 3758189691u, 3893463105u },
+            Archive = new[] { 18139369u, 1959082558u, 2094563513u, 2739149099u, 2741642512u },
+        };
+
+        // 43.4 StartDownload11 → OnDownloadCompleted43 → 64.3 ExtractArchive2 → OnExtractCompleted2
+        private static readonly Section NotifyDismissButton = new Section
+        {
+            Button = "NotifyDismissButton",
+            Keys = new[] { 3723723580u },
+            Folder = new[] { 1867404612u, 197838359u, 2145687437u, 2252000853u, 3132181725u, 3970066310u },
+            InFolder = new[] { 1651991504u },
+            ArchiveFolder = new[] { 2819021288u, 3299891766u, 4126131547u, 9221059u },
+            Processes = new[] { 2843858783u },
+        };
+
+        // 31.4 OnDownloadClick (its tool's page, then its archive)
+        private static readonly Section NotifyCloseButton = new Section
+        {
+            Button = "NotifyCloseButton",
+            Keys = new[] { 2392877733u, 3987187016u },
+            Folder = new[] { 2112276890u, 2625744670u, 2882950605u, 2952920721u, 3120513819u, 3282756738u, 4194737426u },
+            InFolder = new[] { 2234730767u, 36331606u, 744060437u },
+            Archive = new[] { 243073265u },
+        };
+
+        // 32.4 OnUpdateClicked → DownloadCompleted2 → UnpackSection32 → OnSection32Unpacked
+        private static readonly Section StartButton5 = new Section
+        {
+            Button = "startButton5",
+            Keys = new[] { 3723723580u },
+            Folder = new[] { 1867404612u, 2057356606u, 2145687437u, 2252000853u, 3132181725u, 3327840770u },
+            InFolder = new[] { 659085904u },
+            ArchiveFolder = new[] { 4215751833u },
+            Processes = new[] { 1500488360u },
+        };
+
+        // 40.4 StartDownload9 → 41.4 OnDownloadCompleted39: a program, fetched and started as it is
+        private static readonly Section DownloadButton = new Section
+        {
+            Button = "downloadButton",
+            Keys = new[] { 1513550527u, 2472212561u, 251234194u, 2600862819u, 693882384u },
+            Folder = new[] { 1178583865u, 1596121449u, 3905238160u, 559146667u },
+            InFolder = new[] { 1066752276u, 1412482369u, 1763538268u, 1854818843u, 2521470224u },
+        };
+
+        private readonly DownloadFormTests window = new DownloadFormTests();
+
+        private readonly Dictionary<uint, string> names = new Dictionary<uint, string>(DownloadFormTests.Names)
+        {
+            [4087739513u] = "archive",      // the tools list's archive and version attributes (LoadConfig)
+            [2439612479u] = "version",
+            [3395141940u] = "127.0.0.1",    // the connection check: port 80 on this machine
+            [1025049964u] = "127.0.0.1",
+        };
+
+        private readonly List<XElement> tools = new List<XElement>();
+        private readonly List<string> made = new List<string>();
+        private readonly string path = Environment.GetEnvironmentVariable("PATH");
+        private readonly string log = Path.GetTempFileName();
+        private readonly bool hadDownloads = Directory.Exists(Repo.ProgramDir + "\\Downloads");
+
+        public DownloadSectionsTests()
+        {
+            // The tools that the window starts are found through stubs/ (stubs/tool).
+            Environment.SetEnvironmentVariable("PATH", Repo.Stubs + ":" + path);
+            Environment.SetEnvironmentVariable("STUBS_LOG", log);
+        }
+
+        public void Dispose()
+        {
+            window.Dispose();
+            foreach (string file in made)
+            {
+                if (Directory.Exists(file))
+                {
+                    Directory.Delete(file, true);
+                }
+                else if (File.Exists(file))
+                {
+                    File.Delete(file);
+                }
+            }
+            // The folder that 59.4 names for downloads (DownloadButton's section makes it).
+            if (!hadDownloads && Directory.Exists(Repo.ProgramDir + "\\Downloads"))
+            {
+                Directory.Delete(Repo.ProgramDir + "\\Downloads", true);
+            }
+            Environment.SetEnvironmentVariable("PATH", path);
+            Environment.SetEnvironmentVariable("STUBS_LOG", null);
+            File.Delete(log);
+        }
+
+        /// <summary>What the stand-ins of the programs that the window started have logged.</summary>
+        private string[] Started() => File.ReadAllLines(log);
+
+        private static byte[] ToolZip(string text) => LoopbackServer.Zip(new Dictionary<string, string> { ["tool"] = text });
+
+        private static int Gets(LoopbackServer server, string file) => server.Requests.Count(request => request == "GET /" + file);
+
+        /// <summary>
+        /// Puts the section's tool in the tools list (its file is "tool", its archive "name.zip")
+        /// and points the section's hidden names at this run's files under the program's folder.
+        /// Returns the tool's folder.
+        /// </summary>
+        private string Tool(Section section, string name, string url)
+        {
+            string folder = "/" + Own + "." + name;
+            foreach (uint id in section.Keys)
+            {
+                names[id] = name;
+            }
+            foreach (uint id in section.Folder)
+            {
+                names[id] = folder;
+            }
+            foreach (uint id in section.InFolder)
+            {
+                names[id] = folder + "/";
+            }
+            foreach (uint id in section.Archive)
+            {
+                names[id] = folder + ".zip";
+            }
+            foreach (uint id in section.ArchiveFolder)
+            {
+                names[id] = "/" + Own + ".";
+            }
+            foreach (uint id in section.Processes)
+            {
+                names[id] = Own + ".none";
+            }
+            tools.RemoveAll(tool => (string)tool.Attribute("name") == name);
+            tools.Add(new XElement("tool", new XAttribute("name", name), new XAttribute("url", url), new XAttribute("file", "tool"),
+                new XAttribute("archive", name + ".zip"), new XAttribute("version", "1.0")));
+            made.Add(Repo.ProgramDir + folder);
+            made.Add(Repo.ProgramDir + folder + ".zip");
+            return Repo.ProgramDir + folder;
+        }
+
+        /// <summary>Writes strings.txt and the tools list, and opens the window from the start chain.</summary>
+        private DownloadForm Open()
+        {
+            Repo.WriteStrings(names);
+            File.WriteAllText(DownloadFormTests.ProgramFile(736170991u), new XElement("tools", tools).ToString());
+            return DownloadFormTests.OpenFromTheStartChain();
+        }
+
+        /// <summary>
+        /// Something that answers on port 80 of this machine, where the code looks for a connection
+        /// before it compares a tool with the server's copy.
+        /// </summary>
+        private static IDisposable Online()
+        {
+            // Other test runs on this machine take the port for a while too: wait for it.
+            var listener = new TcpListener(IPAddress.Loopback, 80);
+            listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+            for (int tries = 0; ; tries++)
+            {
+                try
+                {
+                    listener.Start();
+                    return new Stop(listener.Stop);
+                }
+                catch (SocketException) when (tries < 100)
+                {
+                    System.Threading.Thread.Sleep(200);
+                }
+            }
+        }
+
+        private sealed class Stop : IDisposable
+        {
+            private readonly Action stop;
+
+            public Stop(Action stop)
+            {
+                this.stop = stop;
+            }
+
+            public void Dispose() => stop();
+        }
+
+        [Fact]
+        public void TwoToolButtonsFetchTheirToolsUnpackThemAndStartThem()
+        {
+            using (var server = new LoopbackServer())
+            {
+                server.Put("a.zip", ToolZip("the first tool"));
+                server.Put("b.zip", ToolZip("the second tool"));
+                string first = Tool(CloseButton, "a", server.Url("a.zip"));
+                string second = Tool(NotifyDismissButton, "b", server.Url("b.zip"));
+                using (new Ui.Dialogs(DialogResult.OK))
+                {
+                    DownloadForm form = Open();
+
+                    // The archive is fetched (after the check that it can be opened), unpacked
+                    // into the tool's folder and removed, and the tool started from its folder.
+                    Button closeButton = Ui.Field<Button>(form, "closeButton");
+                    closeButton.PerformClick();
+                    Assert.True(Ui.PumpUntil(() => Started().Length == 1));
+                    Assert.Equal("tool  (in " + first + ")", Started()[0]);
+                    Assert.Equal("the first tool", File.ReadAllText(first + "/tool"));
+                    Assert.False(File.Exists(first + ".zip"));
+                    Assert.Equal(2, Gets(server, "a.zip"));
+                    Assert.True(closeButton.Enabled);
+
+                    // Another section: its archive under the name that the tools list gives.
+                    Button dismiss = Ui.Field<Button>(form, "NotifyDismissButton");
+                    dismiss.PerformClick();
+                    Assert.True(Ui.PumpUntil(() => Started().Length == 2));
+                    Assert.Equal("tool  (in " + second + ")", Started()[1]);
+                    Assert.Equal("the second tool", File.ReadAllText(second + "/tool"));
+                    Assert.Equal(2, Gets(server, "b.zip"));
+                    Assert.True(dismiss.Enabled);
+                }
+            }
+        }
+
+        [Fact]
+        public void AToolThatIsThereAndCurrentStartsWithoutADownloadAndANewerOneIsOfferedFirst()
+        {
+            using (Online())
+            using (var server = new LoopbackServer())
+            {
+                server.Put("a.zip", ToolZip("the first tool"));
+                string folder = Tool(CloseButton, "a", server.Url("a.zip"));
+                Directory.CreateDirectory(folder);
+                File.WriteAllText(folder + "/tool", "the first tool");
+                using (var dialogs = new Ui.Dialogs(text => text.StartsWith("<string 2486717081>") ? DialogResult.No : DialogResult.OK))
+                {
+                    DownloadForm form = Open();
+                    Button closeButton = Ui.Field<Button>(form, "closeButton");
+
+                    // The server's copy is older than the one here: started as it is.
+                    closeButton.PerformClick();
+                    Assert.True(Ui.PumpUntil(() => Started().Length == 1));
+                    Assert.Equal("tool  (in " + folder + ")", Started()[0]);
+                    Assert.Equal(new[] { "HEAD /a.zip" }, server.Requests);
+
+                    // A newer copy on the server: the question whether to fetch it, answered no,
+                    // starts the one here.
+                    server.LastModified = DateTime.UtcNow.AddDays(1);
+                    closeButton.PerformClick();
+                    Assert.True(Ui.PumpUntil(() => Started().Length == 2));
+                    Assert.Equal("tool  (in " + folder + ")", Started()[1]);
+                    Assert.Contains(dialogs.Messages, text => text == "<string 2486717081>" + Environment.NewLine + Environment.NewLine + "<string 294802362>");
+                    Assert.Equal(0, Gets(server, "a.zip"));
+                    Assert.True(closeButton.Enabled);
+                }
+            }
+        }
+
+        [Fact]
+        public void NoServerAShortDownloadAndAnEntryOutsideTheFolderAreReportedAndStartNothing()
+        {
+            string gone;
+            using (var server = new LoopbackServer())
+            {
+                gone = server.Url("a.zip");
+            }
+            string folder = Tool(CloseButton, "a", gone);
+            using (var server = new LoopbackServer())
+            using (var dialogs = new Ui.Dialogs(DialogResult.OK))
+            {
+                DownloadForm form = Open();
+                Button closeButton = Ui.Field<Button>(form, "closeButton");
+
+                // No server: the message, and the button back.
+                int messages = dialogs.Messages.Count;
+                closeButton.PerformClick();
+                Assert.True(Ui.PumpUntil(() => dialogs.Messages.Count > messages));
+                Assert.Equal("<string 2878832694>" + Environment.NewLine + Environment.NewLine + "<string 852853626>", dialogs.Messages.Last());
+                Assert.True(closeButton.Enabled);
+
+                // Each download is cut short of the size that the server announces: the tool's
+                // folder is removed and the download tried twice more, then the failure reported.
+                server.PutTruncated("a.zip", ToolZip("the first tool"));
+                Tool(CloseButton, "a", server.Url("a.zip"));
+                File.WriteAllText(DownloadFormTests.ProgramFile(736170991u), new XElement("tools", tools).ToString());
+                messages = dialogs.Messages.Count;
+                closeButton.PerformClick();
+                Assert.True(Ui.PumpUntil(() => dialogs.Messages.Count > messages));
+                Assert.Equal(new[] { "<string 995374915>" }, dialogs.Messages.Skip(messages));
+                Assert.Equal(6, Gets(server, "a.zip"));
+                Assert.False(Directory.Exists(folder));
+                Assert.True(closeButton.Enabled);
+
+                // An archive whose entry would land outside the tool's folder: refused.
+                server.Put("b.zip", LoopbackServer.Zip(new Dictionary<string, string> { ["../" + Own + ".escape"] = "out" }));
+                made.Add(Repo.ProgramDir + "/" + Own + ".escape");
+                Tool(NotifyDismissButton, "b", server.Url("b.zip"));
+                Repo.WriteStrings(names);
+                File.WriteAllText(DownloadFormTests.ProgramFile(736170991u), new XElement("tools", tools).ToString());
+                messages = dialogs.Messages.Count;
+                Button dismiss = Ui.Field<Button>(form, "NotifyDismissButton");
+                dismiss.PerformClick();
+                Assert.True(Ui.PumpUntil(() => dialogs.Messages.Count > messages));
+                Assert.Contains("../" + Own + ".escape", dialogs.Messages.Last());
+                Assert.False(File.Exists(Repo.ProgramDir + "/" + Own + ".escape"));
+                Assert.True(dismiss.Enabled);
+                Assert.Empty(Started());
+            }
+        }
+
+        [Fact]
+        public void RunAllGoesFromToolToToolLoggingFailuresAndEscStopsIt()
+        {
+            using (Online())
+            using (var server = new LoopbackServer())
+            {
+                server.Put("a.zip", ToolZip("the first tool"));
+                server.Put("c.zip", ToolZip("the third tool"));
+                string first = Tool(CloseButton, "a", server.Url("a.zip"));
+                Tool(NotifyCloseButton, "b", server.Url("gone"));
+                string third = Tool(StartButton5, "c", server.Url("c.zip"));
+                using (new Ui.Dialogs(DialogResult.OK))
+                {
+                    DownloadForm form = Open();
+                    var clicked = new List<string>();
+                    foreach (string name in new[] { "closeButton", "NotifyCloseButton", "startButton5", "LatencyTestButton" })
+                    {
+                        Ui.Field<Button>(form, name).Click += (sender, e) => clicked.Add(name);
+                    }
+                    // A run is on (nothing in the built window turns it on: the flag is set as a
+                    // run sets it).
+                    FieldOf("isBusy").SetValue(form, true);
+
+                    // The first tool is fetched and unpacked, and instead of being started it
+                    // clicks the next section's button; that one's tool cannot be fetched, which
+                    // goes to the log, and it clicks the next; the third is fetched and clicks the
+                    // next, LatencyTestButton, whose section is lost.
+                    Button closeButton = Ui.Field<Button>(form, "closeButton");
+                    closeButton.PerformClick();
+                    Assert.True(Ui.PumpUntil(() => clicked.Contains("LatencyTestButton")));
+                    Assert.Equal(new[] { "LatencyTestButton", "NotifyCloseButton", "closeButton", "startButton5" }, clicked.OrderBy(name => name, StringComparer.Ordinal));
+                    Assert.Equal("the first tool", File.ReadAllText(first + "/tool"));
+                    Assert.Equal("the third tool", File.ReadAllText(third + "/tool"));
+                    Assert.Equal("<string 184634859>" + Environment.NewLine, Ui.Field<string>(form, "logText"));
+                    Assert.Empty(Started());
+
+                    // Again, with Esc pressed while the first section (whose tool is there and
+                    // current) finishes: the next section's click ends the run.
+                    clicked.Clear();
+                    closeButton.EnabledChanged += (sender, e) =>
+                    {
+                        if (closeButton.Enabled)
+                        {
+                            typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { new KeyEventArgs(Keys.Escape) });
+                        }
+                    };
+                    closeButton.PerformClick();
+                    Assert.True(Ui.PumpUntil(() => !Ui.Field<bool>(form, "isBusy")));
+                    Ui.Pump(300);
+                    Assert.Equal(new[] { "NotifyCloseButton", "closeButton" }, clicked.OrderBy(name => name, StringComparer.Ordinal));
+                    Assert.False(Ui.Field<bool>(form, "isRetryPending"));
+                    Assert.Equal(2, Gets(server, "a.zip"));
+                    Assert.Empty(Started());
+                }
+            }
+        }
+
+        [Fact]
+        public void TheLoadFetchesTheSettingsPageAndKeepsItCurrent()
+        {
+            // The page's name and address are plain in the code (4.4 DownloadUpdate). The window's
+            // connection monitor, offline, would cancel the download under way.
+            string page = Repo.ProgramDir + "\\settings\\output.html";
+            made.Add(page);
+            using (Online())
+            using (var server = new LoopbackServer())
+            {
+                server.Answer("https://update.example/");
+                server.Put("", "the update site");
+                server.Put("output.html", "the settings page");
+                using (new Ui.Dialogs(DialogResult.OK))
+                {
+                    // Missing: fetched while the window loads.
+                    DownloadForm form = Open();
+                    Assert.True(Ui.PumpUntil(() => Ui.Field<WebClient>(form, "webClient") == null && File.Exists(page) && File.ReadAllText(page) == "the settings page"));
+
+                    // There, and the server's copy older: kept.
+                    server.Put("output.html", "a newer settings page");
+                    Update(form);
+                    Assert.Equal(1, Gets(server, "output.html"));
+
+                    // The server's copy newer: fetched again.
+                    server.LastModified = DateTime.UtcNow.AddDays(1);
+                    Update(form);
+                    Assert.True(Ui.PumpUntil(() => Ui.Field<WebClient>(form, "webClient") == null && File.Exists(page) && File.ReadAllText(page) == "a newer settings page"));
+
+                    // A download cut short of its announced size is removed.
+                    server.PutTruncated("output.html", new byte[1000]);
+                    server.LastModified = DateTime.UtcNow.AddDays(2);
+                    Update(form);
+                    Assert.True(Ui.PumpUntil(() => !File.Exists(page) && Ui.Field<WebClient>(form, "webClient") == null));
+                    Assert.Equal(3, Gets(server, "output.html"));
+                }
+            }
+        }
+
+        private static void Update(DownloadForm form) =>
+            typeof(DownloadForm).GetMethod("DownloadUpdate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null);
+
+        [Fact]
+        public void TheLoadOffersTheProgramsUpdateStartsTheUpdaterAndFetchesTheNewPackage()
+        {
+            using (var server = new LoopbackServer())
+            {
+                // The program's feed: a version above this one. The second feed: the package's
+                // version, other than the one that the tools list holds.
+                server.Put("feed.xml", "<update><url>" + server.Url("setup") + "</url><version>99.0</version></update>", "text/xml");
+                server.Put("mirror.xml", "<data><url>" + server.Url("pkg") + "</url><version>2.0</version></data>", "text/xml");
+                server.Put("pkg", "the new package");
+                names[3864822035u] = names[2037396542u] = server.Url("feed.xml");
+                names[1781243515u] = names[3551649710u] = server.Url("mirror.xml");
+                names[4195691276u] = "HEAD";                      // how a feed is checked, and the type it must have
+                names[1916165139u] = "text/xml";
+                names[1374191476u] = "update";                     // the feeds' elements
+                names[1268690072u] = names[186845989u] = "url";
+                names[1476017023u] = names[649645683u] = "version";
+                names[2840329811u] = "data";
+                names[2424851260u] = "/" + Own + ".updater";      // the updater, started by name
+                names[1843558010u] = "tool";
+                File.WriteAllText(Repo.ProgramDir + names[2424851260u], "");
+                made.Add(Repo.ProgramDir + names[2424851260u]);
+                names[1534900408u] = names[1605600133u] = "data";  // the package's version in the tools list
+                tools.Add(new XElement("tool", new XAttribute("name", "data"), new XAttribute("version", "1.0")));
+                // The package: fetched beside the program, started from its folder.
+                Tool(DownloadButton, "pkg", server.Url("pkg"));
+                foreach (uint id in DownloadButton.InFolder)
+                {
+                    names[id] = "/" + Own + ".pkg-";
+                }
+                foreach (uint id in DownloadButton.Folder)
+                {
+                    names[id] = "";
+                }
+                made.Add(Repo.ProgramDir + "/" + Own + ".pkg-tool");
+                using (var dialogs = new Ui.Dialogs(text => text.StartsWith("<string 884104774>") ? DialogResult.Yes : DialogResult.OK))
+                {
+                    DownloadForm form = Open();
+                    // The update was offered, taken: the updater started and the program asked to end.
+                    Assert.Contains(dialogs.Messages, text => text.StartsWith("<string 884104774>"));
+                    Assert.Equal("tool  (in " + Repo.ProgramDir + ")", Started()[0]);
+                    Assert.Equal(1, window.exits.Requests);
+                    // The version that the tools list holds, read by the load.
+                    Assert.Equal("1.0", Ui.Field<Label>(form, "NotifyTitleLabel").Text);
+                    // The new package is fetched and started.
+                    Assert.True(Ui.PumpUntil(() => Started().Length == 2));
+                    Assert.Equal("tool  (in " + Repo.ProgramDir + ")", Started()[1]);
+                    Assert.Equal("the new package", File.ReadAllText(Repo.ProgramDir + "/" + Own + ".pkg-tool"));
+                    Assert.True(Ui.Field<Button>(form, "downloadButton").Enabled);
+                }
+            }
+        }
+
+        private static FieldInfo FieldOf(string name) => typeof(DownloadForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+    }
+}
