@@ -978,6 +978,31 @@ public partial class DownloadForm : Form
 		this.diskCounter.CounterName = "% Disk Time";
 		this.diskCounter.InstanceName = "_Total";
 		// 
+		// the live monitor: a timer and an on/off check box per reading (on when the window opens)
+		// 
+		this.SensorPollTimer.Interval = 1000;
+		this.UiRefreshTimer.Interval = 1000;
+		this.ClockTimer.Interval = 1000;
+		this.AlarmCheckTimer.Interval = 1000;
+		this.AlertTimer.Interval = 1000;
+		this.ShutdownTimer.Interval = 1000;
+		this.ShowPointsCheckBox.Checked = true;
+		this.ShowLegendCheckBox.Checked = true;
+		this.ShowGridCheckBox.Checked = true;
+		this.DiskEnabledCheckBox.Checked = true;
+		this.SmoothLinesCheckBox.Checked = true;
+		this.SensorPollTimer.Tick += new System.EventHandler(this.OnCpuTimerTick);
+		this.UiRefreshTimer.Tick += new System.EventHandler(this.OnMemoryTimerTick);
+		this.ClockTimer.Tick += new System.EventHandler(this.OnLoadTimerTick);
+		this.AlarmCheckTimer.Tick += new System.EventHandler(this.OnDiskTimerTick);
+		this.AlertTimer.Tick += new System.EventHandler(this.OnTemperatureTimerTick);
+		this.ShutdownTimer.Tick += new System.EventHandler(this.OnConnectionTimerTick);
+		this.ShowPointsCheckBox.CheckedChanged += new System.EventHandler(this.OnCpuCheckChanged);
+		this.ShowLegendCheckBox.CheckedChanged += new System.EventHandler(this.OnMemoryCheckChanged);
+		this.ShowGridCheckBox.CheckedChanged += new System.EventHandler(this.OnLoadCheckChanged);
+		this.DiskEnabledCheckBox.CheckedChanged += new System.EventHandler(this.OnDiskCheckChanged);
+		this.SmoothLinesCheckBox.CheckedChanged += new System.EventHandler(this.OnTemperatureCheckChanged);
+		// 
 		// the handlers
 		// 
 		this.Load += new System.EventHandler(this.OnFormLoad);

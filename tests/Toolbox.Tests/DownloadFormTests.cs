@@ -21,7 +21,7 @@ namespace Toolbox.Tests
     {
         // The program's folder is shared by every test run on this machine: this run's files carry
         // its process id.
-        private static readonly string Prefix = "/DownloadFormTests." + Process.GetCurrentProcess().Id + ".";
+        internal static readonly string Prefix = "/DownloadFormTests." + Process.GetCurrentProcess().Id + ".";
         private static readonly string Helper = "dlf" + Process.GetCurrentProcess().Id;
 
         /// <summary>The hidden names that the window's load and close read, pointed at this machine.</summary>

@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Windows.Forms;
+using OpenHardwareMonitor.Hardware;
+using Xunit;
+
+namespace Toolbox.Tests
+{
+    /// <summary>
+    /// The main window's other jobs (issue 6), each run from its controls in the window as the
+    /// program opens it (DownloadFormTests' way: from the loading window, with that test's files
+    /// and names in place), on data that the test makes under the names that strings.txt gives.
+    /// </summary>
+    public class DownloadJobsTests : IDisposable
+    {
+        /// <summary>The window's own files and names, as its build's tests set them.</summary>
+        private readonly DownloadFormTests window = new DownloadFormTests();
+        private readonly Dictionary<uint, string> names = new Dictionary<uint, string>(DownloadFormTests.Names);
+        private readonly List<string> made = new List<string>();
+
+        public void Dispose()
+        {
+            window.Dispose();
+            foreach (string path in made)
+            {
+                if (Directory.Exists(path))
+                {
+                    Directory.Delete(path, true);
+                }
+                File.Delete(path);
+            }
+        }
+
+        /// <summary>Writes strings.txt with the window's names and this test's.</summary>
+        private void Strings() => Repo.WriteStrings(names);
+
+        /// <summary>A file or folder named as the code names it after the program's folder, removed after the test.</summary>
+        private string Beside(string name)
+        {
+            made.Add(Repo.ProgramDir + name);
+            return Repo.ProgramDir + name;
+        }
+
+        private static void Set(object owner, string field, object value) =>
+            owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(owner, value);
+
+        /// <summary>A processor temperature sensor whose reading the test sets.</summary>
+        private sealed class Sensor : ISensor, IHardware
+        {
+            public volatile float Reading;
+            public string Name => "CPU";
+            public SensorType SensorType => SensorType.Temperature;
+            public HardwareType HardwareType => HardwareType.CPU;
+            public IHardware Hardware => this;
+            public ISensor[] Sensors => new ISensor[] { this };
+            public float? Value => Reading;
+            public void Update()
+            {
+            }
+        }
+
+        [Fact]
+        public void TheMonitorKeepsReadingTheCheckBoxesStopAndStartItAndTheProbeFollowsTheConnection()
+        {
+            // The connection probe's two hosts, pointed at this machine.
+            names[3395141940u] = "127.0.0.1";
+            names[1025049964u] = "127.0.0.1";
+            Strings();
+            using (new Ui.Dialogs(DialogResult.OK))
+            {
+                DownloadForm form = DownloadFormTests.OpenFromTheStartChain();
+                // The processor temperature, from a sensor that reads 64.9 °C: shown whole, under
+                // the alert's threshold; at 65 °C the alert's image shows.
+                var sensor = new Sensor { Reading = 64.9f };
+                Set(form, "cpuSensor", sensor);
+                Label temperature = Ui.Field<Label>(form, "VoltageLabel");
+                PictureBox alert = Ui.Field<PictureBox>(form, "GraphPictureBox");
+                Assert.True(Ui.PumpUntil(() => temperature.Text == "64°C"), temperature.Text);
+                Assert.Null(alert.Image);
+                sensor.Reading = 65f;
+                Assert.True(Ui.PumpUntil(() => temperature.Text == "65°C"), temperature.Text);
+                Assert.NotNull(alert.Image);
+
+                // Its check box off: the timer stops and the reading is cleared; on again, it reads.
+                CheckBox temperatureOn = Ui.Field<CheckBox>(form, "SmoothLinesCheckBox");
+                temperatureOn.Checked = false;
+                Assert.False(Ui.Field<Timer>(form, "AlertTimer").Enabled);
+                Assert.Equal("", temperature.Text);
+                Assert.Null(alert.Image);
+                sensor.Reading = 40f;
+                Ui.Pump(1500);
+                Assert.Equal("", temperature.Text);
+                temperatureOn.Checked = true;
+                Assert.True(Ui.PumpUntil(() => temperature.Text == "40°C"), temperature.Text);
+                Assert.Null(alert.Image);
+
+                // The processor's use, from its performance counter, goes on being read.
+                Label cpu = Ui.Field<Label>(form, "MemoryLabel");
+                Assert.True(Ui.PumpUntil(() => cpu.Text.EndsWith(" %")), cpu.Text);
+                Ui.Field<CheckBox>(form, "ShowPointsCheckBox").Checked = false;
+                Assert.False(Ui.Field<Timer>(form, "SensorPollTimer").Enabled);
+                Assert.Equal("", cpu.Text);
+                Ui.Field<CheckBox>(form, "ShowPointsCheckBox").Checked = true;
+                Assert.True(Ui.PumpUntil(() => cpu.Text.EndsWith(" %")), cpu.Text);
+
+                // Memory and disk come from WMI, which answers nothing here: each failed reading
+                // stopped its timer and cleared its check box.
+                foreach (var reading in new[] { ("isBusy2", "UiRefreshTimer", "ShowLegendCheckBox"), ("diskFailed", "AlarmCheckTimer", "DiskEnabledCheckBox") })
+                {
+                    Assert.True(Ui.Field<bool>(form, reading.Item1), reading.Item1);
+                    Assert.False(Ui.Field<Timer>(form, reading.Item2).Enabled, reading.Item2);
+                    Assert.False(Ui.Field<CheckBox>(form, reading.Item3).Checked, reading.Item3);
+                }
+
+                // The connection probe: online while this machine answers on port 80.
+                Label status = Ui.Field<Label>(form, "statusLabel2");
+                var listener = new TcpListener(IPAddress.Loopback, 80);
+                listener.Start();
+                try
+                {
+                    Assert.True(Ui.PumpUntil(() => status.Text == "Download complete"), status.Text);
+                    Assert.Equal("Ready", Ui.Field<Label>(form, "SeriesLabel").Text);
+                }
+                finally
+                {
+                    listener.Stop();
+                }
+                Assert.True(Ui.PumpUntil(() => status.Text == "Download canceled"), status.Text);
+            }
+        }
+    }
+}
