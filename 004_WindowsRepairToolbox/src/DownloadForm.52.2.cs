@@ -4,17 +4,10 @@ using System.Windows.Forms;
 
 public partial class DownloadForm : Form
 {
-    private RichTextBoxPrintCtrl.RichTextBoxPrintCtrl logBox;
-
-    private ToolStripComboBox fontSizeBox;
-
-    private ToolStripButton alignLeftButton;
-
-    private ToolStripButton alignCenterButton;
-
-    private ToolStripButton alignRightButton;
-
-    private ToolStripButton bulletButton;
+    // The editor toolbar of the notes (logBox), which series 4 lost but for its last two handlers
+    // (49.4 OpenFileButtonClick and UpdateWindowTitle, where this file had InsertImage and
+    // UpdateTitle): its font-size box and buttons are 84's ZoomToolComboBox, AlignLeftToolButton,
+    // AlignCenterToolButton, AlignRightToolButton and BulletToolButton.
 
     private void ApplySelectedFontSize(object sender, EventArgs e)
     {
@@ -26,7 +19,7 @@ public partial class DownloadForm : Form
             {
                 Font font = GetSelectionFont(logBox);
                 // A non-numeric entry makes the conversion throw; the catch below reports it.
-                float size = ToSingle(ObjectToString(GetComboSelectedItem(fontSizeBox)));
+                float size = ToSingle(ObjectToString(GetComboSelectedItem(ZoomToolComboBox)));
                 SetSelectionFont(logBox, CreateFont(GetFontFamily(font), size, GetFontStyle(font)));
             }
         }
@@ -45,7 +38,7 @@ public partial class DownloadForm : Form
                 Font font = GetSelectionFont(logBox);
                 // This path reads the typed text rather than a list item, so free-form sizes reach
                 // the same conversion and the same catch.
-                float size = ToSingle(GetToolStripItemText(fontSizeBox));
+                float size = ToSingle(GetToolStripItemText(ZoomToolComboBox));
                 SetSelectionFont(logBox, CreateFont(GetFontFamily(font), size, GetFontStyle(font)));
             }
         }
@@ -157,23 +150,23 @@ public partial class DownloadForm : Form
             if (IndexOfString(text, Module.bp<string>(3346358031u)) >= 0)
             {
                 SetSelectionAlignment(logBox, HorizontalAlignment.Left);
-                SetToolStripButtonChecked(alignLeftButton, true);
-                SetToolStripButtonChecked(alignCenterButton, false);
-                SetToolStripButtonChecked(alignRightButton, false);
+                SetToolStripButtonChecked(AlignLeftToolButton, true);
+                SetToolStripButtonChecked(AlignCenterToolButton, false);
+                SetToolStripButtonChecked(AlignRightToolButton, false);
             }
             else if (IndexOfString(text, Module.bn<string>(3098448930u)) >= 0)
             {
                 SetSelectionAlignment(logBox, HorizontalAlignment.Center);
-                SetToolStripButtonChecked(alignLeftButton, false);
-                SetToolStripButtonChecked(alignCenterButton, true);
-                SetToolStripButtonChecked(alignRightButton, false);
+                SetToolStripButtonChecked(AlignLeftToolButton, false);
+                SetToolStripButtonChecked(AlignCenterToolButton, true);
+                SetToolStripButtonChecked(AlignRightToolButton, false);
             }
             else if (IndexOfString(text, Module.br<string>(475286047u)) >= 0)
             {
                 SetSelectionAlignment(logBox, HorizontalAlignment.Right);
-                SetToolStripButtonChecked(alignLeftButton, false);
-                SetToolStripButtonChecked(alignCenterButton, false);
-                SetToolStripButtonChecked(alignRightButton, true);
+                SetToolStripButtonChecked(AlignLeftToolButton, false);
+                SetToolStripButtonChecked(AlignCenterToolButton, false);
+                SetToolStripButtonChecked(AlignRightToolButton, true);
             }
         }
         catch (Exception ex)
@@ -190,7 +183,7 @@ public partial class DownloadForm : Form
             if (IndexOfString(text, Module.bp<string>(2862566999u)) >= 0)
             {
                 // Bullets follow the button's checked state, not the paragraph's current state.
-                SetSelectionBullet(logBox, IsToolStripButtonChecked(bulletButton));
+                SetSelectionBullet(logBox, IsToolStripButtonChecked(BulletToolButton));
             }
             else if (IndexOfString(text, Module.bo<string>(2524522143u)) >= 0)
             {
@@ -208,51 +201,5 @@ public partial class DownloadForm : Form
         {
             ShowMessageBoxSimple(ObjectToString(GetExceptionMessage(ex)), Module.bn<string>(2271122967u));
         }
-    }
-
-    private void InsertImage(object sender, EventArgs e)
-    {
-        OpenFileDialog openFileDialog = CreateOpenFileDialog();
-        try
-        {
-            SetDialogTitle(openFileDialog, Module.br<string>(2650898075u));
-            SetDialogDefaultExt(openFileDialog, Module.bp<string>(1803613173u));
-            SetDialogFilter(openFileDialog, Module.bo<string>(2857370806u));
-            // The filter index is one-based, so 1 selects the first filter.
-            SetFilterIndex(openFileDialog, 1);
-            if (ShowDialogOf(openFileDialog) == DialogResult.OK)
-            {
-                try
-                {
-                    // The picture reaches the box through the clipboard, so whatever the clipboard
-                    // held before is replaced.
-                    SetClipboardData(LoadImageFromFile(GetDialogFileName(openFileDialog)));
-                    DataFormats.Format format = GetDataFormat(DataFormats.Bitmap);
-                    // Nothing is pasted when the box rejects bitmaps, and the user is not told.
-                    if (CanPasteFormat(logBox, format))
-                    {
-                        PasteFormat(logBox, format);
-                    }
-                }
-                catch
-                {
-                    ShowMessageBox(Module.bq<string>(3905560956u), Module.bp<string>(2809121160u), MessageBoxButtons.OK, MessageBoxIcon.Hand);
-                }
-            }
-        }
-        finally
-        {
-            if (openFileDialog != null)
-            {
-                DisposeObject(openFileDialog);
-            }
-        }
-    }
-
-    private void UpdateTitle(object sender, EventArgs e)
-    {
-        RichTextBoxPrintCtrl.RichTextBoxPrintCtrl box = logBox;
-        // Text is replaced as a whole, so two new lines leave one blank line before the date.
-        box.Text = GetControlText(box) + GetNewLine() + GetNewLine() + DateTime.Now.ToString() + Module.br<string>(542794159u);
     }
 }

@@ -244,6 +244,51 @@ public partial class DownloadForm : Form
 		this.HelpToolButton.Text = "HelpToolButton";
 		this.OpenToolButton.Name = "OpenToolButton";
 		this.OpenToolButton.Text = "OpenToolButton";
+		// the notes' editor buttons (DownloadForm.52.2.cs): each button's name tells its handler what to do
+		this.BoldToolButton = new System.Windows.Forms.ToolStripButton();
+		this.ItalicToolButton = new System.Windows.Forms.ToolStripButton();
+		this.UnderlineToolButton = new System.Windows.Forms.ToolStripButton();
+		this.ColorToolButton = new System.Windows.Forms.ToolStripButton();
+		this.UndoToolButton = new System.Windows.Forms.ToolStripButton();
+		this.AlignLeftToolButton = new System.Windows.Forms.ToolStripButton();
+		this.AlignCenterToolButton = new System.Windows.Forms.ToolStripButton();
+		this.AlignRightToolButton = new System.Windows.Forms.ToolStripButton();
+		this.BulletToolButton = new System.Windows.Forms.ToolStripButton();
+		this.NumberToolButton = new System.Windows.Forms.ToolStripButton();
+		this.MainToolStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] { this.BoldToolButton, this.ItalicToolButton, this.UnderlineToolButton, this.ColorToolButton, this.UndoToolButton, this.AlignLeftToolButton, this.AlignCenterToolButton, this.AlignRightToolButton, this.BulletToolButton, this.NumberToolButton });
+		this.BoldToolButton.Name = "BoldToolButton";
+		this.BoldToolButton.Text = "BoldToolButton";
+		this.ItalicToolButton.Name = "ItalicToolButton";
+		this.ItalicToolButton.Text = "ItalicToolButton";
+		this.UnderlineToolButton.Name = "UnderlineToolButton";
+		this.UnderlineToolButton.Text = "UnderlineToolButton";
+		this.ColorToolButton.Name = "ColorToolButton";
+		this.ColorToolButton.Text = "ColorToolButton";
+		this.UndoToolButton.Name = "UndoToolButton";
+		this.UndoToolButton.Text = "UndoToolButton";
+		this.AlignLeftToolButton.Name = "AlignLeftToolButton";
+		this.AlignLeftToolButton.Text = "AlignLeftToolButton";
+		this.AlignCenterToolButton.Name = "AlignCenterToolButton";
+		this.AlignCenterToolButton.Text = "AlignCenterToolButton";
+		this.AlignRightToolButton.Name = "AlignRightToolButton";
+		this.AlignRightToolButton.Text = "AlignRightToolButton";
+		this.BulletToolButton.Name = "BulletToolButton";
+		this.BulletToolButton.Text = "BulletToolButton";
+		this.NumberToolButton.Name = "NumberToolButton";
+		this.NumberToolButton.Text = "NumberToolButton";
+		this.BulletToolButton.CheckOnClick = true;
+		this.ZoomToolComboBox.SelectedIndexChanged += new System.EventHandler(this.ApplySelectedFontSize);
+		this.ZoomToolComboBox.TextChanged += new System.EventHandler(this.ApplyFontSizeText);
+		this.UndoToolButton.Click += new System.EventHandler(this.ShowFontDialog);
+		this.ColorToolButton.Click += new System.EventHandler(this.ShowColorDialog);
+		this.BoldToolButton.Click += new System.EventHandler(this.ToggleFontStyle);
+		this.ItalicToolButton.Click += new System.EventHandler(this.ToggleFontStyle);
+		this.UnderlineToolButton.Click += new System.EventHandler(this.ToggleFontStyle);
+		this.AlignLeftToolButton.Click += new System.EventHandler(this.SetAlignment);
+		this.AlignCenterToolButton.Click += new System.EventHandler(this.SetAlignment);
+		this.AlignRightToolButton.Click += new System.EventHandler(this.SetAlignment);
+		this.BulletToolButton.Click += new System.EventHandler(this.AdjustZoom);
+		this.NumberToolButton.Click += new System.EventHandler(this.AdjustZoom);
 		// 
 		// mainTabs
 		// 

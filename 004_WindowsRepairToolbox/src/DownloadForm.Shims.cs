@@ -650,6 +650,12 @@ public partial class DownloadForm : Form
 		Application.Exit();
 	}
 
+	// from DownloadForm.Workers.2.cs
+	internal static DialogResult ShowDialogOf(CommonDialog dialog)
+	{
+		return dialog.ShowDialog();
+	}
+
 	// from DownloadForm.59.5.cs
 	internal static string CombinePaths(string first, string second)
 	{

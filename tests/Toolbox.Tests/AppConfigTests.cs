@@ -393,7 +393,7 @@ namespace Toolbox.Tests
         /// window) with OK, a file dialog with the file given (cancelled without one), a font or
         /// colour dialog with the font or colour given; other modal windows are recorded and closed.
         /// </summary>
-        private static Ui.Dialogs Answering(List<Form> windows, string file = null, System.Drawing.Font font = null, System.Drawing.Color? color = null) =>
+        internal static Ui.Dialogs Answering(List<Form> windows, string file = null, System.Drawing.Font font = null, System.Drawing.Color? color = null) =>
             new Ui.Dialogs(text => DialogResult.OK, modal =>
             {
                 if (modal.GetType().FullName != "System.Windows.Forms.CommonDialog+DialogForm")

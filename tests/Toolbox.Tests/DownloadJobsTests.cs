@@ -65,6 +65,74 @@ namespace Toolbox.Tests
         }
 
         [Fact]
+        public void TheNotesEditorSetsStyleSizeFontColourAndAlignmentOpensAnImageAndStampsTheTime()
+        {
+            // Each editor button's handler tells what to do from the button's name (hidden parts).
+            names[100210081u] = "Bold";
+            names[527430165u] = "Italic";
+            names[4253477840u] = "Underline";
+            names[3346358031u] = "AlignLeft";
+            names[3098448930u] = "AlignCenter";
+            names[475286047u] = "AlignRight";
+            names[2862566999u] = "Bullet";
+            names[2524522143u] = "Number";
+            Strings();
+            // A file that is no image, as a user might pick one.
+            string picked = Beside(DownloadFormTests.Prefix + "picture.bmp");
+            File.WriteAllText(picked, "not a picture");
+            var windows = new List<Form>();
+            using (var dialogs = AppConfigTests.Answering(windows, picked, new System.Drawing.Font(System.Drawing.FontFamily.GenericSerif, 20f), System.Drawing.Color.Red))
+            {
+                DownloadForm form = DownloadFormTests.OpenFromTheStartChain();
+                RichTextBox notes = Ui.Field<RichTextBox>(form, "logBox");
+                notes.Text = "checked the disk";
+                notes.SelectAll();
+                ToolStripButton Button(string name) => Ui.Field<ToolStripButton>(form, name);
+
+                Button("BoldToolButton").PerformClick();
+                Button("ItalicToolButton").PerformClick();
+                Button("UnderlineToolButton").PerformClick();
+                Assert.Equal(System.Drawing.FontStyle.Bold | System.Drawing.FontStyle.Italic | System.Drawing.FontStyle.Underline, notes.SelectionFont.Style);
+                Button("BoldToolButton").PerformClick();
+                Assert.Equal(System.Drawing.FontStyle.Italic | System.Drawing.FontStyle.Underline, notes.SelectionFont.Style);
+
+                // The size typed in the size box; a size that is no number gets its message.
+                ToolStripComboBox size = Ui.Field<ToolStripComboBox>(form, "ZoomToolComboBox");
+                size.Text = "14";
+                Assert.Equal(14f, notes.SelectionFont.Size);
+                int messages = dialogs.Messages.Count;
+                size.Text = "big";
+                Assert.True(Ui.PumpUntil(() => dialogs.Messages.Count > messages));
+                Assert.Equal(14f, notes.SelectionFont.Size);
+
+                // The font and colour dialogs, answered with a 20-point serif font and red.
+                Button("UndoToolButton").PerformClick();
+                Assert.Equal(20f, notes.SelectionFont.Size);
+                Assert.Equal(System.Drawing.FontFamily.GenericSerif.Name, notes.SelectionFont.FontFamily.Name);
+                Button("ColorToolButton").PerformClick();
+                Assert.Equal(System.Drawing.Color.Red.ToArgb(), notes.SelectionColor.ToArgb());
+
+                // Alignment: one alignment button checked at a time.
+                Button("AlignCenterToolButton").PerformClick();
+                Assert.Equal(HorizontalAlignment.Center, notes.SelectionAlignment);
+                Assert.Equal(new[] { false, true, false }, new[] { "AlignLeftToolButton", "AlignCenterToolButton", "AlignRightToolButton" }.Select(name => Button(name).Checked));
+
+                // Opening a picture: this file is none, so its message shows and the notes stay.
+                messages = dialogs.Messages.Count;
+                Ui.Field<ToolStripButton>(form, "OpenToolButton").PerformClick();
+                Assert.True(Ui.PumpUntil(() => dialogs.Messages.Count > messages));
+                Assert.Equal("The image could not be loaded.", dialogs.Messages.Last());
+                Assert.Equal("checked the disk", notes.Text);
+
+                // The time stamp: two new lines, the date and time, and a colon.
+                typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Ui.Field<Label>(form, "TitleLabel"), new object[] { EventArgs.Empty });
+                Assert.StartsWith("checked the disk\n\n" + DateTime.Now.ToShortDateString(), notes.Text.Replace("\r", ""));
+                Assert.EndsWith(": ", notes.Text);
+                Assert.Empty(windows);
+            }
+        }
+
+        [Fact]
         public void TheMonitorKeepsReadingTheCheckBoxesStopAndStartItAndTheProbeFollowsTheConnection()
         {
             // The connection probe's two hosts, pointed at this machine.
