@@ -24,6 +24,11 @@ using Ionic.Zip;
 
 public partial class DownloadForm : Form
 {
+	/// <summary>The retry counters of two written download completions, beside the ones that 84.cs declares.</summary>
+	private int retryCount18;
+
+	private int retryCount19;
+
 	/// <summary>
 	/// Completion of the extraction worker that OnDownloadCompleted4 (DownloadForm.9.4.cs) starts (written from its siblings: the section's
 	/// tool is started, or in the "run all" mode the next section's button clicked).
@@ -450,35 +455,89 @@ public partial class DownloadForm : Form
 	}
 
 	/// <summary>
-	/// Completion of the download that OnStartClicked starts (its own completion stands in no file; written
-	/// from its siblings): a cancelled, failed or short download is deleted, otherwise the archive
-	/// is unpacked on a worker.
+	/// Completion of the download that OnStartClicked (DownloadForm.8.4.cs) starts (its own completion stands in no file;
+	/// written from its siblings): a cancelled download is deleted; one of the wrong size is fetched
+	/// again twice (the tool's folder removed, the button clicked again), then reported, or in the
+	/// "run all" mode logged and the next section's button clicked; otherwise the archive is
+	/// unpacked on a worker.
 	/// </summary>
 	private void DownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
-		ResetStopwatch(downloadTimer);
-		webClient = null;
-		if (IsCancelled(e) || GetError(e) != null || GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bn<string>(3129906277u)))) != totalBytes)
+		try
 		{
-			if (FileExists(ConcatStrings(GetStartupPath(), Module.bn<string>(3129906277u))))
+			ResetStopwatch(downloadTimer);
+			webClient = null;
+			if (IsCancelled(e))
 			{
-				DeleteFile(ConcatStrings(GetStartupPath(), Module.bn<string>(3129906277u)));
+				if (!IsInternetAvailable())
+				{
+					ShowMessageBox(Module.br<string>(3236609126u), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				}
+				else
+				{
+					ShowMessageBox(Module.br<string>(2954026286u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+				}
+				if (FileExists(ConcatStrings(GetStartupPath(), Module.bn<string>(3129906277u))))
+				{
+					DeleteFile(ConcatStrings(GetStartupPath(), Module.bn<string>(3129906277u)));
+				}
+				if (isBusy)
+				{
+					ShowIdleState();
+				}
+				SetControlEnabled(ShutdownScheduleButton, true);
+				return;
 			}
-			if (GetError(e) != null && !isBusy)
+			if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bn<string>(3129906277u)))) == totalBytes)
 			{
-				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				BackgroundWorker worker = CreateBackgroundWorker();
+				AddDoWorkHandler(worker, new DoWorkEventHandler(UnpackSection8));
+				AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnSection8Unpacked));
+				RunWorkerAsync(worker);
+				return;
+			}
+			if (retryCount < 2)
+			{
+				retryCount++;
+				if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bn<string>(2003802171u))))
+				{
+					DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(2003802171u)), true);
+				}
+				SetControlEnabled(ShutdownScheduleButton, true);
+				ClickButton(ShutdownScheduleButton);
+				SetControlEnabled(ShutdownScheduleButton, false);
+				return;
+			}
+			retryCount = 0;
+			if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bn<string>(2003802171u))))
+			{
+				DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(2003802171u)), true);
 			}
 			SetControlEnabled(ShutdownScheduleButton, true);
 			if (isBusy)
 			{
+				logText = ConcatThreeStrings(logText, Module.bq<string>(2518172245u), GetNewLine());
 				ClickButton(ForumButton);
 			}
-			return;
+			else
+			{
+				ShowMessageBox(Module.bn<string>(995374915u), Module.bn<string>(2859014547u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
 		}
-		BackgroundWorker worker = CreateBackgroundWorker();
-		AddDoWorkHandler(worker, new DoWorkEventHandler(UnpackSection8));
-		AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnSection8Unpacked));
-		RunWorkerAsync(worker);
+		catch (Exception ex)
+		{
+			webClient = null;
+			SetControlEnabled(ShutdownScheduleButton, true);
+			if (isBusy)
+			{
+				logText = ConcatThreeStrings(logText, Module.bq<string>(2518172245u), GetNewLine());
+				ClickButton(ForumButton);
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+		}
 	}
 
 	/// <summary>
@@ -538,35 +597,89 @@ public partial class DownloadForm : Form
 	}
 
 	/// <summary>
-	/// Completion of the download that OnUpdateClick2 starts (its own completion stands in no file; written
-	/// from its siblings): a cancelled, failed or short download is deleted, otherwise the archive
-	/// is unpacked on a worker.
+	/// Completion of the download that OnUpdateClick2 (DownloadForm.13.4.cs) starts (its own completion stands in no file;
+	/// written from its siblings): a cancelled download is deleted; one of the wrong size is fetched
+	/// again twice (the tool's folder removed, the button clicked again), then reported, or in the
+	/// "run all" mode logged and the next section's button clicked; otherwise the archive is
+	/// unpacked on a worker.
 	/// </summary>
 	private void OnDownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
 	{
-		ResetStopwatch(downloadTimer);
-		webClient = null;
-		if (IsCancelled(e) || GetError(e) != null || GetFileLength(CreateFileInfo(Application.StartupPath + Module.bo<string>(4139568981u))) != totalBytes)
+		try
 		{
-			if (FileExists(Application.StartupPath + Module.bo<string>(4139568981u)))
+			ResetStopwatch(downloadTimer);
+			webClient = null;
+			if (IsCancelled(e))
 			{
-				DeleteFile(Application.StartupPath + Module.bo<string>(4139568981u));
+				if (!IsInternetAvailable())
+				{
+					ShowMessageBox(Module.br<string>(3236609126u), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				}
+				else
+				{
+					ShowMessageBox(Module.br<string>(2954026286u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+				}
+				if (FileExists(Application.StartupPath + Module.bo<string>(4139568981u)))
+				{
+					DeleteFile(Application.StartupPath + Module.bo<string>(4139568981u));
+				}
+				if (isBusy)
+				{
+					ShowIdleState();
+				}
+				SetControlEnabled(ActionButton, true);
+				return;
 			}
-			if (GetError(e) != null && !isBusy)
+			if (GetFileLength(CreateFileInfo(Application.StartupPath + Module.bo<string>(4139568981u))) == totalBytes)
 			{
-				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				BackgroundWorker worker = CreateBackgroundWorker();
+				AddDoWorkHandler(worker, new DoWorkEventHandler(UnpackSection13));
+				AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnSection13Unpacked));
+				RunWorkerAsync(worker);
+				return;
+			}
+			if (retryCount3 < 2)
+			{
+				retryCount3++;
+				if (DirectoryExists(Application.StartupPath + Module.br<string>(2715153132u)))
+				{
+					DeleteDirectory(Application.StartupPath + Module.br<string>(2715153132u), true);
+				}
+				SetControlEnabled(ActionButton, true);
+				ClickButton(ActionButton);
+				SetControlEnabled(ActionButton, false);
+				return;
+			}
+			retryCount3 = 0;
+			if (DirectoryExists(Application.StartupPath + Module.br<string>(2715153132u)))
+			{
+				DeleteDirectory(Application.StartupPath + Module.br<string>(2715153132u), true);
 			}
 			SetControlEnabled(ActionButton, true);
 			if (isBusy)
 			{
+				logText = ConcatThreeStrings(logText, Module.bp<string>(2932057217u), GetNewLine());
 				ClickButton(cancelButton7);
 			}
-			return;
+			else
+			{
+				ShowMessageBox(Module.bn<string>(995374915u), Module.bn<string>(2859014547u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
 		}
-		BackgroundWorker worker = CreateBackgroundWorker();
-		AddDoWorkHandler(worker, new DoWorkEventHandler(UnpackSection13));
-		AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnSection13Unpacked));
-		RunWorkerAsync(worker);
+		catch (Exception ex)
+		{
+			webClient = null;
+			SetControlEnabled(ActionButton, true);
+			if (isBusy)
+			{
+				logText = ConcatThreeStrings(logText, Module.bp<string>(2932057217u), GetNewLine());
+				ClickButton(cancelButton7);
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+		}
 	}
 
 	/// <summary>
@@ -626,101 +739,263 @@ public partial class DownloadForm : Form
 	}
 
 	/// <summary>
-	/// Completion of the download that OnUpdateButtonClick2 starts (its own completion stands in no file; written
-	/// from its siblings): a cancelled, failed or short download is deleted, otherwise the archive
-	/// is unpacked on a worker.
+	/// Completion of the download that OnUpdateButtonClick2 (DownloadForm.15.4.cs) starts (its own completion stands in no file;
+	/// written from its siblings): a cancelled download is deleted; one of the wrong size is fetched
+	/// again twice (the tool's folder removed, the button clicked again), then reported, or in the
+	/// "run all" mode logged and the next section's button clicked; otherwise the archive is
+	/// unpacked on a worker.
 	/// </summary>
 	private void HandleDownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
-		ResetStopwatch(downloadTimer);
-		webClient = null;
-		if (IsCancelled(e) || GetError(e) != null || GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bo<string>(174939436u)))) != totalBytes)
+		try
 		{
-			if (FileExists(ConcatStrings(GetStartupPath(), Module.bo<string>(174939436u))))
+			ResetStopwatch(downloadTimer);
+			webClient = null;
+			if (IsCancelled(e))
 			{
-				DeleteFile(ConcatStrings(GetStartupPath(), Module.bo<string>(174939436u)));
+				if (!IsInternetAvailable())
+				{
+					ShowMessageBox(Module.br<string>(3236609126u), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				}
+				else
+				{
+					ShowMessageBox(Module.br<string>(2954026286u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+				}
+				if (FileExists(ConcatStrings(GetStartupPath(), Module.bo<string>(174939436u))))
+				{
+					DeleteFile(ConcatStrings(GetStartupPath(), Module.bo<string>(174939436u)));
+				}
+				if (isBusy)
+				{
+					ShowIdleState();
+				}
+				SetControlEnabled(PortScanButton, true);
+				return;
 			}
-			if (GetError(e) != null && !isBusy)
+			if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bo<string>(174939436u)))) == totalBytes)
 			{
-				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				BackgroundWorker worker = CreateBackgroundWorker();
+				AddDoWorkHandler(worker, new DoWorkEventHandler(HandlerCache.Instance.ExtractEntriesFromSource));
+				AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnFourthTaskCompleted));
+				RunWorkerAsync(worker);
+				return;
+			}
+			if (RetryCount < 2)
+			{
+				RetryCount++;
+				if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bq<string>(872042889u))))
+				{
+					DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bq<string>(872042889u)), true);
+				}
+				SetControlEnabled(PortScanButton, true);
+				ClickButton(PortScanButton);
+				SetControlEnabled(PortScanButton, false);
+				return;
+			}
+			RetryCount = 0;
+			if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bq<string>(872042889u))))
+			{
+				DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bq<string>(872042889u)), true);
 			}
 			SetControlEnabled(PortScanButton, true);
 			if (isBusy)
 			{
+				logText = ConcatThreeStrings(logText, Module.bn<string>(2825990319u), GetNewLine());
 				ClickButton(startButton8);
 			}
-			return;
+			else
+			{
+				ShowMessageBox(Module.bn<string>(995374915u), Module.bn<string>(2859014547u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
 		}
-		BackgroundWorker worker = CreateBackgroundWorker();
-		AddDoWorkHandler(worker, new DoWorkEventHandler(HandlerCache.Instance.ExtractEntriesFromSource));
-		AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnFourthTaskCompleted));
-		RunWorkerAsync(worker);
+		catch (Exception ex)
+		{
+			webClient = null;
+			SetControlEnabled(PortScanButton, true);
+			if (isBusy)
+			{
+				logText = ConcatThreeStrings(logText, Module.bn<string>(2825990319u), GetNewLine());
+				ClickButton(startButton8);
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+		}
 	}
 
 
 	/// <summary>
-	/// Completion of the download that HandleStartClick3 starts (its own completion stands in no file; written
-	/// from its siblings): a cancelled, failed or short download is deleted, otherwise the archive
-	/// is unpacked on a worker.
+	/// Completion of the download that HandleStartClick3 (DownloadForm.21.4.cs) starts (its own completion stands in no file;
+	/// written from its siblings): a cancelled download is deleted; one of the wrong size is fetched
+	/// again twice (the tool's folder removed, the button clicked again), then reported, or in the
+	/// "run all" mode logged and the next section's button clicked; otherwise the archive is
+	/// unpacked on a worker.
 	/// </summary>
 	private void HandleWorkerCompleted(object sender, AsyncCompletedEventArgs e)
 	{
-		ResetStopwatch(downloadTimer);
-		webClient = null;
-		if (IsCancelled(e) || GetError(e) != null || GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.br<string>(3998326875u)))) != totalBytes)
+		try
 		{
-			if (FileExists(ConcatStrings(GetStartupPath(), Module.br<string>(3998326875u))))
+			ResetStopwatch(downloadTimer);
+			webClient = null;
+			if (IsCancelled(e))
 			{
-				DeleteFile(ConcatStrings(GetStartupPath(), Module.br<string>(3998326875u)));
+				if (!IsInternetAvailable())
+				{
+					ShowMessageBox(Module.br<string>(3236609126u), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				}
+				else
+				{
+					ShowMessageBox(Module.br<string>(2954026286u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+				}
+				if (FileExists(ConcatStrings(GetStartupPath(), Module.br<string>(3998326875u))))
+				{
+					DeleteFile(ConcatStrings(GetStartupPath(), Module.br<string>(3998326875u)));
+				}
+				if (isBusy)
+				{
+					ShowIdleState();
+				}
+				SetControlEnabled(cancelButton11, true);
+				return;
 			}
-			if (GetError(e) != null && !isBusy)
+			if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.br<string>(3998326875u)))) == totalBytes)
 			{
-				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				BackgroundWorker worker = CreateBackgroundWorker();
+				AddDoWorkHandler(worker, new DoWorkEventHandler(HandlerCache.Instance.ExtractArchiveAlternate));
+				AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(HandleExtractCompleted));
+				RunWorkerAsync(worker);
+				return;
+			}
+			if (retryCount7 < 2)
+			{
+				retryCount7++;
+				if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bo<string>(3762910081u))))
+				{
+					DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bo<string>(3762910081u)), true);
+				}
+				SetControlEnabled(cancelButton11, true);
+				ClickButton(cancelButton11);
+				SetControlEnabled(cancelButton11, false);
+				return;
+			}
+			retryCount7 = 0;
+			if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bo<string>(3762910081u))))
+			{
+				DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bo<string>(3762910081u)), true);
 			}
 			SetControlEnabled(cancelButton11, true);
 			if (isBusy)
 			{
+				logText = ConcatThreeStrings(logText, Module.bo<string>(2984621013u), GetNewLine());
 				ClickButton(cancelButton3);
 			}
-			return;
+			else
+			{
+				ShowMessageBox(Module.bn<string>(995374915u), Module.bn<string>(2859014547u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
 		}
-		BackgroundWorker worker = CreateBackgroundWorker();
-		AddDoWorkHandler(worker, new DoWorkEventHandler(HandlerCache.Instance.ExtractArchiveAlternate));
-		AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(HandleExtractCompleted));
-		RunWorkerAsync(worker);
+		catch (Exception ex)
+		{
+			webClient = null;
+			SetControlEnabled(cancelButton11, true);
+			if (isBusy)
+			{
+				logText = ConcatThreeStrings(logText, Module.bo<string>(2984621013u), GetNewLine());
+				ClickButton(cancelButton3);
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+		}
 	}
 
 
 	/// <summary>
-	/// Completion of the download that OnStartClick starts (its own completion stands in no file; written
-	/// from its siblings): a cancelled, failed or short download is deleted, otherwise the archive
-	/// is unpacked on a worker.
+	/// Completion of the download that OnStartClick (DownloadForm.22.4.cs) starts (its own completion stands in no file;
+	/// written from its siblings): a cancelled download is deleted; one of the wrong size is fetched
+	/// again twice (the tool's folder removed, the button clicked again), then reported, or in the
+	/// "run all" mode logged and the next section's button clicked; otherwise the archive is
+	/// unpacked on a worker.
 	/// </summary>
 	private void HandleWorkerCompleted2(object sender, AsyncCompletedEventArgs e)
 	{
-		ResetStopwatch(downloadTimer);
-		webClient = null;
-		if (IsCancelled(e) || GetError(e) != null || GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.br<string>(777395484u)))) != totalBytes)
+		try
 		{
-			if (FileExists(ConcatStrings(GetStartupPath(), Module.br<string>(777395484u))))
+			ResetStopwatch(downloadTimer);
+			webClient = null;
+			if (IsCancelled(e))
 			{
-				DeleteFile(ConcatStrings(GetStartupPath(), Module.br<string>(777395484u)));
+				if (!IsInternetAvailable())
+				{
+					ShowMessageBox(Module.br<string>(3236609126u), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				}
+				else
+				{
+					ShowMessageBox(Module.br<string>(2954026286u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+				}
+				if (FileExists(ConcatStrings(GetStartupPath(), Module.br<string>(777395484u))))
+				{
+					DeleteFile(ConcatStrings(GetStartupPath(), Module.br<string>(777395484u)));
+				}
+				if (isBusy)
+				{
+					ShowIdleState();
+				}
+				SetControlEnabled(CameraSnapshotButton, true);
+				return;
 			}
-			if (GetError(e) != null && !isBusy)
+			if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.br<string>(777395484u)))) == totalBytes)
 			{
-				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				BackgroundWorker worker = CreateBackgroundWorker();
+				AddDoWorkHandler(worker, new DoWorkEventHandler(UnpackSection22));
+				AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(HandleTestCompleted));
+				RunWorkerAsync(worker);
+				return;
+			}
+			if (retryCount8 < 2)
+			{
+				retryCount8++;
+				if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.br<string>(1484887390u))))
+				{
+					DeleteDirectory(ConcatStrings(GetStartupPath(), Module.br<string>(1484887390u)), true);
+				}
+				SetControlEnabled(CameraSnapshotButton, true);
+				ClickButton(CameraSnapshotButton);
+				SetControlEnabled(CameraSnapshotButton, false);
+				return;
+			}
+			retryCount8 = 0;
+			if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.br<string>(1484887390u))))
+			{
+				DeleteDirectory(ConcatStrings(GetStartupPath(), Module.br<string>(1484887390u)), true);
 			}
 			SetControlEnabled(CameraSnapshotButton, true);
 			if (isBusy)
 			{
+				logText = ConcatThreeStrings(logText, Module.bq<string>(1745401115u), GetNewLine());
 				ClickButton(retryButton);
 			}
-			return;
+			else
+			{
+				ShowMessageBox(Module.bn<string>(995374915u), Module.bn<string>(2859014547u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
 		}
-		BackgroundWorker worker = CreateBackgroundWorker();
-		AddDoWorkHandler(worker, new DoWorkEventHandler(UnpackSection22));
-		AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(HandleTestCompleted));
-		RunWorkerAsync(worker);
+		catch (Exception ex)
+		{
+			webClient = null;
+			SetControlEnabled(CameraSnapshotButton, true);
+			if (isBusy)
+			{
+				logText = ConcatThreeStrings(logText, Module.bq<string>(1745401115u), GetNewLine());
+				ClickButton(retryButton);
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+		}
 	}
 
 	/// <summary>
@@ -753,67 +1028,175 @@ public partial class DownloadForm : Form
 
 
 	/// <summary>
-	/// Completion of the download that OnInstallClick2 starts (its own completion stands in no file; written
-	/// from its siblings): a cancelled, failed or short download is deleted, otherwise the archive
-	/// is unpacked on a worker.
+	/// Completion of the download that OnInstallClick2 (DownloadForm.28.4.cs) starts (its own completion stands in no file;
+	/// written from its siblings): a cancelled download is deleted; one of the wrong size is fetched
+	/// again twice (the tool's folder removed, the button clicked again), then reported, or in the
+	/// "run all" mode logged and the next section's button clicked; otherwise the archive is
+	/// unpacked on a worker.
 	/// </summary>
 	private void OnDownloadCompleted21(object sender, AsyncCompletedEventArgs e)
 	{
-		ResetStopwatch(downloadTimer);
-		webClient = null;
-		if (IsCancelled(e) || GetError(e) != null || GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bn<string>(298103773u)))) != totalBytes)
+		try
 		{
-			if (FileExists(ConcatStrings(GetStartupPath(), Module.bn<string>(298103773u))))
+			ResetStopwatch(downloadTimer);
+			webClient = null;
+			if (IsCancelled(e))
 			{
-				DeleteFile(ConcatStrings(GetStartupPath(), Module.bn<string>(298103773u)));
+				if (!IsInternetAvailable())
+				{
+					ShowMessageBox(Module.br<string>(3236609126u), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				}
+				else
+				{
+					ShowMessageBox(Module.br<string>(2954026286u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+				}
+				if (FileExists(ConcatStrings(GetStartupPath(), Module.bn<string>(298103773u))))
+				{
+					DeleteFile(ConcatStrings(GetStartupPath(), Module.bn<string>(298103773u)));
+				}
+				if (isBusy)
+				{
+					ShowIdleState();
+				}
+				SetControlEnabled(installButton, true);
+				return;
 			}
-			if (GetError(e) != null && !isBusy)
+			if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bn<string>(298103773u)))) == totalBytes)
 			{
-				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				BackgroundWorker worker = CreateBackgroundWorker();
+				AddDoWorkHandler(worker, new DoWorkEventHandler(HandlerCache.Instance.ExtractArchiveSkipping));
+				AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnInstallCompleted));
+				RunWorkerAsync(worker);
+				return;
+			}
+			if (retryCount12 < 2)
+			{
+				retryCount12++;
+				if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bp<string>(2580009846u))))
+				{
+					DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bp<string>(2580009846u)), true);
+				}
+				SetControlEnabled(installButton, true);
+				ClickButton(installButton);
+				SetControlEnabled(installButton, false);
+				return;
+			}
+			retryCount12 = 0;
+			if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bp<string>(2580009846u))))
+			{
+				DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bp<string>(2580009846u)), true);
 			}
 			SetControlEnabled(installButton, true);
 			if (isBusy)
 			{
+				logText = ConcatThreeStrings(logText, Module.bo<string>(823183367u), GetNewLine());
 				ClickButton(startButton2);
 			}
-			return;
+			else
+			{
+				ShowMessageBox(Module.bn<string>(995374915u), Module.bn<string>(2859014547u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
 		}
-		BackgroundWorker worker = CreateBackgroundWorker();
-		AddDoWorkHandler(worker, new DoWorkEventHandler(HandlerCache.Instance.ExtractArchiveSkipping));
-		AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnInstallCompleted));
-		RunWorkerAsync(worker);
+		catch (Exception ex)
+		{
+			webClient = null;
+			SetControlEnabled(installButton, true);
+			if (isBusy)
+			{
+				logText = ConcatThreeStrings(logText, Module.bo<string>(823183367u), GetNewLine());
+				ClickButton(startButton2);
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+		}
 	}
 
 	/// <summary>
-	/// Completion of the download that OnUpdateClicked starts (its own completion stands in no file; written
-	/// from its siblings): a cancelled, failed or short download is deleted, otherwise the archive
-	/// is unpacked on a worker.
+	/// Completion of the download that OnUpdateClicked (DownloadForm.32.4.cs) starts (its own completion stands in no file;
+	/// written from its siblings): a cancelled download is deleted; one of the wrong size is fetched
+	/// again twice (the tool's folder removed, the button clicked again), then reported, or in the
+	/// "run all" mode logged and the next section's button clicked; otherwise the archive is
+	/// unpacked on a worker.
 	/// </summary>
 	private void DownloadCompleted2(object sender, AsyncCompletedEventArgs e)
 	{
-		ResetStopwatch(downloadTimer);
-		webClient = null;
-		if (IsCancelled(e) || GetError(e) != null || GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(4215751833u), archiveName))) != totalBytes)
+		try
 		{
-			if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(4215751833u), archiveName)))
+			ResetStopwatch(downloadTimer);
+			webClient = null;
+			if (IsCancelled(e))
 			{
-				DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(4215751833u), archiveName));
+				if (!IsInternetAvailable())
+				{
+					ShowMessageBox(Module.br<string>(3236609126u), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				}
+				else
+				{
+					ShowMessageBox(Module.br<string>(2954026286u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+				}
+				if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(4215751833u), archiveName)))
+				{
+					DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(4215751833u), archiveName));
+				}
+				if (isBusy)
+				{
+					ShowIdleState();
+				}
+				SetControlEnabled(startButton5, true);
+				return;
 			}
-			if (GetError(e) != null && !isBusy)
+			if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(4215751833u), archiveName))) == totalBytes)
 			{
-				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				BackgroundWorker worker = CreateBackgroundWorker();
+				AddDoWorkHandler(worker, new DoWorkEventHandler(UnpackSection32));
+				AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnSection32Unpacked));
+				RunWorkerAsync(worker);
+				return;
+			}
+			if (retryCount13 < 2)
+			{
+				retryCount13++;
+				if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bp<string>(2252000853u))))
+				{
+					DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bp<string>(2252000853u)), true);
+				}
+				SetControlEnabled(startButton5, true);
+				ClickButton(startButton5);
+				SetControlEnabled(startButton5, false);
+				return;
+			}
+			retryCount13 = 0;
+			if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bp<string>(2252000853u))))
+			{
+				DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bp<string>(2252000853u)), true);
 			}
 			SetControlEnabled(startButton5, true);
 			if (isBusy)
 			{
+				logText = ConcatThreeStrings(logText, Module.br<string>(2890955923u), GetNewLine());
 				ClickButton(LatencyTestButton);
 			}
-			return;
+			else
+			{
+				ShowMessageBox(Module.bn<string>(995374915u), Module.bn<string>(2859014547u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
 		}
-		BackgroundWorker worker = CreateBackgroundWorker();
-		AddDoWorkHandler(worker, new DoWorkEventHandler(UnpackSection32));
-		AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnSection32Unpacked));
-		RunWorkerAsync(worker);
+		catch (Exception ex)
+		{
+			webClient = null;
+			SetControlEnabled(startButton5, true);
+			if (isBusy)
+			{
+				logText = ConcatThreeStrings(logText, Module.br<string>(2890955923u), GetNewLine());
+				ClickButton(LatencyTestButton);
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+		}
 	}
 
 	/// <summary>
@@ -873,35 +1256,89 @@ public partial class DownloadForm : Form
 	}
 
 	/// <summary>
-	/// Completion of the download that OnUpdateClick4 starts (its own completion stands in no file; written
-	/// from its siblings): a cancelled, failed or short download is deleted, otherwise the archive
-	/// is unpacked on a worker.
+	/// Completion of the download that OnUpdateClick4 (DownloadForm.34.4.cs) starts (its own completion stands in no file;
+	/// written from its siblings): a cancelled download is deleted; one of the wrong size is fetched
+	/// again twice (the tool's folder removed, the button clicked again), then reported, or in the
+	/// "run all" mode logged and the next section's button clicked; otherwise the archive is
+	/// unpacked on a worker.
 	/// </summary>
 	private void OnDownloadCompleted26(object sender, AsyncCompletedEventArgs e)
 	{
-		ResetStopwatch(downloadTimer);
-		webClient = null;
-		if (IsCancelled(e) || GetError(e) != null || GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.br<string>(1458539528u)))) != totalBytes)
+		try
 		{
-			if (FileExists(ConcatStrings(GetStartupPath(), Module.br<string>(1458539528u))))
+			ResetStopwatch(downloadTimer);
+			webClient = null;
+			if (IsCancelled(e))
 			{
-				DeleteFile(ConcatStrings(GetStartupPath(), Module.br<string>(1458539528u)));
+				if (!IsInternetAvailable())
+				{
+					ShowMessageBox(Module.br<string>(3236609126u), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				}
+				else
+				{
+					ShowMessageBox(Module.br<string>(2954026286u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+				}
+				if (FileExists(ConcatStrings(GetStartupPath(), Module.br<string>(1458539528u))))
+				{
+					DeleteFile(ConcatStrings(GetStartupPath(), Module.br<string>(1458539528u)));
+				}
+				if (isBusy)
+				{
+					ShowIdleState();
+				}
+				SetControlEnabled(StartButton, true);
+				return;
 			}
-			if (GetError(e) != null && !isBusy)
+			if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.br<string>(1458539528u)))) == totalBytes)
 			{
-				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				BackgroundWorker worker = CreateBackgroundWorker();
+				AddDoWorkHandler(worker, new DoWorkEventHandler(HandlerCache.Instance.ExtractArchiveConditional));
+				AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnSection34Unpacked));
+				RunWorkerAsync(worker);
+				return;
+			}
+			if (retryCount14 < 2)
+			{
+				retryCount14++;
+				if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bo<string>(1968636492u))))
+				{
+					DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bo<string>(1968636492u)), true);
+				}
+				SetControlEnabled(StartButton, true);
+				ClickButton(StartButton);
+				SetControlEnabled(StartButton, false);
+				return;
+			}
+			retryCount14 = 0;
+			if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bo<string>(1968636492u))))
+			{
+				DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bo<string>(1968636492u)), true);
 			}
 			SetControlEnabled(StartButton, true);
 			if (isBusy)
 			{
+				logText = ConcatThreeStrings(logText, Module.bn<string>(2168772686u), GetNewLine());
 				ClickButton(TrayButton);
 			}
-			return;
+			else
+			{
+				ShowMessageBox(Module.bn<string>(995374915u), Module.bn<string>(2859014547u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
 		}
-		BackgroundWorker worker = CreateBackgroundWorker();
-		AddDoWorkHandler(worker, new DoWorkEventHandler(HandlerCache.Instance.ExtractArchiveConditional));
-		AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnSection34Unpacked));
-		RunWorkerAsync(worker);
+		catch (Exception ex)
+		{
+			webClient = null;
+			SetControlEnabled(StartButton, true);
+			if (isBusy)
+			{
+				logText = ConcatThreeStrings(logText, Module.bn<string>(2168772686u), GetNewLine());
+				ClickButton(TrayButton);
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+		}
 	}
 
 	/// <summary>
@@ -933,35 +1370,89 @@ public partial class DownloadForm : Form
 	}
 
 	/// <summary>
-	/// Completion of the download that OnStartClick3 starts (its own completion stands in no file; written
-	/// from its siblings): a cancelled, failed or short download is deleted, otherwise the archive
-	/// is unpacked on a worker.
+	/// Completion of the download that OnStartClick3 (DownloadForm.35.4.cs) starts (its own completion stands in no file;
+	/// written from its siblings): a cancelled download is deleted; one of the wrong size is fetched
+	/// again twice (the tool's folder removed, the button clicked again), then reported, or in the
+	/// "run all" mode logged and the next section's button clicked; otherwise the archive is
+	/// unpacked on a worker.
 	/// </summary>
 	private void OnMainDownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
-		ResetStopwatch(downloadTimer);
-		webClient = null;
-		if (IsCancelled(e) || GetError(e) != null || GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bp<string>(3050460058U)))) != totalBytes)
+		try
 		{
-			if (FileExists(ConcatStrings(GetStartupPath(), Module.bp<string>(3050460058U))))
+			ResetStopwatch(downloadTimer);
+			webClient = null;
+			if (IsCancelled(e))
 			{
-				DeleteFile(ConcatStrings(GetStartupPath(), Module.bp<string>(3050460058U)));
+				if (!IsInternetAvailable())
+				{
+					ShowMessageBox(Module.br<string>(3236609126u), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				}
+				else
+				{
+					ShowMessageBox(Module.br<string>(2954026286u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+				}
+				if (FileExists(ConcatStrings(GetStartupPath(), Module.bp<string>(3050460058U))))
+				{
+					DeleteFile(ConcatStrings(GetStartupPath(), Module.bp<string>(3050460058U)));
+				}
+				if (isBusy)
+				{
+					ShowIdleState();
+				}
+				SetControlEnabled(closeButton5, true);
+				return;
 			}
-			if (GetError(e) != null && !isBusy)
+			if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bp<string>(3050460058U)))) == totalBytes)
 			{
-				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				BackgroundWorker worker = CreateBackgroundWorker();
+				AddDoWorkHandler(worker, new DoWorkEventHandler(HandlerCache.Instance.ExtractArchiveReverse));
+				AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnSection35Unpacked));
+				RunWorkerAsync(worker);
+				return;
+			}
+			if (retryCount15 < 2)
+			{
+				retryCount15++;
+				if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bq<string>(3926560231U))))
+				{
+					DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bq<string>(3926560231U)), true);
+				}
+				SetControlEnabled(closeButton5, true);
+				ClickButton(closeButton5);
+				SetControlEnabled(closeButton5, false);
+				return;
+			}
+			retryCount15 = 0;
+			if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bq<string>(3926560231U))))
+			{
+				DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bq<string>(3926560231U)), true);
 			}
 			SetControlEnabled(closeButton5, true);
 			if (isBusy)
 			{
+				logText = ConcatThreeStrings(logText, Module.bp<string>(2238376835U), GetNewLine());
 				ClickButton(startButton9);
 			}
-			return;
+			else
+			{
+				ShowMessageBox(Module.bn<string>(995374915u), Module.bn<string>(2859014547u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
 		}
-		BackgroundWorker worker = CreateBackgroundWorker();
-		AddDoWorkHandler(worker, new DoWorkEventHandler(HandlerCache.Instance.ExtractArchiveReverse));
-		AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnSection35Unpacked));
-		RunWorkerAsync(worker);
+		catch (Exception ex)
+		{
+			webClient = null;
+			SetControlEnabled(closeButton5, true);
+			if (isBusy)
+			{
+				logText = ConcatThreeStrings(logText, Module.bp<string>(2238376835U), GetNewLine());
+				ClickButton(startButton9);
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+		}
 	}
 
 	/// <summary>
@@ -993,35 +1484,89 @@ public partial class DownloadForm : Form
 	}
 
 	/// <summary>
-	/// Completion of the download that OnStartClicked3 starts (its own completion stands in no file; written
-	/// from its siblings): a cancelled, failed or short download is deleted, otherwise the archive
-	/// is unpacked on a worker.
+	/// Completion of the download that OnStartClicked3 (DownloadForm.36.4.cs) starts (its own completion stands in no file;
+	/// written from its siblings): a cancelled download is deleted; one of the wrong size is fetched
+	/// again twice (the tool's folder removed, the button clicked again), then reported, or in the
+	/// "run all" mode logged and the next section's button clicked; otherwise the archive is
+	/// unpacked on a worker.
 	/// </summary>
 	private void OnDownloadCompleted31(object sender, AsyncCompletedEventArgs e)
 	{
-		ResetStopwatch(downloadTimer);
-		webClient = null;
-		if (IsCancelled(e) || GetError(e) != null || GetFileLength(CreateFileInfo(Application.StartupPath + Module.bo<string>(1930026524u))) != totalBytes)
+		try
 		{
-			if (FileExists(Application.StartupPath + Module.bo<string>(1930026524u)))
+			ResetStopwatch(downloadTimer);
+			webClient = null;
+			if (IsCancelled(e))
 			{
-				DeleteFile(Application.StartupPath + Module.bo<string>(1930026524u));
+				if (!IsInternetAvailable())
+				{
+					ShowMessageBox(Module.br<string>(3236609126u), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				}
+				else
+				{
+					ShowMessageBox(Module.br<string>(2954026286u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+				}
+				if (FileExists(Application.StartupPath + Module.bo<string>(1930026524u)))
+				{
+					DeleteFile(Application.StartupPath + Module.bo<string>(1930026524u));
+				}
+				if (isBusy)
+				{
+					ShowIdleState();
+				}
+				SetControlEnabled(ListMoveDownButton, true);
+				return;
 			}
-			if (GetError(e) != null && !isBusy)
+			if (GetFileLength(CreateFileInfo(Application.StartupPath + Module.bo<string>(1930026524u))) == totalBytes)
 			{
-				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				BackgroundWorker worker = CreateBackgroundWorker();
+				AddDoWorkHandler(worker, new DoWorkEventHandler(HandlerCache.Instance.ExtractArchiveChecked));
+				AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnSection36Unpacked));
+				RunWorkerAsync(worker);
+				return;
+			}
+			if (failureCount < 2)
+			{
+				failureCount++;
+				if (DirectoryExists(Application.StartupPath + Module.bq<string>(563773403u)))
+				{
+					DeleteDirectory(Application.StartupPath + Module.bq<string>(563773403u), true);
+				}
+				SetControlEnabled(ListMoveDownButton, true);
+				ClickButton(ListMoveDownButton);
+				SetControlEnabled(ListMoveDownButton, false);
+				return;
+			}
+			failureCount = 0;
+			if (DirectoryExists(Application.StartupPath + Module.bq<string>(563773403u)))
+			{
+				DeleteDirectory(Application.StartupPath + Module.bq<string>(563773403u), true);
 			}
 			SetControlEnabled(ListMoveDownButton, true);
 			if (isBusy)
 			{
+				logText = ConcatThreeStrings(logText, Module.br<string>(4276275178u), GetNewLine());
 				ClickButton(actionButton);
 			}
-			return;
+			else
+			{
+				ShowMessageBox(Module.bn<string>(995374915u), Module.bn<string>(2859014547u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
 		}
-		BackgroundWorker worker = CreateBackgroundWorker();
-		AddDoWorkHandler(worker, new DoWorkEventHandler(HandlerCache.Instance.ExtractArchiveChecked));
-		AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnSection36Unpacked));
-		RunWorkerAsync(worker);
+		catch (Exception ex)
+		{
+			webClient = null;
+			SetControlEnabled(ListMoveDownButton, true);
+			if (isBusy)
+			{
+				logText = ConcatThreeStrings(logText, Module.br<string>(4276275178u), GetNewLine());
+				ClickButton(actionButton);
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
+		}
 	}
 
 	/// <summary>
@@ -1053,126 +1598,366 @@ public partial class DownloadForm : Form
 	}
 
 	/// <summary>
-	/// Completion of the download that OnUpdateClicked3 starts (its own completion stands in no file; written
-	/// from its siblings that download a program to run): a cancelled, failed or short download is
-	/// deleted, otherwise the program is started, or in the "run all" mode the next button clicked.
+	/// Completion of the download that OnUpdateClicked3 (DownloadForm.38.4.cs) starts (its own completion stands in no file;
+	/// written from its siblings that download a program to run): a cancelled download is deleted;
+	/// one of the wrong size is deleted and fetched again twice, then reported, or in the "run all"
+	/// mode logged and the next section's button clicked; otherwise the program is started, or in
+	/// the "run all" mode the next section's button clicked.
 	/// </summary>
 	private void HandleDownloadCompleted4(object sender, AsyncCompletedEventArgs e)
 	{
-		ResetStopwatch(downloadTimer);
-		webClient = null;
-		if (IsCancelled(e) || GetError(e) != null || GetFileLength(CreateFileInfo(Application.StartupPath + "\\Downloads\\" + fileName2)) != totalBytes)
+		try
 		{
+			ResetStopwatch(downloadTimer);
+			webClient = null;
+			if (IsCancelled(e))
+			{
+				if (!IsInternetAvailable())
+				{
+					ShowMessageBox("No internet connection was found.", "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				}
+				else
+				{
+					ShowMessageBox("The download was cancelled.", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+				}
+				if (FileExists(Application.StartupPath + "\\Downloads\\" + fileName2))
+				{
+					DeleteFile(Application.StartupPath + "\\Downloads\\" + fileName2);
+				}
+				if (isBusy)
+				{
+					ShowIdleState();
+				}
+				SetControlEnabled(cancelButton2, true);
+				return;
+			}
+			if (GetFileLength(CreateFileInfo(Application.StartupPath + "\\Downloads\\" + fileName2)) == totalBytes)
+			{
+				SetControlEnabled(cancelButton2, true);
+				if (!isBusy)
+				{
+					LaunchInstaller(Application.StartupPath + "\\Downloads\\", fileName2);
+				}
+				else
+				{
+					ClickButton(NotifyConfigButton);
+				}
+				return;
+			}
+			if (failureCount2 < 2)
+			{
+				failureCount2++;
+				if (FileExists(Application.StartupPath + "\\Downloads\\" + fileName2))
+				{
+					DeleteFile(Application.StartupPath + "\\Downloads\\" + fileName2);
+				}
+				SetControlEnabled(cancelButton2, true);
+				ClickButton(cancelButton2);
+				SetControlEnabled(cancelButton2, false);
+				return;
+			}
+			failureCount2 = 0;
 			if (FileExists(Application.StartupPath + "\\Downloads\\" + fileName2))
 			{
 				DeleteFile(Application.StartupPath + "\\Downloads\\" + fileName2);
 			}
-			if (GetError(e) != null && !isBusy)
+			SetControlEnabled(cancelButton2, true);
+			if (isBusy)
 			{
-				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				logText = ConcatThreeStrings(logText, "Download failed.", GetNewLine());
+				ClickButton(NotifyConfigButton);
+			}
+			else
+			{
+				ShowMessageBox("The download could not be completed.", "Download Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 			}
 		}
-		else if (!isBusy)
+		catch (Exception ex)
 		{
-			LaunchInstaller(Application.StartupPath + "\\Downloads\\", fileName2);
-		}
-		SetControlEnabled(cancelButton2, true);
-		if (isBusy)
-		{
-			ClickButton(NotifyConfigButton);
+			webClient = null;
+			SetControlEnabled(cancelButton2, true);
+			if (isBusy)
+			{
+				logText = ConcatThreeStrings(logText, "Download failed.", GetNewLine());
+				ClickButton(NotifyConfigButton);
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
 		}
 	}
 
 	/// <summary>
-	/// Completion of the download that OnDownloadClick2 starts (its own completion stands in no file; written
-	/// from its siblings that download a program to run): a cancelled, failed or short download is
-	/// deleted, otherwise the program is started, or in the "run all" mode the next button clicked.
+	/// Completion of the download that OnDownloadClick2 (DownloadForm.39.4.cs) starts (its own completion stands in no file;
+	/// written from its siblings that download a program to run): a cancelled download is deleted;
+	/// one of the wrong size is deleted and fetched again twice, then reported, or in the "run all"
+	/// mode logged and the next section's button clicked; otherwise the program is started, or in
+	/// the "run all" mode the next section's button clicked.
 	/// </summary>
 	private void OnDownloadCompleted35(object sender, AsyncCompletedEventArgs e)
 	{
-		ResetStopwatch(downloadTimer);
-		webClient = null;
-		if (IsCancelled(e) || GetError(e) != null || GetFileLength(CreateFileInfo(GetStartupPath() + Module.bp<string>(2521470224u) + fileName2)) != totalBytes)
+		try
 		{
+			ResetStopwatch(downloadTimer);
+			webClient = null;
+			if (IsCancelled(e))
+			{
+				if (!IsInternetAvailable())
+				{
+					ShowMessageBox(Module.br<string>(3236609126u), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				}
+				else
+				{
+					ShowMessageBox(Module.br<string>(2954026286u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+				}
+				if (FileExists(GetStartupPath() + Module.bp<string>(2521470224u) + fileName2))
+				{
+					DeleteFile(GetStartupPath() + Module.bp<string>(2521470224u) + fileName2);
+				}
+				if (isBusy)
+				{
+					ShowIdleState();
+				}
+				SetControlEnabled(startButton6, true);
+				return;
+			}
+			if (GetFileLength(CreateFileInfo(GetStartupPath() + Module.bp<string>(2521470224u) + fileName2)) == totalBytes)
+			{
+				SetControlEnabled(startButton6, true);
+				if (!isBusy)
+				{
+					LaunchInstaller(GetStartupPath() + Module.bp<string>(2521470224u), fileName2);
+				}
+				else
+				{
+					ClickButton(AlarmSaveButton);
+				}
+				return;
+			}
+			if (errorCount < 2)
+			{
+				errorCount++;
+				if (FileExists(GetStartupPath() + Module.bp<string>(2521470224u) + fileName2))
+				{
+					DeleteFile(GetStartupPath() + Module.bp<string>(2521470224u) + fileName2);
+				}
+				SetControlEnabled(startButton6, true);
+				ClickButton(startButton6);
+				SetControlEnabled(startButton6, false);
+				return;
+			}
+			errorCount = 0;
 			if (FileExists(GetStartupPath() + Module.bp<string>(2521470224u) + fileName2))
 			{
 				DeleteFile(GetStartupPath() + Module.bp<string>(2521470224u) + fileName2);
 			}
-			if (GetError(e) != null && !isBusy)
+			SetControlEnabled(startButton6, true);
+			if (isBusy)
 			{
-				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				logText = ConcatThreeStrings(logText, Module.br<string>(1730747729u), GetNewLine());
+				ClickButton(AlarmSaveButton);
+			}
+			else
+			{
+				ShowMessageBox(Module.bn<string>(995374915u), Module.bn<string>(2859014547u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 			}
 		}
-		else if (!isBusy)
+		catch (Exception ex)
 		{
-			LaunchInstaller(GetStartupPath() + Module.bp<string>(2521470224u), fileName2);
-		}
-		SetControlEnabled(startButton6, true);
-		if (isBusy)
-		{
-			ClickButton(AlarmSaveButton);
+			webClient = null;
+			SetControlEnabled(startButton6, true);
+			if (isBusy)
+			{
+				logText = ConcatThreeStrings(logText, Module.br<string>(1730747729u), GetNewLine());
+				ClickButton(AlarmSaveButton);
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
 		}
 	}
 
 	/// <summary>
-	/// Completion of the download that HandleStartClick6 starts (its own completion stands in no file; written
-	/// from its siblings that download a program to run): a cancelled, failed or short download is
-	/// deleted, otherwise the program is started, or in the "run all" mode the next button clicked.
+	/// Completion of the download that HandleStartClick6 (DownloadForm.42.4.cs) starts (its own completion stands in no file;
+	/// written from its siblings that download a program to run): a cancelled download is deleted;
+	/// one of the wrong size is deleted and fetched again twice, then reported, or in the "run all"
+	/// mode logged and the next section's button clicked; otherwise the program is started, or in
+	/// the "run all" mode the next section's button clicked.
 	/// </summary>
 	private void HandleDownloadCompleted5(object sender, AsyncCompletedEventArgs e)
 	{
-		ResetStopwatch(downloadTimer);
-		webClient = null;
-		if (IsCancelled(e) || GetError(e) != null || GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(1412482369u), fileName2))) != totalBytes)
+		try
 		{
+			ResetStopwatch(downloadTimer);
+			webClient = null;
+			if (IsCancelled(e))
+			{
+				if (!IsInternetAvailable())
+				{
+					ShowMessageBox(Module.br<string>(3236609126u), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				}
+				else
+				{
+					ShowMessageBox(Module.br<string>(2954026286u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+				}
+				if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(1412482369u), fileName2)))
+				{
+					DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(1412482369u), fileName2));
+				}
+				if (isBusy)
+				{
+					ShowIdleState();
+				}
+				SetControlEnabled(cancelButton12, true);
+				return;
+			}
+			if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(1412482369u), fileName2))) == totalBytes)
+			{
+				SetControlEnabled(cancelButton12, true);
+				if (!isBusy)
+				{
+					LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(1412482369u)), fileName2);
+				}
+				else
+				{
+					ClickButton(cancelButton8);
+				}
+				return;
+			}
+			if (retryCount18 < 2)
+			{
+				retryCount18++;
+				if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(1412482369u), fileName2)))
+				{
+					DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(1412482369u), fileName2));
+				}
+				SetControlEnabled(cancelButton12, true);
+				ClickButton(cancelButton12);
+				SetControlEnabled(cancelButton12, false);
+				return;
+			}
+			retryCount18 = 0;
 			if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(1412482369u), fileName2)))
 			{
 				DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(1412482369u), fileName2));
 			}
-			if (GetError(e) != null && !isBusy)
+			SetControlEnabled(cancelButton12, true);
+			if (isBusy)
 			{
-				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				logText = ConcatThreeStrings(logText, Module.br<string>(3796105463u), GetNewLine());
+				ClickButton(cancelButton8);
+			}
+			else
+			{
+				ShowMessageBox(Module.bn<string>(995374915u), Module.bn<string>(2859014547u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 			}
 		}
-		else if (!isBusy)
+		catch (Exception ex)
 		{
-			LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(1412482369u)), fileName2);
-		}
-		SetControlEnabled(cancelButton12, true);
-		if (isBusy)
-		{
-			ClickButton(cancelButton8);
+			webClient = null;
+			SetControlEnabled(cancelButton12, true);
+			if (isBusy)
+			{
+				logText = ConcatThreeStrings(logText, Module.br<string>(3796105463u), GetNewLine());
+				ClickButton(cancelButton8);
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
 		}
 	}
 
 	/// <summary>
-	/// Completion of the download that OnUpdateButtonClick3 starts (its own completion stands in no file; written
-	/// from its siblings that download a program to run): a cancelled, failed or short download is
-	/// deleted, otherwise the program is started, or in the "run all" mode the next button clicked.
+	/// Completion of the download that OnUpdateButtonClick3 (DownloadForm.46.4.cs) starts (its own completion stands in no file;
+	/// written from its siblings that download a program to run): a cancelled download is deleted;
+	/// one of the wrong size is deleted and fetched again twice, then reported, or in the "run all"
+	/// mode logged and the next section's button clicked; otherwise the program is started, or in
+	/// the "run all" mode the next section's button clicked.
 	/// </summary>
 	private void OnDownloadCompleted48(object sender, AsyncCompletedEventArgs e)
 	{
-		ResetStopwatch(downloadTimer);
-		webClient = null;
-		if (IsCancelled(e) || GetError(e) != null || GetFileLength(CreateFileInfo(Application.StartupPath + Module.bn<string>(340490334u) + fileName2)) != totalBytes)
+		try
 		{
+			ResetStopwatch(downloadTimer);
+			webClient = null;
+			if (IsCancelled(e))
+			{
+				if (!IsInternetAvailable())
+				{
+					ShowMessageBox(Module.br<string>(3236609126u), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				}
+				else
+				{
+					ShowMessageBox(Module.br<string>(2954026286u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+				}
+				if (FileExists(Application.StartupPath + Module.bn<string>(340490334u) + fileName2))
+				{
+					DeleteFile(Application.StartupPath + Module.bn<string>(340490334u) + fileName2);
+				}
+				if (isBusy)
+				{
+					ShowIdleState();
+				}
+				SetControlEnabled(ShutdownResetButton, true);
+				return;
+			}
+			if (GetFileLength(CreateFileInfo(Application.StartupPath + Module.bn<string>(340490334u) + fileName2)) == totalBytes)
+			{
+				SetControlEnabled(ShutdownResetButton, true);
+				if (!isBusy)
+				{
+					LaunchInstaller(Application.StartupPath + Module.bn<string>(340490334u), fileName2);
+				}
+				else
+				{
+					ClickButton(ZoomInButton);
+				}
+				return;
+			}
+			if (retryCount19 < 2)
+			{
+				retryCount19++;
+				if (FileExists(Application.StartupPath + Module.bn<string>(340490334u) + fileName2))
+				{
+					DeleteFile(Application.StartupPath + Module.bn<string>(340490334u) + fileName2);
+				}
+				SetControlEnabled(ShutdownResetButton, true);
+				ClickButton(ShutdownResetButton);
+				SetControlEnabled(ShutdownResetButton, false);
+				return;
+			}
+			retryCount19 = 0;
 			if (FileExists(Application.StartupPath + Module.bn<string>(340490334u) + fileName2))
 			{
 				DeleteFile(Application.StartupPath + Module.bn<string>(340490334u) + fileName2);
 			}
-			if (GetError(e) != null && !isBusy)
+			SetControlEnabled(ShutdownResetButton, true);
+			if (isBusy)
 			{
-				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				logText = ConcatThreeStrings(logText, Module.br<string>(6550179u), GetNewLine());
+				ClickButton(ZoomInButton);
+			}
+			else
+			{
+				ShowMessageBox(Module.bn<string>(995374915u), Module.bn<string>(2859014547u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 			}
 		}
-		else if (!isBusy)
+		catch (Exception ex)
 		{
-			LaunchInstaller(Application.StartupPath + Module.bn<string>(340490334u), fileName2);
-		}
-		SetControlEnabled(ShutdownResetButton, true);
-		if (isBusy)
-		{
-			ClickButton(ZoomInButton);
+			webClient = null;
+			SetControlEnabled(ShutdownResetButton, true);
+			if (isBusy)
+			{
+				logText = ConcatThreeStrings(logText, Module.br<string>(6550179u), GetNewLine());
+				ClickButton(ZoomInButton);
+			}
+			else
+			{
+				ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
 		}
 	}
 

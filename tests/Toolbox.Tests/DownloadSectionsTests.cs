@@ -252,6 +252,7 @@ namespace Toolbox.Tests
                     dismiss.PerformClick();
                     Assert.True(Ui.PumpUntil(() => Started().Length == 2));
                     Assert.Equal("tool  (in " + second + ")", Started()[1]);
+                    Assert.True(File.Exists(second + ".zip"));
                     Assert.Equal("the second tool", File.ReadAllText(second + "/tool"));
                     Assert.Equal(2, Gets(server, "b.zip"));
                     Assert.True(dismiss.Enabled);
@@ -301,7 +302,7 @@ namespace Toolbox.Tests
             {
                 gone = server.Url("a.zip");
             }
-            string folder = Tool(CloseButton, "a", gone);
+            Tool(CloseButton, "a", gone);
             using (var server = new LoopbackServer())
             using (var dialogs = new Ui.Dialogs(DialogResult.OK))
             {
@@ -317,16 +318,18 @@ namespace Toolbox.Tests
 
                 // Each download is cut short of the size that the server announces: the tool's
                 // folder is removed and the download tried twice more, then the failure reported.
-                server.PutTruncated("a.zip", ToolZip("the first tool"));
-                Tool(CloseButton, "a", server.Url("a.zip"));
+                server.PutTruncated("c.zip", ToolZip("the third tool"));
+                string third = Tool(StartButton5, "c", server.Url("c.zip"));
+                Repo.WriteStrings(names);
                 File.WriteAllText(DownloadFormTests.ProgramFile(736170991u), new XElement("tools", tools).ToString());
+                Button startButton5 = Ui.Field<Button>(form, "startButton5");
                 messages = dialogs.Messages.Count;
-                closeButton.PerformClick();
+                startButton5.PerformClick();
                 Assert.True(Ui.PumpUntil(() => dialogs.Messages.Count > messages));
                 Assert.Equal(new[] { "<string 995374915>" }, dialogs.Messages.Skip(messages));
-                Assert.Equal(6, Gets(server, "a.zip"));
-                Assert.False(Directory.Exists(folder));
-                Assert.True(closeButton.Enabled);
+                Assert.Equal(6, Gets(server, "c.zip"));
+                Assert.False(Directory.Exists(third));
+                Assert.True(startButton5.Enabled);
 
                 // An archive whose entry would land outside the tool's folder: refused.
                 server.Put("b.zip", LoopbackServer.Zip(new Dictionary<string, string> { ["../" + Own + ".escape"] = "out" }));
