@@ -272,7 +272,12 @@ public partial class DownloadForm : Form
 		}
 		else if (!isBusy)
 		{
-			LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(1459595284U)), fileName2);
+			LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bq<string>(1840065757u)), fileName2);
+		}
+		SetControlEnabled(startButton9, true);
+		if (isBusy)
+		{
+			ClickButton(ListMoveDownButton);
 		}
 	}
 
@@ -295,7 +300,12 @@ public partial class DownloadForm : Form
 		}
 		else if (!isBusy)
 		{
-			LaunchInstaller(Application.StartupPath + Module.bp<string>(1332835800u), fileName2);
+			LaunchInstaller(Application.StartupPath + Module.bo<string>(3180661644u), fileName2);
+		}
+		SetControlEnabled(startButton4, true);
+		if (isBusy)
+		{
+			ClickButton(cancelButton2);
 		}
 	}
 
@@ -352,8 +362,9 @@ public partial class DownloadForm : Form
 	}
 
 	/// <summary>
-	/// Completion of the extraction worker that OnDownloadCompleted52 (DownloadForm.50.4.cs) starts (written from its siblings: the section's
-	/// tool is started, or in the "run all" mode the next section's button clicked).
+	/// Completion of the extraction worker that OnDownloadCompleted52 (DownloadForm.50.4.cs) starts (written from its siblings: an error
+	/// is shown or logged, and the section's button, startButton, enabled again; the section's click,
+	/// which would name its tool and the next button, is lost).
 	/// </summary>
 	private void OnWorkerCompleted2(object sender, RunWorkerCompletedEventArgs e)
 	{
@@ -368,6 +379,7 @@ public partial class DownloadForm : Form
 				ShowMessageBox(GetExceptionMessage(GetError(e)), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 			}
 		}
+		SetToolStripItemEnabled(startButton, true);
 	}
 
 	/// <summary>
