@@ -102,6 +102,13 @@ namespace Toolbox.Tests
         private readonly string log = Path.GetTempFileName();
         private readonly bool hadDownloads = Directory.Exists(Repo.ProgramDir + "\\Downloads");
 
+        /// <summary>
+        /// This machine is online: something answers on port 80 where the code looks for a
+        /// connection (before it compares a tool with the server's copy; offline, the window's
+        /// connection monitor cancels the download under way).
+        /// </summary>
+        private readonly IDisposable online = Online();
+
         public DownloadSectionsTests()
         {
             // The tools that the window starts are found through stubs/ (stubs/tool).
@@ -112,6 +119,7 @@ namespace Toolbox.Tests
         public void Dispose()
         {
             window.Dispose();
+            online.Dispose();
             foreach (string file in made)
             {
                 if (Directory.Exists(file))
@@ -188,10 +196,6 @@ namespace Toolbox.Tests
             return DownloadFormTests.OpenFromTheStartChain();
         }
 
-        /// <summary>
-        /// Something that answers on port 80 of this machine, where the code looks for a connection
-        /// before it compares a tool with the server's copy.
-        /// </summary>
         private static IDisposable Online()
         {
             // Other test runs on this machine take the port for a while too: wait for it.
@@ -263,7 +267,6 @@ namespace Toolbox.Tests
         [Fact]
         public void AToolThatIsThereAndCurrentStartsWithoutADownloadAndANewerOneIsOfferedFirst()
         {
-            using (Online())
             using (var server = new LoopbackServer())
             {
                 server.Put("a.zip", ToolZip("the first tool"));
@@ -351,7 +354,6 @@ namespace Toolbox.Tests
         [Fact]
         public void RunAllGoesFromToolToToolLoggingFailuresAndEscStopsIt()
         {
-            using (Online())
             using (var server = new LoopbackServer())
             {
                 server.Put("a.zip", ToolZip("the first tool"));
@@ -408,11 +410,9 @@ namespace Toolbox.Tests
         [Fact]
         public void TheLoadFetchesTheSettingsPageAndKeepsItCurrent()
         {
-            // The page's name and address are plain in the code (4.4 DownloadUpdate). The window's
-            // connection monitor, offline, would cancel the download under way.
+            // The page's name and address are plain in the code (4.4 DownloadUpdate).
             string page = Repo.ProgramDir + "\\settings\\output.html";
             made.Add(page);
-            using (Online())
             using (var server = new LoopbackServer())
             {
                 server.Answer("https://update.example/");
