@@ -1048,6 +1048,11 @@ public partial class DownloadForm : Form
 		this.DiskEnabledCheckBox.CheckedChanged += new System.EventHandler(this.OnDiskCheckChanged);
 		this.SmoothLinesCheckBox.CheckedChanged += new System.EventHandler(this.OnTemperatureCheckChanged);
 		// 
+		// the extra-tools list: its search box and its refresh button
+		// 
+		this.searchBox.TextChanged += new System.EventHandler(this.OnSearchTextChanged);
+		this.NetworkPingButton.Click += new System.EventHandler(this.OnRefreshClicked);
+		// 
 		// the handlers
 		// 
 		this.Load += new System.EventHandler(this.OnFormLoad);

@@ -4,6 +4,7 @@
  * and from the versions of the same piece in the files beside them.
  */
 using System;
+using System.Linq;
 using System.Windows.Forms;
 
 public partial class DownloadForm : Form
@@ -149,5 +150,39 @@ public partial class DownloadForm : Form
 		{
 			MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 		}
+	}
+
+	// -- The extra-tools list (47.4): its search box and its refresh button have no handler in
+	// series 4. Written as 49.2's OnSearchTextChanged and OnRefreshClicked (the same list in
+	// another version of this window, whose loader 47.4 uses as LoadEntries): typing selects the
+	// first entry that starts with the text, which 84 keeps in searchTerm; the refresh button
+	// (NetworkPingButton, whose text and state RefreshFileList sets) reloads the list.
+
+	private void OnSearchTextChanged(object sender, EventArgs e)
+	{
+		try
+		{
+			searchTerm = GetControlText(searchBox);
+			string match = GetListItems(EntryListBox).Cast<object>().Select(ObjectToText).Where(MatchesSearch).FirstOrDefault();
+			if (!IsNullOrEmptyString(match))
+			{
+				SetSelectedItem(EntryListBox, match);
+			}
+		}
+		catch (Exception ex)
+		{
+			ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+		}
+	}
+
+	/// <summary>Only the entry is lower-cased; the search text is used as it stands (60.cs MatchesFilter).</summary>
+	private bool MatchesSearch(string text)
+	{
+		return StringStartsWith(text.ToLower(), searchTerm);
+	}
+
+	private void OnRefreshClicked(object sender, EventArgs e)
+	{
+		RefreshFileList();
 	}
 }

@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using OpenHardwareMonitor.Hardware;
 using Xunit;
 
@@ -22,10 +23,23 @@ namespace Toolbox.Tests
         private readonly DownloadFormTests window = new DownloadFormTests();
         private readonly Dictionary<uint, string> names = new Dictionary<uint, string>(DownloadFormTests.Names);
         private readonly List<string> made = new List<string>();
+        private readonly List<XElement> tools = new List<XElement>();
+        private readonly string path = Environment.GetEnvironmentVariable("PATH");
+        private readonly string log = Path.GetTempFileName();
+
+        public DownloadJobsTests()
+        {
+            // The programs that the window starts are found through stubs/, which log each start.
+            Environment.SetEnvironmentVariable("PATH", Repo.Stubs + ":" + path);
+            Environment.SetEnvironmentVariable("STUBS_LOG", log);
+        }
 
         public void Dispose()
         {
             window.Dispose();
+            Environment.SetEnvironmentVariable("PATH", path);
+            Environment.SetEnvironmentVariable("STUBS_LOG", null);
+            File.Delete(log);
             foreach (string path in made)
             {
                 if (Directory.Exists(path))
@@ -36,8 +50,23 @@ namespace Toolbox.Tests
             }
         }
 
-        /// <summary>Writes strings.txt with the window's names and this test's.</summary>
-        private void Strings() => Repo.WriteStrings(names);
+        /// <summary>Writes strings.txt with the window's names and this test's, and the tools list.</summary>
+        private void Strings()
+        {
+            Repo.WriteStrings(names);
+            File.WriteAllText(DownloadFormTests.ProgramFile(736170991u), new XElement("tools", tools).ToString());
+        }
+
+        /// <summary>An entry of the tools list (LoadConfig): its address, file and process names.</summary>
+        private void Tool(string name, string url, string file, string process = null)
+        {
+            names[4026856979u] = "process";
+            tools.Add(new XElement("tool", new XAttribute("name", name), new XAttribute("url", url ?? ""), new XAttribute("file", file ?? ""),
+                new XAttribute("process", process ?? "")));
+        }
+
+        /// <summary>What the stand-ins of the programs that the window started have logged.</summary>
+        private string[] Started() => File.ReadAllLines(log);
 
         /// <summary>A file or folder named as the code names it after the program's folder, removed after the test.</summary>
         private string Beside(string name)
@@ -129,6 +158,83 @@ namespace Toolbox.Tests
                 Assert.StartsWith("checked the disk\n\n" + DateTime.Now.ToShortDateString(), notes.Text.Replace("\r", ""));
                 Assert.EndsWith(": ", notes.Text);
                 Assert.Empty(windows);
+            }
+        }
+
+        [Fact]
+        public void TheExtraToolsListIsFilledSearchedDownloadsOrStartsTheChosenEntryAndReloads()
+        {
+            string list = DownloadFormTests.Prefix + "extra.xml";
+            string downloads = DownloadFormTests.Prefix + "downloads";
+            names[3754280432u] = list;                     // the list's file (LoadEntries), its entries
+            names[942418803u] = "entry";
+            names[1042655958u] = "name";
+            foreach (uint id in new[] { 3115527035u, 2511684637u, 2847324158u, 4251836102u })
+            {
+                names[id] = "get: ";                       // the mark of an entry to download
+            }
+            names[4139733169u] = list;                     // a download needs the list's file
+            names[133133258u] = DownloadFormTests.Prefix + "none";   // no earlier download to ask about
+            names[1068451311u] = downloads;                // the download, and the folder it starts from
+            names[477423254u] = downloads + "/";
+            names[2903541692u] = downloads;
+            names[3525895763u] = ScreensTests.ToStub("") + "/";  // what it starts: stubs/ + the entry's file
+            names[2552483048u] = "";                       // every file of the tools' folder is listed
+            using (var server = new LoopbackServer())
+            {
+                server.Put("alpha", "the alpha tool");
+                Tool("Alpha", server.Url("alpha"), "tool");
+                Tool("Beta", server.Url("beta"), "tool");
+                Strings();
+                Beside(list);
+                Beside(downloads);
+                string folder = DownloadFormTests.ProgramFile(308326786u);
+                using (var dialogs = new Ui.Dialogs(DialogResult.OK))
+                {
+                    DownloadForm form = DownloadFormTests.OpenFromTheStartChain();
+                    int messages = dialogs.Messages.Count;
+                    ListBox entries = Ui.Field<ListBox>(form, "EntryListBox");
+                    Assert.Empty(entries.Items);
+
+                    // The list's file and a tool in the tools' folder (named as the stand-in it is
+                    // started through) arrive: the refresh button reloads the list with them.
+                    File.WriteAllText(Repo.ProgramDir + list, "<list><tool><entry name=\"Alpha\" /><entry name=\"Beta\" /></tool></list>");
+                    File.WriteAllText(folder + "/tool", "");
+                    Button refresh = Ui.Field<Button>(form, "NetworkPingButton");
+                    refresh.PerformClick();
+                    Assert.Equal(new[] { "get: Alpha", "get: Beta", "tool" }, entries.Items.Cast<object>().Select(item => item.ToString()));
+                    Assert.True(refresh.Enabled);
+
+                    // The search selects the first entry that starts with the text; a search that
+                    // matches nothing leaves the choice as it is.
+                    TextBox search = Ui.Field<TextBox>(form, "searchBox");
+                    search.Text = "get: b";
+                    Assert.Equal("get: Beta", entries.SelectedItem);
+                    search.Text = "nothing";
+                    Assert.Equal("get: Beta", entries.SelectedItem);
+
+                    // Beta's address answers nothing: the code says so and fetches nothing.
+                    typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(entries, new object[] { EventArgs.Empty });
+                    Assert.Equal(messages + 1, dialogs.Messages.Count);
+                    Assert.True(Ui.Field<Button>(form, "ListAddButton").Enabled);
+
+                    // Clicked, an entry to download is fetched into the downloads folder and started.
+                    search.Text = "get: a";
+                    Assert.Equal("get: Alpha", entries.SelectedItem);
+                    typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(entries, new object[] { EventArgs.Empty });
+                    Assert.True(Ui.PumpUntil(() => Started().Length == 1));
+                    Assert.Equal("tool  (in " + Repo.ProgramDir + downloads + ")", Started()[0]);
+                    Assert.Equal("the alpha tool", File.ReadAllText(Repo.ProgramDir + downloads + "/tool"));
+                    Assert.Contains("GET /alpha", server.Requests);
+
+                    // Enter on a tool of the folder starts it there.
+                    entries.SelectedItem = "tool";
+                    typeof(ListBox).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(entries, new object[] { new KeyEventArgs(Keys.Return) });
+                    Assert.True(Ui.PumpUntil(() => Started().Length == 2));
+                    Assert.Equal("tool  (in " + folder + ")", Started()[1]);
+
+                    Assert.Equal(messages + 1, dialogs.Messages.Count);
+                }
             }
         }
 

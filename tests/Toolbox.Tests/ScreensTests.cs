@@ -98,7 +98,7 @@ namespace Toolbox.Tests
         private static void Click(LinkLabel link) => Raise(link, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(link.Links[0]));
 
         /// <summary>A name that, put after the program's folder, leads to the stand-in in stubs/.</summary>
-        private static string ToStub(string name) =>
+        internal static string ToStub(string name) =>
             string.Concat(Enumerable.Repeat("/..", Repo.ProgramDir.Split('/').Count(part => part.Length > 0))) + Path.Combine(Repo.Stubs, name);
 
         private static string[] ZipEntries(string zip)
