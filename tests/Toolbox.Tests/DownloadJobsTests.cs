@@ -239,6 +239,60 @@ namespace Toolbox.Tests
         }
 
         [Fact]
+        public void TheNetworkReportTellsWhatThisMachineAnswersAndFallsBackWhereWmiAnswersNothing()
+        {
+            // This machine's own address on an adapter that is up (else loopback, which Mono
+            // reports in no known state): the code asks which local address reaches the address it
+            // names, and reports that adapter.
+            var adapter = System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces()
+                .Where(item => item.OperationalStatus == System.Net.NetworkInformation.OperationalStatus.Up)
+                .Select(item => new { Item = item, Address = item.GetIPProperties().UnicastAddresses.Select(unicast => unicast.Address).FirstOrDefault(address => address.AddressFamily == AddressFamily.InterNetwork) })
+                .FirstOrDefault(item => item.Address != null);
+            names[785780528u] = adapter != null ? adapter.Address.ToString() : "127.0.0.1";
+            names[1507989214u] = "Machine: ";
+            names[3987316932u] = "cmd";                    // the programs it asks: the command stand-in
+            names[3947609071u] = "/c ver";
+            names[2225952227u] = "Output: ";
+            names[1306177328u] = "cmd";
+            names[2991968942u] = "/c nslookup Server";
+            names[1414531402u] = "Server";
+            names[1149129834u] = "*";                      // how an adapter's entry is put together and taken apart
+            names[2555819188u] = "~";
+            names[3428314381u] = "#";
+            names[1240507254u] = "~";
+            names[3068825175u] = "#";
+            names[580701897u] = "*";
+            names[2825249876u] = "Gateway: ";
+            names[4126145833u] = "Address: ";
+            names[3691671727u] = ":";
+            names[2663959949u] = "MAC: ";
+            Strings();
+            using (new Ui.Dialogs(DialogResult.OK))
+            {
+                DownloadForm form = DownloadFormTests.OpenFromTheStartChain();
+                Ui.Field<Button>(form, "WifiScanButton").PerformClick();
+                string report = Ui.Field<ToolTip>(form, "toolTip").GetToolTip(Ui.Field<Label>(form, "CpuTempLabel"));
+                Assert.Contains("Machine: " + Environment.MachineName, report);
+                Assert.Contains("Output: cmd /c ver", report);
+                Assert.Contains("cmd /c nslookup Server", report);
+                Assert.Equal(new[] { "cmd /c ver", "cmd /c nslookup Server" }, Started().Skip(Started().Length - 2));
+                if (adapter != null)
+                {
+                    string mac = adapter.Item.GetPhysicalAddress().ToString();
+                    Assert.Contains("Address: " + adapter.Address, report);
+                    Assert.Contains("Gateway: " + string.Join("", adapter.Item.GetIPProperties().GatewayAddresses.Select(gateway => gateway.Address.ToString()).Reverse().Take(1)), report);
+                    Assert.Contains("MAC: " + string.Join(":", Enumerable.Range(0, mac.Length / 2).Select(pair => mac.Substring(2 * pair, 2))), report);
+                }
+                // What the load asks WMI for (the machine's identity and domain, its system
+                // folder and routing) is empty here: each part has its fallback text.
+                foreach (uint fallback in new[] { 557558077u, 1949569600u, 1859887173u, 3186622525u })
+                {
+                    Assert.Contains("<string " + fallback + ">", report);
+                }
+            }
+        }
+
+        [Fact]
         public void TheMonitorKeepsReadingTheCheckBoxesStopAndStartItAndTheProbeFollowsTheConnection()
         {
             // The connection probe's two hosts, pointed at this machine.
