@@ -53,12 +53,12 @@ public partial class DownloadForm : Form {
                     speedLabel.Text = Module.bq<string>(1867163510u);
                     percentLabel.Text = Module.br<string>(2712800484u);
                     statusGroup.Text = Module.bq<string>(1946652226u);
-                    CloseForm();
+                    ShowIdleState();
                 }
             }
         } catch (Exception ex) {
             MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-            CloseForm();
+            ShowIdleState();
         }
     }
     private void InstallPackage() {
@@ -138,7 +138,7 @@ public partial class DownloadForm : Form {
             CheckForUpdates();
         } catch (Exception ex) {
             MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-            CloseForm();
+            ShowIdleState();
         }
     }
     private void CheckForUpdates() {
@@ -159,19 +159,19 @@ public partial class DownloadForm : Form {
                     var match = regex.Match(page);
                     if (match.Success) {
                         string url = match.ToString();
-                        webClient.DownloadFileCompleted += OnUpdateDownloadCompleted;
+                        webClient.DownloadFileCompleted += ShowFinalStatus;
                         webClient.DownloadProgressChanged += OnDownloadProgress6;
                         downloadTimer.Start();
                         webClient.DownloadFileAsync(new Uri(url), Application.StartupPath + Module.bp<string>(1043420107u) + fileName2);
                     }
                 }
             } else {
-                SkipUpdateCheck();
+                StartDownload10();
             }
         } catch (Exception ex) {
             webClient = null;
             MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-            CloseForm();
+            ShowIdleState();
         }
     }
     private void OnDownloadProgress6(object sender, DownloadProgressChangedEventArgs e) {

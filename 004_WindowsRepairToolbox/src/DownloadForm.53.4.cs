@@ -59,7 +59,7 @@ public partial class DownloadForm : Form
 				speedLabel.Text = "...";
 				percentLabel.Text = "...";
 				statusGroup.Text = "Downloading update";
-				CloseForm();
+				ShowIdleState();
 			}
 			else
 			{
@@ -69,13 +69,13 @@ public partial class DownloadForm : Form
 					File.Delete(Application.StartupPath + "C:\\Windows_Repair_Toolbox\\Resources\\" + fileName2);
 				}
 				statusGroup.Text = "Downloading update";
-				RestartDownload();
+				CheckForUpdates();
 			}
 		}
 		catch (Exception ex)
 		{
 			MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-			CloseForm();
+			ShowIdleState();
 		}
 	}
 
@@ -102,12 +102,12 @@ public partial class DownloadForm : Form
 			{
 				webClient = null;
 				ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-				CloseForm();
+				ShowIdleState();
 			}
 		}
 		else
 		{
-			DownloadUpdate3();
+			StopProcessesAndDownloadPatch();
 		}
 	}
 
@@ -175,14 +175,14 @@ public partial class DownloadForm : Form
 					SetControlText(speedLabel, "...");
 					SetControlText(percentLabel, "...");
 					SetControlText(statusGroup, "Downloading update");
-					CloseForm();
+					ShowIdleState();
 				}
 			}
 		}
 		catch (Exception ex)
 		{
 			ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-			CloseForm();
+			ShowIdleState();
 		}
 	}
 
@@ -214,12 +214,12 @@ public partial class DownloadForm : Form
 			{
 				webClient = null;
 				MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-				CloseForm();
+				ShowIdleState();
 			}
 		}
 		else
 		{
-			DownloadUpdate3();
+			StopProcessesAndDownloadPatch();
 		}
 	}
 

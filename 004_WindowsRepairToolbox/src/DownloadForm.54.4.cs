@@ -86,14 +86,14 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     speedLabel.Text = Module.bo<string>(2502149522u);
                     percentLabel.Text = Module.bq<string>(2505309687u);
                     statusGroup.Text = Module.bo<string>(3739145942u);
-                    ResetControls();
+                    ShowIdleState();
                 }
             }
         }
         catch (System.Exception ex)
         {
             System.Windows.Forms.MessageBox.Show(ex.Message, "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1);
-            ResetControls();
+            ShowIdleState();
         }
     }
 
@@ -127,7 +127,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
             {
                 webClient = null;
                 System.Windows.Forms.MessageBox.Show(ex.Message, "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1);
-                ResetControls();
+                ShowIdleState();
             }
         }
         else if (cleanupCheckBox.Checked)
@@ -234,14 +234,14 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     speedLabel.Text = Module.br<string>(2350961781u);
                     percentLabel.Text = Module.bp<string>(1649964981u);
                     statusGroup.Text = Module.bq<string>(1946652226u);
-                    ResetControls();
+                    ShowIdleState();
                 }
             }
         }
         catch (System.Exception ex)
         {
             System.Windows.Forms.MessageBox.Show(ex.Message, "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1);
-            ResetControls();
+            ShowIdleState();
         }
     }
 }

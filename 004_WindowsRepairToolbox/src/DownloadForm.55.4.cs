@@ -34,7 +34,7 @@ public partial class DownloadForm : Form
           {
             this.webClient = (WebClient) null;
             int num1 = (int) MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-            this.axj();
+            this.ShowIdleState();
           }
         }
 
@@ -94,7 +94,7 @@ public partial class DownloadForm : Form
           this.speedLabel.Text = "Status: Download or Install failure - Please try again later";
           this.percentLabel.Text = "Exiting update wizard";
           this.statusGroup.Text = "Update failed please try again later";
-          this.axj();
+          this.ShowIdleState();
           return;
         }
         string str1 = Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName;
@@ -133,7 +133,7 @@ public partial class DownloadForm : Form
       catch (Exception ex)
       {
         int num1 = (int) MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-        this.axj();
+        this.ShowIdleState();
       }
     }
 
@@ -239,7 +239,7 @@ public partial class DownloadForm : Form
             catch (Exception ex)
             {
               int num1 = (int) MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-              this.axj();
+              this.ShowIdleState();
               return;
             }
           }

@@ -6,7 +6,7 @@
  * end stamp. ExecuteFullRun hands off to ExecuteAltRun, which hands off to StartCleanup, while
  * ExecuteThirdRun hands off to ExecuteCleanupSequence or RunMaintenance. A skipped step passes
  * straight to its successor, stopRequested halts the chain between steps, and any exception shows
- * a message box and calls ResetRunState instead of continuing.
+ * a message box and calls ShowIdleState instead of continuing.
  */
 using System;
 using System.Windows.Forms;
@@ -123,7 +123,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 // Any failure, from file access to process launch, ends the chain here, so
                 // ExecuteAltRun is not called.
                 MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                ResetRunState();
+                ShowIdleState();
             }
         }
         else
@@ -266,7 +266,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                ResetRunState();
+                ShowIdleState();
                 return;
             }
         }
@@ -380,7 +380,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
             {
                 // After a failure, neither successor runs.
                 MessageBox.Show(excep.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                ResetRunState();
+                ShowIdleState();
                 return;
             }
         }

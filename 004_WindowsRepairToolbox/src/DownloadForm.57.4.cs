@@ -3,9 +3,9 @@
  * download list, launches the helper script and waits for the process named by processName to
  * appear and then exit, logging the start and end times. RunSetup then copies optional files and
  * folders into place, and ArchiveAndCleanup zips the results, kills helper processes, and either
- * calls UploadReport or deletes the work folder and calls FinishLocally. Each stage checks the
+ * calls UploadReport or deletes the work folder and ends the run (ShowIdleState). Each stage checks the
  * shared stopRequested flag before starting the next, so a stop takes effect only at those points.
- * Each stage also catches its own exceptions, shows the message and calls RestoreAfterError, so a
+ * Each stage also catches its own exceptions, shows the message and calls ShowIdleState, so a
  * failure never reaches the stage that called it.
  */
 using System;
@@ -17,19 +17,23 @@ using Ionic.Zip;
 
 public partial class DownloadForm : Form
 {
+    // Each text that could not be read stands as a placeholder named after its constant: one and
+    // the same "<unreadable>" for all made distinct names one (a file copied onto itself, the report
+    // zipped onto the folder it is made from).
+
     /// <summary>
     /// The start and finish entries are both appended to this log, so earlier runs are kept. Like
     /// the other names that begin with a backslash, it is joined to Application.StartupPath by
     /// plain concatenation.
     /// </summary>
     private const string LogFileName = @"\Files_Windows_Repair_Toolbox_success_form.txt";
-    private const string StartedLogFormat = "<unreadable>";
+    private const string StartedLogFormat = "<unreadable StartedLogFormat>";
     /// <summary>
     /// The {0} placeholder receives DateTime.Now.ToShortTimeString() when the finish entry is
     /// written.
     /// </summary>
     private const string FinishedLogFormat = "Windows Repair Toolbox             {0}";
-    private const string DownloadStatusText = "<unreadable>";
+    private const string DownloadStatusText = "<unreadable DownloadStatusText>";
     private const string AriaListFileName = @"\aria_download_files.txt";
     private const string RestartAriaScript = @"\Restart_Aria.cmd";
     private const string QueueDoneFileName = @"\aria_download_queue_all_good_form.txt";
@@ -38,58 +42,58 @@ public partial class DownloadForm : Form
     /// Each value is passed to LoadConfiguration, and which one is used depends on bitness, theme
     /// and wait stage.
     /// </summary>
-    private const string ConfigDark64 = "<unreadable>";
-    private const string ConfigLight64 = "<unreadable>";
-    private const string ConfigDark32 = "<unreadable>";
-    private const string ConfigLight32 = "<unreadable>";
-    private const string ConfigWait64 = "<unreadable>";
-    private const string ConfigFinish32 = "<unreadable>";
+    private const string ConfigDark64 = "<unreadable ConfigDark64>";
+    private const string ConfigLight64 = "<unreadable ConfigLight64>";
+    private const string ConfigDark32 = "<unreadable ConfigDark32>";
+    private const string ConfigLight32 = "<unreadable ConfigLight32>";
+    private const string ConfigWait64 = "<unreadable ConfigWait64>";
+    private const string ConfigFinish32 = "<unreadable ConfigFinish32>";
 
     /// <summary>
     /// These pieces are concatenated around Application.StartupPath or the system drive root to
     /// build the two lines of the download list.
     /// </summary>
-    private const string LinePrefix64 = "<unreadable>";
-    private const string LineSuffixDark64 = "<unreadable>";
-    private const string LineSuffix = "<unreadable>";
-    private const string DriveLinePrefix = "<unreadable>";
-    private const string DriveLineSuffixDark64 = "<unreadable>";
-    private const string DriveLinePrefixLight64 = "<unreadable>";
-    private const string LinePrefixDark32 = "<unreadable>";
-    private const string DriveLinePrefixDark32 = "<unreadable>";
-    private const string DriveLineSuffixDark32 = "<unreadable>";
-    private const string LinePrefixLight32 = "<unreadable>";
+    private const string LinePrefix64 = "<unreadable LinePrefix64>";
+    private const string LineSuffixDark64 = "<unreadable LineSuffixDark64>";
+    private const string LineSuffix = "<unreadable LineSuffix>";
+    private const string DriveLinePrefix = "<unreadable DriveLinePrefix>";
+    private const string DriveLineSuffixDark64 = "<unreadable DriveLineSuffixDark64>";
+    private const string DriveLinePrefixLight64 = "<unreadable DriveLinePrefixLight64>";
+    private const string LinePrefixDark32 = "<unreadable LinePrefixDark32>";
+    private const string DriveLinePrefixDark32 = "<unreadable DriveLinePrefixDark32>";
+    private const string DriveLineSuffixDark32 = "<unreadable DriveLineSuffixDark32>";
+    private const string LinePrefixLight32 = "<unreadable LinePrefixLight32>";
 
-    private const string SetupStatusText = "<unreadable>";
-    private const string ShortcutListFileName = "<unreadable>";
-    private const string ShortcutListHeader = "<unreadable>";
-    private const string ShortcutListFormat = "<unreadable>";
-    private const string DesktopEntryName = "<unreadable>";
-    private const string OptionalFileA = "<unreadable>";
-    private const string CopySourceA = "<unreadable>";
-    private const string CopyTargetA = "<unreadable>";
-    private const string OptionalFileB = "<unreadable>";
-    private const string CopySourceB = "<unreadable>";
-    private const string CopyTargetB = "<unreadable>";
-    private const string OptionalFolder = "<unreadable>";
-    private const string FolderCopySource = "<unreadable>";
-    private const string FolderToCreate = "<unreadable>";
-    private const string FolderCopyTarget = "<unreadable>";
-    private const string FilesFolderCheck = "<unreadable>";
-    private const string FilesSourceFolder = "<unreadable>";
-    private const string FilesPattern = "<unreadable>";
-    private const string FilesTargetFolder = "<unreadable>";
+    private const string SetupStatusText = "<unreadable SetupStatusText>";
+    private const string ShortcutListFileName = "<unreadable ShortcutListFileName>";
+    private const string ShortcutListHeader = "<unreadable ShortcutListHeader>";
+    private const string ShortcutListFormat = "<unreadable ShortcutListFormat>";
+    private const string DesktopEntryName = "<unreadable DesktopEntryName>";
+    private const string OptionalFileA = "<unreadable OptionalFileA>";
+    private const string CopySourceA = "<unreadable CopySourceA>";
+    private const string CopyTargetA = "<unreadable CopyTargetA>";
+    private const string OptionalFileB = "<unreadable OptionalFileB>";
+    private const string CopySourceB = "<unreadable CopySourceB>";
+    private const string CopyTargetB = "<unreadable CopyTargetB>";
+    private const string OptionalFolder = "<unreadable OptionalFolder>";
+    private const string FolderCopySource = "<unreadable FolderCopySource>";
+    private const string FolderToCreate = "<unreadable FolderToCreate>";
+    private const string FolderCopyTarget = "<unreadable FolderCopyTarget>";
+    private const string FilesFolderCheck = "<unreadable FilesFolderCheck>";
+    private const string FilesSourceFolder = "<unreadable FilesSourceFolder>";
+    private const string FilesPattern = "<unreadable FilesPattern>";
+    private const string FilesTargetFolder = "<unreadable FilesTargetFolder>";
 
-    private const string ArchiveSourceFolder = "<unreadable>";
-    private const string ArchiveFolderName = "<unreadable>";
-    private const string ArchiveCommentPrefix = "<unreadable>";
-    private const string ArchiveDateFormat = "<unreadable>";
-    private const string ArchiveFileName = "<unreadable>";
-    private const string ProcessName64 = "<unreadable>";
-    private const string ProcessName32 = "<unreadable>";
-    private const string DefaultServerPort = "<unreadable>";
-    private const string WorkFolderCheck = "<unreadable>";
-    private const string WorkFolderDelete = "<unreadable>";
+    private const string ArchiveSourceFolder = "<unreadable ArchiveSourceFolder>";
+    private const string ArchiveFolderName = "<unreadable ArchiveFolderName>";
+    private const string ArchiveCommentPrefix = "<unreadable ArchiveCommentPrefix>";
+    private const string ArchiveDateFormat = "<unreadable ArchiveDateFormat>";
+    private const string ArchiveFileName = "<unreadable ArchiveFileName>";
+    private const string ProcessName64 = "<unreadable ProcessName64>";
+    private const string ProcessName32 = "<unreadable ProcessName32>";
+    private const string DefaultServerPort = "<unreadable DefaultServerPort>";
+    private const string WorkFolderCheck = "<unreadable WorkFolderCheck>";
+    private const string WorkFolderDelete = "<unreadable WorkFolderDelete>";
 
     /// <summary>
     /// Only when cleanupCheckBox is checked does this run the download stage. Otherwise it goes
@@ -227,7 +231,7 @@ public partial class DownloadForm : Form
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                RestoreAfterError();
+                ShowIdleState();
             }
             return;
         }
@@ -278,7 +282,7 @@ public partial class DownloadForm : Form
 
             // Each copy is guarded by the existence of OptionalFileA or OptionalFileB, which are
             // different constants from the copy sources. File.Copy does not overwrite, so an
-            // existing target throws, skipping every later step in favour of RestoreAfterError.
+            // existing target throws, skipping every later step in favour of ShowIdleState.
             if (File.Exists(Application.StartupPath + OptionalFileA))
             {
                 File.Copy(Application.StartupPath + CopySourceA, Application.StartupPath + CopyTargetA);
@@ -321,7 +325,7 @@ public partial class DownloadForm : Form
         catch (Exception ex)
         {
             MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-            RestoreAfterError();
+            ShowIdleState();
         }
     }
 
@@ -362,7 +366,7 @@ public partial class DownloadForm : Form
 
             // A port entry different from DefaultServerPort, together with an available
             // connection, sends the run to UploadReport. That path returns early, so it neither
-            // deletes the work folder nor calls FinishLocally.
+            // deletes the work folder nor ends the run here.
             if (ServerPortTextBox.Text != null && ServerPortTextBox.Text != DefaultServerPort && IsInternetAvailable())
             {
                 if (!stopRequested)
@@ -373,17 +377,17 @@ public partial class DownloadForm : Form
             }
 
             // Otherwise the work folder is deleted recursively, together with all its contents,
-            // before FinishLocally runs.
+            // before the run ends.
             if (Directory.Exists(Application.StartupPath + WorkFolderCheck))
             {
                 Directory.Delete(Application.StartupPath + WorkFolderDelete, true);
             }
-            FinishLocally();
+            ShowIdleState();
         }
         catch (Exception ex)
         {
             MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-            RestoreAfterError();
+            ShowIdleState();
         }
     }
 }

@@ -1053,6 +1053,83 @@ public partial class DownloadForm : Form
 		this.searchBox.TextChanged += new System.EventHandler(this.OnSearchTextChanged);
 		this.NetworkPingButton.Click += new System.EventHandler(this.OnRefreshClicked);
 		// 
+		// the repair run: its button, each step's check box, the check disk's mode and the theme
+		// that the staged repair's download list follows, each pair of choices on its own panel
+		// 
+		this.NotifyOnUpdateCheckBox = new System.Windows.Forms.CheckBox();
+		this.NotifyOnUpdateCheckBox.Name = "NotifyOnUpdateCheckBox";
+		this.NotifyOnUpdateCheckBox.Text = "NotifyOnUpdateCheckBox";
+		this.NotifyOnUpdateCheckBox.Size = new System.Drawing.Size(170, 22);
+		this.ToolsFlowPanel.Controls.Add(this.NotifyOnUpdateCheckBox);
+		this.EnableSoundCheckBox = new System.Windows.Forms.CheckBox();
+		this.EnableSoundCheckBox.Name = "EnableSoundCheckBox";
+		this.EnableSoundCheckBox.Text = "EnableSoundCheckBox";
+		this.EnableSoundCheckBox.Size = new System.Drawing.Size(170, 22);
+		this.ToolsFlowPanel.Controls.Add(this.EnableSoundCheckBox);
+		this.AutoUpdateCheckBox = new System.Windows.Forms.CheckBox();
+		this.AutoUpdateCheckBox.Name = "AutoUpdateCheckBox";
+		this.AutoUpdateCheckBox.Text = "AutoUpdateCheckBox";
+		this.AutoUpdateCheckBox.Size = new System.Drawing.Size(170, 22);
+		this.ToolsFlowPanel.Controls.Add(this.AutoUpdateCheckBox);
+		this.cleanupCheckBox = new System.Windows.Forms.CheckBox();
+		this.cleanupCheckBox.Name = "cleanupCheckBox";
+		this.cleanupCheckBox.Text = "cleanupCheckBox";
+		this.cleanupCheckBox.Size = new System.Drawing.Size(170, 22);
+		this.ToolsFlowPanel.Controls.Add(this.cleanupCheckBox);
+		this.RunTaskCheckBox = new System.Windows.Forms.CheckBox();
+		this.RunTaskCheckBox.Name = "RunTaskCheckBox";
+		this.RunTaskCheckBox.Text = "RunTaskCheckBox";
+		this.RunTaskCheckBox.Size = new System.Drawing.Size(170, 22);
+		this.ToolsFlowPanel.Controls.Add(this.RunTaskCheckBox);
+		this.PrimaryCheckBox = new System.Windows.Forms.CheckBox();
+		this.PrimaryCheckBox.Name = "PrimaryCheckBox";
+		this.PrimaryCheckBox.Text = "PrimaryCheckBox";
+		this.PrimaryCheckBox.Size = new System.Drawing.Size(170, 22);
+		this.ToolsFlowPanel.Controls.Add(this.PrimaryCheckBox);
+		this.NotifyOnAlarmCheckBox = new System.Windows.Forms.CheckBox();
+		this.NotifyOnAlarmCheckBox.Name = "NotifyOnAlarmCheckBox";
+		this.NotifyOnAlarmCheckBox.Text = "NotifyOnAlarmCheckBox";
+		this.NotifyOnAlarmCheckBox.Size = new System.Drawing.Size(170, 22);
+		this.ToolsFlowPanel.Controls.Add(this.NotifyOnAlarmCheckBox);
+		this.FourthCheckBox = new System.Windows.Forms.CheckBox();
+		this.FourthCheckBox.Name = "FourthCheckBox";
+		this.FourthCheckBox.Text = "FourthCheckBox";
+		this.FourthCheckBox.Size = new System.Drawing.Size(170, 22);
+		this.ToolsFlowPanel.Controls.Add(this.FourthCheckBox);
+		this.SizePanel = new System.Windows.Forms.Panel();
+		this.SizePanel.Name = "SizePanel";
+		this.SizePanel.Size = new System.Drawing.Size(350, 24);
+		this.ToolsFlowPanel.Controls.Add(this.SizePanel);
+		this.FirstOptionRadio = new System.Windows.Forms.RadioButton();
+		this.FirstOptionRadio.Name = "FirstOptionRadio";
+		this.FirstOptionRadio.Text = "FirstOptionRadio";
+		this.FirstOptionRadio.Location = new System.Drawing.Point(0, 0);
+		this.FirstOptionRadio.Size = new System.Drawing.Size(170, 22);
+		this.SizePanel.Controls.Add(this.FirstOptionRadio);
+		this.LargeSizeRadioButton = new System.Windows.Forms.RadioButton();
+		this.LargeSizeRadioButton.Name = "LargeSizeRadioButton";
+		this.LargeSizeRadioButton.Text = "LargeSizeRadioButton";
+		this.LargeSizeRadioButton.Location = new System.Drawing.Point(175, 0);
+		this.LargeSizeRadioButton.Size = new System.Drawing.Size(170, 22);
+		this.SizePanel.Controls.Add(this.LargeSizeRadioButton);
+		this.ThemePanel = new System.Windows.Forms.Panel();
+		this.ThemePanel.Name = "ThemePanel";
+		this.ThemePanel.Size = new System.Drawing.Size(350, 24);
+		this.ToolsFlowPanel.Controls.Add(this.ThemePanel);
+		this.DarkThemeRadioButton = new System.Windows.Forms.RadioButton();
+		this.DarkThemeRadioButton.Name = "DarkThemeRadioButton";
+		this.DarkThemeRadioButton.Text = "DarkThemeRadioButton";
+		this.DarkThemeRadioButton.Location = new System.Drawing.Point(0, 0);
+		this.DarkThemeRadioButton.Size = new System.Drawing.Size(170, 22);
+		this.ThemePanel.Controls.Add(this.DarkThemeRadioButton);
+		this.LightThemeRadioButton = new System.Windows.Forms.RadioButton();
+		this.LightThemeRadioButton.Name = "LightThemeRadioButton";
+		this.LightThemeRadioButton.Text = "LightThemeRadioButton";
+		this.LightThemeRadioButton.Location = new System.Drawing.Point(175, 0);
+		this.LightThemeRadioButton.Size = new System.Drawing.Size(170, 22);
+		this.ThemePanel.Controls.Add(this.LightThemeRadioButton);
+		this.InstallUpdateButton.Click += new System.EventHandler(this.OnRepairRunClick);
+		// 
 		// the handlers
 		// 
 		this.Load += new System.EventHandler(this.OnFormLoad);

@@ -16,13 +16,14 @@ using Microsoft.Win32;
 
 public partial class DownloadForm : Form
 {
-	// from DownloadForm.2.2.cs, with the two attributes more that DownloadForm.88.cs's fuller
-	// ReadPrimaryConfig reads (the archive's name and the version, its fileName2 and
-	// FifthConfigValue), which the sections and the load read as archiveName and configSection
+	// from DownloadForm.2.2.cs, with the three attributes more that DownloadForm.88.cs's fuller
+	// ReadPrimaryConfig reads (the archive's name, the process's and the version, its fileName2,
+	// FourthConfigValue and FifthConfigValue), which the sections, the repair run and the load read
+	// as archiveName, processName and configSection (84 declares the five fields in that order)
 	/// <summary>
 	/// Scans the whole file and does not stop at the first hit. If several matching elements exist,
-	/// the last one sets downloadUrl2, fileName2, archiveName and configSection, the fields that the
-	/// sections read. If none match, the fields keep whatever values they held before.
+	/// the last one sets downloadUrl2, fileName2, archiveName, processName and configSection, the
+	/// fields that the sections read. If none match, the fields keep whatever values they held before.
 	/// </summary>
 	private void LoadConfig(string name)
 	{
@@ -42,6 +43,7 @@ public partial class DownloadForm : Form
 					downloadUrl2 = GetXmlReaderAttribute(xmlReader, Module.bp<string>(2795160567u));
 					fileName2 = GetXmlReaderAttribute(xmlReader, Module.bn<string>(1911253594u));
 					archiveName = GetXmlReaderAttribute(xmlReader, Module.ResolvePath<string>(4087739513u));
+					processName = GetXmlReaderAttribute(xmlReader, Module.ResolvePath<string>(4026856979u));
 					configSection = GetXmlReaderAttribute(xmlReader, Module.ResolveText<string>(2439612479u));
 				}
 			}

@@ -4,7 +4,10 @@
  * and from the versions of the same piece in the files beside them.
  */
 using System;
+using System.ComponentModel;
+using System.IO;
 using System.Linq;
+using System.Net;
 using System.Windows.Forms;
 
 public partial class DownloadForm : Form
@@ -184,5 +187,201 @@ public partial class DownloadForm : Form
 	private void OnRefreshClicked(object sender, EventArgs e)
 	{
 		RefreshFileList();
+	}
+
+	// -- The repair run (52.4 to 57.4): one chain of steps, each done when its check box is ticked
+	// and passed over when it is not, each going on to the next only while stopRequested is clear:
+	// the update package (52.4, NotifyOnUpdateCheckBox), the components (53.4 EnableSoundCheckBox,
+	// 54.4 AutoUpdateCheckBox, 55.4 cleanupCheckBox), the setup's second instance (55.4
+	// ApplyUpdate), the repair scripts (56.4: RunTaskCheckBox, PrimaryCheckBox,
+	// NotifyOnAlarmCheckBox) and the staged repair with its zipped report (57.4, cleanupCheckBox).
+	// A failing step shows its message and ends the run in ShowIdleState, where the files named it
+	// CloseForm, ResetControls, axj, ResetRunState and RestoreAfterError. Written here: the pieces
+	// that stand in no file.
+
+	/// <summary>The size check's retries of BeginFileDownload's file (CheckAndPrepare).</summary>
+	private int prepareRetries;
+
+	/// <summary>
+	/// The run's start, lost with the file before 52.4: written from what the steps and the
+	/// closing read. The steps go on only while stopRequested is clear (84 sets it, the closing
+	/// sets it again), and the closing takes a run to be going while startButton4 and cancelButton6
+	/// are disabled (71.2), which the other version of this window's run disables (38.5
+	/// ResetControls); ShowIdleState, where the run ends, enables them again.
+	/// </summary>
+	private void OnRepairRunClick(object sender, EventArgs e)
+	{
+		stopRequested = false;
+		SetControlEnabled(InstallUpdateButton, false);
+		SetControlEnabled(startButton4, false);
+		SetControlEnabled(cancelButton6, false);
+		DownloadUpdate2();
+	}
+
+	/// <summary>
+	/// The update package's download, whose completion is 52.4's FinishUpdate2 (which retries by
+	/// calling this): written as 54.4's StartDownload11, on the entry of the tools list that
+	/// InstallPackage unpacks next and the box that CheckForUpdates, the step after it, reads.
+	/// </summary>
+	private void DownloadUpdate2()
+	{
+		if (GetCheckBoxChecked(NotifyOnUpdateCheckBox))
+		{
+			try
+			{
+				LoadConfig(Environment.Is64BitOperatingSystem ? Module.bn<string>(1461988586u) : Module.bo<string>(1564646129u));
+				using (webClient = new WebClient())
+				{
+					webClient.DownloadFileCompleted += FinishUpdate2;
+					webClient.DownloadProgressChanged += OnDownloadProgress6;
+					downloadTimer.Start();
+					webClient.DownloadFileAsync(new Uri(downloadUrl2), Application.StartupPath + Module.bp<string>(983508382u) + archiveName);
+				}
+			}
+			catch (Exception ex)
+			{
+				webClient = null;
+				MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				ShowIdleState();
+			}
+		}
+		else
+		{
+			CheckForUpdates();
+		}
+	}
+
+	/// <summary>
+	/// The completion of 53.4's BeginFileDownload, written as the completion of the download before
+	/// it in the same file (OnDownloadFileCompleted3): a cancelled download is deleted, a whole one
+	/// is logged as ShowFinalStatus logs its own and the run goes on to the next component, a short
+	/// one is fetched again twice and then reported.
+	/// </summary>
+	private void CheckAndPrepare(object sender, AsyncCompletedEventArgs e)
+	{
+		string file = ConcatThreeStrings(GetStartupPath(), "C:\\Windows_Repair_Toolbox\\Resources\\", fileName2);
+		try
+		{
+			ResetStopwatch(downloadTimer);
+			SetProgressValue(progressBar, 0);
+			if (IsCancelled(e))
+			{
+				ShowMessageBox(IsInternetAvailable() ? "Download canceled" : "No internet connection", "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				if (FileExists(file))
+				{
+					DeleteFile(file);
+				}
+				return;
+			}
+			if (GetFileLength(CreateFileInfo(file)) == totalBytes)
+			{
+				prepareRetries = 0;
+				using (StreamWriter writer = CreateStreamWriter(ConcatStrings(GetStartupPath(), "\\Log.txt"), true))
+				{
+					writer.WriteLine("Download completed: {0}", DateTime.Now.ToShortTimeString());
+					writer.WriteLine("");
+					writer.Close();
+				}
+				StopProcessesAndDownloadPatch();
+			}
+			else if (prepareRetries < 2)
+			{
+				prepareRetries++;
+				if (FileExists(file))
+				{
+					DeleteFile(file);
+				}
+				SetControlText(statusGroup, "Downloading update");
+				BeginFileDownload();
+			}
+			else
+			{
+				prepareRetries = 0;
+				if (FileExists(file))
+				{
+					DeleteFile(file);
+				}
+				ShowMessageBox("Critical error while checking for app update, update canceled", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				ShowIdleState();
+			}
+		}
+		catch (Exception ex)
+		{
+			ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			ShowIdleState();
+		}
+	}
+
+	/// <summary>
+	/// The first download of 54.4's component, whose completion is ApplyUpdate(sender, e) (which
+	/// retries by calling this and goes on to StartDownload11, the component's second download):
+	/// what 53.4 calls DownloadUpdate3. Written as StartDownload11, with its box and its entry of
+	/// the tools list (53.4's component likewise fetches twice on one box and one entry); the
+	/// entry's process, if it runs, is ended first.
+	/// </summary>
+	private void StopProcessesAndDownloadPatch()
+	{
+		if (GetCheckBoxChecked(AutoUpdateCheckBox))
+		{
+			try
+			{
+				LoadConfig(Module.bp<string>(3024142926u));
+				foreach (System.Diagnostics.Process process in GetProcessesByName(processName))
+				{
+					KillProcess(process);
+				}
+				using (webClient = new WebClient())
+				{
+					webClient.DownloadFileCompleted += ApplyUpdate;
+					webClient.DownloadProgressChanged += ShowDownloadProgress4;
+					downloadTimer.Start();
+					webClient.DownloadFileAsync(new Uri(downloadUrl2), Application.StartupPath + Module.bp<string>(4126131547u) + archiveName);
+				}
+			}
+			catch (Exception ex)
+			{
+				webClient = null;
+				MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				ShowIdleState();
+			}
+		}
+		else
+		{
+			StartDownload11();
+		}
+	}
+
+	// The steps between the check disk (56.4 ExecuteAltRun, 30%) and the adware scan
+	// (ExecuteThirdRun, 60%), and between the adware scan and the staged repair (57.4 Execute,
+	// 90%), are lost: the first of those (StartCleanup), FourthCheckBox's step
+	// (ExecuteCleanupSequence) and the one after it (RunMaintenance) pass on to the next step that
+	// stands.
+
+	private void StartCleanup()
+	{
+		ExecuteThirdRun();
+	}
+
+	private void ExecuteCleanupSequence()
+	{
+		RunMaintenance();
+	}
+
+	private void RunMaintenance()
+	{
+		if (!stopRequested)
+		{
+			Execute();
+		}
+	}
+
+	/// <summary>
+	/// The zipped report's upload, which 57.4 calls when a server port is set and the connection
+	/// is up: lost, with the address it sends to. The run ends here as it ends after the report is
+	/// kept locally, with the work folder left in place.
+	/// </summary>
+	private void UploadReport()
+	{
+		ShowIdleState();
 	}
 }

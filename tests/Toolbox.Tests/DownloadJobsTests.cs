@@ -68,6 +68,34 @@ namespace Toolbox.Tests
         /// <summary>What the stand-ins of the programs that the window started have logged.</summary>
         private string[] Started() => File.ReadAllLines(log);
 
+        /// <summary>
+        /// The name of the process that the repair run waits for: a copy of the shell under a name
+        /// of this run, which runs the scripts that the run starts (Script).
+        /// </summary>
+        private string Interpreter()
+        {
+            string name = "dlj" + System.Diagnostics.Process.GetCurrentProcess().Id;
+            File.Copy("/bin/sh", Beside("/" + name), true);
+            return name;
+        }
+
+        /// <summary>
+        /// A batch script that the run writes and starts by the name given (joined to the program's
+        /// folder with a backslash): on Windows that one file, here two, since Mono starts the name
+        /// with the backslash turned into a slash. At the started name stands what Windows does with
+        /// a .bat file: it is handed to the command interpreter (stubs/cmd), here by a script that
+        /// the Interpreter copy runs, and that takes a second more, as a repair tool would. Returns
+        /// the file that the run writes.
+        /// </summary>
+        private string Script(string name)
+        {
+            string written = Beside("\\" + name);
+            string started = Beside("/" + name);
+            File.WriteAllText(started, "#!" + Repo.ProgramDir + "/dlj" + System.Diagnostics.Process.GetCurrentProcess().Id + "\ncmd /c \"" + written + "\"\nsleep 1\n");
+            System.Diagnostics.Process.Start("chmod", "+x \"" + started + "\"").WaitForExit();
+            return written;
+        }
+
         /// <summary>A file or folder named as the code names it after the program's folder, removed after the test.</summary>
         private string Beside(string name)
         {
@@ -289,6 +317,88 @@ namespace Toolbox.Tests
                 {
                     Assert.Contains("<string " + fallback + ">", report);
                 }
+            }
+        }
+
+        [Fact]
+        public void TheRepairScriptsAreWrittenStartedThroughTheStandInsAndStampedInTheRunLog()
+        {
+            // Each step's entry of the tools list: no prefix before its command, and the process
+            // that the step waits for.
+            string process = Interpreter();
+            foreach (string step in new[] { "Checked 2C : Advanced Repairs", "Checked 2B : Check Disk (64-bit)", "Checked 2B : Check Disk (32-bit)", "Checked 2F : Adware fighters" })
+            {
+                Tool(step, null, "", process);
+            }
+            Strings();
+            string dism = Script("Advanced_File_Repair_DISM.bat");
+            string chkdsk = Script("Advanced_Disk_Repair_Chkdsk.bat");
+            string adware = Script("Scan_Adware_Fixer.bat");
+            string runLog = Beside("\\2.log");
+            // The adware fixer, a tool in the program's folder: the tool stand-in.
+            System.Diagnostics.Process.Start("ln", "-sf \"" + Repo.Stubs + "/tool\" \"" + Beside("/Adware_Fixer.exe") + "\"").WaitForExit();
+            // Windows' own check-disk log, which the check disk's step copies to the logs.
+            string windows = Repo.ProgramDir + DownloadFormTests.Prefix + "windows";
+            Environment.SetEnvironmentVariable("WINDIR", windows);
+            File.WriteAllText(Beside(DownloadFormTests.Prefix + "windows\\autochk.log"), "volume is clean");
+            string copied = Beside("\\Logs\\autochk.log");
+            // The run's last stage zips its report from this folder (57.4, with no stage of its own ticked).
+            Directory.CreateDirectory(Beside("<unreadable ArchiveSourceFolder>"));
+            Beside("<unreadable ArchiveFileName>");
+            try
+            {
+                using (var dialogs = new Ui.Dialogs(DialogResult.OK))
+                {
+                    DownloadForm form = DownloadFormTests.OpenFromTheStartChain();
+                    int messages = dialogs.Messages.Count;
+                    foreach (string box in new[] { "RunTaskCheckBox", "PrimaryCheckBox", "NotifyOnAlarmCheckBox" })
+                    {
+                        Ui.Field<CheckBox>(form, box).Checked = true;
+                    }
+                    Ui.Field<RadioButton>(form, "FirstOptionRadio").Checked = true;
+                    Button run = Ui.Field<Button>(form, "InstallUpdateButton");
+                    run.PerformClick();
+
+                    // The three scripts, each started through the command stand-in, which ran the
+                    // repair programs' stand-ins and the adware fixer from the program's folder.
+                    string folder = Repo.ProgramDir;
+                    Assert.Equal(new[] { "CD /D \"" + folder + "\"", " DISM.exe /Online /Cleanup-Image /RestoreHealth /LogPath:\"" + folder + "\\Logs\\DISM.log\"" }, File.ReadAllLines(dism));
+                    Assert.Equal(new[] { "CD /D \"" + folder + "\"", Environment.Is64BitOperatingSystem ? " C:\\Windows\\Sysnative\\chkdsk.exe %SystemDrive% /f" : " C:\\Windows\\System32\\chkdsk.exe %SystemDrive% /f" }, File.ReadAllLines(chkdsk));
+                    Assert.Equal(new[] { "CD /D \"" + folder + "\"", " Adware_Fixer.exe /S /LOG=\"" + folder + "\\Adware_Fixer.log\"" }, File.ReadAllLines(adware));
+                    Assert.Equal(new[]
+                    {
+                        "cmd /c " + dism,
+                        "DISM.exe /Online /Cleanup-Image /RestoreHealth /LogPath:\"" + folder + "\\Logs\\DISM.log\"",
+                        "cmd /c " + chkdsk,
+                        "chkdsk.exe %SystemDrive% /f",
+                        "cmd /c " + adware,
+                        "tool /S /LOG=\"" + folder + "\\Adware_Fixer.log\" (in " + folder + ")",
+                    }, Started());
+                    // Each step's start and end in the run's log, in order; Windows' check-disk
+                    // log copied to the logs.
+                    string[] stamps = File.ReadAllLines(runLog);
+                    Assert.Equal(9, stamps.Length);
+                    Assert.Equal(new[] { "2C - Restore system files (DISM + SFC)", "2C - Restore system files (DISM + SFC)", "", "2B - Check Disk, Advanced repairs", "2B - Check Disk, Advanced repairs", "", "2F - Adware removal scans", "2F - Adware removal scans", "" },
+                        stamps.Select(line => line.Split(new[] { ": " }, StringSplitOptions.None)[0]));
+                    Assert.Equal("volume is clean", File.ReadAllText(copied));
+                    // The run went on to its end, where the window is ready again.
+                    Assert.True(run.Enabled);
+                    Assert.Equal("", Ui.Field<GroupBox>(form, "statusGroup").Text);
+                    Assert.Equal(messages, dialogs.Messages.Count);
+
+                    // Run again with only the check disk: the check-disk log is already in the logs,
+                    // so the copy fails; the message shows and the run stops before the adware scan.
+                    Ui.Field<CheckBox>(form, "RunTaskCheckBox").Checked = false;
+                    run.PerformClick();
+                    Assert.Equal(messages + 1, dialogs.Messages.Count);
+                    Assert.Equal(new[] { "cmd /c " + chkdsk, "chkdsk.exe %SystemDrive% /f" }, Started().Skip(6));
+                    Assert.Equal(12, File.ReadAllLines(runLog).Length);
+                    Assert.True(run.Enabled);
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("WINDIR", null);
             }
         }
 
