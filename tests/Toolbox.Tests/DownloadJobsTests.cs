@@ -57,12 +57,13 @@ namespace Toolbox.Tests
             File.WriteAllText(DownloadFormTests.ProgramFile(736170991u), new XElement("tools", tools).ToString());
         }
 
-        /// <summary>An entry of the tools list (LoadConfig): its address, file and process names.</summary>
-        private void Tool(string name, string url, string file, string process = null)
+        /// <summary>An entry of the tools list (LoadConfig): its address, file, process and archive names.</summary>
+        private void Tool(string name, string url, string file, string process = null, string archive = null)
         {
             names[4026856979u] = "process";
+            names[4087739513u] = "archive";
             tools.Add(new XElement("tool", new XAttribute("name", name), new XAttribute("url", url ?? ""), new XAttribute("file", file ?? ""),
-                new XAttribute("process", process ?? "")));
+                new XAttribute("process", process ?? ""), new XAttribute("archive", archive ?? "")));
         }
 
         /// <summary>What the stand-ins of the programs that the window started have logged.</summary>
@@ -320,6 +321,90 @@ namespace Toolbox.Tests
             }
         }
 
+        /// <summary>
+        /// The repair run's last stage zips its report from its folder (57.4, with or without its
+        /// own box ticked): the folder, and the report's name.
+        /// </summary>
+        private void ReportFolder()
+        {
+            Directory.CreateDirectory(Beside("<unreadable ArchiveSourceFolder>"));
+            Beside("<unreadable ArchiveFileName>");
+        }
+
+        /// <summary>Clicks the repair run's button and waits for the run to end, when the button is enabled again.</summary>
+        private static void Run(DownloadForm form)
+        {
+            Button run = Ui.Field<Button>(form, "InstallUpdateButton");
+            run.PerformClick();
+            Assert.True(Ui.PumpUntil(() => run.Enabled, 60000), "the run did not end");
+        }
+
+        [Fact]
+        public void TheTickedComponentsAreFetchedOneAfterTheOtherAndLoggedTheUntickedSkipped()
+        {
+            names[3024142926u] = "component";                         // 54.4's component: its entry
+            foreach (uint id in new[] { 4126131547u, 9221059u, 2819021288u })
+            {
+                names[id] = DownloadFormTests.Prefix + "patch-";        // its first download
+            }
+            foreach (uint id in new[] { 1228032724u, 1171322151u, 53056365u })
+            {
+                names[id] = DownloadFormTests.Prefix + "main-";         // its second download
+            }
+            names[3327840770u] = DownloadFormTests.Prefix + "patched";  // where each is unpacked
+            names[1311437247u] = DownloadFormTests.Prefix + "installed";
+            names[1706600367u] = DownloadFormTests.Prefix + "patch.log";
+            names[511749914u] = "patched {0}";
+            names[2081709085u] = DownloadFormTests.Prefix + "run.log";  // the run's log, with its times
+            names[2083943926u] = "started {0}";
+            names[2613700699u] = "finished {0}";
+            using (var server = new LoopbackServer())
+            {
+                server.Put("sound.bin", "the sound component");
+                server.Put("component.zip", LoopbackServer.Zip(new Dictionary<string, string> { ["part.txt"] = "the component" }));
+                server.Put("setup.zip", LoopbackServer.Zip(new Dictionary<string, string> { ["setup.txt"] = "the setup" }));
+                Tool("Download progress: 0", server.Url("sound.bin"), "sound.bin");      // 53.4's component
+                Tool("component", server.Url("component.zip"), "", DownloadFormTests.Prefix + "none", "component.zip");
+                Tool("Downloading Update", server.Url("setup.zip"), "", null, "setup.zip"); // 55.4's, not ticked
+                Strings();
+                // 53.4's downloads: the first goes into this folder beside the program's.
+                Directory.CreateDirectory(Beside("Checking server"));
+                string sound = Beside("C:\\Windows_Repair_Toolbox\\Resources\\sound.bin");
+                string soundLog = Beside("\\Log.txt");
+                foreach (string name in new[] { "patch-component.zip", "main-component.zip", "patched", "installed", "patch.log", "run.log" })
+                {
+                    Beside(DownloadFormTests.Prefix + name);
+                }
+                ReportFolder();
+                using (var dialogs = new Ui.Dialogs(DialogResult.OK))
+                {
+                    DownloadForm form = DownloadFormTests.OpenFromTheStartChain();
+                    int messages = dialogs.Messages.Count;
+
+                    // None ticked: the run goes through to its end and fetches nothing.
+                    Run(form);
+                    Assert.Empty(server.Requests);
+
+                    Ui.Field<CheckBox>(form, "EnableSoundCheckBox").Checked = true;
+                    Ui.Field<CheckBox>(form, "AutoUpdateCheckBox").Checked = true;
+                    Run(form);
+                    // 53.4's component twice (its check, then the file itself), 54.4's twice (the
+                    // patch, then the component), in that order; 55.4's, not ticked, not at all.
+                    Assert.Equal(new[] { "GET /sound.bin", "GET /sound.bin", "GET /component.zip", "GET /component.zip" }, server.Requests.Where(request => request.StartsWith("GET")));
+                    Assert.Equal("the sound component", File.ReadAllText(Repo.ProgramDir + "Checking server/HealthCheckServer_Download_Size.zipsound.bin"));
+                    Assert.Equal("the sound component", File.ReadAllText(sound));
+                    Assert.Equal("the component", File.ReadAllText(Repo.ProgramDir + DownloadFormTests.Prefix + "patched/part.txt"));
+                    Assert.Equal("the component", File.ReadAllText(Repo.ProgramDir + DownloadFormTests.Prefix + "installed/part.txt"));
+                    // The times, in each component's log.
+                    string time = @"\d{1,2}:\d{2}( [AP]M)?";
+                    Assert.Matches("^Download started: " + time + "\nDownload completed: " + time + "\n\n$", File.ReadAllText(soundLog).Replace("\r", ""));
+                    Assert.Matches("^patched " + time + "\n\n$", File.ReadAllText(Repo.ProgramDir + DownloadFormTests.Prefix + "patch.log").Replace("\r", ""));
+                    Assert.Matches("^started " + time + "\nfinished " + time + "\n\n$", File.ReadAllText(Repo.ProgramDir + DownloadFormTests.Prefix + "run.log").Replace("\r", ""));
+                    Assert.Equal(messages, dialogs.Messages.Count);
+                }
+            }
+        }
+
         [Fact]
         public void TheRepairScriptsAreWrittenStartedThroughTheStandInsAndStampedInTheRunLog()
         {
@@ -342,9 +427,7 @@ namespace Toolbox.Tests
             Environment.SetEnvironmentVariable("WINDIR", windows);
             File.WriteAllText(Beside(DownloadFormTests.Prefix + "windows\\autochk.log"), "volume is clean");
             string copied = Beside("\\Logs\\autochk.log");
-            // The run's last stage zips its report from this folder (57.4, with no stage of its own ticked).
-            Directory.CreateDirectory(Beside("<unreadable ArchiveSourceFolder>"));
-            Beside("<unreadable ArchiveFileName>");
+            ReportFolder();
             try
             {
                 using (var dialogs = new Ui.Dialogs(DialogResult.OK))
