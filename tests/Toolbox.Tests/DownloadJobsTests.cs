@@ -406,6 +406,83 @@ namespace Toolbox.Tests
         }
 
         [Fact]
+        public void TheStagedRepairRunsItsStagesInOrderAndZipsItsReport()
+        {
+            string process = Interpreter();
+            foreach (string key in new[] { "<unreadable ConfigWait64>", "<unreadable ConfigLight32>", "<unreadable ConfigFinish32>" })
+            {
+                Tool(key, null, "", process);                   // the download script's process, waited for
+            }
+            using (var server = new LoopbackServer())
+            {
+                // The stage's component, fetched first (55.4, on the same box).
+                server.Put("setup.zip", LoopbackServer.Zip(new Dictionary<string, string> { ["setup.txt"] = "the setup" }));
+                Tool("Downloading Update", server.Url("setup.zip"), "", null, "setup.zip");
+                Strings();
+                foreach (string name in new[] { "\\PRISALOR_GO-tmp\\setup.zip", "\\PRISALOR_GO-installer", "\\PRISALOR_GO-logfile(Network).txt", "\\PRISALOR_GO-logfile(startup check).txt" })
+                {
+                    Beside(name);
+                }
+                // The download script that the component brought (the stage only starts it), and
+                // the mark it leaves when its downloads are all done.
+                File.WriteAllText(Script("Restart_Aria.cmd"), "tool --input aria_download_files.txt\r\n");
+                File.WriteAllText(Beside("\\aria_download_queue_all_good_form.txt"), "");
+                string list = Beside("\\aria_download_files.txt");
+                string stamps = Beside("\\Files_Windows_Repair_Toolbox_success_form.txt");
+                // What the stage copies, what its report is made of, the work folder it clears.
+                File.WriteAllText(Beside("<unreadable OptionalFileA>"), "");
+                File.WriteAllText(Beside("<unreadable CopySourceA>"), "copied file");
+                string copy = Beside("<unreadable CopyTargetA>");
+                string shortcuts = Beside("<unreadable ShortcutListFileName>");
+                ReportFolder();
+                File.WriteAllText(Repo.ProgramDir + "<unreadable ArchiveSourceFolder>/DISM.log", "the image is healthy");
+                Directory.CreateDirectory(Beside("<unreadable WorkFolderCheck>"));
+                string work = Beside("<unreadable WorkFolderDelete>");
+                Directory.CreateDirectory(work);
+                using (var dialogs = new Ui.Dialogs(DialogResult.OK))
+                {
+                    DownloadForm form = DownloadFormTests.OpenFromTheStartChain();
+                    int messages = dialogs.Messages.Count;
+                    Ui.Field<CheckBox>(form, "cleanupCheckBox").Checked = true;
+                    Run(form);
+                    Assert.Equal(messages, dialogs.Messages.Count);
+
+                    // In order: the component fetched, unpacked and logged; the download list
+                    // (empty, with no theme chosen); the download script started through the command
+                    // stand-in and waited for; the stage's start and end times; the copies.
+                    Assert.Equal("the setup", File.ReadAllText(Repo.ProgramDir + "\\PRISALOR_GO-installer/setup.txt"));
+                    Assert.Equal("", File.ReadAllText(list));
+                    Assert.Equal(new[] { "cmd /c " + Repo.ProgramDir + "\\Restart_Aria.cmd", "tool --input aria_download_files.txt (in " + Environment.CurrentDirectory + ")" }, Started());
+                    string[] times = File.ReadAllLines(stamps);
+                    Assert.Equal(3, times.Length);
+                    Assert.Equal("<unreadable StartedLogFormat>", times[0]);
+                    Assert.StartsWith("Windows Repair Toolbox ", times[1]);
+                    Assert.Equal(new[] { "<unreadable ShortcutListHeader>", "<unreadable ShortcutListFormat>" }, File.ReadAllLines(shortcuts));
+                    Assert.Equal("copied file", File.ReadAllText(copy));
+                    Assert.Equal(100, Ui.Field<ProgressBar>(form, "progressBar").Value);
+                    // The report: the folder's logs under the report's folder name, with the time
+                    // in its comment; the work folder cleared.
+                    using (var report = Ionic.Zip.ZipFile.Read(Repo.ProgramDir + "<unreadable ArchiveFileName>"))
+                    {
+                        Assert.Equal(new[] { "<unreadable ArchiveFolderName>/DISM.log" }, report.Entries.Where(entry => !entry.IsDirectory).Select(entry => entry.FileName));
+                        Assert.StartsWith("<unreadable ArchiveCommentPrefix>", report.Comment);
+                    }
+                    Assert.False(Directory.Exists(work));
+
+                    // With a theme chosen, the list's second line names the system drive, which
+                    // Mono leaves empty: the stage says so and the run stops there.
+                    Ui.Field<CheckBox>(form, "cleanupCheckBox").Checked = true;
+                    Ui.Field<RadioButton>(form, "LightThemeRadioButton").Checked = true;
+                    File.Delete(copy);
+                    Run(form);
+                    Assert.Equal(messages + 1, dialogs.Messages.Count);
+                    Assert.Equal(2, Started().Length);
+                    Assert.False(File.Exists(copy));
+                }
+            }
+        }
+
+        [Fact]
         public void TheRepairScriptsAreWrittenStartedThroughTheStandInsAndStampedInTheRunLog()
         {
             // Each step's entry of the tools list: no prefix before its command, and the process
