@@ -483,6 +483,93 @@ namespace Toolbox.Tests
         }
 
         [Fact]
+        public void TheUpdatePackageIsFetchedUnpackedAndInstalledThenTheUpdateCheckFetchesWhatItsPageLinks()
+        {
+            string process = Interpreter();
+            string own = DownloadFormTests.Prefix.Substring(1);
+            names[1461988586u] = "package";                              // the package's entry
+            names[1564646129u] = "package";
+            names[983508382u] = DownloadFormTests.Prefix + "download-";  // where it is fetched
+            names[3050643973u] = DownloadFormTests.Prefix + "download-";
+            names[2083969439u] = DownloadFormTests.Prefix + "download-";
+            names[1307565318u] = DownloadFormTests.Prefix + "download-";
+            names[1868320194u] = DownloadFormTests.Prefix + "package";   // where it is unpacked
+            names[2886109109u] = "\\" + own + "install.bat";            // the script that installs it
+            names[3664012358u] = "CD /D ";
+            names[1166725039u] = " setup.exe /S";
+            names[55742271u] = DownloadFormTests.Prefix + "update.log";  // the logs, with their times
+            names[578656457u] = "fetched {0}";
+            names[2812593348u] = "checking {0}";
+            names[561905972u] = DownloadFormTests.Prefix + "install.log";
+            names[1186370502u] = "installing {0}";
+            names[1372367239u] = "page";                                 // the update check: its page and link
+            names[496206514u] = "http://127\\.0\\.0\\.1:[0-9]+/update\\.bin";
+            names[1043420107u] = "C:\\Windows_Repair_Toolbox\\Resources\\";
+            using (var server = new LoopbackServer())
+            {
+                server.Put("package.zip", LoopbackServer.Zip(new Dictionary<string, string> { ["setup.exe"] = "the setup" }));
+                server.Put("page.html", "<a href=\"" + server.Url("update.bin") + "\">the update</a>");
+                server.Put("update.bin", "the update");
+                Tool("package", server.Url("package.zip"), "tool", process, "package.zip");
+                Tool("page", server.Url("page.html"), "update.bin");
+                // The setup's second instance (55.4 ApplyUpdate, on the same box): its script's
+                // program and the process it waits for.
+                Tool("running auto input", null, "tool");
+                Tool("Waiting for setup (64-bit)", null, "", process);
+                Tool("Waiting for setup (32-bit)", null, "", process);
+                Strings();
+                string install = Script(own + "install.bat");
+                string check = Script("securitycheck.bat");
+                string answers = Beside("\\autoinputtmpsco.bat");
+                string fetched = Beside("C:\\Windows_Repair_Toolbox\\Resources\\update.bin");
+                foreach (string name in new[] { DownloadFormTests.Prefix + "download-package.zip", DownloadFormTests.Prefix + "package", DownloadFormTests.Prefix + "update.log", DownloadFormTests.Prefix + "install.log", "\\Log.txt", "\\PRISALOR_GO-logfile(Network).txt" })
+                {
+                    Beside(name);
+                }
+                ReportFolder();
+                using (var dialogs = new Ui.Dialogs(DialogResult.OK))
+                {
+                    DownloadForm form = DownloadFormTests.OpenFromTheStartChain();
+                    int messages = dialogs.Messages.Count;
+                    Ui.Field<CheckBox>(form, "NotifyOnUpdateCheckBox").Checked = true;
+                    Run(form);
+                    Assert.Equal(messages, dialogs.Messages.Count);
+
+                    // The package, then the page, then what the page links, in that order.
+                    Assert.Equal(new[] { "GET /package.zip", "GET /page.html", "GET /update.bin" }, server.Requests.Where(request => request.StartsWith("GET")));
+                    // The package unpacked, its install script written and started through the
+                    // command stand-in, which started the setup from the package's folder.
+                    string package = Repo.ProgramDir + DownloadFormTests.Prefix + "package";
+                    Assert.Equal("the setup", File.ReadAllText(package + "/setup.exe"));
+                    Assert.Equal(new[] { "CD /D " + package, "tool setup.exe /S" }, File.ReadAllLines(install));
+                    Assert.Equal("the update", File.ReadAllText(fetched));
+                    // Then the setup's second instance, with its own scripts.
+                    Assert.Equal(new[] { "cd " + Repo.ProgramDir + "\\PRISALOR_GO-tmp", "tool \"" + Repo.ProgramDir + "\\PRISALOR_GO-tmp\" \"" + answers + "\"" }, File.ReadAllLines(check));
+                    Assert.Equal(new[]
+                    {
+                        "cmd /c " + install,
+                        "tool setup.exe /S (in " + package + ")",
+                        "cmd /c " + check,
+                        "tool \"" + Repo.ProgramDir + "\\PRISALOR_GO-tmp\" \"" + answers + "\" (in " + Environment.CurrentDirectory + ")",
+                    }, Started());
+                    // The times in the logs.
+                    string time = @"\d{1,2}:\d{2}( [AP]M)?";
+                    Assert.Matches("^fetched " + time + "\n\nchecking " + time + "\n$", File.ReadAllText(Repo.ProgramDir + DownloadFormTests.Prefix + "update.log").Replace("\r", ""));
+                    Assert.Matches("^installing " + time + "\n$", File.ReadAllText(Repo.ProgramDir + DownloadFormTests.Prefix + "install.log").Replace("\r", ""));
+                    Assert.Matches("^Download completed: " + time + "\n\n$", File.ReadAllText(Repo.ProgramDir + "\\Log.txt").Replace("\r", ""));
+
+                    // A package that arrives short is fetched again twice, then the run stops with
+                    // its message, installing nothing.
+                    server.PutTruncated("package.zip", LoopbackServer.Zip(new Dictionary<string, string> { ["setup.exe"] = "the setup" }));
+                    Run(form);
+                    Assert.Equal(messages + 1, dialogs.Messages.Count);
+                    Assert.Equal(4, server.Requests.Count(request => request == "GET /package.zip"));
+                    Assert.Equal(4, Started().Length);
+                }
+            }
+        }
+
+        [Fact]
         public void TheRepairScriptsAreWrittenStartedThroughTheStandInsAndStampedInTheRunLog()
         {
             // Each step's entry of the tools list: no prefix before its command, and the process
