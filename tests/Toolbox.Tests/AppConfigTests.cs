@@ -44,19 +44,17 @@ namespace Toolbox.Tests
         };
 
         private readonly List<string> made = new List<string>();
-        private readonly string path = Environment.GetEnvironmentVariable("PATH");
-        private readonly string log = Path.GetTempFileName();
         private readonly string desktop = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
         private readonly bool hadDesktop = Directory.Exists(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
         private readonly Dictionary<string, string> settings = new Dictionary<string, string>();
         private readonly List<string> tools = new List<string>();
 
+        /// <summary>The programs that the window starts by name are found through stubs/ (stubs/tool).</summary>
+        private readonly Repo.StubsOnPath stubs = new Repo.StubsOnPath();
+
         public AppConfigTests()
         {
             CountdownForm.IsCountdownActive = false;
-            // The programs that the window starts by name are found through stubs/ (stubs/tool).
-            Environment.SetEnvironmentVariable("PATH", Repo.Stubs + ":" + path);
-            Environment.SetEnvironmentVariable("STUBS_LOG", log);
             // The connection check (two hosts on port 80) asks this machine, where nothing answers.
             names[3395141940u] = "127.0.0.1";
             names[1025049964u] = "127.0.0.1";
@@ -64,25 +62,10 @@ namespace Toolbox.Tests
 
         public void Dispose()
         {
-            foreach (Form form in Ui.OpenForms)
-            {
-                form.Dispose();
-            }
-            foreach (string path in made)
-            {
-                if (Directory.Exists(path))
-                {
-                    Directory.Delete(path, true);
-                }
-                else if (File.Exists(path))
-                {
-                    File.Delete(path);
-                }
-            }
+            Ui.DisposeOpenForms();
+            Repo.Remove(made);
             Repo.WriteStrings(new Dictionary<uint, string>());
-            Environment.SetEnvironmentVariable("PATH", path);
-            Environment.SetEnvironmentVariable("STUBS_LOG", null);
-            File.Delete(log);
+            stubs.Dispose();
             if (!hadDesktop && Directory.Exists(desktop))
             {
                 Directory.Delete(desktop, true);
@@ -90,7 +73,7 @@ namespace Toolbox.Tests
         }
 
         /// <summary>What the stand-ins of the programs that the window started have logged.</summary>
-        private string[] Started() => File.ReadAllLines(log);
+        private string[] Started() => stubs.Started();
 
         /// <summary>Points the hidden names at one file or folder under the program's folder, removed after the test.</summary>
         private string Name(string relative, params uint[] ids)
@@ -205,6 +188,22 @@ namespace Toolbox.Tests
 
         private static int Gets(LoopbackServer server, string file) => server.Requests.Count(request => request == "GET /" + file);
 
+        /// <summary>Opens the window and clicks tool ActionButton162, which gives only the message given, starts nothing and is enabled again.</summary>
+        private void Tool162GivesOnly(string message)
+        {
+            using (var dialogs = new Ui.Dialogs(text => DialogResult.OK))
+            {
+                AppConfig window = Open(dialogs);
+                int messages = dialogs.Messages.Count;
+                Button tool162 = Ui.Field<Button>(window, "ActionButton162");
+                tool162.PerformClick();
+                Assert.True(Ui.PumpUntil(() => dialogs.Messages.Count > messages));
+                Assert.Equal(new[] { message }, dialogs.Messages.Skip(messages));
+                Assert.Empty(Started());
+                Assert.True(tool162.Enabled);
+            }
+        }
+
         [Fact]
         public void ToolButtonsDownloadUnpackAndStartTheirToolsAndStartAToolThatIsThereWithoutDownload()
         {
@@ -261,43 +260,18 @@ namespace Toolbox.Tests
                 // Each download is cut short of the size the server announces.
                 server.PutTruncated(ToolArchive, ToolZip());
                 Tool162(server);
-                using (var dialogs = new Ui.Dialogs(text => DialogResult.OK))
-                {
-                    AppConfig window = Open(dialogs);
-                    int messages = dialogs.Messages.Count;
-                    Button tool162 = Ui.Field<Button>(window, "ActionButton162");
-                    tool162.PerformClick();
-                    Assert.True(Ui.PumpUntil(() => dialogs.Messages.Count > messages));
-                    Assert.Equal(new[] { "<string 2750061764>" }, dialogs.Messages.Skip(messages));
-                    Assert.Equal(6, Gets(server, ToolArchive));
-                    Assert.Empty(Started());
-                    Assert.True(tool162.Enabled);
-                }
+                Tool162GivesOnly("<string 2750061764>");
+                Assert.Equal(6, Gets(server, ToolArchive));
             }
         }
 
         [Fact]
         public void WithNoServerAToolButtonGivesItsMessage()
         {
-            string url;
-            using (var server = new LoopbackServer())
-            {
-                url = server.Url(ToolArchive);
-            }
             names[2091732835u] = "t162";
-            Tool("t162", url, "tool");
+            Tool("t162", LoopbackServer.UrlOfAStoppedServer(ToolArchive), "tool");
             Name(Own + ".t162", Folder162);
-            using (var dialogs = new Ui.Dialogs(text => DialogResult.OK))
-            {
-                AppConfig window = Open(dialogs);
-                int messages = dialogs.Messages.Count;
-                Button tool162 = Ui.Field<Button>(window, "ActionButton162");
-                tool162.PerformClick();
-                Assert.True(Ui.PumpUntil(() => dialogs.Messages.Count > messages));
-                Assert.Equal(new[] { "<string 1862668920>" + Environment.NewLine + Environment.NewLine + "<string 4278405228>" }, dialogs.Messages.Skip(messages));
-                Assert.Empty(Started());
-                Assert.True(tool162.Enabled);
-            }
+            Tool162GivesOnly("<string 1862668920>" + Environment.NewLine + Environment.NewLine + "<string 4278405228>");
         }
 
         [Fact]
@@ -374,8 +348,7 @@ namespace Toolbox.Tests
 
                 // The link and the two helper buttons start what their hidden names name.
                 LinkLabel link = Ui.Field<LinkLabel>(window, "linkLabel");
-                typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.Instance | BindingFlags.NonPublic)
-                    .Invoke(link, new object[] { new LinkLabelLinkClickedEventArgs(link.Links[0]) });
+                Raise(link, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(link.Links[0]));
                 Ui.Field<Button>(window, "ActionButton12").PerformClick();
                 Ui.Field<Button>(window, "ActionButton19").PerformClick();
                 Assert.True(Ui.PumpUntil(() => Started().Length == 3));
@@ -385,8 +358,7 @@ namespace Toolbox.Tests
         }
 
         /// <summary>Raises a control's event as the mouse or keyboard does, through its On... method.</summary>
-        private static void Raise(Control control, string method, EventArgs args) =>
-            control.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { args });
+        private static void Raise(Control control, string method, EventArgs args) => Ui.Raise(control, method, args);
 
         /// <summary>
         /// Answers message boxes with OK and the file, font and colour dialogs (Mono's CommonDialog
@@ -463,26 +435,18 @@ namespace Toolbox.Tests
         [Fact]
         public void ConnectionMonitorReportsTheConnectionUpThenDown()
         {
-            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 80);
-            listener.Start();
-            try
+            using (IDisposable listener = LoopbackServer.ListenOnPort80())
+            using (var dialogs = new Ui.Dialogs(DialogResult.OK))
             {
-                using (var dialogs = new Ui.Dialogs(DialogResult.OK))
-                {
-                    AppConfig window = Open(dialogs);
-                    Label title = Ui.Field<Label>(window, "titleLabel");
-                    // Up: the connection's title.
-                    Assert.True(Ui.PumpUntil(() => title.Text == "<string 35395310>"));
-                    // Down: the other title, and the buttons are enabled again for the next try.
-                    listener.Stop();
-                    Ui.Field<Button>(window, "runButton").Enabled = false;
-                    Assert.True(Ui.PumpUntil(() => title.Text == "<string 1562704316>"));
-                    Assert.True(Ui.Field<Button>(window, "runButton").Enabled);
-                }
-            }
-            finally
-            {
-                listener.Stop();
+                AppConfig window = Open(dialogs);
+                Label title = Ui.Field<Label>(window, "titleLabel");
+                // Up: the connection's title.
+                Assert.True(Ui.PumpUntil(() => title.Text == "<string 35395310>"));
+                // Down: the other title, and the buttons are enabled again for the next try.
+                listener.Dispose();
+                Ui.Field<Button>(window, "runButton").Enabled = false;
+                Assert.True(Ui.PumpUntil(() => title.Text == "<string 1562704316>"));
+                Assert.True(Ui.Field<Button>(window, "runButton").Enabled);
             }
         }
 
@@ -534,30 +498,11 @@ namespace Toolbox.Tests
         private string Setting(string name) =>
             System.Xml.Linq.XDocument.Load(Repo.ProgramDir + names[SettingsFile]).Root.Elements("setting").Single(e => (string)e.Attribute("name") == name).Attribute("value").Value;
 
-        /// <summary>A window that records each Application.Exit and cancels it, so the test goes on.</summary>
-        private sealed class ExitWatch : Form
-        {
-            public int Requests;
-
-            public ExitWatch()
-            {
-                ShowInTaskbar = false;
-                FormClosing += (sender, e) =>
-                {
-                    if (e.CloseReason == CloseReason.ApplicationExitCall)
-                    {
-                        Requests++;
-                        e.Cancel = true;
-                    }
-                };
-            }
-        }
-
         [Fact]
         public void LoadReadsTheUpdateAndPatchFeedsAndStartsTheUpdaterForANewerVersion()
         {
             using (var server = new LoopbackServer())
-            using (var exits = new ExitWatch())
+            using (var exits = new Ui.ExitWatch())
             {
                 exits.Show();
                 server.Put("status", "up");
@@ -794,7 +739,7 @@ namespace Toolbox.Tests
                 // What the script does on Windows: the image arrives, and its log grows.
                 var work = new System.Threading.Thread(() =>
                 {
-                    while (!File.Exists(log) || !File.ReadAllText(log).Contains("bitscli_x64.cmd"))
+                    while (!File.Exists(stubs.Log) || !File.ReadAllText(stubs.Log).Contains("bitscli_x64.cmd"))
                     {
                         System.Threading.Thread.Sleep(50);
                     }

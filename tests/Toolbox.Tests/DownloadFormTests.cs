@@ -47,7 +47,7 @@ namespace Toolbox.Tests
             [658363721u] = Helper,                      // the first helper process that closing ends
         };
 
-        internal ExitWatch exits;
+        internal Ui.ExitWatch exits;
 
         public DownloadFormTests()
         {
@@ -60,16 +60,13 @@ namespace Toolbox.Tests
             // The helper tool prints one line and ends, as a scan with nothing to report.
             File.WriteAllText(ProgramFile(693680115u), "#!/bin/sh\necho scanned\n");
             Process.Start("chmod", "+x \"" + ProgramFile(693680115u) + "\"").WaitForExit();
-            exits = new ExitWatch();
+            exits = new Ui.ExitWatch();
             exits.Show();
         }
 
         public void Dispose()
         {
-            foreach (Form form in Ui.OpenForms)
-            {
-                form.Dispose();
-            }
+            Ui.DisposeOpenForms();
             foreach (uint id in new[] { 461945573u, 736170991u, 358806235u, 693680115u })
             {
                 File.Delete(ProgramFile(id));
@@ -79,6 +76,13 @@ namespace Toolbox.Tests
         }
 
         internal static string ProgramFile(uint id) => Repo.ProgramDir + Names[id];
+
+        /// <summary>Writes strings.txt with the names given (the window's and a test's own) and the tools list (LoadConfig) with the tools given.</summary>
+        internal static void WriteStringsAndTools(IDictionary<uint, string> names, IEnumerable<System.Xml.Linq.XElement> tools)
+        {
+            Repo.WriteStrings(names);
+            File.WriteAllText(ProgramFile(736170991u), new System.Xml.Linq.XElement("tools", tools).ToString());
+        }
 
         /// <summary>
         /// Shows the loading window as the countdown does; its Shown handler creates the main window
@@ -186,13 +190,13 @@ namespace Toolbox.Tests
                 using (var page = new System.Drawing.Bitmap(850, 1100))
                 using (var graphics = System.Drawing.Graphics.FromImage(page))
                 {
-                    Raise(job, "OnBeginPrint", new PrintEventArgs());
+                    Ui.Raise(job, "OnBeginPrint", new PrintEventArgs());
                     PrintPageEventArgs e;
                     do
                     {
                         starts.Add(Ui.Field<int>(form, "printPageIndex"));
                         e = new PrintPageEventArgs(graphics, new System.Drawing.Rectangle(100, 100, 650, 900), new System.Drawing.Rectangle(0, 0, 850, 1100), job.DefaultPageSettings);
-                        Raise(job, "OnPrintPage", e);
+                        Ui.Raise(job, "OnPrintPage", e);
                     } while (e.HasMorePages && starts.Count < 100);
                 }
                 Assert.True(starts.Count > 1, "the log fit on one page");
@@ -267,29 +271,6 @@ namespace Toolbox.Tests
                 .Select(method => method.Name).ToArray();
             Assert.True(unwired.Length == 0, string.Join(", ", unwired));
             form.Dispose();
-        }
-
-        private static void Raise(PrintDocument document, string method, EventArgs e) =>
-            typeof(PrintDocument).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(document, new object[] { e });
-
-        /// <summary>A window that records each Application.Exit and cancels it.</summary>
-        internal sealed class ExitWatch : Form
-        {
-            public int Requests;
-
-            public ExitWatch()
-            {
-                ShowInTaskbar = false;
-                Size = new System.Drawing.Size(10, 10);
-                FormClosing += (sender, e) =>
-                {
-                    if (e.CloseReason == CloseReason.ApplicationExitCall)
-                    {
-                        Requests++;
-                        e.Cancel = true;
-                    }
-                };
-            }
         }
     }
 }

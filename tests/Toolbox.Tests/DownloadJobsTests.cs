@@ -24,38 +24,19 @@ namespace Toolbox.Tests
         private readonly Dictionary<uint, string> names = new Dictionary<uint, string>(DownloadFormTests.Names);
         private readonly List<string> made = new List<string>();
         private readonly List<XElement> tools = new List<XElement>();
-        private readonly string path = Environment.GetEnvironmentVariable("PATH");
-        private readonly string log = Path.GetTempFileName();
 
-        public DownloadJobsTests()
-        {
-            // The programs that the window starts are found through stubs/, which log each start.
-            Environment.SetEnvironmentVariable("PATH", Repo.Stubs + ":" + path);
-            Environment.SetEnvironmentVariable("STUBS_LOG", log);
-        }
+        /// <summary>The programs that the window starts are found through stubs/, which log each start.</summary>
+        private readonly Repo.StubsOnPath stubs = new Repo.StubsOnPath();
 
         public void Dispose()
         {
             window.Dispose();
-            Environment.SetEnvironmentVariable("PATH", path);
-            Environment.SetEnvironmentVariable("STUBS_LOG", null);
-            File.Delete(log);
-            foreach (string path in made)
-            {
-                if (Directory.Exists(path))
-                {
-                    Directory.Delete(path, true);
-                }
-                File.Delete(path);
-            }
+            stubs.Dispose();
+            Repo.Remove(made);
         }
 
         /// <summary>Writes strings.txt with the window's names and this test's, and the tools list.</summary>
-        private void Strings()
-        {
-            Repo.WriteStrings(names);
-            File.WriteAllText(DownloadFormTests.ProgramFile(736170991u), new XElement("tools", tools).ToString());
-        }
+        private void Strings() => DownloadFormTests.WriteStringsAndTools(names, tools);
 
         /// <summary>An entry of the tools list (LoadConfig): its address, file, process and archive names.</summary>
         private void Tool(string name, string url, string file, string process = null, string archive = null)
@@ -67,7 +48,7 @@ namespace Toolbox.Tests
         }
 
         /// <summary>What the stand-ins of the programs that the window started have logged.</summary>
-        private string[] Started() => File.ReadAllLines(log);
+        private string[] Started() => stubs.Started();
 
         /// <summary>
         /// The name of the process that the repair run waits for: a copy of the shell under a name
@@ -183,7 +164,7 @@ namespace Toolbox.Tests
                 Assert.Equal("checked the disk", notes.Text);
 
                 // The time stamp: two new lines, the date and time, and a colon.
-                typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Ui.Field<Label>(form, "TitleLabel"), new object[] { EventArgs.Empty });
+                Ui.Raise(Ui.Field<Label>(form, "TitleLabel"), "OnClick", EventArgs.Empty);
                 Assert.StartsWith("checked the disk\n\n" + DateTime.Now.ToShortDateString(), notes.Text.Replace("\r", ""));
                 Assert.EndsWith(": ", notes.Text);
                 Assert.Empty(windows);
@@ -243,14 +224,14 @@ namespace Toolbox.Tests
                     Assert.Equal("get: Beta", entries.SelectedItem);
 
                     // Beta's address answers nothing: the code says so and fetches nothing.
-                    typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(entries, new object[] { EventArgs.Empty });
+                    Ui.Raise(entries, "OnClick", EventArgs.Empty);
                     Assert.Equal(messages + 1, dialogs.Messages.Count);
                     Assert.True(Ui.Field<Button>(form, "ListAddButton").Enabled);
 
                     // Clicked, an entry to download is fetched into the downloads folder and started.
                     search.Text = "get: a";
                     Assert.Equal("get: Alpha", entries.SelectedItem);
-                    typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(entries, new object[] { EventArgs.Empty });
+                    Ui.Raise(entries, "OnClick", EventArgs.Empty);
                     Assert.True(Ui.PumpUntil(() => Started().Length == 1));
                     Assert.Equal("tool  (in " + Repo.ProgramDir + downloads + ")", Started()[0]);
                     Assert.Equal("the alpha tool", File.ReadAllText(Repo.ProgramDir + downloads + "/tool"));
@@ -258,7 +239,7 @@ namespace Toolbox.Tests
 
                     // Enter on a tool of the folder starts it there.
                     entries.SelectedItem = "tool";
-                    typeof(ListBox).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(entries, new object[] { new KeyEventArgs(Keys.Return) });
+                    Ui.Raise(entries, "OnKeyDown", new KeyEventArgs(Keys.Return));
                     Assert.True(Ui.PumpUntil(() => Started().Length == 2));
                     Assert.Equal("tool  (in " + folder + ")", Started()[1]);
 
@@ -704,16 +685,10 @@ namespace Toolbox.Tests
 
                 // The connection probe: online while this machine answers on port 80.
                 Label status = Ui.Field<Label>(form, "statusLabel2");
-                var listener = new TcpListener(IPAddress.Loopback, 80);
-                listener.Start();
-                try
+                using (LoopbackServer.ListenOnPort80())
                 {
                     Assert.True(Ui.PumpUntil(() => status.Text == "Download complete"), status.Text);
                     Assert.Equal("Ready", Ui.Field<Label>(form, "SeriesLabel").Text);
-                }
-                finally
-                {
-                    listener.Stop();
                 }
                 Assert.True(Ui.PumpUntil(() => status.Text == "Download canceled"), status.Text);
             }

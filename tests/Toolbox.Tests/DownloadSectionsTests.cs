@@ -98,8 +98,6 @@ namespace Toolbox.Tests
 
         private readonly List<XElement> tools = new List<XElement>();
         private readonly List<string> made = new List<string>();
-        private readonly string path = Environment.GetEnvironmentVariable("PATH");
-        private readonly string log = Path.GetTempFileName();
         private readonly bool hadDownloads = Directory.Exists(Repo.ProgramDir + "\\Downloads");
 
         /// <summary>
@@ -107,42 +105,26 @@ namespace Toolbox.Tests
         /// connection (before it compares a tool with the server's copy; offline, the window's
         /// connection monitor cancels the download under way).
         /// </summary>
-        private readonly IDisposable online = Online();
+        private readonly IDisposable online = LoopbackServer.ListenOnPort80();
 
-        public DownloadSectionsTests()
-        {
-            // The tools that the window starts are found through stubs/ (stubs/tool).
-            Environment.SetEnvironmentVariable("PATH", Repo.Stubs + ":" + path);
-            Environment.SetEnvironmentVariable("STUBS_LOG", log);
-        }
+        /// <summary>The tools that the window starts are found through stubs/ (stubs/tool).</summary>
+        private readonly Repo.StubsOnPath stubs = new Repo.StubsOnPath();
 
         public void Dispose()
         {
             window.Dispose();
             online.Dispose();
-            foreach (string file in made)
-            {
-                if (Directory.Exists(file))
-                {
-                    Directory.Delete(file, true);
-                }
-                else if (File.Exists(file))
-                {
-                    File.Delete(file);
-                }
-            }
+            Repo.Remove(made);
             // The folder that 59.4 names for downloads (DownloadButton's section makes it).
             if (!hadDownloads && Directory.Exists(Repo.ProgramDir + "\\Downloads"))
             {
                 Directory.Delete(Repo.ProgramDir + "\\Downloads", true);
             }
-            Environment.SetEnvironmentVariable("PATH", path);
-            Environment.SetEnvironmentVariable("STUBS_LOG", null);
-            File.Delete(log);
+            stubs.Dispose();
         }
 
         /// <summary>What the stand-ins of the programs that the window started have logged.</summary>
-        private string[] Started() => File.ReadAllLines(log);
+        private string[] Started() => stubs.Started();
 
         private static byte[] ToolZip(string text) => LoopbackServer.Zip(new Dictionary<string, string> { ["tool"] = text });
 
@@ -191,40 +173,8 @@ namespace Toolbox.Tests
         /// <summary>Writes strings.txt and the tools list, and opens the window from the start chain.</summary>
         private DownloadForm Open()
         {
-            Repo.WriteStrings(names);
-            File.WriteAllText(DownloadFormTests.ProgramFile(736170991u), new XElement("tools", tools).ToString());
+            DownloadFormTests.WriteStringsAndTools(names, tools);
             return DownloadFormTests.OpenFromTheStartChain();
-        }
-
-        private static IDisposable Online()
-        {
-            // Other test runs on this machine take the port for a while too: wait for it.
-            var listener = new TcpListener(IPAddress.Loopback, 80);
-            listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
-            for (int tries = 0; ; tries++)
-            {
-                try
-                {
-                    listener.Start();
-                    return new Stop(listener.Stop);
-                }
-                catch (SocketException) when (tries < 100)
-                {
-                    System.Threading.Thread.Sleep(200);
-                }
-            }
-        }
-
-        private sealed class Stop : IDisposable
-        {
-            private readonly Action stop;
-
-            public Stop(Action stop)
-            {
-                this.stop = stop;
-            }
-
-            public void Dispose() => stop();
         }
 
         [Fact]
@@ -300,12 +250,7 @@ namespace Toolbox.Tests
         [Fact]
         public void NoServerAShortDownloadAndAnEntryOutsideTheFolderAreReportedAndStartNothing()
         {
-            string gone;
-            using (var server = new LoopbackServer())
-            {
-                gone = server.Url("a.zip");
-            }
-            Tool(CloseButton, "a", gone);
+            Tool(CloseButton, "a", LoopbackServer.UrlOfAStoppedServer("a.zip"));
             using (var server = new LoopbackServer())
             using (var dialogs = new Ui.Dialogs(DialogResult.OK))
             {
@@ -323,8 +268,7 @@ namespace Toolbox.Tests
                 // folder is removed and the download tried twice more, then the failure reported.
                 server.PutTruncated("c.zip", ToolZip("the third tool"));
                 string third = Tool(StartButton5, "c", server.Url("c.zip"));
-                Repo.WriteStrings(names);
-                File.WriteAllText(DownloadFormTests.ProgramFile(736170991u), new XElement("tools", tools).ToString());
+                DownloadFormTests.WriteStringsAndTools(names, tools);
                 Button startButton5 = Ui.Field<Button>(form, "startButton5");
                 messages = dialogs.Messages.Count;
                 startButton5.PerformClick();
@@ -338,8 +282,7 @@ namespace Toolbox.Tests
                 server.Put("b.zip", LoopbackServer.Zip(new Dictionary<string, string> { ["../" + Own + ".escape"] = "out" }));
                 made.Add(Repo.ProgramDir + "/" + Own + ".escape");
                 Tool(NotifyDismissButton, "b", server.Url("b.zip"));
-                Repo.WriteStrings(names);
-                File.WriteAllText(DownloadFormTests.ProgramFile(736170991u), new XElement("tools", tools).ToString());
+                DownloadFormTests.WriteStringsAndTools(names, tools);
                 messages = dialogs.Messages.Count;
                 Button dismiss = Ui.Field<Button>(form, "NotifyDismissButton");
                 dismiss.PerformClick();
@@ -393,7 +336,7 @@ namespace Toolbox.Tests
                     {
                         if (closeButton.Enabled)
                         {
-                            typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { new KeyEventArgs(Keys.Escape) });
+                            Ui.Raise(form, "OnKeyDown", new KeyEventArgs(Keys.Escape));
                         }
                     };
                     closeButton.PerformClick();

@@ -28,21 +28,8 @@ namespace Toolbox.Tests
 
         public void Dispose()
         {
-            foreach (string path in made)
-            {
-                if (Directory.Exists(path))
-                {
-                    Directory.Delete(path, true);
-                }
-                else if (File.Exists(path))
-                {
-                    File.Delete(path);
-                }
-            }
-            foreach (Form form in Ui.OpenForms)
-            {
-                form.Dispose();
-            }
+            Repo.Remove(made);
+            Ui.DisposeOpenForms();
             Repo.WriteStrings(new Dictionary<uint, string>());
             Environment.SetEnvironmentVariable("STUBS_LOG", null);
         }
@@ -89,13 +76,8 @@ namespace Toolbox.Tests
                 modal.DialogResult = answer;
             });
 
-        /// <summary>Raises a control's event as the mouse or keyboard does, through its On... method.</summary>
-        private static void Raise(Control control, string method, EventArgs args) =>
-            control.GetType().GetMethod(method, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .Invoke(control, new object[] { args });
-
         /// <summary>Clicks a link label: its LinkClicked event for its first link.</summary>
-        private static void Click(LinkLabel link) => Raise(link, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(link.Links[0]));
+        private static void Click(LinkLabel link) => Ui.Raise(link, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(link.Links[0]));
 
         /// <summary>A name that, put after the program's folder, leads to the stand-in in stubs/.</summary>
         internal static string ToStub(string name) =>
@@ -258,10 +240,10 @@ namespace Toolbox.Tests
                 search.Text = "hwm";
                 selected.Add(list.SelectedItem);
                 Ui.Field<Button>(modal, "runButton").PerformClick();
-                Raise(search, "OnKeyDown", new KeyEventArgs(Keys.Return));
+                Ui.Raise(search, "OnKeyDown", new KeyEventArgs(Keys.Return));
                 search.Text = "AU";
                 selected.Add(list.SelectedItem);
-                Raise(list, "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, 5, 5, 0));
+                Ui.Raise(list, "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, 5, 5, 0));
                 modal.BeginInvoke((Action)modal.Close);
             }))
             {
@@ -379,11 +361,11 @@ namespace Toolbox.Tests
                     foreach (string text in typed)
                     {
                         box.Text = text;
-                        Raise(box, "OnKeyDown", new KeyEventArgs(Keys.Return));
+                        Ui.Raise(box, "OnKeyDown", new KeyEventArgs(Keys.Return));
                     }
                     if (modal.Visible)
                     {
-                        Raise(box, "OnKeyDown", new KeyEventArgs(Keys.Escape));
+                        Ui.Raise(box, "OnKeyDown", new KeyEventArgs(Keys.Escape));
                     }
                 }))
                 {

@@ -41,7 +41,7 @@ namespace Toolbox.Tests
             [2112632238u] = "wrong password",
         };
 
-        private ExitWatch exits;
+        private Ui.ExitWatch exits;
 
         public StartTests()
         {
@@ -52,10 +52,7 @@ namespace Toolbox.Tests
 
         public void Dispose()
         {
-            foreach (Form form in Ui.OpenForms)
-            {
-                form.Dispose();
-            }
+            Ui.DisposeOpenForms();
             foreach (uint id in new[] { RequiredFile, PasswordFile, SettingsFile, AgreementMarker })
             {
                 File.Delete(ProgramFile(id));
@@ -81,7 +78,7 @@ namespace Toolbox.Tests
         /// </summary>
         private void RunMain(params Func<bool>[] steps)
         {
-            exits = new ExitWatch();
+            exits = new Ui.ExitWatch();
             exits.Show();
             int next = 0;
             bool busy = false;
@@ -125,6 +122,18 @@ namespace Toolbox.Tests
 
         private static T Shown<T>() where T : Form => Ui.OpenForms.OfType<T>().FirstOrDefault(form => form.Visible);
 
+        /// <summary>A step that waits for a window of that type to show, then does what it is given with it.</summary>
+        private static Func<bool> WhenShown<T>(Action<T> act) where T : Form => () =>
+        {
+            T form = Shown<T>();
+            if (form == null)
+            {
+                return false;
+            }
+            act(form);
+            return true;
+        };
+
         private static void Click(Form form, string button) => Ui.Field<Button>(form, button).PerformClick();
 
         /// <summary>Types the password into the login window and clicks its OK button.</summary>
@@ -137,26 +146,6 @@ namespace Toolbox.Tests
 
         /// <summary>A password file as the set-password dialog writes it (a low cost keeps the test fast).</summary>
         private static string PasswordHash(string password) => PasswordHasher.HashWithSalt(password, PasswordHasher.GenerateSalt(4));
-
-        /// <summary>A window that records each Application.Exit and cancels it.</summary>
-        private sealed class ExitWatch : Form
-        {
-            public int Requests;
-
-            public ExitWatch()
-            {
-                ShowInTaskbar = false;
-                Size = new System.Drawing.Size(10, 10);
-                FormClosing += (sender, e) =>
-                {
-                    if (e.CloseReason == CloseReason.ApplicationExitCall)
-                    {
-                        Requests++;
-                        e.Cancel = true;
-                    }
-                };
-            }
-        }
 
         [Fact]
         public void StartWithoutPasswordCountsDownThenLoadsTheMainWindow()
@@ -191,16 +180,7 @@ namespace Toolbox.Tests
             using (new Ui.Dialogs(DialogResult.OK))
             {
                 RunMain(
-                    () =>
-                    {
-                        CountdownForm countdown = Shown<CountdownForm>();
-                        if (countdown == null)
-                        {
-                            return false;
-                        }
-                        Click(countdown, "secondaryButton");
-                        return true;
-                    },
+                    WhenShown<CountdownForm>(countdown => Click(countdown, "secondaryButton")),
                     () => Shown<DownloadForm>() != null && Shown<ProgressForm>() == null && CountdownForm.IsCountdownActive);
             }
         }
@@ -213,16 +193,11 @@ namespace Toolbox.Tests
             using (var dialogs = new Ui.Dialogs(DialogResult.OK))
             {
                 RunMain(
-                    () =>
+                    WhenShown<LoginForm>(login =>
                     {
-                        if (Shown<LoginForm>() == null)
-                        {
-                            return false;
-                        }
                         exitsBefore = exits.Requests;
                         LogIn("guess");
-                        return true;
-                    },
+                    }),
                     () =>
                     {
                         // Refused: the message, then the program exits.
@@ -232,18 +207,12 @@ namespace Toolbox.Tests
                         LogIn("secret");
                         return true;
                     },
-                    () =>
+                    // The agreement's marker is missing: the agreement comes first.
+                    WhenShown<AgreementForm>(agreement =>
                     {
-                        // The agreement's marker is missing: the agreement comes first.
-                        AgreementForm agreement = Shown<AgreementForm>();
-                        if (agreement == null)
-                        {
-                            return false;
-                        }
                         Assert.Null(Shown<LoginForm>());
                         Click(agreement, "acceptButton");
-                        return true;
-                    },
+                    }),
                     () => Shown<AppConfig>() != null && Shown<AgreementForm>() == null);
             }
             Assert.True(File.Exists(ProgramFile(AgreementMarker)));
@@ -257,40 +226,18 @@ namespace Toolbox.Tests
             using (new Ui.Dialogs(DialogResult.OK))
             {
                 RunMain(
-                    () =>
-                    {
-                        if (Shown<LoginForm>() == null)
-                        {
-                            return false;
-                        }
-                        LogIn("secret");
-                        return true;
-                    },
+                    WhenShown<LoginForm>(login => LogIn("secret")),
                     () => Shown<AppConfig>() != null && Shown<AgreementForm>() == null);
 
                 File.Delete(ProgramFile(AgreementMarker));
                 int exitsBefore = 0;
                 RunMain(
-                    () =>
+                    WhenShown<LoginForm>(login => LogIn("secret")),
+                    WhenShown<AgreementForm>(agreement =>
                     {
-                        if (Shown<LoginForm>() == null)
-                        {
-                            return false;
-                        }
-                        LogIn("secret");
-                        return true;
-                    },
-                    () =>
-                    {
-                        AgreementForm agreement = Shown<AgreementForm>();
-                        if (agreement == null)
-                        {
-                            return false;
-                        }
                         exitsBefore = exits.Requests;
                         Click(agreement, "declineButton");
-                        return true;
-                    },
+                    }),
                     () => exits.Requests == exitsBefore + 1 && Shown<AppConfig>() == null);
             }
             Assert.False(File.Exists(ProgramFile(AgreementMarker)));
@@ -303,17 +250,11 @@ namespace Toolbox.Tests
             using (new Ui.Dialogs(DialogResult.OK))
             {
                 RunMain(
-                    () =>
+                    WhenShown<NoticeForm>(notice =>
                     {
-                        NoticeForm notice = Shown<NoticeForm>();
-                        if (notice == null)
-                        {
-                            return false;
-                        }
                         Assert.Null(Shown<CountdownForm>());
                         Click(notice, "acceptButton");
-                        return true;
-                    },
+                    }),
                     () => Shown<CountdownForm>() != null && Shown<NoticeForm>() == null);
             }
             Assert.Contains("<setting name=\"notice\" value=\"accepted\" />", File.ReadAllText(ProgramFile(SettingsFile)));
@@ -327,17 +268,11 @@ namespace Toolbox.Tests
             using (new Ui.Dialogs(DialogResult.OK))
             {
                 RunMain(
-                    () =>
+                    WhenShown<NoticeForm>(notice =>
                     {
-                        NoticeForm notice = Shown<NoticeForm>();
-                        if (notice == null)
-                        {
-                            return false;
-                        }
                         exitsBefore = exits.Requests;
                         Click(notice, "exitButton");
-                        return true;
-                    },
+                    }),
                     () => exits.Requests == exitsBefore + 1 && Shown<CountdownForm>() == null);
             }
             Assert.Contains("value=\"ask\"", File.ReadAllText(ProgramFile(SettingsFile)));
@@ -365,16 +300,11 @@ namespace Toolbox.Tests
             using (var dialogs = new Ui.Dialogs(DialogResult.OK))
             {
                 RunMain(
-                    () =>
+                    WhenShown<LoginForm>(login =>
                     {
-                        if (Shown<LoginForm>() == null)
-                        {
-                            return false;
-                        }
                         exitsBefore = exits.Requests;
                         LogIn("");
-                        return true;
-                    },
+                    }),
                     () => dialogs.Messages.Count == 1 && exits.Requests == exitsBefore + 1 && Shown<AppConfig>() == null && Shown<AgreementForm>() == null);
             }
         }

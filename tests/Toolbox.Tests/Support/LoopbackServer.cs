@@ -35,6 +35,49 @@ namespace Toolbox.Tests
 
         public string Url(string path) => "http://127.0.0.1:" + Port + "/" + path.TrimStart('/');
 
+        /// <summary>An address on this machine where no server answers: that of a server that has stopped.</summary>
+        public static string UrlOfAStoppedServer(string path)
+        {
+            using (var server = new LoopbackServer())
+            {
+                return server.Url(path);
+            }
+        }
+
+        /// <summary>
+        /// Listens on port 80 of this machine (where the code looks for a connection) until disposed.
+        /// Other test runs on this machine take the port for a while too: it waits for it.
+        /// </summary>
+        public static IDisposable ListenOnPort80()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 80);
+            listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+            for (int tries = 0; ; tries++)
+            {
+                try
+                {
+                    listener.Start();
+                    return new Stop(listener.Stop);
+                }
+                catch (SocketException) when (tries < 100)
+                {
+                    Thread.Sleep(200);
+                }
+            }
+        }
+
+        private sealed class Stop : IDisposable
+        {
+            private readonly Action stop;
+
+            public Stop(Action stop)
+            {
+                this.stop = stop;
+            }
+
+            public void Dispose() => stop();
+        }
+
         public void Put(string path, byte[] content) => files["/" + path.TrimStart('/')] = content;
 
         public void Put(string path, string content) => Put(path, Encoding.UTF8.GetBytes(content));

@@ -72,6 +72,48 @@ namespace Toolbox.Tests
             }
         }
 
+        /// <summary>Removes each file or folder (with what it holds) that is there.</summary>
+        public static void Remove(IEnumerable<string> paths)
+        {
+            foreach (string path in paths)
+            {
+                if (Directory.Exists(path))
+                {
+                    Directory.Delete(path, true);
+                }
+                else if (File.Exists(path))
+                {
+                    File.Delete(path);
+                }
+            }
+        }
+
+        /// <summary>
+        /// While it lives, the programs that the code starts by name are found through stubs/ (first
+        /// on PATH), and the stand-ins log each start to a file of its own (STUBS_LOG).
+        /// </summary>
+        public sealed class StubsOnPath : IDisposable
+        {
+            private readonly string path = Environment.GetEnvironmentVariable("PATH");
+            public readonly string Log = Path.GetTempFileName();
+
+            public StubsOnPath()
+            {
+                Environment.SetEnvironmentVariable("PATH", Stubs + ":" + path);
+                Environment.SetEnvironmentVariable("STUBS_LOG", Log);
+            }
+
+            /// <summary>What the stand-ins of the programs that were started have logged.</summary>
+            public string[] Started() => File.ReadAllLines(Log);
+
+            public void Dispose()
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+                Environment.SetEnvironmentVariable("STUBS_LOG", null);
+                File.Delete(Log);
+            }
+        }
+
         /// <summary>
         /// Writes strings.txt beside the program (here the test's folder) and makes Module read it
         /// again on its next call.

@@ -42,6 +42,10 @@ namespace Toolbox.Tests
         public static T Find<T>(Control root, string name) where T : Control =>
             (T)root.Controls.Find(name, true).FirstOrDefault(control => control is T);
 
+        /// <summary>Raises an event of a control or component as the mouse, keyboard or printer does, through its protected On... method.</summary>
+        public static void Raise(object owner, string method, EventArgs args) =>
+            owner.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, new object[] { args });
+
         /// <summary>The value of a field of the program's own code (controls, flags), by name.</summary>
         public static T Field<T>(object owner, string name)
         {
@@ -51,6 +55,35 @@ namespace Toolbox.Tests
         }
 
         public static IEnumerable<Form> OpenForms => Application.OpenForms.Cast<Form>().ToArray();
+
+        /// <summary>Disposes every open window (closing some of them would end the program).</summary>
+        public static void DisposeOpenForms()
+        {
+            foreach (Form form in OpenForms)
+            {
+                form.Dispose();
+            }
+        }
+
+        /// <summary>A window that records each Application.Exit and cancels it, so the test goes on.</summary>
+        public sealed class ExitWatch : Form
+        {
+            public int Requests;
+
+            public ExitWatch()
+            {
+                ShowInTaskbar = false;
+                Size = new System.Drawing.Size(10, 10);
+                FormClosing += (sender, e) =>
+                {
+                    if (e.CloseReason == CloseReason.ApplicationExitCall)
+                    {
+                        Requests++;
+                        e.Cancel = true;
+                    }
+                };
+            }
+        }
 
         /// <summary>
         /// While it lives, answers every message box and every other modal window that opens, as the
