@@ -302,7 +302,7 @@ namespace Toolbox.Tests
                         Ui.Field<Button>(window, name).Click += (sender, e) => clicked.Add(name);
                     }
                     // A run is on (nothing in the window turns it on: the run's flag is set as a run sets it).
-                    typeof(AppConfig).GetField("isBusy", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(window, true);
+                    Ui.SetField(window, "isBusy", true);
 
                     // The first tool is fetched and unpacked, then, instead of being started, it
                     // clicks the next; the next two are skipped, each clicking the next.
@@ -728,8 +728,7 @@ namespace Toolbox.Tests
             File.WriteAllBytes(Beside("\\glassassure-data.zip"), LoopbackServer.Zip(new Dictionary<string, string> { ["data.txt"] = "data" }));
             Beside("\\glassassure-data");
             string script = Beside("/bitscli_x64.cmd");
-            File.WriteAllText(script, "#!" + Repo.Stubs + "/cmd\n");
-            Process.Start("chmod", "+x \"" + script + "\"").WaitForExit();
+            Repo.WriteExecutable(script, "#!" + Repo.Stubs + "/cmd\n");
             string image = Beside("\\install.wim");
             string output = Beside("\\bitscli_download_out.txt");
             Beside("\\install.esd");

@@ -58,8 +58,7 @@ namespace Toolbox.Tests
             Directory.CreateDirectory(ProgramFile(308326786u));
             File.WriteAllText(ProgramFile(358806235u), "\n");
             // The helper tool prints one line and ends, as a scan with nothing to report.
-            File.WriteAllText(ProgramFile(693680115u), "#!/bin/sh\necho scanned\n");
-            Process.Start("chmod", "+x \"" + ProgramFile(693680115u) + "\"").WaitForExit();
+            Repo.WriteExecutable(ProgramFile(693680115u), "#!/bin/sh\necho scanned\n");
             exits = new Ui.ExitWatch();
             exits.Show();
         }
@@ -137,11 +136,11 @@ namespace Toolbox.Tests
                 try
                 {
                     DownloadForm form = OpenFromTheStartChain();
-                    typeof(DownloadForm).GetField("importPath", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, notes);
+                    Ui.SetField(form, "importPath", notes);
                     Ui.Field<RichTextBox>(form, "logBox").Text = "checked the disk";
                     var camera = new AForge.Video.DirectShow.VideoCaptureDevice("/dev/video0");
                     camera.Start();
-                    typeof(DownloadForm).GetField("captureDevice", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, camera);
+                    Ui.SetField(form, "captureDevice", camera);
                     var sensors = Ui.Field<OpenHardwareMonitor.Hardware.Computer>(form, "hardwareComputer");
                     Assert.NotEmpty(sensors.Hardware);
 

@@ -56,10 +56,11 @@ namespace Toolbox.Tests
         /// </summary>
         private string Interpreter()
         {
-            string name = "dlj" + System.Diagnostics.Process.GetCurrentProcess().Id;
-            File.Copy("/bin/sh", Beside("/" + name), true);
-            return name;
+            File.Copy("/bin/sh", Beside("/" + InterpreterName), true);
+            return InterpreterName;
         }
+
+        private static readonly string InterpreterName = "dlj" + System.Diagnostics.Process.GetCurrentProcess().Id;
 
         /// <summary>
         /// A batch script that the run writes and starts by the name given (joined to the program's
@@ -73,8 +74,7 @@ namespace Toolbox.Tests
         {
             string written = Beside("\\" + name);
             string started = Beside("/" + name);
-            File.WriteAllText(started, "#!" + Repo.ProgramDir + "/dlj" + System.Diagnostics.Process.GetCurrentProcess().Id + "\ncmd /c \"" + written + "\"\nsleep 1\n");
-            System.Diagnostics.Process.Start("chmod", "+x \"" + started + "\"").WaitForExit();
+            Repo.WriteExecutable(started, "#!" + Repo.ProgramDir + "/" + InterpreterName + "\ncmd /c \"" + written + "\"\nsleep 1\n");
             return written;
         }
 
@@ -84,9 +84,6 @@ namespace Toolbox.Tests
             made.Add(Repo.ProgramDir + name);
             return Repo.ProgramDir + name;
         }
-
-        private static void Set(object owner, string field, object value) =>
-            owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(owner, value);
 
         /// <summary>A processor temperature sensor whose reading the test sets.</summary>
         private sealed class Sensor : ISensor, IHardware
@@ -312,6 +309,10 @@ namespace Toolbox.Tests
             Beside("<unreadable ArchiveFileName>");
         }
 
+        /// <summary>Asserts that a log, read without carriage returns, matches the pattern, in which {time} stands for a time of day.</summary>
+        private static void LogMatches(string pattern, string file) =>
+            Assert.Matches(pattern.Replace("{time}", @"\d{1,2}:\d{2}( [AP]M)?"), File.ReadAllText(file).Replace("\r", ""));
+
         /// <summary>Clicks the repair run's button and waits for the run to end, when the button is enabled again.</summary>
         private static void Run(DownloadForm form)
         {
@@ -377,10 +378,9 @@ namespace Toolbox.Tests
                     Assert.Equal("the component", File.ReadAllText(Repo.ProgramDir + DownloadFormTests.Prefix + "patched/part.txt"));
                     Assert.Equal("the component", File.ReadAllText(Repo.ProgramDir + DownloadFormTests.Prefix + "installed/part.txt"));
                     // The times, in each component's log.
-                    string time = @"\d{1,2}:\d{2}( [AP]M)?";
-                    Assert.Matches("^Download started: " + time + "\nDownload completed: " + time + "\n\n$", File.ReadAllText(soundLog).Replace("\r", ""));
-                    Assert.Matches("^patched " + time + "\n\n$", File.ReadAllText(Repo.ProgramDir + DownloadFormTests.Prefix + "patch.log").Replace("\r", ""));
-                    Assert.Matches("^started " + time + "\nfinished " + time + "\n\n$", File.ReadAllText(Repo.ProgramDir + DownloadFormTests.Prefix + "run.log").Replace("\r", ""));
+                    LogMatches("^Download started: {time}\nDownload completed: {time}\n\n$", soundLog);
+                    LogMatches("^patched {time}\n\n$", Repo.ProgramDir + DownloadFormTests.Prefix + "patch.log");
+                    LogMatches("^started {time}\nfinished {time}\n\n$", Repo.ProgramDir + DownloadFormTests.Prefix + "run.log");
                     Assert.Equal(messages, dialogs.Messages.Count);
                 }
             }
@@ -534,10 +534,9 @@ namespace Toolbox.Tests
                         "tool \"" + Repo.ProgramDir + "\\PRISALOR_GO-tmp\" \"" + answers + "\" (in " + Environment.CurrentDirectory + ")",
                     }, Started());
                     // The times in the logs.
-                    string time = @"\d{1,2}:\d{2}( [AP]M)?";
-                    Assert.Matches("^fetched " + time + "\n\nchecking " + time + "\n$", File.ReadAllText(Repo.ProgramDir + DownloadFormTests.Prefix + "update.log").Replace("\r", ""));
-                    Assert.Matches("^installing " + time + "\n$", File.ReadAllText(Repo.ProgramDir + DownloadFormTests.Prefix + "install.log").Replace("\r", ""));
-                    Assert.Matches("^Download completed: " + time + "\n\n$", File.ReadAllText(Repo.ProgramDir + "\\Log.txt").Replace("\r", ""));
+                    LogMatches("^fetched {time}\n\nchecking {time}\n$", Repo.ProgramDir + DownloadFormTests.Prefix + "update.log");
+                    LogMatches("^installing {time}\n$", Repo.ProgramDir + DownloadFormTests.Prefix + "install.log");
+                    LogMatches("^Download completed: {time}\n\n$", Repo.ProgramDir + "\\Log.txt");
 
                     // A package that arrives short is fetched again twice, then the run stops with
                     // its message, installing nothing.
@@ -643,7 +642,7 @@ namespace Toolbox.Tests
                 // The processor temperature, from a sensor that reads 64.9 °C: shown whole, under
                 // the alert's threshold; at 65 °C the alert's image shows.
                 var sensor = new Sensor { Reading = 64.9f };
-                Set(form, "cpuSensor", sensor);
+                Ui.SetField(form, "cpuSensor", sensor);
                 Label temperature = Ui.Field<Label>(form, "VoltageLabel");
                 PictureBox alert = Ui.Field<PictureBox>(form, "GraphPictureBox");
                 Assert.True(Ui.PumpUntil(() => temperature.Text == "64°C"), temperature.Text);

@@ -314,7 +314,7 @@ namespace Toolbox.Tests
                     }
                     // A run is on (nothing in the built window turns it on: the flag is set as a
                     // run sets it).
-                    FieldOf("isBusy").SetValue(form, true);
+                    Ui.SetField(form, "isBusy", true);
 
                     // The first tool is fetched and unpacked, and instead of being started it
                     // clicks the next section's button; that one's tool cannot be fetched, which
@@ -442,7 +442,5 @@ namespace Toolbox.Tests
                 }
             }
         }
-
-        private static FieldInfo FieldOf(string name) => typeof(DownloadForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
     }
 }

@@ -122,14 +122,21 @@ namespace Toolbox.Tests
 
         private static T Shown<T>() where T : Form => Ui.OpenForms.OfType<T>().FirstOrDefault(form => form.Visible);
 
-        /// <summary>A step that waits for a window of that type to show, then does what it is given with it.</summary>
-        private static Func<bool> WhenShown<T>(Action<T> act) where T : Form => () =>
+        /// <summary>The exit requests made before the last WhenShown step acted.</summary>
+        private int exitsBefore;
+
+        /// <summary>
+        /// A step that waits for a window of that type to show, notes the exit requests so far
+        /// (exitsBefore), then does what it is given with the window.
+        /// </summary>
+        private Func<bool> WhenShown<T>(Action<T> act) where T : Form => () =>
         {
             T form = Shown<T>();
             if (form == null)
             {
                 return false;
             }
+            exitsBefore = exits.Requests;
             act(form);
             return true;
         };
@@ -189,15 +196,10 @@ namespace Toolbox.Tests
         public void LoginRefusesAWrongPasswordAndTheRightOneGoesThroughTheAgreement()
         {
             WriteDataFiles(PasswordHash("secret"), "accepted");
-            int exitsBefore = 0;
             using (var dialogs = new Ui.Dialogs(DialogResult.OK))
             {
                 RunMain(
-                    WhenShown<LoginForm>(login =>
-                    {
-                        exitsBefore = exits.Requests;
-                        LogIn("guess");
-                    }),
+                    WhenShown<LoginForm>(login => LogIn("guess")),
                     () =>
                     {
                         // Refused: the message, then the program exits.
@@ -230,14 +232,9 @@ namespace Toolbox.Tests
                     () => Shown<AppConfig>() != null && Shown<AgreementForm>() == null);
 
                 File.Delete(ProgramFile(AgreementMarker));
-                int exitsBefore = 0;
                 RunMain(
                     WhenShown<LoginForm>(login => LogIn("secret")),
-                    WhenShown<AgreementForm>(agreement =>
-                    {
-                        exitsBefore = exits.Requests;
-                        Click(agreement, "declineButton");
-                    }),
+                    WhenShown<AgreementForm>(agreement => Click(agreement, "declineButton")),
                     () => exits.Requests == exitsBefore + 1 && Shown<AppConfig>() == null);
             }
             Assert.False(File.Exists(ProgramFile(AgreementMarker)));
@@ -264,15 +261,10 @@ namespace Toolbox.Tests
         public void NoticeDeclinedExits()
         {
             WriteDataFiles("no password", "ask");
-            int exitsBefore = 0;
             using (new Ui.Dialogs(DialogResult.OK))
             {
                 RunMain(
-                    WhenShown<NoticeForm>(notice =>
-                    {
-                        exitsBefore = exits.Requests;
-                        Click(notice, "exitButton");
-                    }),
+                    WhenShown<NoticeForm>(notice => Click(notice, "exitButton")),
                     () => exits.Requests == exitsBefore + 1 && Shown<CountdownForm>() == null);
             }
             Assert.Contains("value=\"ask\"", File.ReadAllText(ProgramFile(SettingsFile)));
@@ -296,15 +288,10 @@ namespace Toolbox.Tests
         public void AnEmptyPasswordFileAsksForAPasswordThatNothingMatches()
         {
             WriteDataFiles(null, "accepted");
-            int exitsBefore = 0;
             using (var dialogs = new Ui.Dialogs(DialogResult.OK))
             {
                 RunMain(
-                    WhenShown<LoginForm>(login =>
-                    {
-                        exitsBefore = exits.Requests;
-                        LogIn("");
-                    }),
+                    WhenShown<LoginForm>(login => LogIn("")),
                     () => dialogs.Messages.Count == 1 && exits.Requests == exitsBefore + 1 && Shown<AppConfig>() == null && Shown<AgreementForm>() == null);
             }
         }

@@ -72,6 +72,13 @@ namespace Toolbox.Tests
             }
         }
 
+        /// <summary>Writes a script (its first line names what runs it) and makes it executable.</summary>
+        public static void WriteExecutable(string path, string text)
+        {
+            File.WriteAllText(path, text);
+            Process.Start("chmod", "+x \"" + path + "\"").WaitForExit();
+        }
+
         /// <summary>Removes each file or folder (with what it holds) that is there.</summary>
         public static void Remove(IEnumerable<string> paths)
         {

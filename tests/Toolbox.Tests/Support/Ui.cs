@@ -54,6 +54,10 @@ namespace Toolbox.Tests
             return (T)field.GetValue(owner is Type ? null : owner);
         }
 
+        /// <summary>Sets a field of the program's own code, by name, as the code that sets it would.</summary>
+        public static void SetField(object owner, string name, object value) =>
+            owner.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).SetValue(owner, value);
+
         public static IEnumerable<Form> OpenForms => Application.OpenForms.Cast<Form>().ToArray();
 
         /// <summary>Disposes every open window (closing some of them would end the program).</summary>
