@@ -1843,6 +1843,7 @@ public partial class AppConfig : Form
         // 
         this.launchButton.Text = "launchButton";
         this.launchButton.Name = "launchButton";
+        this.launchButton.Click += new System.EventHandler(this.OnDiagnosticsClick);
         // 
         // titleLabel
         // 

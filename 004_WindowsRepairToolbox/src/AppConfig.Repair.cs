@@ -189,10 +189,10 @@ public partial class AppConfig : Form
 
 public partial class AppConfig : Form
 {
-    // -- The cleaners (AppConfig.61) and the Windows image repair (AppConfig.60): their handlers
-    // survive, their start does not. The cleaners' button is HelpButton, which their last step
-    // gives back its "Cleaners" text; the image repair's is ToolBarButton03, which its completion
-    // enables again.
+    // -- The cleaners and the diagnostics report (AppConfig.61) and the Windows image repair
+    // (AppConfig.60): their handlers survive, their start does not. The cleaners' button is
+    // HelpButton, which their last step gives back its "Cleaners" text; the image repair's is
+    // ToolBarButton03 and the report's launchButton, which their completions enable again.
 
     /// <summary>Stops the helpers and clears the work folders (CleanUpInstallFiles), then removes the tools' folders step by step.</summary>
     private void OnCleanersClick(object sender, EventArgs e)
@@ -229,6 +229,27 @@ public partial class AppConfig : Form
     {
         ToolBarButton03.Enabled = false;
         StartWorkerPair(ExtractArchive3, OnBackupCompleted2);
+    }
+
+    /// <summary>Fetches the diagnostics tool into the diag folder, then makes the report (HandleUpdateCompleted3).</summary>
+    private void OnDiagnosticsClick(object sender, EventArgs e)
+    {
+        launchButton.Enabled = false;
+        StartWorkerPair(FetchDiagnosticsTool, HandleUpdateCompleted3);
+    }
+
+    /// <summary>
+    /// The worker before the report: the tool of the catalogue entry that the report reads, put in
+    /// the folder that the report's Diag.txt names for it. A failed download is the report's error.
+    /// </summary>
+    private void FetchDiagnosticsTool(object sender, DoWorkEventArgs e)
+    {
+        ReadConfig("Diagnostics_Troubleshooting_Toolbox");
+        Directory.CreateDirectory(Path.Combine(Application.StartupPath, "diag"));
+        using (WebClient client = CreateWebClient())
+        {
+            client.DownloadFile(downloadUrl, Path.Combine(Path.Combine(Application.StartupPath, "diag"), fileName));
+        }
     }
 
     private void StartWorkerPair(DoWorkEventHandler work, RunWorkerCompletedEventHandler completed)

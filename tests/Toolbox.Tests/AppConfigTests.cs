@@ -758,6 +758,45 @@ namespace Toolbox.Tests
         }
 
         [Fact]
+        public void DiagnosticsReportFetchesItsToolRunsTheReportScriptAndShowsItsReport()
+        {
+            using (var server = new LoopbackServer())
+            {
+                Tool("Diagnostics_Troubleshooting_Toolbox", server.Url("diagtool"), "diagtool");
+                Beside("/diag");
+                Beside("/Diag.txt");
+                string report = Beside("/zofderhjrt.ng");
+                // The report's Windows script: here one that makes the report from what the
+                // window wrote for it and the tool it fetched.
+                string script = Beside("/R.bat");
+                File.WriteAllText(script, "#!/bin/sh\ncd \"$(dirname \"$0\")\"\ncat Diag.txt diag/diagtool > zofderhjrt.ng\n");
+                Process.Start("chmod", "+x \"" + script + "\"").WaitForExit();
+                using (var dialogs = new Ui.Dialogs(DialogResult.OK))
+                {
+                    AppConfig window = Open(dialogs);
+                    ToolStripItem button = Ui.Field<ToolStripItem>(window, "launchButton");
+                    RichTextBox notes = Ui.Field<RichTextBox>(window, "richTextBox");
+
+                    // The tool is not on the server: the download's error is shown, no report made.
+                    int messages = dialogs.Messages.Count;
+                    button.PerformClick();
+                    Assert.False(button.Enabled);
+                    Assert.True(Ui.PumpUntil(() => dialogs.Messages.Count > messages));
+                    Assert.True(button.Enabled);
+                    Assert.False(File.Exists(report));
+
+                    server.Put("diagtool", "the diagnostics tool");
+                    button.PerformClick();
+                    Assert.True(Ui.PumpUntil(() => notes.Text.Contains("the diagnostics tool")));
+                    Assert.Contains("Path=" + Repo.ProgramDir + ";", notes.Text);
+                    Assert.Contains("diagtool=" + Repo.ProgramDir + "\\diag", notes.Text);
+                    Assert.True(button.Enabled);
+                    Assert.Equal(messages + 1, dialogs.Messages.Count);
+                }
+            }
+        }
+
+        [Fact]
         public void CleanersRemoveTheToolsFoldersStepByStepAndStopAtAMissingOne()
         {
             string[] folders =
