@@ -11,9 +11,10 @@ internal partial class Module
 {
     private static Dictionary<string, Assembly> assemblies;
 
-    // Runs before the first use of Module, which Program.Main makes before any embedded library is
-    // needed.
-    static Module()
+    // Runs when the program's module is loaded, before Program.Main is compiled: Main names the
+    // main window, whose fields' types come from embedded libraries.
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void RegisterResolver()
     {
         assemblies = new Dictionary<string, Assembly>();
         AppDomain.CurrentDomain.AssemblyResolve += OnResolveAssembly;
@@ -50,5 +51,14 @@ internal partial class Module
         }
         // Null tells the runtime this handler has no match, so resolution fails normally.
         return null;
+    }
+}
+
+namespace System.Runtime.CompilerServices
+{
+    /// <summary>Marks the method that the compiler calls from the module's initializer (.NET Framework lacks the attribute).</summary>
+    [AttributeUsage(AttributeTargets.Method, Inherited = false)]
+    internal sealed class ModuleInitializerAttribute : Attribute
+    {
     }
 }

@@ -273,15 +273,20 @@ namespace Toolbox.Tests
         [Fact]
         public void WithoutTheRequiredFileTheProgramEndsSilently()
         {
-            WriteDataFiles("no password", "accepted");
-            File.Delete(ProgramFile(RequiredFile));
-            using (var dialogs = new Ui.Dialogs(DialogResult.OK))
+            // The program's exe alone in a folder: its libraries come from the exe itself.
+            string folder = Path.Combine(Path.GetTempPath(), "StartTests" + System.Diagnostics.Process.GetCurrentProcess().Id);
+            Directory.CreateDirectory(folder);
+            try
             {
-                RunMain();
-                Assert.Empty(dialogs.Messages);
+                string exe = Path.Combine(folder, "WindowsRepairToolbox.exe");
+                File.Copy(Repo.Output("004_WindowsRepairToolbox", "WindowsRepairToolbox.exe"), exe);
+                var run = Repo.RunMono(exe, "");
+                Assert.Equal((0, ""), run);
             }
-            Assert.Equal(1, exits.Requests);
-            Assert.Equal(new Form[] { exits }, Ui.OpenForms);
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
         }
 
         [Fact]
