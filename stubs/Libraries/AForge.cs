@@ -67,10 +67,7 @@ namespace AForge.Video.DirectShow
 
         public VideoCaptureDevice(string deviceMoniker)
         {
-            Source = deviceMoniker;
         }
-
-        public string Source { get; }
 
         public event NewFrameEventHandler NewFrame;
 
@@ -97,20 +94,10 @@ namespace AForge.Video.DirectShow
             thread.Start();
         }
 
-        public void SignalToStop()
-        {
-            stop = true;
-        }
-
-        public void WaitForStop()
-        {
-            thread?.Join();
-        }
-
         public void Stop()
         {
-            SignalToStop();
-            WaitForStop();
+            stop = true;
+            thread?.Join();
         }
     }
 }

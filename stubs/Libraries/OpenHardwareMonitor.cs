@@ -8,36 +8,16 @@ namespace OpenHardwareMonitor.Hardware
 {
     public enum HardwareType
     {
-        Mainboard,
-        SuperIO,
         CPU,
-        RAM,
-        GpuNvidia,
-        GpuAti,
-        TBalancer,
-        Heatmaster,
-        HDD,
     }
 
     public enum SensorType
     {
-        Voltage,
-        Clock,
         Temperature,
-        Load,
-        Fan,
-        Flow,
-        Control,
-        Level,
-        Factor,
-        Power,
-        Data,
-        SmallData,
     }
 
     public interface IHardware
     {
-        string Name { get; }
         HardwareType HardwareType { get; }
         ISensor[] Sensors { get; }
         void Update();
@@ -45,7 +25,6 @@ namespace OpenHardwareMonitor.Hardware
 
     public interface ISensor
     {
-        string Name { get; }
         SensorType SensorType { get; }
         IHardware Hardware { get; }
         float? Value { get; }
@@ -76,8 +55,6 @@ namespace OpenHardwareMonitor.Hardware
                 Sensors = new ISensor[] { new ThermalSensor(this) };
             }
 
-            public string Name => "CPU";
-
             public HardwareType HardwareType => HardwareType.CPU;
 
             public ISensor[] Sensors { get; }
@@ -100,8 +77,6 @@ namespace OpenHardwareMonitor.Hardware
                 Hardware = hardware;
                 Read();
             }
-
-            public string Name => "CPU Package";
 
             public SensorType SensorType => SensorType.Temperature;
 
