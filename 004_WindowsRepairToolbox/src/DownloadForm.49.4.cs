@@ -25,7 +25,7 @@ public partial class DownloadForm : Form
                 {
                     // The bare catch covers loading, the clipboard step and the paste, so any
                     // failure among them shows one error message.
-                    SetClipboardData(LoadImageFile(GetDialogFileName(openFileDialog)));
+                    SetClipboardData(LoadImageFromFile(GetDialogFileName(openFileDialog)));
                     bitmapFormat = GetDataFormat(DataFormats.Bitmap);
                     if (CanPasteFormat(this.logBox, bitmapFormat))
                         PasteFormat(this.logBox, bitmapFormat);

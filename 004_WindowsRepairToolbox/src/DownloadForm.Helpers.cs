@@ -166,7 +166,7 @@ public partial class DownloadForm : Form
 		RSubKey = RSubKey.OpenSubKey(Module.bx<string>(4031716548u), false);
 		if (RSubKey != null)
 		{
-			lngFileTime = ConvertToLong(ConvertToText(RSubKey.GetValue(Module.bz<string>(2487944730u))));
+			lngFileTime = ToInt64(ObjectToString(RSubKey.GetValue(Module.bz<string>(2487944730u))));
 			return dtDateTime.AddSeconds(lngFileTime);
 		}
 		else

@@ -411,28 +411,8 @@ public partial class DownloadForm : Form
 		return information.Address;
 	}
 
-	// from DownloadForm.31.8.cs
-	internal static Image LoadImageFile(string path) => Image.FromFile(path);
-
 	// from DownloadForm.30.8.cs
 	internal static string ObjectToText(object value)
-	{
-		return value.ToString();
-	}
-
-	// from DownloadForm.59.5.cs
-	internal static long ConvertToLong(string value)
-	{
-		// A null string gives 0, and non-numeric text throws FormatException.
-		return Convert.ToInt64(value);
-	}
-
-	// from DownloadForm.59.5.cs
-	/// <summary>
-	/// This throws NullReferenceException on null, whereas ConvertObjectToString returns an empty
-	/// string for null.
-	/// </summary>
-	internal static string ConvertToText(object value)
 	{
 		return value.ToString();
 	}
