@@ -178,7 +178,7 @@ public partial class DownloadForm : Form
 			string value;
 			if (filePaths.TryGetValue(GetItemText(EntryListBox, GetSelectedItem(EntryListBox)), out value))
 			{
-				LaunchInstaller(GetDirectoryNameOf(value), GetItemText(EntryListBox, GetSelectedItem(EntryListBox)));
+				LaunchInstaller(GetDirectoryNameFromPath(value), GetItemText(EntryListBox, GetSelectedItem(EntryListBox)));
 			}
 		}
 		catch (Exception ex)

@@ -479,10 +479,4 @@ public partial class DownloadForm : Form
 		}
 	}
 
-	// written from its caller (DownloadForm.47.4.cs)
-	internal static string GetDirectoryNameOf(string path)
-	{
-		return Path.GetDirectoryName(path);
-	}
-
 }
