@@ -56,11 +56,6 @@ public partial class AppConfig : Form
         response.Close();
     }
 
-    internal static string ConcatStrings(string first, string second)
-    {
-        return first + second;
-    }
-
     internal static string ConcatStrings(string[] values)
     {
         return string.Concat(values);
@@ -298,11 +293,6 @@ public partial class AppConfig : Form
         return first + second + third + fourth;
     }
 
-    internal static string JoinStrings(string[] parts)
-    {
-        return string.Concat(parts);
-    }
-
     /// <summary>
     /// This is plain concatenation with no separator. A null part counts as an empty string.
     /// </summary>
@@ -314,16 +304,6 @@ public partial class AppConfig : Form
     internal static void KillProcess(Process process)
     {
         process.Kill();
-    }
-
-    internal static Process LaunchProcess(string path)
-    {
-        return Process.Start(path);
-    }
-
-    internal static Process LaunchProcessWithArgs(string path, string arguments)
-    {
-        return Process.Start(path, arguments);
     }
 
     internal static Match MatchRegex(Regex regex, string input)
