@@ -69,10 +69,7 @@ public partial class AppConfig : Form
                 downloadRetries[button] = 0;
                 if (unzip != null)
                 {
-                    BackgroundWorker worker = CreateBackgroundWorker();
-                    AddDoWorkHandler(worker, unzip);
-                    AddRunWorkerCompletedHandler(worker, unpacked);
-                    StartWorkerAsync(worker);
+                    StartWorkerPair(unzip, unpacked);
                 }
                 else if (isBusy)
                 {

@@ -124,10 +124,7 @@ public partial class AppConfig : Form
                 return;
             }
             SetProgressValue(progressBar, 100);
-            BackgroundWorker worker = new BackgroundWorker();
-            worker.DoWork += (s, args) => RunAndWait(file);
-            worker.RunWorkerCompleted += (s, args) => GoOn(args, () => { if (Overwrite.Checked) auh(); else auk(); });
-            worker.RunWorkerAsync();
+            StartWorkerPair((s, args) => RunAndWait(file), (s, args) => GoOn(args, () => { if (Overwrite.Checked) auh(); else auk(); }));
         }
         catch (Exception ex)
         {
