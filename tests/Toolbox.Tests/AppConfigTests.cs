@@ -769,8 +769,7 @@ namespace Toolbox.Tests
                 // The report's Windows script: here one that makes the report from what the
                 // window wrote for it and the tool it fetched.
                 string script = Beside("/R.bat");
-                File.WriteAllText(script, "#!/bin/sh\ncd \"$(dirname \"$0\")\"\ncat Diag.txt diag/diagtool > zofderhjrt.ng\n");
-                Process.Start("chmod", "+x \"" + script + "\"").WaitForExit();
+                Repo.WriteExecutable(script, "#!/bin/sh\ncd \"$(dirname \"$0\")\"\ncat Diag.txt diag/diagtool > zofderhjrt.ng\n");
                 using (var dialogs = new Ui.Dialogs(DialogResult.OK))
                 {
                     AppConfig window = Open(dialogs);
