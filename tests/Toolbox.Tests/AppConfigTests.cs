@@ -347,8 +347,7 @@ namespace Toolbox.Tests
                 Assert.Same(tabs.TabPages[2], status.Parent);
 
                 // The link and the two helper buttons start what their hidden names name.
-                LinkLabel link = Ui.Field<LinkLabel>(window, "linkLabel");
-                Raise(link, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(link.Links[0]));
+                Ui.ClickLink(Ui.Field<LinkLabel>(window, "linkLabel"));
                 Ui.Field<Button>(window, "ActionButton12").PerformClick();
                 Ui.Field<Button>(window, "ActionButton19").PerformClick();
                 Assert.True(Ui.PumpUntil(() => Started().Length == 3));
@@ -648,8 +647,8 @@ namespace Toolbox.Tests
                 Ui.Field<Button>(window, "ActionButton17").PerformClick();
                 Assert.Equal(new[] { typeof(InputDialog), typeof(BackupForm), typeof(HelpForm) }, windows.Select(form => form.GetType()));
                 Ui.Field<Button>(window, "ActionButton18").PerformClick();
-                Raise(Ui.Field<LinkLabel>(window, "homepageLink"), "OnLinkClicked", new LinkLabelLinkClickedEventArgs(Ui.Field<LinkLabel>(window, "homepageLink").Links[0]));
-                Raise(Ui.Field<LinkLabel>(window, "supportLink"), "OnLinkClicked", new LinkLabelLinkClickedEventArgs(Ui.Field<LinkLabel>(window, "supportLink").Links[0]));
+                Ui.ClickLink(Ui.Field<LinkLabel>(window, "homepageLink"));
+                Ui.ClickLink(Ui.Field<LinkLabel>(window, "supportLink"));
                 Assert.True(Ui.PumpUntil(() => Started().Length == 3));
             }
         }

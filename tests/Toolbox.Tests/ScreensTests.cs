@@ -76,9 +76,6 @@ namespace Toolbox.Tests
                 modal.DialogResult = answer;
             });
 
-        /// <summary>Clicks a link label: its LinkClicked event for its first link.</summary>
-        private static void Click(LinkLabel link) => Ui.Raise(link, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(link.Links[0]));
-
         /// <summary>A name that, put after the program's folder, leads to the stand-in in stubs/.</summary>
         internal static string ToStub(string name) =>
             string.Concat(Enumerable.Repeat("/..", Repo.ProgramDir.Split('/').Count(part => part.Length > 0))) + Path.Combine(Repo.Stubs, name);
@@ -164,7 +161,7 @@ namespace Toolbox.Tests
                 {
                     var list = Ui.Field<CheckedListBox>(modal, "FirstList");
                     loaded = new[] { list.GetItemChecked(0), list.GetItemChecked(1) };
-                    Click(Ui.Field<LinkLabel>(modal, link));
+                    Ui.ClickLink(Ui.Field<LinkLabel>(modal, link));
                     // Closed after this handler returns, so that the timer answers what closing shows.
                     modal.BeginInvoke((Action)modal.Close);
                 }))

@@ -46,6 +46,9 @@ namespace Toolbox.Tests
         public static void Raise(object owner, string method, EventArgs args) =>
             owner.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, new object[] { args });
 
+        /// <summary>Clicks a link label: its LinkClicked event for its first link.</summary>
+        public static void ClickLink(LinkLabel link) => Raise(link, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(link.Links[0]));
+
         /// <summary>The value of a field of the program's own code (controls, flags), by name.</summary>
         public static T Field<T>(object owner, string name)
         {
