@@ -356,9 +356,6 @@ namespace Toolbox.Tests
             }
         }
 
-        /// <summary>Raises a control's event as the mouse or keyboard does, through its On... method.</summary>
-        private static void Raise(Control control, string method, EventArgs args) => Ui.Raise(control, method, args);
-
         /// <summary>
         /// Answers message boxes with OK and the file, font and colour dialogs (Mono's CommonDialog
         /// window) with OK, a file dialog with the file given (cancelled without one), a font or
@@ -487,7 +484,7 @@ namespace Toolbox.Tests
                 // A size that is no number is refused with its message.
                 var size = (ToolStripComboBox)item("fontSizeBox");
                 size.Text = "big";
-                Raise(size.Control, "OnLeave", EventArgs.Empty);
+                Ui.Raise(size.Control, "OnLeave", EventArgs.Empty);
                 Assert.Equal(new[] { "Conversion from string \"big\" to type 'Single' is not valid." }, dialogs.Messages.Skip(messages));
                 Assert.Empty(windows);
             }
@@ -558,11 +555,11 @@ namespace Toolbox.Tests
                 int messages = dialogs.Messages.Count;
                 TextBox path = Ui.Field<TextBox>(window, "pathBox");
                 path.Text = "D:\\Tools";
-                Raise(path, "OnLeave", EventArgs.Empty);
+                Ui.Raise(path, "OnLeave", EventArgs.Empty);
                 Assert.Equal("D:\\Tools", Setting("path"));
                 // An empty box gets its grey hint back, and the setting stays.
                 path.Text = "";
-                Raise(path, "OnLeave", EventArgs.Empty);
+                Ui.Raise(path, "OnLeave", EventArgs.Empty);
                 Assert.Equal("Path...", path.Text);
                 Assert.Equal(System.Drawing.Color.LightGray, path.ForeColor);
                 Assert.Equal("D:\\Tools", Setting("path"));
@@ -570,7 +567,7 @@ namespace Toolbox.Tests
                 TextBox title = Ui.Field<TextBox>(window, "statusBox");
                 title.Text = "Bench toolbox";
                 Assert.Equal("Bench toolbox", window.Text);
-                Raise(title, "OnLeave", EventArgs.Empty);
+                Ui.Raise(title, "OnLeave", EventArgs.Empty);
                 Assert.Equal("Bench toolbox", Setting("title"));
 
                 // The logo: the picked picture is copied beside the program as logo.png and shown.
