@@ -186,8 +186,6 @@ namespace Toolbox.Tests
 
         private static byte[] ToolZip() => LoopbackServer.Zip(new Dictionary<string, string> { ["tool"] = "the tool" });
 
-        private static int Gets(LoopbackServer server, string file) => server.Requests.Count(request => request == "GET /" + file);
-
         /// <summary>Opens the window and clicks tool ActionButton162, which gives only the message given, starts nothing and is enabled again.</summary>
         private void Tool162GivesOnly(string message)
         {
@@ -229,7 +227,7 @@ namespace Toolbox.Tests
                     Assert.Equal("tool  (in " + folder162 + ")", Started()[0]);
                     Assert.Equal("the tool", File.ReadAllText(folder162 + "/tool"));
                     Assert.False(File.Exists(Repo.ProgramDir + "/" + Own + ".t162.zip"));
-                    Assert.Equal(2, Gets(server, ToolArchive));
+                    Assert.Equal(2, server.Gets(ToolArchive));
                     Assert.True(tool162.Enabled);
 
                     // Another tool: its setup is fetched into its folder and started (after the
@@ -246,7 +244,7 @@ namespace Toolbox.Tests
                     tool162.PerformClick();
                     Assert.True(Ui.PumpUntil(() => Started().Length == 3));
                     Assert.Equal("tool  (in " + folder162 + ")", Started()[2]);
-                    Assert.Equal(2, Gets(server, ToolArchive));
+                    Assert.Equal(2, server.Gets(ToolArchive));
                     Assert.Equal(messages + 1, dialogs.Messages.Count);
                 }
             }
@@ -261,7 +259,7 @@ namespace Toolbox.Tests
                 server.PutTruncated(ToolArchive, ToolZip());
                 Tool162(server);
                 Tool162GivesOnly("<string 2750061764>");
-                Assert.Equal(6, Gets(server, ToolArchive));
+                Assert.Equal(6, server.Gets(ToolArchive));
             }
         }
 
@@ -698,7 +696,7 @@ namespace Toolbox.Tests
                     Assert.True(Ui.PumpUntil(() => dialogs.Messages.Count > messages));
                     Assert.Equal(new[] { "<stringMessageBoxPrimaryDownloadFailed>" }, dialogs.Messages.Skip(messages));
                     Assert.Equal("the setup", File.ReadAllText(setup));
-                    Assert.Equal(3, Gets(server, "primary.bin"));
+                    Assert.Equal(3, server.Gets("primary.bin"));
                     Assert.Equal("<string 981822620>", status.Text);
                     Assert.True(tool.Enabled);
 
@@ -709,8 +707,8 @@ namespace Toolbox.Tests
                     Call(window, "DownloadUpdate3");
                     Assert.True(Ui.PumpUntil(() => tool.Enabled));
                     Assert.Equal("<string 981822620>", status.Text);
-                    Assert.Equal(3, Gets(server, "primary.bin"));
-                    Assert.Equal(2, Gets(server, "setup.exe"));
+                    Assert.Equal(3, server.Gets("primary.bin"));
+                    Assert.Equal(2, server.Gets("setup.exe"));
                     Assert.Equal(messages + 1, dialogs.Messages.Count);
                 }
             }

@@ -543,7 +543,7 @@ namespace Toolbox.Tests
                     server.PutTruncated("package.zip", LoopbackServer.Zip(new Dictionary<string, string> { ["setup.exe"] = "the setup" }));
                     Run(form);
                     Assert.Equal(messages + 1, dialogs.Messages.Count);
-                    Assert.Equal(4, server.Requests.Count(request => request == "GET /package.zip"));
+                    Assert.Equal(4, server.Gets("package.zip"));
                     Assert.Equal(4, Started().Length);
                 }
             }

@@ -128,8 +128,6 @@ namespace Toolbox.Tests
 
         private static byte[] ToolZip(string text) => LoopbackServer.Zip(new Dictionary<string, string> { ["tool"] = text });
 
-        private static int Gets(LoopbackServer server, string file) => server.Requests.Count(request => request == "GET /" + file);
-
         /// <summary>
         /// Puts the section's tool in the tools list (its file is "tool", its archive "name.zip")
         /// and points the section's hidden names at this run's files under the program's folder.
@@ -198,7 +196,7 @@ namespace Toolbox.Tests
                     Assert.Equal("tool  (in " + first + ")", Started()[0]);
                     Assert.Equal("the first tool", File.ReadAllText(first + "/tool"));
                     Assert.False(File.Exists(first + ".zip"));
-                    Assert.Equal(2, Gets(server, "a.zip"));
+                    Assert.Equal(2, server.Gets("a.zip"));
                     Assert.True(closeButton.Enabled);
 
                     // Another section: its archive under the name that the tools list gives.
@@ -208,7 +206,7 @@ namespace Toolbox.Tests
                     Assert.Equal("tool  (in " + second + ")", Started()[1]);
                     Assert.True(File.Exists(second + ".zip"));
                     Assert.Equal("the second tool", File.ReadAllText(second + "/tool"));
-                    Assert.Equal(2, Gets(server, "b.zip"));
+                    Assert.Equal(2, server.Gets("b.zip"));
                     Assert.True(dismiss.Enabled);
                 }
             }
@@ -241,7 +239,7 @@ namespace Toolbox.Tests
                     Assert.True(Ui.PumpUntil(() => Started().Length == 2));
                     Assert.Equal("tool  (in " + folder + ")", Started()[1]);
                     Assert.Contains(dialogs.Messages, text => text == "<string 2486717081>" + Environment.NewLine + Environment.NewLine + "<string 294802362>");
-                    Assert.Equal(0, Gets(server, "a.zip"));
+                    Assert.Equal(0, server.Gets("a.zip"));
                     Assert.True(closeButton.Enabled);
                 }
             }
@@ -274,7 +272,7 @@ namespace Toolbox.Tests
                 startButton5.PerformClick();
                 Assert.True(Ui.PumpUntil(() => dialogs.Messages.Count > messages));
                 Assert.Equal(new[] { "<string 995374915>" }, dialogs.Messages.Skip(messages));
-                Assert.Equal(6, Gets(server, "c.zip"));
+                Assert.Equal(6, server.Gets("c.zip"));
                 Assert.False(Directory.Exists(third));
                 Assert.True(startButton5.Enabled);
 
@@ -344,7 +342,7 @@ namespace Toolbox.Tests
                     Ui.Pump(300);
                     Assert.Equal(new[] { "NotifyCloseButton", "closeButton" }, clicked.OrderBy(name => name, StringComparer.Ordinal));
                     Assert.False(Ui.Field<bool>(form, "isRetryPending"));
-                    Assert.Equal(2, Gets(server, "a.zip"));
+                    Assert.Equal(2, server.Gets("a.zip"));
                     Assert.Empty(Started());
                 }
             }
@@ -370,7 +368,7 @@ namespace Toolbox.Tests
                     // There, and the server's copy older: kept.
                     server.Put("output.html", "a newer settings page");
                     Update(form);
-                    Assert.Equal(1, Gets(server, "output.html"));
+                    Assert.Equal(1, server.Gets("output.html"));
 
                     // The server's copy newer: fetched again.
                     server.LastModified = DateTime.UtcNow.AddDays(1);
@@ -382,7 +380,7 @@ namespace Toolbox.Tests
                     server.LastModified = DateTime.UtcNow.AddDays(2);
                     Update(form);
                     Assert.True(Ui.PumpUntil(() => !File.Exists(page) && Ui.Field<WebClient>(form, "webClient") == null));
-                    Assert.Equal(3, Gets(server, "output.html"));
+                    Assert.Equal(3, server.Gets("output.html"));
                 }
             }
         }

@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -34,6 +35,9 @@ namespace Toolbox.Tests
         }
 
         public string Url(string path) => "http://127.0.0.1:" + Port + "/" + path.TrimStart('/');
+
+        /// <summary>How many times the bytes under the path were fetched (GET requests).</summary>
+        public int Gets(string path) => Requests.Count(request => request == "GET /" + path.TrimStart('/'));
 
         /// <summary>An address on this machine where no server answers: that of a server that has stopped.</summary>
         public static string UrlOfAStoppedServer(string path)
