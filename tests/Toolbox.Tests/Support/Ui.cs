@@ -116,21 +116,11 @@ namespace Toolbox.Tests
                         }
                         if (form.GetType().Name == "MessageBoxForm")
                         {
-                            if (form.InvokeRequired)
+                            if (!form.InvokeRequired)
                             {
-                                // Answered on its own thread (AnswerOtherThreads).
-                                continue;
+                                // Else answered on its own thread (AnswerOtherThreads).
+                                Answer(form, answer);
                             }
-                            string text = (string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-                            lock (seen)
-                            {
-                                if (!seen.Add(form))
-                                {
-                                    continue;
-                                }
-                                Messages.Add(text);
-                            }
-                            form.DialogResult = answer(text);
                         }
                         else if (form.Modal && modal != null)
                         {
@@ -155,19 +145,7 @@ namespace Toolbox.Tests
                     {
                         if (form.GetType().Name == "MessageBoxForm" && form.IsHandleCreated)
                         {
-                            form.BeginInvoke((Action)(() =>
-                            {
-                                string text = (string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-                                lock (seen)
-                                {
-                                    if (!form.Visible || !seen.Add(form))
-                                    {
-                                        return;
-                                    }
-                                    Messages.Add(text);
-                                }
-                                form.DialogResult = answer(text);
-                            }));
+                            form.BeginInvoke((Action)(() => Answer(form, answer)));
                         }
                     }
                 }
@@ -175,6 +153,21 @@ namespace Toolbox.Tests
                 {
                     // The list of windows changed while it was read: the next tick tries again.
                 }
+            }
+
+            /// <summary>Answers a message box that is shown and not answered yet, and keeps its text.</summary>
+            private void Answer(Form form, Func<string, DialogResult> answer)
+            {
+                string text = (string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                lock (seen)
+                {
+                    if (!form.Visible || !seen.Add(form))
+                    {
+                        return;
+                    }
+                    Messages.Add(text);
+                }
+                form.DialogResult = answer(text);
             }
 
             public Dialogs(DialogResult answer) : this(text => answer)
