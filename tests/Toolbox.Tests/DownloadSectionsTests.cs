@@ -128,6 +128,15 @@ namespace Toolbox.Tests
 
         private static byte[] ToolZip(string text) => LoopbackServer.Zip(new Dictionary<string, string> { ["tool"] = text });
 
+        /// <summary>Gives each of the hidden names the same value.</summary>
+        private void Point(uint[] ids, string value)
+        {
+            foreach (uint id in ids)
+            {
+                names[id] = value;
+            }
+        }
+
         /// <summary>
         /// Puts the section's tool in the tools list (its file is "tool", its archive "name.zip")
         /// and points the section's hidden names at this run's files under the program's folder.
@@ -136,30 +145,12 @@ namespace Toolbox.Tests
         private string Tool(Section section, string name, string url)
         {
             string folder = "/" + Own + "." + name;
-            foreach (uint id in section.Keys)
-            {
-                names[id] = name;
-            }
-            foreach (uint id in section.Folder)
-            {
-                names[id] = folder;
-            }
-            foreach (uint id in section.InFolder)
-            {
-                names[id] = folder + "/";
-            }
-            foreach (uint id in section.Archive)
-            {
-                names[id] = folder + ".zip";
-            }
-            foreach (uint id in section.ArchiveFolder)
-            {
-                names[id] = "/" + Own + ".";
-            }
-            foreach (uint id in section.Processes)
-            {
-                names[id] = Own + ".none";
-            }
+            Point(section.Keys, name);
+            Point(section.Folder, folder);
+            Point(section.InFolder, folder + "/");
+            Point(section.Archive, folder + ".zip");
+            Point(section.ArchiveFolder, "/" + Own + ".");
+            Point(section.Processes, Own + ".none");
             tools.RemoveAll(tool => (string)tool.Attribute("name") == name);
             tools.Add(new XElement("tool", new XAttribute("name", name), new XAttribute("url", url), new XAttribute("file", "tool"),
                 new XAttribute("archive", name + ".zip"), new XAttribute("version", "1.0")));
@@ -414,14 +405,8 @@ namespace Toolbox.Tests
                 tools.Add(new XElement("tool", new XAttribute("name", "data"), new XAttribute("version", "1.0")));
                 // The package: fetched beside the program, started from its folder.
                 Tool(DownloadButton, "pkg", server.Url("pkg"));
-                foreach (uint id in DownloadButton.InFolder)
-                {
-                    names[id] = "/" + Own + ".pkg-";
-                }
-                foreach (uint id in DownloadButton.Folder)
-                {
-                    names[id] = "";
-                }
+                Point(DownloadButton.InFolder, "/" + Own + ".pkg-");
+                Point(DownloadButton.Folder, "");
                 made.Add(Repo.ProgramDir + "/" + Own + ".pkg-tool");
                 using (var dialogs = new Ui.Dialogs(text => text.StartsWith("<string 884104774>") ? DialogResult.Yes : DialogResult.OK))
                 {
