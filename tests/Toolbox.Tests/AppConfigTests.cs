@@ -88,12 +88,7 @@ namespace Toolbox.Tests
         }
 
         /// <summary>A file or folder under the program's folder by its hidden name, removed after the test.</summary>
-        private string ProgramPath(uint id)
-        {
-            string path = Repo.ProgramDir + names[id];
-            made.Add(path);
-            return path;
-        }
+        private string ProgramPath(uint id) => Beside(names[id]);
 
         private void Tool(string name, string url, string file) =>
             tools.Add(new System.Xml.Linq.XElement("tool", new System.Xml.Linq.XAttribute("name", name), new System.Xml.Linq.XAttribute("url", url), new System.Xml.Linq.XAttribute("file", file)).ToString());
