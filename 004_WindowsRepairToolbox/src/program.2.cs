@@ -165,13 +165,15 @@ public class CountdownForm : Form {
 
 	private void PrimaryButton_Click(object sender, EventArgs e) {
 		try {
+			// The timer stops first: the load that Show runs pumps messages, and a tick would click
+			// this button again.
+			if (IsTimerEnabled(countdownTimer)) {
+				StopTimer(countdownTimer);
+			}
 			ShowControl(new ProgressForm());
 			// The form is hidden rather than closed, because it runs the message loop and closing
 			// it would end the application while the new form is still open.
 			HideControl(this);
-			if (IsTimerEnabled(countdownTimer)) {
-				StopTimer(countdownTimer);
-			}
 		} catch (Exception ex) {
 			try {
 				ShowErrorMessage(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);

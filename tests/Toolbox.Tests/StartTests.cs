@@ -39,6 +39,8 @@ namespace Toolbox.Tests
             [AgreementMarker] = "/StartTests.agreed",          // the agreement's marker, as LoginForm checks it
             [179193041u] = "/StartTests.agreed",               // and as AgreementForm creates it
             [2112632238u] = "wrong password",
+            [2428540602u] = "Start in ",                       // the countdown's button: "Start in 5 s", ...
+            [2163431943u] = " s",
         };
 
         private Ui.ExitWatch exits;
@@ -178,6 +180,38 @@ namespace Toolbox.Tests
             }
             Assert.True(loaded);
             Assert.False(CountdownForm.IsCountdownActive);
+        }
+
+        [Fact]
+        public void TheCountdownsButtonClickedAtItsLastSecondOpensOneMainWindow()
+        {
+            WriteDataFiles("no password", "accepted");
+            // The load's messages are read for a fifth of a second each, so the load lasts more than a
+            // second.
+            using (new Ui.Dialogs(text => { System.Threading.Thread.Sleep(200); return DialogResult.OK; }))
+            {
+                // Clicked when it shows 0, a second before the countdown would click it.
+                RunMain(
+                    () =>
+                    {
+                        CountdownForm countdown = Shown<CountdownForm>();
+                        if (countdown == null || Ui.Field<Button>(countdown, "primaryButton").Text != "Start in 0 s")
+                        {
+                            return false;
+                        }
+                        Click(countdown, "primaryButton");
+                        return true;
+                    },
+                    () =>
+                    {
+                        if (Shown<DownloadForm>() == null || Shown<ProgressForm>() != null)
+                        {
+                            return false;
+                        }
+                        Assert.Single(Ui.OpenForms.OfType<DownloadForm>());
+                        return true;
+                    });
+            }
         }
 
         [Fact]
