@@ -995,10 +995,12 @@ public partial class DownloadForm : Form
 						}
 						try
 						{
-							// Application.Exit returns to this method, so the rest of the load
-							// sequence keeps running until the message loop handles the exit.
-							// Killing the process is tried only if Exit itself throws.
+							// Application.Exit returns to this method; the load ends here, since a
+							// DoEvents later in the load would take the exit's quit message (under
+							// Mono) and the program would go on. Killing the process is tried only
+							// if Exit itself throws.
 							System.Windows.Forms.Application.Exit();
+							return;
 						}
 						catch (Exception)
 						{

@@ -268,6 +268,9 @@ public partial class DownloadForm : System.Windows.Forms.Form
             }
             else
             {
+                // ExitApplication raises FormClosing again on every open form, this one included:
+                // the handler unhooks itself first, so the cleanup runs once and the program ends.
+                FormClosing -= HandleFormClosing;
                 ExitApplication();
             }
         }

@@ -22,7 +22,6 @@ namespace Toolbox.Tests
         // The program's folder is shared by every test run on this machine: this run's files carry
         // its process id.
         internal static readonly string Prefix = "/DownloadFormTests." + Process.GetCurrentProcess().Id + ".";
-        private static readonly string Helper = "dlf" + Process.GetCurrentProcess().Id;
 
         /// <summary>The hidden names that the window's load and close read, pointed at this machine.</summary>
         internal static readonly Dictionary<uint, string> Names = new Dictionary<uint, string>
@@ -44,7 +43,6 @@ namespace Toolbox.Tests
             [2552483048u] = ".exe",
             [358806235u] = Prefix + "camera",           // the camera option file
             [693680115u] = Prefix + "scan",             // the helper tool that the load's scan runs
-            [658363721u] = Helper,                      // the first helper process that closing ends
         };
 
         internal Ui.ExitWatch exits;
@@ -122,16 +120,13 @@ namespace Toolbox.Tests
         }
 
         [Fact]
-        public void ClosingEndsTheHelpersSavesTheNotesAndStopsTheCameraAndTheSensors()
+        public void ClosingSavesTheNotesAndStopsTheCameraAndTheSensors()
         {
-            // A helper process under the name that closing looks for, the notes open in a file,
-            // the camera running.
-            string helper = Repo.ProgramDir + "/" + Helper;
-            File.Copy("/bin/sleep", helper, true);
+            // The notes open in a file, the camera running. (StartTests closes the window of the
+            // program run as a process, which ends its helpers and then the program.)
             string notes = Repo.ProgramDir + Prefix + "notes.rtf";
             File.WriteAllText(notes, "");
             using (new Ui.Dialogs(DialogResult.OK))
-            using (Process process = Process.Start(helper, "60"))
             {
                 try
                 {
@@ -145,21 +140,13 @@ namespace Toolbox.Tests
                     Assert.NotEmpty(sensors.Hardware);
 
                     form.Close();
-                    Assert.True(process.WaitForExit(5000), "the helper process still runs");
                     Assert.Contains("checked the disk", File.ReadAllText(notes));
                     Assert.StartsWith("{\\rtf", File.ReadAllText(notes));
                     Assert.False(camera.IsRunning);
                     Assert.Empty(sensors.Hardware);
-                    // The last step ends the program.
-                    Assert.Equal(1, exits.Requests);
                 }
                 finally
                 {
-                    if (!process.HasExited)
-                    {
-                        process.Kill();
-                    }
-                    File.Delete(helper);
                     File.Delete(notes);
                 }
             }

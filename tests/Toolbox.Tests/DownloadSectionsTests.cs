@@ -380,13 +380,13 @@ namespace Toolbox.Tests
             typeof(DownloadForm).GetMethod("DownloadUpdate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null);
 
         [Fact]
-        public void TheLoadOffersTheProgramsUpdateStartsTheUpdaterAndFetchesTheNewPackage()
+        public void TheLoadFindsTheProgramCurrentAndFetchesTheNewPackage()
         {
             using (var server = new LoopbackServer())
             {
-                // The program's feed: a version above this one. The second feed: the package's
-                // version, other than the one that the tools list holds.
-                server.Put("feed.xml", "<update><url>" + server.Url("setup") + "</url><version>99.0</version></update>", "text/xml");
+                // The program's feed: this version (StartTests takes an update that the load offers).
+                // The second feed: the package's version, other than the one that the tools list holds.
+                server.Put("feed.xml", "<update><version>" + typeof(DownloadForm).Assembly.GetName().Version + "</version></update>", "text/xml");
                 server.Put("mirror.xml", "<data><url>" + server.Url("pkg") + "</url><version>2.0</version></data>", "text/xml");
                 server.Put("pkg", "the new package");
                 names[3864822035u] = names[2037396542u] = server.Url("feed.xml");
@@ -394,13 +394,9 @@ namespace Toolbox.Tests
                 names[4195691276u] = "HEAD";                      // how a feed is checked, and the type it must have
                 names[1916165139u] = "text/xml";
                 names[1374191476u] = "update";                     // the feeds' elements
-                names[1268690072u] = names[186845989u] = "url";
+                names[186845989u] = "url";
                 names[1476017023u] = names[649645683u] = "version";
                 names[2840329811u] = "data";
-                names[2424851260u] = "/" + Own + ".updater";      // the updater, started by name
-                names[1843558010u] = "tool";
-                File.WriteAllText(Repo.ProgramDir + names[2424851260u], "");
-                made.Add(Repo.ProgramDir + names[2424851260u]);
                 names[1534900408u] = names[1605600133u] = "data";  // the package's version in the tools list
                 tools.Add(new XElement("tool", new XAttribute("name", "data"), new XAttribute("version", "1.0")));
                 // The package: fetched beside the program, started from its folder.
@@ -408,18 +404,16 @@ namespace Toolbox.Tests
                 Point(DownloadButton.InFolder, "/" + Own + ".pkg-");
                 Point(DownloadButton.Folder, "");
                 made.Add(Repo.ProgramDir + "/" + Own + ".pkg-tool");
-                using (var dialogs = new Ui.Dialogs(text => text.StartsWith("<string 884104774>") ? DialogResult.Yes : DialogResult.OK))
+                using (var dialogs = new Ui.Dialogs(DialogResult.OK))
                 {
                     DownloadForm form = Open();
-                    // The update was offered, taken: the updater started and the program asked to end.
-                    Assert.Contains(dialogs.Messages, text => text.StartsWith("<string 884104774>"));
-                    Assert.Equal("tool  (in " + Repo.ProgramDir + ")", Started()[0]);
-                    Assert.Equal(1, window.exits.Requests);
+                    // No update offered.
+                    Assert.DoesNotContain(dialogs.Messages, text => text.StartsWith("<string 884104774>"));
                     // The version that the tools list holds, read by the load.
                     Assert.Equal("1.0", Ui.Field<Label>(form, "NotifyTitleLabel").Text);
                     // The new package is fetched and started.
-                    Assert.True(Ui.PumpUntil(() => Started().Length == 2));
-                    Assert.Equal("tool  (in " + Repo.ProgramDir + ")", Started()[1]);
+                    Assert.True(Ui.PumpUntil(() => Started().Length == 1));
+                    Assert.Equal("tool  (in " + Repo.ProgramDir + ")", Started()[0]);
                     Assert.Equal("the new package", File.ReadAllText(Repo.ProgramDir + "/" + Own + ".pkg-tool"));
                     Assert.True(Ui.Field<Button>(form, "downloadButton").Enabled);
                 }

@@ -12,7 +12,9 @@ namespace Toolbox.Tests
     /// The start-up (program.2.cs): Program.Main, run in the test host through the program's entry
     /// point with its data files in the program's folder, and the windows it opens, clicked as a
     /// user would. A window that exits the program calls Application.Exit: a watch window, the
-    /// first open form, records each such call and cancels it, so the test host goes on.
+    /// first open form, records each such call and cancels it, so the test host goes on. Where the
+    /// program's end is the job (the main window closed, an update taken), the program runs as a
+    /// process and its windows are reached through the display (Ui.Screen).
     /// </summary>
     public class StartTests : IDisposable
     {
@@ -55,6 +57,7 @@ namespace Toolbox.Tests
         public void Dispose()
         {
             Ui.DisposeOpenForms();
+            Repo.Remove(new[] { Path.GetDirectoryName(Run) });
             foreach (uint id in new[] { RequiredFile, PasswordFile, SettingsFile, AgreementMarker })
             {
                 File.Delete(ProgramFile(id));
@@ -320,6 +323,129 @@ namespace Toolbox.Tests
             finally
             {
                 Directory.Delete(folder, true);
+            }
+        }
+
+        /// <summary>The folder of the program run as a process, laid out as the README's start lays it out.</summary>
+        private static readonly string Run = Path.Combine(Path.GetTempPath(), "StartTests" + System.Diagnostics.Process.GetCurrentProcess().Id, "net48");
+
+        /// <summary>
+        /// Starts the program as a process as the README's start does: its data files copied beside
+        /// its folder under the names it asks for, the programs it starts found through the caller's
+        /// StubsOnPath. strings.txt gives the names that the test needs and those by which the
+        /// settings accept the notice and title the main window "Toolbox here".
+        /// </summary>
+        private static System.Diagnostics.Process StartAsAProcess(IDictionary<uint, string> names)
+        {
+            Directory.CreateDirectory(Run);
+            File.Copy(Repo.Output("004_WindowsRepairToolbox", "WindowsRepairToolbox.exe"), Run + "/WindowsRepairToolbox.exe", true);
+            foreach (string file in Directory.GetFiles(Path.Combine(Repo.Root, "004_WindowsRepairToolbox", "data")))
+            {
+                File.Copy(file, Run + Path.GetFileName(file), true);
+            }
+            File.WriteAllText(Run + "<string " + SettingsFile + ">",
+                "<settings>\n  <setting name=\"notice\" value=\"accepted\" />\n  <setting name=\"title\" value=\"Toolbox here\" />\n</settings>\n");
+            File.WriteAllLines(Run + "/strings.txt", new[] { 1056635232u, 458957236u, 45277806u, 83150140u, 386540908u }
+                .Select(id => id + "=" + Names[id]).Append("903542387=title").Concat(names.Select(pair => pair.Key + "=" + pair.Value)));
+            var info = new System.Diagnostics.ProcessStartInfo("mono", "\"" + Run + "/WindowsRepairToolbox.exe\"") { UseShellExecute = false };
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            info.EnvironmentVariables["MONO_WINFORMS_XIM_STYLE"] = "disabled";
+            return System.Diagnostics.Process.Start(info);
+        }
+
+        /// <summary>
+        /// Answers each dialog of the program with Enter (its default button) until the step finds
+        /// what it waits for among the shown windows or the program has ended; false after a minute.
+        /// </summary>
+        private static bool AnswerDialogsUntil(System.Diagnostics.Process program, Func<Ui.Screen.Window[], bool> found)
+        {
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (watch.ElapsedMilliseconds < 60000)
+            {
+                Ui.Screen.Window[] shown = Ui.Screen.Shown();
+                if (program.HasExited || found(shown))
+                {
+                    return true;
+                }
+                foreach (Ui.Screen.Window dialog in shown.Where(window => window.Dialog))
+                {
+                    Ui.Screen.Enter(dialog.Id);
+                }
+                System.Threading.Thread.Sleep(500);
+            }
+            return false;
+        }
+
+        private static void EndIfRunning(System.Diagnostics.Process process)
+        {
+            if (!process.HasExited)
+            {
+                process.Kill();
+            }
+        }
+
+        [Fact]
+        public void ClosingTheMainWindowEndsItsHelpersAndThenTheProgram()
+        {
+            // A helper under the name that the closing ends.
+            string helper = "st" + System.Diagnostics.Process.GetCurrentProcess().Id;
+            Directory.CreateDirectory(Run);
+            File.Copy("/bin/sleep", Run + "/" + helper, true);
+            using (new Repo.StubsOnPath())
+            using (System.Diagnostics.Process running = System.Diagnostics.Process.Start(Run + "/" + helper, "60"))
+            using (System.Diagnostics.Process program = StartAsAProcess(new Dictionary<uint, string> { [658363721u] = helper }))
+            {
+                try
+                {
+                    Ui.Screen.Window main = default;
+                    Assert.True(AnswerDialogsUntil(program, shown => (main = shown.FirstOrDefault(window => window.Title == "Toolbox here")).Title != null));
+                    Assert.False(program.HasExited, "the program ended before its main window showed");
+                    Ui.Screen.Close(main.Id);
+                    Assert.True(running.WaitForExit(20000), "the helper still runs");
+                    Assert.True(program.WaitForExit(20000), "the program did not end");
+                }
+                finally
+                {
+                    EndIfRunning(program);
+                    EndIfRunning(running);
+                }
+            }
+        }
+
+        [Fact]
+        public void TakingTheUpdateThatTheLoadOffersStartsTheUpdaterAndEndsTheProgram()
+        {
+            using (var server = new LoopbackServer())
+            using (var stubs = new Repo.StubsOnPath())
+            {
+                // The program's feed: a version above this one.
+                server.Put("feed.xml", "<update><version>99.0</version></update>", "text/xml");
+                var names = new Dictionary<uint, string>
+                {
+                    [3864822035u] = server.Url("feed.xml"),         // the feed, checked (HEAD, its type) and read
+                    [2037396542u] = server.Url("feed.xml"),
+                    [4195691276u] = "HEAD",
+                    [1916165139u] = "text/xml",
+                    [1374191476u] = "update",
+                    [1476017023u] = "version",
+                    [2424851260u] = "/updater",                     // the updater, beside the program, started by name
+                    [1843558010u] = "tool",
+                };
+                Directory.CreateDirectory(Run);
+                File.WriteAllText(Run + "/updater", "");
+                using (System.Diagnostics.Process program = StartAsAProcess(names))
+                {
+                    try
+                    {
+                        // Enter takes the offer (Yes) and answers the other messages.
+                        Assert.True(AnswerDialogsUntil(program, shown => false), "the program did not end");
+                        Assert.Equal(new[] { "tool  (in " + Run + ")" }, stubs.Started());
+                    }
+                    finally
+                    {
+                        EndIfRunning(program);
+                    }
+                }
             }
         }
 

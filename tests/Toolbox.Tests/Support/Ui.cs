@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -89,6 +90,114 @@ namespace Toolbox.Tests
                         e.Cancel = true;
                     }
                 };
+            }
+        }
+
+        /// <summary>
+        /// The windows of a program that runs as a process of its own, on this display, reached
+        /// through Xlib as a window manager and a keyboard reach them.
+        /// </summary>
+        public static class Screen
+        {
+            private const string X11 = "libX11.so.6";
+            [DllImport(X11)] private static extern IntPtr XOpenDisplay(IntPtr name);
+            [DllImport(X11)] private static extern int XCloseDisplay(IntPtr display);
+            [DllImport(X11)] private static extern IntPtr XDefaultRootWindow(IntPtr display);
+            [DllImport(X11)] private static extern int XQueryTree(IntPtr display, IntPtr window, out IntPtr root, out IntPtr parent, out IntPtr children, out int count);
+            [DllImport(X11)] private static extern int XFetchName(IntPtr display, IntPtr window, out IntPtr name);
+            [DllImport(X11)] private static extern int XGetWindowAttributes(IntPtr display, IntPtr window, byte[] attributes);
+            [DllImport(X11)] private static extern int XGetTransientForHint(IntPtr display, IntPtr window, out IntPtr owner);
+            [DllImport(X11)] private static extern int XGetWindowProperty(IntPtr display, IntPtr window, IntPtr property, IntPtr offset, IntPtr length, bool delete, IntPtr type, out IntPtr actualType, out int format, out IntPtr count, out IntPtr after, out IntPtr data);
+            [DllImport(X11)] private static extern IntPtr XInternAtom(IntPtr display, string name, bool onlyIfExists);
+            [DllImport(X11)] private static extern byte XKeysymToKeycode(IntPtr display, IntPtr keysym);
+            [DllImport(X11)] private static extern int XSendEvent(IntPtr display, IntPtr window, bool propagate, IntPtr mask, byte[] xevent);
+            [DllImport(X11)] private static extern int XFree(IntPtr data);
+
+            /// <summary>A shown top-level window: its title, and whether it is a dialog waiting for an answer (modal, or owned by another window).</summary>
+            public struct Window
+            {
+                public IntPtr Id;
+                public string Title;
+                public bool Dialog;
+            }
+
+            public static Window[] Shown()
+            {
+                IntPtr display = XOpenDisplay(IntPtr.Zero);
+                try
+                {
+                    XQueryTree(display, XDefaultRootWindow(display), out _, out _, out IntPtr children, out int count);
+                    var shown = new List<Window>();
+                    var attributes = new byte[256];
+                    for (int i = 0; i < count; i++)
+                    {
+                        IntPtr id = Marshal.ReadIntPtr(children, i * IntPtr.Size);
+                        // map_state, after the geometry, the visual, the root and six other fields: 2 is shown.
+                        if (XGetWindowAttributes(display, id, attributes) == 0 || BitConverter.ToInt32(attributes, 92) != 2)
+                        {
+                            continue;
+                        }
+                        XFetchName(display, id, out IntPtr name);
+                        shown.Add(new Window { Id = id, Title = Marshal.PtrToStringAnsi(name) ?? "", Dialog = XGetTransientForHint(display, id, out _) != 0 || Modal(display, id) });
+                        XFree(name);
+                    }
+                    XFree(children);
+                    return shown.ToArray();
+                }
+                finally
+                {
+                    XCloseDisplay(display);
+                }
+            }
+
+            private static bool Modal(IntPtr display, IntPtr window)
+            {
+                XGetWindowProperty(display, window, XInternAtom(display, "_NET_WM_STATE", false), IntPtr.Zero, (IntPtr)32, false, IntPtr.Zero, out _, out _, out IntPtr count, out _, out IntPtr data);
+                IntPtr modal = XInternAtom(display, "_NET_WM_STATE_MODAL", false);
+                bool found = Enumerable.Range(0, (int)count).Any(i => Marshal.ReadIntPtr(data, i * IntPtr.Size) == modal);
+                XFree(data);
+                return found;
+            }
+
+            /// <summary>Asks the window to close, as its title bar's close box does (WM_DELETE_WINDOW).</summary>
+            public static void Close(IntPtr window) => Send(window, (display, xevent) =>
+            {
+                Put(xevent, 0, 33);                                                            // ClientMessage
+                Put(xevent, 40, (long)XInternAtom(display, "WM_PROTOCOLS", false));
+                Put(xevent, 48, 32);                                                           // format
+                Put(xevent, 56, (long)XInternAtom(display, "WM_DELETE_WINDOW", false));
+                return IntPtr.Zero;
+            });
+
+            /// <summary>Presses and releases the Enter key in the window: a dialog takes its default button.</summary>
+            public static void Enter(IntPtr window)
+            {
+                foreach (int type in new[] { 2, 3 })                                            // KeyPress, KeyRelease
+                {
+                    Send(window, (display, xevent) =>
+                    {
+                        Put(xevent, 0, type);
+                        Put(xevent, 40, (long)XDefaultRootWindow(display));
+                        Put(xevent, 84, XKeysymToKeycode(display, (IntPtr)0xff0d));            // Return
+                        Put(xevent, 88, 1);                                                    // same_screen
+                        return (IntPtr)(type == 2 ? 1 : 2);                                    // KeyPressMask, KeyReleaseMask
+                    });
+                }
+            }
+
+            private static void Put(byte[] xevent, int offset, long value) => BitConverter.GetBytes(value).CopyTo(xevent, offset);
+
+            private static void Put(byte[] xevent, int offset, int value) => BitConverter.GetBytes(value).CopyTo(xevent, offset);
+
+            /// <summary>Sends an event that the step fills in (its type and fields past the window) to the window.</summary>
+            private static void Send(IntPtr window, Func<IntPtr, byte[], IntPtr> fill)
+            {
+                IntPtr display = XOpenDisplay(IntPtr.Zero);
+                var xevent = new byte[192];
+                Put(xevent, 32, (long)window);
+                IntPtr mask = fill(display, xevent);
+                XSendEvent(display, window, true, mask, xevent);
+                XCloseDisplay(display);
             }
         }
 
