@@ -114,16 +114,23 @@ public partial class DownloadForm : Form
 
 		/// <summary>
 		/// Walks the process list and returns true at the first process whose name passes
-		/// StringContains with the given text. An empty list, or no match, returns false.
+		/// StringContains with the given text. An empty list, or no match, returns false. A process
+		/// that has ended since the listing has no name to read and is passed over.
 		/// </summary>
 		private static bool IsProcessRunning(string serials)
 		{
 			Process[] procslist = GetAllProcesses();
 			for (int i = 0; i < procslist.Length; i++)
 			{
-                if (StringContains(GetProcessName(procslist[i]), serials))
+				try
 				{
-				    return true;
+					if (StringContains(GetProcessName(procslist[i]), serials))
+					{
+						return true;
+					}
+				}
+				catch (InvalidOperationException)
+				{
 				}
 			}
 			return false;

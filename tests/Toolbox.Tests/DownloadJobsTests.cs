@@ -572,6 +572,8 @@ namespace Toolbox.Tests
             File.WriteAllText(Beside(DownloadFormTests.Prefix + "windows\\autochk.log"), "volume is clean");
             string copied = Beside("\\Logs\\autochk.log");
             ReportFolder();
+            // Other processes start and end on the machine while the run waits for its own.
+            var others = System.Diagnostics.Process.Start("sh", "-c \"while :; do sleep 0.01; done\"");
             try
             {
                 using (var dialogs = new Ui.Dialogs(DialogResult.OK))
@@ -625,6 +627,7 @@ namespace Toolbox.Tests
             }
             finally
             {
+                others.Kill();
                 Environment.SetEnvironmentVariable("WINDIR", null);
             }
         }
