@@ -198,7 +198,9 @@ public partial class DownloadForm : Form
 			SetControlEnabled(NetworkPingButton, false);
 			SetControlText(NetworkPingButton, Module.bq<string>(2058945196u));
 			filePaths.Clear();
-			entryList.Clear();
+			// A new list, not the old one emptied: bound again, the old one keeps its chosen
+			// position, which Mono's ListBox then selects in the emptied list and throws.
+			entryList = new System.Collections.Generic.List<string>();
 			SetDataSource(EntryListBox, null);
 			SetDataSource(EntryListBox, entryList);
 			if (FileExists(ConcatStrings(GetStartupPath(), Module.bn<string>(3754280432u))))

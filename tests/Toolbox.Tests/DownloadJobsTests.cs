@@ -240,6 +240,10 @@ namespace Toolbox.Tests
                     Assert.True(Ui.PumpUntil(() => Started().Length == 2));
                     Assert.Equal("tool  (in " + folder + ")", Started()[1]);
 
+                    // With an entry chosen, the refresh reloads the list, with what the file now holds.
+                    File.WriteAllText(Repo.ProgramDir + list, "<list><tool><entry name=\"Alpha\" /><entry name=\"Gamma\" /></tool></list>");
+                    refresh.PerformClick();
+                    Assert.Equal(new[] { "get: Alpha", "get: Gamma", "tool" }, entries.Items.Cast<object>().Select(item => item.ToString()));
                     Assert.Equal(messages + 1, dialogs.Messages.Count);
                 }
             }
