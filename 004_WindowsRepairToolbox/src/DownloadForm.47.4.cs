@@ -19,7 +19,7 @@ public partial class DownloadForm : Form
 		}
 	}
 
-	private void OnFileListMouseDown(object sender, MouseEventArgs e)
+	private void OnFileListMouseDoubleClick(object sender, MouseEventArgs e)
 	{
 		if (!StringContains(GetItemText(EntryListBox, GetSelectedItem(EntryListBox)), Module.bq<string>(2847324158u)))
 		{

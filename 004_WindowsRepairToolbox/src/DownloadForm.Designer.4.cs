@@ -1180,7 +1180,7 @@ public partial class DownloadForm : Form
 		this.TitleLabel.Click += new System.EventHandler(this.UpdateWindowTitle);
 		this.WifiScanButton.Click += new System.EventHandler(this.ShowNetworkReport);
 		this.WebsiteLinkLabel.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.OpenDownloadLink);
-		this.EntryListBox.MouseDown += new System.Windows.Forms.MouseEventHandler(this.OnFileListMouseDown);
+		this.EntryListBox.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.OnFileListMouseDoubleClick);
 		this.EntryListBox.KeyDown += new System.Windows.Forms.KeyEventHandler(this.OnFileListKeyDown);
 		// 
 		// DownloadForm

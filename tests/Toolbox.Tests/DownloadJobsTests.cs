@@ -220,25 +220,26 @@ namespace Toolbox.Tests
                     search.Text = "nothing";
                     Assert.Equal("get: Beta", entries.SelectedItem);
 
-                    // Beta's address answers nothing: the code says so and fetches nothing.
-                    Ui.Raise(entries, "OnClick", EventArgs.Empty);
+                    // Each click acts once. Beta's address answers nothing: the code says so once
+                    // and fetches nothing.
+                    Ui.ClickItem(entries, 1);
                     Assert.Equal(messages + 1, dialogs.Messages.Count);
                     Assert.True(Ui.Field<Button>(form, "ListAddButton").Enabled);
 
                     // Clicked, an entry to download is fetched into the downloads folder and started.
-                    search.Text = "get: a";
-                    Assert.Equal("get: Alpha", entries.SelectedItem);
-                    Ui.Raise(entries, "OnClick", EventArgs.Empty);
+                    Ui.ClickItem(entries, 0);
                     Assert.True(Ui.PumpUntil(() => Started().Length == 1));
                     Assert.Equal("tool  (in " + Repo.ProgramDir + downloads + ")", Started()[0]);
                     Assert.Equal("the alpha tool", File.ReadAllText(Repo.ProgramDir + downloads + "/tool"));
                     Assert.Contains("GET /alpha", server.Requests);
 
-                    // Enter on a tool of the folder starts it there.
+                    // A tool of the folder, clicked or chosen with Enter, is started there.
+                    Ui.ClickItem(entries, 2);
+                    Assert.True(Ui.PumpUntil(() => Started().Length == 2));
                     entries.SelectedItem = "tool";
                     Ui.Raise(entries, "OnKeyDown", new KeyEventArgs(Keys.Return));
-                    Assert.True(Ui.PumpUntil(() => Started().Length == 2));
-                    Assert.Equal("tool  (in " + folder + ")", Started()[1]);
+                    Assert.True(Ui.PumpUntil(() => Started().Length == 3));
+                    Assert.Equal(new[] { "tool  (in " + folder + ")", "tool  (in " + folder + ")" }, Started().Skip(1));
 
                     // With an entry chosen, the refresh reloads the list, with what the file now holds.
                     File.WriteAllText(Repo.ProgramDir + list, "<list><tool><entry name=\"Alpha\" /><entry name=\"Gamma\" /></tool></list>");

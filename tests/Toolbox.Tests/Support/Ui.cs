@@ -46,6 +46,19 @@ namespace Toolbox.Tests
         public static void Raise(object owner, string method, EventArgs args) =>
             owner.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, new object[] { args });
 
+        /// <summary>
+        /// Clicks an entry of a list box as the mouse does: the left button pressed and released
+        /// over it, as messages to the list's window procedure.
+        /// </summary>
+        public static void ClickItem(ListBox list, int index)
+        {
+            System.Drawing.Rectangle item = list.GetItemRectangle(index);
+            IntPtr at = (IntPtr)((item.Top + item.Height / 2) << 16 | (item.Left + 5));
+            MethodInfo windowProcedure = typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
+            windowProcedure.Invoke(list, new object[] { Message.Create(list.Handle, 0x0201, (IntPtr)1, at) });   // WM_LBUTTONDOWN
+            windowProcedure.Invoke(list, new object[] { Message.Create(list.Handle, 0x0202, IntPtr.Zero, at) }); // WM_LBUTTONUP
+        }
+
         /// <summary>Clicks a link label: its LinkClicked event for its first link.</summary>
         public static void ClickLink(LinkLabel link) => Raise(link, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(link.Links[0]));
 
