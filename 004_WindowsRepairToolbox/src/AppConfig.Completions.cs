@@ -9,11 +9,16 @@
  * completion is written as AppConfig.55's HandleExtractCompleted: the unpacked files are marked
  * current and the tool is started, or in a batch run the next tool is clicked.
  * The texts are those of the siblings they are written from.
+ *
+ * Windows_Repair_Toolbox/AppConfig.2 holds two more tools with plain texts: cancelButton6's click
+ * (OnStartClick13), which lacks its completion and unpack, and startButton's completion
+ * (OnDownloadCompleted45), whose click no file holds; the missing pieces are written at the end.
  */
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
+using System.Net;
 using System.Windows.Forms;
 
 public partial class AppConfig : Form
@@ -339,5 +344,86 @@ public partial class AppConfig : Form
     private void OnLaunchCompleted(object sender, RunWorkerCompletedEventArgs e)
     {
         CompleteToolSetup(e, closeButton5, ActionButton39, null, null);
+    }
+
+    // -- The two tools of Windows_Repair_Toolbox/AppConfig.2, whose texts are plain
+
+    /// <summary>
+    /// startButton's click. Written from OnStartClick13 beside its completion: the file of its
+    /// catalogue entry is fetched into the Downloads folder, where OnDownloadCompleted45 checks it
+    /// and starts it through the launcher of the Tools folder (or, in a batch run, clicks
+    /// cancelButton6).
+    /// </summary>
+    private void OnStartButtonClick45(object sender, EventArgs e)
+    {
+        try
+        {
+            if (HasWebClient())
+            {
+                ShowMessageBoxWithDefault("Please wait until the current download finishes.", "Download in Progress", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
+                return;
+            }
+            SetEnabled(startButton, false);
+            ReadConfig("Launch");
+            if (!DownloadFile(downloadUrl))
+            {
+                SetEnabled(startButton, true);
+                if (isBusy)
+                {
+                    logText = JoinThreeStrings(logText, "Download failed.", GetNewLine());
+                    PerformButtonClick(cancelButton6);
+                }
+                else
+                {
+                    ShowMessageBoxExtended(JoinFourStrings("Unable to reach the download server.", GetNewLine(), GetNewLine(), "Please check your internet connection and try again."), "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), "https://support.example/");
+                }
+                return;
+            }
+            if (!DirectoryExists(JoinStrings(GetStartupPath(), "\\Downloads")))
+            {
+                CreateDirectory(JoinStrings(GetStartupPath(), "\\Downloads"));
+            }
+            using (webClient = CreateWebClient())
+            {
+                AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged39));
+                AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted45));
+                StartStopwatch(sw);
+                StartDownloadFile(webClient, CreateUri(downloadUrl), JoinThreeStrings(GetStartupPath(), "\\Downloads\\", toolFileName));
+            }
+        }
+        catch (Exception ex)
+        {
+            webClient = null;
+            SetEnabled(startButton, true);
+            if (isBusy)
+            {
+                logText = JoinThreeStrings(logText, "Download error.", GetNewLine());
+                PerformButtonClick(cancelButton6);
+            }
+            else
+            {
+                ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+            }
+        }
+    }
+
+    /// <summary>cancelButton6's download (OnStartClick13): its archive is unpacked into the Tools folder.</summary>
+    private void OnDownloadFinished2(object sender, AsyncCompletedEventArgs e)
+    {
+        CompleteToolDownload(e, cancelButton6, ActionButton05, JoinStrings(GetStartupPath(), "\\Downloads\\Tool.zip"), null, null, HandlerCache.Instance.ExtractToolArchive, OnToolArchiveExtracted);
+    }
+
+    private void OnToolArchiveExtracted(object sender, RunWorkerCompletedEventArgs e)
+    {
+        CompleteToolSetup(e, cancelButton6, ActionButton05, JoinStrings(GetStartupPath(), "\\Tools"), toolFileName);
+    }
+
+    private sealed partial class HandlerCache
+    {
+        /// <summary>cancelButton6's archive, unpacked into the Tools folder where OnStartClick13 looks for its tool.</summary>
+        internal void ExtractToolArchive(object sender, DoWorkEventArgs e)
+        {
+            Extract_Archive(Concatenate(GetStartupPath(), "\\Downloads\\Tool.zip"), Concatenate(GetStartupPath(), "\\Tools"));
+        }
     }
 }

@@ -11,7 +11,7 @@
  * One value stands under several names in AppConfig's files; each other name reads and writes the
  * one field (the property lines below):
  *   - the stopwatch of the running download: downloadStopwatch (lm, stopwatch, downloadWatch,
- *     stopWatch, CdnStopwatch);
+ *     stopWatch, CdnStopwatch, sw);
  *   - the address of the tool that ReadConfig looked up: downloadUrl (ly, pageUrl,
  *     downloadPageUrl, packageUrl, updateUrl);
  *   - the file of that tool: fileName (lz, ma, mb, toolFileName, packageFileName, executableName,
@@ -44,6 +44,7 @@ public partial class AppConfig : Form
     private Stopwatch downloadWatch => downloadStopwatch;
     private Stopwatch stopWatch => downloadStopwatch;
     private Stopwatch CdnStopwatch => downloadStopwatch;
+    private Stopwatch sw => downloadStopwatch;
 
     /// <summary>The address that ReadConfig leaves.</summary>
     private string downloadUrl = "";
@@ -81,7 +82,7 @@ public partial class AppConfig : Form
     private int retryCount3, retryCount4, retryCount7, retryCount10, retryCount11, retryCount13, retryCount15, retryCount17, retryCount19;
     private int retryCount21, retryCount23, retryCount27, retryCount28, retryCount29, retryCount30, retryCount32, retryCount33, retryCount37;
     private int retryCount39, retryCount40, retryCount42, retryCount44, retryCount45, retryCount46, retryCount47, retryCount48, retryCount51;
-    private int retryCount57, retryCount59, retryCount60;
+    private int retryCount54, retryCount57, retryCount59, retryCount60;
     private int batchIndex, doneCount, offset, lastIndex, failedAttempts, primaryAttempts, checkRetries, errorCount, extractRetries, failureCount;
 
     // -- Other state read by the handlers

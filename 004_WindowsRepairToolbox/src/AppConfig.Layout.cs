@@ -1108,6 +1108,7 @@ public partial class AppConfig : Form
         this.startButton.AutoSize = true;
         this.startButton.UseVisualStyleBackColor = true;
         this.startButton.Name = "startButton";
+        this.startButton.Click += new System.EventHandler(this.OnStartButtonClick45);
         // 
         // cancelButton6
         // 
@@ -1115,6 +1116,7 @@ public partial class AppConfig : Form
         this.cancelButton6.AutoSize = true;
         this.cancelButton6.UseVisualStyleBackColor = true;
         this.cancelButton6.Name = "cancelButton6";
+        this.cancelButton6.Click += new System.EventHandler(this.OnStartClick13);
         // 
         // closeButton3
         // 

@@ -267,6 +267,56 @@ namespace Toolbox.Tests
             Tool162GivesOnly("<string 1862668920>" + Environment.NewLine + Environment.NewLine + "<string 4278405228>");
         }
 
+        // The two tools of Windows_Repair_Toolbox/AppConfig.2 name their files in plain text, after
+        // the program's folder with the backslash as a separator: one name here, but a separator
+        // where a program is started, so the Tools folder they start from is made too.
+
+        [Fact]
+        public void CancelButton6DownloadsItsArchiveUnpacksItIntoToolsAndStartsItsTool()
+        {
+            using (var server = new LoopbackServer())
+            {
+                server.Put("Tool.zip", ToolZip());
+                Tool("Download", server.Url("Tool.zip"), "tool");
+                Beside("\\Output");
+                Beside("\\Downloads\\Tool.zip");
+                string unpacked = Beside("\\Tools");
+                string folder = Directory.CreateDirectory(Beside("/Tools")).FullName;
+                using (var dialogs = new Ui.Dialogs(DialogResult.OK))
+                {
+                    Button tool = Ui.Field<Button>(Open(dialogs), "cancelButton6");
+                    tool.PerformClick();
+                    Assert.True(Ui.PumpUntil(() => Started().Length == 1));
+                    Assert.Equal("tool  (in " + folder + ")", Started()[0]);
+                    Assert.Equal("the tool", File.ReadAllText(unpacked + "/tool"));
+                    Assert.True(tool.Enabled);
+                }
+            }
+        }
+
+        [Fact]
+        public void StartButtonDownloadsItsFileAndStartsItThroughTheLauncher()
+        {
+            using (var server = new LoopbackServer())
+            {
+                server.Put("launched", "the file");
+                Tool("Launch", server.Url("launched"), Own + ".launched");
+                Beside("\\Downloads");
+                string file = Beside("\\Downloads\\" + Own + ".launched");
+                Directory.CreateDirectory(Beside("/Tools"));
+                Repo.WriteExecutable(Repo.ProgramDir + "/Tools/Launcher.exe", File.ReadAllText(Path.Combine(Repo.Stubs, "launcher")));
+                using (var dialogs = new Ui.Dialogs(DialogResult.OK))
+                {
+                    Button tool = Ui.Field<Button>(Open(dialogs), "startButton");
+                    tool.PerformClick();
+                    Assert.True(Ui.PumpUntil(() => Started().Length == 1));
+                    Assert.StartsWith("launcher " + Own + ".launched (in ", Started()[0]);
+                    Assert.Equal("the file", File.ReadAllText(file));
+                    Assert.True(tool.Enabled);
+                }
+            }
+        }
+
         [Fact]
         public void ARunGoesFromToolToToolEachClickingTheNextAndEndsAtRunButton()
         {

@@ -8,8 +8,6 @@ using System.Management;
 using OpenHardwareMonitor.Hardware;
 using AForge.Video.DirectShow;
 using RichTextBoxPrintCtrl;
-namespace Windows_Repair_Toolbox
-{
     public partial class AppConfig : Form
     {
         private void OnDownloadCompleted45(object sender, AsyncCompletedEventArgs e)
@@ -58,7 +56,7 @@ namespace Windows_Repair_Toolbox
                 {
                     if (!isBusy)
                     {
-                        LaunchProcess(JoinStrings(GetStartupPath(), "\\Tools\\Launcher.exe"), toolFileName);
+                        StartProcessWithArguments(JoinStrings(GetStartupPath(), "\\Tools\\Launcher.exe"), toolFileName);
                     }
                     else
                     {
@@ -160,7 +158,7 @@ namespace Windows_Repair_Toolbox
                         }
                         else
                         {
-                            LaunchProcess(toolPath, "");
+                            StartProcessWithArguments(toolPath, "");
                         }
                         return;
                     }
@@ -175,7 +173,7 @@ namespace Windows_Repair_Toolbox
                         if (result == DialogResult.No)
                         {
                             SetEnabled(cancelButton6, true);
-                            LaunchProcess(toolPath, "");
+                            StartProcessWithArguments(toolPath, "");
                             return;
                         }
                         if (result != DialogResult.Yes)
@@ -247,4 +245,3 @@ namespace Windows_Repair_Toolbox
             totalBytes = e.TotalBytesToReceive;
         }
     }
-}
