@@ -413,9 +413,10 @@ public partial class AppConfig : Form
         CompleteToolDownload(e, cancelButton6, ActionButton05, JoinStrings(GetStartupPath(), "\\Downloads\\Tool.zip"), null, null, HandlerCache.Instance.ExtractToolArchive, OnToolArchiveExtracted);
     }
 
+    /// <summary>Starts the unpacked tool as OnStartClick13 starts a current copy (Tools\Tool.exe), from its folder.</summary>
     private void OnToolArchiveExtracted(object sender, RunWorkerCompletedEventArgs e)
     {
-        CompleteToolSetup(e, cancelButton6, ActionButton05, JoinStrings(GetStartupPath(), "\\Tools"), toolFileName);
+        CompleteToolSetup(e, cancelButton6, ActionButton05, JoinStrings(GetStartupPath(), "\\Tools"), JoinStrings(GetStartupPath(), "\\Tools\\Tool.exe"));
     }
 
     private sealed partial class HandlerCache

@@ -269,7 +269,14 @@ namespace Toolbox.Tests
 
         // The two tools of Windows_Repair_Toolbox/AppConfig.2 name their files in plain text, after
         // the program's folder with the backslash as a separator: one name here, but a separator
-        // where a program is started, so the Tools folder they start from is made too.
+        // where a program is started, so the programs they start stand in a Tools folder.
+
+        /// <summary>Puts a stand-in under the name that a tool of AppConfig.2 starts it by in the Tools folder.</summary>
+        private void InTools(string name, string stub)
+        {
+            Directory.CreateDirectory(Beside("/Tools"));
+            Repo.WriteExecutable(Repo.ProgramDir + "/Tools/" + name, File.ReadAllText(Path.Combine(Repo.Stubs, stub)));
+        }
 
         [Fact]
         public void CancelButton6DownloadsItsArchiveUnpacksItIntoToolsAndStartsItsTool()
@@ -277,17 +284,17 @@ namespace Toolbox.Tests
             using (var server = new LoopbackServer())
             {
                 server.Put("Tool.zip", ToolZip());
-                Tool("Download", server.Url("Tool.zip"), "tool");
-                Beside("\\Output");
+                Tool("Download", server.Url("Tool.zip"), "");
+                Beside("\\Downloads");
                 Beside("\\Downloads\\Tool.zip");
                 string unpacked = Beside("\\Tools");
-                string folder = Directory.CreateDirectory(Beside("/Tools")).FullName;
+                InTools("Tool.exe", "tool");
                 using (var dialogs = new Ui.Dialogs(DialogResult.OK))
                 {
                     Button tool = Ui.Field<Button>(Open(dialogs), "cancelButton6");
                     tool.PerformClick();
                     Assert.True(Ui.PumpUntil(() => Started().Length == 1));
-                    Assert.Equal("tool  (in " + folder + ")", Started()[0]);
+                    Assert.Equal("tool  (in " + Repo.ProgramDir + "/Tools)", Started()[0]);
                     Assert.Equal("the tool", File.ReadAllText(unpacked + "/tool"));
                     Assert.True(tool.Enabled);
                 }
@@ -303,8 +310,7 @@ namespace Toolbox.Tests
                 Tool("Launch", server.Url("launched"), Own + ".launched");
                 Beside("\\Downloads");
                 string file = Beside("\\Downloads\\" + Own + ".launched");
-                Directory.CreateDirectory(Beside("/Tools"));
-                Repo.WriteExecutable(Repo.ProgramDir + "/Tools/Launcher.exe", File.ReadAllText(Path.Combine(Repo.Stubs, "launcher")));
+                InTools("Launcher.exe", "launcher");
                 using (var dialogs = new Ui.Dialogs(DialogResult.OK))
                 {
                     Button tool = Ui.Field<Button>(Open(dialogs), "startButton");

@@ -201,9 +201,9 @@ using RichTextBoxPrintCtrl;
                     return;
                 }
 
-                if (!DirectoryExists(outputPath))
+                if (!DirectoryExists(JoinStrings(GetStartupPath(), "\\Downloads")))
                 {
-                    CreateDirectory(outputPath);
+                    CreateDirectory(JoinStrings(GetStartupPath(), "\\Downloads"));
                 }
 
                 using (webClient = CreateWebClient())
