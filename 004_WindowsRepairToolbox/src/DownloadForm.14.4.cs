@@ -233,6 +233,8 @@ public partial class DownloadForm : Form
         {
           SetControlEnabled(this.startButton7, true);
           this.logText = ConcatThreeStrings(this.logText, Module.bn<string>(3636452957U), GetNewLine());
+          ClickButton(this.PortScanButton);
+          return;
         }
         ShowMessageBoxFull(ConcatFourStrings(Module.bq<string>(2878832694U), GetNewLine(), GetNewLine(), Module.bq<string>(3121632706U)), Module.bn<string>(2859014547U), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.br<string>(3415799371U));
         SetControlEnabled(this.startButton7, true);

@@ -224,6 +224,11 @@ public partial class DownloadForm : Form
                     ShowMessageBoxFull(ConcatFourStrings(Module.bo<string>(3030942162u), GetNewLine(), GetNewLine(), Module.bq<string>(3121632706u)), Module.br<string>(4177446361u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.bq<string>(4200359954u));
                 }
                 SetControlEnabled(StartButton, true);
+                if (isBusy)
+                {
+                    logText = ConcatThreeStrings(logText, Module.bn<string>(2168772686u), GetNewLine());
+                    ClickButton(TrayButton);
+                }
                 return;
             }
 
