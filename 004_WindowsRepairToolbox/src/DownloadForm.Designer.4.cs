@@ -1,9 +1,11 @@
 /*
  * The layout of the main window, in the designer style of the program's other forms. No file held
  * it: every control that the built DownloadForm uses is created here, named after its field and
- * placed plainly (the toolbar on top; the tool buttons and the download status, the monitor and
- * the log, and the camera on three tab pages, each a flow panel), and every handler of the built
- * set is wired to its event. A section's button is the one that its click handler disables while
+ * placed plainly (the toolbar on top; the tool buttons in a flow panel beside the tabs, shown
+ * whichever tab is selected, since a click only reaches a button that is shown and the "run all"
+ * mode clicks the sections' buttons while it shows other tabs; the download status, the monitor
+ * and the log, and the camera on three tab pages, the last two each a flow panel), and every
+ * handler of the built set is wired to its event. A section's button is the one that its click handler disables while
  * it works and that the section before it clicks in the "run all" mode.
  */
 using System.Windows.Forms;
@@ -297,11 +299,12 @@ public partial class DownloadForm : Form
 		this.mainTabs.Controls.Add(this.CameraTabPage);
 		this.mainTabs.Dock = System.Windows.Forms.DockStyle.Fill;
 		this.mainTabs.Name = "mainTabs";
-		this.HelpTabPage.Controls.Add(this.ToolsFlowPanel);
+		this.HelpTabPage.Controls.Add(this.statusGroup);
 		this.HelpTabPage.Name = "HelpTabPage";
 		this.HelpTabPage.Text = "HelpTabPage";
 		this.ToolsFlowPanel.AutoScroll = true;
-		this.ToolsFlowPanel.Dock = System.Windows.Forms.DockStyle.Fill;
+		this.ToolsFlowPanel.Dock = System.Windows.Forms.DockStyle.Left;
+		this.ToolsFlowPanel.Width = 380;
 		this.ToolsFlowPanel.Name = "ToolsFlowPanel";
 		this.AboutTabPage.Controls.Add(this.MonitorFlowPanel);
 		this.AboutTabPage.Name = "AboutTabPage";
@@ -355,9 +358,8 @@ public partial class DownloadForm : Form
 		this.PrintOptionsGroupBox.Name = "PrintOptionsGroupBox";
 		this.PrintOptionsGroupBox.Size = new System.Drawing.Size(200, 60);
 		// 
-		// ToolsFlowPanel: the download status and the buttons of the tool sections
+		// ToolsFlowPanel: the buttons of the tool sections
 		// 
-		this.ToolsFlowPanel.Controls.Add(this.statusGroup);
 		this.ToolsFlowPanel.Controls.Add(this.StartButton);
 		this.StartButton.Name = "StartButton";
 		this.StartButton.Text = "StartButton";
@@ -1000,11 +1002,11 @@ public partial class DownloadForm : Form
 		this.CameraFlipCheckBox.Name = "CameraFlipCheckBox";
 		this.CameraFlipCheckBox.Text = "CameraFlipCheckBox";
 		this.CameraFlipCheckBox.Size = new System.Drawing.Size(170, 22);
-		this.CameraFlowPanel.Controls.Add(this.CameraSnapshotButton);
+		this.ToolsFlowPanel.Controls.Add(this.CameraSnapshotButton);
 		this.CameraSnapshotButton.Name = "CameraSnapshotButton";
 		this.CameraSnapshotButton.Text = "CameraSnapshotButton";
 		this.CameraSnapshotButton.Size = new System.Drawing.Size(170, 28);
-		this.CameraFlowPanel.Controls.Add(this.cancelButton3);
+		this.ToolsFlowPanel.Controls.Add(this.cancelButton3);
 		this.cancelButton3.Name = "cancelButton3";
 		this.cancelButton3.Text = "cancelButton3";
 		this.cancelButton3.Size = new System.Drawing.Size(170, 28);
@@ -1185,9 +1187,10 @@ public partial class DownloadForm : Form
 		// 
 		// DownloadForm
 		// 
-		this.ClientSize = new System.Drawing.Size(800, 600);
+		this.ClientSize = new System.Drawing.Size(1180, 600);
 		this.KeyPreview = true;
 		this.Controls.Add(this.mainTabs);
+		this.Controls.Add(this.ToolsFlowPanel);
 		this.Controls.Add(this.MainToolStrip);
 		this.Name = "DownloadForm";
 		this.MainToolStrip.ResumeLayout(false);
