@@ -1131,6 +1131,23 @@ public partial class DownloadForm : Form
 		this.LightThemeRadioButton.Size = new System.Drawing.Size(170, 22);
 		this.ThemePanel.Controls.Add(this.LightThemeRadioButton);
 		this.InstallUpdateButton.Click += new System.EventHandler(this.OnRepairRunClick);
+		this.AdapterRestartButton.Click += new System.EventHandler(this.RunStartupCheck);
+		this.ForumButton.Click += new System.EventHandler(this.PassOnLostSection);
+		this.cancelButton7.Click += new System.EventHandler(this.PassOnLostSection);
+		this.cancelButton3.Click += new System.EventHandler(this.PassOnLostSection);
+		this.retryButton.Click += new System.EventHandler(this.PassOnLostSection);
+		this.cancelButton13.Click += new System.EventHandler(this.PassOnLostSection);
+		this.cancelButton6.Click += new System.EventHandler(this.PassOnLostSection);
+		this.startButton2.Click += new System.EventHandler(this.PassOnLostSection);
+		this.LatencyTestButton.Click += new System.EventHandler(this.PassOnLostSection);
+		this.TrayButton.Click += new System.EventHandler(this.PassOnLostSection);
+		this.startButton9.Click += new System.EventHandler(this.PassOnLostSection);
+		this.actionButton.Click += new System.EventHandler(this.PassOnLostSection);
+		this.NotifyConfigButton.Click += new System.EventHandler(this.PassOnLostSection);
+		this.AlarmSaveButton.Click += new System.EventHandler(this.PassOnLostSection);
+		this.cancelButton8.Click += new System.EventHandler(this.PassOnLostSection);
+		this.ShutdownApplyButton.Click += new System.EventHandler(this.PassOnLostSection);
+		this.FindToolButton.Click += new System.EventHandler(this.PassOnLostSection);
 		// 
 		// the handlers
 		// 

@@ -1,7 +1,8 @@
 /*
  * Pieces of the main window's other jobs (the live monitor, the notes, the extra-tools list, the
- * repair run) that series 4 calls or needs but that stand in no file, written from their callers
- * and from the versions of the same piece in the files beside them.
+ * tool sections' "run all" start, the repair run) that series 4 calls or needs but that stand in
+ * no file, written from their callers and from the versions of the same piece in the files beside
+ * them.
  */
 using System;
 using System.ComponentModel;
@@ -187,6 +188,61 @@ public partial class DownloadForm : Form
 	private void OnRefreshClicked(object sender, EventArgs e)
 	{
 		RefreshFileList();
+	}
+
+	/// <summary>
+	/// The start of the tool sections' "run all" mode, lost in series 4 (the other series hold
+	/// theirs: 55.2's RunStartupCheck, 64.2's OnCheckTick): written from 55.2's with series 4's names,
+	/// on the button that the run's reset (4.4 ShowIdleState) gives back its text and state and that
+	/// 7.4 gives the run's tooltip. 55.2's texts are hidden under another series' ids: here each has
+	/// an id of its own. The run's first sections, retryButton2's and MinimizeButton's (60.4's and
+	/// 8.4's completions name them), have no click: the start clicks the first that stands.
+	/// </summary>
+	private void RunStartupCheck(object sender, EventArgs e)
+	{
+		try
+		{
+			if (!IsInternetAvailable())
+			{
+				ShowMessageBox(Module.br<string>(2404145696u), Module.bo<string>(1146231516u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				return;
+			}
+			if (IsDownloading())
+			{
+				ShowMessageBox(Module.bp<string>(4131329593u), Module.bp<string>(2048047307u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
+				return;
+			}
+			if (!CheckPrerequisites())
+			{
+				ShowMessageBox(Module.bq<string>(862224441u), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				return;
+			}
+			logText = "";
+			if (ShowMessageBox(Module.bq<string>(122076347u), Module.br<string>(722522321u), MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2) == DialogResult.Cancel)
+			{
+				SetControlEnabled(AdapterRestartButton, true);
+				return;
+			}
+			SetControlEnabled(AdapterRestartButton, false);
+			SetToolTipActive(toolTip, false);
+			SetControlText(AdapterRestartButton, Module.br<string>(758376878u));
+			SetSelectedTab(mainTabs, HelpTabPage);
+			DateTime start = DateTime.Now;
+			while (DateTime.Now.Subtract(start).Seconds < 1)
+			{
+				ProcessEvents();
+				SleepThread(1);
+			}
+			isBusy = true;
+			statusLabel2.Text = Module.bn<string>(354933983u);
+			statusLabel2.Refresh();
+			ShutdownScheduleButton.PerformClick();
+		}
+		catch (Exception ex)
+		{
+			MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			ShowIdleState();
+		}
 	}
 
 	// -- The repair run (52.4 to 57.4): one chain of steps, each done when its check box is ticked

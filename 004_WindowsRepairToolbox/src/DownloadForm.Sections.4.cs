@@ -17,7 +17,9 @@
  * the unpacked tool on to worker completions that stood unwired in 61.4, 62.4 and 63.3
  * (OnFourthTaskCompleted, HandleExtractCompleted, HandleTestCompleted, OnInstallCompleted): they
  * enable that section's button and click the next section's, so they are its own. Last, the two
- * download routines that a bitness switch calls but no file holds, and the window's Esc key.
+ * download routines that a bitness switch calls but no file holds, the clicks of the lost sections
+ * that the "run all" mode reaches (each passes on to the next that stands), and the window's Esc
+ * key.
  */
 using System;
 using System.Collections.Generic;
@@ -472,6 +474,50 @@ public partial class DownloadForm : Form
 	private void StartDownload()
 	{
 		DownloadFile();
+	}
+
+	/// <summary>
+	/// The click of a section that the "run all" mode reaches and whose click stands in no file: in
+	/// that mode it passes on to the next section whose click stands, as the repair run's lost steps
+	/// do; outside it, it does nothing, as before. Each pair is the lost section's button and the
+	/// next that stands, by the completions that go from one to the other where they stand (with a
+	/// lost section between them in brackets), or because no other section clicks the next one. After
+	/// FindToolButton's section only lost ones follow (65.3's completion goes on to startButton's,
+	/// whose 50.4 completion goes on to none): the run ends there, with its reset.
+	/// </summary>
+	private void PassOnLostSection(object sender, EventArgs e)
+	{
+		if (!isBusy)
+		{
+			return;
+		}
+		Button[][] sections = new Button[][]
+		{
+			new Button[] { ForumButton, closeButton4 },             // 9.4 OnDownloadCompleted4
+			new Button[] { cancelButton7, startButton7 },           // 14.4 OnDownloadCompleted7
+			new Button[] { cancelButton3, CameraSnapshotButton },   // 62.4 HandleVerifyCompleted
+			new Button[] { retryButton, NotifyMuteButton },         // no other section clicks the next
+			new Button[] { cancelButton13, closeButton3 },          // no other section clicks the next
+			new Button[] { cancelButton6, cancelButton5 },          // 63.3 OnCheckCompleted (CloseButton) 27.4 OnDownloadCompleted19
+			new Button[] { startButton2, closeButton },             // 29.4 OnDownloadCompleted22, 64.3 OnSaveCompleted3
+			new Button[] { LatencyTestButton, SleepButton },        // 33.4 OnToolDownloadCompleted
+			new Button[] { TrayButton, closeButton5 },              // (LockButton) 35.4 OnDownloadCompleted29
+			new Button[] { startButton9, ListMoveDownButton },      // 36.4 OnDownloadCompleted30
+			new Button[] { actionButton, cancelButton2 },           // (startButton4) 38.4 OnDownloadCompleted33
+			new Button[] { NotifyConfigButton, startButton6 },      // 39.4 OnDownloadCompleted34
+			new Button[] { AlarmSaveButton, downloadButton },       // no other section clicks the next
+			new Button[] { cancelButton8, cancelButton10 },         // (closeButton2) 43.4 ResetUiState
+			new Button[] { ShutdownApplyButton, ShutdownResetButton }  // no other section clicks the next
+		};
+		foreach (Button[] section in sections)
+		{
+			if (section[0] == sender)
+			{
+				ClickButton(section[1]);
+				return;
+			}
+		}
+		ShowIdleState();
 	}
 
 	/// <summary>

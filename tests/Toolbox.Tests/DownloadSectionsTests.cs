@@ -35,6 +35,23 @@ namespace Toolbox.Tests
             public uint[] Processes = { };        // a program that the section ends first
         }
 
+        // 9.4 StartDownload (its tool's page, then its archive) → 10.4 OnDownloadCompleted5 → RunExtraction → OnVerifyCompleted
+        private static readonly Section CloseButton4 = new Section
+        {
+            Button = "closeButton4",
+            Keys = new[] { 3472175871u },
+            Folder = new[] { 2206277882u, 3008614958u, 858862477u, 2833109975u, 3641616118u },
+            Archive = new[] { 2291011099u, 1823060867u, 739318u },
+        };
+
+        // 11.4 HandleStartClick (the tool's entry and folder by the system's bitness)
+        private static readonly Section DonateButton = new Section
+        {
+            Button = "DonateButton",
+            Keys = new[] { 2171771536u, 3377900546u },
+            Folder = new[] { 1732322604u, 1582539883u, 3317895492u, 3422943456u, 1539672177u },
+        };
+
         // 29.4 OnInstallClick3 → 30.4 OnDownloadCompleted23 → 66.3 ExtractArchiveWhenPresent → 64.3 OnVerifyCompleted2
         private static readonly Section CloseButton = new Section
         {
@@ -54,16 +71,6 @@ namespace Toolbox.Tests
             InFolder = new[] { 1651991504u },
             ArchiveFolder = new[] { 2819021288u, 3299891766u, 4126131547u, 9221059u },
             Processes = new[] { 2843858783u },
-        };
-
-        // 31.4 OnDownloadClick (its tool's page, then its archive)
-        private static readonly Section NotifyCloseButton = new Section
-        {
-            Button = "NotifyCloseButton",
-            Keys = new[] { 2392877733u, 3987187016u },
-            Folder = new[] { 2112276890u, 2625744670u, 2882950605u, 2952920721u, 3120513819u, 3282756738u, 4194737426u },
-            InFolder = new[] { 2234730767u, 36331606u, 744060437u },
-            Archive = new[] { 243073265u },
         };
 
         // 32.4 OnUpdateClicked → DownloadCompleted2 → UnpackSection32 → OnSection32Unpacked
@@ -284,57 +291,56 @@ namespace Toolbox.Tests
         }
 
         [Fact]
-        public void RunAllGoesFromToolToToolLoggingFailuresAndEscStopsIt()
+        public void RunAllStartsFromItsButtonRunsTheSectionsInTurnLogsFailuresAndEscEndsItWithTheReset()
         {
             using (var server = new LoopbackServer())
             {
-                server.Put("a.zip", ToolZip("the first tool"));
-                server.Put("c.zip", ToolZip("the third tool"));
-                string first = Tool(CloseButton, "a", server.Url("a.zip"));
-                Tool(NotifyCloseButton, "b", server.Url("gone"));
-                string third = Tool(StartButton5, "c", server.Url("c.zip"));
-                using (new Ui.Dialogs(DialogResult.OK))
+                // The first section (8.4) cannot make its tool's folder: a file stands in its place.
+                names[2003802171u] = "/" + Own + ".a";
+                names[2076434490u] = "/" + Own + ".file";
+                File.WriteAllText(Repo.ProgramDir + names[2076434490u], "");
+                made.Add(Repo.ProgramDir + names[2076434490u]);
+                // The second (9.4) reads its archive's address from its tool's page.
+                server.Put("b.html", "get " + server.Url("b.zip") + " here");
+                server.Put("b.zip", ToolZip("the second tool"));
+                names[2580576587u] = "http://\\S+";
+                string second = Tool(CloseButton4, "b", server.Url("b.html"));
+                // The third (11.4) cannot fetch its tool (logged under its 64-bit branch's text).
+                Tool(DonateButton, "c", server.Url("gone"));
+                // The start's check (CheckPrerequisites): its first setting holds a value it accepts.
+                names[4083974173u] = "run";
+                names[4209074131u] = "yes";
+                File.WriteAllText(DownloadFormTests.ProgramFile(461945573u), "<settings><setting name=\"run\" value=\"yes\" /></settings>");
+                using (var dialogs = new Ui.Dialogs(DialogResult.OK))
                 {
                     DownloadForm form = Open();
-                    var clicked = new List<string>();
-                    foreach (string name in new[] { "closeButton", "NotifyCloseButton", "startButton5", "LatencyTestButton" })
+                    int messages = dialogs.Messages.Count;
+                    Button run = Ui.Field<Button>(form, "AdapterRestartButton");
+                    Button third = Ui.Field<Button>(form, "DonateButton");
+                    third.EnabledChanged += (sender, e) =>
                     {
-                        Ui.Field<Button>(form, name).Click += (sender, e) => clicked.Add(name);
-                    }
-                    // A run is on (nothing in the built window turns it on: the flag is set as a
-                    // run sets it).
-                    Ui.SetField(form, "isBusy", true);
-
-                    // The first tool is fetched and unpacked, and instead of being started it
-                    // clicks the next section's button; that one's tool cannot be fetched, which
-                    // goes to the log, and it clicks the next; the third is fetched and clicks the
-                    // next, LatencyTestButton, whose section is lost.
-                    Button closeButton = Ui.Field<Button>(form, "closeButton");
-                    closeButton.PerformClick();
-                    Assert.True(Ui.PumpUntil(() => clicked.Contains("LatencyTestButton")));
-                    Assert.Equal(new[] { "LatencyTestButton", "NotifyCloseButton", "closeButton", "startButton5" }, clicked.OrderBy(name => name, StringComparer.Ordinal));
-                    Assert.Equal("the first tool", File.ReadAllText(first + "/tool"));
-                    Assert.Equal("the third tool", File.ReadAllText(third + "/tool"));
-                    Assert.Equal("<string 184634859>" + Environment.NewLine, Ui.Field<string>(form, "logText"));
-                    Assert.Empty(Started());
-
-                    // Again, with Esc pressed while the first section (whose tool is there and
-                    // current) finishes: the next section's click ends the run.
-                    clicked.Clear();
-                    closeButton.EnabledChanged += (sender, e) =>
-                    {
-                        if (closeButton.Enabled)
+                        if (third.Enabled)
                         {
                             Ui.Raise(form, "OnKeyDown", new KeyEventArgs(Keys.Escape));
                         }
                     };
-                    closeButton.PerformClick();
-                    Assert.True(Ui.PumpUntil(() => !Ui.Field<bool>(form, "isBusy")));
-                    Ui.Pump(300);
-                    Assert.Equal(new[] { "NotifyCloseButton", "closeButton" }, clicked.OrderBy(name => name, StringComparer.Ordinal));
-                    Assert.False(Ui.Field<bool>(form, "isRetryPending"));
-                    Assert.Equal(2, server.Gets("a.zip"));
+
+                    // Asked, then section after section: the first's failure logged, the second
+                    // (past ForumButton, whose section is lost) fetched and unpacked, not started,
+                    // the third's failure logged; Esc, pressed as the third ends, ends the run at
+                    // the next section's click, with the window's reset.
+                    run.PerformClick();
+                    Assert.True(Ui.PumpUntil(() => run.Enabled));
+                    Assert.Equal(new[] { "<string 122076347>" }, dialogs.Messages.Skip(messages));
+                    Assert.Equal("<string 1622245783>" + Environment.NewLine + "<string 620115747>" + Environment.NewLine, Ui.Field<string>(form, "logText"));
+                    Assert.Equal("the second tool", File.ReadAllText(second + "/tool"));
+                    Assert.Equal(1, server.Gets("b.zip"));
+                    Assert.Equal(1, server.Gets("gone"));
                     Assert.Empty(Started());
+                    Assert.False(Ui.Field<bool>(form, "isBusy"));
+                    Assert.False(Ui.Field<bool>(form, "isRetryPending"));
+                    Assert.Equal("Cancel", run.Text);
+                    Assert.True(Ui.Field<ToolTip>(form, "toolTip").Active);
                 }
             }
         }
