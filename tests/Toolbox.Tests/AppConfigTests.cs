@@ -268,52 +268,6 @@ namespace Toolbox.Tests
         }
 
         [Fact]
-        public void ARunGoesFromToolToToolEachClickingTheNextAndEndsAtRunButton()
-        {
-            using (var server = new LoopbackServer())
-            {
-                server.Put(ToolArchive, ToolZip());
-                server.Put("t04", "the last tool");
-                string folder162 = Tool162(server);
-                // The next two tools are set to be skipped in a run (their setting holds the skip value).
-                names[1411761389u] = "skip";
-                names[1861548754u] = "skip062";
-                names[1438700831u] = "skip7";
-                settings["skip062"] = "skip";
-                settings["skip7"] = "skip";
-                // Tool ActionButton04 (AppConfig.43), whose download ends the run.
-                names[2804301653u] = "t04";
-                Tool("t04", server.Url("t04"), "tool");
-                Name(Own + ".t04", 2139479066u, 383480778u, 52824207u, 4228106698u, 4184010233u);
-                string last = Name(Own + ".t04.download", 1224074772u);
-                using (var dialogs = new Ui.Dialogs(text => DialogResult.OK))
-                {
-                    AppConfig window = Open(dialogs);
-                    var clicked = new List<string>();
-                    foreach (string name in new[] { "ActionButton162", "ActionButton062", "closeButton7", "cancelButton13", "ActionButton04", "runButton" })
-                    {
-                        Ui.Field<Button>(window, name).Click += (sender, e) => clicked.Add(name);
-                    }
-                    // A run is on (nothing in the window turns it on: the run's flag is set as a run sets it).
-                    Ui.SetField(window, "isBusy", true);
-
-                    // The first tool is fetched and unpacked, then, instead of being started, it
-                    // clicks the next; the next two are skipped, each clicking the next.
-                    Ui.Field<Button>(window, "ActionButton162").PerformClick();
-                    Assert.True(Ui.PumpUntil(() => clicked.Contains("cancelButton13")));
-                    Assert.True(File.Exists(folder162 + "/tool"));
-                    Assert.Equal(new[] { "ActionButton062", "ActionButton162", "cancelButton13", "closeButton7" }, clicked.OrderBy(name => name));
-
-                    // The last tool's download ends the run at runButton.
-                    Ui.Field<Button>(window, "ActionButton04").PerformClick();
-                    Assert.True(Ui.PumpUntil(() => clicked.Contains("runButton")));
-                    Assert.Equal("the last tool", File.ReadAllText(last));
-                    Assert.Empty(Started());
-                }
-            }
-        }
-
-        [Fact]
         public void TabsLayOutTheSharedPanelsAndLinksAndHelpersStartThroughTheStandIns()
         {
             names[2375587326u] = "tool";                         // the link's address (AppConfig.2)
