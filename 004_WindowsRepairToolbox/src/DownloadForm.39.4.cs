@@ -242,12 +242,12 @@ public partial class DownloadForm : Form
 			}
 			else if (!TryFetchContent(this.downloadUrl2))
 			{
-				this.startButton6.Enabled = true;
 				if (this.isBusy)
 				{
-					this.logText = this.logText + Module.br<string>(1730747729u) + Environment.NewLine;
-					this.AlarmSaveButton.PerformClick();
+					this.LaunchInstaller(GetStartupPath() + Module.bp<string>(1178583865u), this.fileName2);
+					return;
 				}
+				this.startButton6.Enabled = true;
 				return;
 			}
 			if (!Directory.Exists(sourceUrl))
