@@ -348,7 +348,6 @@ namespace Toolbox.Tests
             File.WriteAllLines(Run + "/strings.txt", new[] { 1056635232u, 458957236u, 45277806u, 83150140u, 386540908u }
                 .Select(id => id + "=" + Names[id]).Append("903542387=title").Concat(names.Select(pair => pair.Key + "=" + pair.Value)));
             var info = new System.Diagnostics.ProcessStartInfo("mono", "\"" + Run + "/WindowsRepairToolbox.exe\"") { UseShellExecute = false };
-            info.EnvironmentVariables["MONO_IOMAP"] = "all";
             info.EnvironmentVariables["MONO_WINFORMS_XIM_STYLE"] = "disabled";
             return System.Diagnostics.Process.Start(info);
         }
