@@ -160,7 +160,7 @@ namespace Toolbox.Tests
             {
                 DownloadForm form = OpenFromTheStartChain();
                 RichTextBox log = Ui.Field<RichTextBox>(form, "logBox");
-                log.Text = string.Join("\n", Enumerable.Range(1, 400).Select(line => "log line " + line));
+                log.Text = string.Join("\n", Enumerable.Range(1, 130).Select(line => "log line " + line));
                 ToolStripButton print = Ui.Field<ToolStripButton>(form, "PrintToolButton");
                 Assert.Contains(print, Ui.Field<ToolStrip>(form, "MainToolStrip").Items.Cast<ToolStripItem>());
 
@@ -169,26 +169,32 @@ namespace Toolbox.Tests
                 Assert.Throws<InvalidPrinterException>(() => print.PerformClick());
                 Assert.Equal(1, dialogsShown);
 
-                // The print job's pages, drawn on a bitmap as a printer would ask for them: each
-                // page takes up where the last one ended, until the whole log is out.
+                // The print job's pages, drawn as Mono prints them: on the PostScript page that its
+                // printing makes through libgdiplus (Letter, 300 dpi, margins of an inch), one
+                // Graphics for the job, each page saved in turn. Every line of the log is on a page.
                 PrintDocument job = Ui.Field<PrintDocument>(form, "PrintJob");
-                var starts = new List<int>();
-                using (var page = new System.Drawing.Bitmap(850, 1100))
-                using (var graphics = System.Drawing.Graphics.FromImage(page))
+                Type printing = typeof(PrintDocument).Assembly.GetType("System.Drawing.Printing.PrintingServicesUnix");
+                const BindingFlags native = BindingFlags.NonPublic | BindingFlags.Static;
+                string file = Path.GetTempFileName();
+                object[] context = { file, 612, 792, 300.0, 300.0, IntPtr.Zero };
+                printing.GetMethod("GdipGetPostScriptGraphicsContext", native).Invoke(null, context);
+                using (var graphics = System.Drawing.Graphics.FromHdc((IntPtr)context[5]))
                 {
                     Ui.Raise(job, "OnBeginPrint", new PrintEventArgs());
                     PrintPageEventArgs e;
+                    int pages = 0;
                     do
                     {
-                        starts.Add(Ui.Field<int>(form, "printPageIndex"));
                         e = new PrintPageEventArgs(graphics, new System.Drawing.Rectangle(100, 100, 650, 900), new System.Drawing.Rectangle(0, 0, 850, 1100), job.DefaultPageSettings);
                         Ui.Raise(job, "OnPrintPage", e);
-                    } while (e.HasMorePages && starts.Count < 100);
+                        printing.GetMethod("GdipGetPostScriptSavePage", native).Invoke(null, new[] { context[5] });
+                    } while (e.HasMorePages && ++pages < 100);
                 }
-                Assert.True(starts.Count > 1, "the log fit on one page");
-                Assert.Equal(0, starts[0]);
-                Assert.True(starts.Zip(starts.Skip(1), (first, next) => next > first).All(grows => grows));
-                Assert.Equal(log.TextLength, Ui.Field<int>(form, "printPageIndex"));
+                // Each line shown on a page is one text run, [(l)5(o)-24(g )43(l)...]TJ: its strings.
+                string[] printed = File.ReadLines(file).Where(line => line.EndsWith("TJ"))
+                    .Select(line => string.Concat(System.Text.RegularExpressions.Regex.Matches(line, @"\((.*?)\)").Cast<System.Text.RegularExpressions.Match>().Select(run => run.Groups[1].Value))).ToArray();
+                File.Delete(file);
+                Assert.Equal(log.Lines, printed);
             }
         }
 
