@@ -194,11 +194,11 @@ public class CountdownForm : Form {
 		IsCountdownActive=true;
 
 		try {
-			ShowControl(new ProgressForm());
-			HideControl(this);
 			if (IsTimerEnabled(countdownTimer)) {
 				StopTimer(countdownTimer);
 			}
+			ShowControl(new ProgressForm());
+			HideControl(this);
 		} catch (Exception ex) {
 			try {
 				ShowErrorMessage(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);

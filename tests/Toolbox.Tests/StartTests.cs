@@ -221,12 +221,43 @@ namespace Toolbox.Tests
         public void LiteStartFromTheCountdownsSecondButton()
         {
             WriteDataFiles("no password", "accepted");
-            using (new Ui.Dialogs(DialogResult.OK))
+            // Clicked when it shows 0, a second before the countdown's last tick clicks the start
+            // button. The load's first message is answered once that second is over, so the tick
+            // comes during the load with the countdown shown (while a message is open, the
+            // countdown is disabled and the tick's click does nothing).
+            var clicked = new System.Diagnostics.Stopwatch();
+            using (new Ui.Dialogs(text =>
+            {
+                while (clicked.IsRunning && clicked.ElapsedMilliseconds < 1100)
+                {
+                    System.Threading.Thread.Sleep(10);
+                }
+                return DialogResult.OK;
+            }))
             {
                 RunMain(
-                    WhenShown<CountdownForm>(countdown => Click(countdown, "secondaryButton")),
-                    () => Shown<DownloadForm>() != null && Shown<ProgressForm>() == null && CountdownForm.IsCountdownActive);
+                    () =>
+                    {
+                        CountdownForm countdown = Shown<CountdownForm>();
+                        if (countdown == null || Ui.Field<Button>(countdown, "primaryButton").Text != "Start in 0 s")
+                        {
+                            return false;
+                        }
+                        clicked.Start();
+                        Click(countdown, "secondaryButton");
+                        return true;
+                    },
+                    () =>
+                    {
+                        if (Shown<DownloadForm>() == null || Shown<ProgressForm>() != null)
+                        {
+                            return false;
+                        }
+                        Assert.Single(Ui.OpenForms.OfType<DownloadForm>());
+                        return true;
+                    });
             }
+            Assert.True(CountdownForm.IsCountdownActive);
         }
 
         [Fact]
