@@ -634,6 +634,7 @@ public partial class AppConfig : Form
         this.progressFlow.Name = "progressFlow";
         this.progressFlow.Controls.Add(this.statusGroup);
         this.progressFlow.Controls.Add(this.optionsGroup);
+        this.progressFlow.Controls.Add(this.autoStartCheck);
         this.progressFlow.Controls.Add(this.progressBar);
         this.progressFlow.Controls.Add(this.bytesLabel);
         this.progressFlow.Controls.Add(this.speedLabel);
@@ -719,7 +720,6 @@ public partial class AppConfig : Form
         this.resultsFlow.Controls.Add(this.sensorLabel);
         this.resultsFlow.Controls.Add(this.temperatureIcon);
         this.resultsFlow.Controls.Add(this.unitCheck);
-        this.resultsFlow.Controls.Add(this.autoStartCheck);
         this.resultsFlow.Controls.Add(this.backupCheck);
         this.resultsFlow.Controls.Add(this.extraOptionCheck);
         this.resultsFlow.Controls.Add(this.statusBox);

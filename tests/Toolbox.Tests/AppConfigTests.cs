@@ -605,15 +605,7 @@ namespace Toolbox.Tests
             {
                 AppConfig window = Open(dialogs);
                 int messages = dialogs.Messages.Count;
-                var tabs = Ui.Field<TabControl>(window, "mainTabs");
-                TabPage results = Ui.Field<TabPage>(window, "resultsPage");
                 CheckBox autoStart = Ui.Field<CheckBox>(window, "autoStartCheck");
-                autoStart.Checked = true;
-                Assert.DoesNotContain(results, tabs.TabPages.Cast<TabPage>());
-                Assert.Equal("on", Setting("autostart"));
-                autoStart.Checked = false;
-                Assert.Contains(results, tabs.TabPages.Cast<TabPage>());
-                Assert.Equal("off", Setting("autostart"));
 
                 // The backup option: without its marker file the error is shown; with the marker
                 // asking for it, the input dialog opens, and left empty the option is cleared.
@@ -650,6 +642,39 @@ namespace Toolbox.Tests
                 Ui.ClickLink(Ui.Field<LinkLabel>(window, "homepageLink"));
                 Ui.ClickLink(Ui.Field<LinkLabel>(window, "supportLink"));
                 Assert.True(Ui.PumpUntil(() => Started().Length == 3));
+            }
+        }
+
+        [Fact]
+        public void AutoStartOptionRemovesTheResultsPageAndAStartWithItOnOpensWithoutThatPage()
+        {
+            names[192688099u] = "autostart";                      // the option's setting, as the load reads it and as unticked
+            names[1411761389u] = "on";
+            names[3214235376u] = "off";
+            names[182539094u] = "autostart";                      // and as ticked
+            names[1471827986u] = "on";
+            settings["autostart"] = "on";
+            using (var dialogs = new Ui.Dialogs(DialogResult.OK))
+            {
+                AppConfig window = Open(dialogs);
+                var tabs = Ui.Field<TabControl>(window, "mainTabs");
+                TabPage results = Ui.Field<TabPage>(window, "resultsPage");
+                CheckBox autoStart = Ui.Field<CheckBox>(window, "autoStartCheck");
+                // Started with the setting on: the window opens without the results page, the box ticked.
+                Assert.DoesNotContain(results, tabs.TabPages.Cast<TabPage>());
+                Assert.True(autoStart.Checked);
+
+                // On its page, shown, a click clears the box: the page is back and the setting
+                // off; a click again ticks it: the page is gone and the setting on.
+                tabs.SelectedTab = Ui.Field<TabPage>(window, "progressTab");
+                Assert.True(autoStart.Visible);
+                Ui.Raise(autoStart, "OnClick", EventArgs.Empty);
+                Assert.Contains(results, tabs.TabPages.Cast<TabPage>());
+                Assert.Equal("off", Setting("autostart"));
+                Ui.Raise(autoStart, "OnClick", EventArgs.Empty);
+                Assert.True(autoStart.Checked);
+                Assert.DoesNotContain(results, tabs.TabPages.Cast<TabPage>());
+                Assert.Equal("on", Setting("autostart"));
             }
         }
 
