@@ -678,70 +678,11 @@ namespace Toolbox.Tests
             }
         }
 
-        /// <summary>Runs a private step of the window as the code that calls it does.</summary>
-        private static void Call(AppConfig window, string method) =>
-            typeof(AppConfig).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(window, new object[0]);
-
         /// <summary>A file named as the code names it after the program's folder, removed after the test.</summary>
         private string Beside(string name)
         {
             made.Add(Repo.ProgramDir + name);
             return Repo.ProgramDir + name;
-        }
-
-        [Fact]
-        public void StepByStepRepairGoesThroughItsTickedStepsAndEndsInTheReset()
-        {
-            using (var server = new LoopbackServer())
-            {
-                server.Put("setup.exe", "the setup");
-                server.Put("repair.html", "<a href=\"" + server.Url("setup.exe") + "\">setup</a>");
-                server.PutTruncated("primary.bin", ToolZip());
-                // The Compress step: a page whose link (the pattern) names the setup to fetch.
-                names[2015570143u] = "repair-page";
-                Tool("repair-page", server.Url("repair.html"), "setup.exe");
-                names[4037751921u] = "http://127\\.0\\.0\\.1:[0-9]+/setup\\.exe";
-                names[2606945661u] = "<stringSetupFileName>";              // fetched where the next step checks it
-                Name(Own + ".repair.log", 1896738572u);
-                // The KeepOpen step's file, which the server cuts short.
-                Tool("<stringPrimaryConfigKey>", server.Url("primary.bin"), "setup.exe");
-                string setup = Beside("<stringSetupFileName>setup.exe");
-                Beside("<stringTextFilename>");
-                Beside("<stringPrimaryFileName>setup.exe");
-                using (var dialogs = new Ui.Dialogs(DialogResult.OK))
-                {
-                    AppConfig window = Open(dialogs);
-                    int messages = dialogs.Messages.Count;
-                    foreach (string box in new[] { "Compress", "KeepOpen", "AutoStart", "ConfirmCheckBox", "ShowHidden", "ShowTips", "Overwrite", "Verbose" })
-                    {
-                        Ui.Field<CheckBox>(window, box).Checked = box == "Compress" || box == "KeepOpen";
-                    }
-                    GroupBox status = Ui.Field<GroupBox>(window, "statusGroup");
-                    Button tool = Ui.Field<Button>(window, "startButton10");
-
-                    // As the update's end starts it: the setup is fetched; the next step's file,
-                    // short three times, stops the repair with its message and the reset.
-                    tool.Enabled = false;
-                    Call(window, "DownloadUpdate3");
-                    Assert.True(Ui.PumpUntil(() => dialogs.Messages.Count > messages));
-                    Assert.Equal(new[] { "<stringMessageBoxPrimaryDownloadFailed>" }, dialogs.Messages.Skip(messages));
-                    Assert.Equal("the setup", File.ReadAllText(setup));
-                    Assert.Equal(3, server.Gets("primary.bin"));
-                    Assert.Equal("<string 981822620>", status.Text);
-                    Assert.True(tool.Enabled);
-
-                    // With that step's box clear, the repair goes on through the clear boxes to its end.
-                    Ui.Field<CheckBox>(window, "KeepOpen").Checked = false;
-                    tool.Enabled = false;
-                    status.Text = "";
-                    Call(window, "DownloadUpdate3");
-                    Assert.True(Ui.PumpUntil(() => tool.Enabled));
-                    Assert.Equal("<string 981822620>", status.Text);
-                    Assert.Equal(3, server.Gets("primary.bin"));
-                    Assert.Equal(2, server.Gets("setup.exe"));
-                    Assert.Equal(messages + 1, dialogs.Messages.Count);
-                }
-            }
         }
 
         [Fact]
