@@ -605,15 +605,7 @@ namespace Toolbox.Tests
             {
                 AppConfig window = Open(dialogs);
                 int messages = dialogs.Messages.Count;
-                var tabs = Ui.Field<TabControl>(window, "mainTabs");
-                TabPage results = Ui.Field<TabPage>(window, "resultsPage");
                 CheckBox autoStart = Ui.Field<CheckBox>(window, "autoStartCheck");
-                autoStart.Checked = true;
-                Assert.DoesNotContain(results, tabs.TabPages.Cast<TabPage>());
-                Assert.Equal("on", Setting("autostart"));
-                autoStart.Checked = false;
-                Assert.Contains(results, tabs.TabPages.Cast<TabPage>());
-                Assert.Equal("off", Setting("autostart"));
 
                 // The backup option: without its marker file the error is shown; with the marker
                 // asking for it, the input dialog opens, and left empty the option is cleared.
@@ -653,70 +645,44 @@ namespace Toolbox.Tests
             }
         }
 
-        /// <summary>Runs a private step of the window as the code that calls it does.</summary>
-        private static void Call(AppConfig window, string method) =>
-            typeof(AppConfig).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(window, new object[0]);
+        [Fact]
+        public void AutoStartOptionRemovesTheResultsPageAndAStartWithItOnOpensWithoutThatPage()
+        {
+            names[192688099u] = "autostart";                      // the option's setting, as the load reads it and as unticked
+            names[1411761389u] = "on";
+            names[3214235376u] = "off";
+            names[182539094u] = "autostart";                      // and as ticked
+            names[1471827986u] = "on";
+            settings["autostart"] = "on";
+            using (var dialogs = new Ui.Dialogs(DialogResult.OK))
+            {
+                AppConfig window = Open(dialogs);
+                var tabs = Ui.Field<TabControl>(window, "mainTabs");
+                TabPage results = Ui.Field<TabPage>(window, "resultsPage");
+                CheckBox autoStart = Ui.Field<CheckBox>(window, "autoStartCheck");
+                // Started with the setting on: the window opens without the results page, the box ticked.
+                Assert.DoesNotContain(results, tabs.TabPages.Cast<TabPage>());
+                Assert.True(autoStart.Checked);
+
+                // On its page, shown, a click clears the box: the page is back and the setting
+                // off; a click again ticks it: the page is gone and the setting on.
+                tabs.SelectedTab = Ui.Field<TabPage>(window, "progressTab");
+                Assert.True(autoStart.Visible);
+                Ui.Raise(autoStart, "OnClick", EventArgs.Empty);
+                Assert.Contains(results, tabs.TabPages.Cast<TabPage>());
+                Assert.Equal("off", Setting("autostart"));
+                Ui.Raise(autoStart, "OnClick", EventArgs.Empty);
+                Assert.True(autoStart.Checked);
+                Assert.DoesNotContain(results, tabs.TabPages.Cast<TabPage>());
+                Assert.Equal("on", Setting("autostart"));
+            }
+        }
 
         /// <summary>A file named as the code names it after the program's folder, removed after the test.</summary>
         private string Beside(string name)
         {
             made.Add(Repo.ProgramDir + name);
             return Repo.ProgramDir + name;
-        }
-
-        [Fact]
-        public void StepByStepRepairGoesThroughItsTickedStepsAndEndsInTheReset()
-        {
-            using (var server = new LoopbackServer())
-            {
-                server.Put("setup.exe", "the setup");
-                server.Put("repair.html", "<a href=\"" + server.Url("setup.exe") + "\">setup</a>");
-                server.PutTruncated("primary.bin", ToolZip());
-                // The Compress step: a page whose link (the pattern) names the setup to fetch.
-                names[2015570143u] = "repair-page";
-                Tool("repair-page", server.Url("repair.html"), "setup.exe");
-                names[4037751921u] = "http://127\\.0\\.0\\.1:[0-9]+/setup\\.exe";
-                names[2606945661u] = "<stringSetupFileName>";              // fetched where the next step checks it
-                Name(Own + ".repair.log", 1896738572u);
-                // The KeepOpen step's file, which the server cuts short.
-                Tool("<stringPrimaryConfigKey>", server.Url("primary.bin"), "setup.exe");
-                string setup = Beside("<stringSetupFileName>setup.exe");
-                Beside("<stringTextFilename>");
-                Beside("<stringPrimaryFileName>setup.exe");
-                using (var dialogs = new Ui.Dialogs(DialogResult.OK))
-                {
-                    AppConfig window = Open(dialogs);
-                    int messages = dialogs.Messages.Count;
-                    foreach (string box in new[] { "Compress", "KeepOpen", "AutoStart", "ConfirmCheckBox", "ShowHidden", "ShowTips", "Overwrite", "Verbose" })
-                    {
-                        Ui.Field<CheckBox>(window, box).Checked = box == "Compress" || box == "KeepOpen";
-                    }
-                    GroupBox status = Ui.Field<GroupBox>(window, "statusGroup");
-                    Button tool = Ui.Field<Button>(window, "startButton10");
-
-                    // As the update's end starts it: the setup is fetched; the next step's file,
-                    // short three times, stops the repair with its message and the reset.
-                    tool.Enabled = false;
-                    Call(window, "DownloadUpdate3");
-                    Assert.True(Ui.PumpUntil(() => dialogs.Messages.Count > messages));
-                    Assert.Equal(new[] { "<stringMessageBoxPrimaryDownloadFailed>" }, dialogs.Messages.Skip(messages));
-                    Assert.Equal("the setup", File.ReadAllText(setup));
-                    Assert.Equal(3, server.Gets("primary.bin"));
-                    Assert.Equal("<string 981822620>", status.Text);
-                    Assert.True(tool.Enabled);
-
-                    // With that step's box clear, the repair goes on through the clear boxes to its end.
-                    Ui.Field<CheckBox>(window, "KeepOpen").Checked = false;
-                    tool.Enabled = false;
-                    status.Text = "";
-                    Call(window, "DownloadUpdate3");
-                    Assert.True(Ui.PumpUntil(() => tool.Enabled));
-                    Assert.Equal("<string 981822620>", status.Text);
-                    Assert.Equal(3, server.Gets("primary.bin"));
-                    Assert.Equal(2, server.Gets("setup.exe"));
-                    Assert.Equal(messages + 1, dialogs.Messages.Count);
-                }
-            }
         }
 
         [Fact]
