@@ -276,6 +276,11 @@ public class HelpForm : Form {
 				else {
 					MessageBox.Show(Module.bo<string>(1297757835u), Module.br<string>(306569069u), MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
 					Application.Restart();
+					// Under Mono, Restart's exit from inside this dialog ends only the dialog's loop: it
+					// disposes the start's window, whose loop (Program.Main) gets no quit message, and
+					// the one quit message posted is read by the dialog's loop, so the program would
+					// run on with no window. This instance ends here.
+					Environment.Exit(0);
 				}
 			}
 			catch (Exception ex) {

@@ -449,6 +449,61 @@ namespace Toolbox.Tests
         }
 
         [Fact]
+        public void RestoreFromTheToolboxsHelpButtonEndsThisInstanceAndLeavesANewOne()
+        {
+            // The login takes the empty password; the agreement is done, so the toolbox window follows.
+            Directory.CreateDirectory(Run);
+            File.WriteAllText(Run + Names[PasswordFile], PasswordHash("") + "\n");
+            File.WriteAllText(Run + Names[AgreementMarker], "");
+            string zip = Path.GetDirectoryName(Run) + "/restore.zip";
+            File.WriteAllBytes(zip, LoopbackServer.Zip(new Dictionary<string, string> { ["Tools/new.txt"] = "new" }));
+            var names = new Dictionary<uint, string>
+            {
+                [PasswordFile] = Names[PasswordFile], [3570758716u] = Names[3570758716u], [AgreementMarker] = Names[AgreementMarker],
+                [4118231235u] = "Log in",                           // the login window's OK button
+                [955981029u] = "restore.zip",                       // the one archive the restore takes
+                [2725110438u] = "Zip (*.zip)|*.zip",                // its file dialog's filter and title
+                [3294328987u] = "Restore from",
+            };
+            // The program's instances: the processes that run its exe in its folder.
+            System.Diagnostics.Process[] Instances() => System.Diagnostics.Process.GetProcesses().Where(process =>
+            {
+                try
+                {
+                    return File.ReadAllText("/proc/" + process.Id + "/cmdline").Contains(Run + "/WindowsRepairToolbox.exe");
+                }
+                catch (IOException)
+                {
+                    return false;
+                }
+            }).ToArray();
+            using (new Repo.StubsOnPath())
+            using (System.Diagnostics.Process program = StartAsAProcess(names))
+            {
+                try
+                {
+                    Ui.Screen.Window files = default;
+                    Assert.True(AnswerDialogsUntil(program, shown => shown.Any(window => Ui.Screen.Click(window.Id, "Log in"))));
+                    // The help button, once the toolbox window's load has shown its messages.
+                    Assert.True(AnswerDialogsUntil(program, shown => shown.All(window => !window.Dialog) && shown.Any(window => Ui.Screen.Click(window.Id, "ActionButton17"))));
+                    Assert.True(AnswerDialogsUntil(program, shown => (files = shown.FirstOrDefault(window => window.Title == "Restore from")).Title != null));
+                    Assert.False(program.HasExited, "the program ended before the restore's file dialog showed");
+                    Ui.Screen.Type(files.Id, zip + "\r");
+                    // The restore's message answered, this instance ends and the new one is left.
+                    Assert.True(AnswerDialogsUntil(program, shown => false), "the first instance did not end");
+                    Assert.Single(Instances());
+                }
+                finally
+                {
+                    foreach (System.Diagnostics.Process instance in Instances().Append(program))
+                    {
+                        EndIfRunning(instance);
+                    }
+                }
+            }
+        }
+
+        [Fact]
         public void AnEmptyPasswordFileAsksForAPasswordThatNothingMatches()
         {
             WriteDataFiles(null, "accepted");

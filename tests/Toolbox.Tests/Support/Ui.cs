@@ -183,19 +183,87 @@ namespace Toolbox.Tests
             });
 
             /// <summary>Presses and releases the Enter key in the window: a dialog takes its default button.</summary>
-            public static void Enter(IntPtr window)
+            public static void Enter(IntPtr window) => Type(window, "\r");
+
+            /// <summary>
+            /// Types the text into the window's focused control as the keyboard does, a key a
+            /// character: a capital with Shift held down, \r as Enter.
+            /// </summary>
+            public static void Type(IntPtr window, string text)
             {
-                foreach (int type in new[] { 2, 3 })                                            // KeyPress, KeyRelease
+                foreach (char character in text)
                 {
-                    Send(window, (display, xevent) =>
+                    int keysym = character == '\r' ? 0xff0d : character;                       // Return, or the character's own
+                    int[] keys = char.IsUpper(character) ? new[] { 0xffe1, keysym } : new[] { keysym }; // Shift_L first
+                    foreach (int type in new[] { 2, 3 })                                        // KeyPress, KeyRelease
+                    {
+                        foreach (int key in type == 2 ? keys : Enumerable.Reverse(keys))
+                        {
+                            Send(window, (display, xevent) =>
+                            {
+                                Put(xevent, 0, type);
+                                Put(xevent, 40, (long)XDefaultRootWindow(display));
+                                Put(xevent, 80, keys.Length - 1);                              // ShiftMask with Shift
+                                Put(xevent, 84, XKeysymToKeycode(display, (IntPtr)key));
+                                Put(xevent, 88, 1);                                            // same_screen
+                                return (IntPtr)(type == 2 ? 1 : 2);                            // KeyPressMask, KeyReleaseMask
+                            });
+                        }
+                    }
+                }
+            }
+
+            /// <summary>
+            /// Clicks the control that shows that text inside the window (Mono names a control's
+            /// window by its text) as the left mouse button does, in the middle of the control's
+            /// client window; false where the window has no such control.
+            /// </summary>
+            public static bool Click(IntPtr window, string control)
+            {
+                IntPtr display = XOpenDisplay(IntPtr.Zero);
+                IntPtr client = Client(display, window, control);
+                var attributes = new byte[256];
+                bool found = client != IntPtr.Zero && XGetWindowAttributes(display, client, attributes) != 0;
+                XCloseDisplay(display);
+                foreach (int type in found ? new[] { 4, 5 } : new int[0])                       // ButtonPress, ButtonRelease
+                {
+                    Send(client, (opened, xevent) =>
                     {
                         Put(xevent, 0, type);
-                        Put(xevent, 40, (long)XDefaultRootWindow(display));
-                        Put(xevent, 84, XKeysymToKeycode(display, (IntPtr)0xff0d));            // Return
+                        Put(xevent, 40, (long)XDefaultRootWindow(opened));
+                        Put(xevent, 64, BitConverter.ToInt32(attributes, 8) / 2);             // x, y: half the width and height
+                        Put(xevent, 68, BitConverter.ToInt32(attributes, 12) / 2);
+                        Put(xevent, 84, 1);                                                    // button 1
                         Put(xevent, 88, 1);                                                    // same_screen
-                        return (IntPtr)(type == 2 ? 1 : 2);                                    // KeyPressMask, KeyReleaseMask
+                        return (IntPtr)(type == 4 ? 4 : 8);                                    // ButtonPressMask, ButtonReleaseMask
                     });
                 }
+                return found;
+            }
+
+            /// <summary>The client window (the first window inside it) of the window's descendant of that name, or zero.</summary>
+            private static IntPtr Client(IntPtr display, IntPtr window, string name)
+            {
+                XQueryTree(display, window, out _, out _, out IntPtr children, out int count);
+                IntPtr found = IntPtr.Zero;
+                for (int i = 0; i < count && found == IntPtr.Zero; i++)
+                {
+                    IntPtr child = Marshal.ReadIntPtr(children, i * IntPtr.Size);
+                    XFetchName(display, child, out IntPtr text);
+                    if (Marshal.PtrToStringAnsi(text) == name)
+                    {
+                        XQueryTree(display, child, out _, out _, out IntPtr inside, out _);
+                        found = Marshal.ReadIntPtr(inside);
+                        XFree(inside);
+                    }
+                    else
+                    {
+                        found = Client(display, child, name);
+                    }
+                    XFree(text);
+                }
+                XFree(children);
+                return found;
             }
 
             private static void Put(byte[] xevent, int offset, long value) => BitConverter.GetBytes(value).CopyTo(xevent, offset);
