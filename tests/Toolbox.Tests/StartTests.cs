@@ -477,16 +477,20 @@ namespace Toolbox.Tests
                     return false;
                 }
             }).ToArray();
+            // The windows shown before the program starts are not its own: an in-process test leaves
+            // a toolbox window of an unloaded application domain.
+            IntPtr[] others = Ui.Screen.Shown().Select(window => window.Id).ToArray();
+            Ui.Screen.Window[] Own(Ui.Screen.Window[] shown) => shown.Where(window => !others.Contains(window.Id)).ToArray();
             using (new Repo.StubsOnPath())
             using (System.Diagnostics.Process program = StartAsAProcess(names))
             {
                 try
                 {
                     Ui.Screen.Window files = default;
-                    Assert.True(AnswerDialogsUntil(program, shown => shown.Any(window => Ui.Screen.Click(window.Id, "Log in"))));
+                    Assert.True(AnswerDialogsUntil(program, shown => Own(shown).Any(window => Ui.Screen.Click(window.Id, "Log in"))), "no login window");
                     // The help button, once the toolbox window's load has shown its messages.
-                    Assert.True(AnswerDialogsUntil(program, shown => shown.All(window => !window.Dialog) && shown.Any(window => Ui.Screen.Click(window.Id, "ActionButton17"))));
-                    Assert.True(AnswerDialogsUntil(program, shown => (files = shown.FirstOrDefault(window => window.Title == "Restore from")).Title != null));
+                    Assert.True(AnswerDialogsUntil(program, shown => Own(shown).All(window => !window.Dialog) && Own(shown).Any(window => Ui.Screen.Click(window.Id, "ActionButton17"))), "no toolbox window");
+                    Assert.True(AnswerDialogsUntil(program, shown => (files = shown.FirstOrDefault(window => window.Title == "Restore from")).Title != null), "no file dialog");
                     Assert.False(program.HasExited, "the program ended before the restore's file dialog showed");
                     Ui.Screen.Type(files.Id, zip + "\r");
                     // The restore's message answered, this instance ends and the new one is left.

@@ -125,6 +125,22 @@ namespace Toolbox.Tests
             [DllImport(X11)] private static extern byte XKeysymToKeycode(IntPtr display, IntPtr keysym);
             [DllImport(X11)] private static extern int XSendEvent(IntPtr display, IntPtr window, bool propagate, IntPtr mask, byte[] xevent);
             [DllImport(X11)] private static extern int XFree(IntPtr data);
+            [DllImport(X11)] private static extern IntPtr XSetErrorHandler(ErrorHandler handler);
+
+            private delegate int ErrorHandler(IntPtr display, IntPtr error);
+
+            private static readonly ErrorHandler IgnoreErrors = (display, error) => 0;
+
+            /// <summary>
+            /// Opens the display, its errors (a window that closed meanwhile) ignored: Xlib reports
+            /// them to the process's one handler, which an unloaded application domain's Windows
+            /// Forms may have set (the in-process restore test's).
+            /// </summary>
+            private static IntPtr Open()
+            {
+                XSetErrorHandler(IgnoreErrors);
+                return XOpenDisplay(IntPtr.Zero);
+            }
 
             /// <summary>A shown top-level window: its title, and whether it is a dialog waiting for an answer (modal, or owned by another window).</summary>
             public struct Window
@@ -136,7 +152,7 @@ namespace Toolbox.Tests
 
             public static Window[] Shown()
             {
-                IntPtr display = XOpenDisplay(IntPtr.Zero);
+                IntPtr display = Open();
                 try
                 {
                     XQueryTree(display, XDefaultRootWindow(display), out _, out _, out IntPtr children, out int count);
@@ -220,7 +236,7 @@ namespace Toolbox.Tests
             /// </summary>
             public static bool Click(IntPtr window, string control)
             {
-                IntPtr display = XOpenDisplay(IntPtr.Zero);
+                IntPtr display = Open();
                 IntPtr client = Client(display, window, control);
                 var attributes = new byte[256];
                 bool found = client != IntPtr.Zero && XGetWindowAttributes(display, client, attributes) != 0;
@@ -273,7 +289,7 @@ namespace Toolbox.Tests
             /// <summary>Sends an event that the step fills in (its type and fields past the window) to the window.</summary>
             private static void Send(IntPtr window, Func<IntPtr, byte[], IntPtr> fill)
             {
-                IntPtr display = XOpenDisplay(IntPtr.Zero);
+                IntPtr display = Open();
                 var xevent = new byte[192];
                 Put(xevent, 32, (long)window);
                 IntPtr mask = fill(display, xevent);
