@@ -125,6 +125,22 @@ namespace Toolbox.Tests
             [DllImport(X11)] private static extern byte XKeysymToKeycode(IntPtr display, IntPtr keysym);
             [DllImport(X11)] private static extern int XSendEvent(IntPtr display, IntPtr window, bool propagate, IntPtr mask, byte[] xevent);
             [DllImport(X11)] private static extern int XFree(IntPtr data);
+            [DllImport(X11)] private static extern IntPtr XSetErrorHandler(ErrorHandler handler);
+
+            private delegate int ErrorHandler(IntPtr display, IntPtr error);
+
+            private static readonly ErrorHandler IgnoreErrors = (display, error) => 0;
+
+            /// <summary>
+            /// Opens the display, its errors (a window that closed meanwhile) ignored: Xlib reports
+            /// them to the process's one handler, which an unloaded application domain's Windows
+            /// Forms may have set (the in-process restore test's).
+            /// </summary>
+            private static IntPtr Open()
+            {
+                XSetErrorHandler(IgnoreErrors);
+                return XOpenDisplay(IntPtr.Zero);
+            }
 
             /// <summary>A shown top-level window: its title, and whether it is a dialog waiting for an answer (modal, or owned by another window).</summary>
             public struct Window
@@ -136,7 +152,7 @@ namespace Toolbox.Tests
 
             public static Window[] Shown()
             {
-                IntPtr display = XOpenDisplay(IntPtr.Zero);
+                IntPtr display = Open();
                 try
                 {
                     XQueryTree(display, XDefaultRootWindow(display), out _, out _, out IntPtr children, out int count);
@@ -183,19 +199,87 @@ namespace Toolbox.Tests
             });
 
             /// <summary>Presses and releases the Enter key in the window: a dialog takes its default button.</summary>
-            public static void Enter(IntPtr window)
+            public static void Enter(IntPtr window) => Type(window, "\r");
+
+            /// <summary>
+            /// Types the text into the window's focused control as the keyboard does, a key a
+            /// character: a capital with Shift held down, \r as Enter.
+            /// </summary>
+            public static void Type(IntPtr window, string text)
             {
-                foreach (int type in new[] { 2, 3 })                                            // KeyPress, KeyRelease
+                foreach (char character in text)
                 {
-                    Send(window, (display, xevent) =>
+                    int keysym = character == '\r' ? 0xff0d : character;                       // Return, or the character's own
+                    int[] keys = char.IsUpper(character) ? new[] { 0xffe1, keysym } : new[] { keysym }; // Shift_L first
+                    foreach (int type in new[] { 2, 3 })                                        // KeyPress, KeyRelease
+                    {
+                        foreach (int key in type == 2 ? keys : Enumerable.Reverse(keys))
+                        {
+                            Send(window, (display, xevent) =>
+                            {
+                                Put(xevent, 0, type);
+                                Put(xevent, 40, (long)XDefaultRootWindow(display));
+                                Put(xevent, 80, keys.Length - 1);                              // ShiftMask with Shift
+                                Put(xevent, 84, XKeysymToKeycode(display, (IntPtr)key));
+                                Put(xevent, 88, 1);                                            // same_screen
+                                return (IntPtr)(type == 2 ? 1 : 2);                            // KeyPressMask, KeyReleaseMask
+                            });
+                        }
+                    }
+                }
+            }
+
+            /// <summary>
+            /// Clicks the control that shows that text inside the window (Mono names a control's
+            /// window by its text) as the left mouse button does, in the middle of the control's
+            /// client window; false where the window has no such control.
+            /// </summary>
+            public static bool Click(IntPtr window, string control)
+            {
+                IntPtr display = Open();
+                IntPtr client = Client(display, window, control);
+                var attributes = new byte[256];
+                bool found = client != IntPtr.Zero && XGetWindowAttributes(display, client, attributes) != 0;
+                XCloseDisplay(display);
+                foreach (int type in found ? new[] { 4, 5 } : new int[0])                       // ButtonPress, ButtonRelease
+                {
+                    Send(client, (opened, xevent) =>
                     {
                         Put(xevent, 0, type);
-                        Put(xevent, 40, (long)XDefaultRootWindow(display));
-                        Put(xevent, 84, XKeysymToKeycode(display, (IntPtr)0xff0d));            // Return
+                        Put(xevent, 40, (long)XDefaultRootWindow(opened));
+                        Put(xevent, 64, BitConverter.ToInt32(attributes, 8) / 2);             // x, y: half the width and height
+                        Put(xevent, 68, BitConverter.ToInt32(attributes, 12) / 2);
+                        Put(xevent, 84, 1);                                                    // button 1
                         Put(xevent, 88, 1);                                                    // same_screen
-                        return (IntPtr)(type == 2 ? 1 : 2);                                    // KeyPressMask, KeyReleaseMask
+                        return (IntPtr)(type == 4 ? 4 : 8);                                    // ButtonPressMask, ButtonReleaseMask
                     });
                 }
+                return found;
+            }
+
+            /// <summary>The client window (the first window inside it) of the window's descendant of that name, or zero.</summary>
+            private static IntPtr Client(IntPtr display, IntPtr window, string name)
+            {
+                XQueryTree(display, window, out _, out _, out IntPtr children, out int count);
+                IntPtr found = IntPtr.Zero;
+                for (int i = 0; i < count && found == IntPtr.Zero; i++)
+                {
+                    IntPtr child = Marshal.ReadIntPtr(children, i * IntPtr.Size);
+                    XFetchName(display, child, out IntPtr text);
+                    if (Marshal.PtrToStringAnsi(text) == name)
+                    {
+                        XQueryTree(display, child, out _, out _, out IntPtr inside, out _);
+                        found = Marshal.ReadIntPtr(inside);
+                        XFree(inside);
+                    }
+                    else
+                    {
+                        found = Client(display, child, name);
+                    }
+                    XFree(text);
+                }
+                XFree(children);
+                return found;
             }
 
             private static void Put(byte[] xevent, int offset, long value) => BitConverter.GetBytes(value).CopyTo(xevent, offset);
@@ -205,7 +289,7 @@ namespace Toolbox.Tests
             /// <summary>Sends an event that the step fills in (its type and fields past the window) to the window.</summary>
             private static void Send(IntPtr window, Func<IntPtr, byte[], IntPtr> fill)
             {
-                IntPtr display = XOpenDisplay(IntPtr.Zero);
+                IntPtr display = Open();
                 var xevent = new byte[192];
                 Put(xevent, 32, (long)window);
                 IntPtr mask = fill(display, xevent);
