@@ -51,32 +51,26 @@ namespace Toolbox.Tests
         private string[] Started() => stubs.Started();
 
         /// <summary>
-        /// The name of the process that the repair run waits for: a copy of the shell under a name
-        /// of this run, which runs the scripts that the run starts (Script).
+        /// The process that the repair run waits for, as the README's tools list names it: the copy
+        /// of the shell under which stubs/cmd runs a script's lines.
         /// </summary>
-        private string Interpreter()
-        {
-            File.Copy("/bin/sh", Beside("/" + InterpreterName), true);
-            return InterpreterName;
-        }
-
-        private static readonly string InterpreterName = "dlj" + System.Diagnostics.Process.GetCurrentProcess().Id;
+        private const string ScriptProcess = "cmd-shell";
 
         /// <summary>
         /// A batch script that the run writes and starts by the name given (joined to the program's
         /// folder with a backslash): on Windows that one file, here two, since Mono starts the name
-        /// with the backslash turned into a slash. At the started name stands what Windows does with
-        /// a .bat file: it is handed to the command interpreter (stubs/cmd), here by a script that
-        /// the Interpreter copy runs, and that takes a second more, as a repair tool would. Returns
+        /// with the backslash turned into a slash, where the README's start links stubs/bat. Returns
         /// the file that the run writes.
         /// </summary>
-        private string Script(string name)
+        private string Batch(string name)
         {
-            string written = Beside("\\" + name);
-            string started = Beside("/" + name);
-            Repo.WriteExecutable(started, "#!" + Repo.ProgramDir + "/" + InterpreterName + "\ncmd /c \"" + written + "\"\nsleep 1\n");
-            return written;
+            Link("bat", "/" + name);
+            return Beside("\\" + name);
         }
+
+        /// <summary>Links a stand-in of stubs/ under a name after the program's folder, as the README's start does.</summary>
+        private void Link(string stub, string name) =>
+            System.Diagnostics.Process.Start("ln", "-sf \"" + Repo.Stubs + "/" + stub + "\" \"" + Beside(name) + "\"").WaitForExit();
 
         /// <summary>A file or folder named as the code names it after the program's folder, removed after the test.</summary>
         private string Beside(string name)
@@ -394,10 +388,9 @@ namespace Toolbox.Tests
         [Fact]
         public void TheStagedRepairRunsItsStagesInOrderAndZipsItsReport()
         {
-            string process = Interpreter();
             foreach (string key in new[] { "<unreadable ConfigWait64>", "<unreadable ConfigLight32>", "<unreadable ConfigFinish32>" })
             {
-                Tool(key, null, "", process);                   // the download script's process, waited for
+                Tool(key, null, "", ScriptProcess);             // the download script's process, waited for
             }
             using (var server = new LoopbackServer())
             {
@@ -409,9 +402,11 @@ namespace Toolbox.Tests
                 {
                     Beside(name);
                 }
-                // The download script that the component brought (the stage only starts it), and
-                // the mark it leaves when its downloads are all done.
-                File.WriteAllText(Script("Restart_Aria.cmd"), "tool --input aria_download_files.txt\r\n");
+                // The download script that the component brought (the stage only starts it), run
+                // through stubs/cmd by its first line as the README says, and the mark it leaves
+                // when its downloads are all done.
+                string aria = Beside("/Restart_Aria.cmd");
+                Repo.WriteExecutable(aria, "#!" + Repo.Stubs + "/cmd\ntool --input aria_download_files.txt\r\n");
                 File.WriteAllText(Beside("\\aria_download_queue_all_good_form.txt"), "");
                 string list = Beside("\\aria_download_files.txt");
                 string stamps = Beside("\\Files_Windows_Repair_Toolbox_success_form.txt");
@@ -438,7 +433,7 @@ namespace Toolbox.Tests
                     // stand-in and waited for; the stage's start and end times; the copies.
                     Assert.Equal("the setup", File.ReadAllText(Repo.ProgramDir + "\\PRISALOR_GO-installer/setup.txt"));
                     Assert.Equal("", File.ReadAllText(list));
-                    Assert.Equal(new[] { "cmd /c " + Repo.ProgramDir + "\\Restart_Aria.cmd", "tool --input aria_download_files.txt (in " + Environment.CurrentDirectory + ")" }, Started());
+                    Assert.Equal(new[] { "cmd " + aria, "tool --input aria_download_files.txt (in " + Environment.CurrentDirectory + ")" }, Started());
                     string[] times = File.ReadAllLines(stamps);
                     Assert.Equal(3, times.Length);
                     Assert.Equal("<unreadable StartedLogFormat>", times[0]);
@@ -471,7 +466,6 @@ namespace Toolbox.Tests
         [Fact]
         public void TheUpdatePackageIsFetchedUnpackedAndInstalledThenTheUpdateCheckFetchesWhatItsPageLinks()
         {
-            string process = Interpreter();
             string own = DownloadFormTests.Prefix.Substring(1);
             names[1461988586u] = "package";                              // the package's entry
             names[1564646129u] = "package";
@@ -496,16 +490,16 @@ namespace Toolbox.Tests
                 server.Put("package.zip", LoopbackServer.Zip(new Dictionary<string, string> { ["setup.exe"] = "the setup" }));
                 server.Put("page.html", "<a href=\"" + server.Url("update.bin") + "\">the update</a>");
                 server.Put("update.bin", "the update");
-                Tool("package", server.Url("package.zip"), "tool", process, "package.zip");
+                Tool("package", server.Url("package.zip"), "tool", ScriptProcess, "package.zip");
                 Tool("page", server.Url("page.html"), "update.bin");
                 // The setup's second instance (55.4 ApplyUpdate, on the same box): its script's
                 // program and the process it waits for.
                 Tool("running auto input", null, "tool");
-                Tool("Waiting for setup (64-bit)", null, "", process);
-                Tool("Waiting for setup (32-bit)", null, "", process);
+                Tool("Waiting for setup (64-bit)", null, "", ScriptProcess);
+                Tool("Waiting for setup (32-bit)", null, "", ScriptProcess);
                 Strings();
-                string install = Script(own + "install.bat");
-                string check = Script("securitycheck.bat");
+                string install = Batch(own + "install.bat");
+                string check = Batch("securitycheck.bat");
                 string answers = Beside("\\autoinputtmpsco.bat");
                 string fetched = Beside("C:\\Windows_Repair_Toolbox\\Resources\\update.bin");
                 foreach (string name in new[] { DownloadFormTests.Prefix + "download-package.zip", DownloadFormTests.Prefix + "package", DownloadFormTests.Prefix + "update.log", DownloadFormTests.Prefix + "install.log", "\\Log.txt", "\\PRISALOR_GO-logfile(Network).txt" })
@@ -559,18 +553,17 @@ namespace Toolbox.Tests
         {
             // Each step's entry of the tools list: no prefix before its command, and the process
             // that the step waits for.
-            string process = Interpreter();
             foreach (string step in new[] { "Checked 2C : Advanced Repairs", "Checked 2B : Check Disk (64-bit)", "Checked 2B : Check Disk (32-bit)", "Checked 2F : Adware fighters" })
             {
-                Tool(step, null, "", process);
+                Tool(step, null, "", ScriptProcess);
             }
             Strings();
-            string dism = Script("Advanced_File_Repair_DISM.bat");
-            string chkdsk = Script("Advanced_Disk_Repair_Chkdsk.bat");
-            string adware = Script("Scan_Adware_Fixer.bat");
+            string dism = Batch("Advanced_File_Repair_DISM.bat");
+            string chkdsk = Batch("Advanced_Disk_Repair_Chkdsk.bat");
+            string adware = Batch("Scan_Adware_Fixer.bat");
             string runLog = Beside("\\2.log");
             // The adware fixer, a tool in the program's folder: the tool stand-in.
-            System.Diagnostics.Process.Start("ln", "-sf \"" + Repo.Stubs + "/tool\" \"" + Beside("/Adware_Fixer.exe") + "\"").WaitForExit();
+            Link("tool", "/Adware_Fixer.exe");
             // Windows' own check-disk log, which the check disk's step copies to the logs.
             string windows = Repo.ProgramDir + DownloadFormTests.Prefix + "windows";
             Environment.SetEnvironmentVariable("WINDIR", windows);
