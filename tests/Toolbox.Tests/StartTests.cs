@@ -194,27 +194,37 @@ namespace Toolbox.Tests
             using (new Ui.Dialogs(text => { System.Threading.Thread.Sleep(200); return DialogResult.OK; }))
             {
                 // Clicked when it shows 0, a second before the countdown would click it.
-                RunMain(
-                    () =>
-                    {
-                        CountdownForm countdown = Shown<CountdownForm>();
-                        if (countdown == null || Ui.Field<Button>(countdown, "primaryButton").Text != "Start in 0 s")
-                        {
-                            return false;
-                        }
-                        Click(countdown, "primaryButton");
-                        return true;
-                    },
-                    () =>
-                    {
-                        if (Shown<DownloadForm>() == null || Shown<ProgressForm>() != null)
-                        {
-                            return false;
-                        }
-                        Assert.Single(Ui.OpenForms.OfType<DownloadForm>());
-                        return true;
-                    });
+                ClickAtTheLastSecondAndSeeOneMainWindow("primaryButton", () => { });
             }
+        }
+
+        /// <summary>
+        /// Runs Main, clicks the countdown's button when it shows 0 (after the step given) and waits
+        /// until the load is over, with one main window open.
+        /// </summary>
+        private void ClickAtTheLastSecondAndSeeOneMainWindow(string button, Action beforeTheClick)
+        {
+            RunMain(
+                () =>
+                {
+                    CountdownForm countdown = Shown<CountdownForm>();
+                    if (countdown == null || Ui.Field<Button>(countdown, "primaryButton").Text != "Start in 0 s")
+                    {
+                        return false;
+                    }
+                    beforeTheClick();
+                    Click(countdown, button);
+                    return true;
+                },
+                () =>
+                {
+                    if (Shown<DownloadForm>() == null || Shown<ProgressForm>() != null)
+                    {
+                        return false;
+                    }
+                    Assert.Single(Ui.OpenForms.OfType<DownloadForm>());
+                    return true;
+                });
         }
 
         [Fact]
@@ -235,27 +245,7 @@ namespace Toolbox.Tests
                 return DialogResult.OK;
             }))
             {
-                RunMain(
-                    () =>
-                    {
-                        CountdownForm countdown = Shown<CountdownForm>();
-                        if (countdown == null || Ui.Field<Button>(countdown, "primaryButton").Text != "Start in 0 s")
-                        {
-                            return false;
-                        }
-                        clicked.Start();
-                        Click(countdown, "secondaryButton");
-                        return true;
-                    },
-                    () =>
-                    {
-                        if (Shown<DownloadForm>() == null || Shown<ProgressForm>() != null)
-                        {
-                            return false;
-                        }
-                        Assert.Single(Ui.OpenForms.OfType<DownloadForm>());
-                        return true;
-                    });
+                ClickAtTheLastSecondAndSeeOneMainWindow("secondaryButton", clicked.Start);
             }
             Assert.True(CountdownForm.IsCountdownActive);
         }
