@@ -29,6 +29,10 @@ namespace DISM_And_SFC
                     // Matching is exact, so input with spaces or other text runs nothing and only
                     // reprints the menu.
                     n = Console.ReadLine();
+                    if (n == null)
+                    {
+                        break;
+                    }
                     // The menu is reprinted before acting, so the prompt is back while a launched
                     // window runs.
                     Console.WriteLine("");
