@@ -25,6 +25,10 @@ namespace CheckDisk
                 while (option != "5")
                 {
                     option = Console.ReadLine();
+                    if (option == null)
+                    {
+                        System.Environment.Exit(0);
+                    }
                     Console.WriteLine("");
                     // The menu is reprinted right after each answer and before the chosen check
                     // starts, so the prompt is always back on screen while the new window opens.
