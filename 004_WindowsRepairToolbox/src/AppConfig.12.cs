@@ -94,6 +94,10 @@ public partial class AppConfig : Form
                     return;
                 }
                 SetControlText(messageLabel, "");
+                SetEnabled(cancelButton, true);
+                PerformButtonClick(cancelButton);
+                SetEnabled(cancelButton, false);
+                return;
             }
             else
             {
