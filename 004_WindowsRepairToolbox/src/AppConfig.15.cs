@@ -120,6 +120,11 @@ public partial class AppConfig : Form
                 SetControlText(this.bytesLabel2, Module.bp<string>(1182964755u));
                 SetControlText(this.speedLabel2, Module.bm<string>(3354273200u));
             }
+            else
+            {
+                this.oy = JoinThreeStrings(this.oy, GetExceptionMessage(ex), GetNewLine());
+                PerformButtonClick(this.cancelButton14);
+            }
 
             SetControlText(this.percentLabel2, Module.bo<string>(2442420873u));
             SetControlText(this.messageLabel, "");
@@ -264,6 +269,11 @@ public partial class AppConfig : Form
                     AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged11));
                     StartStopwatch(lm);
                     StartDownloadFile(this.webClient, CreateUri(downloadLink), JoinStrings(GetStartupPath(), Module.bn<string>(3375859327u)));
+                }
+                else
+                {
+                    this.webClient = null;
+                    SetEnabled(this.cancelButton14, true);
                 }
             }
             finally
