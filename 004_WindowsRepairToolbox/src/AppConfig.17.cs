@@ -10,7 +10,7 @@ public partial class AppConfig : Form
 	private void OnDownloadProgressChanged14(object sender, DownloadProgressChangedEventArgs e)
 	{
 		// This is an average since stopWatch started, so that watch must already be running.
-		double speed = ((e.BytesReceived / 1024d) / stopWatch.Elapsed.TotalSeconds);
+		double speed = ((e.BytesReceived / 1024d / 1024d) / stopWatch.Elapsed.TotalSeconds);
 		speedLabel2.Text = string.Format("Speed: {0} MB/s", speed.ToString("0.00"));
 
 		progressBar2.Value = e.ProgressPercentage;
