@@ -68,9 +68,9 @@ public partial class AppConfig : Form
 
 			if (this.retryCount27 >= 2)
 			{
-				if (DirectoryExists(JoinStrings(GetStartupPath(), "pscp.exe")))
+				if (FileExists(JoinStrings(GetStartupPath(), "pscp.exe")))
 				{
-					DeleteDirectory(JoinStrings(GetStartupPath(), "pscp.exe"), true);
+					DeleteFile(JoinStrings(GetStartupPath(), "pscp.exe"));
 				}
 				if (!this.isBusy)
 				{
@@ -94,9 +94,9 @@ public partial class AppConfig : Form
 			}
 
 			this.retryCount27++;
-			if (DirectoryExists(JoinStrings(GetStartupPath(), "pscp.exe")))
+			if (FileExists(JoinStrings(GetStartupPath(), "pscp.exe")))
 			{
-				DeleteDirectory(JoinStrings(GetStartupPath(), "pscp.exe"), true);
+				DeleteFile(JoinStrings(GetStartupPath(), "pscp.exe"));
 			}
 			SetControlText(this.messageLabel, "Retrying...");
 			SetEnabled(this.ActionButton38, true);
