@@ -270,6 +270,10 @@ public partial class AppConfig : Form
 					StartStopwatch(downloadStopwatch);
 					StartDownloadFile(webClient, CreateUri(downloadUrl), JoinStrings(GetStartupPath(), Module.bn<string>(3268362057u)));
 				}
+				else
+				{
+					throw new InvalidOperationException();
+				}
 			}
 			finally
 			{
