@@ -268,7 +268,7 @@ public partial class AppConfig : Form
 
 	private void OnToolDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
 	{
-		speedLabel2.Text = string.Format("{0}MB/s", (GetBytesReceived(e) / 1024.0 / GetElapsed(downloadStopwatch).TotalSeconds).ToString("0.00"));
+		speedLabel2.Text = string.Format("{0}MB/s", (GetBytesReceived(e) / 1024.0 / 1024.0 / GetElapsed(downloadStopwatch).TotalSeconds).ToString("0.00"));
 		progressBar2.Value = e.ProgressPercentage;
 		percentLabel2.Text = e.ProgressPercentage.ToString() + "%";
 		bytesLabel2.Text = string.Format("{0}MB / {1}MB", (e.BytesReceived / 1024.0 / 1024.0).ToString("0.##"), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString("0.##"));
