@@ -40,11 +40,14 @@ public partial class AppConfig : Form
             SetControlText(this.speedLabel2, Module.bp<string>(2562673335u));
             SetControlText(this.percentLabel2, Module.bo<string>(2442420873u));
             SetControlText(this.messageLabel, "");
-            DeleteDirectory(JoinStrings(GetStartupPath(), Module.bn<string>(2358504803u)), true);
+            if (IsCancelled(e))
+            {
+                DeleteDirectory(JoinStrings(GetStartupPath(), Module.bn<string>(2358504803u)), true);
+                return;
+            }
             SetControlText(this.messageLabel, Module.bq<string>(3334267263u));
             SetEnabled(this.ActionButton142, true);
             PerformButtonClick(this.ActionButton142);
-            SetEnabled(this.ActionButton142, false);
         }
         catch (Exception ex)
         {
