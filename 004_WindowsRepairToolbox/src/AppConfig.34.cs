@@ -60,11 +60,11 @@ public partial class AppConfig : System.Windows.Forms.Form {
                 }
 
                 if (isBusy) {
-                    SetEnabled(startButton2, true);
+                    retryCount42 = 0;
+                    SetProgressValue(progressBar2, 0);
                     SetControlText(messageLabel, "");
                     SetEnabled(startButton2, true);
-                    PerformButtonClick(startButton2);
-                    SetEnabled(startButton2, false);
+                    PerformButtonClick(retryButton);
                     return;
                 }
 
@@ -167,41 +167,23 @@ public partial class AppConfig : System.Windows.Forms.Form {
                 if (isBusy) {
                     Directory.Delete(Application.StartupPath + Module.bo<string>(729609770u), true);
                     Directory.CreateDirectory(Application.StartupPath + Module.bm<string>(804710378u));
-
-                    // wait 1 second
-                    waitStart = DateTime.Now;
-                    while (true) {
-                        now = DateTime.Now;
-                        elapsed = now.Subtract(waitStart);
-                        if (elapsed.Seconds >= 1) {
-                            break;
-                        }
-
-                        Application.DoEvents();
+                } else {
+                    DialogResult answer = MessageBox.Show(Module.bp<string>(1382428953u) + Environment.NewLine + Environment.NewLine + Module.bp<string>(3718998190u), Module.bq<string>(3315610775u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+                    if (answer == DialogResult.No) {
+                        // use the file that is already downloaded
+                        retryButton.Enabled = true;
+                        LaunchProcess(Application.StartupPath + Module.bp<string>(1004582617u), lz);
+                        return;
                     }
 
-                    isBusy = true;
-                    statusGroup.Text = Module.bp<string>(1850278463u);
-                    statusGroup.Refresh();
-                    startButton10.PerformClick();
-                    return;
-                }
+                    if (answer != DialogResult.Yes) {
+                        retryButton.Enabled = true;
+                        return;
+                    }
 
-                DialogResult answer = MessageBox.Show(Module.bp<string>(1382428953u) + Environment.NewLine + Environment.NewLine + Module.bp<string>(3718998190u), Module.bq<string>(3315610775u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
-                if (answer == DialogResult.No) {
-                    // use the file that is already downloaded
-                    retryButton.Enabled = true;
-                    LaunchProcess(Application.StartupPath + Module.bp<string>(1004582617u), lz);
-                    return;
+                    Directory.Delete(Application.StartupPath + Module.bm<string>(804710378u), true);
+                    Directory.CreateDirectory(Application.StartupPath + Module.bq<string>(1653752058u));
                 }
-
-                if (answer != DialogResult.Yes) {
-                    retryButton.Enabled = true;
-                    return;
-                }
-
-                Directory.Delete(Application.StartupPath + Module.bm<string>(804710378u), true);
-                Directory.CreateDirectory(Application.StartupPath + Module.bq<string>(1653752058u));
             } else {
                 if (isBusy) {
                     retryButton.Enabled = true;
