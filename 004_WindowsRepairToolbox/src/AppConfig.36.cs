@@ -252,12 +252,13 @@ public partial class AppConfig : Form
                     downloadStopwatch.Start();
                     webClient.DownloadFileAsync(new Uri(updateUrl), Application.StartupPath + MyResources.Strings.ID_56 + updateFileName);
                 }
-                finally
+                catch
                 {
                     if (downloadClient != null)
                     {
                         downloadClient.Dispose();
                     }
+                    throw;
                 }
             }
             else if (isBusy)
