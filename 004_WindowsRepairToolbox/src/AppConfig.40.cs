@@ -137,6 +137,11 @@ public partial class AppConfig : Form
                StartStopwatch(downloadStopwatch);
                StartDownloadFile(webClient, CreateUri(location), JoinThreeStrings(GetStartupPath(), Module.bq<string>(2282021231u), downloadFileName));
             }
+            else
+            {
+               webClient = null;
+               SetEnabled(closeButton5, true);
+            }
          }
       }
       catch (Exception ex)
