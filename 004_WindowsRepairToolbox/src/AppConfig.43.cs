@@ -127,10 +127,13 @@ public partial class AppConfig : Form
                 SetSelectedTab(mainTabs, downloadTab);
                 DateTime switchedAt = DateTime.Now;
                 DateTime checkedAt = DateTime.Now;
-                if (checkedAt.Subtract(switchedAt).Seconds >= 1)
+                while (checkedAt.Subtract(switchedAt).Seconds < 1)
                 {
-                    return;
+                    Application.DoEvents();
+                    Thread.Sleep(1);
+                    checkedAt = DateTime.Now;
                 }
+                isBusy = true;
             }
             LaunchProcess(JoinStrings(GetStartupPath(), Module.bm<string>(328690976u)), downloadFileName);
         }
