@@ -25,9 +25,9 @@ public partial class AppConfig : Form
 			{
 				try
 				{
-					// The file is parsed as RichText, so plain text that is not RTF fails here and
-					// ox keeps its previous path.
-					richTextBox.LoadFile(openFileDialog.FileName, RichTextBoxStreamType.RichText);
+					// RTF (as the editor saves it) is read as RTF, other text as plain text. If
+					// loading fails, ox keeps its previous path.
+					richTextBox.LoadFile(openFileDialog.FileName, File.ReadAllText(openFileDialog.FileName).StartsWith("{\\rtf") ? RichTextBoxStreamType.RichText : RichTextBoxStreamType.PlainText);
 					ox = openFileDialog.FileName;
 				}
 				catch (IOException ex)
@@ -253,11 +253,14 @@ public partial class AppConfig : Form
 				{
 					// Replaces the clipboard content with the image so that Paste can insert it as
 					// a bitmap.
-					Clipboard.SetDataObject(Image.FromFile(openFileDialog.FileName));
-					DataFormats.Format format = DataFormats.GetFormat(DataFormats.Bitmap);
-					if (richTextBox.CanPaste(format))
+					using (Image image = Image.FromFile(openFileDialog.FileName))
 					{
-						richTextBox.Paste(format);
+						Clipboard.SetDataObject(image, true);
+						DataFormats.Format format = DataFormats.GetFormat(DataFormats.Bitmap);
+						if (richTextBox.CanPaste(format))
+						{
+							richTextBox.Paste(format);
+						}
 					}
 				}
 				catch
@@ -280,6 +283,6 @@ public partial class AppConfig : Form
 	{
 		// Adds two line breaks and then the current date and time, formatted with the current
 		// culture.
-		richTextBox.Text = richTextBox.Text + Environment.NewLine + Environment.NewLine + DateTime.Now.ToString() + "";
+		richTextBox.AppendText(Environment.NewLine + Environment.NewLine + DateTime.Now.ToString() + "");
 	}
 }
