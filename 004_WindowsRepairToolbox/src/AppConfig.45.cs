@@ -59,9 +59,18 @@ public partial class AppConfig : Form
 				}
 				SetToolStripItemEnabled(ToolBarButton02, true);
 			}
-			// Tested separately, so only an uncancelled download reaches unpacking; UnpackArchive
+			// Tested separately, so only an uncancelled download without error reaches unpacking; UnpackArchive
 			// runs off the UI thread and ApplyUpdateCompleted runs after it.
-			if (!IsCancelled(e))
+			if (!IsCancelled(e) && e.Error != null)
+			{
+				ShowMessageBoxWithDefault(GetExceptionMessage(e.Error), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				SetToolStripItemEnabled(ToolBarButton02, true);
+				if (isBusy)
+				{
+					ResetInterface();
+				}
+			}
+			else if (!IsCancelled(e))
 			{
 				BackgroundWorker backgroundWorker = CreateBackgroundWorker();
 				AddDoWorkHandler(backgroundWorker, new DoWorkEventHandler(UnpackArchive));
