@@ -50,6 +50,8 @@ public partial class AppConfig : Form
             }
             catch (Exception)
             {
+                ShowMessageWithIcon(JoinFourStrings("The update information could not be read.", GetNewLine(), GetNewLine(), "Please try again later."), "Update", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                return;
             }
             finally
             {
@@ -143,6 +145,8 @@ public partial class AppConfig : Form
             }
             catch (Exception)
             {
+                ShowMessageWithIcon(JoinFourStrings("The patch information could not be read.", GetNewLine(), GetNewLine(), "Please try again later."), "Patch", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                return;
             }
             finally
             {
@@ -219,7 +223,11 @@ public partial class AppConfig : Form
             SetControlText(speedLabel2, "0 KB/s");
             SetControlText(percentLabel2, "0%");
             SetControlText(messageLabel, "");
-            if (!IsCancelled(e))
+            if (!IsCancelled(e) && e.Error != null)
+            {
+                ShowMessageBoxWithDefault(GetExceptionMessage(e.Error), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+            }
+            else if (!IsCancelled(e))
             {
                 ShowMessageWithIcon("The patch was downloaded.", "Patch", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 ReadConfig("config.xml");
