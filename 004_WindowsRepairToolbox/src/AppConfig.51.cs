@@ -80,7 +80,7 @@ public partial class AppConfig : System.Windows.Forms.Form
             {
                 foreach (ZipEntry entry in zip)
                 {
-                    entry.Extract(PubVar.AIOfolder);
+                    entry.Extract(PubVar.AIOfolder, ExtractExistingFileAction.OverwriteSilently);
                 }
             }
             using (StreamWriter log = new StreamWriter(Application.StartupPath + @"\WRT.log", true))
@@ -209,7 +209,7 @@ public partial class AppConfig : System.Windows.Forms.Form
             {
                 foreach (ZipEntry entry in zip)
                 {
-                    entry.Extract(PubVar.AIOfolder);
+                    entry.Extract(PubVar.AIOfolder, ExtractExistingFileAction.OverwriteSilently);
                 }
             }
             using (StreamWriter log = new StreamWriter(Application.StartupPath + @"\WRT.log", true))
