@@ -164,22 +164,32 @@ public partial class AppConfig : Form
         // WMI reports FreePhysicalMemory and TotalVisibleMemorySize in kilobytes. Both are parsed
         // as doubles so the percentage below avoids integer division. FirstOrDefault keeps only
         // the first object and yields null when none is returned.
-        var searcherLL = GetManagementObjects(CreateManagementSearcher("SELECT * FROM Win32_OperatingSystem")).Cast<ManagementObject>().Select(mo => new
+        using (var memorySearcher = CreateManagementSearcher("SELECT * FROM Win32_OperatingSystem"))
+        using (var memoryResults = GetManagementObjects(memorySearcher))
         {
-            FreePhysicalMemory = Double.Parse(mo["FreePhysicalMemory"].ToString()),
-            TotalVisibleMemorySize = Double.Parse(mo["TotalVisibleMemorySize"].ToString())
-        }).FirstOrDefault();
+            var searcherLL = memoryResults.Cast<ManagementObject>().Select(mo =>
+            {
+                using (mo)
+                {
+                    return new
+                    {
+                        FreePhysicalMemory = Double.Parse(mo["FreePhysicalMemory"].ToString()),
+                        TotalVisibleMemorySize = Double.Parse(mo["TotalVisibleMemorySize"].ToString())
+                    };
+                }
+            }).FirstOrDefault();
 
 
-        // With no result, memoryLoad is left unchanged but the process count is still refreshed.
-        if (searcherLL != null)
-        {
-            // Example: total 8,000,000 KB and free 2,000,000 KB give (6,000,000 / 8,000,000) * 100
-            // = 75.
-            double percUsedMem = ((searcherLL.TotalVisibleMemorySize - searcherLL.FreePhysicalMemory) / searcherLL.TotalVisibleMemorySize) * 100;
+            // With no result, memoryLoad is left unchanged but the process count is still refreshed.
+            if (searcherLL != null)
+            {
+                // Example: total 8,000,000 KB and free 2,000,000 KB give (6,000,000 / 8,000,000) * 100
+                // = 75.
+                double percUsedMem = ((searcherLL.TotalVisibleMemorySize - searcherLL.FreePhysicalMemory) / searcherLL.TotalVisibleMemorySize) * 100;
 
-            // The cast truncates, so 75.9 percent is stored as 75.
-            memoryLoad = (int)percUsedMem;
+                // The cast truncates, so 75.9 percent is stored as 75.
+                memoryLoad = (int)percUsedMem;
+            }
         }
 
         var myProcesses = GetAllProcesses();
