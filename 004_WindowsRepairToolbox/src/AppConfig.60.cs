@@ -70,11 +70,11 @@ public partial class AppConfig : Form
                     // message box.
                     if (!this.isBusy)
                     {
-                        Process.Start(new ProcessStartInfo
+                        using (Process.Start(new ProcessStartInfo
                         {
                             WindowStyle = ProcessWindowStyle.Hidden,
                             FileName = Application.StartupPath + "\\bitscli_x64.cmd"
-                        });
+                        })) { }
                         // Waits with no timeout until the helper creates install.wim, checking
                         // about every 2 seconds.
                         while (!File.Exists(Application.StartupPath + "\\install.wim"))
@@ -168,11 +168,11 @@ public partial class AppConfig : Form
                 }
                 if (!this.isBusy)
                 {
-                    Process.Start(new ProcessStartInfo
+                    using (Process.Start(new ProcessStartInfo
                     {
                         WindowStyle = ProcessWindowStyle.Hidden,
                         FileName = Application.StartupPath + "\\bitscli_x86.cmd"
-                    });
+                    })) { }
                     // Waits for the helper's own output file, not the seeded
                     // bitscli_download_out.txt.
                     while (!File.Exists(Application.StartupPath + "\\glassbit_download_out.txt"))
@@ -186,9 +186,8 @@ public partial class AppConfig : Form
                             timeSpan3 = DateTime.Now.Subtract(now3);
                         }
                     }
-                    // FileInfo.Length throws FileNotFoundException if install.wim is still missing
-                    // here. The catch below would then report it.
-                    while (new FileInfo(Application.StartupPath + "\\install.wim").Length <= 10000L)
+                    // Keeps waiting while install.wim is still missing or not yet past 10000 bytes.
+                    while (!File.Exists(Application.StartupPath + "\\install.wim") || new FileInfo(Application.StartupPath + "\\install.wim").Length <= 10000L)
                     {
                         DateTime now4 = DateTime.Now;
                         TimeSpan timeSpan4 = DateTime.Now.Subtract(now4);
