@@ -82,6 +82,7 @@ public partial class AppConfig : Form
             process.StartInfo.RedirectStandardOutput = true;
             process.StartInfo.RedirectStandardInput = true;
             process.Start();
+            process.BeginOutputReadLine();
             // The first command line is a Module string followed by the same target folder that
             // the archive was extracted to above (same Module key).
             process.StandardInput.WriteLine(Module.bm<string>(3652113840u) + GetStartupPath() + Module.bp<string>(2741705157u));
