@@ -233,6 +233,11 @@ public partial class AppConfig : Form
 					downloadStopwatch.Start();
 					webClient.DownloadFileAsync(new Uri(address), JoinStrings(GetStartupPath(), Module.bq<string>(2940304108u)));
 				}
+				else
+				{
+					webClient = null;
+					ActionButton062.Enabled = true;
+				}
 			}
 		}
 		catch (Exception ex)
