@@ -315,9 +315,10 @@ public class ArchiveUpdateForm : System.Windows.Forms.Form
 		string setting6 = "";
 		string setting7 = "";
 		string setting8 = "";
+		bool settingsRead = false;
 
 		// The eight values are read before the settings file is replaced below, so they survive
-		// the copy; when either file is missing they stay empty and empty values are written back.
+		// the copy; when either file is missing nothing is read and nothing is written back.
 		if (File.Exists(Application.StartupPath + Module.bp<string>(3107502001u)))
 		{
 			if (File.Exists(Application.StartupPath + Module.bp<string>(1980269579u)))
@@ -345,6 +346,7 @@ public class ArchiveUpdateForm : System.Windows.Forms.Form
 
 				AppState.aet(Module.bp<string>(44138302u));
 				setting8 = AppState.mf;
+				settingsRead = true;
 			}
 		}
 
@@ -356,9 +358,9 @@ public class ArchiveUpdateForm : System.Windows.Forms.Form
 			}
 		}
 
-		// The saved values are written into the settings file only if it exists after the copy
-		// step.
-		if (File.Exists(Application.StartupPath + Module.bo<string>(2344870897u)))
+		// The saved values are written into the settings file only if they were read and it
+		// exists after the copy step.
+		if (settingsRead && File.Exists(Application.StartupPath + Module.bo<string>(2344870897u)))
 		{
 			AppState.aeu(Module.bm<string>(2395089255u), setting1);
 			AppState.aeu(Module.bo<string>(1790082017u), setting2);
