@@ -256,7 +256,7 @@ public partial class DownloadForm : Form
 			if (Is64BitSystem())
 			{
 				LoadConfig(Module.bz<string>(3772014619u));
-				complete = FileExists(JoinThreeStrings(GetStartupPath(), Module.bw<string>(4115462781u), targetFolder));
+				complete = e.Error == null && FileExists(JoinThreeStrings(GetStartupPath(), Module.bw<string>(4115462781u), targetFolder)) && GetFileInfoLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bw<string>(4115462781u), targetFolder))) == totalBytes;
 			}
 			else
 			{
