@@ -160,7 +160,10 @@ public partial class DownloadForm : Form
             throw new InvalidOperationException(Module.bv<string>(433836419u));
         }
         // A missing key and a missing value both give false.
-        return RKey != null && RKey.GetValue(ValueName) != null;
+        using (RKey)
+        {
+            return RKey != null && RKey.GetValue(ValueName) != null;
+        }
     }
 
     /// <summary>
@@ -338,16 +341,18 @@ public partial class DownloadForm : Form
         DateTime dtDateTime = new DateTime(1970, 1, 1, 0, 0, 0, 0);
         long lngFileTime;
 
-        RegistryKey RSubKey = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, MachineName);
-        RSubKey = RSubKey.OpenSubKey(Module.bx<string>(4031716548u), false);
-        if (RSubKey != null)
+        using (RegistryKey BaseKey = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, MachineName))
+        using (RegistryKey RSubKey = BaseKey.OpenSubKey(Module.bx<string>(4031716548u), false))
         {
-            lngFileTime = ConvertToLong(ConvertToText(RSubKey.GetValue(Module.bz<string>(2487944730u))));
-            return dtDateTime.AddSeconds(lngFileTime);
-        }
-        else
-        {
-            return DateTime.MinValue;
+            if (RSubKey != null)
+            {
+                lngFileTime = ConvertToLong(ConvertToText(RSubKey.GetValue(Module.bz<string>(2487944730u))));
+                return dtDateTime.AddSeconds(lngFileTime);
+            }
+            else
+            {
+                return DateTime.MinValue;
+            }
         }
     }
 
