@@ -62,9 +62,10 @@ public partial class DownloadForm : Form
 				SetControlText(this.messageLabel, "");
 			}
 		}
-		catch (Exception)
+		catch (Exception ex)
 		{
 			this.webClient = null;
+			ShowMessage(GetExceptionMessage(ex));
 			SetControlEnabled(this.cancelButton3, true);
 		}
 	}
