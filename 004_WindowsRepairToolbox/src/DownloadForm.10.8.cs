@@ -184,7 +184,14 @@ public partial class DownloadForm : Form
                 SetControlText(this.statusLabel, "");
                 SetControlEnabled(this.buttonMiscClose, true);
             }
-            if ( !IsCancelled(e) )
+            if ( !IsCancelled(e) && e.Error != null )
+            {
+                ShowMessage(GetExceptionMessage(e.Error));
+                SetProgressValue(this.progressBar2, 0);
+                SetControlText(this.statusLabel, "");
+                SetControlEnabled(this.buttonMiscClose, true);
+            }
+            if ( !IsCancelled(e) && e.Error == null )
             {
                 BackgroundWorker worker = CreateBackgroundWorker();
                 AddDoWorkHandler(worker, new DoWorkEventHandler(this.OnUpdateWorkerDoWork));
