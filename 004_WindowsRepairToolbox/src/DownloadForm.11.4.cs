@@ -130,7 +130,9 @@ public partial class DownloadForm : Form
                             }
                             if (answer == DialogResult.Yes)
                             {
-                                continue;
+                                DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bo<string>(3317895492u)), true);
+                                CreateDirectory(ConcatStrings(GetStartupPath(), Module.bo<string>(3317895492u)));
+                                break;
                             }
                             SetControlEnabled(DonateButton, true);
                             return;
