@@ -258,6 +258,7 @@ public partial class DownloadForm : Form
                             logText = ConcatThreeStrings(logText, Module.bw<string>(1312901784u), GetNewLine());
                             ClickButton(PrintButton);
                         }
+                        LineCount = 0;
                         SetProgressValue(progressBar2, 0);
                         SetControlText(bytesLabel2, Module.bv<string>(2914444656u));
                         SetControlText(speedLabel2, Module.bw<string>(933747176u));
