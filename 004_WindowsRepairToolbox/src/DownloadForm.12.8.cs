@@ -87,7 +87,7 @@ public partial class DownloadForm : Form
 	
 	private void ReportDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
 	{
-		speedLabel2.Text = string.Format("{0} MB/s", (GetBytesReceived(e) / 1024d / GetElapsedTime(stopwatch).TotalSeconds).ToString("0"));
+		speedLabel2.Text = string.Format("{0} KB/s", (GetBytesReceived(e) / 1024d / GetElapsedTime(stopwatch).TotalSeconds).ToString("0"));
 		progressBar2.Value = e.ProgressPercentage;
 		percentLabel2.Text = e.ProgressPercentage.ToString() + "%";
 		sizeLabel2.Text = string.Format("{0}MB / {1}MB", (e.BytesReceived / 1024d / 1024d).ToString("0.00"), (e.TotalBytesToReceive / 1024d / 1024d).ToString("0.00"));
@@ -148,7 +148,7 @@ public partial class DownloadForm : Form
 						SetProgressValue(progressBar2, 0);
 						SetControlText(sizeLabel2, "Failed");
 						SetControlText(speedLabel2, "• • •");
-						SetControlText(percentLabel2, "100%");
+						SetControlText(percentLabel2, "0%");
 						SetControlText(statusLabel, "");
 						SetControlEnabled(buttonToolbarTwo, true);
 					}
@@ -258,7 +258,7 @@ public partial class DownloadForm : Form
 	
 	private void ReportCheckProgress(object sender, DownloadProgressChangedEventArgs e)
 	{
-		speedLabel2.Text = string.Format("{0} MB/s", (GetBytesReceived(e) / 1024d / GetElapsedTime(stopwatch).TotalSeconds).ToString("0"));
+		speedLabel2.Text = string.Format("{0} KB/s", (GetBytesReceived(e) / 1024d / GetElapsedTime(stopwatch).TotalSeconds).ToString("0"));
 		progressBar2.Value = e.ProgressPercentage;
 		percentLabel2.Text = e.ProgressPercentage.ToString() + "%";
 		sizeLabel2.Text = string.Format("{0}MB / {1}MB", (e.BytesReceived / 1024d / 1024d).ToString("0.00"), (e.TotalBytesToReceive / 1024d / 1024d).ToString("0.00"));
