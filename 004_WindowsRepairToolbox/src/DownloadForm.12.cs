@@ -347,7 +347,7 @@ public partial class DownloadForm : Form
     }
     void OnProgressChanged(object sender, DownloadProgressChangedEventArgs e)
     {
-        speedLabel.Text = string.Format(@"{0}MB", (GetBytesReceived(e) / 1024d / GetElapsedTime(stopwatch).TotalSeconds).ToString(@"0.00"));
+        speedLabel.Text = string.Format(@"{0}MB", (GetBytesReceived(e) / 1024d / 1024d / GetElapsedTime(stopwatch).TotalSeconds).ToString(@"0.00"));
         progressBar.Value = e.ProgressPercentage;
 
         percentLabel.Text = e.ProgressPercentage + @"%";
