@@ -63,7 +63,7 @@ public partial class DownloadForm : Form
 			}
 			else
 			{
-				if (this.GetFileLength(this.CreateFileInfo(this.ConcatStrings(this.GetStartupPath(), Module.bp<string>(1861700324U)))) == this.totalBytes)
+				if (this.totalBytes < 0 || this.GetFileLength(this.CreateFileInfo(this.ConcatStrings(this.GetStartupPath(), Module.bp<string>(1861700324U)))) == this.totalBytes)
 				{
 					if (!this.isBusy)
 					{
