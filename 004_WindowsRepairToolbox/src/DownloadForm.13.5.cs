@@ -291,7 +291,7 @@ public partial class DownloadForm : Form
 			SetControlText(speedLabel2, Module.cc<string>(3934155602u));
 			SetControlText(percentLabel2, Module.cc<string>(3525926197u));
 			SetControlText(messageLabel, "");
-			if (GetFileSize(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bz<string>(1828244568u), targetPath))) != totalBytes)
+			if (totalBytes >= 0 && GetFileSize(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bz<string>(1828244568u), targetPath))) != totalBytes)
 			{
 				if (Counter18 < 2)
 				{
