@@ -115,6 +115,21 @@ public partial class DownloadForm : Form
                     StartStopwatch(stopwatch);
                     StartDownloadFile(webClient, CreateUri(link), JoinThreeStrings(GetStartupPath(), Module.bv<string>(1378138812u), fileName2));
                 }
+                else
+                {
+                    webClient = null;
+                    if (isBusy2)
+                    {
+                        SetControlEnabled(startButton5, true);
+                        logText = JoinThreeStrings(logText, Module.bx<string>(1267154495u), GetNewLine());
+                        ClickButton(cancelButton7);
+                    }
+                    else
+                    {
+                        ShowMessageFull(JoinFourStrings(Module.bv<string>(3798232275u), GetNewLine(), GetNewLine(), Module.bv<string>(2682645287u)), Module.bu<string>(1772816903u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, 0, Module.bv<string>(1316996883u));
+                        SetControlEnabled(startButton5, true);
+                    }
+                }
             }
         }
         catch (Exception ex)
