@@ -134,7 +134,10 @@ public partial class DownloadForm : Form
 					SetControlText(statusLabel, Module.ResolveCaption<string>(3448795945u));
 					SetControlEnabled(buttonMiscBrowse, true);
 					PerformButtonClick(buttonMiscBrowse);
-					SetControlEnabled(buttonMiscBrowse, false);
+					if (IsDownloading())
+					{
+						SetControlEnabled(buttonMiscBrowse, false);
+					}
 				}
 			}
 		}
