@@ -112,7 +112,12 @@ public partial class DownloadForm : Form
 			{
 				ShowMessage(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 				retryCount14 = 0;
+				SetProgressBarValue(progressBar, 0);
+				SetControlText(statusLabel, Module.bw<string>(3136968198u));
+				SetControlText(speedLabel, Module.bv<string>(2992627556u));
 				SetControlText(percentLabel, Module.bu<string>(4042727670u));
+				SetControlText(messageLabel, "");
+				SetControlEnabled(closeButton3, true);
 			}
 		}
 	}
