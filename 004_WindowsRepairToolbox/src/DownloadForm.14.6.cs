@@ -209,6 +209,10 @@ public partial class DownloadForm : Form
 			}
 			else
 			{
+				if (e.Error != null)
+				{
+					throw e.Error;
+				}
 				if (!isBusy2)
 				{
 					SetControlText(statusLabel, Module.bx<string>(2154611232u));
