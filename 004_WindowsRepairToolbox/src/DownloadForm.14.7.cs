@@ -153,6 +153,10 @@ public partial class DownloadForm : Form
 
             if (!IsCancelled(e))
             {
+                if (e.Error != null)
+                {
+                    throw e.Error;
+                }
                 SetControlText(statusLabel, Module.bt<string>(789996197u));
                 BackgroundWorker worker = CreateBackgroundWorker();
                 AddDoWorkHandler(worker, VerifyArchiveWork);
