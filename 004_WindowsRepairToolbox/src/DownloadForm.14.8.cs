@@ -148,6 +148,12 @@ public partial class DownloadForm : System.Windows.Forms.Form
 				HTMLCode = DownloadStringFrom(webClient, sourceUrl);
 
 				Match regexMatch = MatchRegex(CreateRegex(Module.ResolveText<string>(4278204724u)), HTMLCode);
+				if (!IsGroupSuccessful(regexMatch))
+				{
+					webClient = null;
+					ShowMessageFull(ConcatFourStrings(Module.ResolvePath<string>(1525175787u), GetNewLine(), GetNewLine(), Module.ResolveCaption<string>(4046330533u)), Module.ResolveStatus<string>(2348980293u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.ResolveText<string>(261316955u));
+					SetControlEnabled(buttonNotesClose, true);
+				}
 				if (IsGroupSuccessful(regexMatch))
 				{
 					string downloadUrl = ObjectToText(regexMatch);
@@ -297,6 +303,12 @@ public partial class DownloadForm : System.Windows.Forms.Form
 				HTMLCode = DownloadStringFrom(webClient, sourceUrl);
 
 				Match regexMatch = MatchRegex(CreateRegex(Module.ResolveStatus<string>(2354374932u)), HTMLCode);
+				if (!IsGroupSuccessful(regexMatch))
+				{
+					webClient = null;
+					ShowMessageFull(ConcatFourStrings(Module.ResolveText<string>(2453364403u), GetNewLine(), GetNewLine(), Module.ResolveFormat<string>(318701451u)), Module.ResolveCaption<string>(3626408202u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.ResolveFormat<string>(1673733764u));
+					SetControlEnabled(buttonNotesClose, true);
+				}
 				if (IsGroupSuccessful(regexMatch))
 				{
 					string downloadUrl = ObjectToText(regexMatch);
