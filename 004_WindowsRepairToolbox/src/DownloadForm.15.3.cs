@@ -67,7 +67,7 @@ public partial class DownloadForm : Form
             }
             else if (!e.Cancelled)
             {
-                if (new FileInfo(Path.Combine(Path.GetTempPath(), "unreadable_file_a")).Length == totalBytes)
+                if (totalBytes < 0 || new FileInfo(Path.Combine(Path.GetTempPath(), "unreadable_file_a")).Length == totalBytes)
                 {
                     if (!isBusy)
                     {
