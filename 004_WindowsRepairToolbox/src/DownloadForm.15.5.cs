@@ -102,6 +102,20 @@ public partial class DownloadForm : Form
                         StartStopwatch(stopwatch);
                         DownloadFileAsyncTo(webClient, CreateUri(downloadLink), JoinPaths(GetStartupPath(), @"\WindowsUpdate.zip"));
                     }
+                    else
+                    {
+                        webClient = null;
+                        SetControlEnabled(startButton7, true);
+                        if (isBusy)
+                        {
+                            logText = JoinThreeStrings(logText, "---> Update Repair Download Not Available", GetNewLine());
+                            ClickButton(cancelButton11);
+                        }
+                        else
+                        {
+                            ShowMessageWithOptions(JoinFourStrings("The download server can't be reached.", GetNewLine(), GetNewLine(), "Please check the internet connection and try again."), "Update Repair", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), "https://help.example/");
+                        }
+                    }
                 }
                 return;
             }
