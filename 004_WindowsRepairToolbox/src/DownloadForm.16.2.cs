@@ -31,7 +31,7 @@ public partial class DownloadForm : Form
                     }
                     this.SetControlEnabled(this.ToggleButton30, true);
                 }
-                else if (this.IsInternetAvailable())
+                else
                 {
                     this.ShowMessageBox(Module.bp<string>(886434179u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                     if (this.FileExists(this.ConcatStrings(this.GetStartupPath(), Module.bo<string>(2220357704u))))
@@ -212,7 +212,7 @@ public partial class DownloadForm : Form
                 }
                 return;
             }
-            using (WebClient client = this.webClient = this.CreateWebClient())
+            this.webClient = this.CreateWebClient();
             {
                 this.AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnDownloadFinished));
                 this.AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged9));
