@@ -2,7 +2,7 @@ using System.Windows.Forms;
 using System.Net;
 using System.Diagnostics;
 
-public class DownloadForm : Form
+public partial class DownloadForm : Form
 {
 	private Label speedLabel3;
 
