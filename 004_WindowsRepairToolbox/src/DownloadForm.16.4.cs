@@ -196,9 +196,18 @@ public partial class DownloadForm : System.Windows.Forms.Form
 				}
 			}
 		}
-		catch (System.Exception)
+		catch (System.Exception ex)
 		{
 			SetControlEnabled(startButton8, true);
+			if (!isBusy)
+			{
+				ShowMessageBox(GetExceptionMessage(ex), "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1);
+			}
+			else
+			{
+				logText = ConcatThreeStrings(logText, Module.bn<string>(2658716877u), GetNewLine());
+				ClickButton(stopButton);
+			}
 		}
 	}
 	
