@@ -170,12 +170,14 @@ public partial class DownloadForm : Form
                 StartStopwatch(stopwatch);
                 DownloadFileAsyncTo(webClient, CreateUri(sourceUrl), JoinPaths(GetStartupPath(), "Setup.exe"));
             }
-            finally
+            catch
             {
                 if (client != null)
                 {
                     DisposeResource(client);
                 }
+
+                throw;
             }
         }
         catch (Exception ex)
@@ -210,6 +212,11 @@ public partial class DownloadForm : Form
         try
         {
             ResetStopwatch(stopwatch);
+            if (webClient != null)
+            {
+                DisposeResource(webClient);
+            }
+
             webClient = null;
             if (IsCancelled(e))
             {
