@@ -72,11 +72,6 @@ public partial class DownloadForm : Form
                     }
 
                     LaunchInstaller(CombinePaths(GetStartupPath(), Module.bu<string>(1444803588u)), targetFolder);
-                    ShowMessageFull(
-                        JoinFourStrings(Module.bw<string>(906724638u), GetNewLine(), GetNewLine(), Module.bu<string>(3869648546u)),
-                        Module.bz<string>(2778416964u), MessageBoxButtons.OK, MessageBoxIcon.Hand,
-                        MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.bw<string>(601916736u));
-                    SetControlEnabled(cancelButton4, true);
                     return;
                 }
             }
