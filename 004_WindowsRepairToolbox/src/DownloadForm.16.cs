@@ -71,7 +71,10 @@ public partial class DownloadForm : Form
 				this.logText = ConcatThreeStrings(this.logText, Module.bt<string>(956133776U), GetNewLine());
 				ClickButton(this.closeButton2);
 			}
-			ShowMessage(Module.bu<string>(2398818567U), Module.bv<string>(1558773767U), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			if (!this.isBusy2)
+			{
+				ShowMessage(Module.bu<string>(2398818567U), Module.bv<string>(1558773767U), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			}
 			this.retryCount17 = 0;
 			this.progressBar.Value = 0;
 			this.statusLabel.Text = Module.bv<string>(1842166688U);
