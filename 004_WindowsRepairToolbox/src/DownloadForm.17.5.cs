@@ -9,6 +9,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 			{
 				ShowMessageBox(Module.cc<string>(2817015377u), Module.bz<string>(2564960613u), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button1);
 				useX86Only = isBusy;
+				return;
 			}
 			bool downloadNeeded;
 			if (useX86Only)
