@@ -161,16 +161,18 @@ public partial class DownloadForm : Form
 			}
 			WebClient client = this.CreateWebClient();
 			this.webClient = client;
+			bool started = false;
 			try
 			{
 				this.AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnDownloadCompleted20));
 				this.AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged17));
 				this.StartStopwatch(this.stopwatch);
 				this.StartDownloadFile(this.webClient, this.CreateUri(this.sourceUrl2), this.JoinThreeStrings(this.GetStartupPath(), Module.bx<string>(720790179u), this.fileName2));
+				started = true;
 			}
 			finally
 			{
-				if (client != null)
+				if (client != null && !started)
 				{
 					this.DisposeResource(client);
 				}
@@ -208,6 +210,11 @@ public partial class DownloadForm : Form
 		{
 			this.ResetStopwatch(this.stopwatch);
 			this.webClient = null;
+			WebClient finished = sender as WebClient;
+			if (finished != null)
+			{
+				this.DisposeResource(finished);
+			}
 			if (this.IsCancelled(e) && !this.IsInternetAvailable())
 			{
 				this.ShowMessage(Module.bw<string>(1682463347u));
