@@ -113,7 +113,7 @@ public partial class DownloadForm : Form
 				ClickButton(this.cancelButton12);
 				return;
 			}
-			LoadSettingsFromXml(Is64BitOs() ? "Settings_x64" : "Download_x86");
+			LoadSettingsFromXml(Is64BitOs() ? "Settings_x64" : "Settings_x86");
 			WebClient client;
 			this.webClient = client = CreateWebClient();
 			try
