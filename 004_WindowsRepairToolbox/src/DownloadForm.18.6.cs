@@ -40,7 +40,7 @@ public partial class DownloadForm : Form
                     }
                     SetControlEnabled(retryButton2, true);
                 }
-                else if (IsInternetAvailable())
+                else
                 {
                     ShowMessage("The download timed out.");
                     if (FileExists(JoinThreeStrings(GetStartupPath(), "{folder}", fileName2)))
