@@ -23,7 +23,10 @@ public partial class DownloadForm : Form
                 {
                     SetControlText(percentLabel2, Module.bn<string>(2462748266u));
                     SetControlEnabled(cancelButton11, true);
-                    DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(3199805549u)), true);
+                    if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bn<string>(3199805549u))))
+                    {
+                        DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(3199805549u)), true);
+                    }
                     SetControlEnabled(cancelButton11, true);
                 }
                 else
@@ -57,7 +60,7 @@ public partial class DownloadForm : Form
                 return;
             }
 
-            if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.br<string>(3484550047u)))) == totalBytes && isBusy)
+            if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.br<string>(3484550047u)))) == totalBytes)
             {
                 BackgroundWorker worker = CreateWorker();
                 AddDoWorkHandler(worker, new DoWorkEventHandler(HandlerCache.Instance.ExtractArchiveWithEntryLog));
