@@ -450,16 +450,19 @@ public partial class DownloadForm : Form
 		{
 			return false;
 		}
-		// The value is compared in its string form.
-		if (!StringEquals(ObjectToString(GetRegistryValue(registryKey, Module.bq<string>(3539817189u))), Module.bn<string>(1505323388u)))
+		using (registryKey)
 		{
-			return false;
+			// The value is compared in its string form.
+			if (!StringEquals(ObjectToString(GetRegistryValue(registryKey, Module.bq<string>(3539817189u))), Module.bn<string>(1505323388u)))
+			{
+				return false;
+			}
+			// A match here overrides a correct value read above and still gives false.
+			if (HasMatchingRegistryValues())
+			{
+				return false;
+			}
+			return true;
 		}
-		// A match here overrides a correct value read above and still gives false.
-		if (HasMatchingRegistryValues())
-		{
-			return false;
-		}
-		return true;
 	}
 }
