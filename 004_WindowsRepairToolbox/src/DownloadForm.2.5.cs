@@ -871,6 +871,7 @@ public partial class DownloadForm : Form
 				{
 					if (UrlContains(Module.bz<string>(4276941677u)) && TryFetchUrl(Module.ca<string>(2461003749u)))
 					{
+						bool secondaryFileValid = true;
 						try
 						{
 							string secondaryUrl = Module.cb<string>(3056185211u);
@@ -902,6 +903,7 @@ public partial class DownloadForm : Form
 						}
 						catch (Exception)
 						{
+							secondaryFileValid = false;
 						}
 						finally
 						{
@@ -914,10 +916,10 @@ public partial class DownloadForm : Form
 						{
 							LoadConfig(Module.bz<string>(510044771u));
 							// The != operator on Version compares by value, so the download starts
-							// whenever the stored version differs from AppVersion, whether it is
+							// whenever the secondary file was read and the stored version differs from AppVersion, whether it is
 							// older or newer. A malformed or null stored value makes Version.Parse
 							// throw, and the error ends up in the message box.
-							if (Version.Parse(ConfigValueFive) != AppVersion)
+							if (secondaryFileValid && Version.Parse(ConfigValueFive) != AppVersion)
 							{
 								StartDownload5();
 							}
