@@ -221,7 +221,7 @@ public partial class DownloadForm : Form
                 ToolButtonNine.Enabled = true;
                 return;
             }
-            if (new FileInfo(GetStartupPath() + "\\Downloads\\" + fileName).Length == totalBytes)
+            if ((totalBytes < 0 && e.Error == null) || new FileInfo(GetStartupPath() + "\\Downloads\\" + fileName).Length == totalBytes)
             {
                 statusLabel.Text = "Extracting...";
                 BackgroundWorker worker = new BackgroundWorker();
