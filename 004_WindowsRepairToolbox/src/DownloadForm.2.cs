@@ -19,6 +19,10 @@ public partial class DownloadForm : Form
 		{
 			int start = text.IndexOf(startMarker) + startMarker.Length;
 			int end = text.IndexOf(endMarker, start);
+			if (end < 0)
+			{
+				return "";
+			}
 			return text.Substring(start, end - start);
 		}
 		return "";
@@ -153,7 +157,7 @@ public partial class DownloadForm : Form
 				return false;
 			}
 			HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(url);
-			httpWebRequest.Method = "HEAD";
+			httpWebRequest.Method = "GET";
 			httpWebRequest.Timeout = 5000;
 			// ReadWriteTimeout limits reads from the response stream, not the wait for headers.
 			httpWebRequest.ReadWriteTimeout = 30000;
@@ -318,7 +322,10 @@ public partial class DownloadForm : Form
 		{
 			throw new InvalidOperationException("Unsupported registry hive.");
 		}
-		return registryKey != null && registryKey.GetValue(valueName) != null;
+		using (registryKey)
+		{
+			return registryKey != null && registryKey.GetValue(valueName) != null;
+		}
 	}
 
 	public static void DeleteDirectoryTree(string path)
