@@ -42,7 +42,7 @@ public partial class DownloadForm : Form
 					}
 					SetControlEnabled(LogOffButton, true);
 				}
-				else if (IsInternetAvailable())
+				else
 				{
 					ShowMessageBox(Module.bp<string>(3008729859u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
 					if (FileExists(ConcatStrings(GetStartupPath(), Module.bp<string>(2668468951u))))
@@ -71,6 +71,7 @@ public partial class DownloadForm : Form
 				{
 					SetControlText(statusLabel2, Module.bq<string>(4075636332u));
 				}
+				marginLeft = 0;
 				BackgroundWorker backgroundWorker = CreateBackgroundWorker();
 				// The DoWork delegate is built once and kept in HandlerCache, so later completions
 				// reuse the same handler.
@@ -94,7 +95,10 @@ public partial class DownloadForm : Form
 				// The button is enabled only for this click, which restarts the download, and is
 				// disabled again straight afterward.
 				ClickButton(LogOffButton);
-				SetControlEnabled(LogOffButton, false);
+				if (IsDownloading())
+				{
+					SetControlEnabled(LogOffButton, false);
+				}
 				return;
 			}
 
