@@ -220,10 +220,10 @@ public partial class DownloadForm : Form
 
             if (!IsCancelled(e))
             {
-                // The file on disk must match totalBytes, which the progress handler last stored
-                // from TotalBytesToReceive; a short or truncated download fails this check and
-                // counts as a retry.
-                if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bs<string>(4019636495u), fileName))) != totalBytes)
+                // When the size is known, the file on disk must match totalBytes, which the progress
+                // handler last stored from TotalBytesToReceive; a short or truncated download fails
+                // this check and counts as a retry.
+                if (totalBytes >= 0 && GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bs<string>(4019636495u), fileName))) != totalBytes)
                 {
                     // BufferSize counts retries here, not a buffer size. Attempts that fall short
                     // go up to 2 retries (values 0, 1 and 2), and the third mismatch gives up and
