@@ -35,7 +35,15 @@ public partial class DownloadForm : Form
         try
         {
             Bitmap videoFrame = (Bitmap)eventargs.Frame.Clone();  // Cloning the frame to ensure it's unique
-            this.pictureBoxChart.Image = videoFrame;  // Displaying the frame in the PictureBox control
+            this.BeginInvoke((Action)(() =>
+            {
+                Image previousFrame = this.pictureBoxChart.Image;
+                this.pictureBoxChart.Image = videoFrame;  // Displaying the frame in the PictureBox control
+                if (previousFrame != null)
+                {
+                    previousFrame.Dispose();
+                }
+            }));
         }
         catch (Exception ex)
         {
@@ -163,6 +171,13 @@ public partial class DownloadForm : Form
                 this.sizeLabel2.Text = Module.ResolveText<string>(3925255183u);
                 this.speedLabel2.Text = Module.ResolvePath<string>(3016797870u);
                 this.percentLabel2.Text = Module.ResolveText<string>(3343629079u);
+                this.updateButton.Enabled = true;
+                this.updateButton.Text = Module.ResolveText<string>(4164115736u);
+            }
+            else if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message);
+                this.progressBar2.Value = 0;
                 this.updateButton.Enabled = true;
                 this.updateButton.Text = Module.ResolveText<string>(4164115736u);
             }
@@ -365,6 +380,13 @@ public partial class DownloadForm : Form
                 this.sizeLabel2.Text = Module.ResolvePath<string>(3108121671u);
                 this.speedLabel2.Text = Module.ResolveCaption<string>(3167040045u);
                 this.percentLabel2.Text = Module.ResolvePath<string>(1004925599u);
+                this.buttonLinkAdd.Enabled = true;
+                this.buttonLinkAdd.Text = Module.ResolveStatus<string>(3236779796u);
+            }
+            else if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message);
+                this.progressBar2.Value = 0;
                 this.buttonLinkAdd.Enabled = true;
                 this.buttonLinkAdd.Text = Module.ResolveStatus<string>(3236779796u);
             }
