@@ -73,6 +73,13 @@ public partial class DownloadForm : Form
                     {
                         retryCount22++;
                     }
+                    if (showNotice && retryCount22 >= 2)
+                    {
+                        retryCount22 = 0;
+                        ResetUi();
+                        SetControlEnabled(closeButton2, true);
+                        break;
+                    }
                 }
             }
             else if (IsDownloadCancelled(e) && IsInternetAvailable())
