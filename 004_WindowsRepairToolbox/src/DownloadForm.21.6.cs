@@ -353,6 +353,7 @@ public partial class DownloadForm : Form
                     ResetDisplay();
                 }
                 SetControlEnabled(cancelButton, true);
+                return;
             }
         }
         catch (Exception ex)
