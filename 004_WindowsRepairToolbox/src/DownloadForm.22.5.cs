@@ -220,6 +220,7 @@ public partial class DownloadForm : Form
                 }
                 else
                 {
+                    Counter36 = 0;
                     SetControlEnabled(ExtraActionButton7, true);
                     if (isBusy)
                         ClickButton(ViewActionButton4);
