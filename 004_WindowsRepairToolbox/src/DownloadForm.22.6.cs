@@ -173,7 +173,10 @@ public partial class DownloadForm : Form
                     SetControlText(messageLabel, Module.bv<string>(3163107497u));
                     SetControlEnabled(Button89, true);
                     ClickButton(Button89);
-                    SetControlEnabled(Button89, false);
+                    if (IsDownloading())
+                    {
+                        SetControlEnabled(Button89, false);
+                    }
                     return;
                 }
                 if (isBusy2)
