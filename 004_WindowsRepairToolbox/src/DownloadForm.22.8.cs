@@ -206,6 +206,10 @@ public partial class DownloadForm : Form
 						stopwatch.Start();
 						webClient.DownloadFileAsync(new Uri(location), Application.StartupPath + Module.ResolveFormat<string>(233247320u) + fileName3);
 					}
+					else
+					{
+						FinishDownloads();
+					}
 				}
 			}
 			catch (Exception ex)
