@@ -84,7 +84,7 @@ public partial class DownloadForm : Form
 					DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bv<string>(550609828u)), true);
 				}
 				// When isBusy2 is set, the failure goes into logText and control passes on through
-				// cancelButton20 instead of waiting on the user. A message box is still shown
+				// cancelButton20 instead of waiting on the user. Otherwise a message box is shown
 				// below.
 				if (isBusy2)
 				{
@@ -93,7 +93,10 @@ public partial class DownloadForm : Form
 					logText = ConcatThreeStrings(logText, Module.bv<string>(1694673087u), GetNewLine());
 					ClickButton(cancelButton20);
 				}
-				ShowMessage(Module.bs<string>(676826605u), Module.bv<string>(1558773767u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				else
+				{
+					ShowMessage(Module.bs<string>(676826605u), Module.bv<string>(1558773767u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				}
 				retryCount22 = 0;
 				SetProgressBarValue(progressBar, 0);
 				SetControlText(statusLabel, Module.bt<string>(2800523112u));
