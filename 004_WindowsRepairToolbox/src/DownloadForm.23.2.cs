@@ -36,7 +36,7 @@ public partial class DownloadForm : Form {
                     ResetUi();
                 }
             }
-            if (resetLabels) {
+            if (resetLabels || IsDownloadCancelled(e)) {
                 SetControlText(bytesLabel2, Module.bp<string>(356957266u));
                 SetControlText(speedLabel2, Module.bq<string>(2276774881u));
                 SetControlText(percentLabel2, Module.bo<string>(714427400u));
