@@ -256,7 +256,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 				streamWriter3.WriteLine(Module.ResolveStatus<string>(3920660004u) + System.Windows.Forms.Application.StartupPath + Module.ResolveCaption<string>(3158375288u));
 				streamWriter3.WriteLine(this.fileName + Module.ResolvePath<string>(1273605832u) + System.Windows.Forms.Application.StartupPath + Module.ResolveStatus<string>(3854346919u) + System.Windows.Forms.Application.StartupPath + Module.ResolveStatus<string>(1929423141u));
 				streamWriter3.Close();
-				System.Diagnostics.Process.Start(new ProcessStartInfo
+				Process launcher = System.Diagnostics.Process.Start(new ProcessStartInfo
 				{
 					WindowStyle = ProcessWindowStyle.Hidden,
 					FileName = System.Windows.Forms.Application.StartupPath + Module.ResolveFormat<string>(1380278663u)
@@ -271,11 +271,16 @@ public partial class DownloadForm : System.Windows.Forms.Form
 				}
 				while (!this.IsProcessRunning(this.FourthConfigValue))
 				{
+					bool launcherExited = launcher == null || launcher.HasExited;
 					DateTime waitStart = DateTime.Now;
 					while (DateTime.Now.Subtract(waitStart).Seconds < 1)
 					{
 						System.Windows.Forms.Application.DoEvents();
 						System.Threading.Thread.Sleep(1);
+					}
+					if (launcherExited)
+					{
+						break;
 					}
 				}
 				if (System.Environment.Is64BitOperatingSystem)
