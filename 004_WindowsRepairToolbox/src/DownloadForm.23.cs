@@ -31,7 +31,7 @@ public partial class DownloadForm : Form
                     }
                     SetControlEnabled(this.cancelButton20, true);
                 }
-                else if (CanReachInternet())
+                else
                 {
                     ShowMessage(Module.bt<string>(888336489u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                     if (FileExists(ConcatStrings(GetStartupPath(), Module.bs<string>(4064903261u))))
