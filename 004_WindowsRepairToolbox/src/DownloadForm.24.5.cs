@@ -130,6 +130,7 @@ public partial class DownloadForm : Form
             if (!DirectoryExists(JoinPaths(GetStartupPath(), "\\Downloads")))
             {
                 EnsureDirectory(JoinPaths(GetStartupPath(), "\\Downloads"));
+                EnsureDirectory(JoinPaths(GetStartupPath(), "\\Downloads\\Temp"));
             }
             else if (FileExists(JoinThreeStrings(GetStartupPath(), "\\Downloads\\", targetPath)))
             {
