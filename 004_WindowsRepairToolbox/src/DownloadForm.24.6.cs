@@ -178,6 +178,11 @@ public partial class DownloadForm : Form
 					StartStopwatch(stopwatch);
 					StartDownloadFile(webClient, CreateUri(downloadUrl), JoinThreeStrings(targetFolder2, Module.bz<string>(2477226091u), targetFolder));
 				}
+				else
+				{
+					webClient = null;
+					SetControlEnabled(Button70, true);
+				}
 			}
 			finally
 			{
@@ -311,6 +316,11 @@ public partial class DownloadForm : Form
 					AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressReport));
 					StartStopwatch(stopwatch);
 					StartDownloadFile(webClient, CreateUri(downloadUrl), JoinThreeStrings(targetFolder2, Module.bz<string>(2477226091u), targetFolder));
+				}
+				else
+				{
+					webClient = null;
+					SetControlEnabled(Button70, true);
 				}
 			}
 			finally
