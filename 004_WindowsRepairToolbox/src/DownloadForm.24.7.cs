@@ -195,6 +195,7 @@ public partial class DownloadForm : Form
 					SetControlText(speedLabel2, Module.bu<string>(3038667837u));
 					SetControlText(percentLabel2, Module.bu<string>(2562652918u));
 				}
+				SetControlEnabled(startButton8, true);
 			}
 			else if (IsInternetAvailable())
 			{
