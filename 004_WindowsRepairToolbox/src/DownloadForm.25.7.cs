@@ -66,8 +66,8 @@ public partial class DownloadForm : Form
 					DeleteDirectory(ConcatText(GetStartupPath(), Module.bw<string>(3358619742u)), true);
 				}
 				SetControlText(messageLabel, Module.bt<string>(2420585352u));
-				logText = ConcatThreeStrings(logText, Module.bu<string>(1226565529u), GetNewLine());
-				ClickButton(ImportButton);
+				SetControlEnabled(cancelButton8, true);
+				ClickButton(cancelButton8);
 				SetControlEnabled(cancelButton8, false);
 				return;
 			}
