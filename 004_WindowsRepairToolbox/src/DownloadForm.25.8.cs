@@ -116,7 +116,10 @@ public partial class DownloadForm : Form
                 {
                     // The picture goes through the clipboard because Paste is how the rich-text
                     // box embeds a bitmap, so whatever the clipboard held before is replaced.
-                    Clipboard.SetImage(Image.FromFile(this.GetDialogFileName(dialog)));
+                    using (Image image = Image.FromFile(this.GetDialogFileName(dialog)))
+                    {
+                        Clipboard.SetImage(image);
+                    }
                     DataFormats.Format format = DataFormats.GetFormat(DataFormats.Bitmap);
                     // If the box refuses the bitmap format, nothing is inserted and no message is
                     // shown.
