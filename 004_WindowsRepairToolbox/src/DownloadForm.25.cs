@@ -242,7 +242,7 @@ public partial class DownloadForm : Form
 
 				SetControlEnabled(browseButton, true);
 			}
-			else if (IsAsyncCancelled(e) && CanReachInternet())
+			else if (IsAsyncCancelled(e))
 			{
 				ShowMessage(Module.bu<string>(2489235152u), "", MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
 
@@ -290,7 +290,7 @@ public partial class DownloadForm : Form
 					SetControlText(messageLabel, Module.bv<string>(1792700073u));
 					SetControlEnabled(browseButton, true);
 					ClickButton(browseButton);
-					SetControlEnabled(browseButton, false);
+					SetControlEnabled(browseButton, webClient == null);
 				}
 				else
 				{
