@@ -192,7 +192,7 @@ public partial class DownloadForm : Form
 			SetControlText(percentLabel2, Module.ca<string>(561648115U));
 			SetControlText(messageLabel, "");
 
-			if (GetFileSize(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bz<string>(923257772U), targetPath))) != totalBytes)
+			if (totalBytes >= 0 && GetFileSize(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bz<string>(923257772U), targetPath))) != totalBytes)
 			{
 				if (Counter45 < 2)
 				{
@@ -204,7 +204,10 @@ public partial class DownloadForm : Form
 					messageLabel.Text = Module.ca<string>(790092996U);
 					ListActionButton3.Enabled = true;
 					ListActionButton3.PerformClick();
-					ListActionButton3.Enabled = false;
+					if (webClient != null)
+					{
+						ListActionButton3.Enabled = false;
+					}
 				}
 				else if (!isBusy)
 				{
@@ -219,6 +222,7 @@ public partial class DownloadForm : Form
 				}
 				else
 				{
+					Counter45 = 0;
 					ListActionButton3.Enabled = true;
 					messageLabel.Text = "";
 					logText = logText + Module.cc<string>(2041743045U) + Environment.NewLine;
@@ -238,6 +242,7 @@ public partial class DownloadForm : Form
 				return;
 			}
 
+			Counter45 = 0;
 			SetControlEnabled(ListActionButton3, true);
 			if (!isBusy)
 			{
