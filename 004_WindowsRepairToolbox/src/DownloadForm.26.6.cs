@@ -177,7 +177,7 @@ public partial class DownloadForm : Form
 				SetControlEnabled(um, true);
 				return;
 			}
-			if (GetFileInfoLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bv<string>(4027479277u), jf))) != ii)
+			if (ii >= 0 && GetFileInfoLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bv<string>(4027479277u), jf))) != ii)
 			{
 				if (kv >= 2)
 				{
