@@ -162,7 +162,12 @@ public partial class DownloadForm : Form
                 return;
             }
 
-            if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bs<string>(4167209180u), targetPath))) != totalBytes)
+            if (e.Error != null)
+            {
+                throw e.Error;
+            }
+
+            if (totalBytes >= 0 && GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bs<string>(4167209180u), targetPath))) != totalBytes)
             {
                 if (WarningLevel >= 2)
                 {
