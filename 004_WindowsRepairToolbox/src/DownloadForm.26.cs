@@ -125,8 +125,8 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 logText = ConcatThreeStrings(logText, Module.bw<string>(2642258215u), GetNewLine());
                 SetControlEnabled(browseButton2, true);
                 LaunchExecutable(ConcatStrings(GetStartupPath(), Module.bv<string>(2617998182u)), fileName);
-                LaunchExecutable(ConcatStrings(GetStartupPath(), Module.bv<string>(2617998182u)), fileName);
                 CreateDirectoryPath(ConcatStrings(GetStartupPath(), Module.bv<string>(416107907u)));
+                return;
             }
             webClient = (client = CreateWebClient());
             disposable = client;
