@@ -102,7 +102,7 @@ public partial class DownloadForm : global::System.Windows.Forms.Form
 			SetControlText(speedLabel, Module.ResolveCaption<string>(3167040045u));
 			SetControlText(percentLabel, Module.ResolveStatus<string>(318918225u));
 			SetControlText(statusGroup, Module.ResolveText<string>(3133796435u));
-			if (!IsCancelled(e))
+			if (!IsCancelled(e) && e.Error == null)
 			{
 				LaunchProcess(ConcatThreeStrings(GetStartupPath(), Module.ResolvePath<string>(320237712u), fileName));
 			}
