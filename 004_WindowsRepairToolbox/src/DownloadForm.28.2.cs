@@ -285,12 +285,13 @@ public partial class DownloadForm : Form
                 StartStopwatch(stopwatch);
                 StartFileDownload(webClient, CreateUri(downloadUrl), ConcatStrings(GetStartupPath(), Module.bp<string>(2691730263u)));
             }
-            finally
+            catch
             {
                 if (client != null)
                 {
                     DisposeObject(client);
                 }
+                throw;
             }
         }
         catch (Exception ex)
