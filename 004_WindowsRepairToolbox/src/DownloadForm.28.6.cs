@@ -167,7 +167,7 @@ public partial class DownloadForm : System.Windows.Forms.Form {
                     SetControlText(messageLabel, Module.bw<string>(518140809u));
                     SetControlEnabled(startButton, true);
                     ClickButton(startButton);
-                    SetControlEnabled(startButton, false);
+                    if (webClient != null) SetControlEnabled(startButton, false);
                     return;
                 }
                 if (!isBusy2) {
