@@ -89,10 +89,12 @@ public partial class DownloadForm : Form
 				}
 				else if (this.isBusy)
 				{
+					this.TrayIconId = 0;
 					ClickButton(this.LinkRefreshButton);
 				}
 				else
 				{
+					this.TrayIconId = 0;
 					LaunchProcess(ConcatText(GetStartupPath(), "\\Window Repair Toolbox\\Executar.exe"), this.targetPath);
 				}
 			}
@@ -243,7 +245,7 @@ public partial class DownloadForm : Form
 			SetControlText(this.statusGroup, "Status do download:");
 			if (!IsCancelled(e))
 			{
-				if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), "\\Window Repair Toolbox\\Fixes\\", this.targetPath))) != this.totalBytes)
+				if (this.totalBytes >= 0 && GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), "\\Window Repair Toolbox\\Fixes\\", this.targetPath))) != this.totalBytes)
 				{
 					if (this.MenuItemId < 2)
 					{
@@ -280,10 +282,12 @@ public partial class DownloadForm : Form
 				}
 				else if (this.isBusy)
 				{
+					this.MenuItemId = 0;
 					ClickButton(this.SaveFileButton);
 				}
 				else
 				{
+					this.MenuItemId = 0;
 					LaunchProcess(ConcatText(GetStartupPath(), "\\Window Repair Toolbox\\Executar.exe"), this.targetPath);
 				}
 			}
