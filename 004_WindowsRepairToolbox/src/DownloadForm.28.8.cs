@@ -295,7 +295,7 @@ public partial class DownloadForm : Form
                 if (Is64BitSystem())
                 {
                     // ReadPrimaryConfig runs before the button is enabled. If it throws, the catch
-                    // leaves buttonUptimeReset disabled and nothing is launched.
+                    // enables buttonUptimeReset and nothing is launched.
                     ReadPrimaryConfig(Module.ResolveText<string>(3167410677u));
                     SetControlEnabled(buttonUptimeReset, true);
                     LaunchProcess(ConcatThreeStrings(GetStartupPath(), Module.ResolveStatus<string>(1344257214u), fileName));
@@ -325,6 +325,7 @@ public partial class DownloadForm : Form
                 SetControlText(speedLabel2, Module.ResolvePath<string>(3016797870u));
                 SetControlText(percentLabel2, Module.ResolveStatus<string>(318918225u));
                 SetControlText(statusLabel, "");
+                SetControlEnabled(buttonUptimeReset, true);
             }
         }
         else
