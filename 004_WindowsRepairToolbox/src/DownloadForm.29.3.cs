@@ -224,12 +224,11 @@ public partial class DownloadForm : Form {
                 return;
             }
 
-            using (this.webClient = new WebClient()) {
-                this.webClient.DownloadFileCompleted += this.HandleOperationCompleted;
-                this.webClient.DownloadProgressChanged += this.OnDownloadProgressChanged23;
-                this.stopwatch.Start();
-                this.webClient.DownloadFileAsync(new Uri(this.downloadUrl2), Application.StartupPath + Module.bp<string>(4033909579U));
-            }
+            this.webClient = new WebClient();
+            this.webClient.DownloadFileCompleted += this.HandleOperationCompleted;
+            this.webClient.DownloadProgressChanged += this.OnDownloadProgressChanged23;
+            this.stopwatch.Start();
+            this.webClient.DownloadFileAsync(new Uri(this.downloadUrl2), Application.StartupPath + Module.bp<string>(4033909579U));
         } catch (Exception ex) {
             this.webClient = null;
             if (this.isBusy) {
