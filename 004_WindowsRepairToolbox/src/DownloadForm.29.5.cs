@@ -155,7 +155,10 @@ public partial class DownloadForm : Form
 				this.SetControlText(this.statusGroup, Module.bz<string>(3008454792u));
 				this.SetControlEnabled(this.startButton2, true);
 				this.DownloadUpdate2();
-				this.SetControlEnabled(this.startButton2, false);
+				if (this.webClient != null)
+				{
+					this.SetControlEnabled(this.startButton2, false);
+				}
 			}
 			else
 			{
