@@ -194,7 +194,7 @@ public partial class DownloadForm : Form
 					SetControlText(statusGroup, Module.bu<string>(2025519185u));
 					SetControlEnabled(actionButton, true);
 					ClickButton(actionButton);
-					SetControlEnabled(actionButton, false);
+					SetControlEnabled(actionButton, webClient == null);
 					return;
 				}
 				if (!isBusy2)
@@ -224,6 +224,7 @@ public partial class DownloadForm : Form
 				}
 				return;
 			}
+			counter44 = 0;
 			if (!isBusy2)
 			{
 				LaunchInstaller(CombinePaths(GetStartupPath(), Module.bu<string>(1460903660u)), targetFolder);
