@@ -254,7 +254,10 @@ public partial class DownloadForm : Form
                 SetControlText(messageLabel, Module.bw<string>(1529824009u));
                 SetControlEnabled(Button34, true);
                 ClickButton(Button34);
-                SetControlEnabled(Button34, false);
+                if (webClient != null)
+                {
+                    SetControlEnabled(Button34, false);
+                }
             }
         }
         catch (Exception ex)
