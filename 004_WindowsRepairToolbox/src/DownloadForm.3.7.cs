@@ -200,8 +200,9 @@ public partial class DownloadForm : Form
             {
                 // The size check compares against totalBytes, which holds the TotalBytesToReceive
                 // from the last progress event. If no progress event fired, totalBytes keeps
-                // whatever an earlier run left in it.
-                if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bu<string>(3815948110u), fileName))) == totalBytes)
+                // whatever an earlier run left in it. A length of -1 (not sent by the server) is
+                // accepted without comparison.
+                if (totalBytes == -1 || GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bu<string>(3815948110u), fileName))) == totalBytes)
                 {
                     SetControlText(statusLabel, Module.bu<string>(3224250427u));
                     BackgroundWorker worker = CreateBackgroundWorker();
@@ -218,14 +219,17 @@ public partial class DownloadForm : Form
                     }
                     SetControlText(messageLabel, Module.bt<string>(2549168121u));
                     // The start button is enabled first because ClickButton on a disabled button
-                    // may not raise Click. Disabling it again afterwards keeps the user from
-                    // starting a second download while the retry runs.
+                    // may not raise Click. Disabling it again afterwards, only when the retry has
+                    // started, keeps the user from starting a second download while it runs.
                     SetControlEnabled(startButton5, true);
                     // This re-enters StartButtonClick. webClient was nulled above so the
                     // HasWebClient guard lets the retry through. The target directory was already
                     // removed, so the existing-copy prompt is skipped.
                     ClickButton(startButton5);
-                    SetControlEnabled(startButton5, false);
+                    if (HasWebClient())
+                    {
+                        SetControlEnabled(startButton5, false);
+                    }
                 }
                 else if (isBusy)
                 {
