@@ -138,6 +138,12 @@ public partial class DownloadForm : Form
                     StartStopwatch(stopwatch);
                     DownloadFileAsyncToPath(webClient, CreateUri(url), ConcatThreeStrings(GetStartupPath(), Module.ResolveText<string>(2699866486u), fileName2));
                 }
+                else
+                {
+                    webClient = null;
+                    ShowMessageFull(ConcatFourStrings(Module.ResolveText<string>(2453364403u), GetNewLine(), GetNewLine(), Module.ResolveCaption<string>(4046330533u)), Module.ResolveText<string>(3240749555u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, 0, Module.ResolvePath<string>(2374576486u));
+                    SetControlEnabled(browseButton2, true);
+                }
             }
             finally
             {
