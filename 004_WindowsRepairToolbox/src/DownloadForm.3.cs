@@ -58,7 +58,7 @@ public partial class DownloadForm : Form
 
     public static bool HasRegistryFlag()
     {
-        RegistryKey baseKey = OpenRegistrySubKeySimple(Registry.LocalMachine, "SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion");
+        using (RegistryKey baseKey = OpenRegistrySubKeySimple(Registry.LocalMachine, "SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion"))
         if (baseKey != null)
         {
             // The version is compared as text, so only the exact string "6.1" counts.
@@ -83,7 +83,7 @@ public partial class DownloadForm : Form
 
     static bool IsRegistryKeyPresent()
     {
-        RegistryKey baseKey = OpenRegistrySubKeySimple(Registry.LocalMachine, "SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion");
+        using (RegistryKey baseKey = OpenRegistrySubKeySimple(Registry.LocalMachine, "SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion"))
         if (baseKey != null)
         {
             if (StringsEqual(ObjectToString(GetRegistryValue(baseKey, "CurrentVersion")), "6.3") && IsFrameworkInstalled() == false)
@@ -96,7 +96,7 @@ public partial class DownloadForm : Form
     {
         object productName = null, className = null;
 
-        RegistryKey baseKey = OpenRegistrySubKeySimple(Registry.LocalMachine, "SYSTEM\\CurrentControlSet\\Control\\ProductOptions");
+        using (RegistryKey baseKey = OpenRegistrySubKeySimple(Registry.LocalMachine, "SYSTEM\\CurrentControlSet\\Control\\ProductOptions"))
         if (baseKey != null)
         {
             // Both existence checks must pass before the two values are read and compared.
