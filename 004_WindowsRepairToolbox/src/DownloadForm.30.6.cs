@@ -99,8 +99,6 @@ public partial class DownloadForm : Form
 					return;
 				}
 			}
-			RestartDownload();
-			SetControlEnabled(startButton2, false);
 		}
 		catch (Exception ex)
 		{
