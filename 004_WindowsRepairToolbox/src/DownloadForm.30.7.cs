@@ -136,6 +136,7 @@ public partial class DownloadForm : Form
             {
                 AddDownloadFileCompletedHandler(webClient, OnDownloadCompleted25);
                 AddDownloadProgressHandler(webClient, OnDownloadProgressChanged22);
+                totalBytes = 0;
                 StartStopwatch(stopwatch);
                 DownloadFileAsync(webClient, CreateUri(sourceUrl), ConcatThreeStrings(GetStartupPath(), Module.bv<string>(1543036857u), fileName));
             }
@@ -226,7 +227,7 @@ public partial class DownloadForm : Form
 
             if (!IsCancelled(e))
             {
-                if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bu<string>(949417063u), fileName))) != totalBytes)
+                if (e.Error != null || (totalBytes > 0 && GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bu<string>(949417063u), fileName))) != totalBytes))
                 {
                     if (PageWidth >= 2)
                     {
