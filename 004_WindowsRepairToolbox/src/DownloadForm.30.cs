@@ -60,9 +60,9 @@ public partial class DownloadForm : Form
 				if (CanReachInternet())
 				{
 					ShowMessage("The download was cancelled.", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
-					if (FileExists(ConcatThreeStrings(GetStartupPath(), "temp\\", fileName)))
+					if (FileExists(ConcatThreeStrings(GetStartupPath(), "tmp\\", fileName)))
 					{
-						DeleteFile(ConcatThreeStrings(GetStartupPath(), "temp\\", fileName));
+						DeleteFile(ConcatThreeStrings(GetStartupPath(), "tmp\\", fileName));
 					}
 					if (isBusy2)
 					{
@@ -102,9 +102,9 @@ public partial class DownloadForm : Form
 				if (retryCount39 < 2)
 				{
 					retryCount39++;
-					if (FileExists(ConcatThreeStrings(GetStartupPath(), "temp\\", fileName)))
+					if (FileExists(ConcatThreeStrings(GetStartupPath(), "tmp\\", fileName)))
 					{
-						DeleteFile(ConcatThreeStrings(GetStartupPath(), "temp\\", fileName));
+						DeleteFile(ConcatThreeStrings(GetStartupPath(), "tmp\\", fileName));
 					}
 					SetControlText(statusGroup, "Retrying download");
 					SetControlEnabled(HelpButton2, true);
