@@ -205,6 +205,10 @@ public partial class DownloadForm : Form
                     StartStopwatch(stopwatch);
                     StartFileDownload(webClient, CreateUri(link), ConcatThreeStrings(targetFolder, Module.br<string>(702416935u), fileName));
                 }
+                else
+                {
+                    throw new WebException();
+                }
             }
             finally
             {
