@@ -233,7 +233,7 @@ public partial class DownloadForm : Form
 				return;
 			}
 
-			using (webClient = new WebClient())
+			webClient = new WebClient();
 			{
 				webClient.DownloadFileCompleted += OnWorkerCompleted;
 				webClient.DownloadProgressChanged += OnDownloadProgressChanged24;
