@@ -472,9 +472,9 @@ public partial class DownloadForm : Form
         /// <summary>
         /// Builds a notifier whose message box closes itself after delay milliseconds. The
         /// constructor does not return until the box is gone, whether the user dismissed it or the
-        /// timer closed it. The delay value goes straight to the System.Threading.Timer
-        /// constructor. Timeout.Infinite (-1) means the timer never fires, so the box waits for the
-        /// user. Any other negative value makes that constructor throw before any box is shown.
+        /// timer closed it. The delay value goes straight to the System.Threading.Timer as its
+        /// due time. Timeout.Infinite (-1) means the timer never fires, so the box waits for the
+        /// user. Any other negative value makes the timer throw before any box is shown.
         /// </summary>
         private WindowMessenger(string text, string caption, int delay)
         {
@@ -483,7 +483,8 @@ public partial class DownloadForm : Form
             this.windowTitle = caption;
 
             // Set up a timer to be called in delay milliseconds
-            this.messageTimer = CreateCallbackTimer(this.SendCloseToWindow, null, delay, Timeout.Infinite);
+            this.messageTimer = CreateCallbackTimer(this.SendCloseToWindow, null, Timeout.Infinite, Timeout.Infinite);
+            this.messageTimer.Change(delay, Timeout.Infinite);
 
             // MessageBox.Show blocks this thread until the box closes, so the timer has to be
             // armed before this call. Created afterwards, it would only start counting once the
