@@ -57,7 +57,7 @@ public partial class DownloadForm : Form
 				return;
 			}
 
-			if (GetFileSize(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bt<string>(2345107178u), fileName))) != totalBytes)
+			if (totalBytes >= 0 && GetFileSize(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bt<string>(2345107178u), fileName))) != totalBytes)
 			{
 				if (retryCount40 >= 2)
 				{
