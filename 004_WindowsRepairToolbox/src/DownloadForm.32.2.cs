@@ -68,6 +68,10 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     bdl(downloadTimer);
                     bdn(downloadClient, bdm(text), bfp(targetFolder, Module.br<string>(702416935u), fileName));
                 }
+                else
+                {
+                    bdx(startButton, true);
+                }
             }
             finally
             {
