@@ -12,13 +12,6 @@ public partial class DownloadForm : Form
             if (IsDownloading())
             {
                 ShowMessageWithOptions(Module.bu<string>(501692383u), Module.bw<string>(371184013u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
-                SetControlEnabled(Button105, true);
-                if (!isBusy2)
-                {
-                    LaunchInstaller(CombinePaths(GetStartupPath(), Module.bu<string>(1460903660u)), targetFolder);
-                    return;
-                }
-                ClickButton(Button92);
                 return;
             }
 
@@ -47,8 +40,9 @@ public partial class DownloadForm : Form
                 if (isBusy2)
                 {
                     DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bz<string>(3315389066u), targetFolder));
-                    return;
                 }
+                else
+                {
 
                 DialogResult dialogResult = ShowMessageWithOptions(JoinFourStrings("Internet connection detected", GetNewLine(), GetNewLine(), "Do you want to redownload this file so you're using the latest version?"), Module.bz<string>(525364812u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
                 if (dialogResult == DialogResult.No)
@@ -63,6 +57,7 @@ public partial class DownloadForm : Form
                     return;
                 }
                 DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bw<string>(4115462781u), targetFolder));
+                }
             }
 
             if (!TryFetchContent(sourceUrl2))
@@ -167,7 +162,7 @@ public partial class DownloadForm : Form
                 return;
             }
 
-            if (GetFileInfoLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bx<string>(892677320u), targetFolder))) == totalBytes)
+            if (totalBytes < 0 ? e.Error == null : GetFileInfoLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bx<string>(892677320u), targetFolder))) == totalBytes)
             {
                 if (isBusy2)
                 {
@@ -274,8 +269,9 @@ public partial class DownloadForm : Form
                 if (isBusy2)
                 {
                     DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bw<string>(4115462781u), targetFolder));
-                    return;
                 }
+                else
+                {
 
                 DialogResult dialogResult = ShowMessageWithOptions(JoinFourStrings("Internet connection detected", GetNewLine(), GetNewLine(), Module.bu<string>(4250326375u)), Module.bu<string>(3833811487u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
                 if (dialogResult == DialogResult.No)
@@ -290,6 +286,7 @@ public partial class DownloadForm : Form
                     return;
                 }
                 DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bx<string>(892677320u), targetFolder));
+                }
             }
 
             if (!TryFetchContent(sourceUrl2))
