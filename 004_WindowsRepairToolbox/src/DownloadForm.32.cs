@@ -137,8 +137,10 @@ public partial class DownloadForm : Form {
                     DisposeObject(client);
                 }
             }
-        } catch (Exception) {
+        } catch (Exception ex) {
             webClient = null;
+            SetControlEnabled(cancelButton18, true);
+            ShowMessage(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
         }
     }
     private void OnDownloadProgressChanged37(object sender, DownloadProgressChangedEventArgs e) {
