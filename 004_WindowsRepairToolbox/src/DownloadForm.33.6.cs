@@ -213,6 +213,7 @@ public partial class DownloadForm : Form
                     DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bx<string>(776727506u), targetFolder));
                 if (isBusy2)
                     ResetDisplay();
+                return;
             }
             else if (IsCancelled(e) && IsInternetAvailable())
             {
@@ -221,7 +222,10 @@ public partial class DownloadForm : Form
                     DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bw<string>(1315651511u), targetFolder));
                 if (isBusy2)
                     ResetDisplay();
+                return;
             }
+            if (e.Error != null)
+                throw e.Error;
 
             // Set the final messages for the progress labels.
             SetControlText(bytesLabel, Module.bu<string>(2042685920u));
@@ -230,7 +234,7 @@ public partial class DownloadForm : Form
             speedLabel.Text = Module.bz<string>(977685612u);
             percentLabel.Text = Module.bu<string>(3292230584u);
 
-            if (isBusy2)
+            if (!isBusy2)
             {
                 statusGroup.Text = Module.bx<string>(130086963u);
                 Button12.Enabled = true;
