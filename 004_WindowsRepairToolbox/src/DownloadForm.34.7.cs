@@ -29,7 +29,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 			if (IsCancelled(b) && !IsInternetAvailable())
 			{
 				ShowMessage("Extracting...");
-				if (FileExists(ConcatThreeStrings(GetStartupPath(), @"\Downloads\", targetPath)))
+				if (FileExists(ConcatThreeStrings(GetStartupPath(), "", targetPath)))
 				{
 					DeleteFile(ConcatThreeStrings(GetStartupPath(), "", targetPath));
 				}
@@ -62,7 +62,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 				HueValue++;
 				if (FileExists(ConcatThreeStrings(GetStartupPath(), "", targetPath)))
 				{
-					DeleteFile(ConcatThreeStrings(GetStartupPath(), "toolkit-download.log", targetPath));
+					DeleteFile(ConcatThreeStrings(GetStartupPath(), "", targetPath));
 				}
 
 				SetControlText(statusGroup, "Waiting...");
@@ -191,9 +191,9 @@ public partial class DownloadForm : System.Windows.Forms.Form
 			if (IsCancelled(b) && !IsInternetAvailable())
 			{
 				ShowMessage("Canceled!");
-				if (FileExists(ConcatThreeStrings(GetStartupPath(), "toolkit-download.log", targetPath)))
+				if (FileExists(ConcatThreeStrings(GetStartupPath(), @"\Downloads\", targetPath)))
 				{
-					DeleteFile(ConcatThreeStrings(GetStartupPath(), "", targetPath));
+					DeleteFile(ConcatThreeStrings(GetStartupPath(), @"\Downloads\", targetPath));
 				}
 
 				SetControlEnabled(startButton2, true);
@@ -209,7 +209,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 				ShowMessage("Canceled!");
 				if (FileExists(ConcatThreeStrings(GetStartupPath(), @"\Downloads\", targetPath)))
 				{
-					DeleteFile(ConcatThreeStrings(GetStartupPath(), "toolkit-download.log", targetPath));
+					DeleteFile(ConcatThreeStrings(GetStartupPath(), @"\Downloads\", targetPath));
 				}
 
 				SetControlEnabled(startButton2, true);
@@ -225,7 +225,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 				return;
 			}
 
-			if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), "toolkit-download.log", targetPath))) == totalBytes)
+			if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), @"\Downloads\", targetPath))) == totalBytes)
 			{
 				SetProgressValue(progressBar, 100);
 				SetControlText(statusGroup, "Download Complete!");
@@ -339,7 +339,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 						webResponse = (HttpWebResponse)webRequest.GetResponse();
 						string value = webResponse.Headers["Location"];
 						webResponse.Close();
-						Regex regex = new System.Text.RegularExpressions.Regex(@"[A-Za-z0-9-_]*\.[A-Za-z]{3}");
+						Regex regex = new System.Text.RegularExpressions.Regex(@"[A-Za-z0-9-_]*\.[A-Za-z]{3}", System.Text.RegularExpressions.RegexOptions.RightToLeft);
 						Match match = regex.Match(value);
 						if (match.Success)
 						{
