@@ -166,7 +166,7 @@ public partial class DownloadForm : Form
 
             if (!this.IsCancelled(e))
             {
-                if (this.GetFileSize(this.CreateFileInfo(this.JoinPaths(this.GetStartupPath(), Module.bx<string>(1588559232u)))) != this.totalBytes)
+                if (this.totalBytes >= 0 && this.GetFileSize(this.CreateFileInfo(this.JoinPaths(this.GetStartupPath(), Module.bx<string>(1588559232u)))) != this.totalBytes)
                 {
                     if (this.Counter62 < 2)
                     {
