@@ -198,7 +198,7 @@ public partial class DownloadForm : Form
                             this.SetControlEnabled(this.cancelButton10, true);
                             return;
                         }
-                        downloadNow = true;
+                        this.DeleteFile(this.ConcatThreeStrings(this.GetStartupPath(), Module.bt<string>(2345107178u), this.fileName));
                     }
                 }
             }
