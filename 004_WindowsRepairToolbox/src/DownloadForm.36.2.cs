@@ -28,10 +28,10 @@ public partial class DownloadForm : Form
 					ResetUi();
 				}
 				SetControlEnabled(ToggleButton38, enable: true);
-				if (IsDownloadCancelled(e))
-				{
-					return;
-				}
+				return;
+			}
+			if (!IsDownloadCancelled(e))
+			{
 				if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.br<string>(2847324075u)))) == totalBytes)
 				{
 					if (!isBusy)
@@ -233,7 +233,7 @@ public partial class DownloadForm : Form
 	private void OnDownloadProgressChanged28(object sender, DownloadProgressChangedEventArgs e)
 	{
 		speedLabel2.Text = string.Format(Module.br<string>(3973011888u), (GetBytesReceived(e) / 1024.0 / GetStopwatchElapsed(stopwatch).TotalSeconds).ToString(Module.bp<string>(3671370869u)));
-		progressBar2.Value = 90;
+		progressBar2.Value = e.ProgressPercentage;
 		percentLabel2.Text = e.ProgressPercentage + Module.bp<string>(3338598073u);
 		bytesLabel2.Text = string.Format(Module.bo<string>(723735502u), ((double)e.BytesReceived / 1024.0 / 1024.0).ToString(Module.br<string>(4006765944u)), ((double)e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Module.bo<string>(2161507952u)));
 		totalBytes = e.TotalBytesToReceive;
