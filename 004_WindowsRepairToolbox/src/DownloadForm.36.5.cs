@@ -51,8 +51,10 @@ public partial class DownloadForm : Form
                 }
             }
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+            return;
         }
         finally
         {
@@ -131,8 +133,10 @@ public partial class DownloadForm : Form
                 }
             }
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+            return;
         }
         finally
         {
@@ -167,6 +171,7 @@ public partial class DownloadForm : Form
             WebClient client = CreateWebClient();
             client.DownloadFileCompleted += new AsyncCompletedEventHandler(OnDownloadCompleted45);
             client.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnDownloadProgress10);
+            stopwatch.Start();
             client.DownloadFileAsync(CreateUri(Module.cc<string>(1242559271u)), JoinPaths(GetStartupPath(), Module.bx<string>(3321936629u)), true);
         }
         catch (Exception ex)
