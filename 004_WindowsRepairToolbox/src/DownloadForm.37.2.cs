@@ -13,7 +13,7 @@ public partial class DownloadForm : Form
 			webClient = null;
 			if (!IsDownloadCancelled(e))
 			{
-				if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bq<string>(2768018173u)))) != totalBytes)
+				if (totalBytes >= 0 && GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bq<string>(2768018173u)))) != totalBytes)
 				{
 					if (retryCount38 >= 2)
 					{
