@@ -43,7 +43,7 @@ public partial class DownloadForm : Form
             }
             this.bbw(this.bytesLabel, "Please Wait...");
             this.bbw(this.speedLabel3, "Please Wait...");
-            this.bbw(this.percentLabel2, "Partition Reinstall Completed");
+            this.bbw(this.percentLabel2, this.bih(e) ? "Partition Reinstall Failed" : "Partition Reinstall Completed");
             this.bbw(this.messageLabel, "");
             if (this.bih(e))
             {
