@@ -251,6 +251,10 @@ public partial class DownloadForm : Form
                         stopwatch.Start();
                         webClient.DownloadFileAsync(new Uri(location), Application.StartupPath + Module.bv<string>(118876656u) + BackupFileName);
                     }
+                    else
+                    {
+                        throw new InvalidOperationException();
+                    }
                 }
             }
             catch (Exception ex)
