@@ -52,7 +52,7 @@ public partial class DownloadForm : Form
             PrintZoomToolButton.PerformClick();
             return;
         }
-        else if (!new FileInfo(currentFilePath).IsReadOnly)
+        else if (!File.Exists(currentFilePath) || !new FileInfo(currentFilePath).IsReadOnly)
         {
             // If case file currently opened, save into respective file
             try
@@ -78,6 +78,10 @@ public partial class DownloadForm : Form
                 MessageBox.Show(Error451 + ex.Message.ToString());
             }
 
+        }
+        else
+        {
+            MessageBox.Show(Error451 + currentFilePath, Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
     }
     //======================
@@ -330,15 +334,17 @@ public partial class DownloadForm : Form
                 {
                     // The picture goes through the clipboard, which replaces whatever the
                     // clipboard held before.
-                    Image DgImage = Image.FromFile(OpenPng.FileName);
-                    // Put the image on the clipboard
-                    Clipboard.SetDataObject(DgImage);
-                    // Set myFormat to bitmap image
-                    myFormat = DataFormats.GetFormat(DataFormats.Bitmap);
-                    // Paste runs only if the box accepts bitmaps. Otherwise the method returns
-                    // silently with nothing inserted.
-                    if (logBox.CanPaste(myFormat))
-                        logBox.Paste(myFormat);
+                    using (Image DgImage = Image.FromFile(OpenPng.FileName))
+                    {
+                        // Put the image on the clipboard
+                        Clipboard.SetDataObject(DgImage, true);
+                        // Set myFormat to bitmap image
+                        myFormat = DataFormats.GetFormat(DataFormats.Bitmap);
+                        // Paste runs only if the box accepts bitmaps. Otherwise the method returns
+                        // silently with nothing inserted.
+                        if (logBox.CanPaste(myFormat))
+                            logBox.Paste(myFormat);
+                    }
                     return;
                 }
                 catch
@@ -359,7 +365,7 @@ public partial class DownloadForm : Form
     {
         // The stamp is put after two line breaks, so it starts its own paragraph below the
         // existing text.
-        logBox.Text = logBox.Text + Environment.NewLine + Environment.NewLine + DateTime.Now.ToString() + TimeDate;
+        logBox.AppendText(Environment.NewLine + Environment.NewLine + DateTime.Now.ToString() + TimeDate);
     }
 
     #endregion
