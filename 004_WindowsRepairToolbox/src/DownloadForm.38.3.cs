@@ -65,8 +65,7 @@ public partial class DownloadForm : Form
                     retryCount7++;
                     if (Directory.Exists(Path.Combine(Application.StartupPath, "Cache")))
                     {
-                        restart = true;
-                        continue;
+                        Directory.Delete(Path.Combine(Application.StartupPath, "Cache"), true);
                     }
                     messageLabel.Text = "Retrying download...";
                     cancelButton13.Enabled = true;
