@@ -293,7 +293,11 @@ public partial class DownloadForm : Form
 
     private void DownloadProgressChanged3(object sender, DownloadProgressChangedEventArgs e)
     {
-        speedLabel.Text = string.Format("Speed: {0} Kb/s", (GetBytesReceived(e) / 1024d / GetStopwatchElapsed(stopwatch).TotalSeconds).ToString("0.00"));
+        double elapsedSeconds = GetStopwatchElapsed(stopwatch).TotalSeconds;
+        if (elapsedSeconds > 0)
+        {
+            speedLabel.Text = string.Format("Speed: {0} Kb/s", (GetBytesReceived(e) / 1024d / elapsedSeconds).ToString("0.00"));
+        }
         progressBar.Value = e.ProgressPercentage;
         percentLabel.Text = e.ProgressPercentage.ToString() + " / 100";
         bytesLabel.Text = string.Format("Downloaded {0} MB out of {1} MB", (e.BytesReceived / 1024d / 1024d).ToString("0.00"), (e.TotalBytesToReceive / 1024d / 1024d).ToString("0.0"));
