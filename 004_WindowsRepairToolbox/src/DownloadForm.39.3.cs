@@ -29,9 +29,6 @@ public partial class DownloadForm : Form
             this.webClient = null;
             if (by.Cancelled)
             {
-                while (!this.HasInternetConnection())
-                {
-                }
                 this.logText = this.logText + "" + Environment.NewLine;
                 this.startButton7.PerformClick();
                 this.actionButton10.Enabled = true;
@@ -48,12 +45,15 @@ public partial class DownloadForm : Form
             else if (this.attemptCount < 2)
             {
                 this.attemptCount++;
+                this.actionButton10.Enabled = true;
+                this.actionButton10.PerformClick();
+                return;
             }
             else
             {
                 if (Directory.Exists(Path.Combine(Application.StartupPath, WorkFolderName)))
                 {
-                    Directory.Delete(Path.Combine(Application.StartupPath, BackupFolderName), true);
+                    Directory.Delete(Path.Combine(Application.StartupPath, WorkFolderName), true);
                 }
                 if (!this.isBusy)
                 {
@@ -189,7 +189,7 @@ public partial class DownloadForm : Form
                     this.webClient.DownloadFileCompleted += this.OnFileDownloadCompleted;
                     this.webClient.DownloadProgressChanged += this.OnDownloadProgressChanged35;
                     this.stopwatch.Start();
-                    this.webClient.DownloadFileAsync(new Uri(address), this.savePath + "" + this.fileName);
+                    this.webClient.DownloadFileAsync(new Uri(new Uri(this.downloadUrl2), address), this.savePath + "" + this.fileName);
                 }
             }
         }
