@@ -96,8 +96,8 @@ public partial class DownloadForm : Form
                     ProcessStartInfo startInfo = CreateProcessStartInfo();
                     SetWindowStyle(startInfo, ProcessWindowStyle.Hidden);
                     SetFileName(startInfo, ConcatText(GetStartupPath(), ""));
-                    StartProcess(startInfo);
-                    while (!File.Exists(Application.StartupPath + ""))
+                    Process helperProcess = Process.Start(startInfo);
+                    while (!File.Exists(Application.StartupPath + "") && (helperProcess == null || !helperProcess.HasExited))
                     {
                         DateTime waitStart = DateTime.Now;
                         while (DateTime.Now.Subtract(waitStart).Seconds < 2)
@@ -106,7 +106,7 @@ public partial class DownloadForm : Form
                             SleepThread(1);
                         }
                     }
-                    while (IsFileLocked(new FileInfo(Application.StartupPath + "")))
+                    while (IsFileLocked(new FileInfo(Application.StartupPath + "")) && (helperProcess == null || !helperProcess.HasExited))
                     {
                         DateTime lockStart = DateTime.Now;
                         while (DateTime.Now.Subtract(lockStart).Seconds < 2)
