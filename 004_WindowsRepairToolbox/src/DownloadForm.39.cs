@@ -107,10 +107,11 @@ public partial class DownloadForm : Form
                 }
             }
 
-            while (!TryDownloadFile(downloadUrl))
+            if (!TryDownloadFile(downloadUrl))
             {
                 ShowMessageWithOptions(ConcatFourStrings("Download is currently not available", GetNewLine(), GetNewLine(), ""), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), "");
                 SetControlEnabled(BackupButton, true);
+                return;
             }
 
             webClient = client = CreateWebClient();
@@ -233,35 +234,38 @@ public partial class DownloadForm : Form
     private bool IsFrameworkInstalled2()
     {
         RegistryKey registryKey = OpenRegistrySubKeySimple(Registry.LocalMachine, "SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion");
-        if (registryKey == null)
+        using (registryKey)
         {
-            return false;
-        }
+            if (registryKey == null)
+            {
+                return false;
+            }
 
-        if (!RegistryValueExists("", "", "InstallationType"))
-        {
-            return false;
-        }
+            if (!RegistryValueExists("", "", "InstallationType"))
+            {
+                return false;
+            }
 
-        if (!RegistryValueExists("", "SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion", "ProductName"))
-        {
-            return false;
-        }
+            if (!RegistryValueExists("", "SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion", "ProductName"))
+            {
+                return false;
+            }
 
-        object installationType = GetRegistryValue(registryKey, "InstallationType");
-        object editionId = GetRegistryValue(registryKey, "EditionID");
-        object currentBuild = GetRegistryValue(registryKey, "CurrentBuild");
-        if (!StringsEqual(ObjectToString(installationType), ""))
-        {
-            return false;
-        }
+            object installationType = GetRegistryValue(registryKey, "InstallationType");
+            object editionId = GetRegistryValue(registryKey, "EditionID");
+            object currentBuild = GetRegistryValue(registryKey, "CurrentBuild");
+            if (!StringsEqual(ObjectToString(installationType), ""))
+            {
+                return false;
+            }
 
-        if (!StringsEqual(ObjectToString(editionId), ""))
-        {
-            return false;
-        }
+            if (!StringsEqual(ObjectToString(editionId), ""))
+            {
+                return false;
+            }
 
-        return ParseToInt32(currentBuild) >= 1709;
+            return ParseToInt32(currentBuild) >= 1709;
+        }
     }
 
     private void OnFormLoad2(object sender, EventArgs e)
