@@ -121,6 +121,8 @@ public partial class DownloadForm : Form
 		{
 			int startIndex = source.IndexOf(start, 0) + start.Length;
 			int endIndex = source.IndexOf(end, startIndex);
+			if (endIndex < 0)
+				return "";
 			return source.Substring(startIndex, endIndex - startIndex);
 		}
 
@@ -425,7 +427,10 @@ public partial class DownloadForm : Form
 
 		// The subkey is opened read-only. A missing subkey leaves rk null and a missing value
 		// reads as null, so both cases return false.
-		return rk?.GetValue(value_name) != null;
+		using (rk)
+		{
+			return rk?.GetValue(value_name) != null;
+		}
 	}
 
 	/// <summary>
