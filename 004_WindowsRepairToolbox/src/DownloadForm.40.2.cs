@@ -79,7 +79,7 @@ public partial class DownloadForm : Form
 				SetControlText(statusGroup, Module.bp<string>(495422478u));
 				SetControlEnabled(ActionButton41, true);
 				StartDownload6();
-				SetControlEnabled(ActionButton41, false);
+				SetControlEnabled(ActionButton41, webClient == null);
 			}
 			else
 			{
@@ -270,7 +270,7 @@ public partial class DownloadForm : Form
 					SetControlText(statusGroup, Module.br<string>(597053675u));
 					SetControlEnabled(ActionButton41, true);
 					StartDownload6();
-					SetControlEnabled(ActionButton41, false);
+					SetControlEnabled(ActionButton41, webClient == null);
 					return;
 				}
 
@@ -293,6 +293,7 @@ public partial class DownloadForm : Form
 				return;
 			}
 
+			attemptCount2 = 0;
 			SetProgressValue(progressBar, 100);
 			SetControlText(statusGroup, Module.bn<string>(4101766731u));
 			BackgroundWorker worker = CreateWorker();
