@@ -58,8 +58,15 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     string fileUrl = match.Value;
                     webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(OnDownloadCompleted35);
                     webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnDownloadProgressChanged36);
+                    stopwatch.Reset();
                     stopwatch.Start();
-                    webClient.DownloadFileAsync(new Uri(fileUrl), savePath + "\\" + fileName);
+                    webClient.DownloadFileAsync(new Uri(new Uri(downloadUrl2), fileUrl), savePath + "\\" + fileName);
+                }
+                else
+                {
+                    MessageBox.Show("No download link was found. Please try again later.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                    browseButton.Enabled = true;
+                    savePath = "";
                 }
 
             }
@@ -122,6 +129,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 if (new FileInfo(savePath + "\\" + fileName).Length == totalBytes)
                 {
                     downloadFinished = true;
+                    retryCount8 = 0;
                     browseButton.Enabled = true;
                     RunInstaller(savePath, fileName);
                     savePath = "";
