@@ -173,7 +173,7 @@ public partial class DownloadForm : Form
 			{
 				return;
 			}
-			if (GetFileSize(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bx<string>(3566137547u), this.targetPath))) != this.totalBytes)
+			if (this.totalBytes >= 0 && GetFileSize(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bx<string>(3566137547u), this.targetPath))) != this.totalBytes)
 			{
 				if (this.Counter75 >= 2)
 				{
