@@ -55,7 +55,7 @@ public partial class DownloadForm : Form
 			{
 				// The quotes around the destination keep the space in "Program Files" intact for
 				// the copy command.
-				streamWriter1.WriteLine("copy " + Application.StartupPath + "\\" + this.targetFolder + ".dll \"C:\\Program Files\\LibreHardwareMonitor\\\"");
+				streamWriter1.WriteLine("copy \"" + Application.StartupPath + "\\" + this.targetFolder + ".dll\" \"C:\\Program Files\\LibreHardwareMonitor\\\"");
 				streamWriter1.Close();
 			}
 			finally
@@ -114,7 +114,7 @@ public partial class DownloadForm : Form
 			}
 			if (System.IO.File.Exists(System.Windows.Forms.Application.StartupPath + "\\Finish.txt"))
 			{
-				System.IO.StreamWriter streamWriter2 = new System.IO.StreamWriter(System.Windows.Forms.Application.StartupPath + "\\BackgroundCleanupList.txt", true);
+				System.IO.StreamWriter streamWriter2 = new System.IO.StreamWriter(System.Windows.Forms.Application.StartupPath + "\\Finish.txt", true);
 				try
 				{
 					streamWriter2.WriteLine(DateTime.Now.ToShortTimeString() + " -");
