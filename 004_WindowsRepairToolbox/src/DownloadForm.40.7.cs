@@ -256,6 +256,15 @@ public partial class DownloadForm : Form {
                 }
                 return;
             }
+            if (e.Error != null)
+            {
+                ShowMessage(GetExceptionMessage(e.Error));
+                if (FileExists(ConcatThreeStrings(GetStartupPath(), "\\Downloads\\", targetPath)))
+                {
+                    DeleteFile(ConcatThreeStrings(GetStartupPath(), "\\Downloads\\", targetPath));
+                }
+                return;
+            }
             bytesLabel.Text = "Completed!";
             speedLabel.Text = "...";
             percentLabel.Text = "100%";
