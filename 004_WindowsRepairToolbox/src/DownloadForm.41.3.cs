@@ -215,7 +215,7 @@ public partial class DownloadForm : Form
 
             if (!e.Cancelled)
             {
-                if (new FileInfo(Path.Combine(Application.StartupPath, Module.bq<string>(2972376494u))).Length != totalBytes)
+                if (totalBytes >= 0 && new FileInfo(Path.Combine(Application.StartupPath, Module.bq<string>(2972376494u))).Length != totalBytes)
                 {
                     if (retryCount9 < 2)
                     {
