@@ -198,9 +198,9 @@ public partial class DownloadForm : Form
 		OpenFileDialog OpenFileDialog1 = CreateOpenFileDialog();
 		try
 		{
-			SetDialogTitle(OpenFileDialog1, "Open RTF File");
-			SetDefaultExtension(OpenFileDialog1, "rtf");
-			SetFilter(OpenFileDialog1, "rtf files (*.rtf)|*.rtf");
+			SetDialogTitle(OpenFileDialog1, "Open Image File");
+			SetDefaultExtension(OpenFileDialog1, "bmp");
+			SetFilter(OpenFileDialog1, "Image files (*.bmp;*.jpg;*.jpeg;*.gif;*.png)|*.bmp;*.jpg;*.jpeg;*.gif;*.png");
 			SetFilterIndex(OpenFileDialog1, 1);
 			if (RunDialog(OpenFileDialog1) == DialogResult.OK)
 			{
