@@ -136,11 +136,14 @@ public partial class DownloadForm : Form
 				{
 					// Inserts the picture by replacing whatever is on the clipboard with it and
 					// then pasting, so the user's clipboard contents are lost.
-					SetClipboardData(LoadImage(GetFileName(dialog)));
-					format = GetDataFormat(DataFormats.Bitmap);
-					if (CanPasteFormat(outputBox, format))
+					using (var image = LoadImage(GetFileName(dialog)))
 					{
-						PasteFormat(outputBox, format);
+						Clipboard.SetDataObject(image, true);
+						format = GetDataFormat(DataFormats.Bitmap);
+						if (CanPasteFormat(outputBox, format))
+						{
+							PasteFormat(outputBox, format);
+						}
 					}
 				}
 				catch
