@@ -404,8 +404,8 @@ public partial class DownloadForm : System.Windows.Forms.Form
 		{
 			try
 			{
-				// In this handler both branches launch from a path built with the same key; only
-				// the archive checked and deleted and the label texts differ.
+				// Each branch launches from the folder its ExtractFromSource branch extracted into;
+				// the archive checked and deleted and the label texts also differ.
 				if (Is64BitOperatingSystem())
 				{
 					LoadConfigXml(Module.bw<string>(848363376u));
@@ -416,7 +416,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 					}
 					if (!isBusy)
 					{
-						LaunchProcess(ConcatText(GetStartupPath(), Module.bt<string>(349169343u)), targetPath);
+						LaunchProcess(ConcatText(GetStartupPath(), Module.bw<string>(48842524u)), targetPath);
 					}
 					else
 					{
