@@ -84,7 +84,7 @@ public partial class DownloadForm : Form
             LoadSettingsFromXml("Initializing download...");
 
             // CreateDirectory also creates Temp, so one call builds the full download path.
-            if (!Directory.Exists(Application.StartupPath + "\\Temp"))
+            if (!Directory.Exists(Application.StartupPath + "\\Temp\\Tool Downloads\\"))
                 Directory.CreateDirectory(Application.StartupPath + "\\Temp\\Tool Downloads\\");
             else if (File.Exists(Application.StartupPath + "\\Temp\\Tool Downloads\\" + fileName))
             {
