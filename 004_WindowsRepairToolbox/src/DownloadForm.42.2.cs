@@ -295,9 +295,10 @@ public partial class DownloadForm : Form
                 StartStopwatch(stopwatch);
                 StartFileDownload(webClient, CreateUri(downloadUrl), ConcatThreeStrings(GetStartupPath(), Module.bn<string>(2528148532u), fileName));
             }
-            finally
+            catch
             {
                 if (client != null) DisposeObject(client);
+                throw;
             }
         }
         catch (Exception ex)
