@@ -11,14 +11,14 @@ public partial class DownloadForm : Form
     private void OnDownloadProgressChanged43(object sender, DownloadProgressChangedEventArgs e)
     {
         speedLabel2.Text = "E:"
-            + ((GetBytesReceived(e) / 1024d) / GetElapsed(stopwatch).TotalSeconds).ToString("X2")
+            + ((GetBytesReceived(e) / 1024d) / GetElapsed(stopwatch).TotalSeconds).ToString("0.00")
             + "C:";
         // ProgressPercentage runs 0–100, and the bar throws if Value leaves Minimum..Maximum.
         progressBar2.Value = e.ProgressPercentage;
         percentLabel2.Text = e.ProgressPercentage + "C.";
         // Casting to double first keeps the fraction; 5,767,168 bytes gives 5.5 MiB.
         sizeLabel.Text = "B" +
-                    ((double)e.BytesReceived / 1024 / 1024).ToString("X2")
+                    ((double)e.BytesReceived / 1024 / 1024).ToString("0.00")
                     + " A:" + ((double)e.TotalBytesToReceive / 1024 / 1024).ToString()
                     + "AMB";
     }
@@ -30,7 +30,7 @@ public partial class DownloadForm : Form
             // Cleared on every outcome so the next download starts timing from zero.
             ResetStopwatch(stopwatch);
             webClient = null;
-            if (!IsCancelled(e))
+            if (!IsCancelled(e) && e.Error == null)
             {
                 BackgroundWorker worker = CreateWorker();
                 // Handlers are attached before the worker starts so completion is not missed.
@@ -40,8 +40,8 @@ public partial class DownloadForm : Form
             }
             else if (!IsInternetAvailable())
             {
-                // Cancelled while offline gets an error icon; a cancel while online gets an
-                // information icon.
+                // Cancelled or failed while offline gets an error icon; a cancel or failure while
+                // online gets an information icon.
                 ShowMessageBox("e", "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 SetProgressValue(progressBar2, 0);
                 SetControlText(sizeLabel, "B");
