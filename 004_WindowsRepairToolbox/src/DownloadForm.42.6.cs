@@ -6,7 +6,7 @@ public partial class DownloadForm : Form
 {
 	/// <summary>
 	/// Runs when the async download ends, whether it completed, was cancelled or failed; only a
-	/// result that is not cancelled goes on to extraction.
+	/// result that is neither cancelled nor failed goes on to extraction.
 	/// </summary>
 	private void OnDownloadCompleted52(object sender, AsyncCompletedEventArgs e)
 	{
@@ -17,7 +17,7 @@ public partial class DownloadForm : Form
 			// Internet availability picks which message is shown for a cancelled or failed
 			// download; both branches reset the same progress labels and re-enable the update
 			// button.
-			if (this.IsCancelled(e) && !this.IsInternetAvailable())
+			if ((this.IsCancelled(e) || e.Error != null) && !this.IsInternetAvailable())
 			{
 				this.ShowMessage(Module.bx<string>(982121366U));
 				this.SetProgressValue(this.progressBar2, 0);
@@ -31,7 +31,7 @@ public partial class DownloadForm : Form
 				}
 				this.SetItemEnabled(this.updateButton, true);
 			}
-			else if (this.IsCancelled(e) && this.IsInternetAvailable())
+			else if ((this.IsCancelled(e) || e.Error != null) && this.IsInternetAvailable())
 			{
 				this.ShowMessage(Module.bw<string>(346335362U));
 				this.SetProgressValue(this.progressBar2, 0);
@@ -47,7 +47,7 @@ public partial class DownloadForm : Form
 			}
 			// Checked separately from the branches above, so extraction starts only when neither
 			// of them ran.
-			if (!this.IsCancelled(e))
+			if (!this.IsCancelled(e) && e.Error == null)
 			{
 				BackgroundWorker worker = this.CreateBackgroundWorker();
 				this.AddDoWorkHandler(worker, new DoWorkEventHandler(this.ExtractArchive10));
