@@ -61,6 +61,8 @@ public partial class DownloadForm : Form
                         offline = true;
                         break;
                     }
+                    StartDownload7();
+                    return;
                 }
 
                 if (!offline)
@@ -96,6 +98,7 @@ public partial class DownloadForm : Form
 
                 DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(1866335810u), fileName));
                 ClickButton(cancelButton3);
+                return;
             }
 
             // Download completed
