@@ -51,6 +51,11 @@ public partial class DownloadForm : Form
 				SetControlText(messageLabel, "");
 				SetItemEnabled(ToolbarButton19, true);
 			}
+			else if (e.Error != null)
+			{
+				ShowMessageBox(GetExceptionMessage(e.Error), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				SetItemEnabled(ToolbarButton19, true);
+			}
 			else if (!IsCancelled(e))
 			{
 				// Extraction runs on a BackgroundWorker so the form stays responsive.
