@@ -78,7 +78,7 @@ public partial class DownloadForm : Form
 
   private void OnListMouseDown(object sender, MouseEventArgs e)
   {
-    if (!this.ContainsText(this.GetListItemText(this.fileList, this.GetListBoxSelectedItem(this.fileList)), ".msi"))
+    if (!this.ContainsText(this.GetListItemText(this.fileList, this.GetListBoxSelectedItem(this.fileList)), ".exe"))
       this.OpenSelectedEntry();
     else
       this.StartDownload6();
@@ -196,7 +196,7 @@ public partial class DownloadForm : Form
       this.SetControlText(this.speedLabel2, "label4.Visible = false;");
       this.SetControlText(this.percentLabel2, "label3.Visible = true;");
       this.SetControlText(this.statusGroup, "groupBox1.Text = \"Download Progress...\";");
-      if (!this.IsAsyncCancelled(e))
+      if (!this.IsAsyncCancelled(e) && e.Error == null)
         this.LaunchExecutable(this.ConcatStrings(this.GetStartupPath(), "Bypass_Checks"), this.ConcatThreeStrings(this.GetStartupPath(), "WCPU_Location", this.fileName));
     }
     catch (Exception ex)
