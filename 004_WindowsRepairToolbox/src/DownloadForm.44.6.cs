@@ -111,12 +111,12 @@ public partial class DownloadForm : Form
 							scriptWriter.WriteLine(this.targetFolder + Module.bx<string>(728940499u) + Application.StartupPath + Module.bv<string>(3239717661u));
 							scriptWriter.Close();
 						}
-						Process.Start(new ProcessStartInfo
+						Process scriptProcess = Process.Start(new ProcessStartInfo
 						{
 							WindowStyle = ProcessWindowStyle.Hidden,
 							FileName = Application.StartupPath + Module.bw<string>(1534565003u)
 						});
-						while (!File.Exists(Application.StartupPath + Module.bw<string>(3798835648u)))
+						while (!File.Exists(Application.StartupPath + Module.bw<string>(3798835648u)) && (scriptProcess == null || !scriptProcess.HasExited))
 						{
 							DateTime waitStart = DateTime.Now;
 							TimeSpan waited = DateTime.Now.Subtract(waitStart);
@@ -126,7 +126,7 @@ public partial class DownloadForm : Form
 								waited = DateTime.Now.Subtract(waitStart);
 							}
 						}
-						while (this.IsFileLocked(new FileInfo(Application.StartupPath + Module.bx<string>(64588789u))))
+						while (this.IsFileLocked(new FileInfo(Application.StartupPath + Module.bx<string>(64588789u))) && (scriptProcess == null || !scriptProcess.HasExited))
 						{
 							DateTime waitStart = DateTime.Now;
 							TimeSpan waited = DateTime.Now.Subtract(waitStart);
@@ -166,8 +166,8 @@ public partial class DownloadForm : Form
 						ProcessStartInfo startInfo = this.CreateProcessStartInfo();
 						this.SetWindowStyle(startInfo, ProcessWindowStyle.Hidden);
 						this.SetProcessFileName(startInfo, this.CombinePaths(this.GetStartupPath(), Module.bx<string>(3156868414u)));
-						this.StartProcess(startInfo);
-						while (!File.Exists(Application.StartupPath + Module.bu<string>(771900680u)))
+						Process scriptProcess = Process.Start(startInfo);
+						while (!File.Exists(Application.StartupPath + Module.bu<string>(771900680u)) && (scriptProcess == null || !scriptProcess.HasExited))
 						{
 							DateTime waitStart = DateTime.Now;
 							TimeSpan waited = DateTime.Now.Subtract(waitStart);
@@ -177,7 +177,7 @@ public partial class DownloadForm : Form
 								waited = DateTime.Now.Subtract(waitStart);
 							}
 						}
-						while (this.IsFileLocked(new FileInfo(Application.StartupPath + Module.bx<string>(64588789u))))
+						while (this.IsFileLocked(new FileInfo(Application.StartupPath + Module.bx<string>(64588789u))) && (scriptProcess == null || !scriptProcess.HasExited))
 						{
 							DateTime waitStart = DateTime.Now;
 							TimeSpan waited = DateTime.Now.Subtract(waitStart);
