@@ -52,6 +52,10 @@ public partial class DownloadForm : Form
 			}
 			else if (!IsAsyncCancelled(e))
 			{
+				if (e.Error != null)
+				{
+					throw e.Error;
+				}
 				BackgroundWorker worker = CreateWorker();
 				AddDoWorkHandler(worker, HandlerCache.WorkHandler26 ?? (HandlerCache.WorkHandler26 = HandlerCache.Instance.ExtractAndMoveArchive));
 				AddWorkerCompletedHandler(worker, OnPatchCompleted);
@@ -129,12 +133,12 @@ public partial class DownloadForm : Form
 							((IDisposable)scriptWriter).Dispose();
 						}
 					}
-					Process.Start(new ProcessStartInfo
+					Process scriptProcess = Process.Start(new ProcessStartInfo
 					{
 						WindowStyle = ProcessWindowStyle.Hidden,
 						FileName = Application.StartupPath + Module.bt<string>(2730209997u)
 					});
-					while (!File.Exists(Application.StartupPath + Module.bu<string>(1018323540u)))
+					while (!File.Exists(Application.StartupPath + Module.bu<string>(1018323540u)) && (scriptProcess == null || !scriptProcess.HasExited))
 					{
 						DateTime waitStart = DateTime.Now;
 						DateTime now = DateTime.Now;
@@ -146,6 +150,10 @@ public partial class DownloadForm : Form
 							now = DateTime.Now;
 							elapsed = now.Subtract(waitStart);
 						}
+					}
+					if (!File.Exists(Application.StartupPath + Module.bu<string>(1018323540u)))
+					{
+						throw new FileNotFoundException(Application.StartupPath + Module.bu<string>(1018323540u));
 					}
 					while (IsFileLocked(new FileInfo(Application.StartupPath + Module.bu<string>(1018323540u))))
 					{
