@@ -125,6 +125,7 @@ public partial class DownloadForm : Form
                 {
                     ResetState();
                 }
+                return;
             }
         }
         catch (Exception ex)
