@@ -331,7 +331,7 @@ public partial class DownloadForm : Form
 		{
 			try
 			{
-				SaveRichTextFile(Editor, CurrentFilePath, RichTextBoxStreamType.RichText);
+				Editor.LoadFile(CurrentFilePath, RichTextBoxStreamType.RichText);
 			}
 			catch (Exception ex)
 			{
