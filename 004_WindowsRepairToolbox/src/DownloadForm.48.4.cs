@@ -115,7 +115,7 @@ public partial class DownloadForm : Form
             }
 
             ZoomInButton.Text = Module.bq<string>(238230576u);
-            using (webClient = new WebClient())
+            webClient = new WebClient();
             {
                 webClient.DownloadFileCompleted += OnDownloadCompleted50;
                 webClient.DownloadProgressChanged += OnDownloadProgressChanged54;
@@ -156,6 +156,7 @@ public partial class DownloadForm : Form
         progressBar2.Value = e.ProgressPercentage;
         percentLabel2.Text = e.ProgressPercentage.ToString() + Module.bn<string>(2701163688u);
         statusLabel.Text = string.Format(Module.br<string>(27157939u), (e.BytesReceived / 1024d / 1024d).ToString(Module.bo<string>(2427289781u)), (e.TotalBytesToReceive / 1024d / 1024d).ToString(Module.bq<string>(640948751u)));
+        totalBytes = e.TotalBytesToReceive;
     }
 
     private void OnDownloadCompleted50(object sender, AsyncCompletedEventArgs e)
@@ -182,7 +183,7 @@ public partial class DownloadForm : Form
                 SetControlEnabled(ZoomInButton, true);
                 SetControlText(ZoomInButton, Module.bn<string>(1007341425u));
             }
-            else if (IsCancelled(e) && IsInternetAvailable())
+            else if (IsCancelled(e))
             {
                 ShowMessageBox(Module.bn<string>(3275971376u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                 if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(1537945262u), fileName2)))
@@ -204,6 +205,14 @@ public partial class DownloadForm : Form
             SetControlText(statusLabel, Module.bp<string>(2680720866u));
             SetControlText(speedLabel2, Module.bq<string>(1867163510u));
             SetControlText(percentLabel2, Module.bo<string>(4093824365u));
+            if (!IsCancelled(e) && (e.Error != null || GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(4158378290u), fileName2))) != totalBytes))
+            {
+                if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(4158378290u), fileName2)))
+                {
+                    DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(4158378290u), fileName2));
+                }
+                throw e.Error ?? new WebException(Module.bq<string>(2878832694u));
+            }
             if (!IsCancelled(e))
             {
                 try
