@@ -62,7 +62,7 @@ public partial class DownloadForm
                         ProcessStartInfo sinfo = new ProcessStartInfo();
                         sinfo.WindowStyle = ProcessWindowStyle.Hidden;
                         sinfo.FileName = (Application.StartupPath + "\\Tools\\7z.exe");
-                        Process.Start(sinfo);
+                        using (Process.Start(sinfo)) { }
 
                         // Polls until the log file appears. Each pass pumps UI messages for about
                         // two seconds so the form keeps repainting while the tool runs.
@@ -141,9 +141,8 @@ public partial class DownloadForm
                 }
                 TouchFilesInFolder(Application.StartupPath + "");
 
-                // This writes the same path the wait loop below polls for, so the file exists as
-                // soon as this block completes.
-                using (StreamWriter sw = new StreamWriter((Application.StartupPath + "\\WIM_Importer_log.txt"), false))
+                // This writes the same file as the 64-bit branch, before the tool is started.
+                using (StreamWriter sw = new StreamWriter((Application.StartupPath + ""), false))
                 {
                     sw.WriteLine(("StartupPath:  " + Application.StartupPath + ""));
                     sw.WriteLine(("IsoSource:    " + Application.StartupPath + "\\WIM_Importer_log.txt"));
@@ -169,7 +168,7 @@ public partial class DownloadForm
                         }
                     }
 
-                    while ((IsFileLocked(new FileInfo((Application.StartupPath + "\\swims_err.log"))) == true))
+                    while ((IsFileLocked(new FileInfo((Application.StartupPath + "\\WIM_Importer_log.txt"))) == true))
                     {
                         // give FileProcess time to release its resouces
                         DateTime lockStart = DateTime.Now;
