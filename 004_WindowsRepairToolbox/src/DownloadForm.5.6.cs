@@ -56,11 +56,8 @@ public partial class DownloadForm : Form
                 }
                 if (isNewer)
                 {
-                    if (this.isBusy2)
-                    {
-                        return;
-                    }
-                    DialogResult answer = this.ShowMessageWithOptions(this.JoinFourStrings(Module.bz<string>(2024905291u), this.GetNewLine(), this.GetNewLine(), Module.bz<string>(1928437540u)), Module.bv<string>(3119600460u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+                    // An automatic run takes the newer version without asking.
+                    DialogResult answer = this.isBusy2 ? DialogResult.Yes : this.ShowMessageWithOptions(this.JoinFourStrings(Module.bz<string>(2024905291u), this.GetNewLine(), this.GetNewLine(), Module.bz<string>(1928437540u)), Module.bv<string>(3119600460u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
                     if (answer == DialogResult.No)
                     {
                         if (this.Is64BitSystem())
@@ -128,6 +125,20 @@ public partial class DownloadForm : Form
                     this.AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged4));
                     this.StartStopwatch(this.stopwatch);
                     this.StartDownloadFile(this.webClient, this.CreateUri(downloadUrl), this.JoinThreeStrings(this.GetStartupPath(), Module.bx<string>(1729421259u), this.fileName2));
+                }
+                else
+                {
+                    this.webClient = null;
+                    this.SetControlEnabled(this.Button35, true);
+                    if (this.isBusy2)
+                    {
+                        this.logText = this.JoinThreeStrings(this.logText, Module.bw<string>(2109144007u), this.GetNewLine());
+                        this.ClickButton(this.Button66);
+                    }
+                    else
+                    {
+                        this.ShowMessageFull(this.JoinFourStrings(Module.bv<string>(3798232275u), this.GetNewLine(), this.GetNewLine(), Module.bz<string>(3342228907u)), Module.bw<string>(1741390623u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, 0, Module.bz<string>(334567272u));
+                    }
                 }
             }
             finally
