@@ -53,16 +53,7 @@ public partial class DownloadForm : Form
                     }
 
                     DeleteDirectory(ConcatText(GetStartupPath(), Module.bv<string>(2567773412u)), true);
-                    ShowMessageWithOptions(
-                        ConcatFourStrings(Module.bw<string>(428895189u), GetNewLine(), GetNewLine(), Module.bs<string>(2927640104u)),
-                        Module.bu<string>(2446970154u),
-                        MessageBoxButtons.OK,
-                        MessageBoxIcon.Hand,
-                        MessageBoxDefaultButton.Button1,
-                        default(MessageBoxOptions),
-                        Module.bu<string>(2010806824u));
-                    SetControlEnabled(cancelButton6, true);
-                    return;
+                    CreateDirectory(ConcatText(GetStartupPath(), Module.bt<string>(3155825526u)));
                 }
             }
             else
