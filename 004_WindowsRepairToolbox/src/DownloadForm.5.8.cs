@@ -106,7 +106,7 @@ public partial class DownloadForm : Form
             }
             else if (!this.IsCancelled(e))
             {
-                if (this.GetFileLength(this.CreateFileInfo(this.ConcatThreeStrings(this.GetStartupPath(), Module.ResolvePath<string>(1098791921u), this.fileName2))) != this.totalBytes)
+                if (this.totalBytes >= 0 && this.GetFileLength(this.CreateFileInfo(this.ConcatThreeStrings(this.GetStartupPath(), Module.ResolvePath<string>(1098791921u), this.fileName2))) != this.totalBytes)
                 {
                     if (this.buttonIndex10 < 2)
                     {
@@ -118,7 +118,7 @@ public partial class DownloadForm : Form
                         this.SetControlText(this.statusLabel, Module.ResolvePath<string>(3838505951u));
                         this.SetControlEnabled(this.VerifyButton, true);
                         this.PerformButtonClick(this.VerifyButton);
-                        this.SetControlEnabled(this.VerifyButton, false);
+                        this.SetControlEnabled(this.VerifyButton, this.webClient == null);
                     }
                     else
                     {
@@ -250,7 +250,7 @@ public partial class DownloadForm : Form
             }
             else if (!this.IsCancelled(e))
             {
-                if (this.GetFileLength(this.CreateFileInfo(this.ConcatThreeStrings(this.GetStartupPath(), Module.ResolveText<string>(3811678932u), this.fileName2))) != this.totalBytes)
+                if (this.totalBytes >= 0 && this.GetFileLength(this.CreateFileInfo(this.ConcatThreeStrings(this.GetStartupPath(), Module.ResolveText<string>(3811678932u), this.fileName2))) != this.totalBytes)
                 {
                     if (this.buttonIndex11 < 2)
                     {
@@ -262,7 +262,7 @@ public partial class DownloadForm : Form
                         this.SetControlText(this.statusLabel, Module.ResolvePath<string>(3594975815u));
                         this.SetControlEnabled(this.ExtractButton2, true);
                         this.PerformButtonClick(this.ExtractButton2);
-                        this.SetControlEnabled(this.ExtractButton2, false);
+                        this.SetControlEnabled(this.ExtractButton2, this.webClient == null);
                     }
                     else
                     {
