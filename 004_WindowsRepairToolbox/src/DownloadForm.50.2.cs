@@ -221,7 +221,7 @@ public partial class DownloadForm : Form
             SetControlText(speedLabel, Module.bo<string>(2517493795u));
             SetControlText(percentLabel, Module.bn<string>(2462748266u));
             SetControlText(statusGroup, Module.bq<string>(681522029u));
-            if (!IsDownloadCancelled(e))
+            if (!IsDownloadCancelled(e) && e.Error == null)
             {
                 LaunchFile(ConcatStrings(GetStartupPath(), Module.bo<string>(252937486u)), ConcatThreeStrings(GetStartupPath(), Module.bq<string>(3086987733u), fileName));
             }
