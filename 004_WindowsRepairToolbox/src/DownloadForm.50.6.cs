@@ -98,6 +98,7 @@ public partial class DownloadForm : Form
 				else
 				{
 					this.ShowMessage(this.GetExceptionMessage(ex));
+					this.SetControlEnabled(this.Button101, true);
 				}
 				if (!this.isBusy2)
 				{
