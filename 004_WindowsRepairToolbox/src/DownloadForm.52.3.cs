@@ -33,9 +33,9 @@ public partial class DownloadForm : Form
             else if (e.Cancelled && HasInternetConnection())
             {
                 MessageBox.Show("The download was cancelled.");
-                if (File.Exists(Path.Combine(Application.StartupPath, @"download.tmp")))
+                if (File.Exists(Path.Combine(Application.StartupPath, @"download.exe")))
                 {
-                    File.Delete(Path.Combine(Application.StartupPath, @"download.tmp"));
+                    File.Delete(Path.Combine(Application.StartupPath, @"download.exe"));
                 }
                 if (isBusy)
                 {
