@@ -284,7 +284,7 @@ public partial class DownloadForm : Form
 						DisposeResource(archive);
 					}
 				}
-				MoveFile(CombinePath(GetAppDirectory(), "\\Backup.Repair Toolbox\\System32"), CombinePath(GetAppDirectory(), "\\System32.Repair Toolbox"));
+				MoveDirectory(CombinePath(GetAppDirectory(), "\\Backup.Repair Toolbox\\System32"), CombinePath(GetAppDirectory(), "\\System32.Repair Toolbox"));
 				return;
 			}
 			string otherArchivePath = CombinePath(GetAppDirectory(), "\\resources\\Wow64_Files.zip");
@@ -315,7 +315,7 @@ public partial class DownloadForm : Form
 					DisposeResource(otherArchive);
 				}
 			}
-			MoveFile(CombinePath(GetAppDirectory(), "\\Backup.Repair Toolbox\\Wow64"), CombinePath(GetAppDirectory(), "\\Wow64.Repair Toolbox"));
+			MoveDirectory(CombinePath(GetAppDirectory(), "\\Backup.Repair Toolbox\\Wow64"), CombinePath(GetAppDirectory(), "\\Wow64.Repair Toolbox"));
 		}
 
 		internal void ExtractFor32BitSystem(object sender, DoWorkEventArgs e)
@@ -352,7 +352,7 @@ public partial class DownloadForm : Form
 						DisposeResource(archive);
 					}
 				}
-				MoveFile(CombinePath(GetAppDirectory(), "\\Backup.Repair Toolbox\\SysWOW64"), CombinePath(GetAppDirectory(), "\\SysWOW64.Repair Toolbox"));
+				MoveDirectory(CombinePath(GetAppDirectory(), "\\Backup.Repair Toolbox\\SysWOW64"), CombinePath(GetAppDirectory(), "\\SysWOW64.Repair Toolbox"));
 				return;
 			}
 			string otherArchivePath = CombinePath(GetAppDirectory(), "\\resources\\InF_Files.zip");
@@ -383,7 +383,7 @@ public partial class DownloadForm : Form
 					DisposeResource(otherArchive);
 				}
 			}
-			MoveFile(CombinePath(GetAppDirectory(), "\\Backup.Repair Toolbox\\INF"), CombinePath(GetAppDirectory(), "\\INF.Repair Toolbox"));
+			MoveDirectory(CombinePath(GetAppDirectory(), "\\Backup.Repair Toolbox\\INF"), CombinePath(GetAppDirectory(), "\\INF.Repair Toolbox"));
 		}
 
 		internal string ObjectToText2(object value)
