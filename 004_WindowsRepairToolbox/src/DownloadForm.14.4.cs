@@ -21,7 +21,7 @@ public partial class DownloadForm : Form
         if (this.isBusy)
           this.ShowIdleState();
       }
-      else if (IsCancelled(e) && IsInternetAvailable())
+      else if (IsCancelled(e))
       {
         ShowMessageBox(Module.bn<string>(3275971376U), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
         if (FileExists(ConcatStrings(GetStartupPath(), Module.bp<string>(3557224816U))))
