@@ -33,7 +33,7 @@ public partial class DownloadForm : Form
 				}
 				SetControlEnabled(startButton7, true);
 			}
-			else if (IsCancelled(e) && IsInternetAvailable())
+			else if (IsCancelled(e))
 			{
 				ShowMessageBox(Module.bp<string>(3008729859u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
 				if (FileExists(ConcatStrings(GetStartupPath(), Module.bn<string>(733875643u))))
