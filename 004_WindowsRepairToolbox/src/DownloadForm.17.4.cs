@@ -40,7 +40,7 @@ public partial class DownloadForm : Form
 					}
 					SetControlEnabled(startButton8, true);
 				}
-				else if (IsInternetAvailable())
+				else
 				{
 					ShowMessageBox(Module.br<string>(2954026286u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
 					if (FileExists(ConcatStrings(GetStartupPath(), Module.bq<string>(3879227910u))))
