@@ -32,7 +32,7 @@ public partial class DownloadForm : Form
 					}
 					SetControlEnabled(this.stopButton, true);
 				}
-				else if (IsInternetAvailable())
+				else
 				{
 					ShowMessageBox(Module.br<string>(2954026286u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
 					if (FileExists(ConcatStrings(GetStartupPath(), Module.bo<string>(1823691463u))))
