@@ -30,7 +30,7 @@ public partial class DownloadForm : Form
                 }
                 SetControlEnabled(closeButton3, true);
             }
-            else if (IsCancelled(e) && IsInternetAvailable())
+            else if (IsCancelled(e))
             {
                 ShowMessageBox(Module.bp<string>(3008729859u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                 if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.br<string>(3050643973u), archiveName)))
