@@ -33,7 +33,7 @@ public partial class DownloadForm : Form
                 if (isBusy)
                     ShowIdleState();
             }
-            else if (IsCancelled(e) && IsInternetAvailable())
+            else if (IsCancelled(e))
             {
                 ShowMessageBox(Module.br<string>(2954026286u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                 if (!FileExists(ConcatStrings(GetStartupPath(), Module.bp<string>(1421760357u))))
