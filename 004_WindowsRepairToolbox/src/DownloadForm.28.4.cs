@@ -29,7 +29,7 @@ public partial class DownloadForm : Form
                 }
                 SetControlEnabled(cancelButton5, true);
             }
-            else if (IsCancelled(e) && IsInternetAvailable())
+            else if (IsCancelled(e))
             {
                 ShowMessageBox(Module.bq<string>(2971399921u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                 if (FileExists(ConcatStrings(GetStartupPath(), Module.bn<string>(3330264197u))))
