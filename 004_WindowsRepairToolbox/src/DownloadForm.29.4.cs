@@ -31,7 +31,7 @@ public partial class DownloadForm : Form
                     }
                     SetControlEnabled(startButton2, true);
                 }
-                else if (IsInternetAvailable())
+                else
                 {
                     ShowMessageBox(Module.br<string>(2954026286u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                     if (FileExists(ConcatStrings(GetStartupPath(), Module.bo<string>(3732641890u))))
