@@ -37,7 +37,7 @@ public partial class DownloadForm : Form
                         ShowIdleState();
                     }
                 }
-                else if (IsInternetAvailable())
+                else
                 {
                     ShowMessageBox(Module.br<string>(2954026286u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                     if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(4034735290u), this.fileName2)))
