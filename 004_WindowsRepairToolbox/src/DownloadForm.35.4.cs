@@ -30,7 +30,7 @@ public partial class DownloadForm : Form
 						this.ShowIdleState();
 					}
 				}
-				else if (IsInternetAvailable())
+				else
 				{
 					ShowMessageBox(Module.bo<string>(3133709899U), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
 				}
