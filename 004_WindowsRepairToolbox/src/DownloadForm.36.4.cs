@@ -41,7 +41,7 @@ public partial class DownloadForm : Form
                 }
                 this.startButton9.Enabled = true;
             }
-            else if (e.Cancelled && IsInternetAvailable())
+            else if (e.Cancelled)
             {
                 MessageBox.Show(Module.bq<string>(2971399921u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                 if (File.Exists(Application.StartupPath + Module.bo<string>(2789733448u)))
