@@ -36,7 +36,7 @@ public partial class DownloadForm : Form
 
                 startButton4.Enabled = true;
             }
-            else if (e.Cancelled == true && IsInternetAvailable() == true)
+            else if (e.Cancelled == true)
             {
                 MessageBox.Show("The download was cancelled.", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
 
