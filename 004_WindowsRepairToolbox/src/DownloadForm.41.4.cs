@@ -35,7 +35,7 @@ public partial class DownloadForm : Form
 					ShowIdleState();
 				}
 			}
-			else if (IsCancelled(e) && IsInternetAvailable())
+			else if (IsCancelled(e))
 			{
 				ShowMessageBox(Module.bn<string>(3275971376u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
 				if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(1412482369u), fileName2)))
