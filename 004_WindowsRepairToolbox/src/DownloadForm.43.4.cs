@@ -26,7 +26,7 @@ public partial class DownloadForm : Form
                     this.ShowIdleState();
                 }
             }
-            else if (IsCancelled(e) && IsInternetAvailable())
+            else if (IsCancelled(e))
             {
                 ShowMessageBox(Module.bp<string>(3008729859u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                 if (FileExists(ConcatStrings(GetStartupPath(), Module.br<string>(1111568483u))))
@@ -282,7 +282,7 @@ public partial class DownloadForm : Form
                 SetControlText(this.statusGroup, Module.bn<string>(3219466003u));
                 SetControlEnabled(this.NotifyDismissButton, true);
             }
-            else if (IsCancelled(e) && IsInternetAvailable())
+            else if (IsCancelled(e))
             {
                 ShowMessageBox(Module.br<string>(2954026286u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                 if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.br<string>(3299891766u), this.archiveName)))
