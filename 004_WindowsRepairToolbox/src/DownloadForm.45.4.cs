@@ -177,7 +177,7 @@ public partial class DownloadForm : Form
                         ShowIdleState();
                     }
                 }
-                else if (IsInternetAvailable())
+                else
                 {
                     ShowMessageBox(Module.bq<string>(2971399921u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                     if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(3805375762u), fileName2)))
