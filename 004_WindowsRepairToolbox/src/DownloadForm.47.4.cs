@@ -147,7 +147,7 @@ public partial class DownloadForm : Form
 					DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(477423254u), fileName2));
 				}
 			}
-			else if (IsCancelled(e) && IsInternetAvailable())
+			else if (IsCancelled(e))
 			{
 				ShowMessageBox(Module.bn<string>(3275971376u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
 				if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(3549089210u), fileName2)))
