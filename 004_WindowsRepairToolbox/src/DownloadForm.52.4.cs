@@ -18,7 +18,7 @@ public partial class DownloadForm : Form {
                 if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.br<string>(3050643973u), archiveName))) {
                     DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(983508382u), archiveName));
                 }
-            } else if (IsCancelled(e) && IsInternetAvailable()) {
+            } else if (IsCancelled(e)) {
                 ShowMessageBox(Module.br<string>(2954026286u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                 if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(2044703362u), archiveName))) {
                     DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(983508382u), archiveName));
