@@ -20,7 +20,7 @@ public partial class DownloadForm : Form
 					DeleteFile(ConcatThreeStrings(GetStartupPath(), "C:\\Windows_Repair_Toolbox\\Resources\\", fileName2));
 				}
 			}
-			else if (IsCancelled(e) && IsInternetAvailable())
+			else if (IsCancelled(e))
 			{
 				ShowMessageBox("Download canceled", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
 				if (FileExists(ConcatThreeStrings(GetStartupPath(), "C:\\Windows_Repair_Toolbox\\Resources\\", fileName2)))
@@ -134,7 +134,7 @@ public partial class DownloadForm : Form
 					DeleteFile(ConcatThreeStrings(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2));
 				}
 			}
-			else if (IsCancelled(e) && IsInternetAvailable())
+			else if (IsCancelled(e))
 			{
 				ShowMessageBox("Download canceled", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
 				if (FileExists(ConcatThreeStrings(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2)))
