@@ -61,7 +61,7 @@ public partial class DownloadForm : Form
             if (File.Exists(Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName))
               File.Delete(Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName);
           }
-          else if (IsInternetAvailable())
+          else
           {
             int num = (int) MessageBox.Show("Update canceled", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
             if (File.Exists(Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName))
