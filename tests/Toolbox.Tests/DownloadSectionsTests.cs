@@ -93,6 +93,15 @@ namespace Toolbox.Tests
             InFolder = new[] { 1066752276u, 1412482369u, 1763538268u, 1854818843u, 2521470224u },
         };
 
+        // 48.4 StartUpdate3 → OnDownloadCompleted50: a program, fetched and started as it is
+        private static readonly Section ZoomInButton = new Section
+        {
+            Button = "ZoomInButton",
+            Keys = new[] { 2565730758u },
+            Folder = new[] { 738077389u, 1961598892u, 2653076133u, 2646961242u, 3273022175u },
+            InFolder = new[] { 3945129290u, 493735339u, 2370393217u, 4158378290u, 1537945262u },
+        };
+
         private readonly DownloadFormTests window = new DownloadFormTests();
 
         private readonly Dictionary<uint, string> names = new Dictionary<uint, string>(DownloadFormTests.Names)
@@ -287,6 +296,52 @@ namespace Toolbox.Tests
                 Assert.False(File.Exists(Repo.ProgramDir + "/" + Own + ".escape"));
                 Assert.True(dismiss.Enabled);
                 Assert.Empty(Started());
+            }
+        }
+
+        [Fact]
+        public void AProgramCutShortIsRemovedReportedAndNotStarted()
+        {
+            using (var server = new LoopbackServer())
+            using (var dialogs = new Ui.Dialogs(DialogResult.OK))
+            {
+                server.PutTruncated("z", new byte[1000]);
+                string folder = Tool(ZoomInButton, "z", server.Url("z"));
+                DownloadForm form = Open();
+                Button zoom = Ui.Field<Button>(form, "ZoomInButton");
+                int messages = dialogs.Messages.Count;
+                zoom.PerformClick();
+                Assert.True(Ui.PumpUntil(() => zoom.Enabled && Ui.Field<WebClient>(form, "webClient") == null));
+                Ui.Pump(1000);
+                Assert.Empty(Started());
+                Assert.Equal(new[] { "<string 2878832694>" }, dialogs.Messages.Skip(messages));
+                Assert.False(File.Exists(folder + "/tool"));
+            }
+        }
+
+        [Fact]
+        public void ANewerToolThatTheUserTakesIsFetchedAfterOneQuestion()
+        {
+            using (var server = new LoopbackServer())
+            {
+                server.Put("d.zip", ToolZip("the new tool"));
+                string folder = Tool(DonateButton, "d", server.Url("d.zip"));
+                Directory.CreateDirectory(folder);
+                File.WriteAllText(folder + "/tool", "the old tool");
+                // The 64-bit branch: the tool's file, and the entry and file of its download.
+                names[1385470064u] = names[444078497u] = "/" + Own + ".d/tool";
+                names[3072243935u] = "d";
+                names[409675161u] = "/" + Own + ".d.zip";
+                server.LastModified = DateTime.UtcNow.AddDays(1);
+                int asked = 0;
+                using (new Ui.Dialogs(text => !text.StartsWith("<string 1492723116>") ? DialogResult.OK : ++asked == 1 ? DialogResult.Yes : DialogResult.Cancel))
+                {
+                    DownloadForm form = Open();
+                    Ui.Field<Button>(form, "DonateButton").PerformClick();
+                    Assert.True(Ui.PumpUntil(() => server.Gets("d.zip") == 2 && Ui.Field<WebClient>(form, "webClient") == null));
+                    Ui.Pump(1000);
+                    Assert.Equal(1, asked);
+                }
             }
         }
 
