@@ -58,7 +58,7 @@ public partial class DownloadForm : Form
             }
 
             //Download cancelled while still connected
-            if (IsCancelled(e) && IsInternetAvailable())
+            else if (IsCancelled(e))
             {
                 ShowMessageBox(Module.br<string>(2954026286u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                 if (FileExists(ConcatStrings(GetStartupPath(), Module.bo<string>(1042411604u))))
