@@ -88,7 +88,10 @@ public partial class DownloadForm : Form
 				// The button is enabled only for this programmatic click, then disabled so it
 				// cannot be pressed again while the retry runs.
 				ClickButton(startButton8);
-				SetControlEnabled(startButton8, false);
+				if (IsDownloading())
+				{
+					SetControlEnabled(startButton8, false);
+				}
 			}
 			else
 			{
