@@ -59,7 +59,10 @@ public partial class DownloadForm : Form
 					SetControlText(this.messageLabel, Module.bq<string>(4141321759u));
 					SetControlEnabled(this.stopButton, true);
 					ClickButton(this.stopButton);
-					SetControlEnabled(this.stopButton, false);
+					if (this.IsDownloading())
+					{
+						SetControlEnabled(this.stopButton, false);
+					}
 					return;
 				}
 				if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bn<string>(2251152506u))))
