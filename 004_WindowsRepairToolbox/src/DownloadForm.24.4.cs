@@ -120,7 +120,10 @@ public partial class DownloadForm : Form
                         SetControlText(messageLabel, Module.br<string>(2156974637u));
                         SetControlEnabled(NotifyMuteButton, true);
                         ClickButton(NotifyMuteButton);
-                        SetControlEnabled(NotifyMuteButton, false);
+                        if (IsDownloading())
+                        {
+                            SetControlEnabled(NotifyMuteButton, false);
+                        }
                     }
                 }
                 else
