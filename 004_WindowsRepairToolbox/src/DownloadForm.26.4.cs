@@ -68,7 +68,10 @@ public partial class DownloadForm : Form
                     SetControlText(messageLabel, Module.bq<string>(2675052262u));
                     SetControlEnabled(closeButton3, true);
                     ClickButton(closeButton3);
-                    SetControlEnabled(closeButton3, false);
+                    if (IsDownloading())
+                    {
+                        SetControlEnabled(closeButton3, false);
+                    }
                 }
                 else
                 {
