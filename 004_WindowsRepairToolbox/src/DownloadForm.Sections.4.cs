@@ -97,7 +97,10 @@ public partial class DownloadForm : Form
 				RemoveFailedDownload(downloadedFile, toolFolder, unzip != null);
 				SetControlEnabled(button, true);
 				ClickButton(button);
-				SetControlEnabled(button, false);
+				if (IsDownloading())
+				{
+					SetControlEnabled(button, false);
+				}
 				return;
 			}
 			retries = 0;
