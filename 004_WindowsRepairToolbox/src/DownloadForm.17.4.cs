@@ -68,6 +68,7 @@ public partial class DownloadForm : Form
 				}
 				// The worker gets its DoWork and RunWorkerCompleted handlers before StartWorker,
 				// so none of its events is missed.
+				maxWidth = 0;
 				BackgroundWorker backgroundWorker = CreateBackgroundWorker();
 				AddDoWorkHandler(backgroundWorker, new DoWorkEventHandler(RunBackgroundWork));
 				AddRunWorkerCompletedHandler(backgroundWorker, new RunWorkerCompletedEventHandler(OnLoadCompleted2));
