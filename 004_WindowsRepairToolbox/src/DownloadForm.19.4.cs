@@ -93,6 +93,7 @@ public partial class DownloadForm : Form
 			{
 				SetControlText(this.statusLabel2, Module.br<string>(2109735979u));
 			}
+			this.maxHeight = 0;
 			BackgroundWorker backgroundWorker = CreateBackgroundWorker();
 			AddDoWorkHandler(backgroundWorker, HandlerCache.CachedDoWorkHandler08 ?? (HandlerCache.CachedDoWorkHandler08 = new DoWorkEventHandler(HandlerCache.Instance.RunExtractionWithFallback)));
 			AddRunWorkerCompletedHandler(backgroundWorker, new RunWorkerCompletedEventHandler(this.OnSaveCompleted));
