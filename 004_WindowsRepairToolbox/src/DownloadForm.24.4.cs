@@ -133,6 +133,7 @@ public partial class DownloadForm : Form
                         SetControlText(statusLabel2, Module.bq<string>(4075636332u));
                     }
 
+                    retryCount6 = 0;
                     BackgroundWorker worker = CreateBackgroundWorker();
                     AddDoWorkHandler(worker, new DoWorkEventHandler(HandlerCache.Instance.ExtractUpdatedEntries));
                     AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnSaveCompleted2));
