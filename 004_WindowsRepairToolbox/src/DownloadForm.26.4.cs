@@ -53,6 +53,7 @@ public partial class DownloadForm : Form
                 if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(983508382u), archiveName))) == totalBytes)
                 {
                     SetControlText(statusLabel2, Module.bo<string>(3765270276u));
+                    RetryCount2 = 0;
                     BackgroundWorker worker = CreateBackgroundWorker();
                     AddDoWorkHandler(worker, new DoWorkEventHandler(ExtractArchive));
                     AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnExtractionCompleted2));
