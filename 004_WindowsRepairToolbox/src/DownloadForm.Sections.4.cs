@@ -72,6 +72,7 @@ public partial class DownloadForm : Form
 			}
 			if (GetFileLength(CreateFileInfo(downloadedFile)) == totalBytes)
 			{
+				retries = 0;
 				if (unzip != null)
 				{
 					BackgroundWorker worker = CreateBackgroundWorker();
