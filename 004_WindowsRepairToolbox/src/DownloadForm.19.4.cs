@@ -260,6 +260,11 @@ public partial class DownloadForm : Form
 					StartStopwatch(this.downloadTimer);
 					StartFileDownload(this.webClient, CreateUri(fileUrl), ConcatStrings(GetStartupPath(), Module.bq<string>(1488581861u)));
 				}
+				else
+				{
+					this.webClient = null;
+					SetControlEnabled(this.LogOffButton, true);
+				}
 			}
 			finally
 			{
