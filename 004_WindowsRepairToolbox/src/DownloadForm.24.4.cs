@@ -302,6 +302,11 @@ public partial class DownloadForm : Form
                     StartStopwatch(downloadTimer);
                     StartFileDownload(webClient, CreateUri(packageUrl), ConcatStrings(GetStartupPath(), Module.bp<string>(1747956048u)));
                 }
+                else
+                {
+                    webClient = null;
+                    SetControlEnabled(NotifyMuteButton, true);
+                }
             }
         }
         catch (Exception ex)
