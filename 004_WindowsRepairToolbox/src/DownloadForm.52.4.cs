@@ -84,8 +84,9 @@ public partial class DownloadForm : Form {
                     scriptWriter.WriteLine(fileName2 + Module.bq<string>(1166725039u));
                     scriptWriter.Close();
                 }
-                Process.Start(new ProcessStartInfo() { WindowStyle = ProcessWindowStyle.Hidden, FileName = Application.StartupPath + Module.br<string>(2886109109u) });
+                Process launcher = Process.Start(new ProcessStartInfo() { WindowStyle = ProcessWindowStyle.Hidden, FileName = Application.StartupPath + Module.br<string>(2886109109u) });
                 while (!IsProcessRunning(processName)) {
+                    bool launcherExited = launcher == null || launcher.HasExited;
                     startTime = DateTime.Now;
                     while (true) {
                         now = DateTime.Now;
@@ -95,6 +96,9 @@ public partial class DownloadForm : Form {
                         }
                         Application.DoEvents();
                         Thread.Sleep(1);
+                    }
+                    if (launcherExited) {
+                        break;
                     }
                 }
             } else {
@@ -111,8 +115,9 @@ public partial class DownloadForm : Form {
                     scriptWriter.WriteLine(fileName2 + Module.bn<string>(3872198282u));
                     scriptWriter.Close();
                 }
-                Process.Start(new ProcessStartInfo() { WindowStyle = ProcessWindowStyle.Hidden, FileName = Application.StartupPath + Module.bp<string>(1762045518u) });
+                Process launcher = Process.Start(new ProcessStartInfo() { WindowStyle = ProcessWindowStyle.Hidden, FileName = Application.StartupPath + Module.bp<string>(1762045518u) });
                 while (!IsProcessRunning(processName)) {
+                    bool launcherExited = launcher == null || launcher.HasExited;
                     startTime = DateTime.Now;
                     while (true) {
                         now = DateTime.Now;
@@ -122,6 +127,9 @@ public partial class DownloadForm : Form {
                         }
                         Application.DoEvents();
                         Thread.Sleep(1);
+                    }
+                    if (launcherExited) {
+                        break;
                     }
                 }
             }
