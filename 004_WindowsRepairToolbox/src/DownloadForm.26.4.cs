@@ -50,6 +50,10 @@ public partial class DownloadForm : Form
             }
             if (!IsCancelled(e))
             {
+                if (e.Error != null)
+                {
+                    throw e.Error;
+                }
                 if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(983508382u), archiveName))) == totalBytes)
                 {
                     SetControlText(statusLabel2, Module.bo<string>(3765270276u));
