@@ -62,7 +62,7 @@ public partial class DownloadForm : Form
                         SetControlText(messageLabel, Module.br<string>(1694025228u));
                         SetControlEnabled(cancelButton5, true);
                         ClickButton(cancelButton5);
-                        SetControlEnabled(cancelButton5, false);
+                        SetControlEnabled(cancelButton5, webClient == null);
                     }
                     else
                     {
@@ -92,6 +92,7 @@ public partial class DownloadForm : Form
                 }
                 else
                 {
+                    lineHeight = 0;
                     if (!isBusy)
                     {
                         SetControlText(statusLabel2, Module.bq<string>(4075636332u));
@@ -230,7 +231,7 @@ public partial class DownloadForm : Form
                 return;
             }
 
-            using (webClient = CreateWebClient())
+            webClient = CreateWebClient();
             {
                 AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted21));
                 AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged24));
