@@ -64,7 +64,7 @@ public partial class DownloadForm : Form
                     SetControlText(messageLabel, Module.br<string>(449997393u));
                     SetControlEnabled(startButton2, true);
                     ClickButton(startButton2);
-                    SetControlEnabled(startButton2, false);
+                    SetControlEnabled(startButton2, webClient == null);
                     return;
                 }
 
@@ -93,6 +93,7 @@ public partial class DownloadForm : Form
                 return;
             }
 
+            retryCount9 = 0;
             if (!isBusy)
             {
                 SetControlText(statusLabel2, Module.bq<string>(4075636332u));
@@ -232,7 +233,7 @@ public partial class DownloadForm : Form
                 return;
             }
 
-            using (webClient = CreateWebClient())
+            webClient = CreateWebClient();
             {
                 AddDownloadFileCompletedHandler(webClient, OnDownloadCompleted23);
                 AddDownloadProgressHandler(webClient, OnDownloadProgressChanged26);
