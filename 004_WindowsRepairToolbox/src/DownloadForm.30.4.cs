@@ -42,6 +42,10 @@ public partial class DownloadForm : System.Windows.Forms.Form
 				}
 				return;
 			}
+			if (e.Error != null)
+			{
+				throw e.Error;
+			}
 			if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bp<string>(2094563513u)))) != this.totalBytes)
 			{
 				if (this.retryCount10 < 2)
