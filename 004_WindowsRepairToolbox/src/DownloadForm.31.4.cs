@@ -250,7 +250,7 @@ public partial class DownloadForm : Form
             }
 
             string downloadPage = string.Empty;
-            using (this.webClient = CreateWebClient())
+            this.webClient = CreateWebClient();
             {
                 downloadPage = DownloadText(this.webClient, this.downloadUrl2);
                 Match fileMatch = MatchRegex(CreateRegex(Module.br<string>(3766157870u)), downloadPage);
@@ -261,6 +261,10 @@ public partial class DownloadForm : Form
                     StartStopwatch(this.downloadTimer);
                     AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(OnDownloadCompleted24));
                     StartFileDownload(this.webClient, CreateUri(fileUrl), ConcatStrings(GetStartupPath(), Module.bq<string>(243073265u)));
+                }
+                else
+                {
+                    throw new WebException();
                 }
             }
         }
