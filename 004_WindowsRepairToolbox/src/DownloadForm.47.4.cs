@@ -159,7 +159,7 @@ public partial class DownloadForm : Form
 			SetControlText(speedLabel, Module.bp<string>(3118066190u));
 			SetControlText(percentLabel, Module.bp<string>(1649964981u));
 			SetControlText(statusGroup, Module.br<string>(3482469465u));
-			if (!IsCancelled(e))
+			if (!IsCancelled(e) && e.Error == null)
 			{
 				LaunchInstaller(ConcatStrings(GetStartupPath(), Module.br<string>(2903541692u)), ConcatThreeStrings(GetStartupPath(), Module.bn<string>(3525895763u), fileName2));
 			}
