@@ -209,6 +209,7 @@ public class HelpForm : Form {
 		string savedValue6 = "";
 		string savedValue7 = "";
 		string savedValue8 = "";
+		bool settingsRead = false;
 		// The saved values must be read before the copy below replaces that file. Each value is
 		// taken from installPath right after its own LoadGlobalSetting call, so each pair
 		// must stay together.
@@ -229,12 +230,13 @@ public class HelpForm : Form {
 			savedValue7 = DownloadForm.installPath;
 			DownloadForm.LoadGlobalSetting(Module.bq<string>(2295981799u));
 			savedValue8 = DownloadForm.installPath;
+			settingsRead = true;
 		}
 		if (File.Exists(Application.StartupPath + Module.bq<string>(233573186u)) && File.Exists(Application.StartupPath + Module.bp<string>(618595405u))) {
 			File.Copy(Application.StartupPath + Module.bo<string>(2458264084u), Application.StartupPath + Module.bo<string>(1792566758u), true);
 		}
-		// If the reads above were skipped, the values written below are empty strings.
-		if (!File.Exists(Application.StartupPath + Module.bn<string>(2729794356u))) {
+		// If the reads above were skipped, nothing is written back.
+		if (!settingsRead || !File.Exists(Application.StartupPath + Module.bn<string>(2729794356u))) {
 			return;
 		}
 		DownloadForm.UpdateXmlNode(Module.bn<string>(1518684088u), savedValue1);
