@@ -163,16 +163,18 @@ public partial class DownloadForm : Form
 		DateTime dtDateTime = new DateTime(1970, 1, 1, 0, 0, 0, 0);
 		long lngFileTime;
 
-		RegistryKey RSubKey = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, MachineName);
-		RSubKey = RSubKey.OpenSubKey(Module.bx<string>(4031716548u), false);
-		if (RSubKey != null)
+		using (RegistryKey BaseKey = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, MachineName))
+		using (RegistryKey RSubKey = BaseKey.OpenSubKey(Module.bx<string>(4031716548u), false))
 		{
-			lngFileTime = ToInt64(ObjectToString(RSubKey.GetValue(Module.bz<string>(2487944730u))));
-			return dtDateTime.AddSeconds(lngFileTime);
-		}
-		else
-		{
-			return DateTime.MinValue;
+			if (RSubKey != null)
+			{
+				lngFileTime = ToInt64(ObjectToString(RSubKey.GetValue(Module.bz<string>(2487944730u))));
+				return dtDateTime.AddSeconds(lngFileTime);
+			}
+			else
+			{
+				return DateTime.MinValue;
+			}
 		}
 	}
 
