@@ -43,6 +43,7 @@ public partial class DownloadForm : Form
 			{
 			    return false;
 			}
+            using (key)
             if (StringEquals(ObjectToText(key.GetValue(GetProductName())), GetValue()))
             {
 			    return !HasVmRegistryEntries();
@@ -63,6 +64,8 @@ public partial class DownloadForm : Form
 			{
 			    return false;
 			}
+            using (key)
+            {
 			if (!RegistryKeyExists(GetSServerKeyRoot(), GetSServerProductOptions(), GetSServerKeyName()))
 			{
 			    return false;
@@ -81,6 +84,7 @@ public partial class DownloadForm : Form
 			    return false;
 			}
 			return StringEquals(ObjectToText(value2), GetSServerSystemValue());
+            }
 		}
 
 		/// <summary>
