@@ -459,11 +459,13 @@ public partial class AppConfig : Form
     private static DateTime GetRegistryTimestamp(string machineName)
     {
         DateTime epoch = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-        RegistryKey key = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, machineName);
-        key = key.OpenSubKey(Module.bx<string>(4031716548u), false);
-        if (key != null)
+        using (RegistryKey baseKey = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, machineName))
+        using (RegistryKey key = baseKey.OpenSubKey(Module.bx<string>(4031716548u), false))
         {
-            return epoch.AddSeconds(Convert.ToInt64(Convert.ToString(key.GetValue(Module.bz<string>(2487944730u)))));
+            if (key != null)
+            {
+                return epoch.AddSeconds(Convert.ToInt64(Convert.ToString(key.GetValue(Module.bz<string>(2487944730u)))));
+            }
         }
         return DateTime.MinValue;
     }
