@@ -1020,6 +1020,7 @@ public partial class DownloadForm : Form
 					// downloadUrl and currentVersion.
 					if (IsUrlReachable(Module.bq<string>(1781243515u)) && TryRegisterComponent(Module.bn<string>(3551649710u)))
 					{
+						bool mirrorFeedValid = true;
 						try
 						{
 							string mirrorFeedUrl = Module.bq<string>(1781243515u);
@@ -1051,6 +1052,7 @@ public partial class DownloadForm : Form
 						}
 						catch (Exception)
 						{
+							mirrorFeedValid = false;
 						}
 						finally
 						{
@@ -1065,7 +1067,7 @@ public partial class DownloadForm : Form
 							// Version's != operator compares values, so any difference between the
 							// stored version and the feed version, higher or lower, starts
 							// StartDownload9.
-							if (Version.Parse(configSection) != currentVersion)
+							if (mirrorFeedValid && Version.Parse(configSection) != currentVersion)
 							{
 								StartDownload9(sender, e);
 							}
