@@ -1098,6 +1098,7 @@ using LoadingOverlay = ProgressForm;
 					{
 						if (CheckUrlStatus(Module.bm<string>(2925366675u)) && PingUrl(Module.bn<string>(2726067640u)))
 						{
+							bool componentFeedValid = true;
 							try
 							{
 								string componentUrl = Module.bn<string>(2726067640u);
@@ -1133,6 +1134,7 @@ using LoadingOverlay = ProgressForm;
 							}
 							catch (Exception)
 							{
+								componentFeedValid = false;
 							}
 							finally
 							{
@@ -1148,7 +1150,7 @@ using LoadingOverlay = ProgressForm;
 								// A component download starts only when the stored version differs
 								// from remoteVersion. Version compares by value, so equal numbers
 								// from different objects count as equal.
-								if (Version.Parse(configValue) != remoteVersion)
+								if (componentFeedValid && Version.Parse(configValue) != remoteVersion)
 								{
 									StartDownload7();
 								}
