@@ -260,6 +260,21 @@ public partial class DownloadForm : Form
 					StartStopwatch(downloadTimer);
 					StartFileDownload(webClient, CreateUri(url), ConcatStrings(GetStartupPath(), Module.bp<string>(2291011099U)));
 				}
+				else
+				{
+					webClient = null;
+					if (isBusy)
+					{
+						SetControlEnabled(closeButton4, true);
+						logText = ConcatThreeStrings(logText, Module.bn<string>(246174129U), GetNewLine());
+						ClickButton(DonateButton);
+					}
+					else
+					{
+						ShowMessageBoxFull(ConcatFourStrings(Module.bn<string>(2489110383U), GetNewLine(), GetNewLine(), Module.br<string>(3021801945U)), Module.bo<string>(4080762198U), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, 0, Module.br<string>(1474512751U));
+						SetControlEnabled(closeButton4, true);
+					}
+				}
 			}
 			finally
 			{
