@@ -264,6 +264,13 @@ public partial class DownloadForm : Form
 				{
 					this.webClient = null;
 					SetControlEnabled(this.LogOffButton, true);
+					if (this.isBusy)
+					{
+						this.logText = ConcatThreeStrings(this.logText, Module.bp<string>(388284519u), GetNewLine());
+						ClickButton(this.cancelButton11);
+						return;
+					}
+					ShowMessageBoxFull(ConcatFourStrings(Module.bn<string>(2489110383u), GetNewLine(), GetNewLine(), Module.bp<string>(852853626u)), Module.bn<string>(2859014547u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.bo<string>(660978251u));
 				}
 			}
 			finally
