@@ -306,6 +306,18 @@ public partial class DownloadForm : Form
                 {
                     webClient = null;
                     SetControlEnabled(NotifyMuteButton, true);
+                    if (isBusy)
+                    {
+                        logText = ConcatThreeStrings(logText, Module.br<string>(2954167804u), GetNewLine());
+                        ClickButton(cancelButton13);
+                    }
+                    else
+                    {
+                        ShowMessageBoxFull(ConcatFourStrings(Module.bq<string>(2878832694u), GetNewLine(), GetNewLine(), Module.br<string>(3021801945u)),
+                            Module.bq<string>(2494976450u),
+                            MessageBoxButtons.OK, MessageBoxIcon.Hand,
+                            MessageBoxDefaultButton.Button1, 0, Module.bp<string>(935872825u));
+                    }
                 }
             }
         }
