@@ -13,7 +13,7 @@ public partial class AppConfig : Form
     private void OnDownloadProgressChanged16(object sender, DownloadProgressChangedEventArgs e)
     {
         // display the download speed
-        speedLabel2.Text = string.Format("Download Speed: {0} MB/s", (GetBytesReceived(e) / 1024d / GetElapsed(downloadStopwatch).TotalSeconds).ToString("0.00"));
+        speedLabel2.Text = string.Format("Download Speed: {0} MB/s", (GetBytesReceived(e) / 1024d / 1024d / GetElapsed(downloadStopwatch).TotalSeconds).ToString("0.00"));
 
         // for progress bar and percentage downloaded
         progressBar2.Value = e.ProgressPercentage;
