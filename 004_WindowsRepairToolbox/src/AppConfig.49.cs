@@ -124,7 +124,7 @@ public partial class AppConfig : Form
 
 	private void OnDownloadProgress12(object sender, DownloadProgressChangedEventArgs e)
 	{
-		this.speedLabel.Text = string.Format("{0} MB/s", (this.GetBytesReceived(e) / 1024.0 / this.GetElapsed(this.lm).TotalSeconds).ToString("#.##"));
+		this.speedLabel.Text = string.Format("{0} MB/s", (this.GetBytesReceived(e) / 1024.0 / 1024.0 / this.GetElapsed(this.lm).TotalSeconds).ToString("#.##"));
 		this.progressBar.Value = e.ProgressPercentage;
 		this.percentLabel.Text = e.ProgressPercentage.ToString() + "%";
 		this.bytesLabel.Text = string.Format("{0} of {1} MB", ((double)e.BytesReceived / 1024.0 / 1024.0).ToString("#.####"), ((double)e.TotalBytesToReceive / 1024.0 / 1024.0).ToString("#.#"));
@@ -248,7 +248,7 @@ public partial class AppConfig : Form
 
 	private void OnFileDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
 	{
-		this.speedLabel.Text = string.Format("{0} MB/s", (this.GetBytesReceived(e) / 1024.0 / this.GetElapsed(this.lm).TotalSeconds).ToString("#.##"));
+		this.speedLabel.Text = string.Format("{0} MB/s", (this.GetBytesReceived(e) / 1024.0 / 1024.0 / this.GetElapsed(this.lm).TotalSeconds).ToString("#.##"));
 		this.progressBar.Value = e.ProgressPercentage;
 		this.percentLabel.Text = e.ProgressPercentage.ToString() + "%";
 		this.bytesLabel.Text = string.Format("{0} of {1} MB", ((double)e.BytesReceived / 1024.0 / 1024.0).ToString("#.#"), ((double)e.TotalBytesToReceive / 1024.0 / 1024.0).ToString("#.#"));
