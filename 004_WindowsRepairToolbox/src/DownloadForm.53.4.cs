@@ -113,7 +113,7 @@ public partial class DownloadForm : Form
 
 	private void OnDownloadProgress7(object sender, DownloadProgressChangedEventArgs e)
 	{
-		speedLabel.Text = string.Format("{0} MB/s", (GetBytesReceived(e) / 1024.0 / GetElapsed(downloadTimer).TotalSeconds).ToString("0.00"));
+		speedLabel.Text = string.Format("{0} MB/s", (GetBytesReceived(e) / 1024.0 / 1024.0 / GetElapsed(downloadTimer).TotalSeconds).ToString("0.00"));
 		progressBar.Value = e.ProgressPercentage;
 		percentLabel.Text = e.ProgressPercentage + "%";
 		sizeLabel.Text = string.Format("{0} MB/{1} MB", (e.BytesReceived / 1024.0 / 1024.0).ToString("0.00"), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString("0.00"));
@@ -225,7 +225,7 @@ public partial class DownloadForm : Form
 
 	private void OnFileDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
 	{
-		speedLabel.Text = string.Format("{0} MB/s", (GetBytesReceived(e) / 1024.0 / GetElapsed(downloadTimer).TotalSeconds).ToString("0.00"));
+		speedLabel.Text = string.Format("{0} MB/s", (GetBytesReceived(e) / 1024.0 / 1024.0 / GetElapsed(downloadTimer).TotalSeconds).ToString("0.00"));
 		progressBar.Value = e.ProgressPercentage;
 		percentLabel.Text = e.ProgressPercentage + "%";
 		sizeLabel.Text = string.Format("{0} MB/{1} MB", (e.BytesReceived / 1024.0 / 1024.0).ToString("0.00"), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString("0.00"));
