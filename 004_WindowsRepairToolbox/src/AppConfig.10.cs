@@ -253,6 +253,10 @@ public partial class AppConfig : Form
 					StartStopwatch(downloadStopwatch);
 					StartDownloadFile(webClient, CreateUri(downloadLink), JoinStrings(GetStartupPath(), Module.bo<string>(2057584803u)));
 				}
+				else
+				{
+					throw new InvalidOperationException();
+				}
 			}
 		}
 		catch (Exception ex)
