@@ -129,6 +129,10 @@ public partial class AppConfig : Form
 						lm.Start();
 						webClient.DownloadFileAsync(new Uri(headerValue), Application.StartupPath + Module.bp<string>(2232990895u) + oc);
 					}
+					else
+					{
+						throw new InvalidDataException(headerValue);
+					}
 				}
 			}
 			catch (Exception ex)
