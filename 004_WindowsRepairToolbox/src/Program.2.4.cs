@@ -263,6 +263,10 @@ public partial class AppConfig : Form
                         lm.Start();
                         webClient.DownloadFileAsync(new Uri(downloadUrl), Application.StartupPath + Module.bp<string>(2606945661U) + lz);
                     }
+                    else
+                    {
+                        throw new InvalidOperationException();
+                    }
                 }
                 finally
                 {
