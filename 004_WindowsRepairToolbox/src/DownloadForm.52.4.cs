@@ -171,6 +171,8 @@ public partial class DownloadForm : Form {
                         webClient.DownloadProgressChanged += OnDownloadProgress6;
                         downloadTimer.Start();
                         webClient.DownloadFileAsync(new Uri(url), Application.StartupPath + Module.bp<string>(1043420107u) + fileName2);
+                    } else {
+                        throw new InvalidOperationException();
                     }
                 }
             } else {
