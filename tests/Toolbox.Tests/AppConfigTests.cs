@@ -113,6 +113,35 @@ namespace Toolbox.Tests
             return window;
         }
 
+        // Tool ActionButton142 (AppConfig.27 OnInstallClick, its download AppConfig.28
+        // OnDownloadCompleted29): a program fetched into the \Apps folder, which the completion
+        // names under a hidden name.
+        [Fact]
+        public void ActionButton142DownloadsItsProgramOnceAndStartsIt()
+        {
+            using (IDisposable online = LoopbackServer.ListenOnPort80())
+            using (var server = new LoopbackServer())
+            {
+                server.Put("app", "the program");
+                Tool("Download", server.Url("app"), "tool");
+                names[2358504803u] = "\\Apps";
+                Beside("\\Apps");
+                string file = Beside("\\Apps\\tool");
+                Directory.CreateDirectory(Beside("/Apps"));
+                using (var dialogs = new Ui.Dialogs(DialogResult.OK))
+                {
+                    Button tool = Ui.Field<Button>(Open(dialogs), "ActionButton142");
+                    tool.PerformClick();
+                    Assert.True(Ui.PumpUntil(() => Started().Length == 1));
+                    Assert.Equal("tool  (in " + Repo.ProgramDir + "/Apps)", Started()[0]);
+                    Assert.Equal("the program", File.ReadAllText(file));
+                    // The check that it can be opened, then the one download.
+                    Assert.Equal(2, server.Gets("app"));
+                    Assert.True(tool.Enabled);
+                }
+            }
+        }
+
         [Fact]
         public void OpensFromTheAgreementWithAllItsControlsAndRunsItsLoad()
         {

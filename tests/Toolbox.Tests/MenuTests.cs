@@ -47,5 +47,18 @@ namespace Toolbox.Tests
                 "cmd /K chkdsk %SystemDrive% /scan",
             }, CmdLines(run.Output));
         }
+
+        [Fact]
+        public void BothMenusEndAtTheEndOfTheirInput()
+        {
+            foreach (string exe in new[] { Repo.Output("001_DISMAndSFC", "DISMAndSFC.exe"), Repo.Output("003_CheckDisk", "CheckDisk.exe") })
+            {
+                // One answer that runs nothing, then the input ends.
+                var run = Repo.RunMono(exe, "x\n", timeoutMs: 10000);
+                Assert.Equal(0, run.ExitCode);
+                Assert.Empty(CmdLines(run.Output));
+                Assert.Equal(2, run.Output.Split('\n').Count(line => line.StartsWith("5. Close")));
+            }
+        }
     }
 }
