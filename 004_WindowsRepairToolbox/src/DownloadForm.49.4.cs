@@ -25,10 +25,13 @@ public partial class DownloadForm : Form
                 {
                     // The bare catch covers loading, the clipboard step and the paste, so any
                     // failure among them shows one error message.
-                    SetClipboardData(LoadImageFromFile(GetDialogFileName(openFileDialog)));
-                    bitmapFormat = GetDataFormat(DataFormats.Bitmap);
-                    if (CanPasteFormat(this.logBox, bitmapFormat))
-                        PasteFormat(this.logBox, bitmapFormat);
+                    using (System.Drawing.Image image = LoadImageFromFile(GetDialogFileName(openFileDialog)))
+                    {
+                        Clipboard.SetDataObject(image, true);
+                        bitmapFormat = GetDataFormat(DataFormats.Bitmap);
+                        if (CanPasteFormat(this.logBox, bitmapFormat))
+                            PasteFormat(this.logBox, bitmapFormat);
+                    }
                     // Returning here still runs the outer finally, which disposes the dialog.
                     return;
                 }
@@ -50,6 +53,6 @@ public partial class DownloadForm : Form
     {
         RichTextBoxPrintCtrl.RichTextBoxPrintCtrl richTextBoxPrintCtrl = this.logBox;
         // DateTime.ToString uses the current culture, so the timestamp format varies by machine.
-        richTextBoxPrintCtrl.Text = GetControlText(richTextBoxPrintCtrl) + GetNewLine() + GetNewLine() + DateTime.Now.ToString() + ": ";
+        richTextBoxPrintCtrl.AppendText(GetNewLine() + GetNewLine() + DateTime.Now.ToString() + ": ");
     }
 }
