@@ -104,13 +104,18 @@ public partial class DownloadForm : Form
     {
         // Win32_OperatingSystem gives both sizes in kilobytes; each is turned into a string and
         // parsed as a double so the percentage below is computed without integer division.
-        var _select = from x in new ManagementObjectSearcher("SELECT TotalVisibleMemorySize, FreePhysicalMemory FROM Win32_OperatingSystem").Get().Cast<ManagementObject>() select new { TotalVisibleMemorySize = double.Parse(x["TotalVisibleMemorySize"].ToString()), FreePhysicalMemory = double.Parse(x["FreePhysicalMemory"].ToString()) };
+        using (var searcher = new ManagementObjectSearcher("SELECT TotalVisibleMemorySize, FreePhysicalMemory FROM Win32_OperatingSystem"))
+        using (var rows = searcher.Get())
+        {
+        var _select = from x in rows.Cast<ManagementObject>() select new { Row = x, TotalVisibleMemorySize = double.Parse(x["TotalVisibleMemorySize"].ToString()), FreePhysicalMemory = double.Parse(x["FreePhysicalMemory"].ToString()) };
         var mem = _select.FirstOrDefault();
 
         // With no result row, frameRate keeps its previous value. Example: total 16,000,000 and
         // free 4,000,000 give 12,000,000 / 16,000,000 * 100 = 75.
         if (mem != null)
-            frameRate = (int)((mem.TotalVisibleMemorySize - mem.FreePhysicalMemory) / mem.TotalVisibleMemorySize * 100);
+            using (mem.Row)
+                frameRate = (int)((mem.TotalVisibleMemorySize - mem.FreePhysicalMemory) / mem.TotalVisibleMemorySize * 100);
+        }
 
         // framesDropped holds the number of processes returned by GetAllProcesses, not a frame
         // count.
