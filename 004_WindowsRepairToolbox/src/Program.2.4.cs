@@ -126,7 +126,7 @@ public partial class AppConfig : Form
                 {
                     foreach (ZipEntry entry in archive)
                     {
-                        entry.Extract(extractPath);
+                        entry.Extract(extractPath, ExtractExistingFileAction.OverwriteSilently);
                     }
                 }
                 batchWriter = new StreamWriter(Application.StartupPath + Module.bo<string>(2951513023U), false);
@@ -158,7 +158,7 @@ public partial class AppConfig : Form
                 {
                     foreach (ZipEntry entry in archive)
                     {
-                        entry.Extract(extractPath);
+                        entry.Extract(extractPath, ExtractExistingFileAction.OverwriteSilently);
                     }
                 }
                 batchWriter = new StreamWriter(Application.StartupPath + Module.bp<string>(2807463962U), false);
