@@ -823,5 +823,90 @@ namespace Toolbox.Tests
                 Assert.StartsWith("Exit.\r\n\r\nJunkware Removal Tool has stopped.", dialogs.Messages.Last());
             }
         }
+
+        /// <summary>
+        /// Points the load's update and patch feeds at the server (the update feed gives an older
+        /// version than the program's), with patch version 2.0 installed, and the address that the
+        /// patch download names in plain text too.
+        /// </summary>
+        private void PatchFeeds(LoopbackServer server)
+        {
+            server.Put("status", "up");
+            server.Put("update.xml", "<update><version>0.0.0.1</version><notes>old</notes></update>");
+            server.Answer("https://update.example/");
+            names[4074628786u] = server.Url("status");
+            names[206155247u] = "127.0.0.1";
+            names[2933956819u] = server.Url("update.xml");
+            names[1308844474u] = "update";
+            names[4175639617u] = "version";
+            names[3017991252u] = "notes";
+            names[2925366675u] = server.Url("status");
+            names[2726067640u] = server.Url("patch.xml");
+            names[1636592111u] = "patch";
+            names[3896751272u] = "version";
+            names[2672987719u] = "notes";
+            names[1384680358u] = "patch";
+            Tool("patch", "", "2.0");
+            Beside("\\patch.zip");
+        }
+
+        [Fact]
+        public void APatchDownloadThatFailsIsReportedNotAnnouncedAsDone()
+        {
+            using (var server = new LoopbackServer())
+            {
+                // A newer patch, whose archive the server does not have.
+                PatchFeeds(server);
+                server.Put("patch.xml", "<patch><version>3.0</version><notes>patch</notes></patch>");
+                using (var dialogs = new Ui.Dialogs(text => DialogResult.OK))
+                {
+                    Open(dialogs);
+                    Assert.True(Ui.PumpUntil(() => dialogs.Messages.Any(message => message.Contains("404") || message == "The patch was downloaded.")));
+                    Assert.DoesNotContain("The patch was downloaded.", dialogs.Messages);
+                    Assert.Contains(dialogs.Messages, message => message.Contains("404"));
+                }
+            }
+        }
+
+        [Fact]
+        public void APatchFeedThatCannotBeReadFetchesNoPatch()
+        {
+            using (var server = new LoopbackServer())
+            {
+                // The patch feed is missing: the update feed's version is no patch version.
+                PatchFeeds(server);
+                using (var dialogs = new Ui.Dialogs(text => DialogResult.OK))
+                {
+                    Open(dialogs);
+                    Assert.Equal(1, server.Gets("patch.xml"));
+                    Ui.PumpUntil(() => server.Gets("patch.zip") > 0, 2000);
+                    Assert.Equal(0, server.Gets("patch.zip"));
+                }
+            }
+        }
+
+        [Fact]
+        public void ADownloadPageWithNoLinkGivesItsToolButtonBack()
+        {
+            using (var server = new LoopbackServer())
+            {
+                server.Put("t062", "a page with no download link");
+                names[1143051580u] = "t062";
+                Tool("t062", server.Url("t062"), "tool");
+                Name(Own + ".t062", 3400254816u, 2509979960u, 1752845617u);
+                using (var dialogs = new Ui.Dialogs(text => DialogResult.OK))
+                {
+                    AppConfig window = Open(dialogs);
+                    int messages = dialogs.Messages.Count;
+                    Button tool = Ui.Field<Button>(window, "ActionButton062");
+                    tool.PerformClick();
+                    Assert.True(tool.Enabled);
+                    // Clicked again, it reads the page again: no download is left in progress.
+                    tool.PerformClick();
+                    Assert.Equal(4, server.Gets("t062"));
+                    Assert.Equal(messages, dialogs.Messages.Count);
+                }
+            }
+        }
     }
 }
