@@ -144,8 +144,8 @@ public partial class DownloadForm : Form
 						ProcessStartInfo processStartInfo = CreateProcessStartInfo();
 						SetWindowStyle(processStartInfo, ProcessWindowStyle.Hidden);
 						SetProcessFileName(processStartInfo, ConcatStrings(GetStartupPath(), Module.bp<string>(1426783317u)));
-						StartProcess(processStartInfo);
-						while (!File.Exists(Application.StartupPath + Module.br<string>(578420008u)))
+						Process helperProcess = StartProcess(processStartInfo);
+						while (!File.Exists(Application.StartupPath + Module.br<string>(578420008u)) && (helperProcess == null || !helperProcess.HasExited))
 						{
 							DateTime now = DateTime.Now;
 							while (DateTime.Now.Subtract(now).Seconds < 2)
@@ -154,7 +154,7 @@ public partial class DownloadForm : Form
 								SleepThread(1);
 							}
 						}
-						while (IsFileLocked(new FileInfo(Application.StartupPath + Module.bp<string>(1333325505u))))
+						while (IsFileLocked(new FileInfo(Application.StartupPath + Module.bp<string>(1333325505u))) && (helperProcess == null || !helperProcess.HasExited))
 						{
 							DateTime now2 = DateTime.Now;
 							while (DateTime.Now.Subtract(now2).Seconds < 2)
@@ -214,12 +214,12 @@ public partial class DownloadForm : Form
 					}
 					if (!isBusy)
 					{
-						Process.Start(new ProcessStartInfo
+						Process helperProcess = Process.Start(new ProcessStartInfo
 						{
 							WindowStyle = ProcessWindowStyle.Hidden,
 							FileName = Application.StartupPath + Module.br<string>(22452643u)
 						});
-						while (!File.Exists(Application.StartupPath + Module.bp<string>(1333325505u)))
+						while (!File.Exists(Application.StartupPath + Module.bp<string>(1333325505u)) && (helperProcess == null || !helperProcess.HasExited))
 						{
 							DateTime now3 = DateTime.Now;
 							while (DateTime.Now.Subtract(now3).Seconds < 2)
@@ -228,7 +228,7 @@ public partial class DownloadForm : Form
 								Thread.Sleep(1);
 							}
 						}
-						while (IsFileLocked(new FileInfo(Application.StartupPath + Module.br<string>(578420008u))))
+						while (IsFileLocked(new FileInfo(Application.StartupPath + Module.br<string>(578420008u))) && (helperProcess == null || !helperProcess.HasExited))
 						{
 							DateTime now4 = DateTime.Now;
 							while (DateTime.Now.Subtract(now4).Seconds < 2)
