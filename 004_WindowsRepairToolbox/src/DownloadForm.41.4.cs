@@ -64,6 +64,7 @@ public partial class DownloadForm : Form
 			}
 			if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.br<string>(1854818843u), fileName2))) == totalBytes)
 			{
+				bytesSent = 0;
 				if (Is64BitSystem())
 				{
 					LoadConfig(Module.bq<string>(2472212561u));
@@ -99,7 +100,7 @@ public partial class DownloadForm : Form
 				SetControlText(statusGroup, Module.bp<string>(1476649122u));
 				SetControlEnabled(downloadButton, true);
 				ClickButton(downloadButton);
-				SetControlEnabled(downloadButton, false);
+				SetControlEnabled(downloadButton, webClient == null);
 			}
 			else
 			{
