@@ -56,6 +56,10 @@ public partial class DownloadForm : Form
                     SetToolStripItemEnabled(startButton, true);
                 }
             }
+            else if (e.Error != null)
+            {
+                throw e.Error;
+            }
             else
             {
                 BackgroundWorker worker = CreateBackgroundWorker();
