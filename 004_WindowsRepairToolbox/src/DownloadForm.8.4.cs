@@ -36,7 +36,10 @@ public partial class DownloadForm : Form
                     SetControlText(messageLabel, Module.bp<string>(3290009946u));
                     SetControlEnabled(MinimizeButton, true);
                     ClickButton(MinimizeButton);
-                    SetControlEnabled(MinimizeButton, false);
+                    if (IsDownloading())
+                    {
+                        SetControlEnabled(MinimizeButton, false);
+                    }
                 }
                 else
                 {
