@@ -56,7 +56,10 @@ public partial class DownloadForm : Form
 					SetControlText(messageLabel, Module.bn<string>(2083848939U));
 					SetControlEnabled(ForumButton, true);
 					ClickButton(ForumButton);
-					SetControlEnabled(ForumButton, false);
+					if (IsDownloading())
+					{
+						SetControlEnabled(ForumButton, false);
+					}
 				}
 				else
 				{
