@@ -87,7 +87,10 @@ public partial class DownloadForm : Form
 				SetControlEnabled(closeButton4, true);
 				// The button is enabled only for the click that starts the retry.
 				ClickButton(closeButton4);
-				SetControlEnabled(closeButton4, false);
+				if (IsDownloading())
+				{
+					SetControlEnabled(closeButton4, false);
+				}
 				return;
 			}
 
