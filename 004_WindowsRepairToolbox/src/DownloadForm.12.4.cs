@@ -65,7 +65,10 @@ public partial class DownloadForm : global::System.Windows.Forms.Form
 				SetControlText(this.messageLabel, Module.bo<string>(2144480308u));
 				SetControlEnabled(this.DonateButton, true);
 				ClickButton(this.DonateButton);
-				SetControlEnabled(this.DonateButton, false);
+				if (this.IsDownloading())
+				{
+					SetControlEnabled(this.DonateButton, false);
+				}
 				return;
 			}
 			if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bp<string>(3422943456u))))
