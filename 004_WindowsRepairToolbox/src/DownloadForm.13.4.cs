@@ -80,7 +80,10 @@ public partial class DownloadForm : Form
                 this.messageLabel.Text = Module.bq<string>(2158668480u);
                 this.WikiButton.Enabled = true;
                 this.WikiButton.PerformClick();
-                this.WikiButton.Enabled = false;
+                if (this.IsDownloading())
+                {
+                    this.WikiButton.Enabled = false;
+                }
                 return;
             }
 
