@@ -51,7 +51,8 @@ public partial class DownloadForm : Form
         SetControlText(this.messageLabel, Module.bn<string>(3141692037U));
         SetControlEnabled(this.cancelButton7, true);
         ClickButton(this.cancelButton7);
-        SetControlEnabled(this.cancelButton7, false);
+        if (this.IsDownloading())
+          SetControlEnabled(this.cancelButton7, false);
       }
       else
       {
