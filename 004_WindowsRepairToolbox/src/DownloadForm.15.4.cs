@@ -74,7 +74,10 @@ public partial class DownloadForm : Form
 					SetControlText(messageLabel, Module.br<string>(4065961016u));
 					SetControlEnabled(startButton7, true);
 					ClickButton(startButton7);
-					SetControlEnabled(startButton7, false);
+					if (IsDownloading())
+					{
+						SetControlEnabled(startButton7, false);
+					}
 				}
 				else
 				{
