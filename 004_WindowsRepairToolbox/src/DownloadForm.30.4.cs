@@ -58,7 +58,10 @@ public partial class DownloadForm : System.Windows.Forms.Form
 					SetControlText(this.messageLabel, Module.bp<string>(189116980u));
 					SetControlEnabled(this.closeButton, true);
 					ClickButton(this.closeButton);
-					SetControlEnabled(this.closeButton, false);
+					if (this.IsDownloading())
+					{
+						SetControlEnabled(this.closeButton, false);
+					}
 					return;
 				}
 				if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bp<string>(1330581299u))))
