@@ -87,7 +87,10 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 SetControlText(messageLabel, Module.br<string>(2917374544u));
                 SetControlEnabled(NotifyCloseButton, true);
                 ClickButton(NotifyCloseButton);
-                SetControlEnabled(NotifyCloseButton, false);
+                if (IsDownloading())
+                {
+                    SetControlEnabled(NotifyCloseButton, false);
+                }
             }
             else
             {
