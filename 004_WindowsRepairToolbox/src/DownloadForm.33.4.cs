@@ -81,7 +81,10 @@ public partial class DownloadForm : Form
                 SetControlText(this.messageLabel, Module.bq<string>(133957475u));
                 SetControlEnabled(this.LatencyTestButton, true);
                 ClickButton(this.LatencyTestButton);
-                SetControlEnabled(this.LatencyTestButton, false);
+                if (IsDownloading())
+                {
+                    SetControlEnabled(this.LatencyTestButton, false);
+                }
                 return;
             }
             if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bp<string>(18545327u))))
