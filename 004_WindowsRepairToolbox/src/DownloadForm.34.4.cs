@@ -72,7 +72,10 @@ public partial class DownloadForm : Form
                 SetControlText(messageLabel, Module.br<string>(3723766026u));
                 SetControlEnabled(SleepButton, true);
                 ClickButton(SleepButton);
-                SetControlEnabled(SleepButton, false);
+                if (IsDownloading())
+                {
+                    SetControlEnabled(SleepButton, false);
+                }
             }
             else
             {
