@@ -90,7 +90,10 @@ public partial class DownloadForm : Form
 				SetControlText(this.messageLabel, Module.bo<string>(3368414561U));
 				SetControlEnabled(this.LockButton, true);
 				ClickButton(this.LockButton);
-				SetControlEnabled(this.LockButton, false);
+				if (this.IsDownloading())
+				{
+					SetControlEnabled(this.LockButton, false);
+				}
 			}
 		}
 		catch (Exception ex)
