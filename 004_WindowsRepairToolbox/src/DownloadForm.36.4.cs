@@ -82,7 +82,10 @@ public partial class DownloadForm : Form
                     this.messageLabel.Text = Module.bo<string>(1349561749u);
                     this.startButton9.Enabled = true;
                     this.startButton9.PerformClick();
-                    this.startButton9.Enabled = false;
+                    if (IsDownloading())
+                    {
+                        this.startButton9.Enabled = false;
+                    }
                 }
                 else
                 {
