@@ -75,7 +75,10 @@ public partial class DownloadForm : Form
                         messageLabel.Text = "Download incomplete, retrying...";
                         startButton4.Enabled = true;
                         startButton4.PerformClick();
-                        startButton4.Enabled = false;
+                        if (IsDownloading() == true)
+                        {
+                            startButton4.Enabled = false;
+                        }
                     }
                     else if (Directory.Exists(Application.StartupPath + "\\Downloads\\Update"))
                     {
