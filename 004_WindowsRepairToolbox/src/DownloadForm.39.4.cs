@@ -66,7 +66,10 @@ public partial class DownloadForm : Form
 					this.statusGroup.Text = Module.bq<string>(2079395717u);
 					this.NotifyConfigButton.Enabled = true;
 					this.NotifyConfigButton.PerformClick();
-					this.NotifyConfigButton.Enabled = false;
+					if (this.IsDownloading())
+					{
+						this.NotifyConfigButton.Enabled = false;
+					}
 					return;
 				}
 				if (File.Exists(GetStartupPath() + Module.bp<string>(2521470224u) + this.fileName2))
