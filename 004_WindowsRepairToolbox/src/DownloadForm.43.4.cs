@@ -106,7 +106,10 @@ public partial class DownloadForm : Form
                 SetControlText(this.statusGroup, Module.bq<string>(220093423U));
                 SetControlEnabled(this.closeButton2, true);
                 ClickButton(this.closeButton2);
-                SetControlEnabled(this.closeButton2, false);
+                if (this.IsDownloading())
+                {
+                    SetControlEnabled(this.closeButton2, false);
+                }
             }
         }
         catch (Exception ex)
