@@ -334,7 +334,10 @@ public partial class DownloadForm : Form
                     SetControlText(this.statusGroup, Module.bn<string>(439472643u));
                     SetControlEnabled(this.NotifyDismissButton, true);
                     ClickButton(this.NotifyDismissButton);
-                    SetControlEnabled(this.NotifyDismissButton, false);
+                    if (this.IsDownloading())
+                    {
+                        SetControlEnabled(this.NotifyDismissButton, false);
+                    }
                 }
             }
         }
