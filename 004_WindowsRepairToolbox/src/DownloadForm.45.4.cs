@@ -234,7 +234,10 @@ public partial class DownloadForm : Form
                 SetControlText(statusGroup, Module.br<string>(3498584206u));
                 SetControlEnabled(browseButton, true);
                 ClickButton(browseButton);
-                SetControlEnabled(browseButton, false);
+                if (IsDownloading())
+                {
+                    SetControlEnabled(browseButton, false);
+                }
                 return;
             }
 
