@@ -107,7 +107,10 @@ public partial class AppConfig : Form
 				SetControlText(messageLabel, Module.bn<string>(2691121324u));
 				SetEnabled(closeButton6, true);
 				PerformButtonClick(closeButton6);
-				SetEnabled(closeButton6, false);
+				if (HasWebClient())
+				{
+					SetEnabled(closeButton6, false);
+				}
 			}
 		}
 		catch (Exception ex)
