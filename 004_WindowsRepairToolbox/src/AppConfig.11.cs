@@ -123,7 +123,10 @@ public partial class AppConfig : Form
                     // after, so the user cannot start a second download while the retry runs.
                     SetEnabled(startButton5, true);
                     PerformButtonClick(startButton5);
-                    SetEnabled(startButton5, false);
+                    if (HasWebClient())
+                    {
+                        SetEnabled(startButton5, false);
+                    }
                 }
                 else
                 {
