@@ -90,13 +90,19 @@ public partial class AppConfig : Form
                     SetControlText(messageLabel, Module.bq<string>(2031370999U));
                     SetEnabled(cancelButton, true);
                     PerformButtonClick(cancelButton);
-                    SetEnabled(cancelButton, false);
+                    if (HasWebClient())
+                    {
+                        SetEnabled(cancelButton, false);
+                    }
                     return;
                 }
                 SetControlText(messageLabel, "");
                 SetEnabled(cancelButton, true);
                 PerformButtonClick(cancelButton);
-                SetEnabled(cancelButton, false);
+                if (HasWebClient())
+                {
+                    SetEnabled(cancelButton, false);
+                }
                 return;
             }
             else
