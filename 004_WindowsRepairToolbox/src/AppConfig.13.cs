@@ -95,7 +95,10 @@ public partial class AppConfig : Form
 					SetControlText(messageLabel, Module.DecodeString1<string>(1881975968u));
 					SetEnabled(retryButton2, true);
 					PerformButtonClick(retryButton2);
-					SetEnabled(retryButton2, false);
+					if (HasWebClient())
+					{
+						SetEnabled(retryButton2, false);
+					}
 				}
 			}
 		}
