@@ -79,7 +79,10 @@ public partial class AppConfig : Form
                 SetControlText(this.messageLabel, Module.bo<string>(1232623192u));
                 SetEnabled(this.startButton11, true);
                 PerformButtonClick(this.startButton11);
-                SetEnabled(this.startButton11, false);
+                if (HasWebClient())
+                {
+                    SetEnabled(this.startButton11, false);
+                }
             }
             else
             {
