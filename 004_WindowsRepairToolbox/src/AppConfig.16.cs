@@ -93,7 +93,10 @@ public partial class AppConfig : Form
 					// The cancel button is enabled only for this simulated click and disabled
 					// again straight after it.
 					PerformButtonClick(cancelButton3);
-					SetEnabled(cancelButton3, false);
+					if (HasWebClient())
+					{
+						SetEnabled(cancelButton3, false);
+					}
 					return;
 				}
 				if (!isBusy)
