@@ -56,7 +56,9 @@ public partial class AppConfig : Form
                         SetControlText(messageLabel, Module.bq<string>(576116870u));
                         SetEnabled(ActionButton37, true);
                         PerformButtonClick(ActionButton37);
-                        SetEnabled(ActionButton37, false);
+                        if (HasWebClient()) {
+                            SetEnabled(ActionButton37, false);
+                        }
                     } else {
                         if (DirectoryExists(JoinStrings(GetStartupPath(), Module.bm<string>(4156260423u)))) {
                             DeleteDirectory(JoinStrings(GetStartupPath(), Module.bo<string>(1004001007u)), true);
