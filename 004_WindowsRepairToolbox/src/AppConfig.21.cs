@@ -101,7 +101,10 @@ public partial class AppConfig : Form
 			SetControlText(this.messageLabel, "Retrying...");
 			SetEnabled(this.ActionButton38, true);
 			PerformButtonClick(this.ActionButton38);
-			SetEnabled(this.ActionButton38, false);
+			if (HasWebClient())
+			{
+				SetEnabled(this.ActionButton38, false);
+			}
 		}
 		catch (Exception ex)
 		{
