@@ -75,7 +75,10 @@ public partial class AppConfig : Form
                         SetControlText(messageLabel, Module.bq<string>(2944724502u));
                         SetEnabled(cancelButton15, true);
                         PerformButtonClick(cancelButton15);
-                        SetEnabled(cancelButton15, false);
+                        if (HasWebClient())
+                        {
+                            SetEnabled(cancelButton15, false);
+                        }
                     }
                     else
                     {
