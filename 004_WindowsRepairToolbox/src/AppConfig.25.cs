@@ -78,7 +78,10 @@ public partial class AppConfig : Form
 					SetControlText(messageLabel, "28");
 					SetEnabled(ActionButton42, true);
 					PerformButtonClick(ActionButton42);
-					SetEnabled(ActionButton42, false);
+					if (HasWebClient())
+					{
+						SetEnabled(ActionButton42, false);
+					}
 					return;
 				}
 				if (DirectoryExists(JoinStrings(GetStartupPath(), "1")))
