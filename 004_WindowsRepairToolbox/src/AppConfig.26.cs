@@ -57,7 +57,8 @@ public partial class AppConfig : Form
                         this.messageLabel.Text = Resources.Retrying_Download;
                         this.downloadButton.Enabled = true;
                         this.downloadButton.PerformClick();
-                        this.downloadButton.Enabled = false;
+                        if (HasWebClient())
+                            this.downloadButton.Enabled = false;
                         return;
                     }
 
