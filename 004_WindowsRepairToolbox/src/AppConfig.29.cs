@@ -82,7 +82,10 @@ public partial class AppConfig : Form
                 SetControlText(this.messageLabel, Module.bo<string>(31407167u));
                 SetEnabled(this.closeButton2, true);
                 PerformButtonClick(this.closeButton2);
-                SetEnabled(this.closeButton2, false);
+                if (HasWebClient())
+                {
+                    SetEnabled(this.closeButton2, false);
+                }
             }
             else
             {
