@@ -91,7 +91,10 @@ public partial class AppConfig : Form
                 messageLabel.Text = Module.bq<string>(3949071100u);
                 startButton8.Enabled = true;
                 startButton8.PerformClick();
-                startButton8.Enabled = false;
+                if (HasWebClient())
+                {
+                    startButton8.Enabled = false;
+                }
                 return;
             }
 
