@@ -43,7 +43,10 @@ public partial class AppConfig : Form
 						SetControlText(messageLabel, Module.bq<string>(3621278488u));
 						SetEnabled(openButton, enabled: true);
 						PerformButtonClick(openButton);
-						SetEnabled(openButton, enabled: false);
+						if (HasWebClient())
+						{
+							SetEnabled(openButton, enabled: false);
+						}
 						return;
 					}
 					if (DirectoryExists(JoinStrings(GetStartupPath(), Module.bq<string>(2269326653u))))
