@@ -86,7 +86,10 @@ public partial class AppConfig : Form
 						this.SetControlText(this.messageLabel, Module.bm<string>(2567877890u));
 						this.SetEnabled(this.closeButton, true);
 						this.PerformButtonClick(this.closeButton);
-						this.SetEnabled(this.closeButton, false);
+						if (this.HasWebClient())
+						{
+							this.SetEnabled(this.closeButton, false);
+						}
 					}
 				}
 				else
