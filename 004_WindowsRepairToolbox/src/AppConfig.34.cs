@@ -51,7 +51,9 @@ public partial class AppConfig : System.Windows.Forms.Form {
                     SetControlText(messageLabel, Module.bq<string>(83271815u));
                     SetEnabled(startButton2, true);
                     PerformButtonClick(startButton2);
-                    SetEnabled(startButton2, false);
+                    if (HasWebClient()) {
+                        SetEnabled(startButton2, false);
+                    }
                     return;
                 }
 
