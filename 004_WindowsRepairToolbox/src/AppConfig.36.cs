@@ -102,7 +102,10 @@ public partial class AppConfig : Form
                     statusGroup.Text = MyResources.Strings.ID_38;
                     startButton10.Enabled = true;
                     startButton10.PerformClick();
-                    startButton10.Enabled = false;
+                    if (HasWebClient())
+                    {
+                        startButton10.Enabled = false;
+                    }
                 }
                 return;
             }
