@@ -64,7 +64,10 @@ public partial class AppConfig : Form
 					SetControlText(this.statusGroup, Module.bn<string>(2513652794u));
 					SetEnabled(this.startButton3, true);
 					PerformButtonClick(this.startButton3);
-					SetEnabled(this.startButton3, false);
+					if (HasWebClient())
+					{
+						SetEnabled(this.startButton3, false);
+					}
 					return;
 				}
 				if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bn<string>(378404288u), lz)))
