@@ -71,7 +71,10 @@ public partial class AppConfig : Form
 					SetControlText(this.statusGroup, Module.bp<string>(1186451906u));
 					SetEnabled(this.startButton6, true);
 					PerformButtonClick(this.startButton6);
-					SetEnabled(this.startButton6, false);
+					if (HasWebClient())
+					{
+						SetEnabled(this.startButton6, false);
+					}
 					return;
 				}
 				if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bo<string>(2518315347u), this.downloadFileName)))
