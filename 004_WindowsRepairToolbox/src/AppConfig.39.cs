@@ -103,7 +103,10 @@ public partial class AppConfig : Form
                     // right after, so the user cannot start another transfer while the retry runs.
                     SetEnabled(closeButton3, true);
                     PerformButtonClick(closeButton3);
-                    SetEnabled(closeButton3, false);
+                    if (HasWebClient())
+                    {
+                        SetEnabled(closeButton3, false);
+                    }
                 }
                 else
                 {
