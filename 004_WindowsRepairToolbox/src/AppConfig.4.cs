@@ -94,7 +94,10 @@ public partial class AppConfig : Form
                 SetControlText(messageLabel, Module.bp<string>(4191793373u));
                 SetEnabled(cancelButton8, true);
                 PerformButtonClick(cancelButton8);
-                SetEnabled(cancelButton8, false);
+                if (HasWebClient())
+                {
+                    SetEnabled(cancelButton8, false);
+                }
             }
         }
         catch (Exception ex)
