@@ -248,7 +248,10 @@ public partial class AppConfig : Form
             SetControlText(statusGroup, Module.bo<string>(3086719578u));
             SetEnabled(closeButton5, true);
             PerformButtonClick(closeButton5);
-            SetEnabled(closeButton5, false);
+            if (HasWebClient())
+            {
+               SetEnabled(closeButton5, false);
+            }
             return;
          }
 
