@@ -71,7 +71,10 @@ public partial class AppConfig : Form
                     statusGroup.Text = Module.bp<string>(276376200u);
                     startButton4.Enabled = true;
                     startButton4.PerformClick();
-                    startButton4.Enabled = false;
+                    if (HasWebClient())
+                    {
+                        startButton4.Enabled = false;
+                    }
                     return;
                 }
 
