@@ -74,7 +74,10 @@ public partial class AppConfig : Form
 				SetControlText(messageLabel, Module.bq<string>(2141405961u));
 				SetEnabled(ActionButton062, true);
 				PerformButtonClick(ActionButton062);
-				SetEnabled(ActionButton062, false);
+				if (HasWebClient())
+				{
+					SetEnabled(ActionButton062, false);
+				}
 				return;
 			}
 			if (DirectoryExists(JoinStrings(GetStartupPath(), Module.bp<string>(875498055u))))
