@@ -28,7 +28,10 @@ public partial class AppConfig : Form
 						SetControlText(this.messageLabel, Module.bm<string>(2556902418u));
 						SetEnabled(this.cancelButton13, true);
 						PerformButtonClick(this.cancelButton13);
-						SetEnabled(this.cancelButton13, false);
+						if (HasWebClient())
+						{
+							SetEnabled(this.cancelButton13, false);
+						}
 						return;
 					}
 					if (DirectoryExists(JoinStrings(GetStartupPath(), Module.bp<string>(2031822910u))))
