@@ -70,7 +70,10 @@ public partial class AppConfig : Form
                     this.SetControlText(this.messageLabel, Resources.Su_34);
                     this.SetEnabled(this.startButton7, true);
                     this.PerformButtonClick(this.startButton7);
-                    this.SetEnabled(this.startButton7, false);
+                    if (this.HasWebClient())
+                    {
+                        this.SetEnabled(this.startButton7, false);
+                    }
                 }
                 else
                 {
