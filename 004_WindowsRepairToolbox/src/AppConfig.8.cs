@@ -178,7 +178,10 @@ public partial class AppConfig : Form
                         continue;
                     case 7:
                         PerformButtonClick(cancelButton5);
-                        SetEnabled(cancelButton5, false);
+                        if (HasWebClient())
+                        {
+                            SetEnabled(cancelButton5, false);
+                        }
                         state = (int)current * 966617439 ^ 1855825709;
                         continue;
                     case 33:
