@@ -111,7 +111,10 @@ public partial class AppConfig : Form
                 }
                 SetControlText(messageLabel, Module.bp<string>(4191793373u));
                 PerformButtonClick(button);
-                SetEnabled(button, false);
+                if (HasWebClient())
+                {
+                    SetEnabled(button, false);
+                }
             }
         }
         catch (Exception ex)
