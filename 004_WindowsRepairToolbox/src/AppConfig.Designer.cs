@@ -61,7 +61,10 @@ public partial class AppConfig : Form
 						SetControlText(messageLabel, Module.bo<string>(2337786550u));
 						SetEnabled(startButton9, true);
 						PerformButtonClick(startButton9);
-						SetEnabled(startButton9, false);
+						if (HasWebClient())
+						{
+							SetEnabled(startButton9, false);
+						}
 					}
 					else
 					{
