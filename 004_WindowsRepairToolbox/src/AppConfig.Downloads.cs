@@ -61,7 +61,10 @@ public partial class AppConfig : Form
 				messageLabel.Text = Module.bp<string>(74478954u);
 				ActionButton162.Enabled = true;
 				ActionButton162.PerformClick();
-				ActionButton162.Enabled = false;
+				if (HasWebClient())
+				{
+					ActionButton162.Enabled = false;
+				}
 				return;
 			}
 
