@@ -75,7 +75,10 @@ using RichTextBoxPrintCtrl;
                     SetControlText(statusGroup, "Retrying Download");
                     SetEnabled(startButton, true);
                     PerformButtonClick(startButton);
-                    SetEnabled(startButton, false);
+                    if (HasWebClient())
+                    {
+                        SetEnabled(startButton, false);
+                    }
                     return;
                 }
 
