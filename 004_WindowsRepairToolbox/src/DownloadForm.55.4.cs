@@ -165,7 +165,7 @@ public partial class DownloadForm : Form
                 streamWriter1.WriteLine(this.fileName2 + " \"" + Application.StartupPath + "\\PRISALOR_GO-tmp\" \"" + Application.StartupPath + "\\autoinputtmpsco.bat\"");
                 streamWriter1.Close();
               }
-              Process.Start(new ProcessStartInfo()
+              Process launcher = Process.Start(new ProcessStartInfo()
               {
                 WindowStyle = ProcessWindowStyle.Hidden,
                 FileName = Application.StartupPath + "\\securitycheck.bat"
@@ -175,11 +175,16 @@ public partial class DownloadForm : Form
                 this.LoadConfig("Waiting for setup (64-bit)");
                 while (!IsProcessRunning(this.processName))
                 {
+                  bool launcherExited = launcher == null || launcher.HasExited;
                   DateTime waitStart = DateTime.Now;
                   while (DateTime.Now.Subtract(waitStart).Seconds < 1)
                   {
                     Application.DoEvents();
                     Thread.Sleep(1);
+                  }
+                  if (launcherExited)
+                  {
+                    break;
                   }
                 }
               }
@@ -188,11 +193,16 @@ public partial class DownloadForm : Form
                 this.LoadConfig("Waiting for setup (32-bit)");
                 while (!IsProcessRunning(this.processName))
                 {
+                  bool launcherExited = launcher == null || launcher.HasExited;
                   DateTime waitStart = DateTime.Now;
                   while (DateTime.Now.Subtract(waitStart).Seconds < 1)
                   {
                     Application.DoEvents();
                     Thread.Sleep(1);
+                  }
+                  if (launcherExited)
+                  {
+                    break;
                   }
                 }
               }
