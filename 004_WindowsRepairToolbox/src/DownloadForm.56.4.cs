@@ -60,12 +60,13 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 }
                 // Process.Start returns at once; the code detects completion only by polling for
                 // processName below, not by tracking the batch process itself.
-                Process.Start(new ProcessStartInfo() { WindowStyle = ProcessWindowStyle.Hidden, FileName = Application.StartupPath + @"\Advanced_File_Repair_DISM.bat" });
+                Process launcher = Process.Start(new ProcessStartInfo() { WindowStyle = ProcessWindowStyle.Hidden, FileName = Application.StartupPath + @"\Advanced_File_Repair_DISM.bat" });
                 // The first wait re-checks about once a second until processName shows up. This
                 // keeps the second loop from finding it absent and exiting before the tool has
                 // started.
                 while (!IsProcessRunning(processName))
                 {
+                    bool launcherExited = launcher == null || launcher.HasExited;
                     waitStart = DateTime.Now;
                     now = DateTime.Now;
                     duration = now.Subtract(waitStart);
@@ -79,6 +80,10 @@ public partial class DownloadForm : System.Windows.Forms.Form
                         Thread.Sleep(1);
                         now = DateTime.Now;
                         duration = now.Subtract(waitStart);
+                    }
+                    if (launcherExited)
+                    {
+                        break;
                     }
                 }
                 // The second wait uses the same pattern with a two-second interval and ends on the
@@ -208,9 +213,10 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 } finally {
                     if (sw != null) ((IDisposable)sw).Dispose();
                 }
-                Process.Start(new ProcessStartInfo() { WindowStyle = ProcessWindowStyle.Hidden, FileName = Application.StartupPath + @"\Advanced_Disk_Repair_Chkdsk.bat" });
+                Process launcher = Process.Start(new ProcessStartInfo() { WindowStyle = ProcessWindowStyle.Hidden, FileName = Application.StartupPath + @"\Advanced_Disk_Repair_Chkdsk.bat" });
                 while (!IsProcessRunning(processName))
                 {
+                    bool launcherExited = launcher == null || launcher.HasExited;
                     waitStart = DateTime.Now;
                     now = DateTime.Now;
                     duration = now.Subtract(waitStart);
@@ -220,6 +226,10 @@ public partial class DownloadForm : System.Windows.Forms.Form
                         Thread.Sleep(1);
                         now = DateTime.Now;
                         duration = now.Subtract(waitStart);
+                    }
+                    if (launcherExited)
+                    {
+                        break;
                     }
                 }
                 while (IsProcessRunning(processName))
@@ -318,9 +328,10 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 } finally {
                     if (sw != null) ((IDisposable)sw).Dispose();
                 }
-                Process.Start(new ProcessStartInfo() { WindowStyle = ProcessWindowStyle.Hidden, FileName = Application.StartupPath + @"\Scan_Adware_Fixer.bat" });
+                Process launcher = Process.Start(new ProcessStartInfo() { WindowStyle = ProcessWindowStyle.Hidden, FileName = Application.StartupPath + @"\Scan_Adware_Fixer.bat" });
                 while (!IsProcessRunning(processName))
                 {
+                    bool launcherExited = launcher == null || launcher.HasExited;
                     waitStart = DateTime.Now;
                     now = DateTime.Now;
                     duration = now.Subtract(waitStart);
@@ -330,6 +341,10 @@ public partial class DownloadForm : System.Windows.Forms.Form
                         Thread.Sleep(1);
                         now = DateTime.Now;
                         duration = now.Subtract(waitStart);
+                    }
+                    if (launcherExited)
+                    {
+                        break;
                     }
                 }
                 while (IsProcessRunning(processName))
