@@ -159,7 +159,7 @@ public partial class DownloadForm : Form
 
                 // The script is started hidden and is not awaited. Completion is detected by
                 // polling for processName in the loops below.
-                Process.Start(new ProcessStartInfo
+                Process launcher = Process.Start(new ProcessStartInfo
                 {
                     WindowStyle = ProcessWindowStyle.Hidden,
                     FileName = Application.StartupPath + RestartAriaScript
@@ -181,11 +181,16 @@ public partial class DownloadForm : Form
                 // messages while this code blocks.
                 while (!IsProcessRunning(processName))
                 {
+                    bool launcherExited = launcher == null || launcher.HasExited;
                     DateTime waitStart = DateTime.Now;
                     while (DateTime.Now.Subtract(waitStart).Seconds < 1)
                     {
                         Application.DoEvents();
                         Thread.Sleep(1);
+                    }
+                    if (launcherExited)
+                    {
+                        break;
                     }
                 }
 
