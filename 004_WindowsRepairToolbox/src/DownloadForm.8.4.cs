@@ -15,6 +15,7 @@ public partial class DownloadForm : Form
             {
                 if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bn<string>(3631726603u)))) == totalBytes)
                 {
+                    retryCount2 = 0;
                     if (!isBusy)
                     {
                         SetControlText(statusLabel2, Module.bn<string>(2189860529u));
