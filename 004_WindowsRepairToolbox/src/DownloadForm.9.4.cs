@@ -89,6 +89,7 @@ public partial class DownloadForm : Form
 			}
 			else
 			{
+				columnIndex = 0;
 				if (!isBusy)
 				{
 					SetControlText(statusLabel2, Module.bo<string>(3765270276U));
