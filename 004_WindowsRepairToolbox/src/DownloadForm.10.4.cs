@@ -61,6 +61,7 @@ public partial class DownloadForm : Form
 			// count as a failed download.
 			if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bo<string>(1823060867u)))) == totalBytes)
 			{
+				pageCount = 0;
 				if (!isBusy)
 				{
 					SetControlText(statusLabel2, Module.bq<string>(4075636332u));
