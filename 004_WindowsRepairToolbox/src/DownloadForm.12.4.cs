@@ -45,6 +45,7 @@ public partial class DownloadForm : global::System.Windows.Forms.Form
 			}
 			if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.br<string>(409675161u)))) == this.totalBytes)
 			{
+				this.lineCount = 0;
 				if (!this.isBusy)
 				{
 					SetControlText(this.statusLabel2, Module.bq<string>(4075636332u));
