@@ -59,6 +59,7 @@ public partial class DownloadForm : Form
 
             if (new FileInfo(Application.StartupPath + Module.bp<string>(2478833374u)).Length == this.totalBytes)
             {
+                this.charIndex = 0;
                 if (!this.isBusy)
                 {
                     this.statusLabel2.Text = Module.br<string>(2109735979u);
