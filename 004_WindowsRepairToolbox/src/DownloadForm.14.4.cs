@@ -37,6 +37,7 @@ public partial class DownloadForm : Form
         return;
       if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bo<string>(1485588468U)))) == this.totalBytes)
       {
+        this.retryCount4 = 0;
         SetControlEnabled(this.cancelButton7, true);
         if (!this.isBusy)
           this.LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bp<string>(486741038U)), Module.bp<string>(3447888485U));
