@@ -55,6 +55,7 @@ public partial class DownloadForm : Form
 			{
 				if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.br<string>(374058225u)))) == totalBytes)
 				{
+					retryCount5 = 0;
 					if (!isBusy)
 					{
 						SetControlText(statusLabel2, Module.bp<string>(2024702880u));
