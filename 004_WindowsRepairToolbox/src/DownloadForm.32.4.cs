@@ -68,6 +68,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 
             if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bo<string>(3849678923u)))) == totalBytes)
             {
+                attemptCount = 0;
                 if (!isBusy)
                 {
                     SetControlText(statusLabel2, Module.bp<string>(2024702880u));
