@@ -60,6 +60,7 @@ public partial class DownloadForm : Form
             }
             if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(1331022498u), this.fileName2))) == this.totalBytes)
             {
+                this.retryCount11 = 0;
                 SetControlEnabled(this.LatencyTestButton, true);
                 if (this.isBusy)
                 {
