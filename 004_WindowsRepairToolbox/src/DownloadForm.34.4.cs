@@ -52,6 +52,7 @@ public partial class DownloadForm : Form
 
             if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.br<string>(1605571050u)))) == totalBytes)
             {
+                cpuLoadPercent = 0;
                 SetControlEnabled(SleepButton, true);
                 if (isBusy)
                 {
