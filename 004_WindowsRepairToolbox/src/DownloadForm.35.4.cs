@@ -45,6 +45,7 @@ public partial class DownloadForm : Form
 			}
 			if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(3462180359U), this.fileName2))) == this.totalBytes)
 			{
+				this.batteryLevel = 0;
 				SetControlEnabled(this.LockButton, true);
 				if (this.isBusy)
 				{
