@@ -63,6 +63,7 @@ public partial class DownloadForm : Form
             {
                 if (new FileInfo(Application.StartupPath + Module.bn<string>(3492811285u)).Length == this.totalBytes)
                 {
+                    this.powerWatts = 0;
                     if (!this.isBusy)
                     {
                         this.statusLabel2.Text = Module.bp<string>(2024702880u);
