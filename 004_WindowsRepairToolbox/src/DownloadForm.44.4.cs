@@ -210,6 +210,7 @@ public partial class DownloadForm : Form
             }
             if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(1228032724u), archiveName))) == totalBytes)
             {
+                lastMemValue = 0;
                 SetControlText(statusGroup, Module.bq<string>(4075636332u));
                 SetControlEnabled(cancelButton10, false);
                 BackgroundWorker worker = CreateBackgroundWorker();
