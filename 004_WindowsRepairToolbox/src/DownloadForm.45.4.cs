@@ -211,6 +211,7 @@ public partial class DownloadForm : Form
 
             if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(2237063819u), fileName2))) == totalBytes)
             {
+                lastDiskValue = 0;
                 if (isBusy)
                 {
                     ClickButton(ShutdownApplyButton);
