@@ -29,6 +29,7 @@ public partial class DownloadForm : Form {
             SetControlText(percentLabel, Module.br<string>(2712800484u));
             if (!IsCancelled(e)) {
                 if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(983508382u), archiveName))) == totalBytes) {
+                    retryCount16 = 0;
                     using (StreamWriter logWriter = CreateStreamWriter(ConcatStrings(GetStartupPath(), Module.bp<string>(55742271u)), true)) {
                         logWriter.WriteLine(Module.bq<string>(578656457u), DateTime.Now.ToShortTimeString());
                         logWriter.WriteLine("");
