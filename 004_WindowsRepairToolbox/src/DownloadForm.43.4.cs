@@ -55,6 +55,7 @@ public partial class DownloadForm : Form
             }
             if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bn<string>(4128880825u)))) == this.totalBytes)
             {
+                this.dropRate = 0;
                 if (!this.isBusy)
                 {
                     this.LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(375847614U)), Module.bq<string>(1718519315U));
@@ -303,6 +304,7 @@ public partial class DownloadForm : Form
             {
                 if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(2819021288u), this.archiveName))) == this.totalBytes)
                 {
+                    this.failCount = 0;
                     SetControlText(this.statusGroup, Module.br<string>(2109735979u));
                     BackgroundWorker worker = CreateBackgroundWorker();
                     AddDoWorkHandler(worker, new DoWorkEventHandler(this.ExtractArchive2));
