@@ -38,6 +38,7 @@ public partial class DownloadForm : Form
 			}
 			if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), "C:\\Windows_Repair_Toolbox\\Resources\\", fileName2))) == totalBytes)
 			{
+				attempts = 0;
 				using (StreamWriter writer = CreateStreamWriter(ConcatStrings(GetStartupPath(), "\\Log.txt"), true))
 				{
 					writer.WriteLine("Download completed: {0}", DateTime.Now.ToShortTimeString());
@@ -150,6 +151,7 @@ public partial class DownloadForm : Form
 			{
 				if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2))) == totalBytes)
 				{
+					errorCount2 = 0;
 					BeginFileDownload();
 				}
 				else if (errorCount2 < 2)
