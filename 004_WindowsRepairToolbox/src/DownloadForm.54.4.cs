@@ -42,6 +42,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 SetControlText(statusGroup, Module.br<string>(3482469465u));
                 if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(9221059u), archiveName))) == totalBytes)
                 {
+                    downloadRetries = 0;
                     string archivePath = ConcatThreeStrings(GetStartupPath(), Module.bp<string>(4126131547u), archiveName);
                     string targetPath = ConcatStrings(GetStartupPath(), Module.bn<string>(3327840770u));
                     using (Ionic.Zip.ZipFile zip = OpenZipFile(archivePath))
@@ -183,6 +184,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 SetControlText(statusGroup, Module.bq<string>(1946652226u));
                 if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(1228032724u), archiveName))) == totalBytes)
                 {
+                    extractRetries = 0;
                     string archivePath = ConcatThreeStrings(GetStartupPath(), Module.br<string>(1171322151u), archiveName);
                     string targetPath = ConcatStrings(GetStartupPath(), Module.br<string>(1311437247u));
                     using (Ionic.Zip.ZipFile zip = OpenZipFile(archivePath))
