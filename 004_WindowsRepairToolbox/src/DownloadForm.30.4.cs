@@ -93,6 +93,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 				}
 				return;
 			}
+			this.retryCount10 = 0;
 			if (!this.isBusy)
 			{
 				SetControlText(this.statusLabel2, Module.bn<string>(2189860529u));
