@@ -112,6 +112,7 @@ public partial class DownloadForm : Form
                 }
                 else
                 {
+                    busLoad = 0;
                     if (isBusy == false)
                     {
                         statusLabel2.Text = "Extracting...";
