@@ -103,6 +103,7 @@ public partial class DownloadForm : Form
 				}
 				return;
 			}
+			this.bootCount = 0;
 			this.NotifyConfigButton.Enabled = true;
 			using (StreamWriter streamWriter = new StreamWriter(GetStartupPath() + Module.bo<string>(3112936551u), false))
 			{
