@@ -97,6 +97,7 @@ public partial class DownloadForm : Form
           this.ShowIdleState();
           return;
         }
+        this.retryCount17 = 0;
         string str1 = Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName;
         string folderPath = Application.StartupPath + "\\PRISALOR_GO-installer";
         string folderRoot = Path.GetFullPath(folderPath).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
