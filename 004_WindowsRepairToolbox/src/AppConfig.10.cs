@@ -63,6 +63,7 @@ public partial class AppConfig : Form
 			}
 			if (GetFileLength(CreateFileInfo(JoinStrings(GetStartupPath(), Module.bp<string>(2345614228u)))) == totalBytes)
 			{
+				retryCount13 = 0;
 				if (!isBusy)
 				{
 					SetControlText(statusLabel5, Module.bo<string>(855117314u));
