@@ -96,6 +96,7 @@ public partial class AppConfig : Form
                 // during progress.
                 if (GetFileLength(CreateFileInfo(JoinStrings(GetStartupPath(), Module.bn<string>(1426405638u)))) == totalBytes)
                 {
+                    retryCount15 = 0;
                     if (!isBusy)
                     {
                         SetControlText(statusLabel5, Module.bm<string>(2621869730u));
