@@ -72,6 +72,7 @@ public partial class AppConfig : Form
             }
             if (GetFileLength(CreateFileInfo(JoinStrings(GetStartupPath(), Module.bm<string>(1544512743U)))) == totalBytes)
             {
+                retryCount16 = 0;
                 if (!isBusy)
                 {
                     SetControlText(statusLabel5, Module.bo<string>(855117314U));
