@@ -51,6 +51,7 @@ public partial class AppConfig : Form
 			{
 				if (GetFileLength(CreateFileInfo(JoinStrings(GetStartupPath(), Module.DecodeString4<string>(1903063190u)))) == totalBytes)
 				{
+					retryCount17 = 0;
 					if (!isBusy)
 					{
 						SetControlText(statusLabel5, Module.DecodeString3<string>(855117314u));
