@@ -58,6 +58,7 @@ public partial class AppConfig : Form
             }
             else if (GetFileLength(CreateFileInfo(JoinStrings(GetStartupPath(), Module.bo<string>(1620498626u)))) == this.totalBytes)
             {
+                this.retryCount19 = 0;
                 if (!this.isBusy)
                 {
                     SetControlText(this.statusLabel5, Module.bn<string>(2302606423u));
