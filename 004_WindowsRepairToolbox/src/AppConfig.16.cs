@@ -99,6 +99,7 @@ public partial class AppConfig : Form
 					}
 					return;
 				}
+				retryCount21 = 0;
 				if (!isBusy)
 				{
 					SetControlText(statusLabel5, Module.bp<string>(1716977489u));
