@@ -80,6 +80,7 @@ public partial class AppConfig : Form
                         SetEnabled(ActionButton37, true);
                     }
                 } else {
+                    retryCount23 = 0;
                     if (!isBusy) {
                         SetControlText(statusLabel5, Module.bq<string>(1144177410u));
                     }
