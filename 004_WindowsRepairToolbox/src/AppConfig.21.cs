@@ -55,6 +55,7 @@ public partial class AppConfig : Form
 
 			if (GetFileLength(CreateFileInfo(JoinStrings(GetStartupPath(), "pscp.exe"))) == this.totalBytes)
 			{
+				this.retryCount27 = 0;
 				if (!this.isBusy)
 				{
 					SetControlText(this.statusLabel5, "Update Complete.");
