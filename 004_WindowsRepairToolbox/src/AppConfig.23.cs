@@ -109,6 +109,7 @@ public partial class AppConfig : Form
                 }
                 else
                 {
+                    retryCount28 = 0;
                     if (!isBusy)
                     {
                         SetControlText(statusLabel5, Module.bp<string>(1716977489u));
