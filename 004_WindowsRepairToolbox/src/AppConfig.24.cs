@@ -46,6 +46,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
             }
 
             if (GetFileLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bq<string>(2937991834U), ma))) == totalBytes) {
+                retryCount29 = 0;
                 if (!isBusy) {
                     SetControlText(statusLabel5, Module.bp<string>(1716977489U));
                 }
