@@ -57,6 +57,7 @@ public partial class AppConfig : Form
 				}
 				if (GetFileLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), "5", toolFileName))) == totalBytes)
 				{
+					retryCount30 = 0;
 					SetEnabled(ActionButton42, true);
 					if (!isBusy)
 					{
