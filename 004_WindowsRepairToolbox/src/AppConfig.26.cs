@@ -87,6 +87,7 @@ public partial class AppConfig : Form
                 }
                 else
                 {
+                    this.retryCount32 = 0;
                     if (!this.isBusy)
                         this.statusLabel5.Text = Resources.Unzipping_Files;
 
