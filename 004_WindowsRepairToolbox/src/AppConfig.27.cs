@@ -94,6 +94,7 @@ public partial class AppConfig : Form
             }
             else
             {
+                retryCount33 = 0;
                 installButton.Enabled = true;
                 if (isBusy)
                 {
