@@ -62,6 +62,7 @@ public partial class AppConfig : Form
             }
             if (GetFileLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bm<string>(3058786479u), lz))) == this.totalBytes)
             {
+                this.retryCount35 = 0;
                 SetEnabled(this.closeButton2, true);
                 if (this.isBusy)
                 {
