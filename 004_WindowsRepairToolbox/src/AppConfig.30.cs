@@ -98,6 +98,7 @@ public partial class AppConfig : Form
                 return;
             }
 
+            retryCount37 = 0;
             if (!isBusy)
             {
                 statusLabel5.Text = Module.bn<string>(2302606423u);
