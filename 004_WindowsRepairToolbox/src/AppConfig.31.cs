@@ -73,6 +73,7 @@ public partial class AppConfig : Form
 					SetEnabled(openButton, enabled: true);
 					return;
 				}
+				retryCount38 = 0;
 				if (!isBusy)
 				{
 					SetControlText(statusLabel5, Module.bn<string>(2302606423u));
