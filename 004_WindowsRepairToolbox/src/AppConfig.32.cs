@@ -94,6 +94,7 @@ public partial class AppConfig : Form
 				}
 				else
 				{
+					this.retryCount40 = 0;
 					if (!this.isBusy)
 					{
 						this.SetControlText(this.statusLabel5, Module.bm<string>(2621869730u));
