@@ -82,6 +82,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
             }
 
             // download is complete
+            retryCount42 = 0;
             if (isBusy) {
                 SetControlText(percentLabel2, Module.bo<string>(2442420873u));
                 SetControlText(messageLabel, "");
