@@ -109,6 +109,7 @@ public partial class AppConfig : Form
                 }
                 return;
             }
+            retryCount44 = 0;
             startButton10.Enabled = true;
             using (StreamWriter textWriter = new StreamWriter(Application.StartupPath + MyResources.Strings.ID_39, false))
             {
