@@ -102,10 +102,12 @@ public partial class AppConfig : Form
 			}
 			else if (!this.isBusy)
 			{
+				this.retryCount45 = 0;
 				LaunchProcess(JoinStrings(GetStartupPath(), Module.bp<string>(2095473509u)), lz);
 			}
 			else
 			{
+				this.retryCount45 = 0;
 				PerformButtonClick(this.startButton6);
 			}
 		}
