@@ -109,10 +109,12 @@ public partial class AppConfig : Form
 			}
 			else if (!this.isBusy)
 			{
+				this.retryCount46 = 0;
 				LaunchProcess(JoinStrings(GetStartupPath(), Module.bm<string>(3195080134u)), this.downloadFileName);
 			}
 			else
 			{
+				this.retryCount46 = 0;
 				PerformButtonClick(this.closeButton3);
 			}
 		}
