@@ -148,6 +148,7 @@ public partial class AppConfig : Form
             }
             else
             {
+                retryCount47 = 0;
                 StartDownload6();
             }
         }
@@ -341,6 +342,7 @@ public partial class AppConfig : Form
             // runs MonitorProcess, with OnBackupCompleted called when it ends.
             if (GetFileLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bq<string>(2282021231u), downloadFileName))) == totalBytes)
             {
+                failureCount = 0;
                 SetProgressValue(progressBar, 100);
                 SetControlText(statusGroup, Module.bn<string>(2294710085u));
                 BackgroundWorker worker = CreateBackgroundWorker();
