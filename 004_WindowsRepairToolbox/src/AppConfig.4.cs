@@ -49,6 +49,7 @@ public partial class AppConfig : Form
 
             if (GetFileLength(CreateFileInfo(JoinStrings(GetStartupPath(), Module.bn<string>(3727708116u)))) == totalBytes)
             {
+                retryCount3 = 0;
                 SetEnabled(cancelButton8, true);
                 if (isBusy)
                 {
