@@ -229,6 +229,7 @@ public partial class AppConfig : Form
 
          if (GetFileLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bp<string>(916283230u), downloadFileName))) == totalBytes)
          {
+            retryCount48 = 0;
             SetProgressValue(progressBar, 100);
             SetControlText(statusGroup, Module.bp<string>(4145333264u));
             BackgroundWorker worker = CreateBackgroundWorker();
