@@ -123,6 +123,7 @@ public partial class AppConfig : Form
                 return;
             }
 
+            retryCount57 = 0;
             SetEnabled(startButton4, true);
             if (isBusy)
             {
