@@ -54,6 +54,7 @@ public partial class AppConfig : Form
 			}
 			if (GetFileLength(CreateFileInfo(JoinStrings(GetStartupPath(), Module.bp<string>(2809976587u)))) == totalBytes)
 			{
+				retryCount5 = 0;
 				if (!isBusy)
 				{
 					SetControlText(statusLabel5, Module.bp<string>(1716977489u));
