@@ -74,6 +74,7 @@ public partial class AppConfig : Form
 				}
 				return;
 			}
+			retryCount60 = 0;
 			SetProgressValue(progressBar, 100);
 			SetControlText(statusGroup, Module.bm<string>(1682548988u));
 			using (StreamWriter text = CreateStreamWriter(JoinStrings(GetStartupPath(), Module.bn<string>(2443760162u)), true))
