@@ -59,6 +59,7 @@ public partial class AppConfig : Form
 				}
 				else
 				{
+					this.retryCount7 = 0;
 					if (!this.isBusy)
 					{
 						SetControlText(this.statusLabel5, Module.bq<string>(1144177410u));
