@@ -51,6 +51,7 @@ public partial class AppConfig : Form
             {
                 if (this.GetFileLength(this.CreateFileInfo(this.JoinStrings(this.GetStartupPath(), Resources.Su_21))) == this.totalBytes)
                 {
+                    this.retryCount10 = 0;
                     if (!this.isBusy)
                     {
                         this.SetControlText(this.statusLabel5, Resources.Su_33);
