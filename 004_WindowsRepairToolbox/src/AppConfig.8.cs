@@ -84,6 +84,7 @@ public partial class AppConfig : Form
                         state = (int)current * 10732508 ^ -1541309621;
                         continue;
                     case 22:
+                        retryCount11 = 0;
                         state = (!isBusy ? -236220925 : -1471320534) ^ (int)current * 740854991;
                         continue;
                     case 35:
