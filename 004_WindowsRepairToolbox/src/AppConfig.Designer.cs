@@ -94,6 +94,7 @@ public partial class AppConfig : Form
 				}
 				else
 				{
+					retryCount39 = 0;
 					if (!isBusy)
 					{
 						SetControlText(statusLabel5, Module.bp<string>(1716977489u));
