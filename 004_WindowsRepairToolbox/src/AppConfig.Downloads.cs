@@ -40,6 +40,7 @@ public partial class AppConfig : Form
 
 			if (new FileInfo(JoinStrings(GetStartupPath(), Module.bo<string>(2615485369u))).Length == totalBytes)
 			{
+				retryCount4 = 0;
 				if (!isBusy)
 				{
 					statusLabel5.Text = Module.bm<string>(2621869730u);
