@@ -123,6 +123,7 @@ public partial class AppConfig : Form
                 ResetControlStates();
                 return;
             }
+            retryCountTips = 0;
             SetProgressValue(progressBar, 100);
             StartWorkerPair((s, args) => RunAndWait(file), (s, args) => GoOn(args, () => { if (Overwrite.Checked) auh(); else auk(); }));
         }
