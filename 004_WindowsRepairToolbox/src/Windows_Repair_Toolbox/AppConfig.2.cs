@@ -54,6 +54,7 @@ using RichTextBoxPrintCtrl;
                 //Check that the whole file arrived
                 if (GetFileLength(CreateFileInfo(downloadedFile)) == totalBytes)
                 {
+                    retryCount54 = 0;
                     if (!isBusy)
                     {
                         StartProcessWithArguments(JoinStrings(GetStartupPath(), "\\Tools\\Launcher.exe"), toolFileName);
