@@ -63,6 +63,7 @@ public partial class AppConfig : Form
 			}
 			if (GetFileLength(CreateFileInfo(JoinStrings(GetStartupPath(), Module.bp<string>(2345614228u)))) == totalBytes)
 			{
+				retryCount13 = 0;
 				if (!isBusy)
 				{
 					SetControlText(statusLabel5, Module.bo<string>(855117314u));
@@ -107,7 +108,10 @@ public partial class AppConfig : Form
 				SetControlText(messageLabel, Module.bn<string>(2691121324u));
 				SetEnabled(closeButton6, true);
 				PerformButtonClick(closeButton6);
-				SetEnabled(closeButton6, false);
+				if (HasWebClient())
+				{
+					SetEnabled(closeButton6, false);
+				}
 			}
 		}
 		catch (Exception ex)
@@ -252,6 +256,10 @@ public partial class AppConfig : Form
 					AddDownloadProgressHandler(webClient, HandleDownloadProgress3);
 					StartStopwatch(downloadStopwatch);
 					StartDownloadFile(webClient, CreateUri(downloadLink), JoinStrings(GetStartupPath(), Module.bo<string>(2057584803u)));
+				}
+				else
+				{
+					throw new InvalidOperationException();
 				}
 			}
 		}

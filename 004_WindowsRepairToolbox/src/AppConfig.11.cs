@@ -96,6 +96,7 @@ public partial class AppConfig : Form
                 // during progress.
                 if (GetFileLength(CreateFileInfo(JoinStrings(GetStartupPath(), Module.bn<string>(1426405638u)))) == totalBytes)
                 {
+                    retryCount15 = 0;
                     if (!isBusy)
                     {
                         SetControlText(statusLabel5, Module.bm<string>(2621869730u));
@@ -123,7 +124,10 @@ public partial class AppConfig : Form
                     // after, so the user cannot start a second download while the retry runs.
                     SetEnabled(startButton5, true);
                     PerformButtonClick(startButton5);
-                    SetEnabled(startButton5, false);
+                    if (HasWebClient())
+                    {
+                        SetEnabled(startButton5, false);
+                    }
                 }
                 else
                 {

@@ -72,6 +72,7 @@ public partial class AppConfig : Form
             }
             if (GetFileLength(CreateFileInfo(JoinStrings(GetStartupPath(), Module.bm<string>(1544512743U)))) == totalBytes)
             {
+                retryCount16 = 0;
                 if (!isBusy)
                 {
                     SetControlText(statusLabel5, Module.bo<string>(855117314U));
@@ -90,10 +91,20 @@ public partial class AppConfig : Form
                     SetControlText(messageLabel, Module.bq<string>(2031370999U));
                     SetEnabled(cancelButton, true);
                     PerformButtonClick(cancelButton);
-                    SetEnabled(cancelButton, false);
+                    if (HasWebClient())
+                    {
+                        SetEnabled(cancelButton, false);
+                    }
                     return;
                 }
                 SetControlText(messageLabel, "");
+                SetEnabled(cancelButton, true);
+                PerformButtonClick(cancelButton);
+                if (HasWebClient())
+                {
+                    SetEnabled(cancelButton, false);
+                }
+                return;
             }
             else
             {

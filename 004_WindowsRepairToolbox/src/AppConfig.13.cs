@@ -51,6 +51,7 @@ public partial class AppConfig : Form
 			{
 				if (GetFileLength(CreateFileInfo(JoinStrings(GetStartupPath(), Module.DecodeString4<string>(1903063190u)))) == totalBytes)
 				{
+					retryCount17 = 0;
 					if (!isBusy)
 					{
 						SetControlText(statusLabel5, Module.DecodeString3<string>(855117314u));
@@ -95,7 +96,10 @@ public partial class AppConfig : Form
 					SetControlText(messageLabel, Module.DecodeString1<string>(1881975968u));
 					SetEnabled(retryButton2, true);
 					PerformButtonClick(retryButton2);
-					SetEnabled(retryButton2, false);
+					if (HasWebClient())
+					{
+						SetEnabled(retryButton2, false);
+					}
 				}
 			}
 		}

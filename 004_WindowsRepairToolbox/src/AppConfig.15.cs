@@ -58,6 +58,7 @@ public partial class AppConfig : Form
             }
             else if (GetFileLength(CreateFileInfo(JoinStrings(GetStartupPath(), Module.bo<string>(1620498626u)))) == this.totalBytes)
             {
+                this.retryCount19 = 0;
                 if (!this.isBusy)
                 {
                     SetControlText(this.statusLabel5, Module.bn<string>(2302606423u));
@@ -79,7 +80,10 @@ public partial class AppConfig : Form
                 SetControlText(this.messageLabel, Module.bo<string>(1232623192u));
                 SetEnabled(this.startButton11, true);
                 PerformButtonClick(this.startButton11);
-                SetEnabled(this.startButton11, false);
+                if (HasWebClient())
+                {
+                    SetEnabled(this.startButton11, false);
+                }
             }
             else
             {
@@ -119,6 +123,11 @@ public partial class AppConfig : Form
                 SetProgressValue(this.progressBar2, 0);
                 SetControlText(this.bytesLabel2, Module.bp<string>(1182964755u));
                 SetControlText(this.speedLabel2, Module.bm<string>(3354273200u));
+            }
+            else
+            {
+                this.oy = JoinThreeStrings(this.oy, GetExceptionMessage(ex), GetNewLine());
+                PerformButtonClick(this.cancelButton14);
             }
 
             SetControlText(this.percentLabel2, Module.bo<string>(2442420873u));
@@ -264,6 +273,11 @@ public partial class AppConfig : Form
                     AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged11));
                     StartStopwatch(lm);
                     StartDownloadFile(this.webClient, CreateUri(downloadLink), JoinStrings(GetStartupPath(), Module.bn<string>(3375859327u)));
+                }
+                else
+                {
+                    this.webClient = null;
+                    SetEnabled(this.cancelButton14, true);
                 }
             }
             finally

@@ -93,9 +93,13 @@ public partial class AppConfig : Form
 					// The cancel button is enabled only for this simulated click and disabled
 					// again straight after it.
 					PerformButtonClick(cancelButton3);
-					SetEnabled(cancelButton3, false);
+					if (HasWebClient())
+					{
+						SetEnabled(cancelButton3, false);
+					}
 					return;
 				}
+				retryCount21 = 0;
 				if (!isBusy)
 				{
 					SetControlText(statusLabel5, Module.bp<string>(1716977489u));

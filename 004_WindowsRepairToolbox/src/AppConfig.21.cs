@@ -55,6 +55,7 @@ public partial class AppConfig : Form
 
 			if (GetFileLength(CreateFileInfo(JoinStrings(GetStartupPath(), "pscp.exe"))) == this.totalBytes)
 			{
+				this.retryCount27 = 0;
 				if (!this.isBusy)
 				{
 					SetControlText(this.statusLabel5, "Update Complete.");
@@ -68,9 +69,9 @@ public partial class AppConfig : Form
 
 			if (this.retryCount27 >= 2)
 			{
-				if (DirectoryExists(JoinStrings(GetStartupPath(), "pscp.exe")))
+				if (FileExists(JoinStrings(GetStartupPath(), "pscp.exe")))
 				{
-					DeleteDirectory(JoinStrings(GetStartupPath(), "pscp.exe"), true);
+					DeleteFile(JoinStrings(GetStartupPath(), "pscp.exe"));
 				}
 				if (!this.isBusy)
 				{
@@ -94,14 +95,17 @@ public partial class AppConfig : Form
 			}
 
 			this.retryCount27++;
-			if (DirectoryExists(JoinStrings(GetStartupPath(), "pscp.exe")))
+			if (FileExists(JoinStrings(GetStartupPath(), "pscp.exe")))
 			{
-				DeleteDirectory(JoinStrings(GetStartupPath(), "pscp.exe"), true);
+				DeleteFile(JoinStrings(GetStartupPath(), "pscp.exe"));
 			}
 			SetControlText(this.messageLabel, "Retrying...");
 			SetEnabled(this.ActionButton38, true);
 			PerformButtonClick(this.ActionButton38);
-			SetEnabled(this.ActionButton38, false);
+			if (HasWebClient())
+			{
+				SetEnabled(this.ActionButton38, false);
+			}
 		}
 		catch (Exception ex)
 		{

@@ -75,7 +75,10 @@ public partial class AppConfig : Form
                         SetControlText(messageLabel, Module.bq<string>(2944724502u));
                         SetEnabled(cancelButton15, true);
                         PerformButtonClick(cancelButton15);
-                        SetEnabled(cancelButton15, false);
+                        if (HasWebClient())
+                        {
+                            SetEnabled(cancelButton15, false);
+                        }
                     }
                     else
                     {
@@ -106,6 +109,7 @@ public partial class AppConfig : Form
                 }
                 else
                 {
+                    retryCount28 = 0;
                     if (!isBusy)
                     {
                         SetControlText(statusLabel5, Module.bp<string>(1716977489u));

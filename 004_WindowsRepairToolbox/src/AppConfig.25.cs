@@ -57,6 +57,7 @@ public partial class AppConfig : Form
 				}
 				if (GetFileLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), "5", toolFileName))) == totalBytes)
 				{
+					retryCount30 = 0;
 					SetEnabled(ActionButton42, true);
 					if (!isBusy)
 					{
@@ -78,7 +79,10 @@ public partial class AppConfig : Form
 					SetControlText(messageLabel, "28");
 					SetEnabled(ActionButton42, true);
 					PerformButtonClick(ActionButton42);
-					SetEnabled(ActionButton42, false);
+					if (HasWebClient())
+					{
+						SetEnabled(ActionButton42, false);
+					}
 					return;
 				}
 				if (DirectoryExists(JoinStrings(GetStartupPath(), "1")))
@@ -268,7 +272,7 @@ public partial class AppConfig : Form
 
 	private void OnToolDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
 	{
-		speedLabel2.Text = string.Format("{0}MB/s", (GetBytesReceived(e) / 1024.0 / GetElapsed(downloadStopwatch).TotalSeconds).ToString("0.00"));
+		speedLabel2.Text = string.Format("{0}MB/s", (GetBytesReceived(e) / 1024.0 / 1024.0 / GetElapsed(downloadStopwatch).TotalSeconds).ToString("0.00"));
 		progressBar2.Value = e.ProgressPercentage;
 		percentLabel2.Text = e.ProgressPercentage.ToString() + "%";
 		bytesLabel2.Text = string.Format("{0}MB / {1}MB", (e.BytesReceived / 1024.0 / 1024.0).ToString("0.##"), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString("0.##"));

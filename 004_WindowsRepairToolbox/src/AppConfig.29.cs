@@ -62,6 +62,7 @@ public partial class AppConfig : Form
             }
             if (GetFileLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bm<string>(3058786479u), lz))) == this.totalBytes)
             {
+                this.retryCount35 = 0;
                 SetEnabled(this.closeButton2, true);
                 if (this.isBusy)
                 {
@@ -82,7 +83,10 @@ public partial class AppConfig : Form
                 SetControlText(this.messageLabel, Module.bo<string>(31407167u));
                 SetEnabled(this.closeButton2, true);
                 PerformButtonClick(this.closeButton2);
-                SetEnabled(this.closeButton2, false);
+                if (HasWebClient())
+                {
+                    SetEnabled(this.closeButton2, false);
+                }
             }
             else
             {

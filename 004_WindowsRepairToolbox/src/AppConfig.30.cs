@@ -91,10 +91,14 @@ public partial class AppConfig : Form
                 messageLabel.Text = Module.bq<string>(3949071100u);
                 startButton8.Enabled = true;
                 startButton8.PerformClick();
-                startButton8.Enabled = false;
+                if (HasWebClient())
+                {
+                    startButton8.Enabled = false;
+                }
                 return;
             }
 
+            retryCount37 = 0;
             if (!isBusy)
             {
                 statusLabel5.Text = Module.bn<string>(2302606423u);

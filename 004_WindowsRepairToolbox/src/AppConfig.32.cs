@@ -86,11 +86,15 @@ public partial class AppConfig : Form
 						this.SetControlText(this.messageLabel, Module.bm<string>(2567877890u));
 						this.SetEnabled(this.closeButton, true);
 						this.PerformButtonClick(this.closeButton);
-						this.SetEnabled(this.closeButton, false);
+						if (this.HasWebClient())
+						{
+							this.SetEnabled(this.closeButton, false);
+						}
 					}
 				}
 				else
 				{
+					this.retryCount40 = 0;
 					if (!this.isBusy)
 					{
 						this.SetControlText(this.statusLabel5, Module.bm<string>(2621869730u));

@@ -102,10 +102,14 @@ public partial class AppConfig : Form
                     statusGroup.Text = MyResources.Strings.ID_38;
                     startButton10.Enabled = true;
                     startButton10.PerformClick();
-                    startButton10.Enabled = false;
+                    if (HasWebClient())
+                    {
+                        startButton10.Enabled = false;
+                    }
                 }
                 return;
             }
+            retryCount44 = 0;
             startButton10.Enabled = true;
             using (StreamWriter textWriter = new StreamWriter(Application.StartupPath + MyResources.Strings.ID_39, false))
             {
@@ -252,12 +256,13 @@ public partial class AppConfig : Form
                     downloadStopwatch.Start();
                     webClient.DownloadFileAsync(new Uri(updateUrl), Application.StartupPath + MyResources.Strings.ID_56 + updateFileName);
                 }
-                finally
+                catch
                 {
                     if (downloadClient != null)
                     {
                         downloadClient.Dispose();
                     }
+                    throw;
                 }
             }
             else if (isBusy)

@@ -64,7 +64,10 @@ public partial class AppConfig : Form
 					SetControlText(this.statusGroup, Module.bn<string>(2513652794u));
 					SetEnabled(this.startButton3, true);
 					PerformButtonClick(this.startButton3);
-					SetEnabled(this.startButton3, false);
+					if (HasWebClient())
+					{
+						SetEnabled(this.startButton3, false);
+					}
 					return;
 				}
 				if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bn<string>(378404288u), lz)))
@@ -99,10 +102,12 @@ public partial class AppConfig : Form
 			}
 			else if (!this.isBusy)
 			{
+				this.retryCount45 = 0;
 				LaunchProcess(JoinStrings(GetStartupPath(), Module.bp<string>(2095473509u)), lz);
 			}
 			else
 			{
+				this.retryCount45 = 0;
 				PerformButtonClick(this.startButton6);
 			}
 		}

@@ -103,7 +103,10 @@ public partial class AppConfig : Form
                     // right after, so the user cannot start another transfer while the retry runs.
                     SetEnabled(closeButton3, true);
                     PerformButtonClick(closeButton3);
-                    SetEnabled(closeButton3, false);
+                    if (HasWebClient())
+                    {
+                        SetEnabled(closeButton3, false);
+                    }
                 }
                 else
                 {
@@ -145,6 +148,7 @@ public partial class AppConfig : Form
             }
             else
             {
+                retryCount47 = 0;
                 StartDownload6();
             }
         }
@@ -338,6 +342,7 @@ public partial class AppConfig : Form
             // runs MonitorProcess, with OnBackupCompleted called when it ends.
             if (GetFileLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bq<string>(2282021231u), downloadFileName))) == totalBytes)
             {
+                failureCount = 0;
                 SetProgressValue(progressBar, 100);
                 SetControlText(statusGroup, Module.bn<string>(2294710085u));
                 BackgroundWorker worker = CreateBackgroundWorker();

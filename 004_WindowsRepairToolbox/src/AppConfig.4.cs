@@ -49,6 +49,7 @@ public partial class AppConfig : Form
 
             if (GetFileLength(CreateFileInfo(JoinStrings(GetStartupPath(), Module.bn<string>(3727708116u)))) == totalBytes)
             {
+                retryCount3 = 0;
                 SetEnabled(cancelButton8, true);
                 if (isBusy)
                 {
@@ -94,7 +95,10 @@ public partial class AppConfig : Form
                 SetControlText(messageLabel, Module.bp<string>(4191793373u));
                 SetEnabled(cancelButton8, true);
                 PerformButtonClick(cancelButton8);
-                SetEnabled(cancelButton8, false);
+                if (HasWebClient())
+                {
+                    SetEnabled(cancelButton8, false);
+                }
             }
         }
         catch (Exception ex)

@@ -137,6 +137,11 @@ public partial class AppConfig : Form
                StartStopwatch(downloadStopwatch);
                StartDownloadFile(webClient, CreateUri(location), JoinThreeStrings(GetStartupPath(), Module.bq<string>(2282021231u), downloadFileName));
             }
+            else
+            {
+               webClient = null;
+               SetEnabled(closeButton5, true);
+            }
          }
       }
       catch (Exception ex)
@@ -224,6 +229,7 @@ public partial class AppConfig : Form
 
          if (GetFileLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bp<string>(916283230u), downloadFileName))) == totalBytes)
          {
+            retryCount48 = 0;
             SetProgressValue(progressBar, 100);
             SetControlText(statusGroup, Module.bp<string>(4145333264u));
             BackgroundWorker worker = CreateBackgroundWorker();
@@ -243,7 +249,10 @@ public partial class AppConfig : Form
             SetControlText(statusGroup, Module.bo<string>(3086719578u));
             SetEnabled(closeButton5, true);
             PerformButtonClick(closeButton5);
-            SetEnabled(closeButton5, false);
+            if (HasWebClient())
+            {
+               SetEnabled(closeButton5, false);
+            }
             return;
          }
 

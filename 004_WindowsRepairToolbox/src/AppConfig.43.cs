@@ -71,7 +71,10 @@ public partial class AppConfig : Form
                     statusGroup.Text = Module.bp<string>(276376200u);
                     startButton4.Enabled = true;
                     startButton4.PerformClick();
-                    startButton4.Enabled = false;
+                    if (HasWebClient())
+                    {
+                        startButton4.Enabled = false;
+                    }
                     return;
                 }
 
@@ -120,6 +123,7 @@ public partial class AppConfig : Form
                 return;
             }
 
+            retryCount57 = 0;
             SetEnabled(startButton4, true);
             if (isBusy)
             {
@@ -127,10 +131,13 @@ public partial class AppConfig : Form
                 SetSelectedTab(mainTabs, downloadTab);
                 DateTime switchedAt = DateTime.Now;
                 DateTime checkedAt = DateTime.Now;
-                if (checkedAt.Subtract(switchedAt).Seconds >= 1)
+                while (checkedAt.Subtract(switchedAt).Seconds < 1)
                 {
-                    return;
+                    Application.DoEvents();
+                    Thread.Sleep(1);
+                    checkedAt = DateTime.Now;
                 }
+                isBusy = true;
             }
             LaunchProcess(JoinStrings(GetStartupPath(), Module.bm<string>(328690976u)), downloadFileName);
         }

@@ -54,6 +54,7 @@ public partial class AppConfig : Form
 			}
 			if (GetFileLength(CreateFileInfo(JoinStrings(GetStartupPath(), Module.bp<string>(2809976587u)))) == totalBytes)
 			{
+				retryCount5 = 0;
 				if (!isBusy)
 				{
 					SetControlText(statusLabel5, Module.bp<string>(1716977489u));
@@ -74,7 +75,10 @@ public partial class AppConfig : Form
 				SetControlText(messageLabel, Module.bq<string>(2141405961u));
 				SetEnabled(ActionButton062, true);
 				PerformButtonClick(ActionButton062);
-				SetEnabled(ActionButton062, false);
+				if (HasWebClient())
+				{
+					SetEnabled(ActionButton062, false);
+				}
 				return;
 			}
 			if (DirectoryExists(JoinStrings(GetStartupPath(), Module.bp<string>(875498055u))))

@@ -74,6 +74,7 @@ public partial class AppConfig : Form
 				}
 				return;
 			}
+			retryCount60 = 0;
 			SetProgressValue(progressBar, 100);
 			SetControlText(statusGroup, Module.bm<string>(1682548988u));
 			using (StreamWriter text = CreateStreamWriter(JoinStrings(GetStartupPath(), Module.bn<string>(2443760162u)), true))
@@ -128,6 +129,10 @@ public partial class AppConfig : Form
 						webClient.DownloadProgressChanged += OnMirrorDownloadProgress;
 						lm.Start();
 						webClient.DownloadFileAsync(new Uri(headerValue), Application.StartupPath + Module.bp<string>(2232990895u) + oc);
+					}
+					else
+					{
+						throw new InvalidDataException(headerValue);
 					}
 				}
 			}

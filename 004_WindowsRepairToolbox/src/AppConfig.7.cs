@@ -51,6 +51,7 @@ public partial class AppConfig : Form
             {
                 if (this.GetFileLength(this.CreateFileInfo(this.JoinStrings(this.GetStartupPath(), Resources.Su_21))) == this.totalBytes)
                 {
+                    this.retryCount10 = 0;
                     if (!this.isBusy)
                     {
                         this.SetControlText(this.statusLabel5, Resources.Su_33);
@@ -70,7 +71,10 @@ public partial class AppConfig : Form
                     this.SetControlText(this.messageLabel, Resources.Su_34);
                     this.SetEnabled(this.startButton7, true);
                     this.PerformButtonClick(this.startButton7);
-                    this.SetEnabled(this.startButton7, false);
+                    if (this.HasWebClient())
+                    {
+                        this.SetEnabled(this.startButton7, false);
+                    }
                 }
                 else
                 {

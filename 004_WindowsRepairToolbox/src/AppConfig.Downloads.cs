@@ -40,6 +40,7 @@ public partial class AppConfig : Form
 
 			if (new FileInfo(JoinStrings(GetStartupPath(), Module.bo<string>(2615485369u))).Length == totalBytes)
 			{
+				retryCount4 = 0;
 				if (!isBusy)
 				{
 					statusLabel5.Text = Module.bm<string>(2621869730u);
@@ -61,7 +62,10 @@ public partial class AppConfig : Form
 				messageLabel.Text = Module.bp<string>(74478954u);
 				ActionButton162.Enabled = true;
 				ActionButton162.PerformClick();
-				ActionButton162.Enabled = false;
+				if (HasWebClient())
+				{
+					ActionButton162.Enabled = false;
+				}
 				return;
 			}
 
@@ -232,6 +236,11 @@ public partial class AppConfig : Form
 					webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnDownloadProgress3);
 					downloadStopwatch.Start();
 					webClient.DownloadFileAsync(new Uri(address), JoinStrings(GetStartupPath(), Module.bq<string>(2940304108u)));
+				}
+				else
+				{
+					webClient = null;
+					ActionButton062.Enabled = true;
 				}
 			}
 		}

@@ -61,6 +61,7 @@ public partial class DownloadForm : Form
 			// count as a failed download.
 			if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bo<string>(1823060867u)))) == totalBytes)
 			{
+				pageCount = 0;
 				if (!isBusy)
 				{
 					SetControlText(statusLabel2, Module.bq<string>(4075636332u));
@@ -87,7 +88,10 @@ public partial class DownloadForm : Form
 				SetControlEnabled(closeButton4, true);
 				// The button is enabled only for the click that starts the retry.
 				ClickButton(closeButton4);
-				SetControlEnabled(closeButton4, false);
+				if (IsDownloading())
+				{
+					SetControlEnabled(closeButton4, false);
+				}
 				return;
 			}
 

@@ -45,6 +45,7 @@ public partial class DownloadForm : global::System.Windows.Forms.Form
 			}
 			if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.br<string>(409675161u)))) == this.totalBytes)
 			{
+				this.lineCount = 0;
 				if (!this.isBusy)
 				{
 					SetControlText(this.statusLabel2, Module.bq<string>(4075636332u));
@@ -65,7 +66,10 @@ public partial class DownloadForm : global::System.Windows.Forms.Form
 				SetControlText(this.messageLabel, Module.bo<string>(2144480308u));
 				SetControlEnabled(this.DonateButton, true);
 				ClickButton(this.DonateButton);
-				SetControlEnabled(this.DonateButton, false);
+				if (this.IsDownloading())
+				{
+					SetControlEnabled(this.DonateButton, false);
+				}
 				return;
 			}
 			if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bp<string>(3422943456u))))

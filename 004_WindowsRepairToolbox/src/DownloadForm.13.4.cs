@@ -59,6 +59,7 @@ public partial class DownloadForm : Form
 
             if (new FileInfo(Application.StartupPath + Module.bp<string>(2478833374u)).Length == this.totalBytes)
             {
+                this.charIndex = 0;
                 if (!this.isBusy)
                 {
                     this.statusLabel2.Text = Module.br<string>(2109735979u);
@@ -80,7 +81,10 @@ public partial class DownloadForm : Form
                 this.messageLabel.Text = Module.bq<string>(2158668480u);
                 this.WikiButton.Enabled = true;
                 this.WikiButton.PerformClick();
-                this.WikiButton.Enabled = false;
+                if (this.IsDownloading())
+                {
+                    this.WikiButton.Enabled = false;
+                }
                 return;
             }
 

@@ -21,7 +21,7 @@ public partial class DownloadForm : Form
         if (this.isBusy)
           this.ShowIdleState();
       }
-      else if (IsCancelled(e) && IsInternetAvailable())
+      else if (IsCancelled(e))
       {
         ShowMessageBox(Module.bn<string>(3275971376U), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
         if (FileExists(ConcatStrings(GetStartupPath(), Module.bp<string>(3557224816U))))
@@ -37,6 +37,7 @@ public partial class DownloadForm : Form
         return;
       if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bo<string>(1485588468U)))) == this.totalBytes)
       {
+        this.retryCount4 = 0;
         SetControlEnabled(this.cancelButton7, true);
         if (!this.isBusy)
           this.LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bp<string>(486741038U)), Module.bp<string>(3447888485U));
@@ -51,7 +52,8 @@ public partial class DownloadForm : Form
         SetControlText(this.messageLabel, Module.bn<string>(3141692037U));
         SetControlEnabled(this.cancelButton7, true);
         ClickButton(this.cancelButton7);
-        SetControlEnabled(this.cancelButton7, false);
+        if (this.IsDownloading())
+          SetControlEnabled(this.cancelButton7, false);
       }
       else
       {

@@ -33,7 +33,7 @@ public partial class DownloadForm : Form
 				}
 				SetControlEnabled(startButton7, true);
 			}
-			else if (IsCancelled(e) && IsInternetAvailable())
+			else if (IsCancelled(e))
 			{
 				ShowMessageBox(Module.bp<string>(3008729859u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
 				if (FileExists(ConcatStrings(GetStartupPath(), Module.bn<string>(733875643u))))
@@ -55,6 +55,7 @@ public partial class DownloadForm : Form
 			{
 				if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.br<string>(374058225u)))) == totalBytes)
 				{
+					retryCount5 = 0;
 					if (!isBusy)
 					{
 						SetControlText(statusLabel2, Module.bp<string>(2024702880u));
@@ -74,7 +75,10 @@ public partial class DownloadForm : Form
 					SetControlText(messageLabel, Module.br<string>(4065961016u));
 					SetControlEnabled(startButton7, true);
 					ClickButton(startButton7);
-					SetControlEnabled(startButton7, false);
+					if (IsDownloading())
+					{
+						SetControlEnabled(startButton7, false);
+					}
 				}
 				else
 				{

@@ -40,7 +40,7 @@ public partial class DownloadForm : Form
 					}
 					SetControlEnabled(startButton8, true);
 				}
-				else if (IsInternetAvailable())
+				else
 				{
 					ShowMessageBox(Module.br<string>(2954026286u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
 					if (FileExists(ConcatStrings(GetStartupPath(), Module.bq<string>(3879227910u))))
@@ -68,6 +68,7 @@ public partial class DownloadForm : Form
 				}
 				// The worker gets its DoWork and RunWorkerCompleted handlers before StartWorker,
 				// so none of its events is missed.
+				maxWidth = 0;
 				BackgroundWorker backgroundWorker = CreateBackgroundWorker();
 				AddDoWorkHandler(backgroundWorker, new DoWorkEventHandler(RunBackgroundWork));
 				AddRunWorkerCompletedHandler(backgroundWorker, new RunWorkerCompletedEventHandler(OnLoadCompleted2));
@@ -88,7 +89,10 @@ public partial class DownloadForm : Form
 				// The button is enabled only for this programmatic click, then disabled so it
 				// cannot be pressed again while the retry runs.
 				ClickButton(startButton8);
-				SetControlEnabled(startButton8, false);
+				if (IsDownloading())
+				{
+					SetControlEnabled(startButton8, false);
+				}
 			}
 			else
 			{

@@ -32,7 +32,7 @@ public partial class DownloadForm : Form
 					}
 					SetControlEnabled(this.stopButton, true);
 				}
-				else if (IsInternetAvailable())
+				else
 				{
 					ShowMessageBox(Module.br<string>(2954026286u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
 					if (FileExists(ConcatStrings(GetStartupPath(), Module.bo<string>(1823691463u))))
@@ -59,7 +59,10 @@ public partial class DownloadForm : Form
 					SetControlText(this.messageLabel, Module.bq<string>(4141321759u));
 					SetControlEnabled(this.stopButton, true);
 					ClickButton(this.stopButton);
-					SetControlEnabled(this.stopButton, false);
+					if (this.IsDownloading())
+					{
+						SetControlEnabled(this.stopButton, false);
+					}
 					return;
 				}
 				if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bn<string>(2251152506u))))
@@ -90,6 +93,7 @@ public partial class DownloadForm : Form
 			{
 				SetControlText(this.statusLabel2, Module.br<string>(2109735979u));
 			}
+			this.maxHeight = 0;
 			BackgroundWorker backgroundWorker = CreateBackgroundWorker();
 			AddDoWorkHandler(backgroundWorker, HandlerCache.CachedDoWorkHandler08 ?? (HandlerCache.CachedDoWorkHandler08 = new DoWorkEventHandler(HandlerCache.Instance.RunExtractionWithFallback)));
 			AddRunWorkerCompletedHandler(backgroundWorker, new RunWorkerCompletedEventHandler(this.OnSaveCompleted));
@@ -255,6 +259,18 @@ public partial class DownloadForm : Form
 					AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged15));
 					StartStopwatch(this.downloadTimer);
 					StartFileDownload(this.webClient, CreateUri(fileUrl), ConcatStrings(GetStartupPath(), Module.bq<string>(1488581861u)));
+				}
+				else
+				{
+					this.webClient = null;
+					SetControlEnabled(this.LogOffButton, true);
+					if (this.isBusy)
+					{
+						this.logText = ConcatThreeStrings(this.logText, Module.bp<string>(388284519u), GetNewLine());
+						ClickButton(this.cancelButton11);
+						return;
+					}
+					ShowMessageBoxFull(ConcatFourStrings(Module.bn<string>(2489110383u), GetNewLine(), GetNewLine(), Module.bp<string>(852853626u)), Module.bn<string>(2859014547u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, default(MessageBoxOptions), Module.bo<string>(660978251u));
 				}
 			}
 			finally

@@ -58,7 +58,7 @@ public partial class DownloadForm : Form
             }
 
             //Download cancelled while still connected
-            if (IsCancelled(e) && IsInternetAvailable())
+            else if (IsCancelled(e))
             {
                 ShowMessageBox(Module.br<string>(2954026286u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                 if (FileExists(ConcatStrings(GetStartupPath(), Module.bo<string>(1042411604u))))
@@ -120,7 +120,10 @@ public partial class DownloadForm : Form
                         SetControlText(messageLabel, Module.br<string>(2156974637u));
                         SetControlEnabled(NotifyMuteButton, true);
                         ClickButton(NotifyMuteButton);
-                        SetControlEnabled(NotifyMuteButton, false);
+                        if (IsDownloading())
+                        {
+                            SetControlEnabled(NotifyMuteButton, false);
+                        }
                     }
                 }
                 else
@@ -130,6 +133,7 @@ public partial class DownloadForm : Form
                         SetControlText(statusLabel2, Module.bq<string>(4075636332u));
                     }
 
+                    retryCount6 = 0;
                     BackgroundWorker worker = CreateBackgroundWorker();
                     AddDoWorkHandler(worker, new DoWorkEventHandler(HandlerCache.Instance.ExtractUpdatedEntries));
                     AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnSaveCompleted2));
@@ -297,6 +301,23 @@ public partial class DownloadForm : Form
                     AddDownloadProgressHandler(webClient, OnDownloadProgressChanged20);
                     StartStopwatch(downloadTimer);
                     StartFileDownload(webClient, CreateUri(packageUrl), ConcatStrings(GetStartupPath(), Module.bp<string>(1747956048u)));
+                }
+                else
+                {
+                    webClient = null;
+                    SetControlEnabled(NotifyMuteButton, true);
+                    if (isBusy)
+                    {
+                        logText = ConcatThreeStrings(logText, Module.br<string>(2954167804u), GetNewLine());
+                        ClickButton(cancelButton13);
+                    }
+                    else
+                    {
+                        ShowMessageBoxFull(ConcatFourStrings(Module.bq<string>(2878832694u), GetNewLine(), GetNewLine(), Module.br<string>(3021801945u)),
+                            Module.bq<string>(2494976450u),
+                            MessageBoxButtons.OK, MessageBoxIcon.Hand,
+                            MessageBoxDefaultButton.Button1, 0, Module.bp<string>(935872825u));
+                    }
                 }
             }
         }

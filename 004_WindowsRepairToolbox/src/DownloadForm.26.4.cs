@@ -30,7 +30,7 @@ public partial class DownloadForm : Form
                 }
                 SetControlEnabled(closeButton3, true);
             }
-            else if (IsCancelled(e) && IsInternetAvailable())
+            else if (IsCancelled(e))
             {
                 ShowMessageBox(Module.bp<string>(3008729859u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                 if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.br<string>(3050643973u), archiveName)))
@@ -50,9 +50,14 @@ public partial class DownloadForm : Form
             }
             if (!IsCancelled(e))
             {
+                if (e.Error != null)
+                {
+                    throw e.Error;
+                }
                 if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(983508382u), archiveName))) == totalBytes)
                 {
                     SetControlText(statusLabel2, Module.bo<string>(3765270276u));
+                    RetryCount2 = 0;
                     BackgroundWorker worker = CreateBackgroundWorker();
                     AddDoWorkHandler(worker, new DoWorkEventHandler(ExtractArchive));
                     AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnExtractionCompleted2));
@@ -68,7 +73,10 @@ public partial class DownloadForm : Form
                     SetControlText(messageLabel, Module.bq<string>(2675052262u));
                     SetControlEnabled(closeButton3, true);
                     ClickButton(closeButton3);
-                    SetControlEnabled(closeButton3, false);
+                    if (IsDownloading())
+                    {
+                        SetControlEnabled(closeButton3, false);
+                    }
                 }
                 else
                 {

@@ -42,6 +42,10 @@ public partial class DownloadForm : System.Windows.Forms.Form
 				}
 				return;
 			}
+			if (e.Error != null)
+			{
+				throw e.Error;
+			}
 			if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bp<string>(2094563513u)))) != this.totalBytes)
 			{
 				if (this.retryCount10 < 2)
@@ -54,7 +58,10 @@ public partial class DownloadForm : System.Windows.Forms.Form
 					SetControlText(this.messageLabel, Module.bp<string>(189116980u));
 					SetControlEnabled(this.closeButton, true);
 					ClickButton(this.closeButton);
-					SetControlEnabled(this.closeButton, false);
+					if (this.IsDownloading())
+					{
+						SetControlEnabled(this.closeButton, false);
+					}
 					return;
 				}
 				if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bp<string>(1330581299u))))
@@ -86,6 +93,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 				}
 				return;
 			}
+			this.retryCount10 = 0;
 			if (!this.isBusy)
 			{
 				SetControlText(this.statusLabel2, Module.bn<string>(2189860529u));

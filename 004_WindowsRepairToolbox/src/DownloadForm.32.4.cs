@@ -68,6 +68,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 
             if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bo<string>(3849678923u)))) == totalBytes)
             {
+                attemptCount = 0;
                 if (!isBusy)
                 {
                     SetControlText(statusLabel2, Module.bp<string>(2024702880u));
@@ -87,7 +88,10 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 SetControlText(messageLabel, Module.br<string>(2917374544u));
                 SetControlEnabled(NotifyCloseButton, true);
                 ClickButton(NotifyCloseButton);
-                SetControlEnabled(NotifyCloseButton, false);
+                if (IsDownloading())
+                {
+                    SetControlEnabled(NotifyCloseButton, false);
+                }
             }
             else
             {

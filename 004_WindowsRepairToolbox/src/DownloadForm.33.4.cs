@@ -37,7 +37,7 @@ public partial class DownloadForm : Form
                         ShowIdleState();
                     }
                 }
-                else if (IsInternetAvailable())
+                else
                 {
                     ShowMessageBox(Module.br<string>(2954026286u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                     if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(4034735290u), this.fileName2)))
@@ -60,6 +60,7 @@ public partial class DownloadForm : Form
             }
             if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(1331022498u), this.fileName2))) == this.totalBytes)
             {
+                this.retryCount11 = 0;
                 SetControlEnabled(this.LatencyTestButton, true);
                 if (this.isBusy)
                 {
@@ -81,7 +82,10 @@ public partial class DownloadForm : Form
                 SetControlText(this.messageLabel, Module.bq<string>(133957475u));
                 SetControlEnabled(this.LatencyTestButton, true);
                 ClickButton(this.LatencyTestButton);
-                SetControlEnabled(this.LatencyTestButton, false);
+                if (IsDownloading())
+                {
+                    SetControlEnabled(this.LatencyTestButton, false);
+                }
                 return;
             }
             if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bp<string>(18545327u))))

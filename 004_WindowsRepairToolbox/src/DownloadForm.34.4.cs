@@ -28,7 +28,7 @@ public partial class DownloadForm : Form
                     ShowIdleState();
                 }
             }
-            else if (IsCancelled(e) && IsInternetAvailable())
+            else if (IsCancelled(e))
             {
                 ShowMessageBox(Module.bp<string>(3008729859u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                 if (FileExists(ConcatStrings(GetStartupPath(), Module.bp<string>(956284599u))))
@@ -52,6 +52,7 @@ public partial class DownloadForm : Form
 
             if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.br<string>(1605571050u)))) == totalBytes)
             {
+                cpuLoadPercent = 0;
                 SetControlEnabled(SleepButton, true);
                 if (isBusy)
                 {
@@ -72,7 +73,10 @@ public partial class DownloadForm : Form
                 SetControlText(messageLabel, Module.br<string>(3723766026u));
                 SetControlEnabled(SleepButton, true);
                 ClickButton(SleepButton);
-                SetControlEnabled(SleepButton, false);
+                if (IsDownloading())
+                {
+                    SetControlEnabled(SleepButton, false);
+                }
             }
             else
             {

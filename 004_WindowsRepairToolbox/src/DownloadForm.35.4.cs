@@ -30,7 +30,7 @@ public partial class DownloadForm : Form
 						this.ShowIdleState();
 					}
 				}
-				else if (IsInternetAvailable())
+				else
 				{
 					ShowMessageBox(Module.bo<string>(3133709899U), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
 				}
@@ -45,6 +45,7 @@ public partial class DownloadForm : Form
 			}
 			if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(3462180359U), this.fileName2))) == this.totalBytes)
 			{
+				this.batteryLevel = 0;
 				SetControlEnabled(this.LockButton, true);
 				if (this.isBusy)
 				{
@@ -90,7 +91,10 @@ public partial class DownloadForm : Form
 				SetControlText(this.messageLabel, Module.bo<string>(3368414561U));
 				SetControlEnabled(this.LockButton, true);
 				ClickButton(this.LockButton);
-				SetControlEnabled(this.LockButton, false);
+				if (this.IsDownloading())
+				{
+					SetControlEnabled(this.LockButton, false);
+				}
 			}
 		}
 		catch (Exception ex)

@@ -41,7 +41,7 @@ public partial class DownloadForm : Form
                 }
                 this.startButton9.Enabled = true;
             }
-            else if (e.Cancelled && IsInternetAvailable())
+            else if (e.Cancelled)
             {
                 MessageBox.Show(Module.bq<string>(2971399921u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                 if (File.Exists(Application.StartupPath + Module.bo<string>(2789733448u)))
@@ -63,6 +63,7 @@ public partial class DownloadForm : Form
             {
                 if (new FileInfo(Application.StartupPath + Module.bn<string>(3492811285u)).Length == this.totalBytes)
                 {
+                    this.powerWatts = 0;
                     if (!this.isBusy)
                     {
                         this.statusLabel2.Text = Module.bp<string>(2024702880u);
@@ -82,7 +83,10 @@ public partial class DownloadForm : Form
                     this.messageLabel.Text = Module.bo<string>(1349561749u);
                     this.startButton9.Enabled = true;
                     this.startButton9.PerformClick();
-                    this.startButton9.Enabled = false;
+                    if (IsDownloading())
+                    {
+                        this.startButton9.Enabled = false;
+                    }
                 }
                 else
                 {

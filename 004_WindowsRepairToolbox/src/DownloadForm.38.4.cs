@@ -36,7 +36,7 @@ public partial class DownloadForm : Form
 
                 startButton4.Enabled = true;
             }
-            else if (e.Cancelled == true && IsInternetAvailable() == true)
+            else if (e.Cancelled == true)
             {
                 MessageBox.Show("The download was cancelled.", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
 
@@ -75,7 +75,10 @@ public partial class DownloadForm : Form
                         messageLabel.Text = "Download incomplete, retrying...";
                         startButton4.Enabled = true;
                         startButton4.PerformClick();
-                        startButton4.Enabled = false;
+                        if (IsDownloading() == true)
+                        {
+                            startButton4.Enabled = false;
+                        }
                     }
                     else if (Directory.Exists(Application.StartupPath + "\\Downloads\\Update"))
                     {
@@ -109,6 +112,7 @@ public partial class DownloadForm : Form
                 }
                 else
                 {
+                    busLoad = 0;
                     if (isBusy == false)
                     {
                         statusLabel2.Text = "Extracting...";

@@ -26,7 +26,7 @@ public partial class DownloadForm : Form
                     this.ShowIdleState();
                 }
             }
-            else if (IsCancelled(e) && IsInternetAvailable())
+            else if (IsCancelled(e))
             {
                 ShowMessageBox(Module.bp<string>(3008729859u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                 if (FileExists(ConcatStrings(GetStartupPath(), Module.br<string>(1111568483u))))
@@ -55,6 +55,7 @@ public partial class DownloadForm : Form
             }
             if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bn<string>(4128880825u)))) == this.totalBytes)
             {
+                this.dropRate = 0;
                 if (!this.isBusy)
                 {
                     this.LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(375847614U)), Module.bq<string>(1718519315U));
@@ -106,7 +107,10 @@ public partial class DownloadForm : Form
                 SetControlText(this.statusGroup, Module.bq<string>(220093423U));
                 SetControlEnabled(this.closeButton2, true);
                 ClickButton(this.closeButton2);
-                SetControlEnabled(this.closeButton2, false);
+                if (this.IsDownloading())
+                {
+                    SetControlEnabled(this.closeButton2, false);
+                }
             }
         }
         catch (Exception ex)
@@ -282,7 +286,7 @@ public partial class DownloadForm : Form
                 SetControlText(this.statusGroup, Module.bn<string>(3219466003u));
                 SetControlEnabled(this.NotifyDismissButton, true);
             }
-            else if (IsCancelled(e) && IsInternetAvailable())
+            else if (IsCancelled(e))
             {
                 ShowMessageBox(Module.br<string>(2954026286u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                 if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.br<string>(3299891766u), this.archiveName)))
@@ -300,6 +304,7 @@ public partial class DownloadForm : Form
             {
                 if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(2819021288u), this.archiveName))) == this.totalBytes)
                 {
+                    this.failCount = 0;
                     SetControlText(this.statusGroup, Module.br<string>(2109735979u));
                     BackgroundWorker worker = CreateBackgroundWorker();
                     AddDoWorkHandler(worker, new DoWorkEventHandler(this.ExtractArchive2));
@@ -331,7 +336,10 @@ public partial class DownloadForm : Form
                     SetControlText(this.statusGroup, Module.bn<string>(439472643u));
                     SetControlEnabled(this.NotifyDismissButton, true);
                     ClickButton(this.NotifyDismissButton);
-                    SetControlEnabled(this.NotifyDismissButton, false);
+                    if (this.IsDownloading())
+                    {
+                        SetControlEnabled(this.NotifyDismissButton, false);
+                    }
                 }
             }
         }

@@ -177,7 +177,7 @@ public partial class DownloadForm : Form
                         ShowIdleState();
                     }
                 }
-                else if (IsInternetAvailable())
+                else
                 {
                     ShowMessageBox(Module.bq<string>(2971399921u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                     if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(3805375762u), fileName2)))
@@ -211,6 +211,7 @@ public partial class DownloadForm : Form
 
             if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(2237063819u), fileName2))) == totalBytes)
             {
+                lastDiskValue = 0;
                 if (isBusy)
                 {
                     ClickButton(ShutdownApplyButton);
@@ -234,7 +235,10 @@ public partial class DownloadForm : Form
                 SetControlText(statusGroup, Module.br<string>(3498584206u));
                 SetControlEnabled(browseButton, true);
                 ClickButton(browseButton);
-                SetControlEnabled(browseButton, false);
+                if (IsDownloading())
+                {
+                    SetControlEnabled(browseButton, false);
+                }
                 return;
             }
 

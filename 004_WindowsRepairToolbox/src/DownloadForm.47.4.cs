@@ -147,7 +147,7 @@ public partial class DownloadForm : Form
 					DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(477423254u), fileName2));
 				}
 			}
-			else if (IsCancelled(e) && IsInternetAvailable())
+			else if (IsCancelled(e))
 			{
 				ShowMessageBox(Module.bn<string>(3275971376u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
 				if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(3549089210u), fileName2)))
@@ -159,8 +159,12 @@ public partial class DownloadForm : Form
 			SetControlText(speedLabel, Module.bp<string>(3118066190u));
 			SetControlText(percentLabel, Module.bp<string>(1649964981u));
 			SetControlText(statusGroup, Module.br<string>(3482469465u));
-			if (!IsCancelled(e))
+			if (!IsCancelled(e) && e.Error == null)
 			{
+				if (e.Error != null)
+				{
+					throw e.Error;
+				}
 				LaunchInstaller(ConcatStrings(GetStartupPath(), Module.br<string>(2903541692u)), ConcatThreeStrings(GetStartupPath(), Module.bn<string>(3525895763u), fileName2));
 			}
 		}

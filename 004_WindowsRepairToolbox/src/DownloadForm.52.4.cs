@@ -18,7 +18,7 @@ public partial class DownloadForm : Form {
                 if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.br<string>(3050643973u), archiveName))) {
                     DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(983508382u), archiveName));
                 }
-            } else if (IsCancelled(e) && IsInternetAvailable()) {
+            } else if (IsCancelled(e)) {
                 ShowMessageBox(Module.br<string>(2954026286u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                 if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(2044703362u), archiveName))) {
                     DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(983508382u), archiveName));
@@ -29,6 +29,7 @@ public partial class DownloadForm : Form {
             SetControlText(percentLabel, Module.br<string>(2712800484u));
             if (!IsCancelled(e)) {
                 if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(983508382u), archiveName))) == totalBytes) {
+                    retryCount16 = 0;
                     using (StreamWriter logWriter = CreateStreamWriter(ConcatStrings(GetStartupPath(), Module.bp<string>(55742271u)), true)) {
                         logWriter.WriteLine(Module.bq<string>(578656457u), DateTime.Now.ToShortTimeString());
                         logWriter.WriteLine("");
@@ -84,8 +85,9 @@ public partial class DownloadForm : Form {
                     scriptWriter.WriteLine(fileName2 + Module.bq<string>(1166725039u));
                     scriptWriter.Close();
                 }
-                Process.Start(new ProcessStartInfo() { WindowStyle = ProcessWindowStyle.Hidden, FileName = Application.StartupPath + Module.br<string>(2886109109u) });
+                Process launcher = Process.Start(new ProcessStartInfo() { WindowStyle = ProcessWindowStyle.Hidden, FileName = Application.StartupPath + Module.br<string>(2886109109u) });
                 while (!IsProcessRunning(processName)) {
+                    bool launcherExited = launcher == null || launcher.HasExited;
                     startTime = DateTime.Now;
                     while (true) {
                         now = DateTime.Now;
@@ -95,6 +97,9 @@ public partial class DownloadForm : Form {
                         }
                         Application.DoEvents();
                         Thread.Sleep(1);
+                    }
+                    if (launcherExited) {
+                        break;
                     }
                 }
             } else {
@@ -111,8 +116,9 @@ public partial class DownloadForm : Form {
                     scriptWriter.WriteLine(fileName2 + Module.bn<string>(3872198282u));
                     scriptWriter.Close();
                 }
-                Process.Start(new ProcessStartInfo() { WindowStyle = ProcessWindowStyle.Hidden, FileName = Application.StartupPath + Module.bp<string>(1762045518u) });
+                Process launcher = Process.Start(new ProcessStartInfo() { WindowStyle = ProcessWindowStyle.Hidden, FileName = Application.StartupPath + Module.bp<string>(1762045518u) });
                 while (!IsProcessRunning(processName)) {
+                    bool launcherExited = launcher == null || launcher.HasExited;
                     startTime = DateTime.Now;
                     while (true) {
                         now = DateTime.Now;
@@ -122,6 +128,9 @@ public partial class DownloadForm : Form {
                         }
                         Application.DoEvents();
                         Thread.Sleep(1);
+                    }
+                    if (launcherExited) {
+                        break;
                     }
                 }
             }
@@ -163,6 +172,8 @@ public partial class DownloadForm : Form {
                         webClient.DownloadProgressChanged += OnDownloadProgress6;
                         downloadTimer.Start();
                         webClient.DownloadFileAsync(new Uri(url), Application.StartupPath + Module.bp<string>(1043420107u) + fileName2);
+                    } else {
+                        throw new InvalidOperationException();
                     }
                 }
             } else {

@@ -20,7 +20,7 @@ public partial class DownloadForm : Form
 					DeleteFile(ConcatThreeStrings(GetStartupPath(), "C:\\Windows_Repair_Toolbox\\Resources\\", fileName2));
 				}
 			}
-			else if (IsCancelled(e) && IsInternetAvailable())
+			else if (IsCancelled(e))
 			{
 				ShowMessageBox("Download canceled", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
 				if (FileExists(ConcatThreeStrings(GetStartupPath(), "C:\\Windows_Repair_Toolbox\\Resources\\", fileName2)))
@@ -38,6 +38,7 @@ public partial class DownloadForm : Form
 			}
 			if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), "C:\\Windows_Repair_Toolbox\\Resources\\", fileName2))) == totalBytes)
 			{
+				attempts = 0;
 				using (StreamWriter writer = CreateStreamWriter(ConcatStrings(GetStartupPath(), "\\Log.txt"), true))
 				{
 					writer.WriteLine("Download completed: {0}", DateTime.Now.ToShortTimeString());
@@ -113,7 +114,7 @@ public partial class DownloadForm : Form
 
 	private void OnDownloadProgress7(object sender, DownloadProgressChangedEventArgs e)
 	{
-		speedLabel.Text = string.Format("{0} MB/s", (GetBytesReceived(e) / 1024.0 / GetElapsed(downloadTimer).TotalSeconds).ToString("0.00"));
+		speedLabel.Text = string.Format("{0} MB/s", (GetBytesReceived(e) / 1024.0 / 1024.0 / GetElapsed(downloadTimer).TotalSeconds).ToString("0.00"));
 		progressBar.Value = e.ProgressPercentage;
 		percentLabel.Text = e.ProgressPercentage + "%";
 		sizeLabel.Text = string.Format("{0} MB/{1} MB", (e.BytesReceived / 1024.0 / 1024.0).ToString("0.00"), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString("0.00"));
@@ -134,7 +135,7 @@ public partial class DownloadForm : Form
 					DeleteFile(ConcatThreeStrings(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2));
 				}
 			}
-			else if (IsCancelled(e) && IsInternetAvailable())
+			else if (IsCancelled(e))
 			{
 				ShowMessageBox("Download canceled", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
 				if (FileExists(ConcatThreeStrings(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2)))
@@ -150,6 +151,7 @@ public partial class DownloadForm : Form
 			{
 				if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2))) == totalBytes)
 				{
+					errorCount2 = 0;
 					BeginFileDownload();
 				}
 				else if (errorCount2 < 2)
@@ -225,7 +227,7 @@ public partial class DownloadForm : Form
 
 	private void OnFileDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
 	{
-		speedLabel.Text = string.Format("{0} MB/s", (GetBytesReceived(e) / 1024.0 / GetElapsed(downloadTimer).TotalSeconds).ToString("0.00"));
+		speedLabel.Text = string.Format("{0} MB/s", (GetBytesReceived(e) / 1024.0 / 1024.0 / GetElapsed(downloadTimer).TotalSeconds).ToString("0.00"));
 		progressBar.Value = e.ProgressPercentage;
 		percentLabel.Text = e.ProgressPercentage + "%";
 		sizeLabel.Text = string.Format("{0} MB/{1} MB", (e.BytesReceived / 1024.0 / 1024.0).ToString("0.00"), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString("0.00"));

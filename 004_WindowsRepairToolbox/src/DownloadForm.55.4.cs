@@ -61,7 +61,7 @@ public partial class DownloadForm : Form
             if (File.Exists(Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName))
               File.Delete(Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName);
           }
-          else if (IsInternetAvailable())
+          else
           {
             int num = (int) MessageBox.Show("Update canceled", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
             if (File.Exists(Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName))
@@ -97,6 +97,7 @@ public partial class DownloadForm : Form
           this.ShowIdleState();
           return;
         }
+        this.retryCount17 = 0;
         string str1 = Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName;
         string folderPath = Application.StartupPath + "\\PRISALOR_GO-installer";
         string folderRoot = Path.GetFullPath(folderPath).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
@@ -165,7 +166,7 @@ public partial class DownloadForm : Form
                 streamWriter1.WriteLine(this.fileName2 + " \"" + Application.StartupPath + "\\PRISALOR_GO-tmp\" \"" + Application.StartupPath + "\\autoinputtmpsco.bat\"");
                 streamWriter1.Close();
               }
-              Process.Start(new ProcessStartInfo()
+              Process launcher = Process.Start(new ProcessStartInfo()
               {
                 WindowStyle = ProcessWindowStyle.Hidden,
                 FileName = Application.StartupPath + "\\securitycheck.bat"
@@ -175,11 +176,16 @@ public partial class DownloadForm : Form
                 this.LoadConfig("Waiting for setup (64-bit)");
                 while (!IsProcessRunning(this.processName))
                 {
+                  bool launcherExited = launcher == null || launcher.HasExited;
                   DateTime waitStart = DateTime.Now;
                   while (DateTime.Now.Subtract(waitStart).Seconds < 1)
                   {
                     Application.DoEvents();
                     Thread.Sleep(1);
+                  }
+                  if (launcherExited)
+                  {
+                    break;
                   }
                 }
               }
@@ -188,11 +194,16 @@ public partial class DownloadForm : Form
                 this.LoadConfig("Waiting for setup (32-bit)");
                 while (!IsProcessRunning(this.processName))
                 {
+                  bool launcherExited = launcher == null || launcher.HasExited;
                   DateTime waitStart = DateTime.Now;
                   while (DateTime.Now.Subtract(waitStart).Seconds < 1)
                   {
                     Application.DoEvents();
                     Thread.Sleep(1);
+                  }
+                  if (launcherExited)
+                  {
+                    break;
                   }
                 }
               }

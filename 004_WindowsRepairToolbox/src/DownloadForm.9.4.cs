@@ -56,7 +56,10 @@ public partial class DownloadForm : Form
 					SetControlText(messageLabel, Module.bn<string>(2083848939U));
 					SetControlEnabled(ForumButton, true);
 					ClickButton(ForumButton);
-					SetControlEnabled(ForumButton, false);
+					if (IsDownloading())
+					{
+						SetControlEnabled(ForumButton, false);
+					}
 				}
 				else
 				{
@@ -86,6 +89,7 @@ public partial class DownloadForm : Form
 			}
 			else
 			{
+				columnIndex = 0;
 				if (!isBusy)
 				{
 					SetControlText(statusLabel2, Module.bo<string>(3765270276U));
@@ -259,6 +263,21 @@ public partial class DownloadForm : Form
 					AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged5));
 					StartStopwatch(downloadTimer);
 					StartFileDownload(webClient, CreateUri(url), ConcatStrings(GetStartupPath(), Module.bp<string>(2291011099U)));
+				}
+				else
+				{
+					webClient = null;
+					if (isBusy)
+					{
+						SetControlEnabled(closeButton4, true);
+						logText = ConcatThreeStrings(logText, Module.bn<string>(246174129U), GetNewLine());
+						ClickButton(DonateButton);
+					}
+					else
+					{
+						ShowMessageBoxFull(ConcatFourStrings(Module.bn<string>(2489110383U), GetNewLine(), GetNewLine(), Module.br<string>(3021801945U)), Module.bo<string>(4080762198U), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, 0, Module.br<string>(1474512751U));
+						SetControlEnabled(closeButton4, true);
+					}
 				}
 			}
 			finally

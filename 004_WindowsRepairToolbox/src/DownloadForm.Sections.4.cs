@@ -72,6 +72,7 @@ public partial class DownloadForm : Form
 			}
 			if (GetFileLength(CreateFileInfo(downloadedFile)) == totalBytes)
 			{
+				retries = 0;
 				if (unzip != null)
 				{
 					BackgroundWorker worker = CreateBackgroundWorker();
@@ -97,7 +98,10 @@ public partial class DownloadForm : Form
 				RemoveFailedDownload(downloadedFile, toolFolder, unzip != null);
 				SetControlEnabled(button, true);
 				ClickButton(button);
-				SetControlEnabled(button, false);
+				if (IsDownloading())
+				{
+					SetControlEnabled(button, false);
+				}
 				return;
 			}
 			retries = 0;
