@@ -213,20 +213,7 @@ public partial class DownloadForm : Form
             {
                 if (!TryFetchContent(downloadUrl2))
                 {
-                    if (isBusy)
-                    {
-                        SetControlEnabled(NotifyMuteButton, true);
-                        logText = ConcatThreeStrings(logText, Module.br<string>(2954167804u), GetNewLine());
-                        ClickButton(cancelButton13);
-                    }
-                    else
-                    {
-                        ShowMessageBoxFull(ConcatFourStrings(Module.bq<string>(2878832694u), GetNewLine(), GetNewLine(), Module.br<string>(3021801945u)),
-                            Module.bq<string>(2494976450u),
-                            MessageBoxButtons.OK, MessageBoxIcon.Hand,
-                            MessageBoxDefaultButton.Button1, 0, Module.bp<string>(935872825u));
-                        SetControlEnabled(NotifyMuteButton, true);
-                    }
+                    OnStartDownload2SourceUnavailable();
                     return;
                 }
             }
@@ -305,19 +292,7 @@ public partial class DownloadForm : Form
                 else
                 {
                     webClient = null;
-                    SetControlEnabled(NotifyMuteButton, true);
-                    if (isBusy)
-                    {
-                        logText = ConcatThreeStrings(logText, Module.br<string>(2954167804u), GetNewLine());
-                        ClickButton(cancelButton13);
-                    }
-                    else
-                    {
-                        ShowMessageBoxFull(ConcatFourStrings(Module.bq<string>(2878832694u), GetNewLine(), GetNewLine(), Module.br<string>(3021801945u)),
-                            Module.bq<string>(2494976450u),
-                            MessageBoxButtons.OK, MessageBoxIcon.Hand,
-                            MessageBoxDefaultButton.Button1, 0, Module.bp<string>(935872825u));
-                    }
+                    OnStartDownload2SourceUnavailable();
                 }
             }
         }
@@ -331,6 +306,29 @@ public partial class DownloadForm : Form
                 ClickButton(cancelButton13);
             }
             webClient = null;
+        }
+    }
+
+    /// <summary>
+    /// StartDownload2's answer when its download page cannot be fetched or holds no download link:
+    /// in the "run all" mode it logs the failure and goes on to the next section, else it says so;
+    /// either way the section's button is given back.
+    /// </summary>
+    private void OnStartDownload2SourceUnavailable()
+    {
+        if (isBusy)
+        {
+            SetControlEnabled(NotifyMuteButton, true);
+            logText = ConcatThreeStrings(logText, Module.br<string>(2954167804u), GetNewLine());
+            ClickButton(cancelButton13);
+        }
+        else
+        {
+            ShowMessageBoxFull(ConcatFourStrings(Module.bq<string>(2878832694u), GetNewLine(), GetNewLine(), Module.br<string>(3021801945u)),
+                Module.bq<string>(2494976450u),
+                MessageBoxButtons.OK, MessageBoxIcon.Hand,
+                MessageBoxDefaultButton.Button1, 0, Module.bp<string>(935872825u));
+            SetControlEnabled(NotifyMuteButton, true);
         }
     }
 

@@ -237,17 +237,7 @@ public partial class DownloadForm : Form
 			}
 			if (!TryFetchContent(downloadUrl2))
 			{
-				if (isBusy)
-				{
-					SetControlEnabled(closeButton4, true);
-					logText = ConcatThreeStrings(logText, Module.bn<string>(246174129U), GetNewLine());
-					ClickButton(DonateButton);
-				}
-				else
-				{
-					ShowMessageBoxFull(ConcatFourStrings(Module.bn<string>(2489110383U), GetNewLine(), GetNewLine(), Module.br<string>(3021801945U)), Module.bo<string>(4080762198U), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, 0, Module.br<string>(1474512751U));
-					SetControlEnabled(closeButton4, true);
-				}
+				OnStartDownloadSourceUnavailable();
 				return;
 			}
 			client = CreateWebClient();
@@ -267,17 +257,7 @@ public partial class DownloadForm : Form
 				else
 				{
 					webClient = null;
-					if (isBusy)
-					{
-						SetControlEnabled(closeButton4, true);
-						logText = ConcatThreeStrings(logText, Module.bn<string>(246174129U), GetNewLine());
-						ClickButton(DonateButton);
-					}
-					else
-					{
-						ShowMessageBoxFull(ConcatFourStrings(Module.bn<string>(2489110383U), GetNewLine(), GetNewLine(), Module.br<string>(3021801945U)), Module.bo<string>(4080762198U), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, 0, Module.br<string>(1474512751U));
-						SetControlEnabled(closeButton4, true);
-					}
+					OnStartDownloadSourceUnavailable();
 				}
 			}
 			finally
@@ -300,6 +280,26 @@ public partial class DownloadForm : Form
 				logText = ConcatThreeStrings(logText, Module.bo<string>(3212136964U), GetNewLine());
 				ClickButton(DonateButton);
 			}
+			SetControlEnabled(closeButton4, true);
+		}
+	}
+
+	/// <summary>
+	/// StartDownload's answer when its download page cannot be fetched or holds no download link:
+	/// in the "run all" mode it logs the failure and goes on to the next section, else it says so;
+	/// either way the section's button is given back.
+	/// </summary>
+	private void OnStartDownloadSourceUnavailable()
+	{
+		if (isBusy)
+		{
+			SetControlEnabled(closeButton4, true);
+			logText = ConcatThreeStrings(logText, Module.bn<string>(246174129U), GetNewLine());
+			ClickButton(DonateButton);
+		}
+		else
+		{
+			ShowMessageBoxFull(ConcatFourStrings(Module.bn<string>(2489110383U), GetNewLine(), GetNewLine(), Module.br<string>(3021801945U)), Module.bo<string>(4080762198U), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, 0, Module.br<string>(1474512751U));
 			SetControlEnabled(closeButton4, true);
 		}
 	}
