@@ -161,10 +161,6 @@ public partial class DownloadForm : Form
 			SetControlText(statusGroup, Module.br<string>(3482469465u));
 			if (!IsCancelled(e) && e.Error == null)
 			{
-				if (e.Error != null)
-				{
-					throw e.Error;
-				}
 				LaunchInstaller(ConcatStrings(GetStartupPath(), Module.br<string>(2903541692u)), ConcatThreeStrings(GetStartupPath(), Module.bn<string>(3525895763u), fileName2));
 			}
 		}
