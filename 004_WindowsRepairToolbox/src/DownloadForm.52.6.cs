@@ -105,6 +105,7 @@ public partial class DownloadForm : Form
 		SetRedirectStandardOutput(GetStartInfo(process), true);
 		SetRedirectStandardInput(GetStartInfo(process), true);
 		StartProcess(process);
+		process.BeginOutputReadLine();
 		WriteTextLine(GetStandardInput(process), JoinThreeStrings(Module.bu<string>(283033114u), GetStartupPath(), Module.bw<string>(4215092772u)));
 		WriteTextLine(GetStandardInput(process), CombinePaths(Module.bv<string>(3161665257u), BackupFileName));
 		SleepThread(5000);
