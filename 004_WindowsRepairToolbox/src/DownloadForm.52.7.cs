@@ -52,10 +52,10 @@ public partial class DownloadForm : Form
 						ProcessStartInfo startInfo = CreateProcessStartInfo();
 						SetWindowStyle(startInfo, ProcessWindowStyle.Hidden);
 						SetFileName(startInfo, ConcatText(GetStartupPath(), Module.bt<string>(773694976u)));
-						StartProcess(startInfo);
-						// The loop blocks here until the script's log appears, with no upper
-						// limit. The window stays responsive only through the DoEvents calls
-						// inside it.
+						Process script = Process.Start(startInfo);
+						// The loop blocks here until the script's log appears, or until the
+						// script exits without it. The window stays responsive only through the
+						// DoEvents calls inside it.
 						while (!File.Exists(Application.StartupPath + Module.bv<string>(1893832729u)))
 						{
 							DateTime waitStart = DateTime.Now;
@@ -68,6 +68,10 @@ public partial class DownloadForm : Form
 								ProcessPendingEvents();
 								SleepThread(1);
 								now = DateTime.Now;
+							}
+							if (script != null && script.HasExited && !File.Exists(Application.StartupPath + Module.bv<string>(1893832729u)))
+							{
+								throw new FileNotFoundException();
 							}
 						}
 						// File.Exists turns true as soon as the script creates the log, possibly
@@ -116,7 +120,7 @@ public partial class DownloadForm : Form
 					}
 					if (!isBusy)
 					{
-						Process.Start(new ProcessStartInfo
+						Process script = Process.Start(new ProcessStartInfo
 						{
 							WindowStyle = ProcessWindowStyle.Hidden,
 							FileName = Application.StartupPath + Module.bw<string>(4214253856u)
@@ -130,6 +134,10 @@ public partial class DownloadForm : Form
 								Application.DoEvents();
 								Thread.Sleep(1);
 								now = DateTime.Now;
+							}
+							if (script != null && script.HasExited && !File.Exists(Application.StartupPath + Module.bw<string>(2097521010u)))
+							{
+								throw new FileNotFoundException();
 							}
 						}
 						while (IsFileLocked(new FileInfo(Application.StartupPath + Module.bv<string>(1893832729u))))
@@ -294,7 +302,7 @@ public partial class DownloadForm : Form
 					ProcessStartInfo startInfo = CreateProcessStartInfo();
 					SetWindowStyle(startInfo, ProcessWindowStyle.Hidden);
 					SetFileName(startInfo, ConcatText(GetStartupPath(), Module.bt<string>(1655079583u)));
-					StartProcess(startInfo);
+					Process script = Process.Start(startInfo);
 					while (!File.Exists(Application.StartupPath + Module.bs<string>(2180783647u)))
 					{
 						DateTime waitStart = DateTime.Now;
@@ -304,6 +312,10 @@ public partial class DownloadForm : Form
 							ProcessPendingEvents();
 							SleepThread(1);
 							now = DateTime.Now;
+						}
+						if (script != null && script.HasExited && !File.Exists(Application.StartupPath + Module.bs<string>(2180783647u)))
+						{
+							throw new FileNotFoundException();
 						}
 					}
 					while (IsFileLocked(new FileInfo(Application.StartupPath + Module.bw<string>(791884771u))))
