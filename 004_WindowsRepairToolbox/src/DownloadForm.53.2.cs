@@ -40,7 +40,7 @@ public partial class DownloadForm : Form {
             downloadTimer.Stop();
             downloadClient = null;
 
-            if (e.Cancelled) {
+            if (e.Cancelled || e.Error != null) {
                 // A requested abort gets an information message, and any other cancellation gets
                 // an error message. Both reset the same labels.
                 if (IsAbortRequested()) {
@@ -159,9 +159,8 @@ public partial class DownloadForm : Form {
                     Module.br<string>(650707276u),
                     Module.bq<string>(725946558u),
                     Module.br<string>(3361783797u))) {
-                    installButton.Enabled = true;
-
                     if (quietMode) {
+                        installButton.Enabled = true;
                         closeButton.PerformClick();
                         return;
                     }
@@ -208,6 +207,7 @@ public partial class DownloadForm : Form {
                         sr.Close();
                     }
 
+                    installButton.Enabled = true;
                     return;
                 } else if (quietMode || keepExisting) {
                     Directory.Delete(Application.StartupPath + Module.bq<string>(3414091648u), true);
@@ -224,8 +224,6 @@ public partial class DownloadForm : Form {
                     );
 
                     if (dr == DialogResult.No) {
-                        installButton.Enabled = true;
-
                         using (StreamWriter sw = new StreamWriter(Application.StartupPath + Module.bn<string>(567405853u), false)) {
                             sw.WriteLine(Module.br<string>(3490701685u) + Application.StartupPath + Module.bo<string>(2793240160u));
                             sw.WriteLine(fileName + Module.bo<string>(3791786149u) + Application.StartupPath + Module.bq<string>(2047332427u));
@@ -262,6 +260,7 @@ public partial class DownloadForm : Form {
                             sr.Close();
                         }
 
+                        installButton.Enabled = true;
                         return;
                     }
 
