@@ -209,7 +209,7 @@ public partial class DownloadForm : Form
 					webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(CheckAndPrepare);
 					webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnFileDownloadProgress);
 					downloadTimer.Start();
-					webClient.DownloadFileAsync(new Uri(downloadUrl2), Application.StartupPath + "C:\\Windows_Repair_Toolbox\\Resources\\" + fileName2);
+					webClient.DownloadFileAsync(new Uri(downloadUrl2), "C:\\Windows_Repair_Toolbox\\Resources\\" + fileName2);
 				}
 			}
 			catch (Exception ex)

@@ -315,7 +315,7 @@ public partial class DownloadForm : Form
 	/// </summary>
 	private void CheckAndPrepare(object sender, AsyncCompletedEventArgs e)
 	{
-		string file = ConcatThreeStrings(GetStartupPath(), "C:\\Windows_Repair_Toolbox\\Resources\\", fileName2);
+		string file = ConcatStrings("C:\\Windows_Repair_Toolbox\\Resources\\", fileName2);
 		try
 		{
 			ResetStopwatch(downloadTimer);

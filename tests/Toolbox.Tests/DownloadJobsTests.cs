@@ -350,7 +350,8 @@ namespace Toolbox.Tests
                 Strings();
                 // 53.4's downloads: the first goes into this folder beside the program's.
                 Directory.CreateDirectory(Beside("Checking server"));
-                string sound = Beside("C:\\Windows_Repair_Toolbox\\Resources\\sound.bin");
+                string sound = Path.GetFullPath("C:\\Windows_Repair_Toolbox\\Resources\\sound.bin");   // not joined to the folder
+                made.Add(sound);
                 string soundLog = Beside("\\Log.txt");
                 foreach (string name in new[] { "patch-component.zip", "main-component.zip", "patched", "installed", "patch.log", "run.log" })
                 {
