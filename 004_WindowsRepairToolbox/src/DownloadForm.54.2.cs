@@ -62,9 +62,19 @@ public partial class DownloadForm : Form
                 SetControlText(messageLabel, "");
             }
 
-            // Only a download that was not cancelled is unpacked, on a background worker so the
-            // form stays responsive.
-            if (!IsDownloadCancelled(e))
+            // A download that ended with an error is reported and not unpacked.
+            if (!IsDownloadCancelled(e) && e.Error != null)
+            {
+                ShowMessageBox(GetExceptionMessage(e.Error), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                SetProgressValue(progressBar2, 0);
+                SetControlText(percentLabel2, "Waiting for Download");
+                SetToolStripItemEnabled(ToolStripAction02, true);
+                if (isBusy)
+                    ResetUi();
+            }
+            // Only a download that was neither cancelled nor failed is unpacked, on a background
+            // worker so the form stays responsive.
+            else if (!IsDownloadCancelled(e))
             {
                 BackgroundWorker worker = CreateWorker();
                 AddDoWorkHandler(worker, new DoWorkEventHandler(ExtractArchive6));
