@@ -341,11 +341,29 @@ public partial class DownloadForm : Form
 
 	private void SampleMemoryUsage(object sender, DoWorkEventArgs e)
 	{
-		var memory = ((IEnumerable)GetWmiResults(CreateWmiSearcher(Module.bx<string>(3421769673u)))).Cast<ManagementObject>().Select(x => new
+		var searcher = CreateWmiSearcher(Module.bx<string>(3421769673u));
+		var results = GetWmiResults(searcher);
+		var memory = ((IEnumerable)results).Cast<ManagementObject>().Select(x =>
 		{
-			FreePhysicalMemory = Convert.ToDouble(x.GetPropertyValue(Module.bu<string>(3716840289u))),
-			TotalVisibleMemorySize = Convert.ToDouble(x.GetPropertyValue(Module.bz<string>(1470592792u)))
+			using (x)
+			{
+				return new
+				{
+					FreePhysicalMemory = Convert.ToDouble(x.GetPropertyValue(Module.bu<string>(3716840289u))),
+					TotalVisibleMemorySize = Convert.ToDouble(x.GetPropertyValue(Module.bz<string>(1470592792u)))
+				};
+			}
 		}).FirstOrDefault();
+		IDisposable disposableResults = results as IDisposable;
+		if (disposableResults != null)
+		{
+			disposableResults.Dispose();
+		}
+		IDisposable disposableSearcher = searcher as IDisposable;
+		if (disposableSearcher != null)
+		{
+			disposableSearcher.Dispose();
+		}
 		// FirstOrDefault yields null when the query returns no rows; the previous memory
 		// percentage then stays as it was.
 		if (memory != null)
