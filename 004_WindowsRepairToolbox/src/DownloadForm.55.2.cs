@@ -15,7 +15,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 			// by OnInstallCompleted3. Both cancelled branches remove the partial file, reset the
 			// progress labels and re-enable ToolStripAction04. Only the message shown depends on
 			// connectivity.
-			if (!IsDownloadCancelled(e))
+			if (!IsDownloadCancelled(e) && e.Error == null)
 			{
 				System.ComponentModel.BackgroundWorker backgroundWorker = CreateWorker();
 				AddDoWorkHandler(backgroundWorker, new DoWorkEventHandler(this.ExtractArchive7));
@@ -216,6 +216,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 		// Opened modally and centred on this form.
 		SetFormStartPosition(form, FormStartPosition.CenterParent);
 		ShowFormDialog(form);
+		form.Dispose();
 	}
 
 	private void ToggleStatusTimer(object sender, EventArgs e)
