@@ -242,31 +242,33 @@ public partial class DownloadForm : Form
 
 	private bool IsWindowsVersionSupported()
 	{
-		RegistryKey key = Registry.LocalMachine.OpenSubKey(Module.bp<string>(2156959002u));
-		if (key == null)
+		using (RegistryKey key = Registry.LocalMachine.OpenSubKey(Module.bp<string>(2156959002u)))
 		{
-			return false;
+			if (key == null)
+			{
+				return false;
+			}
+			if (!ReadRegistryValue(Module.bp<string>(3259559635u), Module.bq<string>(385389867u), Module.br<string>(1577073042u)))
+			{
+				return false;
+			}
+			if (!ReadRegistryValue(Module.bn<string>(465857639u), Module.bq<string>(385389867u), Module.bq<string>(1888914669u)))
+			{
+				return false;
+			}
+			object first = key.GetValue(Module.bn<string>(1467011786u));
+			object second = key.GetValue(Module.bn<string>(360240962u));
+			object release = key.GetValue(Module.bp<string>(1270793817u));
+			if (!string.Equals(Convert.ToString(first), Module.bo<string>(1410714851u)))
+			{
+				return false;
+			}
+			if (!string.Equals(Convert.ToString(second), Module.bp<string>(2376597238u)))
+			{
+				return false;
+			}
+			return Convert.ToInt32(release) >= 1709;
 		}
-		if (!ReadRegistryValue(Module.bp<string>(3259559635u), Module.bq<string>(385389867u), Module.br<string>(1577073042u)))
-		{
-			return false;
-		}
-		if (!ReadRegistryValue(Module.bn<string>(465857639u), Module.bq<string>(385389867u), Module.bq<string>(1888914669u)))
-		{
-			return false;
-		}
-		object first = key.GetValue(Module.bn<string>(1467011786u));
-		object second = key.GetValue(Module.bn<string>(360240962u));
-		object release = key.GetValue(Module.bp<string>(1270793817u));
-		if (!string.Equals(Convert.ToString(first), Module.bo<string>(1410714851u)))
-		{
-			return false;
-		}
-		if (!string.Equals(Convert.ToString(second), Module.bp<string>(2376597238u)))
-		{
-			return false;
-		}
-		return Convert.ToInt32(release) >= 1709;
 	}
 
 	private void OnRequirementsCheck(object sender, EventArgs e)
