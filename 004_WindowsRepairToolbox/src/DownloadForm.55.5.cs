@@ -121,17 +121,16 @@ public partial class DownloadForm : Form
                 SetProgressValue(DiskGauge, counter64);
                 if (IsChecked(CheckBox35))
                 {
-                    // In Fahrenheit mode the main label shows F and DetailLabel shows the
-                    // converted figure with a "C" suffix; the else branch shows Celsius with an
-                    // "F" suffix.
+                    // In Fahrenheit mode both labels show the converted figure with an "F"
+                    // suffix; the else branch shows Celsius with a "C" suffix on both.
                     Label11.Text = (int) TemperatureConverter.ToFahrenheit(counter64) + " F";
-                    DetailLabel.Text = (int) TemperatureConverter.ToFahrenheit(counter64) + " C";
+                    DetailLabel.Text = (int) TemperatureConverter.ToFahrenheit(counter64) + " F";
                     Label39.Text = "CURRENT TEMP (F)";
                 }
                 else
                 {
                     Label11.Text = counter64 + " C";
-                    DetailLabel.Text = counter64 + " F";
+                    DetailLabel.Text = counter64 + " C";
                     Label39.Text = "CURRENT TEMP (C)";
                 }
                 // The logo swap runs on the unconverted value, so 65 here means the raw reading
