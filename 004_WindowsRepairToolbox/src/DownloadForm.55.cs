@@ -130,7 +130,7 @@ public partial class DownloadForm : Form
 				{
 					LoadSettingsFromXml("\\Hardware_Info\\cpu_64.exe");
 					SetControlEnabled(cancelButton23, true);
-					if (FileExists(ConcatStrings(GetStartupPath(), "/Included_Files/Hardware_Info_Utilities.zip")))
+					if (FileExists(ConcatStrings(GetStartupPath(), "\\Hardware_Info\\Hardware_Info.html")))
 					{
 						DeleteFile(ConcatStrings(GetStartupPath(), "\\Hardware_Info\\Hardware_Info.html"));
 					}
@@ -139,7 +139,10 @@ public partial class DownloadForm : Form
 					{
 						LaunchExecutable(ConcatStrings(GetStartupPath(), "\\Hardware_Info\\Hardware_Info.html"), fileName);
 					}
-					ClickButton(retryButton);
+					else
+					{
+						ClickButton(retryButton);
+					}
 					if (!isBusy2)
 					{
 						SetControlText(statusLabel2, "Complete");
@@ -219,7 +222,7 @@ public partial class DownloadForm : Form
 			}
 			if (!isBusy2)
 			{
-				SetControlText(statusLabel2, "Complete");
+				SetControlText(statusLabel2, "Incomplete/Cancelled");
 			}
 			SetProgressBarValue(progressBar, 0);
 			SetControlText(statusLabel, "Incomplete Cancelled");
@@ -347,7 +350,7 @@ public partial class DownloadForm : Form
 					}
 					if (!isBusy2)
 					{
-						SetControlText(statusLabel2, "Incomplete/Cancelled");
+						SetControlText(statusLabel2, "Complete");
 					}
 					SetProgressBarValue(progressBar, 0);
 					SetControlText(statusLabel, "Hardware_Info");
@@ -422,7 +425,7 @@ public partial class DownloadForm : Form
 			}
 			if (!isBusy2)
 			{
-				SetControlText(statusLabel2, "Complete");
+				SetControlText(statusLabel2, "Incomplete/Cancelled");
 			}
 			SetProgressBarValue(progressBar, 0);
 			SetControlText(statusLabel, "Display_Devices");
