@@ -191,14 +191,16 @@ public partial class DownloadForm : Form
 					if (StringEquals(ReadLineFrom(streamReader), Module.bo<string>(2326735502u)))
 					{
 						CloseReader(streamReader);
-						PasswordForm passwordForm = new PasswordForm();
-						SetFormStartPosition(passwordForm, FormStartPosition.CenterParent);
-						ShowFormDialog(passwordForm);
-						if (StringEquals(GetControlText(passwordForm.passwordBox), ""))
+						using (PasswordForm passwordForm = new PasswordForm())
 						{
-							// Unchecking raises this handler again, and that pass runs the
-							// unchecked branch below.
-							SetCheckBoxChecked(OptionCheck14, false);
+							SetFormStartPosition(passwordForm, FormStartPosition.CenterParent);
+							ShowFormDialog(passwordForm);
+							if (StringEquals(GetControlText(passwordForm.passwordBox), ""))
+							{
+								// Unchecking raises this handler again, and that pass runs the
+								// unchecked branch below.
+								SetCheckBoxChecked(OptionCheck14, false);
+							}
 						}
 					}
 					else
