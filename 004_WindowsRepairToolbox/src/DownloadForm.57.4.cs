@@ -179,7 +179,7 @@ public partial class DownloadForm : Form
                 // This polls until the process appears. Each pass spins for about one second,
                 // calling Application.DoEvents every millisecond so the form keeps processing
                 // messages while this code blocks.
-                while (!IsProcessRunning(processName))
+                while (!IsProcessRunning(processName) && !stopRequested)
                 {
                     bool launcherExited = launcher == null || launcher.HasExited;
                     DateTime waitStart = DateTime.Now;
@@ -362,7 +362,13 @@ public partial class DownloadForm : Form
                 }
                 foreach (Process process in processes)
                 {
-                    process.Kill();
+                    try
+                    {
+                        process.Kill();
+                    }
+                    catch (Exception)
+                    {
+                    }
                 }
             }
             catch (Exception)
