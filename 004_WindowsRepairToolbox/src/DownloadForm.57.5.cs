@@ -71,8 +71,11 @@ public partial class DownloadForm : Form
         {
             if (startLog != null) { ((IDisposable)startLog).Dispose(); }
         }
-        progressBar.Value = 100;
-        statusGroup.Text = bx<string>(2639813692u);
+        Invoke((MethodInvoker)(() =>
+        {
+            progressBar.Value = 100;
+            statusGroup.Text = bx<string>(2639813692u);
+        }));
         var installLog = new StreamWriter(Application.StartupPath + bu<string>(586896321u), true);
         try
         {
