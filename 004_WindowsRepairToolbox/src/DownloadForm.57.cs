@@ -36,6 +36,10 @@ public partial class DownloadForm : Form
 						LaunchExecutable(ConcatStrings(GetStartupPath(), Module.bt<string>(2312780927u)), Module.bw<string>(699561498u));
 						SetControlText(statusLabel2, Module.bw<string>(392461337u));
 					}
+					else
+					{
+						ClickButton(cancelButton2);
+					}
 					SetProgressBarValue(progressBar, 0);
 					SetControlText(statusLabel, Module.bt<string>(2800523112u));
 					SetControlText(speedLabel, Module.bt<string>(2239868836u));
@@ -281,6 +285,7 @@ public partial class DownloadForm : Form
 		SetControlText(speedLabel, Module.bt<string>(2239868836u));
 		SetControlText(percentLabel, Module.bu<string>(4042727670u));
 		SetControlText(messageLabel, "");
+		SetControlEnabled(closeButton3, true);
 	}
 
 	/// <summary>
