@@ -87,7 +87,7 @@ public partial class DownloadForm : Form
 	}
 	private void OnListDoubleClick(object eventSender, MouseEventArgs eventArgs)
 	{
-		if (fileList.GetItemText(fileList.SelectedItem).Contains("Cancel..."))
+		if (fileList.GetItemText(fileList.SelectedItem).Contains("Download New..."))
 		{
 			StartDownload7();
 		}
@@ -157,7 +157,6 @@ public partial class DownloadForm : Form
 						StartButtonAbc.Visible = true;
 						return;
 					}
-					File.Delete(Application.StartupPath + "\\tools\\Winsetup\\AutoUnattend\\Downloads\\" + fileName);
 				}
 				// The URL is probed first, so an unreachable link shows an error before any
 				// existing file has been changed.
@@ -167,6 +166,7 @@ public partial class DownloadForm : Form
 					StartButtonAbc.Visible = true;
 					return;
 				}
+				File.Delete(Application.StartupPath + "\\tools\\Winsetup\\AutoUnattend\\Downloads\\" + fileName);
 				webClient = new WebClient();
 				using (WebClient client = webClient)
 				{
@@ -236,8 +236,8 @@ public partial class DownloadForm : Form
 			speedLabel.Text = "transfer->> done";
 			percentLabel.Text = "0%";
 			statusGroup.Text = "Download Progress";
-			// The installer runs only after a transfer that was not cancelled.
-			if (!eventArgs.Cancelled)
+			// The installer runs only after a transfer that was not cancelled and did not fail.
+			if (!eventArgs.Cancelled && eventArgs.Error == null)
 			{
 				RunInstaller(Application.StartupPath + "\\tools\\Winsetup\\AutoUnattend\\Downloads", Application.StartupPath + "\\tools\\Winsetup\\AutoUnattend\\Downloads\\" + fileName);
 			}
