@@ -74,11 +74,17 @@ public partial class DownloadForm : Form
                 SetProcessFileName(startinfo, CombinePaths(GetStartupPath(), Module.bz<string>(3014284680u)));
 
                 // Start the batch file
-                StartProcess(startinfo);
+                var process = StartProcess(startinfo);
 
                 // Wait until the output file is created
                 while (!File.Exists(Application.StartupPath + Module.bv<string>(3239717661u)))
                 {
+                    if (process != null && process.HasExited && !File.Exists(Application.StartupPath + Module.bv<string>(3239717661u)))
+                    {
+                        process.Dispose();
+                        throw new FileNotFoundException();
+                    }
+
                     // A new start time is taken on every pass of the outer loop, so the file's
                     // existence is checked again roughly every two seconds.
                     var start = DateTime.Now;
@@ -98,6 +104,8 @@ public partial class DownloadForm : Form
                         ts = DateTime.Now.Subtract(start);
                     }
                 }
+
+                if (process != null) process.Dispose();
 
                 // Wait until the output file is released
                 while (IsFileLocked(new FileInfo(Application.StartupPath + Module.bw<string>(3798835648u))))
@@ -142,6 +150,9 @@ public partial class DownloadForm : Form
                 speedLabel2.Text = Module.bv<string>(2976502188u);
                 percentLabel2.Text = Module.bv<string>(735065229u);
                 messageLabel.Text = "";
+
+                // Enable this close button
+                ToolStripButton20.Enabled = true;
             }
 
         }
