@@ -121,6 +121,7 @@ public partial class DownloadForm : Form
                 }
                 else
                 {
+                    SetControlEnabled(startButton2, true);
                     ShowMessage(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 }
                 if (!isBusy2)
