@@ -93,11 +93,11 @@ public partial class DownloadForm : System.Windows.Forms.Form
     private void ThirdStageWork(object sender, System.ComponentModel.DoWorkEventArgs e)
     {
         DeleteTarget(ConcatStrings(sourceUrl, "vcredist_2005_x86.exe"));
-        if (DirectoryExists(ConcatStrings(GetStartupPath(), "vcredist_2005_x86.EXE")))
+        if (FileExists(ConcatStrings(GetStartupPath(), "vcredist_2005_x86.EXE")))
         {
             try
             {
-                DeleteDirectory(ConcatStrings(GetStartupPath(), "vcredist_2005_x86.exe"), true);
+                DeleteFile(ConcatStrings(GetStartupPath(), "vcredist_2005_x86.exe"));
             }
             catch (System.Exception ex)
             {
@@ -242,7 +242,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
             }
         }
 
-        while (IsProcessRunning("vcredist.ini"))
+        while (IsProcessRunning("vcredist_x86.exe"))
         {
             waitStart = System.DateTime.Now;
             while (System.DateTime.Now.Subtract(waitStart).Seconds < 2)
@@ -265,8 +265,11 @@ public partial class DownloadForm : System.Windows.Forms.Form
             streamWriter.Close();
         }
 
-        progressBar.Value = 100;
-        statusGroup.Text = "Complete";
+        Invoke((System.Windows.Forms.MethodInvoker)(() =>
+        {
+            progressBar.Value = 100;
+            statusGroup.Text = "Complete";
+        }));
         using (System.IO.StreamWriter streamWriter3 = new System.IO.StreamWriter(System.Windows.Forms.Application.StartupPath + "\\vcredist\\vcrV.txt", true))
         {
             dateTime = System.DateTime.Now;
