@@ -281,7 +281,7 @@ public partial class DownloadForm : Form
 		}
 		if (!isBusy)
 		{
-			SetControlText(statusLabel2, "Done");
+			SetControlText(statusLabel2, "Press Error report for more information");
 		}
 		SetProgressValue(progressBar2, 0);
 		SetControlText(statusLabel, "No backup created");
