@@ -135,6 +135,7 @@ public partial class DownloadForm : Form
         if (!isBusy2)
         {
             SetControlText(statusGroup, Module.bv<string>(2545954556u));
+            SetControlEnabled(CleanButton, true);
         }
         else
         {
