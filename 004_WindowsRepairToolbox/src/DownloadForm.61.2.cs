@@ -87,17 +87,17 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 }
             }
 
-            SetControlText(bytesLabel, "");
-            SetControlText(speedLabel, "Finished");
-            SetControlText(percentLabel, "Downloading Completed");
-            SetControlText(statusGroup, @"All Done!");
-
             if (IsDownloadCancelled(e))
             {
                 return;
             }
 
-			if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), @"\", fileName))) != totalBytes)
+            SetControlText(bytesLabel, "");
+            SetControlText(speedLabel, "Finished");
+            SetControlText(percentLabel, "Downloading Completed");
+            SetControlText(statusGroup, @"All Done!");
+
+			if (totalBytes >= 0 && GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), @"\", fileName))) != totalBytes)
 			{
                 if (failedCount >= 2)
                 {
