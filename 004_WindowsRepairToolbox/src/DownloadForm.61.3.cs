@@ -263,10 +263,12 @@ public partial class DownloadForm : Form
 			{
 				try
 				{
-					Image image = Image.FromFile(openFileDialog.FileName);
-					// The image is passed through the clipboard because Paste is what embeds it in
-					// the rich text. This overwrites whatever the user had on the clipboard.
-					Clipboard.SetImage(image);
+					using (Image image = Image.FromFile(openFileDialog.FileName))
+					{
+						// The image is passed through the clipboard because Paste is what embeds it in
+						// the rich text. This overwrites whatever the user had on the clipboard.
+						Clipboard.SetImage(image);
+					}
 					DataFormats.Format format = DataFormats.GetFormat(DataFormats.Bitmap);
 					// If the box refuses bitmap data, nothing is inserted and no message is shown.
 					if (this.logBox.CanPaste(format))
@@ -294,16 +296,15 @@ public partial class DownloadForm : Form
 	private void InsertTimestamp(object sender, EventArgs e)
 	{
 		RichTextBoxPrintCtrl.RichTextBoxPrintCtrl richTextBoxPrintCtrl = this.logBox;
-		// Assigning Text replaces the whole document with plain text, so any fonts, colours,
-		// bullets, indents and images set earlier are lost when the timestamp is appended. Two
+		// The timestamp is appended, so fonts, colours, bullets, indents and images set earlier
+		// are kept. Two
 		// line breaks come before the current local time in the culture's default format.
-		richTextBoxPrintCtrl.Text = string.Concat(new string[]
+		richTextBoxPrintCtrl.AppendText(string.Concat(new string[]
 		{
-			richTextBoxPrintCtrl.Text,
 			Environment.NewLine,
 			Environment.NewLine,
 			DateTime.Now.ToString(),
 			Module.br<string>(454400634u)
-		});
+		}));
 	}
 }
