@@ -7,7 +7,7 @@ public partial class DownloadForm : Form
 {
 	private void OnDownloadProgressChanged60(object sender, DownloadProgressChangedEventArgs e)
 	{
-		speedLabel3.Text = string.Format("{0}MB/s", ((double)e.BytesReceived / 1024.0 / stopwatch.Elapsed.TotalSeconds).ToString("0.00"));
+		speedLabel3.Text = string.Format("{0}MB/s", ((double)e.BytesReceived / 1024.0 / 1024.0 / stopwatch.Elapsed.TotalSeconds).ToString("0.00"));
 		// ProgressPercentage goes straight into the bar, so its 0 to 100 range has to fit the
 		// bar's Minimum and Maximum.
 		progressBar2.Value = e.ProgressPercentage;
@@ -24,6 +24,10 @@ public partial class DownloadForm : Form
 			// Stopping the stopwatch first freezes the elapsed time used for the speed figure.
 			stopwatch.Stop();
 			webClient = null;
+			if (!e.Cancelled && e.Error != null)
+			{
+				throw e.Error;
+			}
 			if (!e.Cancelled)
 			{
 				// Unpacking runs on a worker thread so the dialog stays responsive, and
@@ -34,16 +38,7 @@ public partial class DownloadForm : Form
 				backgroundWorker.RunWorkerAsync();
 				return;
 			}
-			while (!HasInternetConnection())
-			{
-				MessageBox.Show("Download cancelled", "", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-				progressBar2.Value = 0;
-			}
-			if (!HasInternetConnection())
-			{
-				return;
-			}
-			MessageBox.Show("Download Completed", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+			MessageBox.Show("Download cancelled", "", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 			progressBar2.Value = 0;
 			bytesLabel.Text = "N/A";
 			speedLabel3.Text = "0";
