@@ -18,7 +18,7 @@ public partial class DownloadForm : Form
             this.webClient = null;
             // A completed download is unpacked on a worker thread so the form stays responsive.
             // OnInstallCompleted5 runs after ExtractArchive3 returns.
-            if (!asyncCompletedEventArgs.Cancelled)
+            if (!asyncCompletedEventArgs.Cancelled && asyncCompletedEventArgs.Error == null)
             {
                 BackgroundWorker backgroundWorker = new BackgroundWorker();
                 // Handlers are attached before RunWorkerAsync so the completion event cannot be
