@@ -88,19 +88,23 @@ public partial class DownloadForm : Form
     /// </summary>
     private void ReadMemoryUsage(object obj, DoWorkEventArgs dwea)
     {
-        var memoryInfo = GetManagementObjects(CreateManagementSearcher(Module.bn<string>(2351455077U))).Cast<ManagementObject>()
-            .Select(managementObject => new
-            {
-                TotalVisibleMemorySize = Convert.ToDouble(GetManagementProperty(managementObject, "TotalVisibleMemorySize")),
-                FreePhysicalMemory = Convert.ToDouble(GetManagementProperty(managementObject, "FreePhysicalMemory"))
-            }).FirstOrDefault();
-
-        // With no result row, memoryUsage keeps its previous value rather than dropping to zero.
-        if (memoryInfo != null)
+        using (var searcher = CreateManagementSearcher(Module.bn<string>(2351455077U)))
+        using (var results = GetManagementObjects(searcher))
         {
-            // Used share equals (total - free) / total * 100, and the units cancel. For example,
-            // 16,000,000 total and 4,000,000 free gives 75.
-            this.memoryUsage = (int)((memoryInfo.TotalVisibleMemorySize - memoryInfo.FreePhysicalMemory) / memoryInfo.TotalVisibleMemorySize * 100.0);
+            var memoryInfo = results.Cast<ManagementObject>()
+                .Select(managementObject => new
+                {
+                    TotalVisibleMemorySize = Convert.ToDouble(GetManagementProperty(managementObject, "TotalVisibleMemorySize")),
+                    FreePhysicalMemory = Convert.ToDouble(GetManagementProperty(managementObject, "FreePhysicalMemory"))
+                }).FirstOrDefault();
+
+            // With no result row, memoryUsage keeps its previous value rather than dropping to zero.
+            if (memoryInfo != null)
+            {
+                // Used share equals (total - free) / total * 100, and the units cancel. For example,
+                // 16,000,000 total and 4,000,000 free gives 75.
+                this.memoryUsage = (int)((memoryInfo.TotalVisibleMemorySize - memoryInfo.FreePhysicalMemory) / memoryInfo.TotalVisibleMemorySize * 100.0);
+            }
         }
         // The process count is taken on every run, even when no memory row was returned.
         Process[] processes = GetAllProcesses();
