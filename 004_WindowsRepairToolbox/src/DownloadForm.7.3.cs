@@ -42,7 +42,7 @@ public partial class DownloadForm : Form
       }
       if (!this.DownloadFailed(e))
       {
-        if (new FileInfo(this.CombinePath(this.GetBaseFolder(), "")).Length == this.totalBytes)
+        if (this.totalBytes < 0 || new FileInfo(this.CombinePath(this.GetBaseFolder(), "")).Length == this.totalBytes)
         {
           if (!this.isBusy)
             this.statusLabel2.Text = "";
