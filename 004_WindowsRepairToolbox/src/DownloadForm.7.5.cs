@@ -192,7 +192,7 @@ public partial class DownloadForm : Form
 				SetControlEnabled(CancelButton, true);
 				return;
 			}
-			using (WebClient client = webClient = CreateWebClient())
+			webClient = CreateWebClient();
 			{
 				AddDownloadCompletedHandler(webClient, OnDownloadCompleted7);
 				AddDownloadProgressHandler(webClient, ReportDownloadProgress);
