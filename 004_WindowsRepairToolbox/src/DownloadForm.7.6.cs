@@ -228,7 +228,10 @@ public partial class DownloadForm : Form
 					SetControlText(messageLabel, Module.bx<string>(214689603u));
 					SetControlEnabled(Button60, true);
 					ClickButton(Button60);
-					SetControlEnabled(Button60, false);
+					if (IsDownloading())
+					{
+						SetControlEnabled(Button60, false);
+					}
 				}
 				else
 				{
