@@ -95,7 +95,7 @@ public partial class DownloadForm : Form
 
     private void OnDownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
     {
-        speedLabel2.Text = string.Format("{0} MB/s", (GetBytesReceived(e) / 1024d / GetElapsedTime(stopwatch).TotalSeconds).ToString("n2"));
+        speedLabel2.Text = string.Format("{0} MB/s", (GetBytesReceived(e) / 1024d / 1024d / GetElapsedTime(stopwatch).TotalSeconds).ToString("n2"));
         progressBar2.Value = e.ProgressPercentage;
         percentLabel2.Text = e.ProgressPercentage.ToString() + "%";
         bytesLabel2.Text = string.Format("{0} MB / {1} MB",
@@ -131,7 +131,7 @@ public partial class DownloadForm : Form
                 SetControlText(speedLabel2, "");
                 SetControlText(percentLabel2, "");
                 SetControlText(messageLabel, "");
-                if (!DirectoryExists(ConcatText(GetStartupPath(), "aw")))
+                if (DirectoryExists(ConcatText(GetStartupPath(), "aw")))
                     SetControlEnabled(ToolButtonThirteen, true);
             }
             else if (!IsCancelled(e))
@@ -271,7 +271,7 @@ public partial class DownloadForm : Form
 
     private void OnDownloadProgressUpdated(object sender, DownloadProgressChangedEventArgs e)
     {
-        speedLabel2.Text = string.Format("{0} MB/s", (GetBytesReceived(e) / 1024d / GetElapsedTime(stopwatch).TotalSeconds).ToString("n2"));
+        speedLabel2.Text = string.Format("{0} MB/s", (GetBytesReceived(e) / 1024d / 1024d / GetElapsedTime(stopwatch).TotalSeconds).ToString("n2"));
         progressBar2.Value = e.ProgressPercentage;
         percentLabel2.Text = e.ProgressPercentage.ToString() + "%";
         bytesLabel2.Text = string.Format("{0} MB / {1} MB",
