@@ -219,7 +219,11 @@ public partial class DownloadForm : Form
 
 	private void OnDownloadProgressChanged4(object sender, DownloadProgressChangedEventArgs e)
 	{
-		speedLabel.Text = string.Format(Module.bt<string>(1539050991u), (GetBytesReceived(e) / 1024d / GetElapsedTime(stopwatch).TotalSeconds).ToString(Module.bt<string>(3198834028u)));
+		double elapsedSeconds = GetElapsedTime(stopwatch).TotalSeconds;
+		if (elapsedSeconds > 0)
+		{
+			speedLabel.Text = string.Format(Module.bt<string>(1539050991u), (GetBytesReceived(e) / 1024d / elapsedSeconds).ToString(Module.bt<string>(3198834028u)));
+		}
 		progressBar.Value = e.ProgressPercentage;
 		Label label = percentLabel;
 		int percentage = e.ProgressPercentage;
