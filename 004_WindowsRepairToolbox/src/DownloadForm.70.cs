@@ -58,22 +58,27 @@ public partial class DownloadForm : Form
                     ProcessStartInfo processStartInfo = CreateProcessStartInfo();
                     SetWindowStyle(processStartInfo, ProcessWindowStyle.Hidden);
                     SetProcessFileName(processStartInfo, ConcatStrings(GetStartupPath(), Module.bn<string>(567405853u)));
-                    // The script's exit is never awaited. Its output file appearing is the only
-                    // signal that it finished.
-                    StartProcess(processStartInfo);
+                    // The script's exit is not awaited. Its output file appearing signals that it
+                    // finished; exiting without that file is reported as an error.
+                    Process scriptProcess = Process.Start(processStartInfo);
 
                     // Checks for the output file in two-second steps and pumps messages in between
-                    // to keep the form responsive. There is no time limit, so the loop ends only
-                    // when the file exists.
+                    // to keep the form responsive. The loop ends when the file exists, or with an
+                    // error when the script has exited without creating it.
                     while (true)
                     {
                         now = DateTime.Now;
                         elapsed = now.Subtract(waitStart);
                         if (elapsed.Seconds >= 2)
                         {
+                            bool scriptExited = scriptProcess != null && scriptProcess.HasExited;
                             if (File.Exists(Application.StartupPath + Module.bq<string>(1181532965u)))
                             {
                                 break;
+                            }
+                            if (scriptExited)
+                            {
+                                throw new FileNotFoundException(Application.StartupPath + Module.bq<string>(1181532965u));
                             }
                             waitStart = DateTime.Now;
                         }
