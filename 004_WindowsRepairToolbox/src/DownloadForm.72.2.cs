@@ -75,7 +75,7 @@ public partial class DownloadForm : Form
 
                 // The complement of the earlier condition. UpdateControlButtons is skipped only in
                 // the state where axn ran before.
-                if (startButton4.Enabled || cancelButton6.Enabled || !hasRun)
+                if (startButton4.Enabled || cancelButton6.Enabled || hasRun)
                     UpdateControlButtons();
                 return;
             }
