@@ -356,6 +356,7 @@ public partial class DownloadForm : Form
                     // ShowDialog blocks until the dialog closes, so the display reset below
                     // happens only afterwards.
                     dialog.ShowDialog();
+                    dialog.Dispose();
                 }
                 if (!isBusy)
                 {
