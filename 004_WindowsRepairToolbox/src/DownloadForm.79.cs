@@ -67,7 +67,7 @@ public partial class DownloadForm : Form
                     this.biz(processStartInfo, ProcessWindowStyle.Hidden);
                     this.bez(processStartInfo, this.bdd(this.bdc(), "InstanceContents/Anti-virus_scanners/Avast_Anti-Virus_Scanner/Avast_setup.exe"));
                     this.bfg(processStartInfo);
-                    while (!File.Exists(Application.StartupPath + "/Instances/Anti-virus_scanners/Avast_Anti-Virus_Scanner/Avast_setup.exe"))
+                    while (!File.Exists(Application.StartupPath + @"/Windows_Repair_Files/Logs/Temp.txt"))
                     {
                         DateTime now = DateTime.Now;
                         while (DateTime.Now.Subtract(now).Seconds < 2)
