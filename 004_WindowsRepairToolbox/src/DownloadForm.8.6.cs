@@ -19,7 +19,7 @@ public partial class DownloadForm : Form
             LoadConfig("\r\nBIG-FIXER OPTION SELECTED\r\n");
             if (!DirectoryExists(CombinePaths(GetStartupPath(), "\\Big_Fixer")))
             {
-                EnsureDirectory(CombinePaths(GetStartupPath(), "\\Big_Fixer.exe"));
+                EnsureDirectory(CombinePaths(GetStartupPath(), "\\Big_Fixer"));
             }
             else if (!FileExists(JoinThreeStrings(GetStartupPath(), "\\Big_Fixer.db", this.targetFolder)))
             {
