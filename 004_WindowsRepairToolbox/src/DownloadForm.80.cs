@@ -14,8 +14,8 @@ public partial class DownloadForm : Form
 	/// <summary>
 	/// Runs on the UI thread once the install worker ends. On success it resets the progress
 	/// display, launches the hidden setup script, waits for its log and appends the log to logBox.
-	/// If anything throws, the display is reset and the message is shown, but ToolbarButtonFour is
-	/// only re-enabled if the failure comes after the line that enables it.
+	/// If anything throws, the display is reset, the message is shown and ToolbarButtonFour is
+	/// re-enabled.
 	/// </summary>
 	private void OnInstallCompleted5(object sender, RunWorkerCompletedEventArgs e)
 	{
@@ -53,12 +53,16 @@ public partial class DownloadForm : Form
 				ProcessStartInfo processStartInfo = new ProcessStartInfo();
 				processStartInfo.WindowStyle = ProcessWindowStyle.Hidden;
 				processStartInfo.FileName = Application.StartupPath + Module.bq<string>(1602069109U);
-				Process.Start(processStartInfo);
+				Process process = Process.Start(processStartInfo);
 				// Polls until the setup script's output file exists, checking every 2 seconds.
-				// There is no timeout: if the script never writes that file, this handler never
-				// returns and the UI thread stays blocked.
+				// If the script exits without writing that file, an exception is thrown instead of
+				// waiting further. A script that never exits still keeps the UI thread blocked.
 				while (!File.Exists(Application.StartupPath + Module.bp<string>(4108731211U)))
 				{
+					if (process != null && process.HasExited && !File.Exists(Application.StartupPath + Module.bp<string>(4108731211U)))
+					{
+						throw new FileNotFoundException();
+					}
 					DateTime value = DateTime.Now;
 					TimeSpan timeSpan = DateTime.Now.Subtract(value);
 					// Only the Seconds component is compared, which is fine because the wait never
@@ -92,6 +96,7 @@ public partial class DownloadForm : Form
 			catch (Exception ex)
 			{
 				MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				this.ToolbarButtonFour.Enabled = true;
 				this.progressBar2.Value = 0;
 				this.bytesLabel.Text = Module.bn<string>(106565336U);
 				this.speedLabel3.Text = Module.bo<string>(971633029U);
@@ -119,10 +124,16 @@ public partial class DownloadForm : Form
 		{
 			Process[] processes = Process.GetProcessesByName(Module.bp<string>(3555087099U));
 			// Kill failures (access denied, or the process already exited) are swallowed. If one
-			// kill throws, the remaining processes in the array are skipped.
+			// kill throws, the remaining processes in the array are still attempted.
 			for (int i = 0; i < processes.Length; i++)
 			{
-				processes[i].Kill();
+				try
+				{
+					processes[i].Kill();
+				}
+				catch (Exception)
+				{
+				}
 			}
 		}
 		catch (Exception)
@@ -231,7 +242,7 @@ public partial class DownloadForm : Form
 	}
 
 	/// <summary>
-	/// A failure in RebuildFileList is reported, but the success message still follows and
+	/// A failure in RebuildFileList is reported instead of the success message, and
 	/// actionButton8 is re-enabled on every path.
 	/// </summary>
 	private void OnPrepareCompleted(object sender, RunWorkerCompletedEventArgs e)
@@ -241,12 +252,12 @@ public partial class DownloadForm : Form
 			try
 			{
 				this.RebuildFileList();
+				MessageBox.Show(Module.br<string>(1949112474U), Module.bq<string>(3436347455U), MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
 			}
 			catch (Exception ex)
 			{
 				MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 			}
-			MessageBox.Show(Module.br<string>(1949112474U), Module.bq<string>(3436347455U), MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
 			this.actionButton8.Text = Module.bq<string>(2197764022U);
 			this.actionButton8.Enabled = true;
 			return;
