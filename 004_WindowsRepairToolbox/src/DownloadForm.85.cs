@@ -278,7 +278,17 @@ public partial class DownloadForm : Form
             throw CreateInvalidOperation(Module.cb<string>(2867924622u));
         }
         // True when the named value exists under the key, whatever its content.
-        return ReadRegistryValue(key, valueName) != null;
+        try
+        {
+            return key != null && ReadRegistryValue(key, valueName) != null;
+        }
+        finally
+        {
+            if (key != null)
+            {
+                key.Close();
+            }
+        }
     }
 
     /// <summary>
