@@ -616,7 +616,7 @@ public partial class DownloadForm : Form
 
             // CompareTo with a null latestVersion returns a positive result. So if no version was
             // read, there is no update prompt. Choosing Yes starts the update and calls
-            // Application.Exit, but the rest of this handler still runs.
+            // Application.Exit, and the rest of this handler is skipped.
             if (System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.CompareTo(latestVersion) < 0)
             {
                 string updateTitle = Module.bu<string>(846533153u);
@@ -625,6 +625,7 @@ public partial class DownloadForm : Form
                 {
                     Process.Start(Module.bw<string>(1495509997u));
                     Application.Exit();
+                    return;
                 }
                 else
                 {
@@ -639,6 +640,7 @@ public partial class DownloadForm : Form
                 {
                     try
                     {
+                        latestVersion = null;
                         string componentManifestUrl = Module.bu<string>(1464540575u);
                         manifestReader = new XmlTextReader(componentManifestUrl);
                         manifestReader.DtdProcessing = DtdProcessing.Ignore;
@@ -686,7 +688,7 @@ public partial class DownloadForm : Form
                         // A download starts whenever the locally configured component version
                         // differs from the manifest version, whether it is older or newer. A bad
                         // local version throws and shows a message instead.
-                        if (Version.Parse(ConfigValue5) != latestVersion)
+                        if (latestVersion != null && Version.Parse(ConfigValue5) != latestVersion)
                         {
                             StartDownload5();
                         }
