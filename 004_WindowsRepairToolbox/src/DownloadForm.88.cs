@@ -122,7 +122,7 @@ public partial class DownloadForm : Form
     /// </summary>
     private static bool HasFrameworkRegistryEntry()
     {
-        RegistryKey key = Registry.LocalMachine.OpenSubKey(Module.ResolveStatus<string>(2626565966u));
+        using (RegistryKey key = Registry.LocalMachine.OpenSubKey(Module.ResolveStatus<string>(2626565966u)))
         if (key != null)
         {
             if (ObjectToText(key.GetValue(Module.ResolvePath<string>(371156290u))) == Module.ResolveStatus<string>(3124254851u))
@@ -154,7 +154,7 @@ public partial class DownloadForm : Form
     /// </summary>
     private static bool HasInstalledComponent()
     {
-        RegistryKey key = Registry.LocalMachine.OpenSubKey(Module.ResolveText<string>(2695792890u));
+        using (RegistryKey key = Registry.LocalMachine.OpenSubKey(Module.ResolveText<string>(2695792890u)))
         if (key != null)
         {
             if (ObjectToText(key.GetValue(Module.ResolveFormat<string>(793312703u))) == Module.ResolveCaption<string>(1552207598u))
@@ -169,7 +169,7 @@ public partial class DownloadForm : Form
 
     private static bool HasRegistryMarker()
     {
-        RegistryKey key = Registry.LocalMachine.OpenSubKey(Module.ResolveFormat<string>(1366057933u));
+        using (RegistryKey key = Registry.LocalMachine.OpenSubKey(Module.ResolveFormat<string>(1366057933u)))
         // Both helper registry checks must pass before the two values of this key are compared; a
         // missing key short-circuits to false.
         if (key != null
