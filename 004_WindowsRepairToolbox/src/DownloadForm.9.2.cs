@@ -276,7 +276,7 @@ public partial class DownloadForm : Form
                 return;
             }
 
-            using (WebClient client = webClient = CreateWebClient())
+            webClient = CreateWebClient();
             {
                 AddDownloadFileCompletedHandler(webClient, OnDownloadCompleted7);
                 AddDownloadProgressHandler(webClient, OnDownloadProgressChanged6);
