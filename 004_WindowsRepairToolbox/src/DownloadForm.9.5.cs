@@ -187,12 +187,11 @@ public partial class DownloadForm : Form
 				return;
 			}
 
-			using (webClient = new WebClient()) {
-				webClient.DownloadFileCompleted += OnDownloadFinished;
-				webClient.DownloadProgressChanged += OnDownloadProgressChanged8;
-				stopwatch.Start();
-				webClient.DownloadFileAsync(new Uri(sourceUrl), JoinPaths(Application.StartupPath, Module.cb<string>(319745545u)));
-			}
+			webClient = new WebClient();
+			webClient.DownloadFileCompleted += OnDownloadFinished;
+			webClient.DownloadProgressChanged += OnDownloadProgressChanged8;
+			stopwatch.Start();
+			webClient.DownloadFileAsync(new Uri(sourceUrl), JoinPaths(Application.StartupPath, Module.cb<string>(319745545u)));
 
 		} catch (Exception exc) {
 			webClient = null;
