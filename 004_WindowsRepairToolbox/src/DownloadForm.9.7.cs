@@ -236,6 +236,16 @@ public partial class DownloadForm : Form
             SetControlText(speedLabel2, Module.bu<string>(3038667837u));
             SetControlText(percentLabel2, Module.bu<string>(2562652918u));
             SetControlText(messageLabel, "");
+            if (e.Error != null)
+            {
+                throw e.Error;
+            }
+
+            if (e.Cancelled)
+            {
+                throw new OperationCanceledException();
+            }
+
             SetControlEnabled(closeButton, true);
         }
 
