@@ -152,6 +152,12 @@ public partial class DownloadForm : Form
                     StartStopwatch(stopwatch);
                     DownloadFileAsyncToPath(webClient, CreateUri(url), ConcatThreeStrings(GetStartupPath(), Module.ResolveText<string>(3081338274u), fileName2));
                 }
+                else
+                {
+                    webClient = null;
+                    ShowMessageFull(ConcatFourStrings(Module.ResolveFormat<string>(2437177468u), GetNewLine(), GetNewLine(), Module.ResolveText<string>(1016106264u)), Module.ResolvePath<string>(3473416875u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, 0, Module.ResolveFormat<string>(3420355156u));
+                    SetControlEnabled(buttonMiscRefresh, true);
+                }
             }
             finally
             {
@@ -303,6 +309,12 @@ public partial class DownloadForm : Form
                     AddDownloadProgressHandler(webClient, OnDownloadProgressUpdated);
                     StartStopwatch(stopwatch);
                     DownloadFileAsyncToPath(webClient, CreateUri(url), ConcatThreeStrings(GetStartupPath(), Module.ResolveFormat<string>(703829973u), fileName2));
+                }
+                else
+                {
+                    webClient = null;
+                    ShowMessageFull(ConcatFourStrings(Module.ResolveFormat<string>(2437177468u), GetNewLine(), GetNewLine(), Module.ResolveText<string>(1016106264u)), Module.ResolvePath<string>(3473416875u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, 0, Module.ResolvePath<string>(3185289971u));
+                    SetControlEnabled(buttonMiscRefresh, true);
                 }
             }
             finally
