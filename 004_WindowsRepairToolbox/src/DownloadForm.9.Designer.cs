@@ -424,6 +424,7 @@ public partial class DownloadForm : Form
 			}
 			catch (Exception)
 			{
+				updateInfoValid = false;
 			}
 			finally
 			{
@@ -440,6 +441,7 @@ public partial class DownloadForm : Form
 					{
 						Process.Start(Module.bu<string>(156010597u));
 						Application.Exit();
+						return;
 					}
 					else
 					{
@@ -448,6 +450,7 @@ public partial class DownloadForm : Form
 				}
 				if (IsEnabledB)
 				{
+					bool versionFileRead = true;
 					try
 					{
 						string path = Module.bt<string>(1034726905u);
@@ -479,6 +482,7 @@ public partial class DownloadForm : Form
 					}
 					catch (Exception)
 					{
+						versionFileRead = false;
 					}
 					finally
 					{
@@ -491,7 +495,7 @@ public partial class DownloadForm : Form
 					{
 						LoadConfigXml(Module.bv<string>(402643191u));
 						Version version2 = Version.Parse(ApplicationTitle);
-						if (!(version2 == AppVersion))
+						if (versionFileRead && !(version2 == AppVersion))
 						{
 							StartDownload5();
 						}
