@@ -18,6 +18,7 @@ public class FolderBackupForm : Form
     private string extractpercent = "";
     private string extractto = "";
     private bool close_extraction;
+    private bool backup_finished;
     private ZipFile extractzip;
 
     public FolderBackupForm()
@@ -142,11 +143,12 @@ public class FolderBackupForm : Form
     /// <summary>
     /// FormClosing handler. The flag stops a running save at its next progress event. Only
     /// top-level files in the chosen folder are deleted, with attributes reset first so read-only
-    /// files can go. Any failure is swallowed so closing always goes ahead.
+    /// files can go, unless the backup has finished. Any failure is swallowed so closing always goes ahead.
     /// </summary>
     private void CancelExtraction(object sender, FormClosingEventArgs e)
     {
         close_extraction = true;
+        if (!backup_finished)
         try
         {
             DirectoryInfo directoryInfo = new DirectoryInfo(extractto);
@@ -288,6 +290,7 @@ public class FolderBackupForm : Form
                 }
                 else
                 {
+                    backup_finished = true;
                     MessageBox.Show("Backup saved to " + extractto + @"\multitool.zip", "System Repair Toolbox",
                         MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                     Close();
