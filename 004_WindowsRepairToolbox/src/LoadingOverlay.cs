@@ -63,7 +63,7 @@ public class LoadingOverlay : Form
 				Bitmap bitmap = LoadBitmap(Concatenate(GetStartupPath(), Module.bq<string>(1855165494u)));
 				try
 				{
-					CloneBitmap(bitmap);
+					DisposeResource(CloneBitmap(bitmap));
 				}
 				finally
 				{
