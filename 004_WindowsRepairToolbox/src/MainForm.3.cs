@@ -198,7 +198,7 @@ public class MainForm : Form
 			}
 		}
 
-		if (File.Exists(Application.StartupPath + "\\setup.exe"))
+		if (File.Exists(Application.StartupPath + "\\setupold.exe"))
 		{
 			File.Copy(Application.StartupPath + "\\setupold.exe", Application.StartupPath + "\\setup.exe", true);
 			File.Delete(Application.StartupPath + "\\setupold.exe");
@@ -283,9 +283,9 @@ public class MainForm : Form
 		{
 			File.Copy(Application.StartupPath + "\\Temp-AeroLite\\Settings.xml", Application.StartupPath + "\\Settings.xml", true);
 		}
-		// Writes the saved values back into the new file. If line 231 did not run, each option is
-		// written as an empty string.
-		if (File.Exists(Application.StartupPath + "\\Settings.xml"))
+		// Writes the saved values back into the new file. It runs only when the values were read
+		// above.
+		if (File.Exists(Application.StartupPath + "\\Settings.xml") && File.Exists(Application.StartupPath + "\\Temp-AeroLite\\Settings.xml"))
 		{
 			DownloadForm.UpdateXmlNodes("Option1", option1);
 			DownloadForm.UpdateXmlNodes("Option2", option2);
