@@ -60,7 +60,7 @@ public partial class MainForm2 : Form
 
         ProcessStartInfo startInfo = new ProcessStartInfo();
         startInfo.WindowStyle = ProcessWindowStyle.Normal;
-        startInfo.FileName = Application.StartupPath + "TakeOwnershipGiveAdminOnly.cmd";
+        startInfo.FileName = Path.Combine(Application.StartupPath, "TakeOwnershipGiveAdminOnly.cmd");
         Process.Start(startInfo);
 
     }
@@ -180,6 +180,7 @@ public partial class MainForm2 : Form
     {
         try
         {
+            listView1.SelectedIndexChanged -= new EventHandler(listView1_SelectedIndexChanged);
             listView1.SelectedIndexChanged += new EventHandler(listView1_SelectedIndexChanged);
             if (listView1.Items.Count > 0)
             {
