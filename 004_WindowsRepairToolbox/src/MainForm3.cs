@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 public class MainForm3 : Form
@@ -20,6 +21,9 @@ public class MainForm3 : Form
     private ProgressBar progressBar1;
     private Timer timer1;
     private Label statu;
+
+    [DllImport("user32.dll")]
+    private static extern bool DestroyIcon(IntPtr handle);
 
     /// <summary>
     /// Windows Repair Toolbox progress bar form.
@@ -64,13 +68,22 @@ public class MainForm3 : Form
             string folderregrest = Application.StartupPath;
             if (File.Exists(folderregrest + "\\icon.png"))
             {
+                // Set Icon Form
                 using (Bitmap bm = new Bitmap(folderregrest + "\\icon.png"))
                 {
-                    new Bitmap(bm);
+                    IntPtr hIcon = bm.GetHicon();
+                    try
+                    {
+                        using (Icon tmp = Icon.FromHandle(hIcon))
+                        {
+                            this.Icon = (Icon)tmp.Clone();
+                        }
+                    }
+                    finally
+                    {
+                        DestroyIcon(hIcon);
+                    }
                 }
-
-                // Set Icon Form
-                this.Icon = new Icon(folderregrest + "\\icon.png");
             }
         }
         catch (Exception ex)
