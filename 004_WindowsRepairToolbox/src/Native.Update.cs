@@ -157,8 +157,11 @@ public partial class DownloadForm : Form
 
             if (e.Cancelled) return;
 
-            if (new FileInfo(Application.StartupPath + Module.bw<string>(191237643u) + targetPath).Length == totalBytes)
+            if (e.Error != null) throw e.Error;
+
+            if (totalBytes < 0 || new FileInfo(Application.StartupPath + Module.bw<string>(191237643u) + targetPath).Length == totalBytes)
             {
+                AttemptCount = 0;
                 OpenFileBrowseButton.Enabled = true;
 
                 if (isBusy) CloseButton2.PerformClick();
