@@ -27,7 +27,7 @@ public class PasswordForm: Form
                 Bitmap img = new Bitmap(Application.StartupPath + @"\Structures\Y.ico");
                 // Loading it as a Bitmap first makes an unreadable file throw before Icon is set,
                 // so the designer icon stays.
-                using (img) { new Bitmap(img); }
+                using (img) { new Bitmap(img).Dispose(); }
                 this.Icon = new System.Drawing.Icon(Application.StartupPath + @"\Structures\Y.ico");
             }
         }
