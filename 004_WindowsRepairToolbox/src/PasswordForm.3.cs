@@ -30,7 +30,7 @@ public class PasswordForm : Form
 				Bitmap image = new Bitmap(Application.StartupPath + "\\Picture\\shield.jpg");
 				try
 				{
-					new Bitmap(image);
+					new Bitmap(image).Dispose();
 				}
 				finally
 				{
@@ -39,7 +39,10 @@ public class PasswordForm : Form
 						((IDisposable)image).Dispose();
 					}
 				}
-				base.Icon = new System.Drawing.Icon(Application.StartupPath + "\\Picture\\shield.jpg");
+				using (Bitmap iconBitmap = new Bitmap(Application.StartupPath + "\\Picture\\shield.jpg"))
+				{
+					base.Icon = System.Drawing.Icon.FromHandle(iconBitmap.GetHicon());
+				}
 			}
 		}
 		catch (Exception)
