@@ -26,7 +26,7 @@ public class PasswordForm : Form
                 Bitmap bitmap = LoadBitmap(CombinePath(GetStartupPath(), Module.bo<string>(1930691686u)));
                 try
                 {
-                    CloneBitmap(bitmap);
+                    DisposeObject(CloneBitmap(bitmap));
                 }
                 finally
                 {
