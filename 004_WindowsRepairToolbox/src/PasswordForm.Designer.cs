@@ -32,7 +32,7 @@ public class PasswordForm : Form {
 				{
 					Bitmap bitmap = LoadBitmap(CombinePath(GetStartupPath(), Module.bp<string>(797953432u)));
 					try {
-						CloneBitmap(bitmap);
+						DisposeSafely(CloneBitmap(bitmap));
 					}
 					finally {
 						if (bitmap != null) {
