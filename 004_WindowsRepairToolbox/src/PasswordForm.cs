@@ -32,7 +32,7 @@ public class PasswordForm : Form
 			{
 				using (Bitmap bitmap = new Bitmap(Application.StartupPath + Module.bp<string>(1964686316u)))
 				{
-					new Bitmap(bitmap);
+					new Bitmap(bitmap).Dispose();
 				}
 				this.Icon = new Icon(Application.StartupPath + Module.bn<string>(622676331u));
 			}
