@@ -123,14 +123,13 @@ public class MainForm : Form
 		{
 			string chosenPath = MainForm.GetSelectedPath(this.folderBrowserDialog);
 			// StringEquals is an ordinal, case-sensitive comparison, so these folders are rejected
-			// only when the chosen path matches the combined path exactly, including case and the
-			// trailing backslash.
-			if (MainForm.StringEquals(chosenPath, MainForm.CombinePaths(MainForm.GetStartupPath(), "\\x86\\"))
-				|| MainForm.StringEquals(chosenPath, MainForm.CombinePaths(MainForm.GetStartupPath(), "\\Tools_x86\\"))
-				|| MainForm.StringEquals(chosenPath, MainForm.CombinePaths(MainForm.GetStartupPath(), "\\WRT_Plugins\\x86\\"))
-				|| MainForm.StringEquals(chosenPath, MainForm.CombinePaths(MainForm.GetStartupPath(), "\\Tools_x64\\"))
-				|| MainForm.StringEquals(chosenPath, MainForm.CombinePaths(MainForm.GetStartupPath(), "\\x64\\"))
-				|| MainForm.StringEquals(chosenPath, MainForm.CombinePaths(MainForm.GetStartupPath(), "\\WRT_Plugins\\x64\\")))
+			// only when the chosen path matches the combined path exactly, including case.
+			if (MainForm.StringEquals(chosenPath, MainForm.CombinePaths(MainForm.GetStartupPath(), "\\x86"))
+				|| MainForm.StringEquals(chosenPath, MainForm.CombinePaths(MainForm.GetStartupPath(), "\\Tools_x86"))
+				|| MainForm.StringEquals(chosenPath, MainForm.CombinePaths(MainForm.GetStartupPath(), "\\WRT_Plugins\\x86"))
+				|| MainForm.StringEquals(chosenPath, MainForm.CombinePaths(MainForm.GetStartupPath(), "\\Tools_x64"))
+				|| MainForm.StringEquals(chosenPath, MainForm.CombinePaths(MainForm.GetStartupPath(), "\\x64"))
+				|| MainForm.StringEquals(chosenPath, MainForm.CombinePaths(MainForm.GetStartupPath(), "\\WRT_Plugins\\x64")))
 			{
 				MainForm.ShowMessage("Command line arguments could not be parsed.", "WRT Toolbox Warning", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 				MainForm.CloseForm(this);
@@ -318,7 +317,7 @@ public class MainForm : Form
 				// classic ZIP limits.
 				MainForm.SetZip64Option(this.zipFile, Zip64Option.AsNecessary);
 				MainForm.AddSaveProgressHandler(this.zipFile, new EventHandler<SaveProgressEventArgs>(this.Zip_SaveProgress));
-				MainForm.AddDirectoryToZip(this.zipFile, MainForm.CombinePaths(MainForm.GetStartupPath(), "\\WRT_Toolbox.ico"));
+				this.zipFile.AddFile(MainForm.CombinePaths(MainForm.GetStartupPath(), "\\WRT_Toolbox.ico"), "");
 				MainForm.AddDirectoryToZip(this.zipFile, sourceDirectory);
 				MainForm.SaveZipFile(this.zipFile, archivePath);
 			}
@@ -329,7 +328,7 @@ public class MainForm : Form
 		{
 			MainForm.DeleteFile(MainForm.CombinePaths(MainForm.GetStartupPath(), "\\WRT_Fix.exe"));
 		}
-		if (MainForm.DirectoryExists(MainForm.CombinePaths(MainForm.GetStartupPath(), "\\x64\\")))
+		if (MainForm.DirectoryExists(MainForm.CombinePaths(MainForm.GetStartupPath(), "\\WRT_TEMP\\")))
 		{
 			MainForm.DeleteDirectory(MainForm.CombinePaths(MainForm.GetStartupPath(), "\\WRT_TEMP\\"), true);
 		}
@@ -352,7 +351,7 @@ public class MainForm : Form
 				MainForm.SetText(this, "");
 				MainForm.SetTimerEnabled(this.progressTimer, false);
 				// isClosing is true only if FormClosing already ran while the worker was busy.
-				if (this.isClosing)
+				if (!this.isClosing)
 				{
 					MainForm.ShowMessage("WRT_Fix Completed Successfully, WRT_Toolbox will now exit, release or refresh the WRT Multi Tool to continue using WRT Toolbox.", "WRT Toolbox", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
 					MainForm.CloseForm(this);
