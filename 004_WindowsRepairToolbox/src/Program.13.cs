@@ -58,6 +58,7 @@ public partial class DownloadForm : Form
                     mboxresult = ShowMessageWithDefaultButton("This file has already been downloaded.\n\nYes = download it again, No = launch the existing file.", "File Exists", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
                     if (mboxresult == DialogResult.No)
                     {
+                        SetControlEnabled(LinkShareButton, true);
                         LaunchProcess(ConcatText(GetStartupPath(), @"\x86\"), targetPath);
                         return;
                     }
@@ -164,6 +165,10 @@ public partial class DownloadForm : Form
                 {
                     DeleteFile(ConcatThreeStrings(GetStartupPath(), @"\x86\", targetPath));
                 }
+                if (FileExists(ConcatThreeStrings(GetStartupPath(), @"\x64\", targetPath)))
+                {
+                    DeleteFile(ConcatThreeStrings(GetStartupPath(), @"\x64\", targetPath));
+                }
                 SetControlText(bytesLabel, "");
                 SetControlText(speedLabel, "");
                 SetControlText(percentLabel, "");
@@ -179,7 +184,7 @@ public partial class DownloadForm : Form
             SetControlText(speedLabel, "");
             SetControlText(percentLabel, "");
             SetControlText(statusGroup, "Download Complete");
-            if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), @"\Downloads\", targetPath))) == totalBytes)
+            if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Is64BitOperatingSystem() ? @"\x64\" : @"\x86\", targetPath))) == totalBytes)
             {
                 LoadConfigXml("Verify");
                 if (FileExists(ConcatThreeStrings(GetStartupPath(), @"\x86\", targetPath)))
@@ -190,7 +195,7 @@ public partial class DownloadForm : Form
                     }
                     else
                     {
-                        LaunchProcess(ConcatText(GetStartupPath(), @"\x64\"), targetPath);
+                        LaunchProcess(ConcatText(GetStartupPath(), @"\x86\"), targetPath);
                     }
                 }
                 else
@@ -230,9 +235,9 @@ public partial class DownloadForm : Form
             else
             {
                 NextIndex++;
-                if (FileExists(ConcatThreeStrings(GetStartupPath(), @"\Downloads\", targetPath)))
+                if (FileExists(ConcatThreeStrings(GetStartupPath(), Is64BitOperatingSystem() ? @"\x64\" : @"\x86\", targetPath)))
                 {
-                    DeleteFile(ConcatThreeStrings(GetStartupPath(), @"\Downloads\", targetPath));
+                    DeleteFile(ConcatThreeStrings(GetStartupPath(), Is64BitOperatingSystem() ? @"\x64\" : @"\x86\", targetPath));
                 }
                 SetControlText(statusGroup, "The download is incomplete, We'll Download again shortly...");
                 SetControlEnabled(LinkShareButton, true);
