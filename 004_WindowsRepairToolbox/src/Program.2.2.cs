@@ -40,18 +40,22 @@ public partial class DownloadForm : Form
                 {
                     ResetUi();
                 }
+                return;
             }
 
-            SetControlText(bytesLabel, "Update Failed!");
-            SetControlText(speedLabel, "Error:  SHA512 hash mismatch.");
-            SetControlText(percentLabel, "Error");
-            if (!isBusy)
+            if (IsDownloadCancelled(e))
             {
-                SetControlText(statusGroup, "Error");
-            }
-            else
-            {
-                SetControlText(statusGroup, "Update Failed!");
+                SetControlText(bytesLabel, "Update Failed!");
+                SetControlText(speedLabel, "Error:  SHA512 hash mismatch.");
+                SetControlText(percentLabel, "Error");
+                if (!isBusy)
+                {
+                    SetControlText(statusGroup, "Error");
+                }
+                else
+                {
+                    SetControlText(statusGroup, "Update Failed!");
+                }
             }
 
             if (!IsDownloadCancelled(e))
