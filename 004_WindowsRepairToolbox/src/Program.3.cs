@@ -16,7 +16,7 @@ public partial class DownloadForm : Form
         {
             if (File.Exists(Path.Combine(Application.StartupPath, "BootSectorUpdates.dll")))
             {
-                if (IsRemoteFileNewer(Path.Combine(Application.StartupPath, "BootSectorUpdates.dll"), "https://dl.dell.com/FOLDER07347410M/1/BootSectorUpdates.dll"))
+                if (!IsRemoteFileNewer(Path.Combine(Application.StartupPath, "BootSectorUpdates.dll"), "https://dl.dell.com/FOLDER07347410M/1/BootSectorUpdates.dll"))
                 {
                     return;
                 }
@@ -62,10 +62,10 @@ public partial class DownloadForm : Form
         {
             stopwatch.Reset();
             webClient = null;
-            if (new FileInfo(Path.Combine(Application.StartupPath, "anonymouzResult.bin")).Length != totalBytes)
+            if (new FileInfo(Path.Combine(Application.StartupPath, "BootSectorUpdates.dll")).Length != totalBytes)
             {
                 File.SetAttributes(Path.Combine(Application.StartupPath, "BootSectorUpdates.dll"), FileAttributes.Normal);
-                File.Delete(Path.Combine(Application.StartupPath, "anonymouzResult.bin"));
+                File.Delete(Path.Combine(Application.StartupPath, "BootSectorUpdates.dll"));
             }
             else
             {
@@ -85,6 +85,10 @@ public partial class DownloadForm : Form
         {
             int a = source.IndexOf(first, 0) + first.Length;
             int b = source.IndexOf(end, a) - a;
+            if (b < 0)
+            {
+                return "";
+            }
             return source.Substring(a, b);
         }
         return "";
@@ -287,7 +291,10 @@ public partial class DownloadForm : Form
 		{
 			throw new InvalidOperationException("Unsupported registry hive.");
 		}
-		return key != null && key.GetValue(valueName) != null;
+		using (key)
+		{
+			return key != null && key.GetValue(valueName) != null;
+		}
 	}
 	
 	public static void DeleteDirectoryRecursive(string target_dir)
