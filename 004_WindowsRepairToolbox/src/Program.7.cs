@@ -241,6 +241,10 @@ public partial class DownloadForm : Form
                     StartStopwatch(downloadTimer);
                     StartFileDownload(webClient, CreateUri(link), ConcatStrings(GetStartupPath(), @"\Tool.zip"));
                 }
+                else
+                {
+                    throw new InvalidOperationException("No download link was found.");
+                }
             }
         }
         catch (Exception ex)
