@@ -52,15 +52,18 @@ public class ProgressForm : Form
             // Any load failure here is shown in a message box, and the resource icon stays.
             if (System.IO.File.Exists(Application.StartupPath + "\\iPcLT_CICompileRes_MXA8.ico"))
             {
-                Bitmap img = new Bitmap(Application.StartupPath + "\\Pig_Astro_Pilot_2.png");
-                try
+                if (System.IO.File.Exists(Application.StartupPath + "\\Pig_Astro_Pilot_2.png"))
                 {
-                    new Bitmap(img);
-                }
-                finally
-                {
-                    if (img != null)
-                        img.Dispose();
+                    Bitmap img = new Bitmap(Application.StartupPath + "\\Pig_Astro_Pilot_2.png");
+                    try
+                    {
+                        new Bitmap(img).Dispose();
+                    }
+                    finally
+                    {
+                        if (img != null)
+                            img.Dispose();
+                    }
                 }
                 this.Icon = new Icon(Application.StartupPath + "\\iPcLT_CICompileRes_MXA8.ico");
             }
