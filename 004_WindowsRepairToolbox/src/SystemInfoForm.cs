@@ -34,9 +34,13 @@ public class SystemInfoForm : Form
 	{
 		ManagementObject firstObject = default(ManagementObject), secondObject = default(ManagementObject);
 		ManagementObjectCollection.ManagementObjectEnumerator enumerator;
+		ManagementObjectSearcher firstSearcher = null, secondSearcher = null;
+		ManagementObjectCollection firstResults = null, secondResults = null;
 		try
 		{
-			enumerator = GetResultEnumerator(RunQuery(CreateSearcher(Module.bs<string>(3788565801u), Module.bs<string>(2673622621u))));
+			firstSearcher = CreateSearcher(Module.bs<string>(3788565801u), Module.bs<string>(2673622621u));
+			firstResults = RunQuery(firstSearcher);
+			enumerator = GetResultEnumerator(firstResults);
 			try
 			{
 				// Every result overwrites the field, so with several results the last one holding
@@ -67,9 +71,22 @@ public class SystemInfoForm : Form
 		catch (Exception)
 		{
 		}
+		finally
+		{
+			if (firstResults != null)
+			{
+				DisposeResource(firstResults);
+			}
+			if (firstSearcher != null)
+			{
+				DisposeResource(firstSearcher);
+			}
+		}
 		try
 		{
-			enumerator = GetResultEnumerator(RunQuery(CreateSearcher(Module.bu<string>(1575065259u), Module.bu<string>(1209456439u))));
+			secondSearcher = CreateSearcher(Module.bu<string>(1575065259u), Module.bu<string>(1209456439u));
+			secondResults = RunQuery(secondSearcher);
+			enumerator = GetResultEnumerator(secondResults);
 			try
 			{
 				while (MoveToNextResult(enumerator))
@@ -95,6 +112,17 @@ public class SystemInfoForm : Form
 		}
 		catch (Exception)
 		{
+		}
+		finally
+		{
+			if (secondResults != null)
+			{
+				DisposeResource(secondResults);
+			}
+			if (secondSearcher != null)
+			{
+				DisposeResource(secondSearcher);
+			}
 		}
 	}
 
