@@ -19,6 +19,8 @@ public class SystemInfoForm2 : Form
     {
         switch (osNumber)
         {
+            case 18:
+                return "Windows NT";
             case 20:
                 return "2Server";
             case 21:
@@ -81,13 +83,17 @@ public class SystemInfoForm2 : Form
             case 19:
                 return "No chyba już niedługo DDR4";
             case 20:
-                return "V Rama";
+                return "DDR";
             case 21:
                 return "RDRAM";
             case 22:
                 return "Cache DRAM 2";
             case 23:
                 return "Hard DIRT";
+            case 24:
+                return "DDR3";
+            case 26:
+                return "DDR4";
             default:
                 return "Nie ma w bazie";
         }
@@ -100,23 +106,25 @@ public class SystemInfoForm2 : Form
         dgvSystemInfo.Columns.Add("Value", "Value");
         try
         {
-            int num2 = 0;
+            ulong num2 = 0uL;
             foreach (ManagementObject item in new ManagementObjectSearcher("\r\nSelect * from Win32_VideoController Where AdapterRAM !='0' AND AdapterRAM != null").Get())
             {
-                num2 += Convert.ToInt32(item["AdapterRAM"]);
+                num2 += Convert.ToUInt64(item["AdapterRAM"]);
             }
 
             int count = new ManagementObjectSearcher("\r\nSelect * from Win32_PhysicalMemory").Get().Count;
             ulong num3 = 0uL;
+            int memoryType = 0;
             foreach (ManagementObject item2 in new ManagementObjectSearcher("\r\nSelect * from Win32_PhysicalMemory").Get())
             {
                 num3 += Convert.ToUInt64(item2["Capacity"]);
+                memoryType = Convert.ToInt32(item2["MemoryType"]);
             }
 
             dgvSystemInfo.Rows.Add("--PAMIĘĆ RAM--");
             dgvSystemInfo.Rows.Add("Pamięć obsługiwana", num2);
-            dgvSystemInfo.Rows.Add("Dostępna pamięć RAM", count);
-            dgvSystemInfo.Rows.Add("Pamięć Graficzna", num2 - count);
+            dgvSystemInfo.Rows.Add("Liczba modułów RAM", count);
+            dgvSystemInfo.Rows.Add("Pamięć Graficzna", num2);
             dgvSystemInfo.Rows.Add("Pamięć zainstalowana", num3 / 1024 / 1024 / 1024 + "GB");
             dgvSystemInfo.Rows.Add();
             ManagementObjectSearcher managementObjectSearcher = new ManagementObjectSearcher("SELECT * FROM Win32_OperatingSystem");
@@ -124,12 +132,12 @@ public class SystemInfoForm2 : Form
             {
                 object[] value5 = new object[1] { "PATCH " + ++num };
                 dgvSystemInfo.Rows.Add(value5);
-                dgvSystemInfo.Rows.Add(new object[2] { "Typ pamięci ram", GetMemoryType(Convert.ToInt32(item3["MemoryType"])) });
+                dgvSystemInfo.Rows.Add(new object[2] { "Typ pamięci ram", GetMemoryType(memoryType) });
                 DataGridViewRowCollection rows3 = dgvSystemInfo.Rows;
                 object[] value3 = new object[2]
                 {
-                "Zasoby procesora",
-                Convert.ToUInt64(item3["AdapterRAM"]) / 1024uL / 1024uL / 1024uL + "GB"
+                "Pamięć Graficzna",
+                num2 / 1024uL / 1024uL / 1024uL + "GB"
                 };
                 rows3.Add(value3);
                 if (Environment.OSVersion.Version.Major == 6 && Environment.OSVersion.Version.Minor <= 3)
