@@ -102,6 +102,7 @@ public partial class DownloadForm : Form
                     SetControlText(statusGroup, Module.bn<string>(2625631269u));
                     return;
                 }
+                return;
             }
         }
         catch (Exception ex)
