@@ -37,34 +37,36 @@ namespace Windows_Repair_Toolbox
         private static bool IsSupportedWindows()
         {
             // A missing key means the build cannot be confirmed, so it counts as unsupported.
-            RegistryKey key = Registry.LocalMachine.OpenSubKey(Module.bv<string>(1665796698u));
-            if (key == null)
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(Module.bv<string>(1665796698u)))
             {
-                return false;
+                if (key == null)
+                {
+                    return false;
+                }
+                // Both existence checks run before any value is read, and each must pass.
+                if (!RegistryValueExists(Module.bs<string>(826498326u), Module.bw<string>(3064849216u), Module.bv<string>(3406624894u)))
+                {
+                    return false;
+                }
+                if (!RegistryValueExists(Module.bw<string>(43373649u), Module.bt<string>(3545071582u), Module.bw<string>(3353297236u)))
+                {
+                    return false;
+                }
+                object firstValue = key.GetValue(Module.bu<string>(2856273121u));
+                object secondValue = key.GetValue(Module.bv<string>(1105703158u));
+                object buildValue = key.GetValue(Module.bu<string>(2125252605u));
+                if (Convert.ToString(firstValue) != Module.bv<string>(3713501070u))
+                {
+                    return false;
+                }
+                if (Convert.ToString(secondValue) != Module.bw<string>(592865034u))
+                {
+                    return false;
+                }
+                // Convert.ToInt32 turns a missing value (null) into 0, which fails the 22000 test; a
+                // non-numeric string throws instead.
+                return Convert.ToInt32(buildValue) >= 22000;
             }
-            // Both existence checks run before any value is read, and each must pass.
-            if (!RegistryValueExists(Module.bs<string>(826498326u), Module.bw<string>(3064849216u), Module.bv<string>(3406624894u)))
-            {
-                return false;
-            }
-            if (!RegistryValueExists(Module.bw<string>(43373649u), Module.bt<string>(3545071582u), Module.bw<string>(3353297236u)))
-            {
-                return false;
-            }
-            object firstValue = key.GetValue(Module.bu<string>(2856273121u));
-            object secondValue = key.GetValue(Module.bv<string>(1105703158u));
-            object buildValue = key.GetValue(Module.bu<string>(2125252605u));
-            if (Convert.ToString(firstValue) != Module.bv<string>(3713501070u))
-            {
-                return false;
-            }
-            if (Convert.ToString(secondValue) != Module.bw<string>(592865034u))
-            {
-                return false;
-            }
-            // Convert.ToInt32 turns a missing value (null) into 0, which fails the 22000 test; a
-            // non-numeric string throws instead.
-            return Convert.ToInt32(buildValue) >= 22000;
         }
 
         /// <summary>
@@ -74,7 +76,9 @@ namespace Windows_Repair_Toolbox
         private static string QueryHardwareId()
         {
             string result = string.Empty;
-            using (ManagementObjectCollection.ManagementObjectEnumerator enumerator = new ManagementObjectSearcher(Module.bt<string>(2077525476u)).Get().GetEnumerator())
+            using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(Module.bt<string>(2077525476u)))
+            using (ManagementObjectCollection collection = searcher.Get())
+            using (ManagementObjectCollection.ManagementObjectEnumerator enumerator = collection.GetEnumerator())
             {
                 while (enumerator.MoveNext())
                 {
