@@ -54,10 +54,10 @@ namespace Windows_Repair_Toolbox
 						ProcessStartInfo startInfo = this.CreateStartInfo();
 						this.SetWindowStyle(startInfo, ProcessWindowStyle.Hidden);
 						this.SetFileName(startInfo, this.JoinPaths(this.GetStartupPath(), Module.bz<string>(704140532u)));
-						this.StartProcess(startInfo);
+						Process helperProcess = Process.Start(startInfo);
 						// Polls in 2-second slices and pumps UI events between 1 ms sleeps, so the
 						// form stays responsive while waiting.
-						while (!File.Exists(Application.StartupPath + Module.bz<string>(3408251476u)))
+						while (!File.Exists(Application.StartupPath + Module.bz<string>(3408251476u)) && (helperProcess == null || !helperProcess.HasExited))
 						{
 							DateTime waitStart = DateTime.Now;
 							DateTime now = DateTime.Now;
@@ -74,7 +74,7 @@ namespace Windows_Repair_Toolbox
 						}
 						// Waits until the helper releases its output file, so the reader below can
 						// open it.
-						while (this.IsFileLocked(new FileInfo(Application.StartupPath + Module.cb<string>(1031589228u))))
+						while (this.IsFileLocked(new FileInfo(Application.StartupPath + Module.cb<string>(1031589228u))) && (helperProcess == null || !helperProcess.HasExited))
 						{
 							DateTime lockWaitStart = DateTime.Now;
 							DateTime now = DateTime.Now;
