@@ -150,10 +150,11 @@ public class ZipBackupForm : Form
         this.isCancelled = true;
         try
         {
-            // Removes every file directly inside backupPath, subfolders excluded. Attributes are
+            // Removes the temporary files that an unfinished save leaves directly inside backupPath,
+            // subfolders excluded; the backup and the user's own files stay. Attributes are
             // set to Normal first so read-only files can also be deleted. Any failure is swallowed
             // so that closing always finishes.
-            FileInfo[] files = ZipBackupForm.GetFiles(ZipBackupForm.GetDirectoryInfo(this.backupPath), "*");
+            FileInfo[] files = ZipBackupForm.GetFiles(ZipBackupForm.GetDirectoryInfo(this.backupPath), "DotNetZip-*.tmp");
             for (int i = 0; i < files.Length; i++)
             {
                 FileInfo fileInfo = files[i];
@@ -317,7 +318,7 @@ public class ZipBackupForm : Form
                 ZipBackupForm.SetZip64Option(this.zipFile, Zip64Option.AsNecessary);
                 ZipBackupForm.SubscribeSaveProgress(this.zipFile, new EventHandler<SaveProgressEventArgs>(this.OnSaveProgress));
                 ZipBackupForm.AddDirectoryToZip(this.zipFile, ZipBackupForm.CombinePaths(ZipBackupForm.GetStartupPath(), "Tweaks"));
-                ZipBackupForm.AddDirectoryToZip(this.zipFile, sourceFolder);
+                this.zipFile.AddFile(sourceFolder, "");
                 ZipBackupForm.SaveZip(this.zipFile, backupFile);
             }
         }
@@ -420,11 +421,11 @@ public class ZipBackupForm : Form
 	}
 
 	/// <summary>
-	/// Plain concatenation with no separator inserted, so path2 must carry any separator it needs.
+	/// Joins the two parts with a single separator; a leading separator on path2 is ignored.
 	/// </summary>
 	internal static string CombinePaths(string path1, string path2)
 	{
-		return path1 + path2;
+		return Path.Combine(path1, path2.TrimStart('\\', '/'));
 	}
 
 	internal static bool DirectoryExists(string path)
