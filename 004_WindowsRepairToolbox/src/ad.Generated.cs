@@ -161,10 +161,13 @@ public class MainForm : Form
 			// a backslash.
 			if (MainForm.FileExists(MainForm.CombinePath(MainForm.GetStartupPath(), "\\icon.ico")))
 			{
-				Bitmap bitmap = MainForm.LoadBitmap(MainForm.CombinePath(MainForm.GetStartupPath(), "\\logo.png"));
+				Bitmap bitmap = MainForm.FileExists(MainForm.CombinePath(MainForm.GetStartupPath(), "\\logo.png")) ? MainForm.LoadBitmap(MainForm.CombinePath(MainForm.GetStartupPath(), "\\logo.png")) : null;
 				try
 				{
-					MainForm.CloneBitmap(bitmap);
+					if (bitmap != null)
+					{
+						MainForm.DisposeObject(MainForm.CloneBitmap(bitmap));
+					}
 				}
 				finally
 				{
