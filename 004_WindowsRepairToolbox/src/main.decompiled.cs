@@ -96,7 +96,6 @@ public partial class DownloadForm : Form
 					this.retryCount19 = 0;
 					SetProgressBarValue(this.progressBar, 0);
 					SetControlText(this.statusLabel, Module.bu<string>(2946147615u));
-					ShowMessage(Module.bu<string>(1392605816u), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 				}
 			}
 			else
