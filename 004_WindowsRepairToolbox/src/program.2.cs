@@ -273,7 +273,7 @@ public class CountdownForm : Form {
 			if (FileExists(CombineFilePaths(GetAppStartupPath(), Module.bs<string>(2879398997u)))) {
 				logo = LoadBitmap(CombineFilePaths(GetAppStartupPath(), Module.bt<string>(4200900888u)));
 				try {
-					CopyBitmap(logo);
+					DisposeResource(CopyBitmap(logo));
 				} finally {
 					if (logo != null) {
 						DisposeResource(logo);
