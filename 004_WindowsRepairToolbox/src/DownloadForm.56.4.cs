@@ -266,10 +266,10 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 x = Environment.ExpandEnvironmentVariables(@"%WINDIR%\autochk.log");
                 if (File.Exists(x))
                 {
-                    // File.Copy without an overwrite flag throws if Logs already holds autochk.log
-                    // or if the Logs folder does not exist. The catch below handles that exception
+                    // File.Copy replaces any autochk.log already in Logs, but throws if the Logs
+                    // folder does not exist. The catch below handles that exception
                     // and stops the chain before StartCleanup.
-                    File.Copy(x, Application.StartupPath + @"\Logs\autochk.log");
+                    File.Copy(x, Application.StartupPath + @"\Logs\autochk.log", true);
                 }
                 StartCleanup();
             }

@@ -614,13 +614,15 @@ namespace Toolbox.Tests
                     Assert.Equal("", Ui.Field<GroupBox>(form, "statusGroup").Text);
                     Assert.Equal(messages, dialogs.Messages.Count);
 
-                    // Run again with only the check disk: the check-disk log is already in the logs,
-                    // so the copy fails; the message shows and the run stops before the adware scan.
+                    // Run again without the first step: the check-disk log already in the logs is
+                    // replaced by the new one, and the run goes on through the adware scan.
+                    File.WriteAllText(windows + "\\autochk.log", "volume checked again");
                     Ui.Field<CheckBox>(form, "RunTaskCheckBox").Checked = false;
                     run.PerformClick();
-                    Assert.Equal(messages + 1, dialogs.Messages.Count);
-                    Assert.Equal(new[] { "cmd /c " + chkdsk, "chkdsk.exe %SystemDrive% /f" }, Started().Skip(6));
-                    Assert.Equal(12, File.ReadAllLines(runLog).Length);
+                    Assert.Equal(messages, dialogs.Messages.Count);
+                    Assert.Equal(new[] { "cmd /c " + chkdsk, "chkdsk.exe %SystemDrive% /f", "cmd /c " + adware, "tool /S /LOG=\"" + folder + "\\Adware_Fixer.log\" (in " + folder + ")" }, Started().Skip(6));
+                    Assert.Equal(15, File.ReadAllLines(runLog).Length);
+                    Assert.Equal("volume checked again", File.ReadAllText(copied));
                     Assert.True(run.Enabled);
                 }
             }
