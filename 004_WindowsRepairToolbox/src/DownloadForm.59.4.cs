@@ -208,11 +208,14 @@ public partial class DownloadForm : Form
         // character at Length - 2 deletes the backslash before the closing quote, leaving
         // DeviceID="C:", the form that DeviceID uses.
         string diskPath = "Win32_LogicalDisk.DeviceID=\"" + Path.GetPathRoot(System.Environment.SystemDirectory) + "\"";
-        ManagementObject disk = new ManagementObject(diskPath.Remove(diskPath.Length - 2, 1));
-        // Get loads the instance's properties; if it throws, the worker ends with e.Error set and
-        // OnDiskCompleted takes its failure branch.
-        disk.Get();
-        string freeSpace = ObjectToText(disk["FreeSpace"]);
+        string freeSpace;
+        using (ManagementObject disk = new ManagementObject(diskPath.Remove(diskPath.Length - 2, 1)))
+        {
+            // Get loads the instance's properties; if it throws, the worker ends with e.Error set and
+            // OnDiskCompleted takes its failure branch.
+            disk.Get();
+            freeSpace = ObjectToText(disk["FreeSpace"]);
+        }
         // Integer division truncates: 5,368,709,120 bytes give 5120 MB and 5 GB, while 943,718,400
         // bytes give 900 MB and 0 GB.
         long freeSpaceMB = ToInt64(freeSpace) / 1048576L;// Convert it to MB
