@@ -886,6 +886,30 @@ namespace Toolbox.Tests
         }
 
         [Fact]
+        public void AnUpdaterThatCannotStartLeavesTheProgramRunning()
+        {
+            using (var server = new LoopbackServer())
+            using (var exits = new Ui.ExitWatch())
+            {
+                exits.Show();
+                PatchFeeds(server);
+                server.Put("update.xml", "<update><version>99.0.0.0</version><notes>new</notes></update>");
+                Name(Own + ".updater", 2220570454u);
+                File.WriteAllText(Repo.ProgramDir + names[2220570454u], "");
+                names[3036488355u] = Own + ".no-such-updater";
+                using (var dialogs = new Ui.Dialogs(text => DialogResult.Yes))
+                {
+                    Open(dialogs);
+                    // Answered yes, the updater fails to start: its error shows, the program stays
+                    // and its load goes on to the patch feed.
+                    Assert.Contains("Cannot find the specified file", dialogs.Messages);
+                    Assert.Equal(0, exits.Requests);
+                    Assert.Equal(new[] { "GET /update.xml", "GET /patch.xml" }, server.Requests.Where(request => request.EndsWith(".xml")));
+                }
+            }
+        }
+
+        [Fact]
         public void ADownloadPageWithNoLinkGivesItsToolButtonBack()
         {
             using (var server = new LoopbackServer())

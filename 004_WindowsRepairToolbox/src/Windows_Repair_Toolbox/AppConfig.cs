@@ -1055,33 +1055,38 @@ using LoadingOverlay = ProgressForm;
 						string updateMessage = Module.bp<string>(2470482378u) + Environment.NewLine + Environment.NewLine + Module.bm<string>(2286669027u);
 						if (MessageBox.Show(this, updateMessage, updateTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 						{
-							// If the user agrees, the updater is launched and the application
-							// exits, but only when the checked file exists; otherwise nothing
-							// happens.
+							// If the user agrees, the updater is launched and, once it is, the
+							// application exits, but only when the checked file exists;
+							// otherwise nothing happens.
 							if (File.Exists(Application.StartupPath + Module.bm<string>(2220570454u)))
 							{
+								bool updaterLaunched = false;
 								try
 								{
 									LaunchProcess(Application.StartupPath, Module.bq<string>(3036488355u));
+									updaterLaunched = true;
 								}
 								catch (Exception ex)
 								{
 									MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 								}
-								try
-								{
-									// If Application.Exit throws, the process is killed as a last
-									// resort.
-									Application.Exit();
-								}
-								catch (Exception)
+								if (updaterLaunched)
 								{
 									try
 									{
-										Process.GetCurrentProcess().Kill();
+										// If Application.Exit throws, the process is killed as a last
+										// resort.
+										Application.Exit();
 									}
 									catch (Exception)
 									{
+										try
+										{
+											Process.GetCurrentProcess().Kill();
+										}
+										catch (Exception)
+										{
+										}
 									}
 								}
 							}
@@ -1103,8 +1108,9 @@ using LoadingOverlay = ProgressForm;
 							{
 								string componentUrl = Module.bn<string>(2726067640u);
 								// The second feed is read the same way as the first and writes
-								// into the same remoteVersion and updateNotes fields. If this read
-								// fails, the value from the first feed is still there.
+								// into the same remoteVersion and updateNotes fields. remoteVersion
+								// is cleared first, so a read that gives no version leaves it null.
+								remoteVersion = null;
 								SettingsReader = new XmlTextReader(componentUrl);
 								SettingsReader.DtdProcessing = DtdProcessing.Prohibit;
 								SettingsReader.XmlResolver = null;
@@ -1150,7 +1156,7 @@ using LoadingOverlay = ProgressForm;
 								// A component download starts only when the stored version differs
 								// from remoteVersion. Version compares by value, so equal numbers
 								// from different objects count as equal.
-								if (componentFeedValid && Version.Parse(configValue) != remoteVersion)
+								if (componentFeedValid && remoteVersion != null && Version.Parse(configValue) != remoteVersion)
 								{
 									StartDownload7();
 								}
