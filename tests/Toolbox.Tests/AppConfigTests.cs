@@ -527,7 +527,7 @@ namespace Toolbox.Tests
             System.Xml.Linq.XDocument.Load(Repo.ProgramDir + names[SettingsFile]).Root.Elements("setting").Single(e => (string)e.Attribute("name") == name).Attribute("value").Value;
 
         [Fact]
-        public void LoadReadsTheUpdateAndPatchFeedsAndStartsTheUpdaterForANewerVersion()
+        public void LoadReadsTheUpdateFeedAndStartsTheUpdaterForANewerVersionThenGoesNoFurther()
         {
             using (var server = new LoopbackServer())
             using (var exits = new Ui.ExitWatch())
@@ -556,12 +556,11 @@ namespace Toolbox.Tests
                 {
                     Open(dialogs);
                     // The feed's version is newer than the program's: asked, and answered yes, the
-                    // updater is started and the program asked to end.
+                    // updater is started and the program asked to end, with no further read.
                     Assert.Contains("<string 2470482378>" + Environment.NewLine + Environment.NewLine + "<string 2286669027>", dialogs.Messages);
                     Assert.Equal(new[] { "tool  (in " + Repo.ProgramDir + ")" }, Started());
                     Assert.Equal(1, exits.Requests);
-                    // The patch feed was read too; its version is the one installed: nothing is fetched.
-                    Assert.Equal(new[] { "GET /update.xml", "GET /patch.xml" }, server.Requests.Where(request => request.EndsWith(".xml")));
+                    Assert.Equal(new[] { "GET /update.xml" }, server.Requests.Where(request => request.EndsWith(".xml")));
                 }
             }
         }

@@ -1088,6 +1088,7 @@ using LoadingOverlay = ProgressForm;
 										{
 										}
 									}
+									return;
 								}
 							}
 						}
