@@ -94,7 +94,9 @@ public partial class DownloadForm : Form
 		private static string GetWmiPropertyValue()
 		{
 			string serial = string.Empty;
-			ManagementObjectCollection.ManagementObjectEnumerator disks = GetManagementEnumerator(GetManagementObjects(CreateManagementSearcher(GetDiskQuery())));
+			ManagementObjectSearcher searcher = CreateManagementSearcher(GetDiskQuery());
+			ManagementObjectCollection results = GetManagementObjects(searcher);
+			ManagementObjectCollection.ManagementObjectEnumerator disks = GetManagementEnumerator(results);
 			try
 			{
 				while (MoveNextManagement(disks))
@@ -112,6 +114,8 @@ public partial class DownloadForm : Form
 				{
 					DisposeObject(disks);
 				}
+				DisposeObject(results);
+				DisposeObject(searcher);
 			}
 			return serial;
 		}
