@@ -115,9 +115,12 @@ public partial class DownloadForm : Form
 				ProgressForm.StatusText = Module.br<string>(3205626727u);
 				ProgressForm.TitleSuffix = Module.bo<string>(3204425783u);
 				ProcessEvents();
-				// The enumerator is walked through the wrapper helpers, and the using block
-				// disposes it even when a property read throws partway through.
-				using (ManagementObjectCollection.ManagementObjectEnumerator managementObjectEnumerator = GetManagementEnumerator(GetManagementObjects(CreateManagementSearcherWithScope(Module.bq<string>(1800321399u), Module.bp<string>(3160261841u)))))
+				// The enumerator is walked through the wrapper helpers, and the using blocks
+				// dispose it, its collection and the searcher even when a property read throws
+				// partway through.
+				using (ManagementObjectSearcher managementObjectSearcher1 = CreateManagementSearcherWithScope(Module.bq<string>(1800321399u), Module.bp<string>(3160261841u)))
+				using (ManagementObjectCollection managementObjectCollection1 = GetManagementObjects(managementObjectSearcher1))
+				using (ManagementObjectCollection.ManagementObjectEnumerator managementObjectEnumerator = GetManagementEnumerator(managementObjectCollection1))
 				{
 					while (MoveNextManagement(managementObjectEnumerator))
 					{
@@ -189,7 +192,9 @@ public partial class DownloadForm : Form
 				ProgressForm.StatusText = Module.bn<string>(656161927u);
 				ProgressForm.TitleSuffix = Module.bo<string>(601540872u);
 				ProcessEvents();
-				using (ManagementObjectCollection.ManagementObjectEnumerator managementObjectEnumerator2 = GetManagementEnumerator(GetManagementObjects(CreateManagementSearcherWithScope(Module.bp<string>(442732085u), Module.br<string>(1611240393u)))))
+				using (ManagementObjectSearcher managementObjectSearcher4 = CreateManagementSearcherWithScope(Module.bp<string>(442732085u), Module.br<string>(1611240393u)))
+				using (ManagementObjectCollection managementObjectCollection4 = GetManagementObjects(managementObjectSearcher4))
+				using (ManagementObjectCollection.ManagementObjectEnumerator managementObjectEnumerator2 = GetManagementEnumerator(managementObjectCollection4))
 				{
 					while (MoveNextManagement(managementObjectEnumerator2))
 					{
@@ -474,8 +479,9 @@ public partial class DownloadForm : Form
 				// Builds deviceId from a prefix plus one WMI property. A result equal to the
 				// compared text is replaced by a fallback, and if several objects match, the last
 				// one wins. Failures are swallowed, and deviceId keeps its previous value.
-				ManagementObjectSearcher managementObjectSearcher = new ManagementObjectSearcher(Module.bp<string>(442732085u), Module.bq<string>(2350018260u));
-				foreach (ManagementObject managementObject5 in managementObjectSearcher.Get())
+				using (ManagementObjectSearcher managementObjectSearcher = new ManagementObjectSearcher(Module.bp<string>(442732085u), Module.bq<string>(2350018260u)))
+				using (ManagementObjectCollection managementObjectCollection5 = managementObjectSearcher.Get())
+				foreach (ManagementObject managementObject5 in managementObjectCollection5)
 				{
 					if (managementObject5[Module.bq<string>(2005906374u)] != null)
 					{
@@ -499,8 +505,9 @@ public partial class DownloadForm : Form
 				ProgressForm.StatusText = Module.br<string>(3590425838u);
 				ProgressForm.TitleSuffix = Module.bn<string>(2828353496u);
 				System.Windows.Forms.Application.DoEvents();
-				ManagementObjectSearcher managementObjectSearcher2 = new ManagementObjectSearcher(Module.bn<string>(4131244002u), Module.bq<string>(2350018260u));
-				foreach (ManagementObject managementObject6 in managementObjectSearcher2.Get())
+				using (ManagementObjectSearcher managementObjectSearcher2 = new ManagementObjectSearcher(Module.bn<string>(4131244002u), Module.bq<string>(2350018260u)))
+				using (ManagementObjectCollection managementObjectCollection6 = managementObjectSearcher2.Get())
+				foreach (ManagementObject managementObject6 in managementObjectCollection6)
 				{
 					if (managementObject6[Module.bq<string>(1955828779u)] != null)
 					{
@@ -527,8 +534,9 @@ public partial class DownloadForm : Form
 				ProgressForm.StatusText = Module.bq<string>(335424539u);
 				ProgressForm.TitleSuffix = Module.bo<string>(1456473343u);
 				System.Windows.Forms.Application.DoEvents();
-				ManagementObjectSearcher managementObjectSearcher3 = new ManagementObjectSearcher(Module.br<string>(2361336420u), Module.bp<string>(1474394621u));
-				foreach (ManagementObject managementObject7 in managementObjectSearcher3.Get())
+				using (ManagementObjectSearcher managementObjectSearcher3 = new ManagementObjectSearcher(Module.br<string>(2361336420u), Module.bp<string>(1474394621u)))
+				using (ManagementObjectCollection managementObjectCollection7 = managementObjectSearcher3.Get())
+				foreach (ManagementObject managementObject7 in managementObjectCollection7)
 				{
 					if (managementObject7[Module.bo<string>(2088033720u)] != null)
 					{
@@ -556,35 +564,40 @@ public partial class DownloadForm : Form
 				System.Windows.Forms.Application.DoEvents();
 				// Every Get() call runs the WMI query again, so the three loops below each receive
 				// a fresh result set from the same searcher.
-				ManagementObjectSearcher osSearcher = new ManagementObjectSearcher(Module.bp<string>(442732085u), Module.bo<string>(344855733u));
-				foreach (ManagementObject pathObject in osSearcher.Get())
+				using (ManagementObjectSearcher osSearcher = new ManagementObjectSearcher(Module.bp<string>(442732085u), Module.bo<string>(344855733u)))
 				{
-					if (pathObject[Module.bq<string>(2005906374u)] != null)
+					using (ManagementObjectCollection pathResults = osSearcher.Get())
+					foreach (ManagementObject pathObject in pathResults)
 					{
-						importPath = pathObject[Module.bp<string>(2333206750u)].ToString();
+						if (pathObject[Module.bq<string>(2005906374u)] != null)
+						{
+							importPath = pathObject[Module.bp<string>(2333206750u)].ToString();
+						}
 					}
-				}
-				foreach (ManagementObject routingObject in osSearcher.Get())
-				{
-					if (routingObject[Module.br<string>(1954682466u)] != null)
+					using (ManagementObjectCollection routingResults = osSearcher.Get())
+					foreach (ManagementObject routingObject in routingResults)
 					{
-						routingText = routingObject[Module.br<string>(1954682466u)].ToString();
+						if (routingObject[Module.br<string>(1954682466u)] != null)
+						{
+							routingText = routingObject[Module.br<string>(1954682466u)].ToString();
+						}
 					}
-				}
-				foreach (ManagementObject dateObject in osSearcher.Get())
-				{
-					if (dateObject[Module.bp<string>(1380936809u)] != null)
+					using (ManagementObjectCollection dateResults = osSearcher.Get())
+					foreach (ManagementObject dateObject in dateResults)
 					{
-						// The first eight characters are split as year (0 to 3), month (4 to 5)
-						// and day (6 to 7) and joined with separator texts. A value shorter than
-						// eight characters makes Substring throw, the catch swallows it, and
-						// languageCode keeps its previous value; importPath and routingText are
-						// already set by then.
-						string text = dateObject[Module.bq<string>(2443742171u)].ToString();
-						string year = text.Substring(0, 4);
-						string month = text.Substring(4, 2);
-						string day = text.Substring(6, 2);
-						languageCode = year + Module.bq<string>(4186124759u) + month + Module.bp<string>(1818282133u) + day;
+						if (dateObject[Module.bp<string>(1380936809u)] != null)
+						{
+							// The first eight characters are split as year (0 to 3), month (4 to 5)
+							// and day (6 to 7) and joined with separator texts. A value shorter than
+							// eight characters makes Substring throw, the catch swallows it, and
+							// languageCode keeps its previous value; importPath and routingText are
+							// already set by then.
+							string text = dateObject[Module.bq<string>(2443742171u)].ToString();
+							string year = text.Substring(0, 4);
+							string month = text.Substring(4, 2);
+							string day = text.Substring(6, 2);
+							languageCode = year + Module.bq<string>(4186124759u) + month + Module.bp<string>(1818282133u) + day;
+						}
 					}
 				}
 			}
