@@ -312,10 +312,13 @@ public partial class AppConfig : Form
         // Removes the one character before the closing quote, which is the root's trailing
         // backslash, so the path becomes Win32_LogicalDisk.DeviceID="C:", the form DeviceID values
         // take.
-        ManagementObject disk = CreateManagementObject(RemoveSubstring(str, GetStringLength(str) - 2, 1));
-        // The object is loaded before its Size property is read.
-        LoadManagementObject(disk);
-        string diskSize = ObjectToString(GetManagementProperty(disk, "Size"));
+        string diskSize;
+        using (ManagementObject disk = CreateManagementObject(RemoveSubstring(str, GetStringLength(str) - 2, 1)))
+        {
+            // The object is loaded before its Size property is read.
+            LoadManagementObject(disk);
+            diskSize = ObjectToString(GetManagementProperty(disk, "Size"));
+        }
 
         // Size is in bytes and both divisions are integer divisions that truncate: a
         // 500,107,862,016-byte drive gives 476,940 MiB and 465 GiB.
