@@ -475,8 +475,9 @@ public partial class AppConfig : Form
     {
         string caption = "";
         using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT Caption FROM Win32_OperatingSystem"))
+        using (ManagementObjectCollection results = searcher.Get())
         {
-            foreach (ManagementObject item in searcher.Get())
+            foreach (ManagementObject item in results)
             {
                 caption = Convert.ToString(item["Caption"]);
             }
