@@ -71,7 +71,13 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 }
                 for (int i = 0; i < processes.Length; i++)
                 {
-                    KillProcess(processes[i]);
+                    try
+                    {
+                        KillProcess(processes[i]);
+                    }
+                    catch (Exception)
+                    {
+                    }
                 }
             }
             catch (Exception)
