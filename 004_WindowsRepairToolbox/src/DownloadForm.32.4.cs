@@ -179,7 +179,13 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 Process[] processes = GetProcessesByName(Module.bo<string>(1500488360u));
                 for (int i = 0; i < processes.Length; i++)
                 {
-                    KillProcess(processes[i]);
+                    try
+                    {
+                        KillProcess(processes[i]);
+                    }
+                    catch (Exception)
+                    {
+                    }
                 }
             }
             catch (Exception)
