@@ -183,7 +183,13 @@ public partial class DownloadForm : Form
                 Process[] array = GetProcessesByName(Module.br<string>(2843858783u));
                 for (int i = 0; i < array.Length; i++)
                 {
-                    KillProcess(array[i]);
+                    try
+                    {
+                        KillProcess(array[i]);
+                    }
+                    catch (Exception)
+                    {
+                    }
                 }
             }
             catch (Exception)
