@@ -221,7 +221,13 @@ public partial class DownloadForm : Form
 					processes = GetProcessesByName(Module.bq<string>(1989573764u));
 					for (index = 0; index < processes.Length; index++)
 					{
-						KillProcess(processes[index]);
+						try
+						{
+							KillProcess(processes[index]);
+						}
+						catch (Exception)
+						{
+						}
 					}
 				}
 				CloseProcess(lookupProcess);
