@@ -20,7 +20,13 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 Process[] processes = GetProcessesByName(Module.br<string>(658363721u));
                 for (int index = 0; index < processes.Length; index++)
                 {
-                    KillProcess(processes[index]);
+                    try
+                    {
+                        KillProcess(processes[index]);
+                    }
+                    catch (System.Exception)
+                    {
+                    }
                 }
             }
             catch (System.Exception)
@@ -35,7 +41,13 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     Process[] processes = GetProcessesByName(Module.bp<string>(1658502587u));
                     for (int index = 0; index < processes.Length; index++)
                     {
-                        KillProcess(processes[index]);
+                        try
+                        {
+                            KillProcess(processes[index]);
+                        }
+                        catch (System.Exception)
+                        {
+                        }
                     }
                 }
                 else
@@ -43,7 +55,13 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     Process[] processes = GetProcessesByName(Module.br<string>(105814462u));
                     for (int index = 0; index < processes.Length; index++)
                     {
-                        KillProcess(processes[index]);
+                        try
+                        {
+                            KillProcess(processes[index]);
+                        }
+                        catch (System.Exception)
+                        {
+                        }
                     }
                 }
             }
@@ -107,7 +125,13 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     Process[] processes = GetProcessesByName(Module.bq<string>(2949227730u));
                     for (int index = 0; index < processes.Length; index++)
                     {
-                        KillProcess(processes[index]);
+                        try
+                        {
+                            KillProcess(processes[index]);
+                        }
+                        catch (System.Exception)
+                        {
+                        }
                     }
                 }
                 catch (System.Exception)
@@ -118,7 +142,13 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     Process[] processes = GetProcessesByName(Module.bn<string>(3411151635u));
                     for (int index = 0; index < processes.Length; index++)
                     {
-                        KillProcess(processes[index]);
+                        try
+                        {
+                            KillProcess(processes[index]);
+                        }
+                        catch (System.Exception)
+                        {
+                        }
                     }
                 }
                 catch (System.Exception)
@@ -131,7 +161,13 @@ public partial class DownloadForm : System.Windows.Forms.Form
                         Process[] processes = GetProcessesByName(Module.bp<string>(2920493917u));
                         for (int index = 0; index < processes.Length; index++)
                         {
-                            KillProcess(processes[index]);
+                            try
+                            {
+                                KillProcess(processes[index]);
+                            }
+                            catch (System.Exception)
+                            {
+                            }
                         }
                     }
                     else
@@ -139,7 +175,13 @@ public partial class DownloadForm : System.Windows.Forms.Form
                         Process[] processes = GetProcessesByName(Module.bq<string>(589596842u));
                         for (int index = 0; index < processes.Length; index++)
                         {
-                            KillProcess(processes[index]);
+                            try
+                            {
+                                KillProcess(processes[index]);
+                            }
+                            catch (System.Exception)
+                            {
+                            }
                         }
                     }
                 }
@@ -151,7 +193,13 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     Process[] processes = GetProcessesByName(Module.bq<string>(1348876369u));
                     for (int index = 0; index < processes.Length; index++)
                     {
-                        KillProcess(processes[index]);
+                        try
+                        {
+                            KillProcess(processes[index]);
+                        }
+                        catch (System.Exception)
+                        {
+                        }
                     }
                 }
                 catch (System.Exception)
@@ -162,7 +210,13 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     Process[] processes = GetProcessesByName(Module.br<string>(2640373338u));
                     for (int index = 0; index < processes.Length; index++)
                     {
-                        KillProcess(processes[index]);
+                        try
+                        {
+                            KillProcess(processes[index]);
+                        }
+                        catch (System.Exception)
+                        {
+                        }
                     }
                 }
                 catch (System.Exception)
@@ -173,7 +227,13 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     Process[] processes = GetProcessesByName(Module.bo<string>(2003790796u));
                     for (int index = 0; index < processes.Length; index++)
                     {
-                        KillProcess(processes[index]);
+                        try
+                        {
+                            KillProcess(processes[index]);
+                        }
+                        catch (System.Exception)
+                        {
+                        }
                     }
                 }
                 catch (System.Exception)
@@ -184,7 +244,13 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     Process[] processes = GetProcessesByName(Module.bp<string>(3449816503u));
                     for (int index = 0; index < processes.Length; index++)
                     {
-                        KillProcess(processes[index]);
+                        try
+                        {
+                            KillProcess(processes[index]);
+                        }
+                        catch (System.Exception)
+                        {
+                        }
                     }
                 }
                 catch (System.Exception)
@@ -195,7 +261,13 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     Process[] processes = GetProcessesByName(Module.bp<string>(1407208722u));
                     for (int index = 0; index < processes.Length; index++)
                     {
-                        KillProcess(processes[index]);
+                        try
+                        {
+                            KillProcess(processes[index]);
+                        }
+                        catch (System.Exception)
+                        {
+                        }
                     }
                 }
                 catch (System.Exception)
@@ -209,7 +281,13 @@ public partial class DownloadForm : System.Windows.Forms.Form
                         Process[] processes = GetProcessesByName(Module.bq<string>(1749723392u));
                         for (int index = 0; index < processes.Length; index++)
                         {
-                            KillProcess(processes[index]);
+                            try
+                            {
+                                KillProcess(processes[index]);
+                            }
+                            catch (System.Exception)
+                            {
+                            }
                         }
                     }
                     else
@@ -217,7 +295,13 @@ public partial class DownloadForm : System.Windows.Forms.Form
                         Process[] processes = GetProcessesByName(Module.bn<string>(2044393541u));
                         for (int index = 0; index < processes.Length; index++)
                         {
-                            KillProcess(processes[index]);
+                            try
+                            {
+                                KillProcess(processes[index]);
+                            }
+                            catch (System.Exception)
+                            {
+                            }
                         }
                     }
                 }
@@ -231,7 +315,13 @@ public partial class DownloadForm : System.Windows.Forms.Form
                         Process[] processes = GetProcessesByName(Module.bp<string>(148698318u));
                         for (int index = 0; index < processes.Length; index++)
                         {
-                            KillProcess(processes[index]);
+                            try
+                            {
+                                KillProcess(processes[index]);
+                            }
+                            catch (System.Exception)
+                            {
+                            }
                         }
                     }
                     else
@@ -239,7 +329,13 @@ public partial class DownloadForm : System.Windows.Forms.Form
                         Process[] processes = GetProcessesByName(Module.bo<string>(564775567u));
                         for (int index = 0; index < processes.Length; index++)
                         {
-                            KillProcess(processes[index]);
+                            try
+                            {
+                                KillProcess(processes[index]);
+                            }
+                            catch (System.Exception)
+                            {
+                            }
                         }
                     }
                 }
