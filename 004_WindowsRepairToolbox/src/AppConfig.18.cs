@@ -138,7 +138,10 @@ public partial class AppConfig : Form
                     try {
                         Process[] processes = GetProcessesByName(Module.bn<string>(958303343u));
                         for (int i = 0; i < processes.Length; i++) {
-                            KillProcess(processes[i]);
+                            try {
+                                KillProcess(processes[i]);
+                            } catch (Exception) {
+                            }
                         }
                     } catch (Exception) {
                     }
