@@ -167,7 +167,13 @@ public partial class AppConfig : Form
                 Process[] Processes = GetProcessesByName(Module.bo<string>(963774247u));
                 for (int i = 0; i < Processes.Length; i++)
                 {
-                    KillProcess(Processes[i]);
+                    try
+                    {
+                        KillProcess(Processes[i]);
+                    }
+                    catch (Exception)
+                    {
+                    }
                 }
             }
             catch (Exception)
