@@ -148,8 +148,8 @@ public partial class AppConfig : System.Windows.Forms.Form {
     private void CleanUpInstallFiles(object sender, DoWorkEventArgs e) {
         Process[] wmi_in = null;
         int com = 0;
-        // Each kill loop sits in its own try with an empty catch. The first process that fails to
-        // stop ends that list, and the error is dropped so cleanup carries on.
+        // Each kill loop sits in its own try with an empty catch. A process that fails to stop
+        // is skipped, and the error is dropped so cleanup carries on.
         try
         {
             wmi_in = Process.GetProcessesByName("DumpCleaner");
@@ -161,7 +161,13 @@ public partial class AppConfig : System.Windows.Forms.Form {
                 {
                     break;
                 }
-                wmi_in[com].Kill();
+                try
+                {
+                    wmi_in[com].Kill();
+                }
+                catch (Exception)
+                {
+                }
                 com += 1;
             }
         }
@@ -179,7 +185,13 @@ public partial class AppConfig : System.Windows.Forms.Form {
                 com = 0;
                 while (com < wmi_in.Length)
                 {
-                    wmi_in[com].Kill();
+                    try
+                    {
+                        wmi_in[com].Kill();
+                    }
+                    catch (Exception)
+                    {
+                    }
                     com++;
                 }
             }
@@ -189,7 +201,13 @@ public partial class AppConfig : System.Windows.Forms.Form {
                 com = 0;
                 while (com < wmi_in.Length)
                 {
-                    wmi_in[com].Kill();
+                    try
+                    {
+                        wmi_in[com].Kill();
+                    }
+                    catch (Exception)
+                    {
+                    }
                     com++;
                 }
             }
