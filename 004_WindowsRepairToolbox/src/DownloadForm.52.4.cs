@@ -102,6 +102,7 @@ public partial class DownloadForm : Form {
                         break;
                     }
                 }
+                launcher?.Dispose();
             } else {
                 LoadConfig(Module.bo<string>(1564646129u));
                 string archivePath = Application.StartupPath + Module.br<string>(3050643973u) + archiveName;
@@ -133,6 +134,7 @@ public partial class DownloadForm : Form {
                         break;
                     }
                 }
+                launcher?.Dispose();
             }
             if (File.Exists(Application.StartupPath + Module.bo<string>(1706600367u))) {
                 using (StreamWriter logWriter = new StreamWriter(Application.StartupPath + Module.br<string>(2825391394u), true)) {
