@@ -163,6 +163,7 @@ public partial class DownloadForm : Form
 								Thread.Sleep(1);
 							}
 						}
+						helperProcess?.Dispose();
 						StreamReader streamReader = new StreamReader(Application.StartupPath + Module.bo<string>(698435153u));
 						try
 						{
@@ -237,6 +238,7 @@ public partial class DownloadForm : Form
 								Thread.Sleep(1);
 							}
 						}
+						helperProcess?.Dispose();
 						StreamReader streamReader2 = new StreamReader(Application.StartupPath + Module.bn<string>(3596580198u));
 						try
 						{
