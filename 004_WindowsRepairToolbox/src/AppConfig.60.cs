@@ -70,14 +70,14 @@ public partial class AppConfig : Form
                     // message box.
                     if (!this.isBusy)
                     {
-                        using (Process.Start(new ProcessStartInfo
+                        Process helperProcess = Process.Start(new ProcessStartInfo
                         {
                             WindowStyle = ProcessWindowStyle.Hidden,
                             FileName = Application.StartupPath + "\\bitscli_x64.cmd"
-                        })) { }
-                        // Waits with no timeout until the helper creates install.wim, checking
-                        // about every 2 seconds.
-                        while (!File.Exists(Application.StartupPath + "\\install.wim"))
+                        });
+                        // Waits until the helper creates install.wim, checking about every 2
+                        // seconds, or until the helper has ended without it.
+                        while (!File.Exists(Application.StartupPath + "\\install.wim") && (helperProcess == null || !helperProcess.HasExited))
                         {
                             // The inner loop pumps messages and sleeps 1 ms per pass until about 2
                             // seconds have passed. TimeSpan.Seconds is only the seconds component,
@@ -94,7 +94,7 @@ public partial class AppConfig : Form
                         // The seeded file is already a little over 10000 bytes only if the install
                         // path is very long. In practice this waits until the helper has written
                         // more than 10000 bytes of output.
-                        while (new FileInfo(Application.StartupPath + "\\bitscli_download_out.txt").Length <= 10000L)
+                        while (new FileInfo(Application.StartupPath + "\\bitscli_download_out.txt").Length <= 10000L && (helperProcess == null || !helperProcess.HasExited))
                         {
                             DateTime now2 = DateTime.Now;
                             TimeSpan timeSpan2 = DateTime.Now.Subtract(now2);
@@ -104,6 +104,10 @@ public partial class AppConfig : Form
                                 Thread.Sleep(1);
                                 timeSpan2 = DateTime.Now.Subtract(now2);
                             }
+                        }
+                        if (helperProcess != null)
+                        {
+                            helperProcess.Dispose();
                         }
                         StreamReader streamReader = new StreamReader(Application.StartupPath + "\\bitscli_download_out.txt");
                         try
@@ -168,14 +172,14 @@ public partial class AppConfig : Form
                 }
                 if (!this.isBusy)
                 {
-                    using (Process.Start(new ProcessStartInfo
+                    Process helperProcess = Process.Start(new ProcessStartInfo
                     {
                         WindowStyle = ProcessWindowStyle.Hidden,
                         FileName = Application.StartupPath + "\\bitscli_x86.cmd"
-                    })) { }
+                    });
                     // Waits for the helper's own output file, not the seeded
-                    // bitscli_download_out.txt.
-                    while (!File.Exists(Application.StartupPath + "\\glassbit_download_out.txt"))
+                    // bitscli_download_out.txt, or until the helper has ended without it.
+                    while (!File.Exists(Application.StartupPath + "\\glassbit_download_out.txt") && (helperProcess == null || !helperProcess.HasExited))
                     {
                         DateTime now3 = DateTime.Now;
                         TimeSpan timeSpan3 = DateTime.Now.Subtract(now3);
@@ -187,7 +191,7 @@ public partial class AppConfig : Form
                         }
                     }
                     // Keeps waiting while install.wim is still missing or not yet past 10000 bytes.
-                    while (!File.Exists(Application.StartupPath + "\\install.wim") || new FileInfo(Application.StartupPath + "\\install.wim").Length <= 10000L)
+                    while ((!File.Exists(Application.StartupPath + "\\install.wim") || new FileInfo(Application.StartupPath + "\\install.wim").Length <= 10000L) && (helperProcess == null || !helperProcess.HasExited))
                     {
                         DateTime now4 = DateTime.Now;
                         TimeSpan timeSpan4 = DateTime.Now.Subtract(now4);
@@ -197,6 +201,10 @@ public partial class AppConfig : Form
                             Thread.Sleep(1);
                             timeSpan4 = DateTime.Now.Subtract(now4);
                         }
+                    }
+                    if (helperProcess != null)
+                    {
+                        helperProcess.Dispose();
                     }
                     StreamReader streamReader2 = new StreamReader(Application.StartupPath + "\\glassbit_download_out.txt");
                     try
