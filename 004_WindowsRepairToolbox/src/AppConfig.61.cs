@@ -32,7 +32,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
             try
             {
                 // ReadConfig runs before the button is re-enabled, so if it throws, the catch
-                // leaves launchButton in its earlier state.
+                // re-enables launchButton.
                 ReadConfig("Diagnostics_Troubleshooting_Toolbox");
                 this.launchButton.Enabled = true;
                 this.progressBar2.Value = 0;
@@ -65,7 +65,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
                 ProcessStartInfo startinfor = new ProcessStartInfo();
                 startinfor.WindowStyle = ProcessWindowStyle.Hidden;
                 startinfor.FileName = Path.Combine(Application.StartupPath, "R.bat");
-                Process.Start(startinfor);
+                Process report = Process.Start(startinfor);
 
                 // Wait while the batch file is still working on the report
                 if (!File.Exists(Path.Combine(Application.StartupPath, "report.lock")))
@@ -90,7 +90,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
                     // While the lock exists it is rechecked every two seconds. For example, a lock
                     // removed 5 s in is seen at the third check, about 6 s in. These waits run
                     // inside the completed handler, so the form does not respond until they end.
-                    while (new FileInfo(Path.Combine(Application.StartupPath, "report.lock")).Exists)
+                    while (new FileInfo(Path.Combine(Application.StartupPath, "report.lock")).Exists && (report == null || !report.HasExited))
                     {
                         dt = DateTime.Now;
                         while (true)
@@ -123,6 +123,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
                 this.speedLabel2.Text = "Report: Failed";
                 this.percentLabel2.Text = "Diagnostics";
                 this.messageLabel.Text = "";
+                this.launchButton.Enabled = true;
             }
         }
         else
@@ -313,8 +314,8 @@ public partial class AppConfig : System.Windows.Forms.Form {
         Directory.CreateDirectory(Application.StartupPath + "\\logs");
     }
     /// <summary>
-    /// The "All items are clean" box comes after the try, so it is shown even when RefreshFileList
-    /// throws. Both paths re-enable HelpButton with the "Cleaners" text.
+    /// The "All items are clean" box is shown only when RefreshFileList does not throw. Both paths
+    /// re-enable HelpButton with the "Cleaners" text.
     /// </summary>
     private void HandleSetupCompleted2(object sender, RunWorkerCompletedEventArgs e) {
         if (e.Error == null)
@@ -322,12 +323,12 @@ public partial class AppConfig : System.Windows.Forms.Form {
             try
             {
                 this.RefreshFileList();
+                MessageBox.Show("All items are clean", "Done", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
             }
             catch (Exception e1)
             {
                 MessageBox.Show(e1.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
             }
-            MessageBox.Show("All items are clean", "Done", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
             this.HelpButton.Text = "Cleaners";
             this.HelpButton.Enabled = true;
         }
