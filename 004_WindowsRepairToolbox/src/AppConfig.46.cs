@@ -80,6 +80,7 @@ public partial class AppConfig : Form
                         try
                         {
                             ExitApplication();
+                            return;
                         }
                         catch (Exception)
                         {
