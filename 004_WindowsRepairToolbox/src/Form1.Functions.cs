@@ -64,6 +64,7 @@ public partial class DownloadForm : Form
             process.StartInfo.RedirectStandardOutput = true;
             process.StartInfo.RedirectStandardInput = true;
             process.Start();
+            process.BeginOutputReadLine();
             var standardInput = process.StandardInput;
             // Two command lines go to the process's standard input; the first ends with the same
             // folder string the files were just moved out of.
