@@ -100,6 +100,7 @@ public partial class AppConfig : Form
     private void ApplyUpdate()
     {
         DateTime waitStart = default(DateTime);
+        System.Diagnostics.Process launcher = null;
         try
         {
             StreamWriter logWriter;
@@ -143,7 +144,7 @@ public partial class AppConfig : Form
                         batchWriter.Dispose();
                     }
                 }
-                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo
+                launcher = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo
                 {
                     WindowStyle = ProcessWindowStyle.Hidden,
                     FileName = Application.StartupPath + Module.bo<string>(2951513023U)
@@ -175,7 +176,7 @@ public partial class AppConfig : Form
                         batchWriter.Dispose();
                     }
                 }
-                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo
+                launcher = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo
                 {
                     WindowStyle = ProcessWindowStyle.Hidden,
                     FileName = Application.StartupPath + Module.bp<string>(2807463962U)
@@ -183,11 +184,16 @@ public partial class AppConfig : Form
             }
             while (!IsProcessRunning(mb))
             {
+                bool launcherExited = launcher == null || launcher.HasExited;
                 waitStart = DateTime.Now;
                 while (DateTime.Now.Subtract(waitStart).Seconds < 1)
                 {
                     Application.DoEvents();
                     Thread.Sleep(1);
+                }
+                if (launcherExited)
+                {
+                    break;
                 }
             }
             if (File.Exists(Application.StartupPath + Module.bp<string>(1896738572U)))
