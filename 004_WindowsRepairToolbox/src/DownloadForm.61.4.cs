@@ -99,6 +99,7 @@ public partial class DownloadForm : Form
 				}
 				else
 				{
+					SetControlEnabled(WikiButton, true);
 					ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 					SetControlText(statusLabel2, Module.bq<string>(855571245u));
 				}
