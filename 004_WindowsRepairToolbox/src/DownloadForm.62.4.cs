@@ -105,6 +105,7 @@ public partial class DownloadForm : Form
                 }
                 else
                 {
+                    SetControlEnabled(cancelButton11, true);
                     // Outside busy mode the exception message is shown in a modal box with an OK
                     // button and the Hand icon; nothing is appended to logText.
                     ShowMessageBox(GetExceptionMessage(exception), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
@@ -406,6 +407,7 @@ public partial class DownloadForm : Form
                 }
                 else
                 {
+                    SetControlEnabled(CameraSnapshotButton, true);
                     // Outside busy mode the exception message is shown in a modal box; nothing is
                     // appended to logText.
                     ShowMessageBox(GetExceptionMessage(exception), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
