@@ -107,6 +107,7 @@ public partial class DownloadForm : Form
 				}
 				else
 				{
+					SetControlEnabled(this.cancelButton6, true);
 					ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 				}
 				if (!this.isBusy)
@@ -228,6 +229,7 @@ public partial class DownloadForm : Form
 				}
 				else
 				{
+					SetControlEnabled(this.cancelButton5, true);
 					ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 				}
 				if (!this.isBusy)
