@@ -96,6 +96,7 @@ public partial class DownloadForm : Form
 				}
 				else
 				{
+					SetControlEnabled(startButton2, true);
 					ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 				}
 
@@ -305,6 +306,7 @@ public partial class DownloadForm : Form
 				}
 				else
 				{
+					SetControlEnabled(NotifyCloseButton, true);
 					ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 				}
 
