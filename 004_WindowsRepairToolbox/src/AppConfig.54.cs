@@ -187,6 +187,7 @@ public partial class AppConfig
         }
         else
         {
+          SetEnabled(this.ActionButton112, true);
           ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
           SetControlText(this.statusLabel5, Module.bm<string>(742342726U));
         }
