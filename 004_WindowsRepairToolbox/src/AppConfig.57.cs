@@ -309,6 +309,7 @@ public partial class AppConfig : Form
                 }
                 else
                 {
+                    SetEnabled(cancelButton7, true);
                     ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 }
 
