@@ -88,6 +88,7 @@ public partial class AppConfig : Form
 				ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 				if (!isBusy)
 				{
+					SetEnabled(cancelButton2, true);
 					SetControlText(statusLabel5, Module.bn<string>(3347792195u));
 				}
 				SetProgressValue(progressBar2, 0);
@@ -269,6 +270,7 @@ public partial class AppConfig : Form
 				ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 				if (!isBusy)
 				{
+					SetEnabled(cancelButton15, true);
 					SetControlText(statusLabel5, Module.bo<string>(2413234214u));
 				}
 				SetProgressValue(progressBar2, 0);
