@@ -126,6 +126,7 @@ public partial class AppConfig : Form
                 // appended to oy, and openButton is still clicked so the sequence carries on.
                 if (!isBusy)
                 {
+                    SetEnabled(startButton8, true);
                     ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 }
                 else
@@ -387,6 +388,7 @@ public partial class AppConfig : Form
             {
                 if (!isBusy)
                 {
+                    SetEnabled(startButton9, true);
                     ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 }
                 else
