@@ -54,6 +54,7 @@ public partial class AppConfig : Form
                 SetControlText(speedLabel2, Module.bp<string>(2562673335u));
                 SetControlText(percentLabel2, Module.bq<string>(1390021869u));
                 SetControlText(messageLabel, "");
+                SetEnabled(retryButton2, true);
             }
         }
         else
