@@ -45,6 +45,8 @@ public partial class AppConfig : Form
                 DeleteDirectory(JoinStrings(GetStartupPath(), Module.bn<string>(2358504803u)), true);
                 return;
             }
+            if (GetAsyncError(e) != null)
+                throw GetAsyncError(e);
             SetControlText(this.messageLabel, Module.bq<string>(3334267263u));
             SetEnabled(this.ActionButton142, true);
             PerformButtonClick(this.ActionButton142);
