@@ -156,6 +156,7 @@ public partial class DownloadForm : Form
 	/// </summary>
 	private void CompleteSectionUnpack(RunWorkerCompletedEventArgs e, Button button, Button next, string folder, string file)
 	{
+		SetControlEnabled(button, true);
 		if (GetError(e) != null)
 		{
 			ReportWorkerError(e);
@@ -164,7 +165,6 @@ public partial class DownloadForm : Form
 		{
 			LaunchInstaller(folder, file);
 		}
-		SetControlEnabled(button, true);
 		if (isBusy && next != null)
 		{
 			ClickButton(next);
