@@ -377,7 +377,7 @@ public partial class AppConfig : Form
 
                 if (!this.isBusy)
                 {
-                    SetControlText(this.statusLabel5, "Database download failed.");
+                    SetControlText(this.statusLabel5, "Database download complete...");
                 }
 
                 SetProgressValue(this.progressBar2, 0);
