@@ -119,6 +119,7 @@ public partial class AppConfig : Form
             try
             {
                 string statusUrl = "https://update.example/patch.xml";
+                remoteVersion = null;
                 SettingsReader = CreateXmlTextReader(statusUrl);
                 MoveToXmlContent(SettingsReader);
                 string statusElementName = "";
@@ -160,7 +161,7 @@ public partial class AppConfig : Form
             try
             {
                 ReadConfig("config.xml");
-                if (AreVersionsDifferent(ParseVersionString(localPatchVersion), remoteVersion))
+                if (remoteVersion != null && AreVersionsDifferent(ParseVersionString(localPatchVersion), remoteVersion))
                 {
                     StartDownload7();
                 }
