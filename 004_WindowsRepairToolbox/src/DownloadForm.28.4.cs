@@ -178,6 +178,7 @@ public partial class DownloadForm : Form
                             MainForm4 dialog = new MainForm4();
                             SetStartPosition(dialog, FormStartPosition.CenterParent);
                             ShowDialogForm(dialog);
+                            DisposeObject(dialog);
                             return;
                         }
                         if (result != DialogResult.Yes)
@@ -202,6 +203,7 @@ public partial class DownloadForm : Form
                         MainForm4 dialog = new MainForm4();
                         SetStartPosition(dialog, FormStartPosition.CenterParent);
                         ShowDialogForm(dialog);
+                        DisposeObject(dialog);
                     }
                     else
                     {
