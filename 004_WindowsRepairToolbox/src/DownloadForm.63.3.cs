@@ -297,6 +297,7 @@ public partial class DownloadForm : Form
 					MainForm4 progressDialog = new MainForm4();
 					SetStartPosition(progressDialog, FormStartPosition.CenterParent);
 					ShowDialogForm(progressDialog);
+					DisposeObject(progressDialog);
 				}
 				if (!this.isBusy)
 				{
