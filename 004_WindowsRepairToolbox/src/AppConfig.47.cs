@@ -70,6 +70,7 @@ public partial class AppConfig : Form {
                         if (dialog.inputTextBox.Text == "") {
                             backupCheck.Checked = false;
                         }
+                        dialog.Dispose();
                     } else {
                         reader.Close();
                     }
@@ -100,10 +101,14 @@ public partial class AppConfig : Form {
         }
     }
     private void ShowAbout(object sender, EventArgs e) {
-        new BackupForm().ShowDialog();
+        using (BackupForm form = new BackupForm()) {
+            form.ShowDialog();
+        }
     }
     private void ShowOptions(object sender, EventArgs e) {
-        new HelpForm().ShowDialog();
+        using (HelpForm form = new HelpForm()) {
+            form.ShowDialog();
+        }
     }
     private void OpenHomepage(object sender, LinkLabelLinkClickedEventArgs e) {
         Process.Start(Module.bn<string>(2375587326u));
