@@ -36,7 +36,7 @@ public class InputDialog : Form
 				Bitmap bitmap = LoadBitmap(ConcatPaths(GetStartupPath(), Module.bw<string>(2164899766u)));
 				try
 				{
-					CloneBitmap(bitmap);
+					DisposeResource(CloneBitmap(bitmap));
 				}
 				finally
 				{
