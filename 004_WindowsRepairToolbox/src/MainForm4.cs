@@ -160,7 +160,6 @@ public partial class MainForm4 : Form
 	{
 		try
 		{
-			toolListBox.SelectedIndexChanged += ToolListBox_SelectedIndexChanged;
 			if (toolListBox.Items.Count > 0)
 			{
 				// Selects the first tool on show so one is selected before the user picks any.
