@@ -7,6 +7,7 @@ public class BackupForm : System.Windows.Forms.Form {
     private System.Windows.Forms.ProgressBar progressBar1;
     private int InjectableCounter = default;
     private bool allowclose;
+    private bool backupdone;
     private Ionic.Zip.ZipFile zip;
     private System.ComponentModel.IContainer components = null;
     private System.Windows.Forms.FolderBrowserDialog folderBrowserDialog1;
@@ -108,7 +109,7 @@ public class BackupForm : System.Windows.Forms.Form {
 
     /// <summary>
     /// allowclose is set first so that a save still in progress is cancelled at its next progress
-    /// event.
+    /// event. Once the worker has finished, the files of the chosen folder are left alone.
     /// </summary>
     private void BackupForm_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e) {
         allowclose = true;
@@ -117,7 +118,7 @@ public class BackupForm : System.Windows.Forms.Form {
             // ArgumentException. The empty catch absorbs it and only the UI reset runs.
             System.IO.DirectoryInfo di = new System.IO.DirectoryInfo(virtualstoreLocation);
             System.IO.FileInfo[] files = di.GetFiles(Module.bn<string>(418939941u));
-            for (int i = 0; (i < files.Length); i = (i + 1)) {
+            for (int i = 0; (i < files.Length) && !backupdone; i = (i + 1)) {
                 System.IO.FileInfo file = files[i];
                 // File.Delete fails on read-only files, so the attributes are cleared first.
                 file.Attributes = System.IO.FileAttributes.Normal;
@@ -284,6 +285,7 @@ public class BackupForm : System.Windows.Forms.Form {
     private void myBackgroundWorker_RunCmpltWk(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e) {
         // This method is executed when the background operation
         // is finished or it fails. If the operation failed exists an exception in RunWorkerCompletedEventArgs e.
+        backupdone = true;
         if (GetWorkerError(e) == null) {
             try {
                 SetControlText(lblStatus, "");
