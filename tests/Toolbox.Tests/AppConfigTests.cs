@@ -527,7 +527,7 @@ namespace Toolbox.Tests
             System.Xml.Linq.XDocument.Load(Repo.ProgramDir + names[SettingsFile]).Root.Elements("setting").Single(e => (string)e.Attribute("name") == name).Attribute("value").Value;
 
         [Fact]
-        public void LoadReadsTheUpdateAndPatchFeedsAndStartsTheUpdaterForANewerVersion()
+        public void LoadReadsTheUpdateFeedAndStartsTheUpdaterForANewerVersionThenGoesNoFurther()
         {
             using (var server = new LoopbackServer())
             using (var exits = new Ui.ExitWatch())
@@ -556,12 +556,11 @@ namespace Toolbox.Tests
                 {
                     Open(dialogs);
                     // The feed's version is newer than the program's: asked, and answered yes, the
-                    // updater is started and the program asked to end.
+                    // updater is started and the program asked to end, with no further read.
                     Assert.Contains("<string 2470482378>" + Environment.NewLine + Environment.NewLine + "<string 2286669027>", dialogs.Messages);
                     Assert.Equal(new[] { "tool  (in " + Repo.ProgramDir + ")" }, Started());
                     Assert.Equal(1, exits.Requests);
-                    // The patch feed was read too; its version is the one installed: nothing is fetched.
-                    Assert.Equal(new[] { "GET /update.xml", "GET /patch.xml" }, server.Requests.Where(request => request.EndsWith(".xml")));
+                    Assert.Equal(new[] { "GET /update.xml" }, server.Requests.Where(request => request.EndsWith(".xml")));
                 }
             }
         }
@@ -881,6 +880,30 @@ namespace Toolbox.Tests
                     Assert.Equal(1, server.Gets("patch.xml"));
                     Ui.PumpUntil(() => server.Gets("patch.zip") > 0, 2000);
                     Assert.Equal(0, server.Gets("patch.zip"));
+                }
+            }
+        }
+
+        [Fact]
+        public void AnUpdaterThatCannotStartLeavesTheProgramRunning()
+        {
+            using (var server = new LoopbackServer())
+            using (var exits = new Ui.ExitWatch())
+            {
+                exits.Show();
+                PatchFeeds(server);
+                server.Put("update.xml", "<update><version>99.0.0.0</version><notes>new</notes></update>");
+                Name(Own + ".updater", 2220570454u);
+                File.WriteAllText(Repo.ProgramDir + names[2220570454u], "");
+                names[3036488355u] = Own + ".no-such-updater";
+                using (var dialogs = new Ui.Dialogs(text => DialogResult.Yes))
+                {
+                    Open(dialogs);
+                    // Answered yes, the updater fails to start: its error shows, the program stays
+                    // and its load goes on to the patch feed.
+                    Assert.Contains("Cannot find the specified file", dialogs.Messages);
+                    Assert.Equal(0, exits.Requests);
+                    Assert.Equal(new[] { "GET /update.xml", "GET /patch.xml" }, server.Requests.Where(request => request.EndsWith(".xml")));
                 }
             }
         }
