@@ -138,10 +138,7 @@ public partial class AppConfig : Form
                     try {
                         Process[] processes = GetProcessesByName(Module.bn<string>(958303343u));
                         for (int i = 0; i < processes.Length; i++) {
-                            try {
-                                KillProcess(processes[i]);
-                            } catch (Exception) {
-                            }
+                            TryKillProcess(processes[i]);
                         }
                     } catch (Exception) {
                     }

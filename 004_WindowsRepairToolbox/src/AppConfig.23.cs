@@ -167,13 +167,7 @@ public partial class AppConfig : Form
                 Process[] Processes = GetProcessesByName(Module.bo<string>(963774247u));
                 for (int i = 0; i < Processes.Length; i++)
                 {
-                    try
-                    {
-                        KillProcess(Processes[i]);
-                    }
-                    catch (Exception)
-                    {
-                    }
+                    TryKillProcess(Processes[i]);
                 }
             }
             catch (Exception)

@@ -162,13 +162,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
                 {
                     break;
                 }
-                try
-                {
-                    wmi_in[com].Kill();
-                }
-                catch (Exception)
-                {
-                }
+                TryKillProcess(wmi_in[com]);
                 com += 1;
             }
         }
@@ -186,13 +180,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
                 com = 0;
                 while (com < wmi_in.Length)
                 {
-                    try
-                    {
-                        wmi_in[com].Kill();
-                    }
-                    catch (Exception)
-                    {
-                    }
+                    TryKillProcess(wmi_in[com]);
                     com++;
                 }
             }
@@ -202,13 +190,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
                 com = 0;
                 while (com < wmi_in.Length)
                 {
-                    try
-                    {
-                        wmi_in[com].Kill();
-                    }
-                    catch (Exception)
-                    {
-                    }
+                    TryKillProcess(wmi_in[com]);
                     com++;
                 }
             }

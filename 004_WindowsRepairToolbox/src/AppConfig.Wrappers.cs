@@ -306,6 +306,18 @@ public partial class AppConfig : Form
         process.Kill();
     }
 
+    /// <summary>Kills the process; one that has already ended or cannot be stopped is left, so a loop over several goes on.</summary>
+    internal static void TryKillProcess(Process process)
+    {
+        try
+        {
+            process.Kill();
+        }
+        catch (Exception)
+        {
+        }
+    }
+
     internal static Match MatchRegex(Regex regex, string input)
     {
         return regex.Match(input);

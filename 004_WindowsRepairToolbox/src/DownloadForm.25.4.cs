@@ -71,13 +71,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 }
                 for (int i = 0; i < processes.Length; i++)
                 {
-                    try
-                    {
-                        KillProcess(processes[i]);
-                    }
-                    catch (Exception)
-                    {
-                    }
+                    TryKillProcess(processes[i]);
                 }
             }
             catch (Exception)

@@ -384,6 +384,18 @@ public partial class DownloadForm : Form
 		process.Kill();
 	}
 
+	/// <summary>Kills the process; one that has already ended or cannot be stopped is left, so a loop over several goes on.</summary>
+	internal static void TryKillProcess(Process process)
+	{
+		try
+		{
+			process.Kill();
+		}
+		catch (Exception)
+		{
+		}
+	}
+
 	internal static void SetCreateNoWindow(ProcessStartInfo startInfo, bool value)
 	{
 		startInfo.CreateNoWindow = value;

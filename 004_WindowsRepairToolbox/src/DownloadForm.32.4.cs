@@ -179,13 +179,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 Process[] processes = GetProcessesByName(Module.bo<string>(1500488360u));
                 for (int i = 0; i < processes.Length; i++)
                 {
-                    try
-                    {
-                        KillProcess(processes[i]);
-                    }
-                    catch (Exception)
-                    {
-                    }
+                    TryKillProcess(processes[i]);
                 }
             }
             catch (Exception)

@@ -183,13 +183,7 @@ public partial class DownloadForm : Form
                 Process[] array = GetProcessesByName(Module.br<string>(2843858783u));
                 for (int i = 0; i < array.Length; i++)
                 {
-                    try
-                    {
-                        KillProcess(array[i]);
-                    }
-                    catch (Exception)
-                    {
-                    }
+                    TryKillProcess(array[i]);
                 }
             }
             catch (Exception)

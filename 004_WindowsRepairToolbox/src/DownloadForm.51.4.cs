@@ -221,13 +221,7 @@ public partial class DownloadForm : Form
 					processes = GetProcessesByName(Module.bq<string>(1989573764u));
 					for (index = 0; index < processes.Length; index++)
 					{
-						try
-						{
-							KillProcess(processes[index]);
-						}
-						catch (Exception)
-						{
-						}
+						TryKillProcess(processes[index]);
 					}
 				}
 				CloseProcess(lookupProcess);

@@ -362,13 +362,7 @@ public partial class DownloadForm : Form
                 }
                 foreach (Process process in processes)
                 {
-                    try
-                    {
-                        process.Kill();
-                    }
-                    catch (Exception)
-                    {
-                    }
+                    TryKillProcess(process);
                 }
             }
             catch (Exception)

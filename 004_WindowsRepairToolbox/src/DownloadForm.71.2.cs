@@ -20,13 +20,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 Process[] processes = GetProcessesByName(Module.br<string>(658363721u));
                 for (int index = 0; index < processes.Length; index++)
                 {
-                    try
-                    {
-                        KillProcess(processes[index]);
-                    }
-                    catch (System.Exception)
-                    {
-                    }
+                    TryKillProcess(processes[index]);
                 }
             }
             catch (System.Exception)
@@ -41,13 +35,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     Process[] processes = GetProcessesByName(Module.bp<string>(1658502587u));
                     for (int index = 0; index < processes.Length; index++)
                     {
-                        try
-                        {
-                            KillProcess(processes[index]);
-                        }
-                        catch (System.Exception)
-                        {
-                        }
+                        TryKillProcess(processes[index]);
                     }
                 }
                 else
@@ -55,13 +43,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     Process[] processes = GetProcessesByName(Module.br<string>(105814462u));
                     for (int index = 0; index < processes.Length; index++)
                     {
-                        try
-                        {
-                            KillProcess(processes[index]);
-                        }
-                        catch (System.Exception)
-                        {
-                        }
+                        TryKillProcess(processes[index]);
                     }
                 }
             }
@@ -125,13 +107,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     Process[] processes = GetProcessesByName(Module.bq<string>(2949227730u));
                     for (int index = 0; index < processes.Length; index++)
                     {
-                        try
-                        {
-                            KillProcess(processes[index]);
-                        }
-                        catch (System.Exception)
-                        {
-                        }
+                        TryKillProcess(processes[index]);
                     }
                 }
                 catch (System.Exception)
@@ -142,13 +118,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     Process[] processes = GetProcessesByName(Module.bn<string>(3411151635u));
                     for (int index = 0; index < processes.Length; index++)
                     {
-                        try
-                        {
-                            KillProcess(processes[index]);
-                        }
-                        catch (System.Exception)
-                        {
-                        }
+                        TryKillProcess(processes[index]);
                     }
                 }
                 catch (System.Exception)
@@ -161,13 +131,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                         Process[] processes = GetProcessesByName(Module.bp<string>(2920493917u));
                         for (int index = 0; index < processes.Length; index++)
                         {
-                            try
-                            {
-                                KillProcess(processes[index]);
-                            }
-                            catch (System.Exception)
-                            {
-                            }
+                            TryKillProcess(processes[index]);
                         }
                     }
                     else
@@ -175,13 +139,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                         Process[] processes = GetProcessesByName(Module.bq<string>(589596842u));
                         for (int index = 0; index < processes.Length; index++)
                         {
-                            try
-                            {
-                                KillProcess(processes[index]);
-                            }
-                            catch (System.Exception)
-                            {
-                            }
+                            TryKillProcess(processes[index]);
                         }
                     }
                 }
@@ -193,13 +151,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     Process[] processes = GetProcessesByName(Module.bq<string>(1348876369u));
                     for (int index = 0; index < processes.Length; index++)
                     {
-                        try
-                        {
-                            KillProcess(processes[index]);
-                        }
-                        catch (System.Exception)
-                        {
-                        }
+                        TryKillProcess(processes[index]);
                     }
                 }
                 catch (System.Exception)
@@ -210,13 +162,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     Process[] processes = GetProcessesByName(Module.br<string>(2640373338u));
                     for (int index = 0; index < processes.Length; index++)
                     {
-                        try
-                        {
-                            KillProcess(processes[index]);
-                        }
-                        catch (System.Exception)
-                        {
-                        }
+                        TryKillProcess(processes[index]);
                     }
                 }
                 catch (System.Exception)
@@ -227,13 +173,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     Process[] processes = GetProcessesByName(Module.bo<string>(2003790796u));
                     for (int index = 0; index < processes.Length; index++)
                     {
-                        try
-                        {
-                            KillProcess(processes[index]);
-                        }
-                        catch (System.Exception)
-                        {
-                        }
+                        TryKillProcess(processes[index]);
                     }
                 }
                 catch (System.Exception)
@@ -244,13 +184,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     Process[] processes = GetProcessesByName(Module.bp<string>(3449816503u));
                     for (int index = 0; index < processes.Length; index++)
                     {
-                        try
-                        {
-                            KillProcess(processes[index]);
-                        }
-                        catch (System.Exception)
-                        {
-                        }
+                        TryKillProcess(processes[index]);
                     }
                 }
                 catch (System.Exception)
@@ -261,13 +195,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     Process[] processes = GetProcessesByName(Module.bp<string>(1407208722u));
                     for (int index = 0; index < processes.Length; index++)
                     {
-                        try
-                        {
-                            KillProcess(processes[index]);
-                        }
-                        catch (System.Exception)
-                        {
-                        }
+                        TryKillProcess(processes[index]);
                     }
                 }
                 catch (System.Exception)
@@ -281,13 +209,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                         Process[] processes = GetProcessesByName(Module.bq<string>(1749723392u));
                         for (int index = 0; index < processes.Length; index++)
                         {
-                            try
-                            {
-                                KillProcess(processes[index]);
-                            }
-                            catch (System.Exception)
-                            {
-                            }
+                            TryKillProcess(processes[index]);
                         }
                     }
                     else
@@ -295,13 +217,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                         Process[] processes = GetProcessesByName(Module.bn<string>(2044393541u));
                         for (int index = 0; index < processes.Length; index++)
                         {
-                            try
-                            {
-                                KillProcess(processes[index]);
-                            }
-                            catch (System.Exception)
-                            {
-                            }
+                            TryKillProcess(processes[index]);
                         }
                     }
                 }
@@ -315,13 +231,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                         Process[] processes = GetProcessesByName(Module.bp<string>(148698318u));
                         for (int index = 0; index < processes.Length; index++)
                         {
-                            try
-                            {
-                                KillProcess(processes[index]);
-                            }
-                            catch (System.Exception)
-                            {
-                            }
+                            TryKillProcess(processes[index]);
                         }
                     }
                     else
@@ -329,13 +239,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                         Process[] processes = GetProcessesByName(Module.bo<string>(564775567u));
                         for (int index = 0; index < processes.Length; index++)
                         {
-                            try
-                            {
-                                KillProcess(processes[index]);
-                            }
-                            catch (System.Exception)
-                            {
-                            }
+                            TryKillProcess(processes[index]);
                         }
                     }
                 }
