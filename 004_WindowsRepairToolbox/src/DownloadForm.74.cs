@@ -1,5 +1,0 @@
-using System.Windows.Forms;
-
-public partial class DownloadForm : Form
-{
-}
