@@ -13,7 +13,7 @@ using Xunit;
 namespace Toolbox.Tests
 {
     /// <summary>
-    /// The main window's other jobs (issue 6), each run from its controls in the window as the
+    /// The main window's other jobs, each run from its controls in the window as the
     /// program opens it (DownloadFormTests' way: from the loading window, with that test's files
     /// and names in place), on data that the test makes under the names that strings.txt gives.
     /// </summary>
