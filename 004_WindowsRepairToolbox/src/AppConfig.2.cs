@@ -192,9 +192,7 @@ public partial class AppConfig : Form
   {
     this.speedLabel2.Text = string.Format(Module.bq<string>(4141824973u), (GetBytesReceived(e) / 1024.0 / GetElapsed(this.downloadStopwatch).TotalSeconds).ToString(Module.bm<string>(1264526538u)));
     this.progressBar2.Value = e.ProgressPercentage;
-    Label label = this.percentLabel2;
-    int progressPercentage = e.ProgressPercentage;
-    label.Text = progressPercentage.ToString() + Module.bn<string>(859132360u);
+    this.percentLabel2.Text = e.ProgressPercentage.ToString() + Module.bn<string>(859132360u);
     this.bytesLabel2.Text = string.Format(Module.bq<string>(2134287914u), (e.BytesReceived / 1024.0 / 1024.0).ToString(Module.bp<string>(3987058660u)), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Module.bq<string>(399911365u)));
     this.totalBytes = e.TotalBytesToReceive;
   }
