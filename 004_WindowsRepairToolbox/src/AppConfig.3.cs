@@ -15,12 +15,12 @@ public partial class AppConfig : Form
 	{
 		// Kilobytes received so far, divided by stopwatch seconds for the speed: 2048 KB after 4 s
 		// shows 512.
-		double num = (double)by.BytesReceived / 1024.0;
+		double num = by.BytesReceived / 1024.0;
 		this.speedLabel2.Text = string.Format(Module.bp<string>(1227641500u), (num / this.downloadStopwatch.Elapsed.TotalSeconds).ToString(Module.bn<string>(1461781903u)));
 		this.progressBar2.Value = by.ProgressPercentage;
 		this.percentLabel2.Text = by.ProgressPercentage.ToString() + Module.bp<string>(3286988182u);
 		// Received and total bytes are each divided by 1024 twice to give megabytes.
-		this.bytesLabel2.Text = string.Format(Module.bo<string>(122632570u), ((double)by.BytesReceived / 1024.0 / 1024.0).ToString(Module.bo<string>(3720916945u)), ((double)by.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Module.bm<string>(2349373817u)));
-		this.totalBytes = (long)by.TotalBytesToReceive;
+		this.bytesLabel2.Text = string.Format(Module.bo<string>(122632570u), (by.BytesReceived / 1024.0 / 1024.0).ToString(Module.bo<string>(3720916945u)), (by.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Module.bm<string>(2349373817u)));
+		this.totalBytes = by.TotalBytesToReceive;
 	}
 }
