@@ -11,16 +11,16 @@ using System.Windows.Forms;
 
 public partial class AppConfig : Form
 {
-	private void HandleDownloadProgress(object @as, DownloadProgressChangedEventArgs by)
+	private void HandleDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
 	{
 		// Kilobytes received so far, divided by stopwatch seconds for the speed: 2048 KB after 4 s
 		// shows 512.
-		double num = by.BytesReceived / 1024.0;
-		this.speedLabel2.Text = string.Format(Module.bp<string>(1227641500u), (num / this.downloadStopwatch.Elapsed.TotalSeconds).ToString(Module.bn<string>(1461781903u)));
-		this.progressBar2.Value = by.ProgressPercentage;
-		this.percentLabel2.Text = by.ProgressPercentage.ToString() + Module.bp<string>(3286988182u);
+		double kilobytesReceived = e.BytesReceived / 1024.0;
+		this.speedLabel2.Text = string.Format(Module.bp<string>(1227641500u), (kilobytesReceived / this.downloadStopwatch.Elapsed.TotalSeconds).ToString(Module.bn<string>(1461781903u)));
+		this.progressBar2.Value = e.ProgressPercentage;
+		this.percentLabel2.Text = e.ProgressPercentage.ToString() + Module.bp<string>(3286988182u);
 		// Received and total bytes are each divided by 1024 twice to give megabytes.
-		this.bytesLabel2.Text = string.Format(Module.bo<string>(122632570u), (by.BytesReceived / 1024.0 / 1024.0).ToString(Module.bo<string>(3720916945u)), (by.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Module.bm<string>(2349373817u)));
-		this.totalBytes = by.TotalBytesToReceive;
+		this.bytesLabel2.Text = string.Format(Module.bo<string>(122632570u), (e.BytesReceived / 1024.0 / 1024.0).ToString(Module.bo<string>(3720916945u)), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Module.bm<string>(2349373817u)));
+		this.totalBytes = e.TotalBytesToReceive;
 	}
 }
