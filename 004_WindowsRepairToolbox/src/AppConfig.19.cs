@@ -11,11 +11,11 @@ public partial class AppConfig : Form
     {
         // Speed is bytes received divided by 1024 and by the stopwatch's elapsed seconds, so
         // 2,048,000 bytes after 4 seconds gives 500 KB/s.
-        speedLabel2.Text = string.Format(Module.bp<string>(1227641500u), (object)(GetBytesReceived(e) / 1024d / GetElapsed(downloadStopwatch).TotalSeconds).ToString(Module.bm<string>(1264526538u)));
+        speedLabel2.Text = string.Format(Module.bp<string>(1227641500u), (GetBytesReceived(e) / 1024d / GetElapsed(downloadStopwatch).TotalSeconds).ToString(Module.bm<string>(1264526538u)));
         progressBar2.Value = e.ProgressPercentage;
         percentLabel2.Text = e.ProgressPercentage.ToString() + Module.bn<string>(859132360u);
         // Both counts are divided by 1024 twice to give megabytes.
-        bytesLabel2.Text = string.Format(Module.bm<string>(3811306906u), (object)(e.BytesReceived / 1024d / 1024d).ToString(Module.bq<string>(399911365u)), (object)(e.TotalBytesToReceive / 1024d / 1024d).ToString(Module.bn<string>(249954954u)));
+        bytesLabel2.Text = string.Format(Module.bm<string>(3811306906u), (e.BytesReceived / 1024d / 1024d).ToString(Module.bq<string>(399911365u)), (e.TotalBytesToReceive / 1024d / 1024d).ToString(Module.bn<string>(249954954u)));
         // Overwritten on every event, so it holds the latest reported total.
         totalBytes = e.TotalBytesToReceive;
     }
