@@ -200,10 +200,10 @@ public partial class AppConfig : Form
 
     private void OnDownloadProgressChanged24(object sender, DownloadProgressChangedEventArgs e)
     {
-        this.speedLabel2.Text = string.Format(Module.bp<string>(1227641500u), (object)(GetBytesReceived(e) / 1024.0 / GetElapsed(this.downloadStopwatch).TotalSeconds).ToString(Module.bo<string>(3006266058u)));
+        this.speedLabel2.Text = string.Format(Module.bp<string>(1227641500u), (GetBytesReceived(e) / 1024.0 / GetElapsed(this.downloadStopwatch).TotalSeconds).ToString(Module.bo<string>(3006266058u)));
         this.totalBytes = e.TotalBytesToReceive;
         this.percentLabel2.Text = e.ProgressPercentage.ToString() + Module.bo<string>(2824217579u);
-        this.bytesLabel2.Text = string.Format(Module.bp<string>(804793577u), (object)(e.BytesReceived / 1024.0 / 1024.0).ToString(Module.bp<string>(3987058660u)), (object)(e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Module.bq<string>(399911365u)));
+        this.bytesLabel2.Text = string.Format(Module.bp<string>(804793577u), (e.BytesReceived / 1024.0 / 1024.0).ToString(Module.bp<string>(3987058660u)), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Module.bq<string>(399911365u)));
         this.progressBar2.Value = e.ProgressPercentage;
     }
 }
