@@ -624,9 +624,9 @@ public partial class AppConfig : Form
 
     private void HandleProgressChanged(object sender, DownloadProgressChangedEventArgs e)
     {
-        speedLabel2.Text = string.Format(Module.bo<string>(2715426537u), (object)(GetBytesReceived(e) / 1024d / GetElapsed(lm).TotalSeconds).ToString(Module.bm<string>(1264526538u)));
+        speedLabel2.Text = string.Format(Module.bo<string>(2715426537u), (GetBytesReceived(e) / 1024d / GetElapsed(lm).TotalSeconds).ToString(Module.bm<string>(1264526538u)));
         progressBar2.Value = e.ProgressPercentage;
-        bytesLabel2.Text = string.Format(Module.bq<string>(2134287914u), (object)(e.BytesReceived / 1024d / 1024d).ToString(Module.bm<string>(2349373817u)), (object)(e.TotalBytesToReceive / 1024d / 1024d).ToString(Module.bo<string>(3720916945u)));
+        bytesLabel2.Text = string.Format(Module.bq<string>(2134287914u), (e.BytesReceived / 1024d / 1024d).ToString(Module.bm<string>(2349373817u)), (e.TotalBytesToReceive / 1024d / 1024d).ToString(Module.bo<string>(3720916945u)));
         percentLabel2.Text = e.ProgressPercentage.ToString() + Module.bp<string>(3286988182u);
         totalBytes = e.TotalBytesToReceive;
     }
