@@ -14,7 +14,7 @@ public partial class AppConfig : Form
             try
             {
                 this.downloadStopwatch.Reset();
-                this.webClient = (WebClient) null;
+                this.webClient = null;
 
                 if (e.Cancelled)
                 {
@@ -99,7 +99,7 @@ public partial class AppConfig : Form
             }
             catch (Exception ex)
             {
-                this.webClient = (WebClient) null;
+                this.webClient = null;
                 if (this.isBusy)
                 {
                     this.downloadButton.Enabled = true;
@@ -223,7 +223,7 @@ public partial class AppConfig : Form
             }
             catch (Exception ex)
             {
-                this.webClient = (WebClient) null;
+                this.webClient = null;
                 if (this.isBusy)
                 {
                     this.logText = this.logText + Resources.Download_Error_Log + Environment.NewLine;
@@ -241,8 +241,8 @@ public partial class AppConfig : Form
 
     private void OnDownloadProgressChanged22(object sender, DownloadProgressChangedEventArgs e)
     {
-        this.speedLabel2.Text = string.Format(Resources.Speed_Download_Unit_Per_Second, (object) (e.BytesReceived / 1024.0 / this.downloadStopwatch.Elapsed.TotalSeconds).ToString(CultureInfo.InvariantCulture));
-        this.bytesLabel2.Text = string.Format(Resources.Downloaded_Of_MILA, (object) (e.BytesReceived / 1024.0 / 1024.0).ToString(CultureInfo.InvariantCulture), (object) (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(CultureInfo.InvariantCulture));
+        this.speedLabel2.Text = string.Format(Resources.Speed_Download_Unit_Per_Second, (e.BytesReceived / 1024.0 / this.downloadStopwatch.Elapsed.TotalSeconds).ToString(CultureInfo.InvariantCulture));
+        this.bytesLabel2.Text = string.Format(Resources.Downloaded_Of_MILA, (e.BytesReceived / 1024.0 / 1024.0).ToString(CultureInfo.InvariantCulture), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(CultureInfo.InvariantCulture));
         this.totalBytes = e.TotalBytesToReceive;
         this.percentLabel2.Text = checked (e.ProgressPercentage.ToString() + Resources.Percent);
         this.progressBar2.Value = e.ProgressPercentage;
