@@ -226,12 +226,12 @@ public partial class AppConfig : Form
 
     private void OnDownloadProgressChanged6(object sender, DownloadProgressChangedEventArgs e)
     {
-        this.speedLabel2.Text = string.Format(Resources.Su_45_3, ((double)this.GetBytesReceived(e) / 1024.0 / this.GetElapsed(this.downloadStopwatch).TotalSeconds).ToString(Resources.Su_46));
+        this.speedLabel2.Text = string.Format(Resources.Su_45_3, (this.GetBytesReceived(e) / 1024.0 / this.GetElapsed(this.downloadStopwatch).TotalSeconds).ToString(Resources.Su_46));
         this.progressBar2.Value = e.ProgressPercentage;
         this.percentLabel2.Text = e.ProgressPercentage.ToString() + Resources.Su_47;
         this.bytesLabel2.Text = string.Format(Resources.Su_48,
-            ((double)e.BytesReceived / 1024.0 / 1024.0).ToString(Resources.Su_49),
-            ((double)e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Resources.Su_50));
+            (e.BytesReceived / 1024.0 / 1024.0).ToString(Resources.Su_49),
+            (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Resources.Su_50));
         this.totalBytes = e.TotalBytesToReceive;
     }
 }
