@@ -335,9 +335,7 @@ public partial class AppConfig : Form
 	{
 		speedLabel2.Text = string.Format(Module.bq<string>(4141824973u), (GetBytesReceived(e) / 1024.0 / GetElapsed(lm).TotalSeconds).ToString(Module.bn<string>(1461781903u)));
 		progressBar2.Value = e.ProgressPercentage;
-		Label obj = percentLabel2;
-		int num = e.ProgressPercentage;
-		obj.Text = num.ToString() + Module.bm<string>(1380091907u);
+		percentLabel2.Text = e.ProgressPercentage.ToString() + Module.bm<string>(1380091907u);
 		bytesLabel2.Text = string.Format(Module.bo<string>(122632570u), (e.BytesReceived / 1024.0 / 1024.0).ToString(Module.bo<string>(3720916945u)), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Module.bp<string>(3987058660u)));
 		totalBytes = e.TotalBytesToReceive;
 	}
