@@ -241,8 +241,7 @@ public partial class AppConfig : Form
 	{
 		this.speedLabel2.Text = string.Format(Module.bm<string>(58457585u), (GetBytesReceived(e) / 1024.0 / GetElapsed(this.downloadStopwatch).TotalSeconds).ToString(Module.bm<string>(1264526538u)));
 		this.progressBar2.Value = e.ProgressPercentage;
-		Label label = this.percentLabel2;
-		label.Text = e.ProgressPercentage + Module.bn<string>(859132360u);
+		this.percentLabel2.Text = e.ProgressPercentage + Module.bn<string>(859132360u);
 		this.bytesLabel2.Text = string.Format(Module.bp<string>(804793577u), (e.BytesReceived / 1024.0 / 1024.0).ToString(Module.bo<string>(3720916945u)), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Module.bn<string>(249954954u)));
 		this.totalBytes = e.TotalBytesToReceive;
 	}
