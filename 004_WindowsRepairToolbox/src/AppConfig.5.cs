@@ -225,14 +225,14 @@ public partial class AppConfig : Form
 				}
 				else
 				{
-					DialogResult dialogResult2 = ShowMessageBoxWithDefault(JoinFourStrings(Module.bp<string>(1382428953u), GetNewLine(), GetNewLine(), Module.bm<string>(3070281883u)), Module.bo<string>(2370817227u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
-					if (dialogResult2 == DialogResult.No)
+					DialogResult dialogResult = ShowMessageBoxWithDefault(JoinFourStrings(Module.bp<string>(1382428953u), GetNewLine(), GetNewLine(), Module.bm<string>(3070281883u)), Module.bo<string>(2370817227u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+					if (dialogResult == DialogResult.No)
 					{
 						SetEnabled(closeButton7, true);
 						LaunchProcess(JoinStrings(GetStartupPath(), Module.bm<string>(3919381983u)), Module.bn<string>(2282944206u));
 						return;
 					}
-					if (dialogResult2 != DialogResult.Yes)
+					if (dialogResult != DialogResult.Yes)
 					{
 						SetEnabled(closeButton7, true);
 						return;
@@ -297,7 +297,7 @@ public partial class AppConfig : Form
 			else
 			{
 				ReadConfig(Module.bn<string>(415149028u));
-				WebClient client2 = webClient = CreateWebClient();
+				WebClient client = webClient = CreateWebClient();
 				try
 				{
 					AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted4));
@@ -307,9 +307,9 @@ public partial class AppConfig : Form
 				}
 				finally
 				{
-					if (client2 != null)
+					if (client != null)
 					{
-						DisposeObject(client2);
+						DisposeObject(client);
 					}
 				}
 			}
