@@ -114,7 +114,7 @@ public partial class AppConfig : Form
                 SetControlText(this.messageLabel, "");
             }
         }
-        catch (Exception ee)
+        catch (Exception ex)
         {
             this.webClient = null;
             if (this.isBusy)
@@ -124,7 +124,7 @@ public partial class AppConfig : Form
                 PerformButtonClick(this.ActionButton202);
                 return;
             }
-            ShowMessageBoxWithDefault(GetExceptionMessage(ee), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+            ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
             this.retryCount35 = 0;
             SetProgressValue(this.progressBar2, 0);
             SetEnabled(this.closeButton2, true);
