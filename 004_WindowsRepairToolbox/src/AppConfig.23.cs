@@ -164,10 +164,10 @@ public partial class AppConfig : Form
 
             try
             {
-                Process[] Processes = GetProcessesByName(Module.bo<string>(963774247u));
-                for (int i = 0; i < Processes.Length; i++)
+                Process[] processes = GetProcessesByName(Module.bo<string>(963774247u));
+                for (int i = 0; i < processes.Length; i++)
                 {
-                    TryKillProcess(Processes[i]);
+                    TryKillProcess(processes[i]);
                 }
             }
             catch (Exception)
