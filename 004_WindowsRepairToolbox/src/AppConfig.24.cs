@@ -152,7 +152,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
             }
 
             if (!UploadReport(ly, Module.bp<string>(2556998401U))) {
-                ShowMessageBoxExtended(JoinFourStrings(Module.bo<string>(2991337456U), GetNewLine(), GetNewLine(), Module.bm<string>(3166861556U)), Module.bn<string>(1681154561U), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, (MessageBoxOptions) 0, Module.bn<string>(4216683847U));
+                ShowMessageBoxExtended(JoinFourStrings(Module.bo<string>(2991337456U), GetNewLine(), GetNewLine(), Module.bm<string>(3166861556U)), Module.bn<string>(1681154561U), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, 0, Module.bn<string>(4216683847U));
                 SetEnabled(ActionButton42, true);
                 if (isBusy) {
                     oy = JoinThreeStrings(oy, Module.bm<string>(4009082693U), GetNewLine());
