@@ -1,6 +1,3 @@
-// The string getters that this file calls through aqw are Module's.
-using aqw = Module;
-
 public partial class AppConfig : System.Windows.Forms.Form {
     /// <summary>
     /// Holds the expected download size in bytes, overwritten on every progress event by either
@@ -16,14 +13,14 @@ public partial class AppConfig : System.Windows.Forms.Form {
     /// 2,048,000 over 2 seconds shows 1000.
     /// </summary>
     private void UpdateProgressText(object sender, System.Net.DownloadProgressChangedEventArgs e) {
-        speedLabel2.Text = string.Format(aqw.bp<string>(1227641500u), (GetBytesReceived(e) / 1024d / GetElapsed(downloadStopwatch).TotalSeconds).ToString(aqw.bm<string>(1264526538u)));
+        speedLabel2.Text = string.Format(Module.bp<string>(1227641500u), (GetBytesReceived(e) / 1024d / GetElapsed(downloadStopwatch).TotalSeconds).ToString(Module.bm<string>(1264526538u)));
         // ProgressPercentage runs from 0 to 100, so the bar's range must cover those values or the
         // assignment throws.
         progressBar2.Value = e.ProgressPercentage;
-        percentLabel2.Text = e.ProgressPercentage.ToString() + aqw.bn<string>(859132360u);
+        percentLabel2.Text = e.ProgressPercentage.ToString() + Module.bn<string>(859132360u);
         // Dividing by 1024 twice turns bytes into megabytes, so 5,242,880 becomes 5; when the size
         // is unknown the library reports -1 for the total.
-        bytesLabel2.Text = string.Format(aqw.bp<string>(804793577u), (e.BytesReceived / 1024d / 1024d).ToString(aqw.bq<string>(399911365u)), (e.TotalBytesToReceive / 1024d / 1024d).ToString(aqw.bo<string>(3720916945u)));
+        bytesLabel2.Text = string.Format(Module.bp<string>(804793577u), (e.BytesReceived / 1024d / 1024d).ToString(Module.bq<string>(399911365u)), (e.TotalBytesToReceive / 1024d / 1024d).ToString(Module.bo<string>(3720916945u)));
         totalBytes = e.TotalBytesToReceive;
     }
 
@@ -32,10 +29,10 @@ public partial class AppConfig : System.Windows.Forms.Form {
     /// lookups.
     /// </summary>
     private void HandleProgressChanged2(object sender, System.Net.DownloadProgressChangedEventArgs e) {
-        speedLabel2.Text = string.Format(aqw.bn<string>(3426168370u), (GetBytesReceived(e) / 1024d / GetElapsed(downloadStopwatch).TotalSeconds).ToString(aqw.bp<string>(2068391673u)));
+        speedLabel2.Text = string.Format(Module.bn<string>(3426168370u), (GetBytesReceived(e) / 1024d / GetElapsed(downloadStopwatch).TotalSeconds).ToString(Module.bp<string>(2068391673u)));
         progressBar2.Value = e.ProgressPercentage;
-        percentLabel2.Text = e.ProgressPercentage.ToString() + aqw.bn<string>(859132360u);
-        bytesLabel2.Text = string.Format(aqw.bp<string>(804793577u), (e.BytesReceived / 1024d / 1024d).ToString(aqw.bo<string>(3720916945u)), (e.TotalBytesToReceive / 1024d / 1024d).ToString(aqw.bq<string>(399911365u)));
+        percentLabel2.Text = e.ProgressPercentage.ToString() + Module.bn<string>(859132360u);
+        bytesLabel2.Text = string.Format(Module.bp<string>(804793577u), (e.BytesReceived / 1024d / 1024d).ToString(Module.bo<string>(3720916945u)), (e.TotalBytesToReceive / 1024d / 1024d).ToString(Module.bq<string>(399911365u)));
         totalBytes = e.TotalBytesToReceive;
     }
 }
