@@ -10,9 +10,9 @@ public partial class AppConfig : Form
     {
         internal void ExtractArchiveEntriesFirst(object sender, DoWorkEventArgs e)
         {
-            string path = Concatenate(GetStartupPath(), Module.bn<string>(3483865174u));
-            string path2 = Concatenate(GetStartupPath(), Module.bq<string>(2379746994u));
-            ZipFile zipFile = OpenZipFile(path);
+            string archivePath = Concatenate(GetStartupPath(), Module.bn<string>(3483865174u));
+            string targetFolder = Concatenate(GetStartupPath(), Module.bq<string>(2379746994u));
+            ZipFile zipFile = OpenZipFile(archivePath);
             try
             {
                 IEnumerator<ZipEntry> enumerator = GetZipEnumerator(zipFile);
@@ -20,7 +20,7 @@ public partial class AppConfig : Form
                 {
                     while (AdvanceEnumerator(enumerator))
                     {
-                        ExtractEntry(enumerator.Current, path2);
+                        ExtractEntry(enumerator.Current, targetFolder);
                     }
                 }
                 finally
@@ -42,9 +42,9 @@ public partial class AppConfig : Form
 
         internal void ExtractArchiveEntriesSecond(object sender, DoWorkEventArgs e)
         {
-            string path = Concatenate(GetStartupPath(), Module.bn<string>(502124183u));
-            string path2 = Concatenate(GetStartupPath(), Module.bp<string>(3304583091u));
-            ZipFile zipFile = OpenZipFile(path);
+            string archivePath = Concatenate(GetStartupPath(), Module.bn<string>(502124183u));
+            string targetFolder = Concatenate(GetStartupPath(), Module.bp<string>(3304583091u));
+            ZipFile zipFile = OpenZipFile(archivePath);
             try
             {
                 IEnumerator<ZipEntry> enumerator = GetZipEnumerator(zipFile);
@@ -52,7 +52,7 @@ public partial class AppConfig : Form
                 {
                     while (AdvanceEnumerator(enumerator))
                     {
-                        ExtractEntry(enumerator.Current, path2);
+                        ExtractEntry(enumerator.Current, targetFolder);
                     }
                 }
                 finally
@@ -74,9 +74,9 @@ public partial class AppConfig : Form
 
         internal void ExtractArchiveEntriesThird(object sender, DoWorkEventArgs e)
         {
-            string path = Concatenate(GetStartupPath(), Module.bp<string>(3884326673u));
-            string path2 = Concatenate(GetStartupPath(), Module.bq<string>(2878168580u));
-            ZipFile zipFile = OpenZipFile(path);
+            string archivePath = Concatenate(GetStartupPath(), Module.bp<string>(3884326673u));
+            string targetFolder = Concatenate(GetStartupPath(), Module.bq<string>(2878168580u));
+            ZipFile zipFile = OpenZipFile(archivePath);
             try
             {
                 IEnumerator<ZipEntry> enumerator = GetZipEnumerator(zipFile);
@@ -84,7 +84,7 @@ public partial class AppConfig : Form
                 {
                     while (AdvanceEnumerator(enumerator))
                     {
-                        ExtractEntry(enumerator.Current, path2);
+                        ExtractEntry(enumerator.Current, targetFolder);
                     }
                 }
                 finally
@@ -106,9 +106,9 @@ public partial class AppConfig : Form
 
         internal void PrepareAndExtractEntries(object sender, DoWorkEventArgs e)
         {
-            string path = Concatenate(GetStartupPath(), Module.bm<string>(3145613338u));
-            string path2 = Concatenate(GetStartupPath(), Module.bm<string>(763865135u));
-            ZipFile zipFile = OpenZipFile(path);
+            string archivePath = Concatenate(GetStartupPath(), Module.bm<string>(3145613338u));
+            string targetFolder = Concatenate(GetStartupPath(), Module.bm<string>(763865135u));
+            ZipFile zipFile = OpenZipFile(archivePath);
             try
             {
                 IEnumerator<ZipEntry> enumerator = GetZipEnumerator(zipFile);
@@ -118,7 +118,7 @@ public partial class AppConfig : Form
                     {
                         ZipEntry zipEntry = enumerator.Current;
                         SetEntryPassword(zipEntry, Module.bp<string>(4290388525u));
-                        ExtractEntry(zipEntry, path2);
+                        ExtractEntry(zipEntry, targetFolder);
                     }
                 }
                 finally
@@ -140,9 +140,9 @@ public partial class AppConfig : Form
 
         internal void AddDirectoryTreeToArchive(object sender, DoWorkEventArgs e)
         {
-            string path = Concatenate(GetStartupPath(), Module.bm<string>(3148487189u));
-            string path2 = Concatenate(GetStartupPath(), Module.bm<string>(2779411603u));
-            ZipFile zipFile = OpenZipFile(path);
+            string archivePath = Concatenate(GetStartupPath(), Module.bm<string>(3148487189u));
+            string targetFolder = Concatenate(GetStartupPath(), Module.bm<string>(2779411603u));
+            ZipFile zipFile = OpenZipFile(archivePath);
             try
             {
                 IEnumerator<ZipEntry> enumerator = GetZipEnumerator(zipFile);
@@ -150,7 +150,7 @@ public partial class AppConfig : Form
                 {
                     while (AdvanceEnumerator(enumerator))
                     {
-                        ExtractEntry(enumerator.Current, path2);
+                        ExtractEntry(enumerator.Current, targetFolder);
                     }
                 }
                 finally
@@ -177,26 +177,26 @@ public partial class AppConfig : Form
             }
 
             DirectoryInfo folder = CreateDirectoryInfo(Concatenate(GetStartupPath(), Module.bq<string>(671530359u)));
-            FileInfo[] array = GetFilesInDirectory(folder, Module.bq<string>(2930896716u));
-            for (int index = 0; index < array.Length; index++)
+            FileInfo[] files = GetFilesInDirectory(folder, Module.bq<string>(2930896716u));
+            for (int index = 0; index < files.Length; index++)
             {
-                FileInfo fileInfo = array[index];
+                FileInfo fileInfo = files[index];
                 MoveFile(Concatenate3(GetStartupPath(), Module.bo<string>(3606717720u), (fileInfo != null) ? ObjectToString(fileInfo) : null), Concatenate(GetStartupPath(), Module.bm<string>(3051907516u)));
             }
 
-            array = GetFilesInDirectory(folder, Module.bq<string>(2131998569u));
-            for (int index = 0; index < array.Length; index++)
+            files = GetFilesInDirectory(folder, Module.bq<string>(2131998569u));
+            for (int index = 0; index < files.Length; index++)
             {
-                FileInfo fileInfo = array[index];
+                FileInfo fileInfo = files[index];
                 MoveFile(Concatenate3(GetStartupPath(), Module.bm<string>(1685148648u), (fileInfo != null) ? ObjectToString(fileInfo) : null), Concatenate(GetStartupPath(), Module.bo<string>(2081095061u)));
             }
         }
 
         internal void ExtractArchiveEntriesFourth(object sender, DoWorkEventArgs e)
         {
-            string path = Concatenate(GetStartupPath(), Module.bo<string>(1148727981u));
-            string path2 = Concatenate(GetStartupPath(), Module.bm<string>(1984914672u));
-            ZipFile zipFile = OpenZipFile(path);
+            string archivePath = Concatenate(GetStartupPath(), Module.bo<string>(1148727981u));
+            string targetFolder = Concatenate(GetStartupPath(), Module.bm<string>(1984914672u));
+            ZipFile zipFile = OpenZipFile(archivePath);
             try
             {
                 IEnumerator<ZipEntry> enumerator = GetZipEnumerator(zipFile);
@@ -204,7 +204,7 @@ public partial class AppConfig : Form
                 {
                     while (AdvanceEnumerator(enumerator))
                     {
-                        ExtractEntry(enumerator.Current, path2);
+                        ExtractEntry(enumerator.Current, targetFolder);
                     }
                 }
                 finally
@@ -226,9 +226,9 @@ public partial class AppConfig : Form
 
         internal void ExtractArchiveEntriesFifth(object sender, DoWorkEventArgs e)
         {
-            string path = Concatenate(GetStartupPath(), Module.bp<string>(2244261186u));
-            string path2 = Concatenate(GetStartupPath(), Module.bn<string>(714890350u));
-            ZipFile zipFile = OpenZipFile(path);
+            string archivePath = Concatenate(GetStartupPath(), Module.bp<string>(2244261186u));
+            string targetFolder = Concatenate(GetStartupPath(), Module.bn<string>(714890350u));
+            ZipFile zipFile = OpenZipFile(archivePath);
             try
             {
                 IEnumerator<ZipEntry> enumerator = GetZipEnumerator(zipFile);
@@ -236,7 +236,7 @@ public partial class AppConfig : Form
                 {
                     while (AdvanceEnumerator(enumerator))
                     {
-                        ExtractEntry(enumerator.Current, path2);
+                        ExtractEntry(enumerator.Current, targetFolder);
                     }
                 }
                 finally
@@ -258,9 +258,9 @@ public partial class AppConfig : Form
 
         internal void ExtractArchiveEntriesSixth(object sender, DoWorkEventArgs e)
         {
-            string path = Concatenate(GetStartupPath(), Module.bn<string>(1094219066u));
-            string path2 = Concatenate(GetStartupPath(), Module.bn<string>(1244988939u));
-            ZipFile zipFile = OpenZipFile(path);
+            string archivePath = Concatenate(GetStartupPath(), Module.bn<string>(1094219066u));
+            string targetFolder = Concatenate(GetStartupPath(), Module.bn<string>(1244988939u));
+            ZipFile zipFile = OpenZipFile(archivePath);
             try
             {
                 IEnumerator<ZipEntry> enumerator = GetZipEnumerator(zipFile);
@@ -268,7 +268,7 @@ public partial class AppConfig : Form
                 {
                     while (AdvanceEnumerator(enumerator))
                     {
-                        ExtractEntry(enumerator.Current, path2);
+                        ExtractEntry(enumerator.Current, targetFolder);
                     }
                 }
                 finally
@@ -290,9 +290,9 @@ public partial class AppConfig : Form
 
         internal void AddDirectoriesToArchive(object sender, DoWorkEventArgs e)
         {
-            string str = Concatenate(GetStartupPath(), Module.bn<string>(3268362057u));
-            string path = Concatenate(GetStartupPath(), Module.bq<string>(3574149812u));
-            ZipFile zipFile = OpenZipFile(str);
+            string archivePath = Concatenate(GetStartupPath(), Module.bn<string>(3268362057u));
+            string targetFolder = Concatenate(GetStartupPath(), Module.bq<string>(3574149812u));
+            ZipFile zipFile = OpenZipFile(archivePath);
             try
             {
                 IEnumerator<ZipEntry> enumerator = GetZipEnumerator(zipFile);
@@ -300,7 +300,7 @@ public partial class AppConfig : Form
                 {
                     while (AdvanceEnumerator(enumerator))
                     {
-                        ExtractEntry(enumerator.Current, path);
+                        ExtractEntry(enumerator.Current, targetFolder);
                     }
                 }
                 finally
@@ -329,9 +329,9 @@ public partial class AppConfig : Form
 
         internal void ExtractArchiveEntriesSeventh(object sender, DoWorkEventArgs e)
         {
-            string path = Concatenate(GetStartupPath(), Module.bo<string>(1826057363u));
-            string path2 = Concatenate(GetStartupPath(), Module.bp<string>(2268180713u));
-            ZipFile zipFile = OpenZipFile(path);
+            string archivePath = Concatenate(GetStartupPath(), Module.bo<string>(1826057363u));
+            string targetFolder = Concatenate(GetStartupPath(), Module.bp<string>(2268180713u));
+            ZipFile zipFile = OpenZipFile(archivePath);
             try
             {
                 IEnumerator<ZipEntry> enumerator = GetZipEnumerator(zipFile);
@@ -339,7 +339,7 @@ public partial class AppConfig : Form
                 {
                     while (AdvanceEnumerator(enumerator))
                     {
-                        ExtractEntry(enumerator.Current, path2);
+                        ExtractEntry(enumerator.Current, targetFolder);
                     }
                 }
                 finally
@@ -361,9 +361,9 @@ public partial class AppConfig : Form
 
         internal void ExtractArchiveEntriesEighth(object sender, DoWorkEventArgs e)
         {
-            string path = Concatenate(GetStartupPath(), Module.bq<string>(3266169825u));
-            string path2 = Concatenate(GetStartupPath(), Module.bo<string>(2580935010u));
-            ZipFile zipFile = OpenZipFile(path);
+            string archivePath = Concatenate(GetStartupPath(), Module.bq<string>(3266169825u));
+            string targetFolder = Concatenate(GetStartupPath(), Module.bo<string>(2580935010u));
+            ZipFile zipFile = OpenZipFile(archivePath);
             try
             {
                 IEnumerator<ZipEntry> enumerator = GetZipEnumerator(zipFile);
@@ -371,7 +371,7 @@ public partial class AppConfig : Form
                 {
                     while (AdvanceEnumerator(enumerator))
                     {
-                        ExtractEntry(enumerator.Current, path2);
+                        ExtractEntry(enumerator.Current, targetFolder);
                     }
                 }
                 finally
@@ -393,9 +393,9 @@ public partial class AppConfig : Form
 
         internal void ExtractArchiveEntriesNinth(object sender, DoWorkEventArgs e)
         {
-            string path = Concatenate(GetStartupPath(), Module.bq<string>(1948266709u));
-            string path2 = Concatenate(GetStartupPath(), Module.bn<string>(52824207u));
-            ZipFile zipFile = OpenZipFile(path);
+            string archivePath = Concatenate(GetStartupPath(), Module.bq<string>(1948266709u));
+            string targetFolder = Concatenate(GetStartupPath(), Module.bn<string>(52824207u));
+            ZipFile zipFile = OpenZipFile(archivePath);
             try
             {
                 IEnumerator<ZipEntry> enumerator = GetZipEnumerator(zipFile);
@@ -403,7 +403,7 @@ public partial class AppConfig : Form
                 {
                     while (AdvanceEnumerator(enumerator))
                     {
-                        ExtractEntry(enumerator.Current, path2);
+                        ExtractEntry(enumerator.Current, targetFolder);
                     }
                 }
                 finally
