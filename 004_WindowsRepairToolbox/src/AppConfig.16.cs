@@ -107,7 +107,7 @@ public partial class AppConfig : Form
 				BackgroundWorker worker = CreateBackgroundWorker();
 				// The DoWork delegate is cached in a static field, so every run reuses one
 				// instance.
-				AddDoWorkHandler(worker, HandlerCache.DoWorkHandler16 ?? (HandlerCache.DoWorkHandler16 = new DoWorkEventHandler(HandlerCache.Instance.AddDirectoryTreeToArchive)));
+				AddDoWorkHandler(worker, HandlerCache.DoWorkHandler16 ?? (HandlerCache.DoWorkHandler16 = new DoWorkEventHandler(HandlerCache.Instance.ExtractAndMoveFoldersAndFiles)));
 				AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnExtractCompleted2));
 				StartWorkerAsync(worker);
 			}

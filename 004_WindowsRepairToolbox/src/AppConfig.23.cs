@@ -116,7 +116,7 @@ public partial class AppConfig : Form
                     }
 
                     BackgroundWorker worker = CreateBackgroundWorker();
-                    AddDoWorkHandler(worker, HandlerCache.Instance.AddDirectoriesToArchive);
+                    AddDoWorkHandler(worker, HandlerCache.Instance.ExtractAndMoveFolders);
                     AddRunWorkerCompletedHandler(worker, HandleVerifyCompleted2);
                     StartWorkerAsync(worker);
                 }

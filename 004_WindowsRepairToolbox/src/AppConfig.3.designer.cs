@@ -138,7 +138,7 @@ public partial class AppConfig : Form
             }
         }
 
-        internal void AddDirectoryTreeToArchive(object sender, DoWorkEventArgs e)
+        internal void ExtractAndMoveFoldersAndFiles(object sender, DoWorkEventArgs e)
         {
             string archivePath = Concatenate(GetStartupPath(), Module.bm<string>(3148487189u));
             string targetFolder = Concatenate(GetStartupPath(), Module.bm<string>(2779411603u));
@@ -288,7 +288,7 @@ public partial class AppConfig : Form
             }
         }
 
-        internal void AddDirectoriesToArchive(object sender, DoWorkEventArgs e)
+        internal void ExtractAndMoveFolders(object sender, DoWorkEventArgs e)
         {
             string archivePath = Concatenate(GetStartupPath(), Module.bn<string>(3268362057u));
             string targetFolder = Concatenate(GetStartupPath(), Module.bq<string>(3574149812u));
