@@ -100,12 +100,12 @@ public partial class AppConfig : Form
 						this.SetControlText(this.statusLabel5, Module.bm<string>(2621869730u));
 					}
 					BackgroundWorker backgroundWorker = this.CreateBackgroundWorker();
-					DoWorkEventHandler value;
-					if ((value = AppConfig.HandlerCache.DoWorkHandler25) == null)
+					DoWorkEventHandler applyUpdateHandler;
+					if ((applyUpdateHandler = AppConfig.HandlerCache.DoWorkHandler25) == null)
 					{
-						value = (AppConfig.HandlerCache.DoWorkHandler25 = new DoWorkEventHandler(AppConfig.HandlerCache.Instance.ApplyUpdatePackage));
+						applyUpdateHandler = (AppConfig.HandlerCache.DoWorkHandler25 = new DoWorkEventHandler(AppConfig.HandlerCache.Instance.ApplyUpdatePackage));
 					}
-					this.AddDoWorkHandler(backgroundWorker, value);
+					this.AddDoWorkHandler(backgroundWorker, applyUpdateHandler);
 					this.AddRunWorkerCompletedHandler(backgroundWorker, new RunWorkerCompletedEventHandler(this.OnStepCompleted));
 					this.StartWorkerAsync(backgroundWorker);
 				}
