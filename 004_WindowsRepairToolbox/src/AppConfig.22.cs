@@ -264,11 +264,11 @@ public partial class AppConfig : Form
 				Match downloadMatch = MatchRegex(CreateRegex(Module.bo<string>(3154032396u)), downloadPage);
 				if (IsSuccess(downloadMatch))
 				{
-					string downloadUrl = ObjectToString(downloadMatch);
+					string downloadLink = ObjectToString(downloadMatch);
 					AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted25));
 					AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged18));
 					StartStopwatch(downloadStopwatch);
-					StartDownloadFile(webClient, CreateUri(downloadUrl), JoinStrings(GetStartupPath(), Module.bn<string>(3268362057u)));
+					StartDownloadFile(webClient, CreateUri(downloadLink), JoinStrings(GetStartupPath(), Module.bn<string>(3268362057u)));
 				}
 				else
 				{
