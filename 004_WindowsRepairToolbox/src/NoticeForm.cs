@@ -56,7 +56,7 @@ public class NoticeForm : Form
 		}
 	}
 
-	private void MainForm_Load(object sender, EventArgs e)
+	private void NoticeForm_Load(object sender, EventArgs e)
 	{
 		try
 		{
@@ -74,7 +74,7 @@ public class NoticeForm : Form
 		}
 	}
 
-	private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
+	private void NoticeForm_FormClosing(object sender, FormClosingEventArgs e)
 	{
 		// Only user closes exit here. Application.Exit closes forms with ApplicationExitCall, so
 		// this check keeps Exit from being called again from inside itself.
@@ -134,8 +134,8 @@ public class NoticeForm : Form
 		acceptButton.KeyDown += acceptButton_KeyDown;
 		exitButton.Click += exitButton_Click;
 		exitButton.KeyDown += exitButton_KeyDown;
-		Load += MainForm_Load;
-		FormClosing += MainForm_FormClosing;
+		Load += NoticeForm_Load;
+		FormClosing += NoticeForm_FormClosing;
 		AcceptButton = acceptButton;
 		base.AutoScaleDimensions = new System.Drawing.SizeF(8f, 16f);
 		base.AutoScaleMode = AutoScaleMode.Font;
