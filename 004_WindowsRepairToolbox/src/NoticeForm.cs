@@ -37,9 +37,9 @@ public class NoticeForm : Form
 			ShowControl(new CountdownForm());
 			HideControl(this);
 		}
-		catch (Exception ex2)
+		catch (Exception ex)
 		{
-			MessageBox.Show(GetExceptionMessage(ex2), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			MessageBox.Show(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 			ExitApplication();
 		}
 	}
