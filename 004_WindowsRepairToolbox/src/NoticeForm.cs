@@ -9,7 +9,7 @@ using System.Windows.Forms;
 public class NoticeForm : Form
 {
 	private System.ComponentModel.IContainer components;
-	private RichTextBox outputBox;
+	private RichTextBox noticeTextBox;
 	private Button acceptButton;
 	private Button exitButton;
 
@@ -124,12 +124,12 @@ public class NoticeForm : Form
 	private void InitializeComponent()
 	{
 		System.ComponentModel.ComponentResourceManager componentResourceManager = CreateResourceManager(ResolveType(typeof(NoticeForm).TypeHandle));
-		outputBox = CreateOutputBox();
+		noticeTextBox = CreateNoticeTextBox();
 		acceptButton = CreateButton();
 		exitButton = CreateButton();
 		SuspendControlLayout(this);
-		outputBox.TabStop = false;
-		outputBox.Text = componentResourceManager.GetString(Module.bq<string>(1110534729u));
+		noticeTextBox.TabStop = false;
+		noticeTextBox.Text = componentResourceManager.GetString(Module.bq<string>(1110534729u));
 		acceptButton.Click += acceptButton_Click;
 		acceptButton.KeyDown += acceptButton_KeyDown;
 		exitButton.Click += exitButton_Click;
@@ -144,14 +144,14 @@ public class NoticeForm : Form
 		Controls.Add(acceptButton);
 		acceptButton.TabIndex = 0;
 		acceptButton.Text = Module.bp<string>(1390538193u);
-		SetDetectUrls(outputBox, detectUrls: false);
-		outputBox.Location = new System.Drawing.Point(16, 15);
-		outputBox.Margin = new Padding(4);
-		outputBox.Name = Module.bo<string>(1536157983u);
-		outputBox.ReadOnly = true;
-		outputBox.Size = new System.Drawing.Size(852, 549);
-		outputBox.TabIndex = 2;
-		Controls.Add(outputBox);
+		SetDetectUrls(noticeTextBox, detectUrls: false);
+		noticeTextBox.Location = new System.Drawing.Point(16, 15);
+		noticeTextBox.Margin = new Padding(4);
+		noticeTextBox.Name = Module.bo<string>(1536157983u);
+		noticeTextBox.ReadOnly = true;
+		noticeTextBox.Size = new System.Drawing.Size(852, 549);
+		noticeTextBox.TabIndex = 2;
+		Controls.Add(noticeTextBox);
 		acceptButton.Margin = new Padding(4);
 		acceptButton.Name = Module.br<string>(138904015u);
 		acceptButton.Size = new System.Drawing.Size(141, 41);
@@ -240,7 +240,7 @@ public class NoticeForm : Form
 		return new System.ComponentModel.ComponentResourceManager(type);
 	}
 
-	internal static RichTextBox CreateOutputBox()
+	internal static RichTextBox CreateNoticeTextBox()
 	{
 		return new RichTextBox();
 	}
