@@ -5,17 +5,17 @@
 /// </summary>
 public class BackupForm : System.Windows.Forms.Form {
     private System.Windows.Forms.ProgressBar progressBar1;
-    private int InjectableCounter = default;
-    private bool allowclose;
+    private int progressPercent = default;
+    private bool closeRequested;
     private bool backupdone;
     private Ionic.Zip.ZipFile zip;
     private System.ComponentModel.IContainer components = null;
     private System.Windows.Forms.FolderBrowserDialog folderBrowserDialog1;
     private string CurrentEntryName = "";
-    private string CurrentEntrySize = "";
+    private string progressPercentText = "";
     private System.Windows.Forms.Timer timer1;
     private System.Windows.Forms.Label lblStatus;
-    private string virtualstoreLocation = "";
+    private string backupFolder = "";
 
     public BackupForm() {
         InitializeComponent();
@@ -29,12 +29,12 @@ public class BackupForm : System.Windows.Forms.Form {
         lblStatus.Text = CurrentEntryName;
         // ProgressBar.Value throws ArgumentOutOfRangeException above Maximum (100 by default), so
         // the value is capped here.
-        if (InjectableCounter < 100) {
-            progressBar1.Value = InjectableCounter;
+        if (progressPercent < 100) {
+            progressBar1.Value = progressPercent;
         } else {
             progressBar1.Value = 100;
         }
-        this.Text = (Module.bm<string>(3255156814u) + CurrentEntrySize + Module.bo<string>(2824217579u));
+        this.Text = (Module.bm<string>(3255156814u) + progressPercentText + Module.bo<string>(2824217579u));
     }
 
     /// <summary>
@@ -56,10 +56,10 @@ public class BackupForm : System.Windows.Forms.Form {
     /// worker. Each early return closes the form before the worker is started.
     /// </summary>
     private void BackupForm_Load(object sender, System.EventArgs e) {
-        allowclose = false;
-        InjectableCounter = 0;
+        closeRequested = false;
+        progressPercent = 0;
         CurrentEntryName = "";
-        CurrentEntrySize = "";
+        progressPercentText = "";
         SetControlText(this, "");
         SetProgressValue(progressBar1, 0);
         SetControlText(lblStatus, "");
@@ -98,25 +98,25 @@ public class BackupForm : System.Windows.Forms.Form {
                 CloseForm(this);
                 return;
             }
-            virtualstoreLocation = GetSelectedPath(folderBrowserDialog1);
+            backupFolder = GetSelectedPath(folderBrowserDialog1);
         } else if (result == System.Windows.Forms.DialogResult.Cancel) {
             CloseForm(this);
             return;
         }
         SetTimerEnabled(timer1, true);
-        StartReleaseing();
+        StartBackupWorker();
     }
 
     /// <summary>
-    /// allowclose is set first so that a save still in progress is cancelled at its next progress
+    /// closeRequested is set first so that a save still in progress is cancelled at its next progress
     /// event. Once the worker has finished, the files of the chosen folder are left alone.
     /// </summary>
     private void BackupForm_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e) {
-        allowclose = true;
+        closeRequested = true;
         try {
             // With no folder chosen, the location is "" and DirectoryInfo throws
             // ArgumentException. The empty catch absorbs it and only the UI reset runs.
-            System.IO.DirectoryInfo di = new System.IO.DirectoryInfo(virtualstoreLocation);
+            System.IO.DirectoryInfo di = new System.IO.DirectoryInfo(backupFolder);
             System.IO.FileInfo[] files = di.GetFiles(Module.bn<string>(418939941u));
             for (int i = 0; (i < files.Length) && !backupdone; i = (i + 1)) {
                 System.IO.FileInfo file = files[i];
@@ -136,7 +136,7 @@ public class BackupForm : System.Windows.Forms.Form {
     /// <summary>
     /// A BackgroundWorker created on the UI thread raises RunWorkerCompleted back on the UI thread.
     /// </summary>
-    private void StartReleaseing() {
+    private void StartBackupWorker() {
         System.ComponentModel.BackgroundWorker worker = CreateBackgroundWorker();
         AddDoWorkHandler(worker, (System.ComponentModel.DoWorkEventHandler)(myBackgroundWorker_DoWork));
         AddWorkerCompletedHandler(worker, (System.ComponentModel.RunWorkerCompletedEventHandler)(myBackgroundWorker_RunCmpltWk));
@@ -149,14 +149,14 @@ public class BackupForm : System.Windows.Forms.Form {
     /// </summary>
     private void zip1_SaveProgress(object sender, Ionic.Zip.SaveProgressEventArgs e) {
         // Setting Cancel stops the save after the form has started closing.
-        if (allowclose) {
+        if (closeRequested) {
             SetCancel(e, true);
             return;
         }
         if (GetEventType(e) == Ionic.Zip.ZipProgressEventType.Saving_AfterWriteEntry) {
             // Integer percent, e.g. 37 of 120 entries saved gives 3700 / 120 = 30.
-            InjectableCounter = GetEntriesSaved(e) * 100 / GetEntriesTotal(e);
-            CurrentEntrySize = InjectableCounter.ToString();
+            progressPercent = GetEntriesSaved(e) * 100 / GetEntriesTotal(e);
+            progressPercentText = progressPercent.ToString();
             // Strips a fixed fragment from the entry text before it is shown in the status label.
             if (e.CurrentEntry.ToString().Contains(Module.bp<string>(420377358u))) {
                 CurrentEntryName = e.CurrentEntry.ToString().Replace(Module.bp<string>(420377358u), "");
@@ -164,7 +164,7 @@ public class BackupForm : System.Windows.Forms.Form {
                 CurrentEntryName = e.CurrentEntry.ToString();
             }
         } else if (e.EventType == Ionic.Zip.ZipProgressEventType.Saving_Completed) {
-            InjectableCounter = 100;
+            progressPercent = 100;
         }
     }
 
@@ -222,9 +222,9 @@ public class BackupForm : System.Windows.Forms.Form {
     private void myBackgroundWorker_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e) {
         // An existing archive is removed first. Its read-only flag is cleared because File.Delete
         // throws UnauthorizedAccessException on read-only files.
-        if (FileExists(CombinePath(virtualstoreLocation, Module.bm<string>(2531374897u)))) {
-            SetReadOnly(CreateFileInfo(CombinePath(virtualstoreLocation, Module.bq<string>(970488333u))), false);
-            DeleteFile(CombinePath(virtualstoreLocation, Module.bq<string>(970488333u)));
+        if (FileExists(CombinePath(backupFolder, Module.bm<string>(2531374897u)))) {
+            SetReadOnly(CreateFileInfo(CombinePath(backupFolder, Module.bq<string>(970488333u))), false);
+            DeleteFile(CombinePath(backupFolder, Module.bq<string>(970488333u)));
         }
         // Overwrite is true, so a previous copy never blocks the refresh.
         if (FileExists(CombinePath(GetStartupPath(), Module.bo<string>(2278206251u)))) {
@@ -247,7 +247,7 @@ public class BackupForm : System.Windows.Forms.Form {
         }
         if (DirectoryExists(CombinePath(GetStartupPath(), Module.bm<string>(653436139u)))) {
             string copyFrom0 = CombinePath(GetStartupPath(), Module.bq<string>(2476701999u));
-            string zipName = CombinePath(virtualstoreLocation, Module.bq<string>(970488333u));
+            string zipName = CombinePath(backupFolder, Module.bq<string>(970488333u));
             // archive and zip reference the same object. After the finally block, zip still refers
             // to the disposed instance.
             Ionic.Zip.ZipFile archive = zip = CreateZipFile();
@@ -279,7 +279,7 @@ public class BackupForm : System.Windows.Forms.Form {
     }
 
     /// <summary>
-    /// Runs on the UI thread. allowclose tells a normal finish apart from a finish after the user
+    /// Runs on the UI thread. closeRequested tells a normal finish apart from a finish after the user
     /// closed the form.
     /// </summary>
     private void myBackgroundWorker_RunCmpltWk(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e) {
@@ -292,10 +292,10 @@ public class BackupForm : System.Windows.Forms.Form {
                 SetProgressValue(progressBar1, 0);
                 SetControlText(this, "");
                 SetTimerEnabled(timer1, false);
-                if (allowclose == false) {
+                if (closeRequested == false) {
                     // The message is built from the chosen folder plus the archive file name, and
                     // is shown only when the save was not cancelled.
-                    ShowMessage(JoinThreeStrings(Module.bo<string>(2561000552u), virtualstoreLocation, Module.bm<string>(2531374897u)), Module.bq<string>(2117762475u), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information, System.Windows.Forms.MessageBoxDefaultButton.Button1);
+                    ShowMessage(JoinThreeStrings(Module.bo<string>(2561000552u), backupFolder, Module.bm<string>(2531374897u)), Module.bq<string>(2117762475u), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information, System.Windows.Forms.MessageBoxDefaultButton.Button1);
                     CloseForm(this);
                 } else {
                     ShowMessage(Module.bo<string>(274689736u), "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information, System.Windows.Forms.MessageBoxDefaultButton.Button1);
