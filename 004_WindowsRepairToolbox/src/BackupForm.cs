@@ -1,19 +1,19 @@
 /// <summary>
 /// Progress window that closes the bundled tool, refreshes its working folders, zips its data into
 /// a user-chosen folder and then removes temporary copies. The zip runs on a BackgroundWorker.
-/// Progress reaches the UI only through fields that timer1 polls.
+/// Progress reaches the UI only through fields that refreshTimer polls.
 /// </summary>
 public class BackupForm : System.Windows.Forms.Form {
-    private System.Windows.Forms.ProgressBar progressBar1;
+    private System.Windows.Forms.ProgressBar progressBar;
     private int progressPercent = default;
     private bool closeRequested;
     private bool backupdone;
     private Ionic.Zip.ZipFile zip;
     private System.ComponentModel.IContainer components = null;
-    private System.Windows.Forms.FolderBrowserDialog folderBrowserDialog1;
+    private System.Windows.Forms.FolderBrowserDialog folderBrowserDialog;
     private string CurrentEntryName = "";
     private string progressPercentText = "";
-    private System.Windows.Forms.Timer timer1;
+    private System.Windows.Forms.Timer refreshTimer;
     private System.Windows.Forms.Label lblStatus;
     private string backupFolder = "";
 
@@ -25,14 +25,14 @@ public class BackupForm : System.Windows.Forms.Form {
     /// Runs every 25 ms on the UI thread and copies the fields written by the worker into the
     /// controls. The worker never touches controls itself.
     /// </summary>
-    private void timer1_Tick(object sender, System.EventArgs e) {
+    private void RefreshTimer_Tick(object sender, System.EventArgs e) {
         lblStatus.Text = CurrentEntryName;
         // ProgressBar.Value throws ArgumentOutOfRangeException above Maximum (100 by default), so
         // the value is capped here.
         if (progressPercent < 100) {
-            progressBar1.Value = progressPercent;
+            progressBar.Value = progressPercent;
         } else {
-            progressBar1.Value = 100;
+            progressBar.Value = 100;
         }
         this.Text = (Module.bm<string>(3255156814u) + progressPercentText + Module.bo<string>(2824217579u));
     }
@@ -61,7 +61,7 @@ public class BackupForm : System.Windows.Forms.Form {
         CurrentEntryName = "";
         progressPercentText = "";
         SetControlText(this, "");
-        SetProgressValue(progressBar1, 0);
+        SetProgressValue(progressBar, 0);
         SetControlText(lblStatus, "");
         try {
             // The tool is only looked for when its folder exists beside the executable. Cancel at
@@ -83,27 +83,27 @@ public class BackupForm : System.Windows.Forms.Form {
             CloseForm(this);
             return;
         }
-        System.Windows.Forms.DialogResult result = ShowFolderDialog(folderBrowserDialog1);
+        System.Windows.Forms.DialogResult result = ShowFolderDialog(folderBrowserDialog);
         if (result == System.Windows.Forms.DialogResult.OK) {
             // Rejects the toolkit's own folders as the destination. The comparison is exact and
             // case-sensitive, so the same folder typed in another case or with a trailing
             // separator is not caught.
-            if (TextEquals(GetSelectedPath(folderBrowserDialog1), CombinePath(GetStartupPath(), Module.bo<string>(237234122u)))
-                || TextEquals(GetSelectedPath(folderBrowserDialog1), CombinePath(GetStartupPath(), Module.bp<string>(3959002298u)))
-                || TextEquals(GetSelectedPath(folderBrowserDialog1), CombinePath(GetStartupPath(), Module.bm<string>(3389890673u)))
-                || TextEquals(GetSelectedPath(folderBrowserDialog1), CombinePath(GetStartupPath(), Module.bm<string>(3668134288u)))
-                || TextEquals(GetSelectedPath(folderBrowserDialog1), CombinePath(GetStartupPath(), Module.bq<string>(1199965649u)))
-                || TextEquals(GetSelectedPath(folderBrowserDialog1), CombinePath(GetStartupPath(), Module.bp<string>(2351938846u)))) {
+            if (TextEquals(GetSelectedPath(folderBrowserDialog), CombinePath(GetStartupPath(), Module.bo<string>(237234122u)))
+                || TextEquals(GetSelectedPath(folderBrowserDialog), CombinePath(GetStartupPath(), Module.bp<string>(3959002298u)))
+                || TextEquals(GetSelectedPath(folderBrowserDialog), CombinePath(GetStartupPath(), Module.bm<string>(3389890673u)))
+                || TextEquals(GetSelectedPath(folderBrowserDialog), CombinePath(GetStartupPath(), Module.bm<string>(3668134288u)))
+                || TextEquals(GetSelectedPath(folderBrowserDialog), CombinePath(GetStartupPath(), Module.bq<string>(1199965649u)))
+                || TextEquals(GetSelectedPath(folderBrowserDialog), CombinePath(GetStartupPath(), Module.bp<string>(2351938846u)))) {
                 ShowMessage(Module.bm<string>(609534251u), Module.bn<string>(1912214470u), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1);
                 CloseForm(this);
                 return;
             }
-            backupFolder = GetSelectedPath(folderBrowserDialog1);
+            backupFolder = GetSelectedPath(folderBrowserDialog);
         } else if (result == System.Windows.Forms.DialogResult.Cancel) {
             CloseForm(this);
             return;
         }
-        SetTimerEnabled(timer1, true);
+        SetTimerEnabled(refreshTimer, true);
         StartBackupWorker();
     }
 
@@ -126,9 +126,9 @@ public class BackupForm : System.Windows.Forms.Form {
             }
         } catch (System.Exception) {
         } finally {
-            timer1.Enabled = false;
+            refreshTimer.Enabled = false;
             SetControlText(lblStatus, "");
-            SetProgressValue(progressBar1, 0);
+            SetProgressValue(progressBar, 0);
             SetControlText(this, "");
         }
     }
@@ -138,8 +138,8 @@ public class BackupForm : System.Windows.Forms.Form {
     /// </summary>
     private void StartBackupWorker() {
         System.ComponentModel.BackgroundWorker worker = CreateBackgroundWorker();
-        AddDoWorkHandler(worker, (System.ComponentModel.DoWorkEventHandler)(myBackgroundWorker_DoWork));
-        AddWorkerCompletedHandler(worker, (System.ComponentModel.RunWorkerCompletedEventHandler)(myBackgroundWorker_RunCmpltWk));
+        AddDoWorkHandler(worker, (System.ComponentModel.DoWorkEventHandler)(BackupWorker_DoWork));
+        AddWorkerCompletedHandler(worker, (System.ComponentModel.RunWorkerCompletedEventHandler)(BackupWorker_RunWorkerCompleted));
         StartWorker(worker);
     }
 
@@ -147,7 +147,7 @@ public class BackupForm : System.Windows.Forms.Form {
     /// Raised on the worker thread from inside Save. It only writes fields and never touches
     /// controls.
     /// </summary>
-    private void zip1_SaveProgress(object sender, Ionic.Zip.SaveProgressEventArgs e) {
+    private void Zip_SaveProgress(object sender, Ionic.Zip.SaveProgressEventArgs e) {
         // Setting Cancel stops the save after the form has started closing.
         if (closeRequested) {
             SetCancel(e, true);
@@ -169,7 +169,7 @@ public class BackupForm : System.Windows.Forms.Form {
     }
 
     /// <summary>
-    /// timer1 was created with the components container, so it is disposed here along with it.
+    /// refreshTimer was created with the components container, so it is disposed here along with it.
     /// </summary>
     protected override void Dispose(bool disposing) {
         if (disposing && components != null) {
@@ -180,18 +180,18 @@ public class BackupForm : System.Windows.Forms.Form {
 
     private void InitializeComponent() {
         this.components = CreateContainer();
-        this.progressBar1 = CreateProgressBar();
-        this.folderBrowserDialog1 = CreateFolderDialog();
-        this.timer1 = CreateTimer(this.components);
+        this.progressBar = CreateProgressBar();
+        this.folderBrowserDialog = CreateFolderDialog();
+        this.refreshTimer = CreateTimer(this.components);
         this.lblStatus = CreateStatusLabel();
         SuspendFormLayout(this);
-        this.progressBar1.Location = new System.Drawing.Point(12, 14);
-        this.progressBar1.Name = Module.bp<string>(1800085938u);
-        this.progressBar1.Size = new System.Drawing.Size(459, 23);
-        this.progressBar1.TabIndex = 0;
-        this.folderBrowserDialog1.Description = Module.bn<string>(2695342186u);
-        this.timer1.Interval = 25;
-        this.timer1.Tick += new System.EventHandler(this.timer1_Tick);
+        this.progressBar.Location = new System.Drawing.Point(12, 14);
+        this.progressBar.Name = Module.bp<string>(1800085938u);
+        this.progressBar.Size = new System.Drawing.Size(459, 23);
+        this.progressBar.TabIndex = 0;
+        this.folderBrowserDialog.Description = Module.bn<string>(2695342186u);
+        this.refreshTimer.Interval = 25;
+        this.refreshTimer.Tick += new System.EventHandler(this.RefreshTimer_Tick);
         this.lblStatus.AutoEllipsis = true;
         this.lblStatus.Location = new System.Drawing.Point(12, 40);
         this.lblStatus.Name = Module.bm<string>(1160273779u);
@@ -201,7 +201,7 @@ public class BackupForm : System.Windows.Forms.Form {
         this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
         this.ClientSize = new System.Drawing.Size(483, 63);
         this.Controls.Add(this.lblStatus);
-        this.Controls.Add(this.progressBar1);
+        this.Controls.Add(this.progressBar);
         this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
         this.KeyPreview = true;
         this.MaximizeBox = false;
@@ -219,7 +219,7 @@ public class BackupForm : System.Windows.Forms.Form {
     /// <summary>
     /// Runs on a thread-pool thread. Any exception ends up in RunWorkerCompleted as e.Error.
     /// </summary>
-    private void myBackgroundWorker_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e) {
+    private void BackupWorker_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e) {
         // An existing archive is removed first. Its read-only flag is cleared because File.Delete
         // throws UnauthorizedAccessException on read-only files.
         if (FileExists(CombinePath(backupFolder, Module.bm<string>(2531374897u)))) {
@@ -254,7 +254,7 @@ public class BackupForm : System.Windows.Forms.Form {
             try {
                 //Populate the zip object with the selected files.
                 SetZip64Option(zip, Ionic.Zip.Zip64Option.AsNecessary);
-                AddSaveProgressHandler(zip, new System.EventHandler<Ionic.Zip.SaveProgressEventArgs>(zip1_SaveProgress));
+                AddSaveProgressHandler(zip, new System.EventHandler<Ionic.Zip.SaveProgressEventArgs>(Zip_SaveProgress));
                 // Both folders are added without a path in the archive, so their contents share
                 // the archive root. A file name present in both collides.
                 AddDirectoryToArchive(zip, CombinePath(GetStartupPath(), Module.bo<string>(3441832553u)));
@@ -282,16 +282,16 @@ public class BackupForm : System.Windows.Forms.Form {
     /// Runs on the UI thread. closeRequested tells a normal finish apart from a finish after the user
     /// closed the form.
     /// </summary>
-    private void myBackgroundWorker_RunCmpltWk(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e) {
+    private void BackupWorker_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e) {
         // This method is executed when the background operation
         // is finished or it fails. If the operation failed exists an exception in RunWorkerCompletedEventArgs e.
         backupdone = true;
         if (GetWorkerError(e) == null) {
             try {
                 SetControlText(lblStatus, "");
-                SetProgressValue(progressBar1, 0);
+                SetProgressValue(progressBar, 0);
                 SetControlText(this, "");
-                SetTimerEnabled(timer1, false);
+                SetTimerEnabled(refreshTimer, false);
                 if (closeRequested == false) {
                     // The message is built from the chosen folder plus the archive file name, and
                     // is shown only when the save was not cancelled.
