@@ -38,13 +38,13 @@ public class BackupForm : System.Windows.Forms.Form {
     }
 
     /// <summary>
-    /// Substring match that is case-sensitive, so any process whose name merely contains R counts.
+    /// Substring match that is case-sensitive, so any process whose name merely contains namePart counts.
     /// The kill loops below use exact names through GetProcessesByName.
     /// </summary>
-    private static bool FindProcess(string R) {
-        System.Diagnostics.Process[] pro = System.Diagnostics.Process.GetProcesses();
-        for (int I = 0; I < pro.Length; I++) {
-            if (pro[I].ProcessName.Contains(R)) {
+    private static bool FindProcess(string namePart) {
+        System.Diagnostics.Process[] processes = System.Diagnostics.Process.GetProcesses();
+        for (int i = 0; i < processes.Length; i++) {
+            if (processes[i].ProcessName.Contains(namePart)) {
                 return true;
             }
         }
@@ -72,9 +72,9 @@ public class BackupForm : System.Windows.Forms.Form {
                         CloseForm(this);
                         return;
                     }
-                    System.Diagnostics.Process[] prog = GetProcessesByName(Module.bm<string>(2395966762u));
-                    for (int i = 0; (i < prog.Length); i = (i + 1)) {
-                        KillProcess(prog[i]);
+                    System.Diagnostics.Process[] processes = GetProcessesByName(Module.bm<string>(2395966762u));
+                    for (int i = 0; (i < processes.Length); i = (i + 1)) {
+                        KillProcess(processes[i]);
                     }
                 }
             }
@@ -233,9 +233,9 @@ public class BackupForm : System.Windows.Forms.Form {
         if (DirectoryExists(CombinePath(GetStartupPath(), Module.bn<string>(1574087240u)))) {
             // Running instances are killed so that open handles cannot block the recursive delete
             // below.
-            System.Diagnostics.Process[] Pr = GetProcessesByName(Module.bq<string>(466852666u));
-            for (int i = 0; (i < Pr.Length); i = (i + 1)) {
-                KillProcess(Pr[i]);
+            System.Diagnostics.Process[] processes = GetProcessesByName(Module.bq<string>(466852666u));
+            for (int i = 0; (i < processes.Length); i = (i + 1)) {
+                KillProcess(processes[i]);
             }
             // The target is emptied and recreated because the VB CopyDirectory overload without an
             // overwrite flag throws when a destination file already exists.
@@ -246,7 +246,7 @@ public class BackupForm : System.Windows.Forms.Form {
             CopyDirectory(CombinePath(GetStartupPath(), Module.bp<string>(2085986582u)), CombinePath(GetStartupPath(), Module.bp<string>(3198688795u)));
         }
         if (DirectoryExists(CombinePath(GetStartupPath(), Module.bm<string>(653436139u)))) {
-            string copyFrom0 = CombinePath(GetStartupPath(), Module.bq<string>(2476701999u));
+            string sourceFolder = CombinePath(GetStartupPath(), Module.bq<string>(2476701999u));
             string zipName = CombinePath(backupFolder, Module.bq<string>(970488333u));
             // archive and zip reference the same object. After the finally block, zip still refers
             // to the disposed instance.
@@ -258,7 +258,7 @@ public class BackupForm : System.Windows.Forms.Form {
                 // Both folders are added without a path in the archive, so their contents share
                 // the archive root. A file name present in both collides.
                 AddDirectoryToArchive(zip, CombinePath(GetStartupPath(), Module.bo<string>(3441832553u)));
-                AddDirectoryToArchive(zip, copyFrom0);
+                AddDirectoryToArchive(zip, sourceFolder);
 
                 //Save zip file.
                 SaveArchive(zip, zipName);
@@ -301,8 +301,8 @@ public class BackupForm : System.Windows.Forms.Form {
                     ShowMessage(Module.bo<string>(274689736u), "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information, System.Windows.Forms.MessageBoxDefaultButton.Button1);
                     CloseForm(this);
                 }
-            } catch (System.Exception rr) {
-                ShowMessage(GetExceptionMessage(rr), Module.bq<string>(3767289064u), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1);
+            } catch (System.Exception ex) {
+                ShowMessage(GetExceptionMessage(ex), Module.bq<string>(3767289064u), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1);
                 CloseForm(this);
             }
         } else {
