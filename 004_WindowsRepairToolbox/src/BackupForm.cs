@@ -138,8 +138,8 @@ public class BackupForm : System.Windows.Forms.Form {
     /// </summary>
     private void StartBackupWorker() {
         System.ComponentModel.BackgroundWorker worker = CreateBackgroundWorker();
-        AddDoWorkHandler(worker, (System.ComponentModel.DoWorkEventHandler)(BackupWorker_DoWork));
-        AddWorkerCompletedHandler(worker, (System.ComponentModel.RunWorkerCompletedEventHandler)(BackupWorker_RunWorkerCompleted));
+        AddDoWorkHandler(worker, BackupWorker_DoWork);
+        AddWorkerCompletedHandler(worker, BackupWorker_RunWorkerCompleted);
         StartWorker(worker);
     }
 
