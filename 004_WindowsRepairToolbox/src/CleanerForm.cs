@@ -188,16 +188,16 @@ public class CleanerForm : Form
 		{
 			writer.WriteLine();
 			writer.WriteLine(node.Text.ToUpperInvariant());
-			foreach (TreeNode treeNode in node.Nodes)
+			foreach (TreeNode childNode in node.Nodes)
 			{
-				this.WriteNode(writer, treeNode);
+				this.WriteNode(writer, childNode);
 			}
 			return;
 		}
 		writer.WriteLine(Module.bn<string>(433794091u) + node.Text);
-		foreach (TreeNode treeNode2 in node.Nodes)
+		foreach (TreeNode childNode in node.Nodes)
 		{
-			this.WriteNode(writer, treeNode2);
+			this.WriteNode(writer, childNode);
 		}
 	}
 
@@ -228,21 +228,21 @@ public class CleanerForm : Form
 				// twice.
 				if (!path.Equals(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile) + Module.bm<string>(4034336023u), StringComparison.OrdinalIgnoreCase) && !path.Equals(Environment.GetFolderPath(Environment.SpecialFolder.MyVideos), StringComparison.OrdinalIgnoreCase) && !path.Equals(Environment.GetFolderPath(Environment.SpecialFolder.Desktop), StringComparison.OrdinalIgnoreCase) && !path.Equals(Path.GetPathRoot(Environment.SystemDirectory) + Module.bn<string>(3206208507u), StringComparison.OrdinalIgnoreCase) && !path.Equals(Path.GetPathRoot(Environment.SystemDirectory) + Module.bn<string>(2749090821u), StringComparison.OrdinalIgnoreCase) && !path.Equals(Environment.GetFolderPath(Environment.SpecialFolder.Windows) + Module.bm<string>(32930064u), StringComparison.OrdinalIgnoreCase) && !path.Equals(Environment.GetFolderPath(Environment.SpecialFolder.Cookies), StringComparison.OrdinalIgnoreCase) && !path.Equals(Environment.GetFolderPath(Environment.SpecialFolder.InternetCache), StringComparison.OrdinalIgnoreCase) && !path.Equals(Environment.GetFolderPath(Environment.SpecialFolder.MyMusic), StringComparison.OrdinalIgnoreCase) && !path.Equals(Environment.GetFolderPath(Environment.SpecialFolder.Windows) + Module.bm<string>(1494863153u), StringComparison.OrdinalIgnoreCase) && !path.Equals(Environment.GetFolderPath(Environment.SpecialFolder.MyPictures), StringComparison.OrdinalIgnoreCase) && (File.GetAttributes(path) & FileAttributes.ReparsePoint) != FileAttributes.ReparsePoint)
 				{
-					string[] array = Directory.GetDirectories(path);
-					for (int i = 0; i < array.Length; i++)
+					string[] subdirectories = Directory.GetDirectories(path);
+					for (int i = 0; i < subdirectories.Length; i++)
 					{
-						string text = array[i];
+						string subdirectory = subdirectories[i];
 						// The stop flag is checked once per subdirectory. After a stop, the worker
 						// still completes normally and BuildTree runs on the partial folder list.
 						if (this.stopRequested)
 						{
 							return;
 						}
-						this.currentStatus = Module.bn<string>(3318083895u) + text;
+						this.currentStatus = Module.bn<string>(3318083895u) + subdirectory;
 						// Every visited folder is recorded, not just matching ones. Matching
 						// against searchTerms happens later in BuildTree.
-						this.foundFolders.Add(text);
-						this.ScanDirectory(text);
+						this.foundFolders.Add(subdirectory);
+						this.ScanDirectory(subdirectory);
 					}
 				}
 			}
@@ -266,48 +266,48 @@ public class CleanerForm : Form
 	/// </summary>
 	private void BuildTree()
 	{
-		foreach (string text in this.foundFolders)
+		foreach (string folder in this.foundFolders)
 		{
-			string text2 = this.searchTerms.FirstOrDefault(new Func<string, bool>(text.Contains));
-			if (text2 != null)
+			string category = this.searchTerms.FirstOrDefault(new Func<string, bool>(folder.Contains));
+			if (category != null)
 			{
-				text2 = text2.Replace(Module.bn<string>(1500676388u), "");
-				if (text2.Contains(Module.bm<string>(3089787511u)))
+				category = category.Replace(Module.bn<string>(1500676388u), "");
+				if (category.Contains(Module.bm<string>(3089787511u)))
 				{
 					continue;
 				}
 				// Keeps categories unique, so each category gets exactly one top-level node.
-				if (this.categories.Contains(text2) == false)
+				if (this.categories.Contains(category) == false)
 				{
-					this.categories.Add(text2);
+					this.categories.Add(category);
 				}
 			}
 		}
-		foreach (string text3 in this.categories)
+		foreach (string category in this.categories)
 		{
-			this.categoryNode = new TreeNode(text3);
+			this.categoryNode = new TreeNode(category);
 			// Name is set so the second pass can find the node with ContainsKey and the string
 			// indexer.
-			this.categoryNode.Name = text3;
+			this.categoryNode.Name = category;
 			this.resultsTreeView.Nodes.Add(this.categoryNode);
 		}
 		foreach (string folder in this.foundFolders)
 		{
 			// This pass must derive the same key as the first pass. A folder whose key has no
 			// matching top-level node is silently dropped.
-			string text4 = this.searchTerms.FirstOrDefault(new Func<string, bool>(folder.Contains));
-			if (text4 == null)
+			string category = this.searchTerms.FirstOrDefault(new Func<string, bool>(folder.Contains));
+			if (category == null)
 			{
 				continue;
 			}
-			text4 = text4.Replace(Module.bp<string>(1200884506u), "");
-			if (text4.Contains(Module.bm<string>(3089787511u)))
+			category = category.Replace(Module.bp<string>(1200884506u), "");
+			if (category.Contains(Module.bm<string>(3089787511u)))
 			{
 				continue;
 			}
-			if (this.resultsTreeView.Nodes.ContainsKey(text4))
+			if (this.resultsTreeView.Nodes.ContainsKey(category))
 			{
-				this.resultsTreeView.Nodes[text4].Nodes.Add(folder);
+				this.resultsTreeView.Nodes[category].Nodes.Add(folder);
 			}
 		}
 		this.resultsTreeView.Sort();
@@ -357,12 +357,12 @@ public class CleanerForm : Form
 	{
 		if (this.selectedNodeText.Contains(Module.bp<string>(3492531733u)))
 		{
-			string text = this.selectedNodeText.Replace(Module.bq<string>(3599176518u), "");
-			if (Directory.Exists(text))
+			string folderPath = this.selectedNodeText.Replace(Module.bq<string>(3599176518u), "");
+			if (Directory.Exists(folderPath))
 			{
 				try
 				{
-					Process.Start(text);
+					Process.Start(folderPath);
 				}
 				catch (Exception ex)
 				{
