@@ -343,8 +343,7 @@ public class CleanerForm : Form
 		{
 			if (this.selectedNodeText.Contains(Module.bp<string>(3492531733u)))
 			{
-				string text = this.selectedNodeText.Replace(Module.bq<string>(3599176518u), "");
-				Clipboard.SetText(text);
+				Clipboard.SetText(this.selectedNodeText.Replace(Module.bq<string>(3599176518u), ""));
 			}
 		}
 		catch (Exception ex)
