@@ -180,7 +180,7 @@ public partial class CheckListForm : System.Windows.Forms.Form {
         this.linkLabel9.TabIndex = 4;
         this.linkLabel9.TabStop = true;
         this.linkLabel9.Text = Module.bo<string>(1515150266);
-        this.linkLabel9.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(UncheckFirstList);
+        this.linkLabel9.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(UncheckAllFourthList);
         this.linkLabel10.AutoSize = true;
         this.linkLabel10.Location = new System.Drawing.Point(97, 167);
         this.linkLabel10.Name = Module.bq<string>(833373021);
@@ -294,7 +294,7 @@ public partial class CheckListForm : System.Windows.Forms.Form {
         this.linkLabel15.TabIndex = 4;
         this.linkLabel15.TabStop = true;
         this.linkLabel15.Text = Module.bn<string>(1370717167);
-        this.linkLabel15.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(UncheckSecondList);
+        this.linkLabel15.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(UncheckAllSeventhList);
         this.linkLabel16.AutoSize = true;
         this.linkLabel16.Location = new System.Drawing.Point(97, 166);
         this.linkLabel16.Name = Module.bn<string>(4241052820);
@@ -302,7 +302,7 @@ public partial class CheckListForm : System.Windows.Forms.Form {
         this.linkLabel16.TabIndex = 3;
         this.linkLabel16.TabStop = true;
         this.linkLabel16.Text = Module.bo<string>(4105257853);
-        this.linkLabel16.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(CheckSecondList);
+        this.linkLabel16.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(CheckAllSeventhList);
         this.SeventhList.BackColor = System.Drawing.SystemColors.Control;
         this.SeventhList.Dock = System.Windows.Forms.DockStyle.Top;
         this.SeventhList.FormattingEnabled = true;
@@ -332,7 +332,7 @@ public partial class CheckListForm : System.Windows.Forms.Form {
         this.linkLabel17.TabIndex = 4;
         this.linkLabel17.TabStop = true;
         this.linkLabel17.Text = Module.bq<string>(859726273);
-        this.linkLabel17.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(UncheckThirdList);
+        this.linkLabel17.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(UncheckAllEighthList);
         this.linkLabel18.AutoSize = true;
         this.linkLabel18.Location = new System.Drawing.Point(97, 166);
         this.linkLabel18.Name = Module.bo<string>(3995678051);
@@ -340,7 +340,7 @@ public partial class CheckListForm : System.Windows.Forms.Form {
         this.linkLabel18.TabIndex = 3;
         this.linkLabel18.TabStop = true;
         this.linkLabel18.Text = Module.br<string>(2568123059);
-        this.linkLabel18.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(CheckThirdList);
+        this.linkLabel18.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(CheckAllEighthList);
         this.EighthList.BackColor = System.Drawing.SystemColors.Control;
         this.EighthList.Dock = System.Windows.Forms.DockStyle.Top;
         this.EighthList.FormattingEnabled = true;
@@ -370,7 +370,7 @@ public partial class CheckListForm : System.Windows.Forms.Form {
         this.linkLabel19.TabIndex = 4;
         this.linkLabel19.TabStop = true;
         this.linkLabel19.Text = Module.bn<string>(1370717167);
-        this.linkLabel19.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(UncheckFourthList);
+        this.linkLabel19.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(UncheckAllNinthList);
         this.linkLabel20.AutoSize = true;
         this.linkLabel20.Location = new System.Drawing.Point(97, 166);
         this.linkLabel20.Name = Module.bp<string>(743956687);
@@ -378,7 +378,7 @@ public partial class CheckListForm : System.Windows.Forms.Form {
         this.linkLabel20.TabIndex = 3;
         this.linkLabel20.TabStop = true;
         this.linkLabel20.Text = Module.bn<string>(349581562);
-        this.linkLabel20.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(CheckFourthList);
+        this.linkLabel20.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(CheckAllNinthList);
         this.NinthList.BackColor = System.Drawing.SystemColors.Control;
         this.NinthList.Dock = System.Windows.Forms.DockStyle.Top;
         this.NinthList.FormattingEnabled = true;

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 public partial class CheckListForm : Form
 {
-    private void UncheckFirstList(object sender, LinkLabelLinkClickedEventArgs e)
+    private void UncheckAllFourthList(object sender, LinkLabelLinkClickedEventArgs e)
     {
         try
         {
@@ -23,7 +23,7 @@ public partial class CheckListForm : Form
         }
     }
 
-    private void CheckFourthList(object sender, LinkLabelLinkClickedEventArgs e)
+    private void CheckAllNinthList(object sender, LinkLabelLinkClickedEventArgs e)
     {
         try
         {
@@ -38,7 +38,7 @@ public partial class CheckListForm : Form
         }
     }
 
-    private void UncheckFourthList(object sender, LinkLabelLinkClickedEventArgs e)
+    private void UncheckAllNinthList(object sender, LinkLabelLinkClickedEventArgs e)
     {
         try
         {
@@ -53,7 +53,7 @@ public partial class CheckListForm : Form
         }
     }
 
-    private void CheckThirdList(object sender, LinkLabelLinkClickedEventArgs e)
+    private void CheckAllEighthList(object sender, LinkLabelLinkClickedEventArgs e)
     {
         try
         {
@@ -68,7 +68,7 @@ public partial class CheckListForm : Form
         }
     }
 
-    private void UncheckThirdList(object sender, LinkLabelLinkClickedEventArgs e)
+    private void UncheckAllEighthList(object sender, LinkLabelLinkClickedEventArgs e)
     {
         try
         {
@@ -91,7 +91,7 @@ public partial class CheckListForm : Form
         }
     }
 
-    private void CheckSecondList(object sender, LinkLabelLinkClickedEventArgs e)
+    private void CheckAllSeventhList(object sender, LinkLabelLinkClickedEventArgs e)
     {
         try
         {
@@ -112,7 +112,7 @@ public partial class CheckListForm : Form
         }
     }
 
-    private void UncheckSecondList(object sender, LinkLabelLinkClickedEventArgs e)
+    private void UncheckAllSeventhList(object sender, LinkLabelLinkClickedEventArgs e)
     {
         try
         {
