@@ -398,7 +398,7 @@ public partial class CheckListForm : System.Windows.Forms.Form {
         this.linkLabel1.TabIndex = 9;
         this.linkLabel1.TabStop = true;
         this.linkLabel1.Text = Module.bq<string>(3850404560);
-        this.linkLabel1.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(OnFirstLinkClicked);
+        this.linkLabel1.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(CheckEveryList);
         this.linkLabel2.AutoSize = true;
         this.linkLabel2.Location = new System.Drawing.Point(531, 635);
         this.linkLabel2.Margin = new System.Windows.Forms.Padding(4, 0, 4, 0);
@@ -407,7 +407,7 @@ public partial class CheckListForm : System.Windows.Forms.Form {
         this.linkLabel2.TabIndex = 10;
         this.linkLabel2.TabStop = true;
         this.linkLabel2.Text = Module.bp<string>(111534998);
-        this.linkLabel2.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(OnSecondLinkClicked);
+        this.linkLabel2.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(UncheckEveryList);
         this.AutoScaleDimensions = new System.Drawing.SizeF(144f, 144f);
         this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
         this.ClientSize = new System.Drawing.Size(996, 663);

@@ -133,7 +133,7 @@ public partial class CheckListForm : Form
         }
     }
 
-    private void OnFirstLinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+    private void CheckEveryList(object sender, LinkLabelLinkClickedEventArgs e)
     {
         try
         {
@@ -145,7 +145,7 @@ public partial class CheckListForm : Form
         }
     }
 
-    private void OnSecondLinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+    private void UncheckEveryList(object sender, LinkLabelLinkClickedEventArgs e)
     {
         try
         {
