@@ -4,15 +4,15 @@ using System.Windows.Forms;
 public partial class CheckListForm : Form
 {
     private IContainer components;
-    private GroupBox groupBox1;
-    private GroupBox groupBox2;
-    private GroupBox groupBox3;
-    private GroupBox groupBox4;
-    private GroupBox groupBox5;
-    private GroupBox groupBox6;
-    private GroupBox groupBox7;
-    private GroupBox groupBox8;
-    private GroupBox groupBox9;
+    private GroupBox firstListGroupBox;
+    private GroupBox secondListGroupBox;
+    private GroupBox thirdListGroupBox;
+    private GroupBox fourthListGroupBox;
+    private GroupBox fifthListGroupBox;
+    private GroupBox sixthListGroupBox;
+    private GroupBox seventhListGroupBox;
+    private GroupBox eighthListGroupBox;
+    private GroupBox ninthListGroupBox;
     private CheckedListBox FirstList;
     private CheckedListBox SecondList;
     private CheckedListBox ThirdList;
@@ -24,24 +24,24 @@ public partial class CheckListForm : Form
     private CheckedListBox NinthList;
     private LinkLabel linkLabel1;
     private LinkLabel linkLabel2;
-    private LinkLabel linkLabel3;
-    private LinkLabel linkLabel4;
-    private LinkLabel linkLabel5;
-    private LinkLabel linkLabel6;
-    private LinkLabel linkLabel7;
-    private LinkLabel linkLabel8;
-    private LinkLabel linkLabel9;
-    private LinkLabel linkLabel10;
-    private LinkLabel linkLabel11;
-    private LinkLabel linkLabel12;
-    private LinkLabel linkLabel13;
-    private LinkLabel linkLabel14;
-    private LinkLabel linkLabel15;
-    private LinkLabel linkLabel16;
-    private LinkLabel linkLabel17;
-    private LinkLabel linkLabel18;
-    private LinkLabel linkLabel19;
-    private LinkLabel linkLabel20;
+    private LinkLabel uncheckFirstListLink;
+    private LinkLabel checkFirstListLink;
+    private LinkLabel uncheckSecondListLink;
+    private LinkLabel checkSecondListLink;
+    private LinkLabel uncheckThirdListLink;
+    private LinkLabel checkThirdListLink;
+    private LinkLabel uncheckFourthListLink;
+    private LinkLabel checkFourthListLink;
+    private LinkLabel uncheckFifthListLink;
+    private LinkLabel checkFifthListLink;
+    private LinkLabel uncheckSixthListLink;
+    private LinkLabel checkSixthListLink;
+    private LinkLabel uncheckSeventhListLink;
+    private LinkLabel checkSeventhListLink;
+    private LinkLabel uncheckEighthListLink;
+    private LinkLabel checkEighthListLink;
+    private LinkLabel uncheckNinthListLink;
+    private LinkLabel checkNinthListLink;
     /// <summary>
     /// InitializeComponent creates the group boxes, lists and links, so the control fields stay
     /// null until it has run and neither bulk method may be called before it.
