@@ -17,14 +17,14 @@ using Ionic.Zip;
         /// added here must be added to both methods or those commands will skip it.
         /// </summary>
         private CheckedListBox firstCheckList => FirstList;
-        private CheckedListBox optionList2 => SecondList;
-        private CheckedListBox optionList3 => ThirdList;
-        private CheckedListBox firstList => FourthList;
+        private CheckedListBox secondCheckList => SecondList;
+        private CheckedListBox thirdCheckList => ThirdList;
+        private CheckedListBox fourthCheckList => FourthList;
         private CheckedListBox fifthCheckList => FifthList;
-        private CheckedListBox auxFlagsOne => SixthList;
-        private CheckedListBox auxFlagsTwo => SeventhList;
+        private CheckedListBox sixthCheckList => SixthList;
+        private CheckedListBox seventhCheckList => SeventhList;
         private CheckedListBox eighthCheckList => EighthList;
-        private CheckedListBox extraFlagsTwo => NinthList;
+        private CheckedListBox ninthCheckList => NinthList;
 
         /// <summary>
         /// Ticks every item in all nine lists. The group boxes and link labels are left unchanged.
@@ -34,22 +34,22 @@ using Ionic.Zip;
             int i = default;
             // The bound is Count - 1 inclusive, so an empty list gives 0 <= -1 and the loop does
             // not run. A list with 4 items sets indexes 0 to 3.
-            for (i = 0; i <= firstList.Items.Count - 1; i++)
-                firstList.SetItemChecked(i, true);
-            for (i = 0; i <= optionList2.Items.Count - 1; i++)
-                optionList2.SetItemChecked(i, true);
-            for (i = 0; i <= auxFlagsTwo.Items.Count - 1; i++)
-                auxFlagsTwo.SetItemChecked(i, true);
-            for (i = 0; i <= auxFlagsOne.Items.Count - 1; i++)
-                auxFlagsOne.SetItemChecked(i, true);
-            for (i = 0; i <= optionList3.Items.Count - 1; i++)
-                optionList3.SetItemChecked(i, true);
+            for (i = 0; i <= fourthCheckList.Items.Count - 1; i++)
+                fourthCheckList.SetItemChecked(i, true);
+            for (i = 0; i <= secondCheckList.Items.Count - 1; i++)
+                secondCheckList.SetItemChecked(i, true);
+            for (i = 0; i <= seventhCheckList.Items.Count - 1; i++)
+                seventhCheckList.SetItemChecked(i, true);
+            for (i = 0; i <= sixthCheckList.Items.Count - 1; i++)
+                sixthCheckList.SetItemChecked(i, true);
+            for (i = 0; i <= thirdCheckList.Items.Count - 1; i++)
+                thirdCheckList.SetItemChecked(i, true);
             for (i = 0; i <= fifthCheckList.Items.Count - 1; i++)
                 fifthCheckList.SetItemChecked(i, true);
             for (i = 0; i <= firstCheckList.Items.Count - 1; i++)
                 firstCheckList.SetItemChecked(i, true);
-            for (i = 0; i <= extraFlagsTwo.Items.Count - 1; i++)
-                extraFlagsTwo.SetItemChecked(i, true);
+            for (i = 0; i <= ninthCheckList.Items.Count - 1; i++)
+                ninthCheckList.SetItemChecked(i, true);
             for (i = 0; i <= eighthCheckList.Items.Count - 1; i++)
                 eighthCheckList.SetItemChecked(i, true);
         }
@@ -63,21 +63,21 @@ using Ionic.Zip;
             int i = default;
             for (i = 0; i <= firstCheckList.Items.Count - 1; i++)
                 firstCheckList.SetItemChecked(i, false);
-            for (i = 0; i <= optionList3.Items.Count - 1; i++)
-                optionList3.SetItemChecked(i, false);
-            for (i = 0; i <= firstList.Items.Count - 1; i++)
-                firstList.SetItemChecked(i, false);
+            for (i = 0; i <= thirdCheckList.Items.Count - 1; i++)
+                thirdCheckList.SetItemChecked(i, false);
+            for (i = 0; i <= fourthCheckList.Items.Count - 1; i++)
+                fourthCheckList.SetItemChecked(i, false);
             for (i = 0; i <= fifthCheckList.Items.Count - 1; i++)
                 fifthCheckList.SetItemChecked(i, false);
-            for (i = 0; i <= auxFlagsOne.Items.Count - 1; i++)
-                auxFlagsOne.SetItemChecked(i, false);
-            for (i = 0; i <= auxFlagsTwo.Items.Count - 1; i++)
-                auxFlagsTwo.SetItemChecked(i, false);
+            for (i = 0; i <= sixthCheckList.Items.Count - 1; i++)
+                sixthCheckList.SetItemChecked(i, false);
+            for (i = 0; i <= seventhCheckList.Items.Count - 1; i++)
+                seventhCheckList.SetItemChecked(i, false);
             for (i = 0; i <= eighthCheckList.Items.Count - 1; i++)
                 eighthCheckList.SetItemChecked(i, false);
-            for (i = 0; i <= extraFlagsTwo.Items.Count - 1; i++)
-                extraFlagsTwo.SetItemChecked(i, false);
-            for (i = 0; i <= optionList2.Items.Count - 1; i++)
-                optionList2.SetItemChecked(i, false);
+            for (i = 0; i <= ninthCheckList.Items.Count - 1; i++)
+                ninthCheckList.SetItemChecked(i, false);
+            for (i = 0; i <= secondCheckList.Items.Count - 1; i++)
+                secondCheckList.SetItemChecked(i, false);
         }
     }
