@@ -8,17 +8,17 @@ public partial class CheckListForm : Form
 	/// Flips the tick of the FirstList item under the pointer. The handlers below repeat this
 	/// pattern for the other lists.
 	/// </summary>
-	private void ToggleFirstList(object a, EventArgs e)
+	private void ToggleFirstList(object sender, EventArgs e)
 	{
-		for (int num = 0; num < FirstList.Items.Count; num++)
+		for (int index = 0; index < FirstList.Items.Count; index++)
 		{
-			Rectangle rectangle = FirstList.GetItemRectangle(num);
+			Rectangle rectangle = FirstList.GetItemRectangle(index);
 			// Cursor.Position is in screen coordinates, so it is mapped into this list's client
 			// area before the hit test. It is read when the handler runs rather than taken from
 			// the event. If the pointer is over no item, nothing changes.
 			if (rectangle.Contains(FirstList.PointToClient(Cursor.Position)))
 			{
-				switch (FirstList.GetItemCheckState(num))
+				switch (FirstList.GetItemCheckState(index))
 				{
 				// Indeterminate is handled like Unchecked, so a click on it always ends Checked
 				// and never cycles through three states.
@@ -26,10 +26,10 @@ public partial class CheckListForm : Form
 				case CheckState.Indeterminate:
 					// SetItemCheckState raises the list's ItemCheck event, so any handler on that
 					// event runs for each toggle made here.
-					FirstList.SetItemCheckState(num, CheckState.Checked);
+					FirstList.SetItemCheckState(index, CheckState.Checked);
 					break;
 				case CheckState.Checked:
-					FirstList.SetItemCheckState(num, CheckState.Unchecked);
+					FirstList.SetItemCheckState(index, CheckState.Unchecked);
 					break;
 				}
 			}
@@ -39,21 +39,21 @@ public partial class CheckListForm : Form
 	/// <summary>
 	/// Same pointer hit test and toggle as ToggleFirstList, on SecondList.
 	/// </summary>
-	private void ToggleSecondList(object a, EventArgs e)
+	private void ToggleSecondList(object sender, EventArgs e)
 	{
-		for (int num = 0; num < SecondList.Items.Count; num++)
+		for (int index = 0; index < SecondList.Items.Count; index++)
 		{
-			Rectangle rectangle = SecondList.GetItemRectangle(num);
+			Rectangle rectangle = SecondList.GetItemRectangle(index);
 			if (rectangle.Contains(SecondList.PointToClient(Cursor.Position)))
 			{
-				switch (SecondList.GetItemCheckState(num))
+				switch (SecondList.GetItemCheckState(index))
 				{
 				case CheckState.Unchecked:
 				case CheckState.Indeterminate:
-					SecondList.SetItemCheckState(num, CheckState.Checked);
+					SecondList.SetItemCheckState(index, CheckState.Checked);
 					break;
 				case CheckState.Checked:
-					SecondList.SetItemCheckState(num, CheckState.Unchecked);
+					SecondList.SetItemCheckState(index, CheckState.Unchecked);
 					break;
 				}
 			}
@@ -63,21 +63,21 @@ public partial class CheckListForm : Form
 	/// <summary>
 	/// Same pointer hit test and toggle as ToggleFirstList, on ThirdList.
 	/// </summary>
-	private void ToggleThirdList(object a, EventArgs e)
+	private void ToggleThirdList(object sender, EventArgs e)
 	{
-		for (int num = 0; num < ThirdList.Items.Count; num++)
+		for (int index = 0; index < ThirdList.Items.Count; index++)
 		{
-			Rectangle rectangle = ThirdList.GetItemRectangle(num);
+			Rectangle rectangle = ThirdList.GetItemRectangle(index);
 			if (rectangle.Contains(ThirdList.PointToClient(Cursor.Position)))
 			{
-				switch (ThirdList.GetItemCheckState(num))
+				switch (ThirdList.GetItemCheckState(index))
 				{
 				case CheckState.Unchecked:
 				case CheckState.Indeterminate:
-					ThirdList.SetItemCheckState(num, CheckState.Checked);
+					ThirdList.SetItemCheckState(index, CheckState.Checked);
 					break;
 				case CheckState.Checked:
-					ThirdList.SetItemCheckState(num, CheckState.Unchecked);
+					ThirdList.SetItemCheckState(index, CheckState.Unchecked);
 					break;
 				}
 			}
@@ -87,21 +87,21 @@ public partial class CheckListForm : Form
 	/// <summary>
 	/// Same pointer hit test and toggle as ToggleFirstList, on SixthList.
 	/// </summary>
-	private void ToggleSixthList(object a, EventArgs e)
+	private void ToggleSixthList(object sender, EventArgs e)
 	{
-		for (int num = 0; num < SixthList.Items.Count; num++)
+		for (int index = 0; index < SixthList.Items.Count; index++)
 		{
-			Rectangle rectangle = SixthList.GetItemRectangle(num);
+			Rectangle rectangle = SixthList.GetItemRectangle(index);
 			if (rectangle.Contains(SixthList.PointToClient(Cursor.Position)))
 			{
-				switch (SixthList.GetItemCheckState(num))
+				switch (SixthList.GetItemCheckState(index))
 				{
 				case CheckState.Unchecked:
 				case CheckState.Indeterminate:
-					SixthList.SetItemCheckState(num, CheckState.Checked);
+					SixthList.SetItemCheckState(index, CheckState.Checked);
 					break;
 				case CheckState.Checked:
-					SixthList.SetItemCheckState(num, CheckState.Unchecked);
+					SixthList.SetItemCheckState(index, CheckState.Unchecked);
 					break;
 				}
 			}
@@ -111,21 +111,21 @@ public partial class CheckListForm : Form
 	/// <summary>
 	/// Same pointer hit test and toggle as ToggleFirstList, on FifthList.
 	/// </summary>
-	private void ToggleFifthList(object a, EventArgs e)
+	private void ToggleFifthList(object sender, EventArgs e)
 	{
-		for (int num = 0; num < FifthList.Items.Count; num++)
+		for (int index = 0; index < FifthList.Items.Count; index++)
 		{
-			Rectangle rectangle = FifthList.GetItemRectangle(num);
+			Rectangle rectangle = FifthList.GetItemRectangle(index);
 			if (rectangle.Contains(FifthList.PointToClient(Cursor.Position)))
 			{
-				switch (FifthList.GetItemCheckState(num))
+				switch (FifthList.GetItemCheckState(index))
 				{
 				case CheckState.Unchecked:
 				case CheckState.Indeterminate:
-					FifthList.SetItemCheckState(num, CheckState.Checked);
+					FifthList.SetItemCheckState(index, CheckState.Checked);
 					break;
 				case CheckState.Checked:
-					FifthList.SetItemCheckState(num, CheckState.Unchecked);
+					FifthList.SetItemCheckState(index, CheckState.Unchecked);
 					break;
 				}
 			}
@@ -135,21 +135,21 @@ public partial class CheckListForm : Form
 	/// <summary>
 	/// Same pointer hit test and toggle as ToggleFirstList, on FourthList.
 	/// </summary>
-	private void ToggleFourthList(object a, EventArgs e)
+	private void ToggleFourthList(object sender, EventArgs e)
 	{
-		for (int num = 0; num < FourthList.Items.Count; num++)
+		for (int index = 0; index < FourthList.Items.Count; index++)
 		{
-			Rectangle rectangle = FourthList.GetItemRectangle(num);
+			Rectangle rectangle = FourthList.GetItemRectangle(index);
 			if (rectangle.Contains(FourthList.PointToClient(Cursor.Position)))
 			{
-				switch (FourthList.GetItemCheckState(num))
+				switch (FourthList.GetItemCheckState(index))
 				{
 				case CheckState.Unchecked:
 				case CheckState.Indeterminate:
-					FourthList.SetItemCheckState(num, CheckState.Checked);
+					FourthList.SetItemCheckState(index, CheckState.Checked);
 					break;
 				case CheckState.Checked:
-					FourthList.SetItemCheckState(num, CheckState.Unchecked);
+					FourthList.SetItemCheckState(index, CheckState.Unchecked);
 					break;
 				}
 			}
@@ -159,21 +159,21 @@ public partial class CheckListForm : Form
 	/// <summary>
 	/// Same pointer hit test and toggle as ToggleFirstList, on NinthList.
 	/// </summary>
-	private void ToggleNinthList(object a, EventArgs e)
+	private void ToggleNinthList(object sender, EventArgs e)
 	{
-		for (int num = 0; num < NinthList.Items.Count; num++)
+		for (int index = 0; index < NinthList.Items.Count; index++)
 		{
-			Rectangle rectangle = NinthList.GetItemRectangle(num);
+			Rectangle rectangle = NinthList.GetItemRectangle(index);
 			if (rectangle.Contains(NinthList.PointToClient(Cursor.Position)))
 			{
-				switch (NinthList.GetItemCheckState(num))
+				switch (NinthList.GetItemCheckState(index))
 				{
 				case CheckState.Unchecked:
 				case CheckState.Indeterminate:
-					NinthList.SetItemCheckState(num, CheckState.Checked);
+					NinthList.SetItemCheckState(index, CheckState.Checked);
 					break;
 				case CheckState.Checked:
-					NinthList.SetItemCheckState(num, CheckState.Unchecked);
+					NinthList.SetItemCheckState(index, CheckState.Unchecked);
 					break;
 				}
 			}
@@ -183,21 +183,21 @@ public partial class CheckListForm : Form
 	/// <summary>
 	/// Same pointer hit test and toggle as ToggleFirstList, on EighthList.
 	/// </summary>
-	private void ToggleEighthList(object a, EventArgs e)
+	private void ToggleEighthList(object sender, EventArgs e)
 	{
-		for (int num = 0; num < EighthList.Items.Count; num++)
+		for (int index = 0; index < EighthList.Items.Count; index++)
 		{
-			Rectangle rectangle = EighthList.GetItemRectangle(num);
+			Rectangle rectangle = EighthList.GetItemRectangle(index);
 			if (rectangle.Contains(EighthList.PointToClient(Cursor.Position)))
 			{
-				switch (EighthList.GetItemCheckState(num))
+				switch (EighthList.GetItemCheckState(index))
 				{
 				case CheckState.Unchecked:
 				case CheckState.Indeterminate:
-					EighthList.SetItemCheckState(num, CheckState.Checked);
+					EighthList.SetItemCheckState(index, CheckState.Checked);
 					break;
 				case CheckState.Checked:
-					EighthList.SetItemCheckState(num, CheckState.Unchecked);
+					EighthList.SetItemCheckState(index, CheckState.Unchecked);
 					break;
 				}
 			}
@@ -207,21 +207,21 @@ public partial class CheckListForm : Form
 	/// <summary>
 	/// Same pointer hit test and toggle as ToggleFirstList, on SeventhList.
 	/// </summary>
-	private void ToggleSeventhList(object a, EventArgs e)
+	private void ToggleSeventhList(object sender, EventArgs e)
 	{
-		for (int num = 0; num < SeventhList.Items.Count; num++)
+		for (int index = 0; index < SeventhList.Items.Count; index++)
 		{
-			Rectangle rectangle = SeventhList.GetItemRectangle(num);
+			Rectangle rectangle = SeventhList.GetItemRectangle(index);
 			if (rectangle.Contains(SeventhList.PointToClient(Cursor.Position)))
 			{
-				switch (SeventhList.GetItemCheckState(num))
+				switch (SeventhList.GetItemCheckState(index))
 				{
 				case CheckState.Unchecked:
 				case CheckState.Indeterminate:
-					SeventhList.SetItemCheckState(num, CheckState.Checked);
+					SeventhList.SetItemCheckState(index, CheckState.Checked);
 					break;
 				case CheckState.Checked:
-					SeventhList.SetItemCheckState(num, CheckState.Unchecked);
+					SeventhList.SetItemCheckState(index, CheckState.Unchecked);
 					break;
 				}
 			}
@@ -231,13 +231,13 @@ public partial class CheckListForm : Form
 	/// <summary>
 	/// Ticks every item of FirstList. An empty list skips the loop.
 	/// </summary>
-	private void CheckAllFirstList(object a, LinkLabelLinkClickedEventArgs e)
+	private void CheckAllFirstList(object sender, LinkLabelLinkClickedEventArgs e)
 	{
 		try
 		{
-			for (int num = 0; num < FirstList.Items.Count; num++)
+			for (int index = 0; index < FirstList.Items.Count; index++)
 			{
-				FirstList.SetItemChecked(num, true);
+				FirstList.SetItemChecked(index, true);
 			}
 		}
 		catch (Exception error)
@@ -251,15 +251,15 @@ public partial class CheckListForm : Form
 	/// <summary>
 	/// Unticks every item of FirstList.
 	/// </summary>
-	private void UncheckAllFirstList(object a, LinkLabelLinkClickedEventArgs e)
+	private void UncheckAllFirstList(object sender, LinkLabelLinkClickedEventArgs e)
 	{
 		try
 		{
-			for (int num = 0; num < FirstList.Items.Count; num++)
+			for (int index = 0; index < FirstList.Items.Count; index++)
 			{
 				// SetItemChecked with false gives Unchecked, which also clears an Indeterminate
 				// tick.
-				FirstList.SetItemChecked(num, false);
+				FirstList.SetItemChecked(index, false);
 			}
 		}
 		catch (Exception error)
@@ -271,13 +271,13 @@ public partial class CheckListForm : Form
 	/// <summary>
 	/// Same as CheckAllFirstList, on SecondList.
 	/// </summary>
-	private void CheckAllSecondList(object a, LinkLabelLinkClickedEventArgs e)
+	private void CheckAllSecondList(object sender, LinkLabelLinkClickedEventArgs e)
 	{
 		try
 		{
-			for (int num = 0; num < SecondList.Items.Count; num++)
+			for (int index = 0; index < SecondList.Items.Count; index++)
 			{
-				SecondList.SetItemChecked(num, true);
+				SecondList.SetItemChecked(index, true);
 			}
 		}
 		catch (Exception error)
@@ -286,13 +286,13 @@ public partial class CheckListForm : Form
 		}
 	}
 
-	private void UncheckAllSecondList(object a, LinkLabelLinkClickedEventArgs e)
+	private void UncheckAllSecondList(object sender, LinkLabelLinkClickedEventArgs e)
 	{
 		try
 		{
-			for (int num = 0; num < SecondList.Items.Count; num++)
+			for (int index = 0; index < SecondList.Items.Count; index++)
 			{
-				SecondList.SetItemChecked(num, false);
+				SecondList.SetItemChecked(index, false);
 			}
 		}
 		catch (Exception error)
@@ -304,13 +304,13 @@ public partial class CheckListForm : Form
 	/// <summary>
 	/// Same as CheckAllFirstList, on ThirdList.
 	/// </summary>
-	private void CheckAllThirdList(object a, LinkLabelLinkClickedEventArgs e)
+	private void CheckAllThirdList(object sender, LinkLabelLinkClickedEventArgs e)
 	{
 		try
 		{
-			for (int num = 0; num < ThirdList.Items.Count; num++)
+			for (int index = 0; index < ThirdList.Items.Count; index++)
 			{
-				ThirdList.SetItemChecked(num, true);
+				ThirdList.SetItemChecked(index, true);
 			}
 		}
 		catch (Exception error)
@@ -319,13 +319,13 @@ public partial class CheckListForm : Form
 		}
 	}
 
-	private void UncheckAllThirdList(object a, LinkLabelLinkClickedEventArgs e)
+	private void UncheckAllThirdList(object sender, LinkLabelLinkClickedEventArgs e)
 	{
 		try
 		{
-			for (int num = 0; num < ThirdList.Items.Count; num++)
+			for (int index = 0; index < ThirdList.Items.Count; index++)
 			{
-				ThirdList.SetItemChecked(num, false);
+				ThirdList.SetItemChecked(index, false);
 			}
 		}
 		catch (Exception error)
@@ -337,13 +337,13 @@ public partial class CheckListForm : Form
 	/// <summary>
 	/// Same as CheckAllFirstList, on SixthList.
 	/// </summary>
-	private void CheckAllSixthList(object a, LinkLabelLinkClickedEventArgs e)
+	private void CheckAllSixthList(object sender, LinkLabelLinkClickedEventArgs e)
 	{
 		try
 		{
-			for (int num = 0; num < SixthList.Items.Count; num++)
+			for (int index = 0; index < SixthList.Items.Count; index++)
 			{
-				SixthList.SetItemChecked(num, true);
+				SixthList.SetItemChecked(index, true);
 			}
 		}
 		catch (Exception error)
@@ -352,13 +352,13 @@ public partial class CheckListForm : Form
 		}
 	}
 
-	private void UncheckAllSixthList(object a, LinkLabelLinkClickedEventArgs e)
+	private void UncheckAllSixthList(object sender, LinkLabelLinkClickedEventArgs e)
 	{
 		try
 		{
-			for (int num = 0; num < SixthList.Items.Count; num++)
+			for (int index = 0; index < SixthList.Items.Count; index++)
 			{
-				SixthList.SetItemChecked(num, false);
+				SixthList.SetItemChecked(index, false);
 			}
 		}
 		catch (Exception error)
@@ -370,13 +370,13 @@ public partial class CheckListForm : Form
 	/// <summary>
 	/// Same as CheckAllFirstList, on FifthList.
 	/// </summary>
-	private void CheckAllFifthList(object a, LinkLabelLinkClickedEventArgs e)
+	private void CheckAllFifthList(object sender, LinkLabelLinkClickedEventArgs e)
 	{
 		try
 		{
-			for (int num = 0; num < FifthList.Items.Count; num++)
+			for (int index = 0; index < FifthList.Items.Count; index++)
 			{
-				FifthList.SetItemChecked(num, true);
+				FifthList.SetItemChecked(index, true);
 			}
 		}
 		catch (Exception error)
@@ -385,13 +385,13 @@ public partial class CheckListForm : Form
 		}
 	}
 
-	private void UncheckAllFifthList(object a, LinkLabelLinkClickedEventArgs e)
+	private void UncheckAllFifthList(object sender, LinkLabelLinkClickedEventArgs e)
 	{
 		try
 		{
-			for (int num = 0; num < FifthList.Items.Count; num++)
+			for (int index = 0; index < FifthList.Items.Count; index++)
 			{
-				FifthList.SetItemChecked(num, false);
+				FifthList.SetItemChecked(index, false);
 			}
 		}
 		catch (Exception error)
@@ -403,13 +403,13 @@ public partial class CheckListForm : Form
 	/// <summary>
 	/// Same as CheckAllFirstList, on FourthList.
 	/// </summary>
-	private void CheckAllFourthList(object a, LinkLabelLinkClickedEventArgs e)
+	private void CheckAllFourthList(object sender, LinkLabelLinkClickedEventArgs e)
 	{
 		try
 		{
-			for (int num = 0; num < FourthList.Items.Count; num++)
+			for (int index = 0; index < FourthList.Items.Count; index++)
 			{
-				FourthList.SetItemChecked(num, true);
+				FourthList.SetItemChecked(index, true);
 			}
 		}
 		catch (Exception error)
