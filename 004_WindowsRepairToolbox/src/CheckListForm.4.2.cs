@@ -74,15 +74,15 @@ public partial class CheckListForm : Form
         {
             // This is the same pass as the for loops above, written as a while. The bound is
             // tested before each SetItemChecked call.
-            int num = 0;
+            int index = 0;
             while (true)
             {
-                if (num >= EighthList.Items.Count)
+                if (index >= EighthList.Items.Count)
                 {
                     break;
                 }
-                EighthList.SetItemChecked(num, false);
-                checked { num++; }
+                EighthList.SetItemChecked(index, false);
+                checked { index++; }
             }
         }
         catch (Exception ex)
@@ -95,15 +95,15 @@ public partial class CheckListForm : Form
     {
         try
         {
-            int num = 0;
+            int index = 0;
             while (true)
             {
-                if (num >= SeventhList.Items.Count)
+                if (index >= SeventhList.Items.Count)
                 {
                     break;
                 }
-                SeventhList.SetItemChecked(num, true);
-                checked { num++; }
+                SeventhList.SetItemChecked(index, true);
+                checked { index++; }
             }
         }
         catch (Exception ex)
@@ -116,15 +116,15 @@ public partial class CheckListForm : Form
     {
         try
         {
-            int num = 0;
+            int index = 0;
             while (true)
             {
-                if (num >= SeventhList.Items.Count)
+                if (index >= SeventhList.Items.Count)
                 {
                     break;
                 }
-                SeventhList.SetItemChecked(num, false);
-                checked { num++; }
+                SeventhList.SetItemChecked(index, false);
+                checked { index++; }
             }
         }
         catch (Exception ex)
