@@ -12,11 +12,10 @@ public partial class CheckListForm : Form
 	{
 		for (int index = 0; index < FirstList.Items.Count; index++)
 		{
-			Rectangle rectangle = FirstList.GetItemRectangle(index);
 			// Cursor.Position is in screen coordinates, so it is mapped into this list's client
 			// area before the hit test. It is read when the handler runs rather than taken from
 			// the event. If the pointer is over no item, nothing changes.
-			if (rectangle.Contains(FirstList.PointToClient(Cursor.Position)))
+			if (FirstList.GetItemRectangle(index).Contains(FirstList.PointToClient(Cursor.Position)))
 			{
 				switch (FirstList.GetItemCheckState(index))
 				{
@@ -43,8 +42,7 @@ public partial class CheckListForm : Form
 	{
 		for (int index = 0; index < SecondList.Items.Count; index++)
 		{
-			Rectangle rectangle = SecondList.GetItemRectangle(index);
-			if (rectangle.Contains(SecondList.PointToClient(Cursor.Position)))
+			if (SecondList.GetItemRectangle(index).Contains(SecondList.PointToClient(Cursor.Position)))
 			{
 				switch (SecondList.GetItemCheckState(index))
 				{
@@ -67,8 +65,7 @@ public partial class CheckListForm : Form
 	{
 		for (int index = 0; index < ThirdList.Items.Count; index++)
 		{
-			Rectangle rectangle = ThirdList.GetItemRectangle(index);
-			if (rectangle.Contains(ThirdList.PointToClient(Cursor.Position)))
+			if (ThirdList.GetItemRectangle(index).Contains(ThirdList.PointToClient(Cursor.Position)))
 			{
 				switch (ThirdList.GetItemCheckState(index))
 				{
@@ -91,8 +88,7 @@ public partial class CheckListForm : Form
 	{
 		for (int index = 0; index < SixthList.Items.Count; index++)
 		{
-			Rectangle rectangle = SixthList.GetItemRectangle(index);
-			if (rectangle.Contains(SixthList.PointToClient(Cursor.Position)))
+			if (SixthList.GetItemRectangle(index).Contains(SixthList.PointToClient(Cursor.Position)))
 			{
 				switch (SixthList.GetItemCheckState(index))
 				{
@@ -115,8 +111,7 @@ public partial class CheckListForm : Form
 	{
 		for (int index = 0; index < FifthList.Items.Count; index++)
 		{
-			Rectangle rectangle = FifthList.GetItemRectangle(index);
-			if (rectangle.Contains(FifthList.PointToClient(Cursor.Position)))
+			if (FifthList.GetItemRectangle(index).Contains(FifthList.PointToClient(Cursor.Position)))
 			{
 				switch (FifthList.GetItemCheckState(index))
 				{
@@ -139,8 +134,7 @@ public partial class CheckListForm : Form
 	{
 		for (int index = 0; index < FourthList.Items.Count; index++)
 		{
-			Rectangle rectangle = FourthList.GetItemRectangle(index);
-			if (rectangle.Contains(FourthList.PointToClient(Cursor.Position)))
+			if (FourthList.GetItemRectangle(index).Contains(FourthList.PointToClient(Cursor.Position)))
 			{
 				switch (FourthList.GetItemCheckState(index))
 				{
@@ -163,8 +157,7 @@ public partial class CheckListForm : Form
 	{
 		for (int index = 0; index < NinthList.Items.Count; index++)
 		{
-			Rectangle rectangle = NinthList.GetItemRectangle(index);
-			if (rectangle.Contains(NinthList.PointToClient(Cursor.Position)))
+			if (NinthList.GetItemRectangle(index).Contains(NinthList.PointToClient(Cursor.Position)))
 			{
 				switch (NinthList.GetItemCheckState(index))
 				{
@@ -187,8 +180,7 @@ public partial class CheckListForm : Form
 	{
 		for (int index = 0; index < EighthList.Items.Count; index++)
 		{
-			Rectangle rectangle = EighthList.GetItemRectangle(index);
-			if (rectangle.Contains(EighthList.PointToClient(Cursor.Position)))
+			if (EighthList.GetItemRectangle(index).Contains(EighthList.PointToClient(Cursor.Position)))
 			{
 				switch (EighthList.GetItemCheckState(index))
 				{
@@ -211,8 +203,7 @@ public partial class CheckListForm : Form
 	{
 		for (int index = 0; index < SeventhList.Items.Count; index++)
 		{
-			Rectangle rectangle = SeventhList.GetItemRectangle(index);
-			if (rectangle.Contains(SeventhList.PointToClient(Cursor.Position)))
+			if (SeventhList.GetItemRectangle(index).Contains(SeventhList.PointToClient(Cursor.Position)))
 			{
 				switch (SeventhList.GetItemCheckState(index))
 				{
