@@ -17,44 +17,44 @@ public partial class CheckListForm : System.Windows.Forms.Form
         // Declared once and reused by every block below, so no block may rely on its value from an
         // earlier block.
         System.Xml.XmlNode node;
-        System.Xml.XmlDocument document = kx();
+        System.Xml.XmlDocument document = CreateXmlDocument();
         // An exception here or in any block below propagates straight out of the method. The final
         // call at the end then never runs.
-        ky(document, kp(ko(), Module.bq<string>(2901833388u)));
+        LoadXmlDocument(document, ConcatStrings(GetStartupPath(), Module.bq<string>(2901833388u)));
         // The node list is queried once and shared by every block. Each block starts its own pass
         // from the beginning rather than continuing from where the previous block stopped.
-        System.Xml.XmlNodeList nodeList = kz(document, Module.bp<string>(2615426024u));
+        System.Xml.XmlNodeList nodeList = SelectXmlNodes(document, Module.bp<string>(2615426024u));
         // Each block takes a fresh enumerator. A spent one would report no more items, and the
         // next block would silently match nothing.
-        System.Collections.IEnumerator enumerator = la(nodeList);
+        System.Collections.IEnumerator enumerator = GetNodeListEnumerator(nodeList);
         // Shared by every finally clause below; each one overwrites it before use.
         System.IDisposable disposable;
         try
         {
             // If no node carries the expected identifier, the loop simply ends and this block
             // writes nothing.
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
                 // The non-generic enumerator hands back object, so the cast is needed before the
                 // node's members can be reached.
-                node = (System.Xml.XmlNode)lb(enumerator);
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
                 // The identifying attribute is looked up by a key that differs between blocks;
                 // five distinct keys appear in this method. Each block's key and expected value
                 // form a pair and must be changed together.
-                if (kt(le(ld(lc(node), Module.bp<string>(1678614721u))), Module.bp<string>(2465810790u)))
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(1678614721u))), Module.bp<string>(2465810790u)))
                 {
                     // The first eleven blocks are decided by the choice in FirstList. Any
                     // selection other than the tested one falls to the else branch, so a matched
                     // entry is always written one way or the other and never left untouched.
-                    if (lg(lf(FirstList), Module.bq<string>(95627865u)))
+                    if (ContainsCheckedItem(GetCheckedItems(FirstList), Module.bq<string>(95627865u)))
                     {
                         // The two branches differ in the key they pass to the lookup, not only in
                         // the value written.
-                        lh(ld(lc(node), Module.bp<string>(320906715u)), Module.br<string>(3637720132u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(320906715u)), Module.br<string>(3637720132u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bq<string>(3929478906u)), Module.br<string>(3432539185u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bq<string>(3929478906u)), Module.br<string>(3432539185u));
                     }
                     // Only the first matching node is changed. Later nodes with the same
                     // identifier keep whatever the file already held.
@@ -69,28 +69,28 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
         // A new pass is needed because the previous enumerator has either stopped at its match or
         // run to the end.
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
                 // Same pattern as the block above, with its own identifier pair and its own test
                 // on FirstList.
-                if (kt(le(ld(lc(node), Module.bp<string>(1678614721u))), Module.bn<string>(3571352111u)))
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(1678614721u))), Module.bn<string>(3571352111u)))
                 {
-                    if (lg(lf(FirstList), Module.bp<string>(3890587694u)))
+                    if (ContainsCheckedItem(GetCheckedItems(FirstList), Module.bp<string>(3890587694u)))
                     {
-                        lh(ld(lc(node), Module.bp<string>(320906715u)), Module.bq<string>(201026283u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(320906715u)), Module.bq<string>(201026283u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bn<string>(708453764u)), Module.br<string>(3432539185u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bn<string>(708453764u)), Module.br<string>(3432539185u));
                     }
                     break;
                 }
@@ -101,24 +101,24 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
-                if (kt(le(ld(lc(node), Module.bp<string>(1678614721u))), Module.br<string>(866404141u)))
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(1678614721u))), Module.br<string>(866404141u)))
                 {
-                    if (lg(lf(FirstList), Module.bq<string>(2598822055u)))
+                    if (ContainsCheckedItem(GetCheckedItems(FirstList), Module.bq<string>(2598822055u)))
                     {
-                        lh(ld(lc(node), Module.bn<string>(708453764u)), Module.bq<string>(201026283u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bn<string>(708453764u)), Module.bq<string>(201026283u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bo<string>(3012814859u)), Module.bo<string>(531727903u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3012814859u)), Module.bo<string>(531727903u));
                     }
                     break;
                 }
@@ -129,26 +129,26 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
                 // This block looks the identifier up under a different key from the blocks around
                 // it, so the same value string under another key would not match here.
-                if (kt(le(ld(lc(node), Module.bo<string>(3001968713u))), Module.bo<string>(2564767847u)))
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3001968713u))), Module.bo<string>(2564767847u)))
                 {
-                    if (lg(lf(FirstList), Module.bn<string>(4186512576u)))
+                    if (ContainsCheckedItem(GetCheckedItems(FirstList), Module.bn<string>(4186512576u)))
                     {
-                        lh(ld(lc(node), Module.bp<string>(320906715u)), Module.bp<string>(1025556448u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(320906715u)), Module.bp<string>(1025556448u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bq<string>(3929478906u)), Module.br<string>(3432539185u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bq<string>(3929478906u)), Module.br<string>(3432539185u));
                     }
                     break;
                 }
@@ -159,24 +159,24 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
-                if (kt(le(ld(lc(node), Module.bp<string>(1678614721u))), Module.bp<string>(1766320203u)))
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(1678614721u))), Module.bp<string>(1766320203u)))
                 {
-                    if (lg(lf(FirstList), Module.br<string>(2066162757u)))
+                    if (ContainsCheckedItem(GetCheckedItems(FirstList), Module.br<string>(2066162757u)))
                     {
-                        lh(ld(lc(node), Module.bo<string>(3012814859u)), Module.bp<string>(1025556448u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3012814859u)), Module.bp<string>(1025556448u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.br<string>(3961612821u)), Module.bo<string>(531727903u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(3961612821u)), Module.bo<string>(531727903u));
                     }
                     break;
                 }
@@ -187,28 +187,28 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
                 // The written value depends on two lists. Either choice alone is enough to take
                 // the first branch, and FirstList is tested first.
-                if (kt(le(ld(lc(node), Module.bp<string>(1678614721u))), Module.bp<string>(2470969936u)))
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(1678614721u))), Module.bp<string>(2470969936u)))
                 {
                     // Because of the short-circuit OR, EighthList is read only when the FirstList
                     // test fails. The outcome does not depend on that order.
-                    if (lg(lf(FirstList), Module.br<string>(2700391468u)) || lg(lf(EighthList), Module.bo<string>(4170893900u)))
+                    if (ContainsCheckedItem(GetCheckedItems(FirstList), Module.br<string>(2700391468u)) || ContainsCheckedItem(GetCheckedItems(EighthList), Module.bo<string>(4170893900u)))
                     {
-                        lh(ld(lc(node), Module.bq<string>(3929478906u)), Module.bn<string>(912680885u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bq<string>(3929478906u)), Module.bn<string>(912680885u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.br<string>(3961612821u)), Module.bo<string>(531727903u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(3961612821u)), Module.bo<string>(531727903u));
                     }
                     break;
                 }
@@ -219,26 +219,26 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
                 // From here three blocks use yet another identifier key while still testing
                 // FirstList.
-                if (kt(le(ld(lc(node), Module.bq<string>(2875480136u))), Module.br<string>(2342149376u)))
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bq<string>(2875480136u))), Module.br<string>(2342149376u)))
                 {
-                    if (lg(lf(FirstList), Module.bo<string>(564825512u)))
+                    if (ContainsCheckedItem(GetCheckedItems(FirstList), Module.bo<string>(564825512u)))
                     {
-                        lh(ld(lc(node), Module.bq<string>(3929478906u)), Module.bn<string>(912680885u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bq<string>(3929478906u)), Module.bn<string>(912680885u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bo<string>(3012814859u)), Module.br<string>(3432539185u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3012814859u)), Module.br<string>(3432539185u));
                     }
                     break;
                 }
@@ -249,24 +249,24 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
-                if (kt(le(ld(lc(node), Module.bq<string>(2875480136u))), Module.bo<string>(870754284u)))
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bq<string>(2875480136u))), Module.bo<string>(870754284u)))
                 {
-                    if (lg(lf(FirstList), Module.bp<string>(1004919864u)))
+                    if (ContainsCheckedItem(GetCheckedItems(FirstList), Module.bp<string>(1004919864u)))
                     {
-                        lh(ld(lc(node), Module.br<string>(3961612821u)), Module.bn<string>(912680885u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(3961612821u)), Module.bn<string>(912680885u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bn<string>(708453764u)), Module.bn<string>(3990962312u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bn<string>(708453764u)), Module.bn<string>(3990962312u));
                     }
                     break;
                 }
@@ -277,24 +277,24 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
-                if (kt(le(ld(lc(node), Module.bq<string>(2875480136u))), Module.bn<string>(1933816490u)))
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bq<string>(2875480136u))), Module.bn<string>(1933816490u)))
                 {
-                    if (lg(lf(FirstList), Module.bp<string>(3154983085u)))
+                    if (ContainsCheckedItem(GetCheckedItems(FirstList), Module.bp<string>(3154983085u)))
                     {
-                        lh(ld(lc(node), Module.bo<string>(3012814859u)), Module.br<string>(3637720132u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3012814859u)), Module.br<string>(3637720132u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bo<string>(3012814859u)), Module.bp<string>(3325234903u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3012814859u)), Module.bp<string>(3325234903u));
                     }
                     break;
                 }
@@ -305,24 +305,24 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
-                if (kt(le(ld(lc(node), Module.bp<string>(1678614721u))), Module.bq<string>(2967723813u)))
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(1678614721u))), Module.bq<string>(2967723813u)))
                 {
-                    if (lg(lf(FirstList), Module.br<string>(86350354u)))
+                    if (ContainsCheckedItem(GetCheckedItems(FirstList), Module.br<string>(86350354u)))
                     {
-                        lh(ld(lc(node), Module.bp<string>(320906715u)), Module.bo<string>(4269627556u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(320906715u)), Module.bo<string>(4269627556u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bp<string>(320906715u)), Module.bn<string>(3990962312u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(320906715u)), Module.bn<string>(3990962312u));
                     }
                     break;
                 }
@@ -333,26 +333,26 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
                 // This is the last block decided by FirstList, apart from the shared test near the
                 // end of the method.
-                if (kt(le(ld(lc(node), Module.bp<string>(1678614721u))), Module.bn<string>(3160418767u)))
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(1678614721u))), Module.bn<string>(3160418767u)))
                 {
-                    if (lg(lf(FirstList), Module.bo<string>(2794214426u)))
+                    if (ContainsCheckedItem(GetCheckedItems(FirstList), Module.bo<string>(2794214426u)))
                     {
-                        lh(ld(lc(node), Module.bn<string>(708453764u)), Module.bn<string>(912680885u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bn<string>(708453764u)), Module.bn<string>(912680885u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bn<string>(708453764u)), Module.bq<string>(3059938310u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bn<string>(708453764u)), Module.bq<string>(3059938310u));
                     }
                     break;
                 }
@@ -363,25 +363,25 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
                 // From here six blocks are decided by the choice in SixthList.
-                if (kt(le(ld(lc(node), Module.bn<string>(2369540854u))), Module.br<string>(1286108970u)))
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bn<string>(2369540854u))), Module.br<string>(1286108970u)))
                 {
-                    if (lg(lf(SixthList), Module.bp<string>(2434855914u)))
+                    if (ContainsCheckedItem(GetCheckedItems(SixthList), Module.bp<string>(2434855914u)))
                     {
-                        lh(ld(lc(node), Module.bo<string>(3012814859u)), Module.bo<string>(4269627556u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3012814859u)), Module.bo<string>(4269627556u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bn<string>(708453764u)), Module.bo<string>(531727903u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bn<string>(708453764u)), Module.bo<string>(531727903u));
                     }
                     break;
                 }
@@ -392,28 +392,28 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
                 // The list choice is compared with the same constant used as this entry's
                 // identifier. Renaming one without the other changes the outcome.
-                if (kt(le(ld(lc(node), Module.bo<string>(3001968713u))), Module.bp<string>(1735365327u)))
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3001968713u))), Module.bp<string>(1735365327u)))
                 {
                     // Written with the first key when the SixthList choice matches the identifier
                     // constant, otherwise with a different key and value.
-                    if (lg(lf(SixthList), Module.bp<string>(1735365327u)))
+                    if (ContainsCheckedItem(GetCheckedItems(SixthList), Module.bp<string>(1735365327u)))
                     {
-                        lh(ld(lc(node), Module.bq<string>(3929478906u)), Module.bn<string>(912680885u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bq<string>(3929478906u)), Module.bn<string>(912680885u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bn<string>(708453764u)), Module.bq<string>(3059938310u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bn<string>(708453764u)), Module.bq<string>(3059938310u));
                     }
                     break;
                 }
@@ -424,24 +424,24 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
-                if (kt(le(ld(lc(node), Module.bq<string>(2875480136u))), Module.bq<string>(662142538u)))
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bq<string>(2875480136u))), Module.bq<string>(662142538u)))
                 {
-                    if (lg(lf(SixthList), Module.bo<string>(794272091u)))
+                    if (ContainsCheckedItem(GetCheckedItems(SixthList), Module.bo<string>(794272091u)))
                     {
-                        lh(ld(lc(node), Module.bo<string>(3012814859u)), Module.bq<string>(201026283u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3012814859u)), Module.bq<string>(201026283u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bo<string>(3012814859u)), Module.bo<string>(531727903u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3012814859u)), Module.bo<string>(531727903u));
                     }
                     break;
                 }
@@ -452,26 +452,26 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
                 // This identifier is looked up under a key that appears only in a few blocks. It
                 // must stay paired with its value.
-                if (kt(le(ld(lc(node), Module.br<string>(1322565239u))), Module.br<string>(1238202900u)))
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(1322565239u))), Module.br<string>(1238202900u)))
                 {
-                    if (lg(lf(SixthList), Module.bq<string>(1228657211u)))
+                    if (ContainsCheckedItem(GetCheckedItems(SixthList), Module.bq<string>(1228657211u)))
                     {
-                        lh(ld(lc(node), Module.bp<string>(320906715u)), Module.bn<string>(912680885u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(320906715u)), Module.bn<string>(912680885u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bo<string>(3012814859u)), Module.bp<string>(3325234903u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3012814859u)), Module.bp<string>(3325234903u));
                     }
                     break;
                 }
@@ -482,24 +482,24 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
-                if (kt(le(ld(lc(node), Module.bo<string>(3001968713u))), Module.br<string>(4009518891u)))
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3001968713u))), Module.br<string>(4009518891u)))
                 {
-                    if (lg(lf(SixthList), Module.bn<string>(1162771393u)))
+                    if (ContainsCheckedItem(GetCheckedItems(SixthList), Module.bn<string>(1162771393u)))
                     {
-                        lh(ld(lc(node), Module.bq<string>(3929478906u)), Module.bo<string>(4269627556u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bq<string>(3929478906u)), Module.bo<string>(4269627556u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bq<string>(3929478906u)), Module.br<string>(3432539185u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bq<string>(3929478906u)), Module.br<string>(3432539185u));
                     }
                     break;
                 }
@@ -510,26 +510,26 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
                 // This is the last SixthList block. Both branches pass the same key and differ
                 // only in the value written.
-                if (kt(le(ld(lc(node), Module.bp<string>(1678614721u))), Module.bq<string>(1584375048u)))
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(1678614721u))), Module.bq<string>(1584375048u)))
                 {
-                    if (lg(lf(SixthList), Module.bn<string>(911441334u)))
+                    if (ContainsCheckedItem(GetCheckedItems(SixthList), Module.bn<string>(911441334u)))
                     {
-                        lh(ld(lc(node), Module.br<string>(3961612821u)), Module.bo<string>(4269627556u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(3961612821u)), Module.bo<string>(4269627556u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.br<string>(3961612821u)), Module.br<string>(3432539185u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(3961612821u)), Module.br<string>(3432539185u));
                     }
                     break;
                 }
@@ -540,28 +540,28 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
                 // From here the blocks through the one starting at the next eleven passes are
                 // decided by SecondList.
-                if (kt(le(ld(lc(node), Module.bp<string>(1678614721u))), Module.bn<string>(507945296u)))
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(1678614721u))), Module.bn<string>(507945296u)))
                 {
                     // The SecondList choice is compared with the same constant that identifies
                     // this entry.
-                    if (lg(lf(SecondList), Module.bn<string>(507945296u)))
+                    if (ContainsCheckedItem(GetCheckedItems(SecondList), Module.bn<string>(507945296u)))
                     {
-                        lh(ld(lc(node), Module.bn<string>(708453764u)), Module.bq<string>(201026283u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bn<string>(708453764u)), Module.bq<string>(201026283u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bp<string>(320906715u)), Module.bq<string>(3059938310u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(320906715u)), Module.bq<string>(3059938310u));
                     }
                     break;
                 }
@@ -572,24 +572,24 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
-                if (kt(le(ld(lc(node), Module.bp<string>(1678614721u))), Module.bo<string>(3395225824u)))
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(1678614721u))), Module.bo<string>(3395225824u)))
                 {
-                    if (lg(lf(SecondList), Module.bp<string>(2522561396u)))
+                    if (ContainsCheckedItem(GetCheckedItems(SecondList), Module.bp<string>(2522561396u)))
                     {
-                        lh(ld(lc(node), Module.br<string>(3961612821u)), Module.bo<string>(4269627556u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(3961612821u)), Module.bo<string>(4269627556u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bp<string>(320906715u)), Module.bq<string>(3059938310u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(320906715u)), Module.bq<string>(3059938310u));
                     }
                     break;
                 }
@@ -600,26 +600,26 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
                 // Both branches pass the same key, so this entry gets one of two values and the
                 // key written never changes.
-                if (kt(le(ld(lc(node), Module.bo<string>(3001968713u))), Module.bo<string>(3985391076u)))
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3001968713u))), Module.bo<string>(3985391076u)))
                 {
-                    if (lg(lf(SecondList), Module.br<string>(2629585796u)))
+                    if (ContainsCheckedItem(GetCheckedItems(SecondList), Module.br<string>(2629585796u)))
                     {
-                        lh(ld(lc(node), Module.bo<string>(3012814859u)), Module.bn<string>(912680885u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3012814859u)), Module.bn<string>(912680885u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bo<string>(3012814859u)), Module.bn<string>(3990962312u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3012814859u)), Module.bn<string>(3990962312u));
                     }
                     break;
                 }
@@ -630,25 +630,25 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
                 // The identifier key here differs from the neighbouring SecondList blocks.
-                if (kt(le(ld(lc(node), Module.br<string>(1322565239u))), Module.bn<string>(2756922729u)))
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(1322565239u))), Module.bn<string>(2756922729u)))
                 {
-                    if (lg(lf(SecondList), Module.bp<string>(2677335776u)))
+                    if (ContainsCheckedItem(GetCheckedItems(SecondList), Module.bp<string>(2677335776u)))
                     {
-                        lh(ld(lc(node), Module.br<string>(3961612821u)), Module.bo<string>(4269627556u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(3961612821u)), Module.bo<string>(4269627556u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bq<string>(3929478906u)), Module.bp<string>(3325234903u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bq<string>(3929478906u)), Module.bp<string>(3325234903u));
                     }
                     break;
                 }
@@ -659,24 +659,24 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
-                if (kt(le(ld(lc(node), Module.bq<string>(2875480136u))), Module.br<string>(3829344412u)))
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bq<string>(2875480136u))), Module.br<string>(3829344412u)))
                 {
-                    if (lg(lf(SecondList), Module.bo<string>(1504304120u)))
+                    if (ContainsCheckedItem(GetCheckedItems(SecondList), Module.bo<string>(1504304120u)))
                     {
-                        lh(ld(lc(node), Module.bo<string>(3012814859u)), Module.br<string>(3637720132u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3012814859u)), Module.br<string>(3637720132u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bq<string>(3929478906u)), Module.bq<string>(3059938310u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bq<string>(3929478906u)), Module.bq<string>(3059938310u));
                     }
                     break;
                 }
@@ -687,24 +687,24 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
-                if (kt(le(ld(lc(node), Module.bo<string>(3001968713u))), Module.bq<string>(1808341215u)))
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3001968713u))), Module.bq<string>(1808341215u)))
                 {
-                    if (lg(lf(SecondList), Module.bn<string>(917639089u)))
+                    if (ContainsCheckedItem(GetCheckedItems(SecondList), Module.bn<string>(917639089u)))
                     {
-                        lh(ld(lc(node), Module.bp<string>(320906715u)), Module.bp<string>(1025556448u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(320906715u)), Module.bp<string>(1025556448u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bn<string>(708453764u)), Module.bo<string>(531727903u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bn<string>(708453764u)), Module.bo<string>(531727903u));
                     }
                     break;
                 }
@@ -715,24 +715,24 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
-                if (kt(le(ld(lc(node), Module.bp<string>(1678614721u))), Module.bn<string>(1940014245u)))
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(1678614721u))), Module.bn<string>(1940014245u)))
                 {
-                    if (lg(lf(SecondList), Module.bo<string>(2094469372u)))
+                    if (ContainsCheckedItem(GetCheckedItems(SecondList), Module.bo<string>(2094469372u)))
                     {
-                        lh(ld(lc(node), Module.br<string>(3961612821u)), Module.bp<string>(1025556448u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(3961612821u)), Module.bp<string>(1025556448u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bq<string>(3929478906u)), Module.bq<string>(3059938310u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bq<string>(3929478906u)), Module.bq<string>(3059938310u));
                     }
                     break;
                 }
@@ -743,26 +743,26 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
                 // The true branch writes under one key and the false branch under another, so the
                 // entry affected depends on the choice.
-                if (kt(le(ld(lc(node), Module.bo<string>(3001968713u))), Module.br<string>(1334015040u)))
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3001968713u))), Module.br<string>(1334015040u)))
                 {
-                    if (lg(lf(SecondList), Module.bo<string>(280589032u)))
+                    if (ContainsCheckedItem(GetCheckedItems(SecondList), Module.bo<string>(280589032u)))
                     {
-                        lh(ld(lc(node), Module.br<string>(3961612821u)), Module.bn<string>(912680885u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(3961612821u)), Module.bn<string>(912680885u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bn<string>(708453764u)), Module.bp<string>(3325234903u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bn<string>(708453764u)), Module.bp<string>(3325234903u));
                     }
                     break;
                 }
@@ -773,24 +773,24 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
-                if (kt(le(ld(lc(node), Module.bp<string>(1678614721u))), Module.bo<string>(2575613993u)))
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(1678614721u))), Module.bo<string>(2575613993u)))
                 {
-                    if (lg(lf(SecondList), Module.br<string>(4105331031u)))
+                    if (ContainsCheckedItem(GetCheckedItems(SecondList), Module.br<string>(4105331031u)))
                     {
-                        lh(ld(lc(node), Module.bq<string>(3929478906u)), Module.br<string>(3637720132u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bq<string>(3929478906u)), Module.br<string>(3637720132u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bn<string>(708453764u)), Module.bq<string>(3059938310u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bn<string>(708453764u)), Module.bq<string>(3059938310u));
                     }
                     break;
                 }
@@ -801,24 +801,24 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
-                if (kt(le(ld(lc(node), Module.bp<string>(1678614721u))), Module.br<string>(3697076003u)))
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(1678614721u))), Module.br<string>(3697076003u)))
                 {
-                    if (lg(lf(SecondList), Module.bn<string>(2755683178u)))
+                    if (ContainsCheckedItem(GetCheckedItems(SecondList), Module.bn<string>(2755683178u)))
                     {
-                        lh(ld(lc(node), Module.bo<string>(3012814859u)), Module.bn<string>(912680885u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3012814859u)), Module.bn<string>(912680885u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bo<string>(3012814859u)), Module.bq<string>(3059938310u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3012814859u)), Module.bq<string>(3059938310u));
                     }
                     break;
                 }
@@ -829,26 +829,26 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
                 // This is the last SecondList block. Both branches pass the same key and differ
                 // only in value.
-                if (kt(le(ld(lc(node), Module.br<string>(1322565239u))), Module.bp<string>(2496765666u)))
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(1322565239u))), Module.bp<string>(2496765666u)))
                 {
-                    if (lg(lf(SecondList), Module.bn<string>(2959910299u)))
+                    if (ContainsCheckedItem(GetCheckedItems(SecondList), Module.bn<string>(2959910299u)))
                     {
-                        lh(ld(lc(node), Module.bp<string>(320906715u)), Module.bq<string>(201026283u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(320906715u)), Module.bq<string>(201026283u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bp<string>(320906715u)), Module.bo<string>(531727903u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(320906715u)), Module.bo<string>(531727903u));
                     }
                     break;
                 }
@@ -859,28 +859,28 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
                 // From here the blocks are decided by ThirdList, apart from the shared test in the
                 // next block.
-                if (kt(le(ld(lc(node), Module.bq<string>(2875480136u))), Module.bo<string>(3176625391u)))
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bq<string>(2875480136u))), Module.bo<string>(3176625391u)))
                 {
                     // The ThirdList choice is compared with the same constant that identifies this
                     // entry.
-                    if (lg(lf(ThirdList), Module.bo<string>(3176625391u)))
+                    if (ContainsCheckedItem(GetCheckedItems(ThirdList), Module.bo<string>(3176625391u)))
                     {
-                        lh(ld(lc(node), Module.bp<string>(320906715u)), Module.bp<string>(1025556448u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(320906715u)), Module.bp<string>(1025556448u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bp<string>(320906715u)), Module.br<string>(3432539185u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(320906715u)), Module.br<string>(3432539185u));
                     }
                     break;
                 }
@@ -891,29 +891,29 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
                 // The written value depends on ThirdList or NinthList, both tested against the
                 // same constant. Either list holding that choice takes the first branch.
-                if (kt(le(ld(lc(node), Module.bp<string>(1678614721u))), Module.bq<string>(240548866u)))
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(1678614721u))), Module.bq<string>(240548866u)))
                 {
                     // The short-circuit OR reads NinthList only when the ThirdList test fails.
                     // Both tests are against the same constant, so the order does not change the
                     // result.
-                    if (lg(lf(ThirdList), Module.bn<string>(3164137420u)) || lg(lf(NinthList), Module.bn<string>(3164137420u)))
+                    if (ContainsCheckedItem(GetCheckedItems(ThirdList), Module.bn<string>(3164137420u)) || ContainsCheckedItem(GetCheckedItems(NinthList), Module.bn<string>(3164137420u)))
                     {
-                        lh(ld(lc(node), Module.bp<string>(320906715u)), Module.bn<string>(912680885u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(320906715u)), Module.bn<string>(912680885u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bo<string>(3012814859u)), Module.bo<string>(531727903u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3012814859u)), Module.bo<string>(531727903u));
                     }
                     break;
                 }
@@ -924,24 +924,24 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
-                if (kt(le(ld(lc(node), Module.bq<string>(2875480136u))), Module.bp<string>(3222051983u)))
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bq<string>(2875480136u))), Module.bp<string>(3222051983u)))
                 {
-                    if (lg(lf(ThirdList), Module.bp<string>(3418099531u)))
+                    if (ContainsCheckedItem(GetCheckedItems(ThirdList), Module.bp<string>(3418099531u)))
                     {
-                        lh(ld(lc(node), Module.bo<string>(3012814859u)), Module.bo<string>(4269627556u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3012814859u)), Module.bo<string>(4269627556u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bp<string>(320906715u)), Module.bn<string>(3990962312u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(320906715u)), Module.bn<string>(3990962312u));
                     }
                     break;
                 }
@@ -952,24 +952,24 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
-                if (kt(le(ld(lc(node), Module.br<string>(1322565239u))), Module.bo<string>(510035611u)))
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(1322565239u))), Module.bo<string>(510035611u)))
                 {
-                    if (lg(lf(ThirdList), Module.bq<string>(846586122u)))
+                    if (ContainsCheckedItem(GetCheckedItems(ThirdList), Module.bq<string>(846586122u)))
                     {
-                        lh(ld(lc(node), Module.bq<string>(3929478906u)), Module.bo<string>(4269627556u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bq<string>(3929478906u)), Module.bo<string>(4269627556u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.br<string>(3961612821u)), Module.br<string>(3432539185u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(3961612821u)), Module.br<string>(3432539185u));
                     }
                     break;
                 }
@@ -980,24 +980,24 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
-                if (kt(le(ld(lc(node), Module.bn<string>(2369540854u))), Module.bq<string>(1413100795u)))
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bn<string>(2369540854u))), Module.bq<string>(1413100795u)))
                 {
-                    if (lg(lf(ThirdList), Module.br<string>(3852244014u)))
+                    if (ContainsCheckedItem(GetCheckedItems(ThirdList), Module.br<string>(3852244014u)))
                     {
-                        lh(ld(lc(node), Module.bo<string>(3012814859u)), Module.bn<string>(912680885u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3012814859u)), Module.bn<string>(912680885u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bp<string>(320906715u)), Module.bq<string>(3059938310u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(320906715u)), Module.bq<string>(3059938310u));
                     }
                     break;
                 }
@@ -1008,24 +1008,24 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
-                if (kt(le(ld(lc(node), Module.bq<string>(2875480136u))), Module.br<string>(829947872u)))
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bq<string>(2875480136u))), Module.br<string>(829947872u)))
                 {
-                    if (lg(lf(ThirdList), Module.bp<string>(2501924812u)))
+                    if (ContainsCheckedItem(GetCheckedItems(ThirdList), Module.bp<string>(2501924812u)))
                     {
-                        lh(ld(lc(node), Module.br<string>(3961612821u)), Module.bq<string>(201026283u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(3961612821u)), Module.bq<string>(201026283u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bp<string>(320906715u)), Module.bo<string>(531727903u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(320906715u)), Module.bo<string>(531727903u));
                     }
                     break;
                 }
@@ -1036,26 +1036,26 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
                 // This identifier constant is also the value the ThirdList choice is compared
                 // with.
-                if (kt(le(ld(lc(node), Module.bn<string>(2369540854u))), Module.bq<string>(3481531982u)))
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bn<string>(2369540854u))), Module.bq<string>(3481531982u)))
                 {
-                    if (lg(lf(ThirdList), Module.bq<string>(3481531982u)))
+                    if (ContainsCheckedItem(GetCheckedItems(ThirdList), Module.bq<string>(3481531982u)))
                     {
-                        lh(ld(lc(node), Module.br<string>(3961612821u)), Module.bq<string>(201026283u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(3961612821u)), Module.bq<string>(201026283u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.br<string>(3961612821u)), Module.bo<string>(531727903u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(3961612821u)), Module.bo<string>(531727903u));
                     }
                     break;
                 }
@@ -1066,24 +1066,24 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
-                if (kt(le(ld(lc(node), Module.bp<string>(1678614721u))), Module.bo<string>(2444341899u)))
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(1678614721u))), Module.bo<string>(2444341899u)))
                 {
-                    if (lg(lf(ThirdList), Module.bo<string>(1722904553u)))
+                    if (ContainsCheckedItem(GetCheckedItems(ThirdList), Module.bo<string>(1722904553u)))
                     {
-                        lh(ld(lc(node), Module.br<string>(3961612821u)), Module.bq<string>(201026283u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(3961612821u)), Module.bq<string>(201026283u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bn<string>(708453764u)), Module.bo<string>(531727903u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bn<string>(708453764u)), Module.bo<string>(531727903u));
                     }
                     break;
                 }
@@ -1094,24 +1094,24 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
-                if (kt(le(ld(lc(node), Module.bq<string>(2875480136u))), Module.bn<string>(3374562296u)))
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bq<string>(2875480136u))), Module.bn<string>(3374562296u)))
                 {
-                    if (lg(lf(ThirdList), Module.bn<string>(3374562296u)))
+                    if (ContainsCheckedItem(GetCheckedItems(ThirdList), Module.bn<string>(3374562296u)))
                     {
-                        lh(ld(lc(node), Module.br<string>(3961612821u)), Module.bn<string>(912680885u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(3961612821u)), Module.bn<string>(912680885u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bp<string>(320906715u)), Module.br<string>(3432539185u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(320906715u)), Module.br<string>(3432539185u));
                     }
                     break;
                 }
@@ -1122,27 +1122,27 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
                 // The identifier value here also appears in a later NinthList block, where it is
                 // looked up under a different key. The two blocks can therefore match different
                 // entries.
-                if (kt(le(ld(lc(node), Module.br<string>(1322565239u))), Module.br<string>(3145102765u)))
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(1322565239u))), Module.br<string>(3145102765u)))
                 {
-                    if (lg(lf(ThirdList), Module.bq<string>(2664697890u)))
+                    if (ContainsCheckedItem(GetCheckedItems(ThirdList), Module.bq<string>(2664697890u)))
                     {
-                        lh(ld(lc(node), Module.bq<string>(3929478906u)), Module.bo<string>(4269627556u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bq<string>(3929478906u)), Module.bo<string>(4269627556u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bo<string>(3012814859u)), Module.bp<string>(3325234903u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3012814859u)), Module.bp<string>(3325234903u));
                     }
                     break;
                 }
@@ -1153,25 +1153,25 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
                 // From here six blocks are decided by FifthList.
-                if (kt(le(ld(lc(node), Module.bo<string>(3001968713u))), Module.bn<string>(717130621u)))
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3001968713u))), Module.bn<string>(717130621u)))
                 {
-                    if (lg(lf(FifthList), Module.bq<string>(1175950707u)))
+                    if (ContainsCheckedItem(GetCheckedItems(FifthList), Module.bq<string>(1175950707u)))
                     {
-                        lh(ld(lc(node), Module.br<string>(3961612821u)), Module.bq<string>(201026283u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(3961612821u)), Module.bq<string>(201026283u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.br<string>(3961612821u)), Module.bo<string>(531727903u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(3961612821u)), Module.bo<string>(531727903u));
                     }
                     break;
                 }
@@ -1182,24 +1182,24 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
-                if (kt(le(ld(lc(node), Module.bn<string>(2369540854u))), Module.br<string>(373786774u)))
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bn<string>(2369540854u))), Module.br<string>(373786774u)))
                 {
-                    if (lg(lf(FifthList), Module.bn<string>(3375801847u)))
+                    if (ContainsCheckedItem(GetCheckedItems(FifthList), Module.bn<string>(3375801847u)))
                     {
-                        lh(ld(lc(node), Module.bp<string>(320906715u)), Module.bq<string>(201026283u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(320906715u)), Module.bq<string>(201026283u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bp<string>(320906715u)), Module.bq<string>(3059938310u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(320906715u)), Module.bq<string>(3059938310u));
                     }
                     break;
                 }
@@ -1210,24 +1210,24 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
-                if (kt(le(ld(lc(node), Module.bo<string>(3001968713u))), Module.br<string>(973666082u)))
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3001968713u))), Module.br<string>(973666082u)))
                 {
-                    if (lg(lf(FifthList), Module.bp<string>(4024725490u)))
+                    if (ContainsCheckedItem(GetCheckedItems(FifthList), Module.bp<string>(4024725490u)))
                     {
-                        lh(ld(lc(node), Module.bp<string>(320906715u)), Module.bo<string>(4269627556u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(320906715u)), Module.bo<string>(4269627556u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bq<string>(3929478906u)), Module.bo<string>(531727903u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bq<string>(3929478906u)), Module.bo<string>(531727903u));
                     }
                     break;
                 }
@@ -1238,24 +1238,24 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
-                if (kt(le(ld(lc(node), Module.bq<string>(2875480136u))), Module.bq<string>(3837249819u)))
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bq<string>(2875480136u))), Module.bq<string>(3837249819u)))
                 {
-                    if (lg(lf(FifthList), Module.br<string>(4020968692u)))
+                    if (ContainsCheckedItem(GetCheckedItems(FifthList), Module.br<string>(4020968692u)))
                     {
-                        lh(ld(lc(node), Module.bp<string>(320906715u)), Module.bo<string>(4269627556u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(320906715u)), Module.bo<string>(4269627556u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bn<string>(708453764u)), Module.br<string>(3432539185u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bn<string>(708453764u)), Module.br<string>(3432539185u));
                     }
                     break;
                 }
@@ -1266,26 +1266,26 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
                 // The FifthList choice is compared with the same constant that identifies this
                 // entry. Both branches pass the same key.
-                if (kt(le(ld(lc(node), Module.bo<string>(3001968713u))), Module.bq<string>(359116615u)))
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3001968713u))), Module.bq<string>(359116615u)))
                 {
-                    if (lg(lf(FifthList), Module.bq<string>(359116615u)))
+                    if (ContainsCheckedItem(GetCheckedItems(FifthList), Module.bq<string>(359116615u)))
                     {
-                        lh(ld(lc(node), Module.bn<string>(708453764u)), Module.bp<string>(1025556448u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bn<string>(708453764u)), Module.bp<string>(1025556448u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bn<string>(708453764u)), Module.bo<string>(531727903u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bn<string>(708453764u)), Module.bo<string>(531727903u));
                     }
                     break;
                 }
@@ -1296,24 +1296,24 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
-                if (kt(le(ld(lc(node), Module.bo<string>(3001968713u))), Module.bo<string>(302281324u)))
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3001968713u))), Module.bo<string>(302281324u)))
                 {
-                    if (lg(lf(FifthList), Module.bn<string>(751838049u)))
+                    if (ContainsCheckedItem(GetCheckedItems(FifthList), Module.bn<string>(751838049u)))
                     {
-                        lh(ld(lc(node), Module.bo<string>(3012814859u)), Module.br<string>(3637720132u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3012814859u)), Module.br<string>(3637720132u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bp<string>(320906715u)), Module.bo<string>(531727903u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(320906715u)), Module.bo<string>(531727903u));
                     }
                     break;
                 }
@@ -1324,25 +1324,25 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
                 // From here the blocks are decided by FourthList, up to the first NinthList block.
-                if (kt(le(ld(lc(node), Module.bo<string>(3001968713u))), Module.bp<string>(1118421076u)))
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3001968713u))), Module.bp<string>(1118421076u)))
                 {
-                    if (lg(lf(FourthList), Module.bq<string>(780710287u)))
+                    if (ContainsCheckedItem(GetCheckedItems(FourthList), Module.bq<string>(780710287u)))
                     {
-                        lh(ld(lc(node), Module.bo<string>(3012814859u)), Module.bp<string>(1025556448u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3012814859u)), Module.bp<string>(1025556448u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bq<string>(3929478906u)), Module.br<string>(3432539185u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bq<string>(3929478906u)), Module.br<string>(3432539185u));
                     }
                     break;
                 }
@@ -1353,24 +1353,24 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
-                if (kt(le(ld(lc(node), Module.bo<string>(3001968713u))), Module.bn<string>(304957726u)))
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3001968713u))), Module.bn<string>(304957726u)))
                 {
-                    if (lg(lf(FourthList), Module.bo<string>(968928769u)))
+                    if (ContainsCheckedItem(GetCheckedItems(FourthList), Module.bo<string>(968928769u)))
                     {
-                        lh(ld(lc(node), Module.bp<string>(320906715u)), Module.bp<string>(1025556448u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(320906715u)), Module.bp<string>(1025556448u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bn<string>(708453764u)), Module.br<string>(3432539185u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bn<string>(708453764u)), Module.br<string>(3432539185u));
                     }
                     break;
                 }
@@ -1381,26 +1381,26 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
                 // The FourthList choice is compared with the same constant that identifies this
                 // entry.
-                if (kt(le(ld(lc(node), Module.bp<string>(1678614721u))), Module.bq<string>(2164059052u)))
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(1678614721u))), Module.bq<string>(2164059052u)))
                 {
-                    if (lg(lf(FourthList), Module.bq<string>(2164059052u)))
+                    if (ContainsCheckedItem(GetCheckedItems(FourthList), Module.bq<string>(2164059052u)))
                     {
-                        lh(ld(lc(node), Module.bq<string>(3929478906u)), Module.br<string>(3637720132u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bq<string>(3929478906u)), Module.br<string>(3637720132u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.br<string>(3961612821u)), Module.bq<string>(3059938310u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(3961612821u)), Module.bq<string>(3059938310u));
                     }
                     break;
                 }
@@ -1411,24 +1411,24 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
-                if (kt(le(ld(lc(node), Module.bq<string>(2875480136u))), Module.bn<string>(2349708038u)))
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bq<string>(2875480136u))), Module.bn<string>(2349708038u)))
                 {
-                    if (lg(lf(FourthList), Module.bn<string>(2349708038u)))
+                    if (ContainsCheckedItem(GetCheckedItems(FourthList), Module.bn<string>(2349708038u)))
                     {
-                        lh(ld(lc(node), Module.bp<string>(320906715u)), Module.bo<string>(4269627556u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(320906715u)), Module.bo<string>(4269627556u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bq<string>(3929478906u)), Module.bo<string>(531727903u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bq<string>(3929478906u)), Module.bo<string>(531727903u));
                     }
                     break;
                 }
@@ -1439,24 +1439,24 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
-                if (kt(le(ld(lc(node), Module.br<string>(1322565239u))), Module.bq<string>(2308980053u)))
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(1322565239u))), Module.bq<string>(2308980053u)))
                 {
-                    if (lg(lf(FourthList), Module.bp<string>(1133898514u)))
+                    if (ContainsCheckedItem(GetCheckedItems(FourthList), Module.bp<string>(1133898514u)))
                     {
-                        lh(ld(lc(node), Module.br<string>(3961612821u)), Module.bo<string>(4269627556u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(3961612821u)), Module.bo<string>(4269627556u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.br<string>(3961612821u)), Module.bo<string>(531727903u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(3961612821u)), Module.bo<string>(531727903u));
                     }
                     break;
                 }
@@ -1467,26 +1467,26 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
                 // The identifier constant doubles as the FourthList choice being tested. The two
                 // branches pass different keys.
-                if (kt(le(ld(lc(node), Module.br<string>(1322565239u))), Module.br<string>(4164686902u)))
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(1322565239u))), Module.br<string>(4164686902u)))
                 {
-                    if (lg(lf(FourthList), Module.br<string>(4164686902u)))
+                    if (ContainsCheckedItem(GetCheckedItems(FourthList), Module.br<string>(4164686902u)))
                     {
-                        lh(ld(lc(node), Module.bo<string>(3012814859u)), Module.bp<string>(1025556448u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3012814859u)), Module.bp<string>(1025556448u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bp<string>(320906715u)), Module.bn<string>(3990962312u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(320906715u)), Module.bn<string>(3990962312u));
                     }
                     break;
                 }
@@ -1497,24 +1497,24 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
-                if (kt(le(ld(lc(node), Module.bo<string>(3001968713u))), Module.bq<string>(1597544379u)))
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3001968713u))), Module.bq<string>(1597544379u)))
                 {
-                    if (lg(lf(FourthList), Module.bn<string>(2350947589u)))
+                    if (ContainsCheckedItem(GetCheckedItems(FourthList), Module.bn<string>(2350947589u)))
                     {
-                        lh(ld(lc(node), Module.bn<string>(708453764u)), Module.bp<string>(1025556448u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bn<string>(708453764u)), Module.bp<string>(1025556448u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.br<string>(3961612821u)), Module.bn<string>(3990962312u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(3961612821u)), Module.bn<string>(3990962312u));
                     }
                     break;
                 }
@@ -1525,24 +1525,24 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
-                if (kt(le(ld(lc(node), Module.bp<string>(1678614721u))), Module.bq<string>(2414378471u)))
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(1678614721u))), Module.bq<string>(2414378471u)))
                 {
-                    if (lg(lf(FourthList), Module.bo<string>(4149201608u)))
+                    if (ContainsCheckedItem(GetCheckedItems(FourthList), Module.bo<string>(4149201608u)))
                     {
-                        lh(ld(lc(node), Module.bp<string>(320906715u)), Module.br<string>(3637720132u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(320906715u)), Module.br<string>(3637720132u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bn<string>(708453764u)), Module.bo<string>(531727903u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bn<string>(708453764u)), Module.bo<string>(531727903u));
                     }
                     break;
                 }
@@ -1553,24 +1553,24 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
-                if (kt(le(ld(lc(node), Module.bo<string>(3001968713u))), Module.bp<string>(4060839512u)))
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3001968713u))), Module.bp<string>(4060839512u)))
                 {
-                    if (lg(lf(FourthList), Module.bp<string>(4060839512u)))
+                    if (ContainsCheckedItem(GetCheckedItems(FourthList), Module.bp<string>(4060839512u)))
                     {
-                        lh(ld(lc(node), Module.br<string>(3961612821u)), Module.bo<string>(4269627556u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(3961612821u)), Module.bo<string>(4269627556u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bo<string>(3012814859u)), Module.bo<string>(531727903u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3012814859u)), Module.bo<string>(531727903u));
                     }
                     break;
                 }
@@ -1581,24 +1581,24 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
-                if (kt(le(ld(lc(node), Module.bp<string>(1678614721u))), Module.bp<string>(1200967412u)))
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(1678614721u))), Module.bp<string>(1200967412u)))
                 {
-                    if (lg(lf(FourthList), Module.bp<string>(1200967412u)))
+                    if (ContainsCheckedItem(GetCheckedItems(FourthList), Module.bp<string>(1200967412u)))
                     {
-                        lh(ld(lc(node), Module.br<string>(3961612821u)), Module.br<string>(3637720132u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(3961612821u)), Module.br<string>(3637720132u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bo<string>(3012814859u)), Module.bo<string>(531727903u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3012814859u)), Module.bo<string>(531727903u));
                     }
                     break;
                 }
@@ -1609,24 +1609,24 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
-                if (kt(le(ld(lc(node), Module.bp<string>(1678614721u))), Module.bq<string>(2743743056u)))
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(1678614721u))), Module.bq<string>(2743743056u)))
                 {
-                    if (lg(lf(FourthList), Module.bo<string>(826810529u)))
+                    if (ContainsCheckedItem(GetCheckedItems(FourthList), Module.bo<string>(826810529u)))
                     {
-                        lh(ld(lc(node), Module.br<string>(3961612821u)), Module.bp<string>(1025556448u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(3961612821u)), Module.bp<string>(1025556448u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bp<string>(320906715u)), Module.bn<string>(3990962312u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(320906715u)), Module.bn<string>(3990962312u));
                     }
                     break;
                 }
@@ -1637,26 +1637,26 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
                 // This is the last FourthList block. The two branches pass different keys and
                 // values.
-                if (kt(le(ld(lc(node), Module.bo<string>(3001968713u))), Module.bq<string>(293240780u)))
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3001968713u))), Module.bq<string>(293240780u)))
                 {
-                    if (lg(lf(FourthList), Module.bo<string>(2990563396u)))
+                    if (ContainsCheckedItem(GetCheckedItems(FourthList), Module.bo<string>(2990563396u)))
                     {
-                        lh(ld(lc(node), Module.br<string>(3961612821u)), Module.bp<string>(1025556448u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(3961612821u)), Module.bp<string>(1025556448u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bo<string>(3012814859u)), Module.bp<string>(3325234903u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3012814859u)), Module.bp<string>(3325234903u));
                     }
                     break;
                 }
@@ -1667,29 +1667,29 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
                 // From here the blocks are decided by NinthList, in some cases together with
                 // ThirdList.
-                if (kt(le(ld(lc(node), Module.bo<string>(3001968713u))), Module.bp<string>(341543299u)))
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3001968713u))), Module.bp<string>(341543299u)))
                 {
                     // Either list can select the first branch. The NinthList value tested is the
                     // same constant used as the identifier in the ThirdList/NinthList block above.
                     // The ThirdList value tested is this block's own identifier.
-                    if (lg(lf(NinthList), Module.bq<string>(240548866u)) || lg(lf(ThirdList), Module.bp<string>(341543299u)))
+                    if (ContainsCheckedItem(GetCheckedItems(NinthList), Module.bq<string>(240548866u)) || ContainsCheckedItem(GetCheckedItems(ThirdList), Module.bp<string>(341543299u)))
                     {
-                        lh(ld(lc(node), Module.bo<string>(3012814859u)), Module.bo<string>(4269627556u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3012814859u)), Module.bo<string>(4269627556u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.br<string>(3961612821u)), Module.bo<string>(531727903u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(3961612821u)), Module.bo<string>(531727903u));
                     }
                     break;
                 }
@@ -1700,25 +1700,25 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
                 // Both branches pass the same key and differ only in the value written.
-                if (kt(le(ld(lc(node), Module.bn<string>(2369540854u))), Module.br<string>(3060740426u)))
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bn<string>(2369540854u))), Module.br<string>(3060740426u)))
                 {
-                    if (lg(lf(NinthList), Module.bn<string>(2764360035u)))
+                    if (ContainsCheckedItem(GetCheckedItems(NinthList), Module.bn<string>(2764360035u)))
                     {
-                        lh(ld(lc(node), Module.bo<string>(3012814859u)), Module.bo<string>(4269627556u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3012814859u)), Module.bo<string>(4269627556u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bo<string>(3012814859u)), Module.bq<string>(3059938310u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3012814859u)), Module.bq<string>(3059938310u));
                     }
                     break;
                 }
@@ -1729,24 +1729,24 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
-                if (kt(le(ld(lc(node), Module.br<string>(1322565239u))), Module.bq<string>(2638344638u)))
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(1322565239u))), Module.bq<string>(2638344638u)))
                 {
-                    if (lg(lf(NinthList), Module.bq<string>(4008494892u)))
+                    if (ContainsCheckedItem(GetCheckedItems(NinthList), Module.bq<string>(4008494892u)))
                     {
-                        lh(ld(lc(node), Module.bn<string>(708453764u)), Module.bn<string>(912680885u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bn<string>(708453764u)), Module.bn<string>(912680885u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bp<string>(320906715u)), Module.bq<string>(3059938310u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(320906715u)), Module.bq<string>(3059938310u));
                     }
                     break;
                 }
@@ -1757,28 +1757,28 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
                 // This shares its identifier value with an earlier ThirdList block but looks it up
                 // under a different key, so the two can match different entries.
-                if (kt(le(ld(lc(node), Module.bo<string>(3001968713u))), Module.br<string>(3145102765u)))
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3001968713u))), Module.br<string>(3145102765u)))
                 {
                     // Either list can select the first branch. The short-circuit OR reads
                     // ThirdList only when the NinthList test fails.
-                    if (lg(lf(NinthList), Module.bo<string>(1406129635u)) || lg(lf(ThirdList), Module.bn<string>(101970156u)))
+                    if (ContainsCheckedItem(GetCheckedItems(NinthList), Module.bo<string>(1406129635u)) || ContainsCheckedItem(GetCheckedItems(ThirdList), Module.bn<string>(101970156u)))
                     {
-                        lh(ld(lc(node), Module.bo<string>(3012814859u)), Module.bq<string>(201026283u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3012814859u)), Module.bq<string>(201026283u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bp<string>(320906715u)), Module.bq<string>(3059938310u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(320906715u)), Module.bq<string>(3059938310u));
                     }
                     break;
                 }
@@ -1789,24 +1789,24 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
-                if (kt(le(ld(lc(node), Module.bo<string>(3001968713u))), Module.bn<string>(3379520500u)))
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3001968713u))), Module.bn<string>(3379520500u)))
                 {
-                    if (lg(lf(NinthList), Module.bp<string>(1931412875u)))
+                    if (ContainsCheckedItem(GetCheckedItems(NinthList), Module.bp<string>(1931412875u)))
                     {
-                        lh(ld(lc(node), Module.bq<string>(3929478906u)), Module.bq<string>(201026283u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bq<string>(3929478906u)), Module.bq<string>(201026283u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.br<string>(3961612821u)), Module.br<string>(3432539185u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(3961612821u)), Module.br<string>(3432539185u));
                     }
                     break;
                 }
@@ -1817,24 +1817,24 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
-                if (kt(le(ld(lc(node), Module.bq<string>(2875480136u))), Module.bp<string>(1921094583u)))
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bq<string>(2875480136u))), Module.bp<string>(1921094583u)))
                 {
-                    if (lg(lf(NinthList), Module.bo<string>(3657210841u)))
+                    if (ContainsCheckedItem(GetCheckedItems(NinthList), Module.bo<string>(3657210841u)))
                     {
-                        lh(ld(lc(node), Module.bo<string>(3012814859u)), Module.bq<string>(201026283u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3012814859u)), Module.bq<string>(201026283u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.br<string>(3961612821u)), Module.bo<string>(531727903u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(3961612821u)), Module.bo<string>(531727903u));
                     }
                     break;
                 }
@@ -1845,25 +1845,25 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
                 // From here three blocks are decided by SeventhList.
-                if (kt(le(ld(lc(node), Module.bq<string>(2875480136u))), Module.bo<string>(3340435923u)))
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bq<string>(2875480136u))), Module.bo<string>(3340435923u)))
                 {
-                    if (lg(lf(SeventhList), Module.bp<string>(3356189779u)))
+                    if (ContainsCheckedItem(GetCheckedItems(SeventhList), Module.bp<string>(3356189779u)))
                     {
-                        lh(ld(lc(node), Module.bn<string>(708453764u)), Module.br<string>(3637720132u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bn<string>(708453764u)), Module.br<string>(3637720132u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bo<string>(3012814859u)), Module.bo<string>(531727903u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3012814859u)), Module.bo<string>(531727903u));
                     }
                     break;
                 }
@@ -1874,24 +1874,24 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
-                if (kt(le(ld(lc(node), Module.bn<string>(2369540854u))), Module.bp<string>(1170012536u)))
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bn<string>(2369540854u))), Module.bp<string>(1170012536u)))
                 {
-                    if (lg(lf(SeventhList), Module.bn<string>(922597293u)))
+                    if (ContainsCheckedItem(GetCheckedItems(SeventhList), Module.bn<string>(922597293u)))
                     {
-                        lh(ld(lc(node), Module.bn<string>(708453764u)), Module.br<string>(3637720132u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bn<string>(708453764u)), Module.br<string>(3637720132u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.br<string>(3961612821u)), Module.br<string>(3432539185u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(3961612821u)), Module.br<string>(3432539185u));
                     }
                     break;
                 }
@@ -1902,24 +1902,24 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
-                if (kt(le(ld(lc(node), Module.bq<string>(2875480136u))), Module.bq<string>(2243104218u)))
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bq<string>(2875480136u))), Module.bq<string>(2243104218u)))
                 {
-                    if (lg(lf(SeventhList), Module.bp<string>(1242240580u)))
+                    if (ContainsCheckedItem(GetCheckedItems(SeventhList), Module.bp<string>(1242240580u)))
                     {
-                        lh(ld(lc(node), Module.bo<string>(3012814859u)), Module.bo<string>(4269627556u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bo<string>(3012814859u)), Module.bo<string>(4269627556u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bn<string>(708453764u)), Module.br<string>(3432539185u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bn<string>(708453764u)), Module.br<string>(3432539185u));
                     }
                     break;
                 }
@@ -1930,28 +1930,28 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
                 // From here the blocks are decided by EighthList. The last one also depends on
                 // FirstList.
-                if (kt(le(ld(lc(node), Module.br<string>(1322565239u))), Module.br<string>(709129264u)))
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(1322565239u))), Module.br<string>(709129264u)))
                 {
                     // The EighthList choice is compared with the same constant that identifies
                     // this entry.
-                    if (lg(lf(EighthList), Module.br<string>(709129264u)))
+                    if (ContainsCheckedItem(GetCheckedItems(EighthList), Module.br<string>(709129264u)))
                     {
-                        lh(ld(lc(node), Module.bp<string>(320906715u)), Module.bo<string>(4269627556u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bp<string>(320906715u)), Module.bo<string>(4269627556u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.br<string>(3961612821u)), Module.bq<string>(3059938310u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.br<string>(3961612821u)), Module.bq<string>(3059938310u));
                     }
                     break;
                 }
@@ -1962,30 +1962,30 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
-        enumerator = la(nodeList);
+        enumerator = GetNodeListEnumerator(nodeList);
         try
         {
-            while (li(enumerator))
+            while (MoveEnumeratorNext(enumerator))
             {
-                node = (System.Xml.XmlNode)lb(enumerator);
+                node = (System.Xml.XmlNode)GetEnumeratorCurrent(enumerator);
                 // This shares its identifier value with the FirstList/EighthList block near the
                 // top but looks it up under a different key. The two can therefore hit different
                 // entries.
-                if (kt(le(ld(lc(node), Module.bq<string>(2875480136u))), Module.bp<string>(2470969936u)))
+                if (AreStringsEqual(GetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bq<string>(2875480136u))), Module.bp<string>(2470969936u)))
                 {
                     // This repeats the FirstList test from the earlier shared block with the
                     // operands in the other order. The EighthList constant differs from the one
                     // tested there. Both branches pass the same key.
-                    if (lg(lf(EighthList), Module.bq<string>(4048017475u)) || lg(lf(FirstList), Module.br<string>(2700391468u)))
+                    if (ContainsCheckedItem(GetCheckedItems(EighthList), Module.bq<string>(4048017475u)) || ContainsCheckedItem(GetCheckedItems(FirstList), Module.br<string>(2700391468u)))
                     {
-                        lh(ld(lc(node), Module.bn<string>(708453764u)), Module.bn<string>(912680885u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bn<string>(708453764u)), Module.bn<string>(912680885u));
                     }
                     else
                     {
-                        lh(ld(lc(node), Module.bn<string>(708453764u)), Module.bq<string>(3059938310u));
+                        SetNodeValue(GetAttributeByName(GetNodeAttributes(node), Module.bn<string>(708453764u)), Module.bq<string>(3059938310u));
                     }
                     break;
                 }
@@ -1996,11 +1996,11 @@ public partial class CheckListForm : System.Windows.Forms.Form
             disposable = enumerator as System.IDisposable;
             if (disposable != null)
             {
-                kw(disposable);
+                DisposeResource(disposable);
             }
         }
         // This runs only after every block has finished. An exception anywhere above skips it
         // entirely.
-        lj(document, kp(ko(), Module.bp<string>(1606386677u)));
+        SaveXmlDocument(document, ConcatStrings(GetStartupPath(), Module.bp<string>(1606386677u)));
     }
 }

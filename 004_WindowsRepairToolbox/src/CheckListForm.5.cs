@@ -212,23 +212,4 @@ public partial class CheckListForm : Form
     {
         controls.Add(control);
     }
-
-    // The short names under which ProcessXmlNodes (CheckListForm.2.2.cs) calls the helpers above.
-    internal static XmlDocument kx() => CreateXmlDocument();
-    internal static void ky(XmlDocument document, string path) => LoadXmlDocument(document, path);
-    internal static string ko() => GetStartupPath();
-    internal static string kp(string first, string second) => ConcatStrings(first, second);
-    internal static XmlNodeList kz(XmlNode node, string xpath) => SelectXmlNodes(node, xpath);
-    internal static System.Collections.IEnumerator la(XmlNodeList nodes) => GetNodeListEnumerator(nodes);
-    internal static bool li(System.Collections.IEnumerator enumerator) => MoveEnumeratorNext(enumerator);
-    internal static object lb(System.Collections.IEnumerator enumerator) => GetEnumeratorCurrent(enumerator);
-    internal static bool kt(string first, string second) => AreStringsEqual(first, second);
-    internal static string le(XmlNode node) => GetNodeValue(node);
-    internal static XmlAttribute ld(XmlAttributeCollection attributes, string name) => GetAttributeByName(attributes, name);
-    internal static XmlAttributeCollection lc(XmlNode node) => GetNodeAttributes(node);
-    internal static bool lg(CheckedListBox.CheckedItemCollection checkedItems, object item) => ContainsCheckedItem(checkedItems, item);
-    internal static CheckedListBox.CheckedItemCollection lf(CheckedListBox listBox) => GetCheckedItems(listBox);
-    internal static void lh(XmlNode node, string value) => SetNodeValue(node, value);
-    internal static void kw(IDisposable resource) => DisposeResource(resource);
-    internal static void lj(XmlDocument document, string path) => SaveXmlDocument(document, path);
 }
