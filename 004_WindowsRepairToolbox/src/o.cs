@@ -39,7 +39,7 @@ internal sealed class MemoryInfo<T0, T1>
     MemoryInfo<T0, T1> other = value as MemoryInfo<T0, T1>;
     // A same-reference check comes first as a shortcut. The "as" cast yields null for other types,
     // so those compare unequal.
-    if ((object) this == (object) other)
+    if (this == other)
       return true;
     if (other == null)
       return false;
@@ -61,10 +61,10 @@ internal sealed class MemoryInfo<T0, T1>
   {
     T0 free = this.freePhysicalMemory;
     T1 total = this.totalVisibleMemorySize;
-    return MemoryInfo<T0, T1>.FormatWith((IFormatProvider) null, Module.bp<string>(2974412975U), new object[2]
+    return MemoryInfo<T0, T1>.FormatWith(null, Module.bp<string>(2974412975U), new object[2]
     {
-      (object) free != null ? (object) free.ToString() : null,
-      (object) total != null ? (object) total.ToString() : null
+      free != null ? free.ToString() : null,
+      total != null ? total.ToString() : null
     });
   }
 
