@@ -195,26 +195,26 @@ internal static class EmbeddedAssemblyResolver
 		assemblyNames.Add(Module.bp<string>(917322257u), Module.bq<string>(2894918553u));
 	}
 
-	private static string CultureToString(CultureInfo ci)
+	private static string CultureToString(CultureInfo culture)
 	{
-		if (ci == null)
+		if (culture == null)
 		{
 			return "";
 		}
-		return ci.Name;
+		return culture.Name;
 	}
 
-	private static Assembly ReadExistingAssembly(AssemblyName an)
+	private static Assembly ReadExistingAssembly(AssemblyName requestedName)
 	{
 		AppDomain appDomain = AppDomain.CurrentDomain;
-		Assembly[] array = appDomain.GetAssemblies();
+		Assembly[] assemblies = appDomain.GetAssemblies();
 
 		int i = 0;
-		while (i < array.Length)
+		while (i < assemblies.Length)
 		{
-			Assembly assembly = array[i];
+			Assembly assembly = assemblies[i];
 			AssemblyName assemblyName = assembly.GetName();
-			if (!string.Equals(assemblyName.Name, an.Name, StringComparison.InvariantCultureIgnoreCase) || !string.Equals(CultureToString(assemblyName.CultureInfo), CultureToString(an.CultureInfo), StringComparison.InvariantCultureIgnoreCase))
+			if (!string.Equals(assemblyName.Name, requestedName.Name, StringComparison.InvariantCultureIgnoreCase) || !string.Equals(CultureToString(assemblyName.CultureInfo), CultureToString(requestedName.CultureInfo), StringComparison.InvariantCultureIgnoreCase))
 			{
 				i++;
 				continue;
@@ -226,11 +226,11 @@ internal static class EmbeddedAssemblyResolver
 
 	private static void CopyTo(Stream @in, Stream @out)
 	{
-		byte[] array = new byte[81920];
-		int num;
-		while ((num = @in.Read(array, 0, array.Length)) != 0)
+		byte[] buffer = new byte[81920];
+		int bytesRead;
+		while ((bytesRead = @in.Read(buffer, 0, buffer.Length)) != 0)
 		{
-			@out.Write(array, 0, num);
+			@out.Write(buffer, 0, bytesRead);
 		}
 	}
 
@@ -263,25 +263,25 @@ internal static class EmbeddedAssemblyResolver
 		return null;
 	}
 
-	private static byte[] ReadStream(Stream s)
+	private static byte[] ReadStream(Stream stream)
 	{
-		byte[] array = new byte[s.Length];
-		s.Read(array, 0, array.Length);
-		return array;
+		byte[] bytes = new byte[stream.Length];
+		stream.Read(bytes, 0, bytes.Length);
+		return bytes;
 	}
 
-	private static Assembly ReadFromEmbeddedResources(Dictionary<string, string> dict0, Dictionary<string, string> dict1, AssemblyName an)
+	private static Assembly ReadFromEmbeddedResources(Dictionary<string, string> assemblyResources, Dictionary<string, string> symbolResources, AssemblyName requestedName)
 	{
-		string text = an.Name.ToLowerInvariant();
-		if (an.CultureInfo != null)
+		string resourceKey = requestedName.Name.ToLowerInvariant();
+		if (requestedName.CultureInfo != null)
 		{
-			if (!string.IsNullOrEmpty(an.CultureInfo.Name))
+			if (!string.IsNullOrEmpty(requestedName.CultureInfo.Name))
 			{
-				text = an.CultureInfo.Name + Module.bp<string>(155460083u) + text;
+				resourceKey = requestedName.CultureInfo.Name + Module.bp<string>(155460083u) + resourceKey;
 			}
 		}
 		byte[] rawAssembly;
-		using (Stream stream = LoadStream(dict0, text))
+		using (Stream stream = LoadStream(assemblyResources, resourceKey))
 		{
 			if (stream == null)
 			{
@@ -289,11 +289,11 @@ internal static class EmbeddedAssemblyResolver
 			}
 			rawAssembly = ReadStream(stream);
 		}
-		using (Stream stream2 = LoadStream(dict1, text))
+		using (Stream symbolStream = LoadStream(symbolResources, resourceKey))
 		{
-			if (stream2 != null)
+			if (symbolStream != null)
 			{
-				byte[] rawSymbolStore = ReadStream(stream2);
+				byte[] rawSymbolStore = ReadStream(symbolStream);
 				return Assembly.Load(rawAssembly, rawSymbolStore);
 			}
 		}
