@@ -206,8 +206,7 @@ internal static class EmbeddedAssemblyResolver
 
 	private static Assembly ReadExistingAssembly(AssemblyName requestedName)
 	{
-		AppDomain appDomain = AppDomain.CurrentDomain;
-		Assembly[] assemblies = appDomain.GetAssemblies();
+		Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
 
 		int i = 0;
 		while (i < assemblies.Length)
@@ -293,8 +292,7 @@ internal static class EmbeddedAssemblyResolver
 		{
 			if (symbolStream != null)
 			{
-				byte[] rawSymbolStore = ReadStream(symbolStream);
-				return Assembly.Load(rawAssembly, rawSymbolStore);
+				return Assembly.Load(rawAssembly, ReadStream(symbolStream));
 			}
 		}
 		return Assembly.Load(rawAssembly);
@@ -336,8 +334,7 @@ internal static class EmbeddedAssemblyResolver
 		{
 			return;
 		}
-		AppDomain currentDomain = AppDomain.CurrentDomain;
-		currentDomain.AssemblyResolve += new ResolveEventHandler(OnAssemblyResolve);
+		AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(OnAssemblyResolve);
 	}
 }
 
