@@ -62,7 +62,7 @@ public class HelpForm : Form {
 		this.Text = Module.bp<string>(1070166667u);
 	}
 
-	private void MainForm_Load(object sender, EventArgs e) {
+	private void HelpForm_Load(object sender, EventArgs e) {
 		DialogResult dialogResult = DialogResult.Cancel;
 		IsCancelled = false;
 		ProgressBar.Value = 0;
@@ -94,7 +94,7 @@ public class HelpForm : Form {
 		StartWorker();
 	}
 
-	private void MainForm_FormClosing(object sender, FormClosingEventArgs e) {
+	private void HelpForm_FormClosing(object sender, FormClosingEventArgs e) {
 		// Closing only raises the flag. The worker keeps its current entry and stops at the next
 		// check.
 		this.IsCancelled = true;
@@ -335,8 +335,8 @@ public class HelpForm : Form {
 		this.ShowInTaskbar = false;
 		this.StartPosition = FormStartPosition.CenterScreen;
 		this.TopMost = true;
-		this.FormClosing += new FormClosingEventHandler(this.MainForm_FormClosing);
-		this.Load += new EventHandler(this.MainForm_Load);
+		this.FormClosing += new FormClosingEventHandler(this.HelpForm_FormClosing);
+		this.Load += new EventHandler(this.HelpForm_Load);
 		this.ResumeLayout(false);
 	}
 }
