@@ -17,7 +17,7 @@ public class HelpForm : Form {
 	private OpenFileDialog openFileDialog;
 	private string CurrentFile = "";
 	private string Result = "";
-	private string szFilepath = "";
+	private string archivePath = "";
 
 	public HelpForm() {
 		this.InitializeComponent();
@@ -74,7 +74,7 @@ public class HelpForm : Form {
 		CurrentFile = "";
 		dialogResult = openFileDialog.ShowDialog();
 		if (dialogResult == DialogResult.OK) {
-			szFilepath = openFileDialog.FileName;
+			archivePath = openFileDialog.FileName;
 			// Only an archive with the expected file name is accepted. Any other file ends the
 			// form before extraction starts.
 			if (openFileDialog.SafeFileName != Module.bo<string>(955981029u)) {
@@ -111,8 +111,8 @@ public class HelpForm : Form {
 	/// </summary>
 	private void StartWorker() {
 		BackgroundWorker backgroundWorker = new BackgroundWorker();
-		backgroundWorker.DoWork += new DoWorkEventHandler(this.BackgroundWorker1_DoWork);
-		backgroundWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(this.BackgroundWorker1_RunWorkerCompleted);
+		backgroundWorker.DoWork += new DoWorkEventHandler(this.ExtractWorker_DoWork);
+		backgroundWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(this.ExtractWorker_RunWorkerCompleted);
 		backgroundWorker.RunWorkerAsync();
 	}
 
@@ -123,9 +123,9 @@ public class HelpForm : Form {
 		base.Dispose(disposing);
 	}
 
-	private void BackgroundWorker1_DoWork(object sender, DoWorkEventArgs e) {
+	private void ExtractWorker_DoWork(object sender, DoWorkEventArgs e) {
 		string extractPath = Application.StartupPath + Module.bo<string>(2000801378u);
-		using (ZipFile zipFile = ZipFile.Read(this.szFilepath)) {
+		using (ZipFile zipFile = ZipFile.Read(this.archivePath)) {
 			zipFile.UseZip64WhenSaving = Zip64Option.AsNecessary;
 			foreach (ZipEntry current in zipFile) {
 				// Cancellation is checked once per entry. Returning here also skips the folder
@@ -263,7 +263,7 @@ public class HelpForm : Form {
 		return targetPath.StartsWith(basePath, StringComparison.OrdinalIgnoreCase);
 	}
 
-	private void BackgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) {
+	private void ExtractWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) {
 		if (e.Error == null) {
 			try {
 				this.MainTextBox.Text = "";
