@@ -12,11 +12,11 @@ public class HelpForm : Form {
 	private bool IsCancelled;
 	private IContainer components;
 	private ProgressBar ProgressBar;
-	private Label MainTextBox;
+	private Label StatusLabel;
 	private System.Windows.Forms.Timer ProgressTimer;
 	private OpenFileDialog openFileDialog;
 	private string CurrentFile = "";
-	private string Result = "";
+	private string ProgressText = "";
 	private string archivePath = "";
 
 	public HelpForm() {
@@ -46,7 +46,7 @@ public class HelpForm : Form {
 	}
 
 	private void ProgressTimer_Tick(object sender, EventArgs e) {
-		this.MainTextBox.Text = this.CurrentFile;
+		this.StatusLabel.Text = this.CurrentFile;
 		// ProgressBar.Value throws when set above Maximum, so values are clamped to 100.
 		if (this.FinishedProgress >= 100) {
 			this.ProgressBar.Value = 100;
@@ -56,7 +56,7 @@ public class HelpForm : Form {
 		}
 		// The percentage shows in the title until progress reaches exactly 100.
 		if (this.FinishedProgress != 100) {
-			this.Text = Module.bp<string>(3096702557u) + this.Result + Module.bo<string>(4159853616u);
+			this.Text = Module.bp<string>(3096702557u) + this.ProgressText + Module.bo<string>(4159853616u);
 			return;
 		}
 		this.Text = Module.bp<string>(1070166667u);
@@ -66,11 +66,11 @@ public class HelpForm : Form {
 		DialogResult dialogResult = DialogResult.Cancel;
 		IsCancelled = false;
 		ProgressBar.Value = 0;
-		MainTextBox.Text = "";
+		StatusLabel.Text = "";
 		IsCancelled = false;
 		Text = "";
 		FinishedProgress = 0;
-		Result = "";
+		ProgressText = "";
 		CurrentFile = "";
 		dialogResult = openFileDialog.ShowDialog();
 		if (dialogResult == DialogResult.OK) {
@@ -99,7 +99,7 @@ public class HelpForm : Form {
 		// check.
 		this.IsCancelled = true;
 		this.ProgressTimer.Enabled = false;
-		MainTextBox.Text = "";
+		StatusLabel.Text = "";
 		ProgressBar.Value = 0;
 		Text = "";
 	}
@@ -141,7 +141,7 @@ public class HelpForm : Form {
 				// 8 = 37, not 0. Count is at least one inside the loop, so the division never sees
 				// zero.
 				this.FinishedProgress = 100 * this.FinishedFiles / this.TotalFiles;
-				this.Result = this.FinishedProgress.ToString();
+				this.ProgressText = this.FinishedProgress.ToString();
 				this.CurrentFile = current.FileName;
 				if (!IsInsideFolder(extractPath, current.FileName)) {
 					continue;
@@ -266,7 +266,7 @@ public class HelpForm : Form {
 	private void ExtractWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) {
 		if (e.Error == null) {
 			try {
-				this.MainTextBox.Text = "";
+				this.StatusLabel.Text = "";
 				this.ProgressBar.Value = 0;
 				this.Text = "";
 				this.ProgressTimer.Enabled = false;
@@ -304,7 +304,7 @@ public class HelpForm : Form {
 	private void InitializeComponent() {
 		this.components = new Container();
 		this.ProgressBar = new ProgressBar();
-		this.MainTextBox = new Label();
+		this.StatusLabel = new Label();
 		this.ProgressTimer = new System.Windows.Forms.Timer(this.components);
 		this.openFileDialog = new OpenFileDialog();
 		this.SuspendLayout();
@@ -312,11 +312,11 @@ public class HelpForm : Form {
 		this.ProgressBar.Name = Module.bq<string>(416919481u);
 		this.ProgressBar.Size = new Size(459, 23);
 		this.ProgressBar.TabIndex = 0;
-		this.MainTextBox.AutoEllipsis = true;
-		this.MainTextBox.Location = new Point(12, 40);
-		this.MainTextBox.Name = Module.bo<string>(3641907513u);
-		this.MainTextBox.Size = new Size(459, 13);
-		this.MainTextBox.TabIndex = 1;
+		this.StatusLabel.AutoEllipsis = true;
+		this.StatusLabel.Location = new Point(12, 40);
+		this.StatusLabel.Name = Module.bo<string>(3641907513u);
+		this.StatusLabel.Size = new Size(459, 13);
+		this.StatusLabel.TabIndex = 1;
 		this.ProgressTimer.Interval = TIMER_INTERVAL;
 		this.ProgressTimer.Tick += new EventHandler(this.ProgressTimer_Tick);
 		this.openFileDialog.Filter = Module.br<string>(2725110438u);
@@ -324,7 +324,7 @@ public class HelpForm : Form {
 		this.AutoScaleDimensions = new SizeF(6f, 13f);
 		this.AutoScaleMode = AutoScaleMode.Font;
 		this.ClientSize = new Size(483, 63);
-		base.Controls.Add(this.MainTextBox);
+		base.Controls.Add(this.StatusLabel);
 		base.Controls.Add(this.ProgressBar);
 		this.FormBorderStyle = FormBorderStyle.FixedSingle;
 		this.KeyPreview = true;
