@@ -27,7 +27,7 @@ public class InputDialog : Form
 		InitializeComponent();
 	}
 
-	private void MainForm_Load(object sender, EventArgs e)
+	private void InputDialog_Load(object sender, EventArgs e)
 	{
 		try
 		{
@@ -106,7 +106,7 @@ public class InputDialog : Form
 		}
 	}
 
-	private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
+	private void InputDialog_FormClosing(object sender, FormClosingEventArgs e)
 	{
 		try
 		{
@@ -219,8 +219,8 @@ public class InputDialog : Form
 		this.ShowInTaskbar = false;
 		this.StartPosition = FormStartPosition.CenterScreen;
 		this.TopMost = true;
-		this.FormClosing += new FormClosingEventHandler(MainForm_FormClosing);
-		this.Load += new EventHandler(MainForm_Load);
+		this.FormClosing += new FormClosingEventHandler(InputDialog_FormClosing);
+		this.Load += new EventHandler(InputDialog_Load);
 		this.ResumeLayout(false);
 		this.PerformLayout();
 	}
