@@ -33,13 +33,13 @@ public partial class MainForm4 : Form
 
 	private void RunTool(string toolPath)
 	{
-		string text = Path.Combine(toolsFolder, toolPath);
+		string toolFullPath = Path.Combine(toolsFolder, toolPath);
 		// append: false rewrites the script on every call, so it only ever holds the latest tool.
 		StreamWriter streamWriter = new StreamWriter(Application.StartupPath + Module.br<string>(3262732081u), append: false);
 		try
 		{
 			streamWriter.WriteLine(Module.bo<string>(876767619u) + toolsFolder);
-			streamWriter.WriteLine(Module.bo<string>(2393487329u) + text + Module.bq<string>(920636191u));
+			streamWriter.WriteLine(Module.bo<string>(2393487329u) + toolFullPath + Module.bq<string>(920636191u));
 			// The script must be complete and closed before the process below runs it.
 			streamWriter.Close();
 		}
@@ -101,13 +101,13 @@ public partial class MainForm4 : Form
 			{
 				searchText = searchTextBox.Text;
 			}
-			string empty = string.Empty;
+			string firstMatch = string.Empty;
 			// The list is sorted, so this picks the alphabetically first match. With no match, the
 			// current selection stays as it was.
-			empty = toolListBox.Items.Cast<object>().Select((object item) => item.ToString()).FirstOrDefault(MatchesSearch);
-			if (!string.IsNullOrEmpty(empty))
+			firstMatch = toolListBox.Items.Cast<object>().Select((object item) => item.ToString()).FirstOrDefault(MatchesSearch);
+			if (!string.IsNullOrEmpty(firstMatch))
 			{
-				toolListBox.SelectedItem = empty;
+				toolListBox.SelectedItem = firstMatch;
 			}
 		}
 		catch (Exception ex)
