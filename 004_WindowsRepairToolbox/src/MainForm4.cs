@@ -47,7 +47,7 @@ public partial class MainForm4 : Form
 		{
 			if (streamWriter != null)
 			{
-				((IDisposable)streamWriter).Dispose();
+				streamWriter.Dispose();
 			}
 		}
 		ProcessStartInfo processStartInfo = new ProcessStartInfo();
@@ -178,7 +178,7 @@ public partial class MainForm4 : Form
 		{
 			if (components != null)
 			{
-				((IDisposable)components).Dispose();
+				components.Dispose();
 			}
 		}
 		base.Dispose(disposing);
