@@ -80,11 +80,10 @@ public partial class MainForm4 : Form
 		if (e.KeyCode == Keys.Return)
 		{
 			RunSelectedTool();
-			bool suppress;
 			// Suppressing the key press keeps Enter from reaching the text box after it has
 			// started the tool.
-			e.SuppressKeyPress = suppress = true;
-			e.Handled = suppress;
+			e.SuppressKeyPress = true;
+			e.Handled = true;
 		}
 		else if (e.KeyCode == Keys.Down)
 		{
@@ -140,8 +139,7 @@ public partial class MainForm4 : Form
 
 	private void DescriptionRichTextBox_LinkClicked(object sender, LinkClickedEventArgs e)
 	{
-		string linkText = e.LinkText;
-		Process.Start(linkText);
+		Process.Start(e.LinkText);
 	}
 
 	private void OpenFolderButton_Click(object sender, EventArgs e)
