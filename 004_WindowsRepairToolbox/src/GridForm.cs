@@ -20,20 +20,16 @@ public class GridForm : Form
 		int height = dataGridView.Rows.GetRowsHeight(DataGridViewElementStates.Visible);
 		if (dataGridView.BorderStyle == BorderStyle.Fixed3D)
 		{
-			Size size = SystemInformation.Border3DSize;
-			height += size.Height * 2;
+			height += SystemInformation.Border3DSize.Height * 2;
 		}
 		else if (dataGridView.BorderStyle == BorderStyle.FixedSingle)
 		{
-			Size size = SystemInformation.BorderSize;
-			height += size.Height * 2;
+			height += SystemInformation.BorderSize.Height * 2;
 		}
 		// Height minus ClientSize.Height is the title bar and frame, so the window becomes rows
 		// plus grid border plus frame. For example, 11 rows of 24 = 264, plus 2×2 border = 268;
 		// with Height 276 and client height 237, the new Height is 307.
-		int total = height + Height;
-		Size clientSize = ClientSize;
-		Height = total - clientSize.Height;
+		Height = height + Height - ClientSize.Height;
 	}
 
 	private void GridForm_Shown(object sender, EventArgs e)
