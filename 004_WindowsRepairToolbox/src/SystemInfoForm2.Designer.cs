@@ -15,9 +15,9 @@ public class SystemInfoForm2 : Form
         InitializeComponent();
     }
 
-    private static string GetWindowsOsName(ushort osNumber)
+    private static string GetWindowsOsName(ushort osType)
     {
-        switch (osNumber)
+        switch (osType)
         {
             case 18:
                 return "Windows NT";
@@ -38,9 +38,9 @@ public class SystemInfoForm2 : Form
         }
     }
 
-    private static string GetMemoryType(int osNumber)
+    private static string GetMemoryType(int memoryType)
     {
-        switch (osNumber)
+        switch (memoryType)
         {
             case 0:
                 return "Okay";
@@ -101,76 +101,76 @@ public class SystemInfoForm2 : Form
 
     private void SystemInfoForm2_Shown(object sender, EventArgs e)
     {
-        int num = 0;
+        int patchNumber = 0;
         dgvSystemInfo.Columns.Add("Parameter", "Parameter");
         dgvSystemInfo.Columns.Add("Value", "Value");
         try
         {
-            ulong num2 = 0uL;
-            foreach (ManagementObject item in new ManagementObjectSearcher("\r\nSelect * from Win32_VideoController Where AdapterRAM !='0' AND AdapterRAM != null").Get())
+            ulong videoMemory = 0uL;
+            foreach (ManagementObject videoController in new ManagementObjectSearcher("\r\nSelect * from Win32_VideoController Where AdapterRAM !='0' AND AdapterRAM != null").Get())
             {
-                num2 += Convert.ToUInt64(item["AdapterRAM"]);
+                videoMemory += Convert.ToUInt64(videoController["AdapterRAM"]);
             }
 
-            int count = new ManagementObjectSearcher("\r\nSelect * from Win32_PhysicalMemory").Get().Count;
-            ulong num3 = 0uL;
+            int moduleCount = new ManagementObjectSearcher("\r\nSelect * from Win32_PhysicalMemory").Get().Count;
+            ulong installedMemory = 0uL;
             int memoryType = 0;
-            foreach (ManagementObject item2 in new ManagementObjectSearcher("\r\nSelect * from Win32_PhysicalMemory").Get())
+            foreach (ManagementObject memoryModule in new ManagementObjectSearcher("\r\nSelect * from Win32_PhysicalMemory").Get())
             {
-                num3 += Convert.ToUInt64(item2["Capacity"]);
-                memoryType = Convert.ToInt32(item2["MemoryType"]);
+                installedMemory += Convert.ToUInt64(memoryModule["Capacity"]);
+                memoryType = Convert.ToInt32(memoryModule["MemoryType"]);
             }
 
             dgvSystemInfo.Rows.Add("--PAMIĘĆ RAM--");
-            dgvSystemInfo.Rows.Add("Pamięć obsługiwana", num2);
-            dgvSystemInfo.Rows.Add("Liczba modułów RAM", count);
-            dgvSystemInfo.Rows.Add("Pamięć Graficzna", num2);
-            dgvSystemInfo.Rows.Add("Pamięć zainstalowana", num3 / 1024 / 1024 / 1024 + "GB");
+            dgvSystemInfo.Rows.Add("Pamięć obsługiwana", videoMemory);
+            dgvSystemInfo.Rows.Add("Liczba modułów RAM", moduleCount);
+            dgvSystemInfo.Rows.Add("Pamięć Graficzna", videoMemory);
+            dgvSystemInfo.Rows.Add("Pamięć zainstalowana", installedMemory / 1024 / 1024 / 1024 + "GB");
             dgvSystemInfo.Rows.Add();
             ManagementObjectSearcher managementObjectSearcher = new ManagementObjectSearcher("SELECT * FROM Win32_OperatingSystem");
-            foreach (ManagementObject item3 in managementObjectSearcher.Get())
+            foreach (ManagementObject operatingSystem in managementObjectSearcher.Get())
             {
-                object[] value5 = new object[1] { "PATCH " + ++num };
+                object[] value5 = new object[1] { "PATCH " + ++patchNumber };
                 dgvSystemInfo.Rows.Add(value5);
                 dgvSystemInfo.Rows.Add(new object[2] { "Typ pamięci ram", GetMemoryType(memoryType) });
                 DataGridViewRowCollection rows3 = dgvSystemInfo.Rows;
                 object[] value3 = new object[2]
                 {
                 "Pamięć Graficzna",
-                num2 / 1024uL / 1024uL / 1024uL + "GB"
+                videoMemory / 1024uL / 1024uL / 1024uL + "GB"
                 };
                 rows3.Add(value3);
                 if (Environment.OSVersion.Version.Major == 6 && Environment.OSVersion.Version.Minor <= 3)
                 {
-                    dgvSystemInfo.Rows.Add("Znacznik wersji systemu", GetWindowsOsName(Convert.ToUInt16(item3["OSType"])));
+                    dgvSystemInfo.Rows.Add("Znacznik wersji systemu", GetWindowsOsName(Convert.ToUInt16(operatingSystem["OSType"])));
                 }
                 else
                 {
-                    dgvSystemInfo.Rows.Add("Nazwa systemu", GetWindowsOsName(Convert.ToUInt16(item3["OSType"])));
+                    dgvSystemInfo.Rows.Add("Nazwa systemu", GetWindowsOsName(Convert.ToUInt16(operatingSystem["OSType"])));
                 }
 
                 dgvSystemInfo.Rows.Add(new object[2]
                 {
                 "Min rozdzielczość",
-                item3["HorizontalResolution"]?.ToString() + "p"
+                operatingSystem["HorizontalResolution"]?.ToString() + "p"
                 });
                 dgvSystemInfo.Rows.Add(new object[2]
                 {
                 "Max rozdzielczość",
-                item3["VerticalResolution"]?.ToString() + "p"
+                operatingSystem["VerticalResolution"]?.ToString() + "p"
                 });
-                dgvSystemInfo.Rows.Add(new object[2] { "CPU zabezpieczone", item3["DataEncryptionEnabled"] });
-                dgvSystemInfo.Rows.Add(new object[2] { "Przydzielony folder", item3["WindowsDirectory"] });
-                if (item3["OperatingSystemSKU"].ToString() == "48")
+                dgvSystemInfo.Rows.Add(new object[2] { "CPU zabezpieczone", operatingSystem["DataEncryptionEnabled"] });
+                dgvSystemInfo.Rows.Add(new object[2] { "Przydzielony folder", operatingSystem["WindowsDirectory"] });
+                if (operatingSystem["OperatingSystemSKU"].ToString() == "48")
                 {
                     dgvSystemInfo.Rows.Add(new object[2] { "Status systemu", "Główny" });
                 }
                 else
                 {
-                    dgvSystemInfo.Rows.Add("Wersja", item3["Version"]);
+                    dgvSystemInfo.Rows.Add("Wersja", operatingSystem["Version"]);
                 }
 
-                dgvSystemInfo.Rows.Add("Typ", item3["OSArchitecture"]);
+                dgvSystemInfo.Rows.Add("Typ", operatingSystem["OSArchitecture"]);
                 dgvSystemInfo.Rows.Add();
             }
 
