@@ -127,19 +127,15 @@ public class SystemInfoForm2 : Form
             dgvSystemInfo.Rows.Add("Pamięć Graficzna", videoMemory);
             dgvSystemInfo.Rows.Add("Pamięć zainstalowana", installedMemory / 1024 / 1024 / 1024 + "GB");
             dgvSystemInfo.Rows.Add();
-            ManagementObjectSearcher managementObjectSearcher = new ManagementObjectSearcher("SELECT * FROM Win32_OperatingSystem");
-            foreach (ManagementObject operatingSystem in managementObjectSearcher.Get())
+            foreach (ManagementObject operatingSystem in new ManagementObjectSearcher("SELECT * FROM Win32_OperatingSystem").Get())
             {
-                object[] value5 = new object[1] { "PATCH " + ++patchNumber };
-                dgvSystemInfo.Rows.Add(value5);
+                dgvSystemInfo.Rows.Add(new object[1] { "PATCH " + ++patchNumber });
                 dgvSystemInfo.Rows.Add(new object[2] { "Typ pamięci ram", GetMemoryType(memoryType) });
-                DataGridViewRowCollection rows3 = dgvSystemInfo.Rows;
-                object[] value3 = new object[2]
+                dgvSystemInfo.Rows.Add(new object[2]
                 {
                 "Pamięć Graficzna",
                 videoMemory / 1024uL / 1024uL / 1024uL + "GB"
-                };
-                rows3.Add(value3);
+                });
                 if (Environment.OSVersion.Version.Major == 6 && Environment.OSVersion.Version.Minor <= 3)
                 {
                     dgvSystemInfo.Rows.Add("Znacznik wersji systemu", GetWindowsOsName(Convert.ToUInt16(operatingSystem["OSType"])));
