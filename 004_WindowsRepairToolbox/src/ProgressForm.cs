@@ -16,9 +16,9 @@ public class ProgressForm : Form
     public static string TitleSuffix = "";
 
     private IContainer components;
-    private ProgressBar pb_boot;
+    private ProgressBar loadingProgressBar;
     private Timer refreshTimer;
-    private Label lbl_loading;
+    private Label loadingLabel;
 
     public ProgressForm()
     {
@@ -29,10 +29,10 @@ public class ProgressForm : Form
     {
         try
         {
-            this.lbl_loading.Text = StatusText;
+            this.loadingLabel.Text = StatusText;
             // Throws ArgumentOutOfRangeException outside Minimum..Maximum (default 0..100), so 101
             // lands in the catch.
-            this.pb_boot.Value = ProgressValue;
+            this.loadingProgressBar.Value = ProgressValue;
             this.Text = "" + TitleSuffix;
         }
         catch (Exception ex)
@@ -79,8 +79,8 @@ public class ProgressForm : Form
         try
         {
             this.Text = "Windows Repair Toolbox";
-            this.pb_boot.Value = 0;
-            this.lbl_loading.Text = "?.. ";
+            this.loadingProgressBar.Value = 0;
+            this.loadingLabel.Text = "?.. ";
             this.refreshTimer.Enabled = true;
             // Paints the starting text at once, since the timer cannot tick before this handler
             // returns.
@@ -148,24 +148,24 @@ public class ProgressForm : Form
     {
         this.components = new Container();
         ComponentResourceManager componentResourceManager = new ComponentResourceManager(typeof(ProgressForm));
-        this.pb_boot = new ProgressBar();
+        this.loadingProgressBar = new ProgressBar();
         this.refreshTimer = new Timer(this.components);
-        this.lbl_loading = new Label();
+        this.loadingLabel = new Label();
         this.SuspendLayout();
-        this.pb_boot.Location = new System.Drawing.Point(9, 10);
-        this.pb_boot.Name = "pbLoading";
-        this.pb_boot.Size = new System.Drawing.Size(338, 23);
-        this.pb_boot.TabIndex = 2;
+        this.loadingProgressBar.Location = new System.Drawing.Point(9, 10);
+        this.loadingProgressBar.Name = "pbLoading";
+        this.loadingProgressBar.Size = new System.Drawing.Size(338, 23);
+        this.loadingProgressBar.TabIndex = 2;
 
         this.refreshTimer.Interval = 25;
 
-        this.lbl_loading.Name = "lblLoading";
-        this.lbl_loading.Size = new System.Drawing.Size(338, 19);
-        this.lbl_loading.TabIndex = 3;
-        this.Controls.Add(this.lbl_loading);
-        this.Controls.Add(this.pb_boot);
-        this.lbl_loading.Location = new System.Drawing.Point(9, 34);
-        this.lbl_loading.TextAlign = ContentAlignment.MiddleCenter;
+        this.loadingLabel.Name = "lblLoading";
+        this.loadingLabel.Size = new System.Drawing.Size(338, 19);
+        this.loadingLabel.TabIndex = 3;
+        this.Controls.Add(this.loadingLabel);
+        this.Controls.Add(this.loadingProgressBar);
+        this.loadingLabel.Location = new System.Drawing.Point(9, 34);
+        this.loadingLabel.TextAlign = ContentAlignment.MiddleCenter;
         this.AutoScaleDimensions = new SizeF(6f, 13f);
         this.AutoScaleMode = AutoScaleMode.Font;
         this.BackColor = SystemColors.Control;
@@ -176,7 +176,7 @@ public class ProgressForm : Form
         this.StartPosition = FormStartPosition.CenterScreen;
 
 
-        pb_boot.Anchor = AnchorStyles.Bottom;
+        loadingProgressBar.Anchor = AnchorStyles.Bottom;
         FormBorderStyle = FormBorderStyle.FixedSingle;
         MaximizeBox = false;
         MinimizeBox = false;
