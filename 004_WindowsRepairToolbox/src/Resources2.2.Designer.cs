@@ -66,7 +66,7 @@ internal class Resources2
         }
     }
 
-    internal static Bitmap SpareBitmapTwo
+    internal static Bitmap FolderExplore
     {
         get
         {
@@ -74,7 +74,7 @@ internal class Resources2
         }
     }
 
-    internal static Bitmap SpareBitmapThree
+    internal static Bitmap HardwareMonitor
     {
         get
         {
@@ -82,7 +82,7 @@ internal class Resources2
         }
     }
 
-    internal static Bitmap SpareBitmapFour
+    internal static Bitmap Logo
     {
         get
         {
@@ -90,7 +90,7 @@ internal class Resources2
         }
     }
 
-    internal static Bitmap SpareBitmapFive
+    internal static Bitmap LogoMod
     {
         get
         {
@@ -98,7 +98,7 @@ internal class Resources2
         }
     }
 
-    internal static Bitmap SpareBitmapSix
+    internal static Bitmap OpenCmd
     {
         get
         {
@@ -106,7 +106,7 @@ internal class Resources2
         }
     }
 
-    internal static Bitmap SpareBitmapSeven
+    internal static Bitmap OpenExplorer
     {
         get
         {
@@ -114,7 +114,7 @@ internal class Resources2
         }
     }
 
-    internal static Bitmap SpareBitmapEight
+    internal static Bitmap OpenPowershell
     {
         get
         {
@@ -122,7 +122,7 @@ internal class Resources2
         }
     }
 
-    internal static Bitmap SpareBitmapNine
+    internal static Bitmap Serial
     {
         get
         {
@@ -130,7 +130,7 @@ internal class Resources2
         }
     }
 
-    internal static Bitmap SpareBitmapTen
+    internal static Bitmap SpeedTest
     {
         get
         {
@@ -146,7 +146,7 @@ internal class Resources2
         }
     }
 
-    internal static Bitmap SpareBitmapTwelve
+    internal static Bitmap WebSearches
     {
         get
         {
