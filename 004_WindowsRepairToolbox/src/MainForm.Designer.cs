@@ -188,7 +188,7 @@ public class InputDialog : Form
 		PasswordBox.TabIndex = 1;
 		PasswordBox.UseSystemPasswordChar = true;
 		PasswordBox.KeyDown += new KeyEventHandler(PasswordBox_KeyDown);
-		ShowPasswordButton.Image = (Image)ImageResources.Bitmap02;
+		ShowPasswordButton.Image = ImageResources.Bitmap02;
 		ShowPasswordButton.Location = new Point(236, 66);
 		ShowPasswordButton.Name = Module.bv<string>(1371300651u);
 		ShowPasswordButton.Size = new Size(27, 22);
