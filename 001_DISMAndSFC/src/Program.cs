@@ -8,7 +8,7 @@ namespace DISM_And_SFC
         static void Main(string[] args)
         {
             // Starts as an empty string so the loop is entered at least once.
-            string n = "";
+            string option = "";
 
             Console.Title = "DISM/sfc";
             Console.WriteLine("DISM/sfc");
@@ -24,12 +24,12 @@ namespace DISM_And_SFC
             // Menu
             try
             {
-                while (n != "5")
+                while (option != "5")
                 {
                     // Matching is exact, so input with spaces or other text runs nothing and only
                     // reprints the menu.
-                    n = Console.ReadLine();
-                    if (n == null)
+                    option = Console.ReadLine();
+                    if (option == null)
                     {
                         break;
                     }
@@ -44,26 +44,26 @@ namespace DISM_And_SFC
                     Console.WriteLine();
                     Console.Write("Please select an option: ");
 
-                    if (n == "1")
+                    if (option == "1")
                     {
                         // /K keeps the command window open after the tool ends so its output stays
                         // readable. Process.Start does not wait, so several checks can run at
                         // once.
                         Process.Start("cmd", "/K DISM /Online /Cleanup-Image /CheckHealth");
                     }
-                    else if (n == "2")
+                    else if (option == "2")
                     {
                         Process.Start("cmd", "/K DISM /Online /Cleanup-Image /ScanHealth");
                     }
-                    else if (n == "3")
+                    else if (option == "3")
                     {
                         Process.Start("cmd", "/K DISM /Online /Cleanup-Image /RestoreHealth");
                     }
-                    else if (n == "4")
+                    else if (option == "4")
                     {
                         Process.Start("cmd", "/K sfc /scannow");
                     }
-                    else if (n == "5")
+                    else if (option == "5")
                     {
                         System.Environment.Exit(0);
                     }
