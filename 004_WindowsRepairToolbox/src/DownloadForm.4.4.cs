@@ -392,10 +392,10 @@ public partial class DownloadForm : Form
 	/// <summary>
 	/// convert milliseconds to seconds
 	/// </summary>
-	public static double MillisecondsToSeconds(double dpy)
+	public static double MillisecondsToSeconds(double milliseconds)
 	{
 		// Example: 1500 gives 1.5.
-		return TimeSpan.FromMilliseconds(dpy).TotalSeconds;
+		return TimeSpan.FromMilliseconds(milliseconds).TotalSeconds;
 	}
 
 	/// <summary>
