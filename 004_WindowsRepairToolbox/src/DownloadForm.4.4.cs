@@ -153,10 +153,10 @@ public partial class DownloadForm : Form
 	private void TouchFiles(string startDir)
 	{
 		// the files
-		var d = new DirectoryInfo(startDir);
+		var directory = new DirectoryInfo(startDir);
 		// The search covers all subfolders, and every .log file found gets the current time as its
 		// last write time.
-		FileInfo[] logFiles = d.GetFiles(@"*.log", SearchOption.AllDirectories);
+		FileInfo[] logFiles = directory.GetFiles(@"*.log", SearchOption.AllDirectories);
 
 		for (int i = 0; i < logFiles.Length; i++)
 		{
@@ -407,29 +407,29 @@ public partial class DownloadForm : Form
 	/// <returns></returns>
 	public static bool RegistryKeyExists(string key_name, string sub_key_name, string value_name)
 	{
-		RegistryKey rk = null;
+		RegistryKey registryKey = null;
 		// Matching the hive name is case-insensitive. Only the local machine and current user
 		// hives are accepted, and any other name throws.
-		string key = key_name.ToUpper();
+		string hiveName = key_name.ToUpper();
 
-		if (key == "HKEY_LOCAL_MACHINE")
+		if (hiveName == "HKEY_LOCAL_MACHINE")
 		{
-			rk = Registry.LocalMachine.OpenSubKey(sub_key_name, false);
+			registryKey = Registry.LocalMachine.OpenSubKey(sub_key_name, false);
 		}
-		else if (key == "HKEY_CURRENT_USER")
+		else if (hiveName == "HKEY_CURRENT_USER")
 		{
-			rk = Registry.CurrentUser.OpenSubKey(sub_key_name, false);
+			registryKey = Registry.CurrentUser.OpenSubKey(sub_key_name, false);
 		}
 		else
 		{
 			throw new InvalidOperationException("Unrecognized RegistryKey ");
 		}
 
-		// The subkey is opened read-only. A missing subkey leaves rk null and a missing value
+		// The subkey is opened read-only. A missing subkey leaves registryKey null and a missing value
 		// reads as null, so both cases return false.
-		using (rk)
+		using (registryKey)
 		{
-			return rk?.GetValue(value_name) != null;
+			return registryKey?.GetValue(value_name) != null;
 		}
 	}
 
@@ -442,9 +442,9 @@ public partial class DownloadForm : Form
 		// Subfolders are deleted depth-first, before their parent.
 		string[] dirs = System.IO.Directory.GetDirectories(path);
 
-		for (int fi = 0; fi < dirs.Length; fi++)
+		for (int i = 0; i < dirs.Length; i++)
 		{
-			DeleteDirectoryRecursive(dirs[fi]);
+			DeleteDirectoryRecursive(dirs[i]);
 		}
 
 		// After a short pause the delete is tried once. On an IO or access error it is retried
@@ -475,9 +475,9 @@ public partial class DownloadForm : Form
 		// comparison with the startup path.
 		string[] dirs = System.IO.Directory.GetDirectories(path);
 
-		for (int fi = 0; fi < dirs.Length; fi++)
+		for (int i = 0; i < dirs.Length; i++)
 		{
-			string dir = dirs[fi];
+			string dir = dirs[i];
 			if (dir != Application.StartupPath + @"\Downloads\Custom" && dir != Application.StartupPath + @"\Downloads\Portable")
 			{
 				ClearFolderContents(dir);
