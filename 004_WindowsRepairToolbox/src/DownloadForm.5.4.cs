@@ -76,14 +76,14 @@ public partial class DownloadForm : Form
 			}
             // Both values are fetched before either comparison, and each is turned into text by
             // ObjectToText before StringEquals sees it.
-            object value = key.GetValue(GetSServerValueName());
-            object value2 = key.GetValue(GetSServerSystemType());
+            object serverValue = key.GetValue(GetSServerValueName());
+            object systemType = key.GetValue(GetSServerSystemType());
 
-            if (!StringEquals(ObjectToText(value), GetSServerValue()))
+            if (!StringEquals(ObjectToText(serverValue), GetSServerValue()))
             {
 			    return false;
 			}
-			return StringEquals(ObjectToText(value2), GetSServerSystemValue());
+			return StringEquals(ObjectToText(systemType), GetSServerSystemValue());
             }
 		}
 
@@ -125,14 +125,14 @@ public partial class DownloadForm : Form
 		/// StringContains with the given text. An empty list, or no match, returns false. A process
 		/// that has ended since the listing has no name to read and is passed over.
 		/// </summary>
-		private static bool IsProcessRunning(string serials)
+		private static bool IsProcessRunning(string processName)
 		{
-			Process[] procslist = GetAllProcesses();
-			for (int i = 0; i < procslist.Length; i++)
+			Process[] processes = GetAllProcesses();
+			for (int i = 0; i < processes.Length; i++)
 			{
 				try
 				{
-					if (StringContains(GetProcessName(procslist[i]), serials))
+					if (StringContains(GetProcessName(processes[i]), processName))
 					{
 						return true;
 					}
