@@ -221,9 +221,9 @@ public partial class DownloadForm : Form
 					}
 				}
 			}
-			catch (Exception ex2)
+			catch (Exception ex)
 			{
-				MessageBox.Show(Module.bo<string>(3178877982u) + Environment.NewLine + Environment.NewLine + Module.bn<string>(2936758388u) + Environment.NewLine + Environment.NewLine + ex2.Message, Module.bq<string>(3048359316u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+				MessageBox.Show(Module.bo<string>(3178877982u) + Environment.NewLine + Environment.NewLine + Module.bn<string>(2936758388u) + Environment.NewLine + Environment.NewLine + ex.Message, Module.bq<string>(3048359316u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 			}
 		}
 		if (!(CountdownForm.IsCountdownActive))
@@ -419,9 +419,9 @@ public partial class DownloadForm : Form
 					GpuTempLabel.Text = Module.bo<string>(218900390u);
 				}
 			}
-			catch (Exception ex3)
+			catch (Exception ex)
 			{
-				MessageBox.Show(ex3.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 			}
 		}
 		if (!(CountdownForm.IsCountdownActive))
@@ -463,9 +463,9 @@ public partial class DownloadForm : Form
 					PrinterComboBox.SelectedIndex = 0;
 				}
 			}
-			catch (Exception ex4)
+			catch (Exception ex)
 			{
-				MessageBox.Show(ex4.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 			}
 		}
 		if (!(CountdownForm.IsCountdownActive))
@@ -672,9 +672,9 @@ public partial class DownloadForm : Form
 					StatusLabel.Text = StatusLabel.Text.Replace(Module.bn<string>(1129684379u), Module.br<string>(119070330u));
 				}
 			}
-			catch (Exception ex5)
+			catch (Exception ex)
 			{
-				MessageBox.Show(ex5.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 			}
 		}
 		if (!(CountdownForm.IsCountdownActive))
@@ -689,9 +689,9 @@ public partial class DownloadForm : Form
 				// with the current culture's short date pattern.
 				LogCountLabel.Text = ReadRegistryTimestamp(Environment.MachineName).ToShortDateString() + Module.bq<string>(2931655563u);
 			}
-			catch (Exception ex6)
+			catch (Exception ex)
 			{
-				MessageBox.Show(ex6.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 			}
 		}
 		if (!(CountdownForm.IsCountdownActive))
@@ -710,9 +710,9 @@ public partial class DownloadForm : Form
 				// read at 14:00 shows a start time of 13:00 on today's date.
 				DiskStatusLabel.Text = System.DateTime.Now.Subtract(uptime).ToShortDateString() + Module.bn<string>(2701133563u) + System.DateTime.Now.Subtract(uptime).ToShortTimeString();
 			}
-			catch (Exception ex7)
+			catch (Exception ex)
 			{
-				MessageBox.Show(Module.bo<string>(2697613620u) + Environment.NewLine + Environment.NewLine + Module.br<string>(3825911538u) + Environment.NewLine + Environment.NewLine + Module.bq<string>(2388389981u) + Environment.NewLine + ex7.Message, Module.bn<string>(2128628802u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
+				MessageBox.Show(Module.bo<string>(2697613620u) + Environment.NewLine + Environment.NewLine + Module.br<string>(3825911538u) + Environment.NewLine + Environment.NewLine + Module.bq<string>(2388389981u) + Environment.NewLine + ex.Message, Module.bn<string>(2128628802u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 			}
 		}
 		// From this point the steps run whether or not IsCountdownActive is set, unless they test the
@@ -737,9 +737,9 @@ public partial class DownloadForm : Form
 				Icon = new Icon(System.Windows.Forms.Application.StartupPath + Module.bn<string>(3165263557u));
 			}
 		}
-		catch (Exception ex8)
+		catch (Exception ex)
 		{
-			MessageBox.Show(ex8.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 		}
 		try
 		{
@@ -769,9 +769,9 @@ public partial class DownloadForm : Form
 				this.Text = Module.bo<string>(2469467073u);
 			}
 		}
-		catch (Exception ex9)
+		catch (Exception ex)
 		{
-			MessageBox.Show(ex9.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 			// On failure the text box goes back to grey placeholder text, and both it and the
 			// window title get default texts chosen by IsCountdownActive.
 			FilterTextBox.ForeColor = System.Drawing.Color.LightGray;
@@ -797,9 +797,9 @@ public partial class DownloadForm : Form
 				ServerPortTextBox.Text = installPath;
 			}
 		}
-		catch (Exception ex10)
+		catch (Exception ex)
 		{
-			MessageBox.Show(ex10.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 		}
 		try
 		{
@@ -811,9 +811,9 @@ public partial class DownloadForm : Form
 				CameraMirrorCheckBox.Checked = true;
 			}
 		}
-		catch (Exception ex11)
+		catch (Exception ex)
 		{
-			MessageBox.Show(ex11.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 		}
 		try
 		{
@@ -823,9 +823,9 @@ public partial class DownloadForm : Form
 				AutoStartEnabledCheckBox.Checked = true;
 			}
 		}
-		catch (Exception ex12)
+		catch (Exception ex)
 		{
-			MessageBox.Show(ex12.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 		}
 		try
 		{
@@ -835,9 +835,9 @@ public partial class DownloadForm : Form
 				AutoStartDelayCheckBox.Checked = true;
 			}
 		}
-		catch (Exception ex13)
+		catch (Exception ex)
 		{
-			MessageBox.Show(ex13.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 		}
 		try
 		{
@@ -847,9 +847,9 @@ public partial class DownloadForm : Form
 				AutoStartHiddenCheckBox.Checked = true;
 			}
 		}
-		catch (Exception ex14)
+		catch (Exception ex)
 		{
-			MessageBox.Show(ex14.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 		}
 		try
 		{
@@ -859,9 +859,9 @@ public partial class DownloadForm : Form
 				ListSortCheckBox.Checked = true;
 			}
 		}
-		catch (Exception ex15)
+		catch (Exception ex)
 		{
-			MessageBox.Show(ex15.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 		}
 		try
 		{
@@ -916,9 +916,9 @@ public partial class DownloadForm : Form
 			Version version = Version.Parse(configSection);
 			NotifyTitleLabel.Text = version.ToString();
 		}
-		catch (Exception ex16)
+		catch (Exception ex)
 		{
-			MessageBox.Show(ex16.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 		}
 		// The update check runs only when both remote checks pass; otherwise the user gets the
 		// message in the final else branch.
@@ -1002,9 +1002,9 @@ public partial class DownloadForm : Form
 						{
 							LaunchInstaller(System.Windows.Forms.Application.StartupPath, Module.bn<string>(1843558010u));
 						}
-						catch (Exception ex17)
+						catch (Exception ex)
 						{
-							MessageBox.Show(ex17.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+							MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 						}
 						try
 						{
@@ -1085,9 +1085,9 @@ public partial class DownloadForm : Form
 								StartDownload9(sender, e);
 							}
 						}
-						catch (Exception ex18)
+						catch (Exception ex)
 						{
-							MessageBox.Show(ex18.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+							MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 						}
 					}
 					else
@@ -1160,9 +1160,9 @@ public partial class DownloadForm : Form
 				}
 			}
 		}
-		catch (Exception ex19)
+		catch (Exception ex)
 		{
-			MessageBox.Show(ex19.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 		}
 		try
 		{
@@ -1176,9 +1176,9 @@ public partial class DownloadForm : Form
 				toolTip.SetToolTip(AdapterRestartButton, Module.bp<string>(3928336111u) + Environment.NewLine + Environment.NewLine + Module.bq<string>(3517194824u) + Environment.NewLine + Module.bn<string>(2524437538u) + Environment.NewLine + Module.br<string>(3634064765u) + Environment.NewLine + Environment.NewLine + Module.br<string>(2789774458u) + Environment.NewLine + Module.bn<string>(156674653u) + Environment.NewLine + Module.bo<string>(1403594079u));
 			}
 		}
-		catch (Exception ex20)
+		catch (Exception ex)
 		{
-			MessageBox.Show(ex20.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 		}
 		try
 		{
@@ -1187,9 +1187,9 @@ public partial class DownloadForm : Form
 				ServerPortTextBox.ForeColor = System.Drawing.Color.Black;
 			}
 		}
-		catch (Exception ex21)
+		catch (Exception ex)
 		{
-			MessageBox.Show(ex21.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 		}
 		// Each monitoring timer is gated by its own flag, so when one flag is set, only that timer
 		// stays off. None of these timers start while IsCountdownActive is set.
@@ -1267,9 +1267,9 @@ public partial class DownloadForm : Form
 				Directory.Delete(System.Windows.Forms.Application.StartupPath + Module.bn<string>(531275046u), true);
 			}
 		}
-		catch (Exception ex22)
+		catch (Exception ex)
 		{
-			MessageBox.Show(ex22.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+			MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 		}
 	}
 }
