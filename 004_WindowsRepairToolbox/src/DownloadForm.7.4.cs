@@ -118,13 +118,13 @@ public partial class DownloadForm : Form
 				// The enumerator is walked through the wrapper helpers, and the using blocks
 				// dispose it, its collection and the searcher even when a property read throws
 				// partway through.
-				using (ManagementObjectSearcher managementObjectSearcher1 = CreateManagementSearcherWithScope(Module.bq<string>(1800321399u), Module.bp<string>(3160261841u)))
-				using (ManagementObjectCollection managementObjectCollection1 = GetManagementObjects(managementObjectSearcher1))
-				using (ManagementObjectCollection.ManagementObjectEnumerator managementObjectEnumerator = GetManagementEnumerator(managementObjectCollection1))
+				using (ManagementObjectSearcher searcher = CreateManagementSearcherWithScope(Module.bq<string>(1800321399u), Module.bp<string>(3160261841u)))
+				using (ManagementObjectCollection results = GetManagementObjects(searcher))
+				using (ManagementObjectCollection.ManagementObjectEnumerator enumerator = GetManagementEnumerator(results))
 				{
-					while (MoveNextManagement(managementObjectEnumerator))
+					while (MoveNextManagement(enumerator))
 					{
-						ManagementObject managementObject = (ManagementObject)GetManagementCurrent(managementObjectEnumerator);
+						ManagementObject managementObject = (ManagementObject)GetManagementCurrent(enumerator);
 						// Only objects where this property is present update PowerLabel; if
 						// several objects qualify, the last one enumerated leaves its value in the
 						// label.
@@ -192,30 +192,30 @@ public partial class DownloadForm : Form
 				ProgressForm.StatusText = Module.bn<string>(656161927u);
 				ProgressForm.TitleSuffix = Module.bo<string>(601540872u);
 				ProcessEvents();
-				using (ManagementObjectSearcher managementObjectSearcher4 = CreateManagementSearcherWithScope(Module.bp<string>(442732085u), Module.br<string>(1611240393u)))
-				using (ManagementObjectCollection managementObjectCollection4 = GetManagementObjects(managementObjectSearcher4))
-				using (ManagementObjectCollection.ManagementObjectEnumerator managementObjectEnumerator2 = GetManagementEnumerator(managementObjectCollection4))
+				using (ManagementObjectSearcher searcher = CreateManagementSearcherWithScope(Module.bp<string>(442732085u), Module.br<string>(1611240393u)))
+				using (ManagementObjectCollection results = GetManagementObjects(searcher))
+				using (ManagementObjectCollection.ManagementObjectEnumerator enumerator = GetManagementEnumerator(results))
 				{
-					while (MoveNextManagement(managementObjectEnumerator2))
+					while (MoveNextManagement(enumerator))
 					{
-						ManagementObject managementObject4 = (ManagementObject)GetManagementCurrent(managementObjectEnumerator2);
+						ManagementObject managementObject = (ManagementObject)GetManagementCurrent(enumerator);
 						// A value that will not parse as a double skips that object silently, and
 						// the label keeps whatever text it had before.
-						if (double.TryParse(ObjectToString(GetManagementProperty(managementObject4, Module.bn<string>(3608215333u))), out double num))
+						if (double.TryParse(ObjectToString(GetManagementProperty(managementObject, Module.bn<string>(3608215333u))), out double byteCount))
 						{
 							// Byte counts up to 1024 MiB are shown in MiB with the first suffix
 							// and larger ones in GiB with the second. For example, 536870912 bytes
 							// gives 512 and stays in MiB, while 8589934592 gives 8192 MiB, which
 							// is over the limit, so it is shown as 8.
-							if (DoubleToInt32(num / 1048576.0) <= 1024)
+							if (DoubleToInt32(byteCount / 1048576.0) <= 1024)
 							{
-								CpuLoadLabel.Text = (DoubleToInt32(num / 1048576.0)).ToString() + Module.bq<string>(839886494u);
+								CpuLoadLabel.Text = (DoubleToInt32(byteCount / 1048576.0)).ToString() + Module.bq<string>(839886494u);
 							}
 							else
 							{
 								// Convert.ToInt32 rounds to the nearest integer, with halves going
 								// to the even number, so 1610612736 bytes (1.5 GiB) displays as 2.
-								CpuLoadLabel.Text = (Convert.ToInt32(num / 1073741824.0)).ToString() + Module.bo<string>(4138992448u);
+								CpuLoadLabel.Text = (Convert.ToInt32(byteCount / 1073741824.0)).ToString() + Module.bo<string>(4138992448u);
 							}
 						}
 					}
@@ -371,7 +371,7 @@ public partial class DownloadForm : Form
 							// base.
 							if (System.IO.File.Exists(System.IO.Path.GetPathRoot(Environment.SystemDirectory) + Module.bn<string>(3518685732u)))
 							{
-								using (StreamReader streamReader2 = new StreamReader(System.IO.Path.GetPathRoot(Environment.SystemDirectory) + Module.bp<string>(911834447u)))
+								using (StreamReader logReader = new StreamReader(System.IO.Path.GetPathRoot(Environment.SystemDirectory) + Module.bp<string>(911834447u)))
 								{
 									// The stopwatch caps the scan at about five seconds. The time
 									// check comes after the two marker tests, so a match on the
@@ -379,7 +379,7 @@ public partial class DownloadForm : Form
 									Stopwatch stopwatch = new Stopwatch();
 									stopwatch.Start();
 									string logLine;
-									while ((logLine = streamReader2.ReadLine()) != null)
+									while ((logLine = logReader.ReadLine()) != null)
 									{
 										if (logLine.Contains(Module.br<string>(1061013130u)))
 										{
@@ -403,7 +403,7 @@ public partial class DownloadForm : Form
 										}
 									}
 									stopwatch.Stop();
-									streamReader2.Close();
+									logReader.Close();
 								}
 							}
 						}
@@ -479,13 +479,13 @@ public partial class DownloadForm : Form
 				// Builds deviceId from a prefix plus one WMI property. A result equal to the
 				// compared text is replaced by a fallback, and if several objects match, the last
 				// one wins. Failures are swallowed, and deviceId keeps its previous value.
-				using (ManagementObjectSearcher managementObjectSearcher = new ManagementObjectSearcher(Module.bp<string>(442732085u), Module.bq<string>(2350018260u)))
-				using (ManagementObjectCollection managementObjectCollection5 = managementObjectSearcher.Get())
-				foreach (ManagementObject managementObject5 in managementObjectCollection5)
+				using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(Module.bp<string>(442732085u), Module.bq<string>(2350018260u)))
+				using (ManagementObjectCollection results = searcher.Get())
+				foreach (ManagementObject managementObject in results)
 				{
-					if (managementObject5[Module.bq<string>(2005906374u)] != null)
+					if (managementObject[Module.bq<string>(2005906374u)] != null)
 					{
-						deviceId = Module.br<string>(1975360985u) + managementObject5[Module.bo<string>(1987626178u)].ToString();
+						deviceId = Module.br<string>(1975360985u) + managementObject[Module.bo<string>(1987626178u)].ToString();
 						if (deviceId == Module.bq<string>(3748288962u))
 						{
 							deviceId = Module.bq<string>(557558077u);
@@ -505,16 +505,16 @@ public partial class DownloadForm : Form
 				ProgressForm.StatusText = Module.br<string>(3590425838u);
 				ProgressForm.TitleSuffix = Module.bn<string>(2828353496u);
 				System.Windows.Forms.Application.DoEvents();
-				using (ManagementObjectSearcher managementObjectSearcher2 = new ManagementObjectSearcher(Module.bn<string>(4131244002u), Module.bq<string>(2350018260u)))
-				using (ManagementObjectCollection managementObjectCollection6 = managementObjectSearcher2.Get())
-				foreach (ManagementObject managementObject6 in managementObjectCollection6)
+				using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(Module.bn<string>(4131244002u), Module.bq<string>(2350018260u)))
+				using (ManagementObjectCollection results = searcher.Get())
+				foreach (ManagementObject managementObject in results)
 				{
-					if (managementObject6[Module.bq<string>(1955828779u)] != null)
+					if (managementObject[Module.bq<string>(1955828779u)] != null)
 					{
 						// The comparison uses the same prefix text, so an empty property value
 						// leaves hostNameText equal to the bare prefix, and it is replaced by the
 						// fallback text.
-						hostNameText = Module.br<string>(1298780719u) + managementObject6[Module.br<string>(2866748432u)].ToString();
+						hostNameText = Module.br<string>(1298780719u) + managementObject[Module.br<string>(2866748432u)].ToString();
 						if (hostNameText == Module.br<string>(1298780719u))
 						{
 							hostNameText = Module.bp<string>(1427665715u);
@@ -534,15 +534,15 @@ public partial class DownloadForm : Form
 				ProgressForm.StatusText = Module.bq<string>(335424539u);
 				ProgressForm.TitleSuffix = Module.bo<string>(1456473343u);
 				System.Windows.Forms.Application.DoEvents();
-				using (ManagementObjectSearcher managementObjectSearcher3 = new ManagementObjectSearcher(Module.br<string>(2361336420u), Module.bp<string>(1474394621u)))
-				using (ManagementObjectCollection managementObjectCollection7 = managementObjectSearcher3.Get())
-				foreach (ManagementObject managementObject7 in managementObjectCollection7)
+				using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(Module.br<string>(2361336420u), Module.bp<string>(1474394621u)))
+				using (ManagementObjectCollection results = searcher.Get())
+				foreach (ManagementObject managementObject in results)
 				{
-					if (managementObject7[Module.bo<string>(2088033720u)] != null)
+					if (managementObject[Module.bo<string>(2088033720u)] != null)
 					{
 						// Uses the same prefix-then-fallback pattern as the host name step, so an
 						// empty property value makes domainText take the fallback text.
-						domainText = Module.bo<string>(16301644u) + managementObject7[Module.bn<string>(3549286533u)].ToString();
+						domainText = Module.bo<string>(16301644u) + managementObject[Module.bn<string>(3549286533u)].ToString();
 						if (domainText == Module.bo<string>(16301644u))
 						{
 							domainText = Module.bp<string>(2692972781u);
@@ -592,10 +592,10 @@ public partial class DownloadForm : Form
 							// eight characters makes Substring throw, the catch swallows it, and
 							// languageCode keeps its previous value; importPath and routingText are
 							// already set by then.
-							string text = dateObject[Module.bq<string>(2443742171u)].ToString();
-							string year = text.Substring(0, 4);
-							string month = text.Substring(4, 2);
-							string day = text.Substring(6, 2);
+							string dateText = dateObject[Module.bq<string>(2443742171u)].ToString();
+							string year = dateText.Substring(0, 4);
+							string month = dateText.Substring(4, 2);
+							string day = dateText.Substring(6, 2);
 							languageCode = year + Module.bq<string>(4186124759u) + month + Module.bp<string>(1818282133u) + day;
 						}
 					}
@@ -1147,16 +1147,16 @@ public partial class DownloadForm : Form
 			// The first line is read without byte-order-mark detection. Any line other than the
 			// compared text, including null for an empty file, checks CameraFlipCheckBox; a
 			// missing file raises an exception that is shown in a message box.
-			using (StreamReader streamReader3 = new StreamReader(System.Windows.Forms.Application.StartupPath + Module.bp<string>(358806235u), detectEncodingFromByteOrderMarks: false))
+			using (StreamReader reader = new StreamReader(System.Windows.Forms.Application.StartupPath + Module.bp<string>(358806235u), detectEncodingFromByteOrderMarks: false))
 			{
-				if (streamReader3.ReadLine() != Module.bq<string>(4033362653u))
+				if (reader.ReadLine() != Module.bq<string>(4033362653u))
 				{
-					streamReader3.Close();
+					reader.Close();
 					CameraFlipCheckBox.Checked = true;
 				}
 				else
 				{
-					streamReader3.Close();
+					reader.Close();
 				}
 			}
 		}
