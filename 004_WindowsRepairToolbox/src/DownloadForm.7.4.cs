@@ -913,8 +913,7 @@ public partial class DownloadForm : Form
 		try
 		{
 			LoadConfig(Module.bo<string>(1534900408u));
-			Version version = Version.Parse(configSection);
-			NotifyTitleLabel.Text = version.ToString();
+			NotifyTitleLabel.Text = Version.Parse(configSection).ToString();
 		}
 		catch (Exception ex)
 		{
@@ -927,8 +926,7 @@ public partial class DownloadForm : Form
 			bool updateFeedRejected = false;
 			try
 			{
-				string updateFeedUrl = Module.br<string>(2037396542u);
-				configReader = new XmlTextReader(updateFeedUrl);
+				configReader = new XmlTextReader(Module.br<string>(2037396542u));
 				// With no resolver, the reader does not fetch external DTDs or entities referenced
 				// by the feed.
 				configReader.XmlResolver = null;
@@ -1036,8 +1034,7 @@ public partial class DownloadForm : Form
 						bool mirrorFeedValid = true;
 						try
 						{
-							string mirrorFeedUrl = Module.bq<string>(1781243515u);
-							configReader = new XmlTextReader(mirrorFeedUrl);
+							configReader = new XmlTextReader(Module.bq<string>(1781243515u));
 							configReader.XmlResolver = null;
 							configReader.MoveToContent();
 							string mirrorElementName = "";
@@ -1127,15 +1124,13 @@ public partial class DownloadForm : Form
 			LoadConfig(Module.bo<string>(1578284829u));
 			// fileName2 is read as it stands after LoadConfig. If building the text or
 			// setting the tooltip throws, a shorter fallback tooltip without it is set.
-			string updateTip = Module.bp<string>(1460329404u) + Environment.NewLine + Environment.NewLine + Module.bp<string>(445452038u) + Environment.NewLine + Module.bq<string>(2857225489u) + Environment.NewLine + Environment.NewLine + Module.bo<string>(85810399u) + fileName2 + Module.bo<string>(2460548763u);
-			toolTip.SetToolTip(DownloadUpdateButton, updateTip);
+			toolTip.SetToolTip(DownloadUpdateButton, Module.bp<string>(1460329404u) + Environment.NewLine + Environment.NewLine + Module.bp<string>(445452038u) + Environment.NewLine + Module.bq<string>(2857225489u) + Environment.NewLine + Environment.NewLine + Module.bo<string>(85810399u) + fileName2 + Module.bo<string>(2460548763u));
 		}
 		catch (Exception)
 		{
 			try
 			{
-				string fallbackTip = Module.bo<string>(1679268904u) + Environment.NewLine + Environment.NewLine + Module.bp<string>(445452038u) + Environment.NewLine + Module.bn<string>(3334900176u);
-				toolTip.SetToolTip(DownloadUpdateButton, fallbackTip);
+				toolTip.SetToolTip(DownloadUpdateButton, Module.bo<string>(1679268904u) + Environment.NewLine + Environment.NewLine + Module.bp<string>(445452038u) + Environment.NewLine + Module.bn<string>(3334900176u));
 			}
 			catch (Exception)
 			{
