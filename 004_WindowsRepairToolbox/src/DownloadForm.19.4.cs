@@ -245,13 +245,13 @@ public partial class DownloadForm : Form
 				SetControlEnabled(this.LogOffButton, true);
 				return;
 			}
-			string text = string.Empty;
+			string downloadPage = string.Empty;
 			WebClient downloader = CreateWebClient();
 			this.webClient = downloader;
 			try
 			{
-				text = DownloadText(this.webClient, this.downloadUrl2);
-				Match urlMatch = MatchRegex(CreateRegex(Module.bn<string>(3650692269u)), text);
+				downloadPage = DownloadText(this.webClient, this.downloadUrl2);
+				Match urlMatch = MatchRegex(CreateRegex(Module.bn<string>(3650692269u)), downloadPage);
 				if (IsGroupSuccess(urlMatch))
 				{
 					string fileUrl = ObjectToText(urlMatch);
