@@ -10,8 +10,8 @@ public partial class DownloadForm : Form
 
     private void HandleStartClick3(object sender, EventArgs e)
     {
-        bool updateNeeded = false;
-        bool updateNeeded2 = false;
+        bool updateNeeded64 = false;
+        bool updateNeeded32 = false;
         WebClient client;
         DialogResult answer;
         try
@@ -58,7 +58,7 @@ public partial class DownloadForm : Form
                     StartToolDownload();
                     return;
                 }
-                updateNeeded = false;
+                updateNeeded64 = false;
                 if (IsInternetAvailable())
                 {
                     webClient = client = CreateWebClient();
@@ -70,7 +70,7 @@ public partial class DownloadForm : Form
                         if (IsGroupSuccess(match))
                         {
                             string version = ObjectToText(match);
-                            updateNeeded = IsDownloadNeeded(ConcatThreeStrings(GetStartupPath(), Module.br<string>(2818616486u), fileName2), version);
+                            updateNeeded64 = IsDownloadNeeded(ConcatThreeStrings(GetStartupPath(), Module.br<string>(2818616486u), fileName2), version);
                         }
                     }
                     finally
@@ -82,7 +82,7 @@ public partial class DownloadForm : Form
                     }
                     webClient = null;
                 }
-                if (!updateNeeded)
+                if (!updateNeeded64)
                 {
                     if (!isBusy)
                     {
@@ -132,7 +132,7 @@ public partial class DownloadForm : Form
                 StartToolDownload();
                 return;
             }
-            updateNeeded2 = false;
+            updateNeeded32 = false;
             if (IsInternetAvailable())
             {
                 webClient = client = CreateWebClient();
@@ -144,7 +144,7 @@ public partial class DownloadForm : Form
                     if (IsGroupSuccess(match))
                     {
                         string version = ObjectToText(match);
-                        updateNeeded2 = IsDownloadNeeded(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(800358089u), fileName2), version);
+                        updateNeeded32 = IsDownloadNeeded(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(800358089u), fileName2), version);
                     }
                 }
                 finally
@@ -156,7 +156,7 @@ public partial class DownloadForm : Form
                 }
                 webClient = null;
             }
-            if (!updateNeeded2)
+            if (!updateNeeded32)
             {
                 if (isBusy)
                 {
