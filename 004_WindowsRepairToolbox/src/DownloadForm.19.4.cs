@@ -303,7 +303,7 @@ public partial class DownloadForm : Form
 		this.speedLabel2.Text = string.Format(Module.br<string>(3960286532u), (GetBytesReceived(e) / 1024.0 / GetElapsed(this.downloadTimer).TotalSeconds).ToString(Module.bq<string>(2813363220u)));
 		this.progressBar2.Value = e.ProgressPercentage;
 		this.percentLabel2.Text = e.ProgressPercentage.ToString() + Module.bn<string>(2701163688u);
-		this.statusLabel.Text = string.Format(Module.bp<string>(3695598232u), ((double)e.BytesReceived / 1024.0 / 1024.0).ToString(Module.bo<string>(2427289781u)), ((double)e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Module.br<string>(2995383324u)));
+		this.statusLabel.Text = string.Format(Module.bp<string>(3695598232u), (e.BytesReceived / 1024.0 / 1024.0).ToString(Module.bo<string>(2427289781u)), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Module.br<string>(2995383324u)));
 		this.totalBytes = e.TotalBytesToReceive;
 	}
 }
