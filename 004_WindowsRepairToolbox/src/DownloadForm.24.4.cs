@@ -334,7 +334,7 @@ public partial class DownloadForm : Form
 
     private void OnDownloadProgressChanged20(object sender, DownloadProgressChangedEventArgs e)
     {
-        speedLabel2.Text = string.Format(Module.bo<string>(2275786637u), ((GetBytesReceived(e) / 1024d) / (double)GetElapsed(downloadTimer).TotalSeconds).ToString(Module.bo<string>(900979836u)));
+        speedLabel2.Text = string.Format(Module.bo<string>(2275786637u), ((GetBytesReceived(e) / 1024d) / GetElapsed(downloadTimer).TotalSeconds).ToString(Module.bo<string>(900979836u)));
         progressBar2.Value = e.ProgressPercentage;
         percentLabel2.Text = e.ProgressPercentage.ToString() + Module.br<string>(2897801590u);
         statusLabel.Text = string.Format(Module.bq<string>(3831679636u), (e.BytesReceived / 1024d / 1024d).ToString(Module.bo<string>(2427289781u)), (e.TotalBytesToReceive / 1024d / 1024d).ToString(Module.bq<string>(640948751u)));
