@@ -129,10 +129,10 @@ public partial class DownloadForm : Form
 
     private void OnDownloadProgressChanged23(object sender, DownloadProgressChangedEventArgs e)
     {
-        speedLabel2.Text = string.Format(Module.br<string>(3960286532u), (object)(GetBytesReceived(e) / 1024.0 / GetElapsed(downloadTimer).TotalSeconds).ToString(Module.br<string>(2346398003u)));
+        speedLabel2.Text = string.Format(Module.br<string>(3960286532u), (GetBytesReceived(e) / 1024.0 / GetElapsed(downloadTimer).TotalSeconds).ToString(Module.br<string>(2346398003u)));
         progressBar2.Value = e.ProgressPercentage;
         percentLabel2.Text = e.ProgressPercentage.ToString() + Module.bn<string>(2701163688u);
-        statusLabel.Text = string.Format(Module.bn<string>(1904789737u), (object)(e.BytesReceived / 1024.0 / 1024.0).ToString(Module.br<string>(2995383324u)), (object)(e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Module.bq<string>(640948751u)));
+        statusLabel.Text = string.Format(Module.bn<string>(1904789737u), (e.BytesReceived / 1024.0 / 1024.0).ToString(Module.br<string>(2995383324u)), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Module.bq<string>(640948751u)));
         totalBytes = e.TotalBytesToReceive;
     }
 }
