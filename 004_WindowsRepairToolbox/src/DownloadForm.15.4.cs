@@ -235,7 +235,7 @@ public partial class DownloadForm : Form
 				}
 			}
 		}
-		catch (Exception ex2)
+		catch (Exception ex)
 		{
 			webClient = null;
 			if (isBusy)
@@ -246,7 +246,7 @@ public partial class DownloadForm : Form
 			}
 			else
 			{
-				ShowMessageBox(GetExceptionMessage(ex2), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 			}
 			SetControlEnabled(PortScanButton, true);
 		}
