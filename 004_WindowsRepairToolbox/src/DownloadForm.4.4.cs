@@ -269,7 +269,7 @@ public partial class DownloadForm : Form
 	/// <summary>
 	/// determines if the remote file is newer, sending a referer and credentials
 	/// </summary>
-	private bool UploadFileWithFields(string file, string url, string referer, string user, string password)
+	private bool IsDownloadNeededWithCredentials(string file, string url, string referer, string user, string password)
 	{
 		// Works like UploadAndVerify, and also sends user and password as network credentials with
 		// the HEAD request.
