@@ -19,7 +19,7 @@ public partial class DownloadForm : Form
 		/// 6.3 gives true, while 6.1 gives false, and so does 10.0 because its major is not 6. Any
 		/// non-NT platform returns false without looking at the version.
 		/// </summary>
-		private static bool IsWindowsNtSupported()
+		private static bool IsWindows8Or81()
 		{
             OperatingSystem os = Environment.OSVersion;
 			if (os.Platform == PlatformID.Win32NT)
