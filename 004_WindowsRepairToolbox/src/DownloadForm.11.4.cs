@@ -183,7 +183,7 @@ public partial class DownloadForm : Form
                 using (client)
                 {
                     AddDownloadFileCompletedHandler(webClient, OnCheckCompleted);
-                    AddDownloadProgressHandler(webClient, OnDownloadProgressChanged6);
+                    AddDownloadProgressHandler(webClient, OnDonateButtonDownloadProgress);
                     StartStopwatch(downloadTimer);
                     StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatStrings(GetStartupPath(), Module.bn<string>(29424595u)));
                 }
@@ -196,7 +196,7 @@ public partial class DownloadForm : Form
                 using (client)
                 {
                     AddDownloadFileCompletedHandler(webClient, OnCheckCompleted);
-                    AddDownloadProgressHandler(webClient, OnDownloadProgressChanged6);
+                    AddDownloadProgressHandler(webClient, OnDonateButtonDownloadProgress);
                     StartStopwatch(downloadTimer);
                     StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatStrings(GetStartupPath(), Module.br<string>(409675161u)));
                 }
@@ -219,7 +219,7 @@ public partial class DownloadForm : Form
         }
     }
 
-    private void OnDownloadProgressChanged6(object sender, DownloadProgressChangedEventArgs e)
+    private void OnDonateButtonDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
     {
         speedLabel2.Text = string.Format(Module.bo<string>(2275786637u), (GetBytesReceived(e) / 1024.0 / GetElapsed(downloadTimer).TotalSeconds).ToString(Module.bo<string>(900979836u)));
         progressBar2.Value = e.ProgressPercentage;
