@@ -262,7 +262,7 @@ public partial class DownloadForm : global::System.Windows.Forms.Form
 			try
 			{
 				AddDownloadFileCompletedHandler(this.webClient, new global::System.ComponentModel.AsyncCompletedEventHandler(this.OnDownloadCompleted6));
-				AddDownloadProgressHandler(this.webClient, new global::System.Net.DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged7));
+				AddDownloadProgressHandler(this.webClient, new global::System.Net.DownloadProgressChangedEventHandler(this.OnWikiButtonDownloadProgress));
 				StartStopwatch(this.downloadTimer);
 				StartFileDownload(this.webClient, CreateUri(this.downloadUrl2), ConcatStrings(GetStartupPath(), Module.bq<string>(1692578246u)));
 			}
@@ -292,7 +292,7 @@ public partial class DownloadForm : global::System.Windows.Forms.Form
 		}
 	}
 
-	private void OnDownloadProgressChanged7(object sender, global::System.Net.DownloadProgressChangedEventArgs e)
+	private void OnWikiButtonDownloadProgress(object sender, global::System.Net.DownloadProgressChangedEventArgs e)
 	{
 		this.speedLabel2.Text = string.Format(Module.bn<string>(1697462786u), (GetBytesReceived(e) / 1024.0 / GetElapsed(this.downloadTimer).TotalSeconds).ToString(Module.br<string>(2346398003u)));
 		this.progressBar2.Value = e.ProgressPercentage;
