@@ -241,7 +241,7 @@ public partial class DownloadForm : Form
             using (this.webClient = new WebClient())
             {
                 this.webClient.DownloadFileCompleted += this.OnDownloadFileCompleted;
-                this.webClient.DownloadProgressChanged += this.OnDownloadProgressChanged8;
+                this.webClient.DownloadProgressChanged += this.OnActionButtonDownloadProgress;
                 this.downloadTimer.Start();
                 this.webClient.DownloadFileAsync(new Uri(this.downloadUrl2), Application.StartupPath + Module.bo<string>(4139568981u));
             }
@@ -263,7 +263,7 @@ public partial class DownloadForm : Form
         }
     }
 
-    private void OnDownloadProgressChanged8(object sender, DownloadProgressChangedEventArgs e)
+    private void OnActionButtonDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
     {
         this.speedLabel2.Text = string.Format(Module.bq<string>(1451150871u), (e.BytesReceived / 1024.0 / this.downloadTimer.Elapsed.TotalSeconds).ToString(Module.bp<string>(2488365336u)));
         this.progressBar2.Value = e.ProgressPercentage;
