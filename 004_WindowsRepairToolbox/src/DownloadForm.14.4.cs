@@ -246,7 +246,7 @@ public partial class DownloadForm : Form
       try
       {
         AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnDownloadCompleted8));
-        AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged10));
+        AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnStartButton7DownloadProgress));
         StartStopwatch(this.downloadTimer);
         StartFileDownload(this.webClient, CreateUri(this.downloadUrl2), ConcatStrings(GetStartupPath(), Module.bn<string>(733875643U)));
       }
@@ -273,7 +273,7 @@ public partial class DownloadForm : Form
     }
   }
 
-  private void OnDownloadProgressChanged10(object sender, DownloadProgressChangedEventArgs e)
+  private void OnStartButton7DownloadProgress(object sender, DownloadProgressChangedEventArgs e)
   {
     this.speedLabel2.Text = string.Format(Module.bo<string>(2275786637U), (GetBytesReceived(e) / 1024.0 / GetElapsed(this.downloadTimer).TotalSeconds).ToString(Module.br<string>(2346398003U)));
     this.progressBar2.Value = e.ProgressPercentage;
