@@ -223,7 +223,7 @@ public partial class DownloadForm : Form
 			try
 			{
 				AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(HandleDownloadCompleted));
-				AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged12));
+				AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnPortScanButtonDownloadProgress));
 				StartStopwatch(downloadTimer);
 				StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatStrings(GetStartupPath(), Module.bo<string>(174939436u)));
 			}
@@ -252,7 +252,7 @@ public partial class DownloadForm : Form
 		}
 	}
 
-	private void OnDownloadProgressChanged12(object sender, DownloadProgressChangedEventArgs e)
+	private void OnPortScanButtonDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
 	{
 		speedLabel2.Text = string.Format(Module.bp<string>(2446169685u), (GetBytesReceived(e) / 1024d / GetElapsed(downloadTimer).TotalSeconds).ToString(Module.bo<string>(900979836u)));
 		progressBar2.Value = e.ProgressPercentage;
