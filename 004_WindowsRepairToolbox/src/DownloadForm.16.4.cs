@@ -164,7 +164,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 				try
 				{
 					AddDownloadFileCompletedHandler(webClient, new System.ComponentModel.AsyncCompletedEventHandler(OnDownloadCompleted9));
-					AddDownloadProgressHandler(webClient, new System.Net.DownloadProgressChangedEventHandler(OnDownloadProgressChanged13));
+					AddDownloadProgressHandler(webClient, new System.Net.DownloadProgressChangedEventHandler(OnStartButton8DownloadProgress));
 					StartStopwatch(downloadTimer);
 					StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatStrings(GetStartupPath(), Module.bn<string>(3023894687u)));
 				}
@@ -183,7 +183,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 				try
 				{
 					AddDownloadFileCompletedHandler(webClient, new System.ComponentModel.AsyncCompletedEventHandler(OnDownloadCompleted9));
-					AddDownloadProgressHandler(webClient, new System.Net.DownloadProgressChangedEventHandler(OnDownloadProgressChanged13));
+					AddDownloadProgressHandler(webClient, new System.Net.DownloadProgressChangedEventHandler(OnStartButton8DownloadProgress));
 					StartStopwatch(downloadTimer);
 					StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatStrings(GetStartupPath(), Module.bp<string>(3058178718u)));
 				}
@@ -211,7 +211,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 		}
 	}
 	
-	private void OnDownloadProgressChanged13(object sender, System.Net.DownloadProgressChangedEventArgs e)
+	private void OnStartButton8DownloadProgress(object sender, System.Net.DownloadProgressChangedEventArgs e)
 	{
 		speedLabel2.Text = string.Format(Module.bo<string>(2275786637u), (GetBytesReceived(e) / 1024.0 / GetElapsed(downloadTimer).TotalSeconds).ToString(Module.br<string>(2346398003u)));
 		progressBar2.Value = e.ProgressPercentage;
