@@ -197,7 +197,7 @@ public partial class DownloadForm : Form
                 try
                 {
                     AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted10));
-                    AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged14));
+                    AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnStopButtonDownloadProgress));
                     StartStopwatch(downloadTimer);
                     StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatStrings(GetStartupPath(), Module.br<string>(3489456650u)));
                 }
@@ -216,7 +216,7 @@ public partial class DownloadForm : Form
                 try
                 {
                     AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted10));
-                    AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged14));
+                    AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnStopButtonDownloadProgress));
                     StartStopwatch(downloadTimer);
                     StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatStrings(GetStartupPath(), Module.bn<string>(837644556u)));
                 }
@@ -246,7 +246,7 @@ public partial class DownloadForm : Form
         }
     }
 
-    private void OnDownloadProgressChanged14(object sender, DownloadProgressChangedEventArgs e)
+    private void OnStopButtonDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
     {
         speedLabel2.Text = string.Format(Module.bq<string>(1451150871u), (GetBytesReceived(e) / 1024d / GetElapsed(downloadTimer).TotalSeconds).ToString(Module.br<string>(2346398003u)));
         progressBar2.Value = e.ProgressPercentage;
