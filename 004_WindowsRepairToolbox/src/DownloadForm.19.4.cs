@@ -256,7 +256,7 @@ public partial class DownloadForm : Form
 				{
 					string fileUrl = ObjectToText(urlMatch);
 					AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnDownloadCompleted11));
-					AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged15));
+					AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnLogOffButtonDownloadProgress));
 					StartStopwatch(this.downloadTimer);
 					StartFileDownload(this.webClient, CreateUri(fileUrl), ConcatStrings(GetStartupPath(), Module.bq<string>(1488581861u)));
 				}
@@ -298,7 +298,7 @@ public partial class DownloadForm : Form
 		}
 	}
 
-	private void OnDownloadProgressChanged15(object sender, DownloadProgressChangedEventArgs e)
+	private void OnLogOffButtonDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
 	{
 		this.speedLabel2.Text = string.Format(Module.br<string>(3960286532u), (GetBytesReceived(e) / 1024.0 / GetElapsed(this.downloadTimer).TotalSeconds).ToString(Module.bq<string>(2813363220u)));
 		this.progressBar2.Value = e.ProgressPercentage;
