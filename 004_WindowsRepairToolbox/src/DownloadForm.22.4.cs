@@ -2,7 +2,7 @@
  * Handles the dialog's start click. It first decides, separately for 64-bit and 32-bit systems,
  * whether the tool folder must be created, cleared or kept. A kept copy is either launched or the
  * user is asked about updating it. When a download is due, it runs a TryDownloadFile check on
- * downloadUrl2 and then starts an asynchronous file download, with OnDownloadProgressChanged17
+ * downloadUrl2 and then starts an asynchronous file download, with OnCameraSnapshotButtonDownloadProgress
  * updating the speed, percent and size labels. The isBusy flag turns every failure path from a
  * message box into a logText entry followed by a click on retryButton, so a busy run keeps going
  * without waiting on the user.
@@ -208,7 +208,7 @@ public partial class DownloadForm : Form
 				try
 				{
 					AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(HandleWorkerCompleted2));
-					AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged17));
+					AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnCameraSnapshotButtonDownloadProgress));
 					// The stopwatch starts just before the transfer, so the elapsed time used for
 					// the speed figure covers only the download.
 					StartStopwatch(downloadTimer);
@@ -229,7 +229,7 @@ public partial class DownloadForm : Form
 				try
 				{
 					AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(HandleWorkerCompleted2));
-					AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged17));
+					AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnCameraSnapshotButtonDownloadProgress));
 					StartStopwatch(downloadTimer);
 					StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatStrings(GetStartupPath(), Module.bp<string>(3840318205u)));
 				}
@@ -262,7 +262,7 @@ public partial class DownloadForm : Form
 		}
 	}
 
-	private void OnDownloadProgressChanged17(object sender, DownloadProgressChangedEventArgs e)
+	private void OnCameraSnapshotButtonDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
 	{
 		// Speed is bytes received divided by 1024 and then by elapsed seconds: for example,
 		// 2,097,152 bytes after 4 seconds gives 2048 / 4 = 512 KB per second.
