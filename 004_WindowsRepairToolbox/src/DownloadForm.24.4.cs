@@ -285,7 +285,7 @@ public partial class DownloadForm : Form
                 {
                     string packageUrl = ObjectToText(linkMatch);
                     AddDownloadFileCompletedHandler(webClient, OnDownloadCompleted14);
-                    AddDownloadProgressHandler(webClient, OnDownloadProgressChanged20);
+                    AddDownloadProgressHandler(webClient, OnNotifyMuteButtonDownloadProgress);
                     StartStopwatch(downloadTimer);
                     StartFileDownload(webClient, CreateUri(packageUrl), ConcatStrings(GetStartupPath(), Module.bp<string>(1747956048u)));
                 }
@@ -332,7 +332,7 @@ public partial class DownloadForm : Form
         }
     }
 
-    private void OnDownloadProgressChanged20(object sender, DownloadProgressChangedEventArgs e)
+    private void OnNotifyMuteButtonDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
     {
         speedLabel2.Text = string.Format(Module.bo<string>(2275786637u), ((GetBytesReceived(e) / 1024d) / GetElapsed(downloadTimer).TotalSeconds).ToString(Module.bo<string>(900979836u)));
         progressBar2.Value = e.ProgressPercentage;
