@@ -147,7 +147,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 using (webClient = CreateWebClient())
                 {
                     AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted17));
-                    AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged22));
+                    AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnCloseButton3DownloadProgress));
                     StartStopwatch(downloadTimer);
                     StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatThreeStrings(GetStartupPath(), Module.bq<string>(1307565318u), archiveName));
                 }
@@ -219,7 +219,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 using (webClient = CreateWebClient())
                 {
                     AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted17));
-                    AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged22));
+                    AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnCloseButton3DownloadProgress));
                     StartStopwatch(downloadTimer);
                     StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatThreeStrings(GetStartupPath(), Module.br<string>(3050643973u), archiveName));
                 }
@@ -248,7 +248,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
         }
     }
 
-    private void OnDownloadProgressChanged22(object sender, DownloadProgressChangedEventArgs e)
+    private void OnCloseButton3DownloadProgress(object sender, DownloadProgressChangedEventArgs e)
     {
         speedLabel2.Text = string.Format(Module.bo<string>(2275786637u), (GetBytesReceived(e) / 1024d / GetElapsed(downloadTimer).TotalSeconds).ToString(Module.br<string>(2346398003u)));
         statusLabel.Text = string.Format(Module.bn<string>(1904789737u), (e.BytesReceived / 1024d / 1024d).ToString(Module.bq<string>(640948751u)), (e.TotalBytesToReceive / 1024d / 1024d).ToString(Module.bo<string>(2427289781u)));
