@@ -236,7 +236,7 @@ public partial class DownloadForm : Form
             webClient = CreateWebClient();
             {
                 AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted21));
-                AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged24));
+                AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnInstallButtonDownloadProgress));
                 StartStopwatch(downloadTimer);
                 StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatStrings(GetStartupPath(), Module.bn<string>(298103773u)));
             }
@@ -258,7 +258,7 @@ public partial class DownloadForm : Form
         }
     }
 
-    private void OnDownloadProgressChanged24(object sender, DownloadProgressChangedEventArgs e)
+    private void OnInstallButtonDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
     {
         speedLabel2.Text = string.Format(Module.bq<string>(1451150871u), (GetBytesReceived(e) / 1024d / GetElapsed(downloadTimer).TotalSeconds).ToString(Module.br<string>(2346398003u)));
         progressBar2.Value = e.ProgressPercentage;
