@@ -236,7 +236,7 @@ public partial class DownloadForm : Form
             webClient = CreateWebClient();
             {
                 AddDownloadFileCompletedHandler(webClient, OnDownloadCompleted23);
-                AddDownloadProgressHandler(webClient, OnDownloadProgressChanged26);
+                AddDownloadProgressHandler(webClient, OnCloseButtonDownloadProgress);
                 StartStopwatch(downloadTimer);
                 StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatStrings(GetStartupPath(), Module.br<string>(2741642512u)));
             }
@@ -258,7 +258,7 @@ public partial class DownloadForm : Form
         }
     }
 
-    private void OnDownloadProgressChanged26(object sender, DownloadProgressChangedEventArgs e)
+    private void OnCloseButtonDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
     {
         speedLabel2.Text = string.Format(Module.bo<string>(2275786637u), (GetBytesReceived(e) / 1024d / GetElapsed(downloadTimer).TotalSeconds).ToString(Module.bp<string>(2488365336u)));
         progressBar2.Value = e.ProgressPercentage;
