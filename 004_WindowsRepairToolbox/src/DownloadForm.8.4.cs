@@ -263,7 +263,7 @@ public partial class DownloadForm : Form
             try
             {
                 AddDownloadFileCompletedHandler(webClient, new System.ComponentModel.AsyncCompletedEventHandler(DownloadCompleted));
-                AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged4));
+                AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnShutdownScheduleButtonDownloadProgress));
                 StartStopwatch(downloadTimer);
                 StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatStrings(GetStartupPath(), Module.bn<string>(3129906277u)));
             }
@@ -294,7 +294,7 @@ public partial class DownloadForm : Form
         }
     }
 
-    private void OnDownloadProgressChanged4(object sender, System.Net.DownloadProgressChangedEventArgs e)
+    private void OnShutdownScheduleButtonDownloadProgress(object sender, System.Net.DownloadProgressChangedEventArgs e)
     {
         speedLabel2.Text = string.Format(Module.bp<string>(2446169685u),
             (GetBytesReceived(e) / 1024.0 / GetElapsed(downloadTimer).TotalSeconds).ToString(Module.bn<string>(2767121769u)));
