@@ -250,7 +250,7 @@ public partial class DownloadForm : Form
 				{
 					string url = ObjectToText(urlMatch);
 					AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted5));
-					AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged5));
+					AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnCloseButton4DownloadProgress));
 					StartStopwatch(downloadTimer);
 					StartFileDownload(webClient, CreateUri(url), ConcatStrings(GetStartupPath(), Module.bp<string>(2291011099U)));
 				}
@@ -304,7 +304,7 @@ public partial class DownloadForm : Form
 		}
 	}
 
-	private void OnDownloadProgressChanged5(object sender, DownloadProgressChangedEventArgs e)
+	private void OnCloseButton4DownloadProgress(object sender, DownloadProgressChangedEventArgs e)
 	{
 		speedLabel2.Text = string.Format(Module.bp<string>(2446169685U), (GetBytesReceived(e) / 1024d / GetElapsed(downloadTimer).TotalSeconds).ToString(Module.bq<string>(2813363220U)));
 		progressBar2.Value = e.ProgressPercentage;
