@@ -261,7 +261,7 @@ public partial class DownloadForm : global::System.Windows.Forms.Form
 			this.webClient = client = CreateWebClient();
 			try
 			{
-				AddDownloadFileCompletedHandler(this.webClient, new global::System.ComponentModel.AsyncCompletedEventHandler(this.OnDownloadCompleted6));
+				AddDownloadFileCompletedHandler(this.webClient, new global::System.ComponentModel.AsyncCompletedEventHandler(this.OnWikiButtonDownloadCompleted));
 				AddDownloadProgressHandler(this.webClient, new global::System.Net.DownloadProgressChangedEventHandler(this.OnWikiButtonDownloadProgress));
 				StartStopwatch(this.downloadTimer);
 				StartFileDownload(this.webClient, CreateUri(this.downloadUrl2), ConcatStrings(GetStartupPath(), Module.bq<string>(1692578246u)));

@@ -9,7 +9,7 @@ using System.Windows.Forms;
 public partial class DownloadForm : Form
 {
 
-    private void OnDownloadCompleted6(object sender, AsyncCompletedEventArgs e)
+    private void OnWikiButtonDownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         try
         {
