@@ -245,7 +245,7 @@ public partial class DownloadForm : Form
       WebClient client = this.webClient = CreateWebClient();
       try
       {
-        AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnDownloadCompleted8));
+        AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnStartButton7DownloadCompleted));
         AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnStartButton7DownloadProgress));
         StartStopwatch(this.downloadTimer);
         StartFileDownload(this.webClient, CreateUri(this.downloadUrl2), ConcatStrings(GetStartupPath(), Module.bn<string>(733875643U)));

@@ -9,7 +9,7 @@ using System.Security.Cryptography;
 
 public partial class DownloadForm : Form
 {
-	private void OnDownloadCompleted8(object sender, AsyncCompletedEventArgs e)
+	private void OnStartButton7DownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		try
 		{
