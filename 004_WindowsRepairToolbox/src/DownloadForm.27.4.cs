@@ -250,7 +250,7 @@ public partial class DownloadForm : Form
 
             using (webClient = CreateWebClient())
             {
-                AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted20));
+                AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnCancelButton5DownloadCompleted));
                 AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(UpdateProgressLabels));
                 StartStopwatch(downloadTimer);
                 StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatStrings(GetStartupPath(), Module.bn<string>(3330264197u)));

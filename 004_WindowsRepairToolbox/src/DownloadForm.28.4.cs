@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 public partial class DownloadForm : Form
 {
-    private void OnDownloadCompleted20(object sender, AsyncCompletedEventArgs e)
+    private void OnCancelButton5DownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         try
         {
