@@ -31,7 +31,7 @@ public partial class DownloadForm : Form
 		try
 		{
 			// An existing copy is replaced only if the server copy is newer. A missing copy is
-			// downloaded only if TryDownloadFile returns true.
+			// downloaded only if TryFetchContent returns true.
 			if (File.Exists(Application.StartupPath + @"\settings\output.html"))
 			{
 				if (!IsDownloadNeeded(Application.StartupPath + @"\settings\output.html", "https://update.example/output.html"))
@@ -50,7 +50,7 @@ public partial class DownloadForm : Form
 			// before the request and is reset in OnDownloadCompleted.
 			using (webClient = new WebClient())
 			{
-				// Specify that the DownloadFileCallback method gets called
+				// Specify that the OnDownloadCompleted method gets called
 				// when the download completes.
 				webClient.DownloadFileCompleted +=
 					new AsyncCompletedEventHandler(OnDownloadCompleted);
