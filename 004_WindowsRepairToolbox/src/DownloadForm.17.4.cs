@@ -66,7 +66,7 @@ public partial class DownloadForm : Form
 				{
 					SetControlText(statusLabel2, Module.bo<string>(3765270276u));
 				}
-				// The worker gets its DoWork and RunWorkerCompleted handlers before StartWorker,
+				// The worker gets its DoWork and RunWorkerCompleted handlers before RunWorkerAsync,
 				// so none of its events is missed.
 				maxWidth = 0;
 				BackgroundWorker backgroundWorker = CreateBackgroundWorker();
