@@ -1,7 +1,7 @@
 /*
  * Handles the dialog's start click. It first decides, separately for 64-bit and 32-bit systems,
  * whether the tool folder must be created, cleared or kept. A kept copy is either launched or the
- * user is asked about updating it. When a download is due, it runs a TryDownloadFile check on
+ * user is asked about updating it. When a download is due, it runs a TryFetchContent check on
  * downloadUrl2 and then starts an asynchronous file download, with OnCameraSnapshotButtonDownloadProgress
  * updating the speed, percent and size labels. The isBusy flag turns every failure path from a
  * message box into a logText entry followed by a click on retryButton, so a busy run keeps going
@@ -24,7 +24,7 @@ public partial class DownloadForm : Form
 		WebClient client;
 		try
 		{
-			// When HasWebClient reports true, only a warning is shown and nothing else runs.
+			// When IsDownloading reports true, only a warning is shown and nothing else runs.
 			if (IsDownloading())
 			{
 				ShowMessageBox(Module.br<string>(30616152u), Module.bq<string>(3859934073u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
