@@ -1,5 +1,5 @@
 /*
- * Starts one of two download routines when the form is shown, chosen by system bitness, then
+ * Starts one of two download routines when NotifyMuteButton is clicked, chosen by system bitness, then
  * refreshes speed, percent and megabyte labels on each progress event.
  */
 using System;
