@@ -35,13 +35,13 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 // The start stamp is written in append mode, so each run adds to 2.log rather than
                 // replacing it. The end stamp further down uses the same text, so each step leaves
                 // a pair of times.
-                StreamWriter sw2 = CreateStreamWriter(ConcatStrings(GetStartupPath(), @"\2.log"), true);
+                StreamWriter startLog = CreateStreamWriter(ConcatStrings(GetStartupPath(), @"\2.log"), true);
                 try{
-                    sw2.WriteLine("2C - Restore system files (DISM + SFC): " + DateTime.Now.ToShortTimeString());
-                    sw2.Close();
+                    startLog.WriteLine("2C - Restore system files (DISM + SFC): " + DateTime.Now.ToShortTimeString());
+                    startLog.Close();
                 }
                 finally {
-                    if (sw2 != null) ((IDisposable)sw2).Dispose();
+                    if (startLog != null) ((IDisposable)startLog).Dispose();
                 }
                 // Progress values are fixed per step: 20 here, 30 for Check Disk and 60 for the
                 // adware scan.
@@ -105,14 +105,14 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 // separates this step's pair of stamps from the next step's.
                 if (File.Exists(Application.StartupPath + @"\2.log"))
                 {
-                    StreamWriter sw3 = new StreamWriter(Application.StartupPath + @"\2.log", true);
+                    StreamWriter endLog = new StreamWriter(Application.StartupPath + @"\2.log", true);
                     try{
-                        sw3.WriteLine("2C - Restore system files (DISM + SFC): " + DateTime.Now.ToShortTimeString());
-                        sw3.WriteLine("");
-                        sw3.Close();
+                        endLog.WriteLine("2C - Restore system files (DISM + SFC): " + DateTime.Now.ToShortTimeString());
+                        endLog.WriteLine("");
+                        endLog.Close();
                     }
                     finally {
-                        if (sw3 != null) ((IDisposable)sw3).Dispose();
+                        if (endLog != null) ((IDisposable)endLog).Dispose();
                     }
                 }
                 // A stop is honoured only here, after the tool has exited, so a request made
@@ -155,18 +155,18 @@ public partial class DownloadForm : System.Windows.Forms.Form
         DateTime pollStart = default(DateTime);
         DateTime now;
         // Holds the expanded autochk.log path, which is used only after the scan.
-        string x = default(string);
+        string autochkLogPath = default(string);
         if (GetCheckBoxChecked(PrimaryCheckBox))
         {
             try
             {
-                StreamWriter sw2 = CreateStreamWriter(ConcatStrings(GetStartupPath(), @"\2.log"), true);
+                StreamWriter startLog = CreateStreamWriter(ConcatStrings(GetStartupPath(), @"\2.log"), true);
                 try{
-                    sw2.WriteLine("2B - Check Disk, Advanced repairs: " + DateTime.Now.ToShortTimeString());
-                    sw2.Close();
+                    startLog.WriteLine("2B - Check Disk, Advanced repairs: " + DateTime.Now.ToShortTimeString());
+                    startLog.Close();
                 }
                 finally {
-                    if (sw2 != null) ((IDisposable)sw2).Dispose();
+                    if (startLog != null) ((IDisposable)startLog).Dispose();
                 }
                 progressBar.Value = 30;
                 statusGroup.Text = "2B - (30%) Performing a Check Disk Scan...";
@@ -247,14 +247,14 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 }
                 if (File.Exists(Application.StartupPath + @"\2.log"))
                 {
-                    StreamWriter sw3 = new StreamWriter(Application.StartupPath + @"\2.log", true);
+                    StreamWriter endLog = new StreamWriter(Application.StartupPath + @"\2.log", true);
                     try{
-                        sw3.WriteLine("2B - Check Disk, Advanced repairs: " + DateTime.Now.ToShortTimeString());
-                        sw3.WriteLine("");
-                        sw3.Close();
+                        endLog.WriteLine("2B - Check Disk, Advanced repairs: " + DateTime.Now.ToShortTimeString());
+                        endLog.WriteLine("");
+                        endLog.Close();
                     }
                     finally {
-                        if (sw3 != null) ((IDisposable)sw3).Dispose();
+                        if (endLog != null) ((IDisposable)endLog).Dispose();
                     }
                 }
                 if (stopRequested)
@@ -263,13 +263,13 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 }
                 // ExpandEnvironmentVariables replaces %WINDIR% with the Windows folder, giving for
                 // example C:\Windows\autochk.log.
-                x = Environment.ExpandEnvironmentVariables(@"%WINDIR%\autochk.log");
-                if (File.Exists(x))
+                autochkLogPath = Environment.ExpandEnvironmentVariables(@"%WINDIR%\autochk.log");
+                if (File.Exists(autochkLogPath))
                 {
                     // File.Copy replaces any autochk.log already in Logs, but throws if the Logs
                     // folder does not exist. The catch below handles that exception
                     // and stops the chain before StartCleanup.
-                    File.Copy(x, Application.StartupPath + @"\Logs\autochk.log", true);
+                    File.Copy(autochkLogPath, Application.StartupPath + @"\Logs\autochk.log", true);
                 }
                 StartCleanup();
             }
@@ -307,13 +307,13 @@ public partial class DownloadForm : System.Windows.Forms.Form
             try
             {
                 LoadConfig("Checked 2F : Adware fighters");
-                StreamWriter sw2 = CreateStreamWriter(ConcatStrings(GetStartupPath(), @"\2.log"), true);
+                StreamWriter startLog = CreateStreamWriter(ConcatStrings(GetStartupPath(), @"\2.log"), true);
                 try{
-                    sw2.WriteLine("2F - Adware removal scans: " + DateTime.Now.ToShortTimeString());
-                    sw2.Close();
+                    startLog.WriteLine("2F - Adware removal scans: " + DateTime.Now.ToShortTimeString());
+                    startLog.Close();
                 }
                 finally {
-                    if (sw2 != null) ((IDisposable)sw2).Dispose();
+                    if (startLog != null) ((IDisposable)startLog).Dispose();
                 }
                 progressBar.Value = 60;
                 statusGroup.Text = "2F - (60%) Performing an adware scan...";
@@ -362,14 +362,14 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 }
                 if (File.Exists(Application.StartupPath + @"\2.log"))
                 {
-                    StreamWriter sw3 = new StreamWriter(Application.StartupPath + @"\2.log", true);
+                    StreamWriter endLog = new StreamWriter(Application.StartupPath + @"\2.log", true);
                     try{
-                        sw3.WriteLine("2F - Adware removal scans: " + DateTime.Now.ToShortTimeString());
-                        sw3.WriteLine("");
-                        sw3.Close();
+                        endLog.WriteLine("2F - Adware removal scans: " + DateTime.Now.ToShortTimeString());
+                        endLog.WriteLine("");
+                        endLog.Close();
                     }
                     finally {
-                        if (sw3 != null) ((IDisposable)sw3).Dispose();
+                        if (endLog != null) ((IDisposable)endLog).Dispose();
                     }
                 }
                 // Each branch checks for a stop before calling its successor, so both paths end
