@@ -41,7 +41,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     startLog.Close();
                 }
                 finally {
-                    if (startLog != null) ((IDisposable)startLog).Dispose();
+                    if (startLog != null) startLog.Dispose();
                 }
                 // Progress values are fixed per step: 20 here, 30 for Check Disk and 60 for the
                 // adware scan.
@@ -56,7 +56,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     sw.WriteLine(fileName2 + " DISM.exe /Online /Cleanup-Image /RestoreHealth /LogPath:\"" + Application.StartupPath + "\\Logs\\DISM.log\"");
                     sw.Close();
                 } finally {
-                    if (sw != null) ((IDisposable)sw).Dispose();
+                    if (sw != null) sw.Dispose();
                 }
                 // Process.Start returns at once; the code detects completion only by polling for
                 // processName below, not by tracking the batch process itself.
@@ -112,7 +112,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                         endLog.Close();
                     }
                     finally {
-                        if (endLog != null) ((IDisposable)endLog).Dispose();
+                        if (endLog != null) endLog.Dispose();
                     }
                 }
                 // A stop is honoured only here, after the tool has exited, so a request made
@@ -166,7 +166,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     startLog.Close();
                 }
                 finally {
-                    if (startLog != null) ((IDisposable)startLog).Dispose();
+                    if (startLog != null) startLog.Dispose();
                 }
                 progressBar.Value = 30;
                 statusGroup.Text = "2B - (30%) Performing a Check Disk Scan...";
@@ -211,7 +211,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                         }
                     }
                 } finally {
-                    if (sw != null) ((IDisposable)sw).Dispose();
+                    if (sw != null) sw.Dispose();
                 }
                 Process launcher = Process.Start(new ProcessStartInfo() { WindowStyle = ProcessWindowStyle.Hidden, FileName = Application.StartupPath + @"\Advanced_Disk_Repair_Chkdsk.bat" });
                 while (!IsProcessRunning(processName))
@@ -254,7 +254,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                         endLog.Close();
                     }
                     finally {
-                        if (endLog != null) ((IDisposable)endLog).Dispose();
+                        if (endLog != null) endLog.Dispose();
                     }
                 }
                 if (stopRequested)
@@ -313,7 +313,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     startLog.Close();
                 }
                 finally {
-                    if (startLog != null) ((IDisposable)startLog).Dispose();
+                    if (startLog != null) startLog.Dispose();
                 }
                 progressBar.Value = 60;
                 statusGroup.Text = "2F - (60%) Performing an adware scan...";
@@ -326,7 +326,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     sw.WriteLine(fileName2 + " Adware_Fixer.exe /S /LOG=\"" + Application.StartupPath + "\\Adware_Fixer.log\"");
                     sw.Close();
                 } finally {
-                    if (sw != null) ((IDisposable)sw).Dispose();
+                    if (sw != null) sw.Dispose();
                 }
                 Process launcher = Process.Start(new ProcessStartInfo() { WindowStyle = ProcessWindowStyle.Hidden, FileName = Application.StartupPath + @"\Scan_Adware_Fixer.bat" });
                 while (!IsProcessRunning(processName))
@@ -369,7 +369,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                         endLog.Close();
                     }
                     finally {
-                        if (endLog != null) ((IDisposable)endLog).Dispose();
+                        if (endLog != null) endLog.Dispose();
                     }
                 }
                 // Each branch checks for a stop before calling its successor, so both paths end
