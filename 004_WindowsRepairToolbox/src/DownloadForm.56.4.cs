@@ -50,13 +50,13 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 // With the append flag false, the script is rewritten from scratch on every run.
                 // CD /D changes the drive as well as the folder, so the commands run from the
                 // startup folder, and the DISM log lands under its Logs folder.
-                StreamWriter sw= new StreamWriter(Application.StartupPath + @"\Advanced_File_Repair_DISM.bat", false);
+                StreamWriter scriptWriter= new StreamWriter(Application.StartupPath + @"\Advanced_File_Repair_DISM.bat", false);
                 try{
-                    sw.WriteLine("CD /D \"" + Application.StartupPath + "\"");
-                    sw.WriteLine(fileName2 + " DISM.exe /Online /Cleanup-Image /RestoreHealth /LogPath:\"" + Application.StartupPath + "\\Logs\\DISM.log\"");
-                    sw.Close();
+                    scriptWriter.WriteLine("CD /D \"" + Application.StartupPath + "\"");
+                    scriptWriter.WriteLine(fileName2 + " DISM.exe /Online /Cleanup-Image /RestoreHealth /LogPath:\"" + Application.StartupPath + "\\Logs\\DISM.log\"");
+                    scriptWriter.Close();
                 } finally {
-                    if (sw != null) sw.Dispose();
+                    if (scriptWriter != null) scriptWriter.Dispose();
                 }
                 // Process.Start returns at once; the code detects completion only by polling for
                 // processName below, not by tracking the batch process itself.
@@ -170,7 +170,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 }
                 progressBar.Value = 30;
                 statusGroup.Text = "2B - (30%) Performing a Check Disk Scan...";
-                StreamWriter sw= new StreamWriter(Application.StartupPath + @"\Advanced_Disk_Repair_Chkdsk.bat", false);
+                StreamWriter scriptWriter= new StreamWriter(Application.StartupPath + @"\Advanced_Disk_Repair_Chkdsk.bat", false);
                 try{
                     // The script line depends on OS bitness and the radio choice. On 64-bit
                     // Windows, Sysnative lets a 32-bit process reach the native System32, which
@@ -183,15 +183,15 @@ public partial class DownloadForm : System.Windows.Forms.Form
                         // %SystemDrive% as written, and cmd expands it when the script runs.
                         if (FirstOptionRadio.Checked)
                         {
-                            sw.WriteLine("CD /D \"" + Application.StartupPath + "\"");
-                            sw.WriteLine(fileName2 + " C:\\Windows\\Sysnative\\chkdsk.exe %SystemDrive% /f");
-                            sw.Close();
+                            scriptWriter.WriteLine("CD /D \"" + Application.StartupPath + "\"");
+                            scriptWriter.WriteLine(fileName2 + " C:\\Windows\\Sysnative\\chkdsk.exe %SystemDrive% /f");
+                            scriptWriter.Close();
                         }
                         if (LargeSizeRadioButton.Checked)
                         {
-                            sw.WriteLine("CD /D \"" + Application.StartupPath + "\"");
-                            sw.WriteLine(fileName2 + " C:\\Windows\\Sysnative\\chkdsk.exe %SystemDrive% /f /r");
-                            sw.Close();
+                            scriptWriter.WriteLine("CD /D \"" + Application.StartupPath + "\"");
+                            scriptWriter.WriteLine(fileName2 + " C:\\Windows\\Sysnative\\chkdsk.exe %SystemDrive% /f /r");
+                            scriptWriter.Close();
                         }
                     }
                     else
@@ -199,19 +199,19 @@ public partial class DownloadForm : System.Windows.Forms.Form
                         LoadConfig("Checked 2B : Check Disk (32-bit)");
                         if (FirstOptionRadio.Checked)
                         {
-                            sw.WriteLine("CD /D \"" + Application.StartupPath + "\"");
-                            sw.WriteLine(fileName2 + " C:\\Windows\\System32\\chkdsk.exe %SystemDrive% /f");
-                            sw.Close();
+                            scriptWriter.WriteLine("CD /D \"" + Application.StartupPath + "\"");
+                            scriptWriter.WriteLine(fileName2 + " C:\\Windows\\System32\\chkdsk.exe %SystemDrive% /f");
+                            scriptWriter.Close();
                         }
                         if (LargeSizeRadioButton.Checked)
                         {
-                            sw.WriteLine("CD /D \"" + Application.StartupPath + "\"");
-                            sw.WriteLine(fileName2 + " C:\\Windows\\System32\\chkdsk.exe %SystemDrive% /f /r");
-                            sw.Close();
+                            scriptWriter.WriteLine("CD /D \"" + Application.StartupPath + "\"");
+                            scriptWriter.WriteLine(fileName2 + " C:\\Windows\\System32\\chkdsk.exe %SystemDrive% /f /r");
+                            scriptWriter.Close();
                         }
                     }
                 } finally {
-                    if (sw != null) sw.Dispose();
+                    if (scriptWriter != null) scriptWriter.Dispose();
                 }
                 Process launcher = Process.Start(new ProcessStartInfo() { WindowStyle = ProcessWindowStyle.Hidden, FileName = Application.StartupPath + @"\Advanced_Disk_Repair_Chkdsk.bat" });
                 while (!IsProcessRunning(processName))
@@ -317,16 +317,16 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 }
                 progressBar.Value = 60;
                 statusGroup.Text = "2F - (60%) Performing an adware scan...";
-                StreamWriter sw= new StreamWriter(Application.StartupPath + @"\Scan_Adware_Fixer.bat", false);
+                StreamWriter scriptWriter= new StreamWriter(Application.StartupPath + @"\Scan_Adware_Fixer.bat", false);
                 try{
-                    sw.WriteLine("CD /D \"" + Application.StartupPath + "\"");
+                    scriptWriter.WriteLine("CD /D \"" + Application.StartupPath + "\"");
                     // The script passes /S and /LOG unchanged to Adware_Fixer.exe and resolves
                     // that name relative to the startup folder set by CD /D. Its log goes into the
                     // startup folder itself, not into Logs.
-                    sw.WriteLine(fileName2 + " Adware_Fixer.exe /S /LOG=\"" + Application.StartupPath + "\\Adware_Fixer.log\"");
-                    sw.Close();
+                    scriptWriter.WriteLine(fileName2 + " Adware_Fixer.exe /S /LOG=\"" + Application.StartupPath + "\\Adware_Fixer.log\"");
+                    scriptWriter.Close();
                 } finally {
-                    if (sw != null) sw.Dispose();
+                    if (scriptWriter != null) scriptWriter.Dispose();
                 }
                 Process launcher = Process.Start(new ProcessStartInfo() { WindowStyle = ProcessWindowStyle.Hidden, FileName = Application.StartupPath + @"\Scan_Adware_Fixer.bat" });
                 while (!IsProcessRunning(processName))
