@@ -33,7 +33,7 @@ public partial class DownloadForm : Form
           catch (Exception ex)
           {
             this.webClient = (WebClient) null;
-            int num1 = (int) MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+            MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
             this.ShowIdleState();
           }
         }
@@ -57,13 +57,13 @@ public partial class DownloadForm : Form
         {
           if (!IsInternetAvailable())
           {
-            int num = (int) MessageBox.Show("No internet connection - the update download has stopped", "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+            MessageBox.Show("No internet connection - the update download has stopped", "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
             if (File.Exists(Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName))
               File.Delete(Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName);
           }
           else
           {
-            int num = (int) MessageBox.Show("Update canceled", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+            MessageBox.Show("Update canceled", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
             if (File.Exists(Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName))
               File.Delete(Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName);
           }
@@ -87,7 +87,7 @@ public partial class DownloadForm : Form
           }
           if (File.Exists(Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName))
             File.Delete(Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName);
-          int num = (int) MessageBox.Show("Sorry but something went wrong during downloading or installing of the update\n\nPlease try again later when you have a good internet connection", "Download/Install Failed", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+          MessageBox.Show("Sorry but something went wrong during downloading or installing of the update\n\nPlease try again later when you have a good internet connection", "Download/Install Failed", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
           this.retryCount17 = 0;
           this.progressBar.Value = 0;
           this.sizeLabel.Text = "";
@@ -133,7 +133,7 @@ public partial class DownloadForm : Form
       }
       catch (Exception ex)
       {
-        int num1 = (int) MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+        MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
         this.ShowIdleState();
       }
     }
@@ -249,7 +249,7 @@ public partial class DownloadForm : Form
             }
             catch (Exception ex)
             {
-              int num1 = (int) MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+              MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
               this.ShowIdleState();
               return;
             }
