@@ -32,7 +32,7 @@ public partial class DownloadForm : Form
           }
           catch (Exception ex)
           {
-            this.webClient = (WebClient) null;
+            this.webClient = null;
             MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
             this.ShowIdleState();
           }
@@ -40,10 +40,10 @@ public partial class DownloadForm : Form
 
         private void OnDownloadProgressChanged56(object sender, DownloadProgressChangedEventArgs e)
         {
-          this.speedLabel.Text = string.Format("Download Speed: {0} kb/s", (object) ((double) e.BytesReceived / 1024.0 / this.downloadTimer.Elapsed.TotalSeconds).ToString("0.00"));
+          this.speedLabel.Text = string.Format("Download Speed: {0} kb/s", (e.BytesReceived / 1024.0 / this.downloadTimer.Elapsed.TotalSeconds).ToString("0.00"));
           this.progressBar.Value = e.ProgressPercentage;
           this.percentLabel.Text = e.ProgressPercentage.ToString() + "% Complete";
-          this.sizeLabel.Text = string.Format("{0} MB's / {1} MB's", (object) ((double) e.BytesReceived / 1024.0 / 1024.0).ToString("0.00"), (object) ((double) e.TotalBytesToReceive / 1024.0 / 1024.0).ToString("0.00"));
+          this.sizeLabel.Text = string.Format("{0} MB's / {1} MB's", (e.BytesReceived / 1024.0 / 1024.0).ToString("0.00"), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString("0.00"));
           this.totalBytes = e.TotalBytesToReceive;
         }
 
