@@ -98,12 +98,12 @@ public partial class DownloadForm : Form
           return;
         }
         this.retryCount17 = 0;
-        string str1 = Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName;
+        string archivePath = Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName;
         string folderPath = Application.StartupPath + "\\PRISALOR_GO-installer";
         string folderRoot = Path.GetFullPath(folderPath).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
-        using (ZipFile zipFile1 = ZipFile.Read(str1))
+        using (ZipFile zipFile = ZipFile.Read(archivePath))
         {
-          IEnumerator<ZipEntry> enumerator = zipFile1.GetEnumerator();
+          IEnumerator<ZipEntry> enumerator = zipFile.GetEnumerator();
           try
           {
             while (enumerator.MoveNext())
@@ -153,18 +153,18 @@ public partial class DownloadForm : Form
               }
               this.progressBar.Value = 10;
               this.statusGroup.Text = "Acknowledging agreement";
-              using (StreamWriter streamWriter = new StreamWriter(Application.StartupPath + "\\autoinputtmpsco.bat", false))
+              using (StreamWriter autoInputWriter = new StreamWriter(Application.StartupPath + "\\autoinputtmpsco.bat", false))
               {
-                streamWriter.WriteLine(Application.StartupPath + "\\" + AppDomain.CurrentDomain.FriendlyName);
-                streamWriter.WriteLine(Application.StartupPath + "\\PRISALOR_GO-tmp\\ConvertIt-Wizard-setup.exe");
-                streamWriter.WriteLine(Application.StartupPath + "\\PRISALOR_GO-tmp\\ConvertIt-Wizard101.exe");
-                streamWriter.Close();
+                autoInputWriter.WriteLine(Application.StartupPath + "\\" + AppDomain.CurrentDomain.FriendlyName);
+                autoInputWriter.WriteLine(Application.StartupPath + "\\PRISALOR_GO-tmp\\ConvertIt-Wizard-setup.exe");
+                autoInputWriter.WriteLine(Application.StartupPath + "\\PRISALOR_GO-tmp\\ConvertIt-Wizard101.exe");
+                autoInputWriter.Close();
               }
-              using (StreamWriter streamWriter1 = new StreamWriter(Application.StartupPath + "\\securitycheck.bat", false))
+              using (StreamWriter securityCheckWriter = new StreamWriter(Application.StartupPath + "\\securitycheck.bat", false))
               {
-                streamWriter1.WriteLine("cd " + Application.StartupPath + "\\PRISALOR_GO-tmp");
-                streamWriter1.WriteLine(this.fileName2 + " \"" + Application.StartupPath + "\\PRISALOR_GO-tmp\" \"" + Application.StartupPath + "\\autoinputtmpsco.bat\"");
-                streamWriter1.Close();
+                securityCheckWriter.WriteLine("cd " + Application.StartupPath + "\\PRISALOR_GO-tmp");
+                securityCheckWriter.WriteLine(this.fileName2 + " \"" + Application.StartupPath + "\\PRISALOR_GO-tmp\" \"" + Application.StartupPath + "\\autoinputtmpsco.bat\"");
+                securityCheckWriter.Close();
               }
               Process launcher = Process.Start(new ProcessStartInfo()
               {
