@@ -287,10 +287,10 @@ public partial class DownloadForm : Form
 
 	private void OnDownloadProgressChanged37(object sender, DownloadProgressChangedEventArgs e)
 	{
-		this.speedLabel.Text = string.Format("{0} Kb/Sec", ((double)e.BytesReceived / 1024.0 / this.downloadTimer.Elapsed.TotalSeconds).ToString("0.00"));
+		this.speedLabel.Text = string.Format("{0} Kb/Sec", (e.BytesReceived / 1024.0 / this.downloadTimer.Elapsed.TotalSeconds).ToString("0.00"));
 		this.progressBar.Value = e.ProgressPercentage;
 		this.percentLabel.Text = e.ProgressPercentage.ToString() + " %";
-		this.sizeLabel.Text = string.Format("{0} MB / {1} MB", ((double)e.BytesReceived / 1024.0 / 1024.0).ToString("0.00"), ((double)e.TotalBytesToReceive / 1024.0 / 1024.0).ToString("0.00"));
+		this.sizeLabel.Text = string.Format("{0} MB / {1} MB", (e.BytesReceived / 1024.0 / 1024.0).ToString("0.00"), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString("0.00"));
 		this.totalBytes = e.TotalBytesToReceive;
 	}
 }
