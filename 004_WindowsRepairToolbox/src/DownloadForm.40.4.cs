@@ -164,10 +164,10 @@ public partial class DownloadForm : Form
 
 	private void OnDownloadProgressChanged43(object sender, DownloadProgressChangedEventArgs e)
 	{
-		speedLabel.Text = string.Format(Module.bn<string>(1697462786u), (object)(GetBytesReceived(e) / 1024.0 / GetElapsed(downloadTimer).TotalSeconds).ToString(Module.bo<string>(900979836u)));
+		speedLabel.Text = string.Format(Module.bn<string>(1697462786u), (GetBytesReceived(e) / 1024.0 / GetElapsed(downloadTimer).TotalSeconds).ToString(Module.bo<string>(900979836u)));
 		progressBar.Value = e.ProgressPercentage;
 		percentLabel.Text = e.ProgressPercentage.ToString() + Module.br<string>(2897801590u);
-		sizeLabel.Text = string.Format(Module.bo<string>(1795729404u), (object)(e.BytesReceived / 1024.0 / 1024.0).ToString(Module.bp<string>(1571479037u)), (object)(e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Module.bn<string>(818678890u)));
+		sizeLabel.Text = string.Format(Module.bo<string>(1795729404u), (e.BytesReceived / 1024.0 / 1024.0).ToString(Module.bp<string>(1571479037u)), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Module.bn<string>(818678890u)));
 		totalBytes = e.TotalBytesToReceive;
 	}
 }
