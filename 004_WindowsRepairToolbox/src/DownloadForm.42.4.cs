@@ -231,10 +231,10 @@ public partial class DownloadForm : Form
 
 	private void OnDownloadProgressChanged44(object sender, DownloadProgressChangedEventArgs e)
 	{
-		this.speedLabel.Text = string.Format(Module.br<string>(3960286532u), (object)((double)GetBytesReceived(e) / 1024.0 / GetElapsed(this.downloadTimer).TotalSeconds).ToString(Module.bo<string>(900979836u)));
+		this.speedLabel.Text = string.Format(Module.br<string>(3960286532u), (GetBytesReceived(e) / 1024.0 / GetElapsed(this.downloadTimer).TotalSeconds).ToString(Module.bo<string>(900979836u)));
 		this.progressBar.Value = e.ProgressPercentage;
 		this.percentLabel.Text = e.ProgressPercentage.ToString() + Module.bn<string>(2701163688u);
-		this.sizeLabel.Text = string.Format(Module.bn<string>(1904789737u), (object)((double)e.BytesReceived / 1024.0 / 1024.0).ToString(Module.br<string>(2995383324u)), (object)((double)e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Module.bn<string>(818678890u)));
+		this.sizeLabel.Text = string.Format(Module.bn<string>(1904789737u), (e.BytesReceived / 1024.0 / 1024.0).ToString(Module.br<string>(2995383324u)), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Module.bn<string>(818678890u)));
 		this.totalBytes = e.TotalBytesToReceive;
 	}
 }
