@@ -252,7 +252,7 @@ public partial class DownloadForm : Form
         speedLabel.Text = string.Format
         (
             Module.bn<string>(1697462786u),
-            ((double)GetBytesReceived(e) / 1024.0 / GetElapsed(downloadTimer).TotalSeconds).ToString(Module.bn<string>(2767121769u))
+            (GetBytesReceived(e) / 1024.0 / GetElapsed(downloadTimer).TotalSeconds).ToString(Module.bn<string>(2767121769u))
         );
 
         progressBar.Value = e.ProgressPercentage;
@@ -260,8 +260,8 @@ public partial class DownloadForm : Form
         sizeLabel.Text = string.Format
         (
             Module.bn<string>(1904789737u),
-            ((double)e.BytesReceived / 1024.0 / 1024.0).ToString(Module.bn<string>(818678890u)),
-            ((double)e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Module.br<string>(2995383324u))
+            (e.BytesReceived / 1024.0 / 1024.0).ToString(Module.bn<string>(818678890u)),
+            (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Module.br<string>(2995383324u))
         );
 
         totalBytes = e.TotalBytesToReceive;
