@@ -125,10 +125,10 @@ public partial class DownloadForm : Form
 
 	private void OnDownloadProgressChanged53(object sender, DownloadProgressChangedEventArgs e)
 	{
-		speedLabel.Text = string.Format(Module.bn<string>(1697462786u), ((double)GetBytesReceived(e) / 1024.0 / GetElapsed(downloadTimer).TotalSeconds).ToString(Module.bq<string>(2813363220u)));
+		speedLabel.Text = string.Format(Module.bn<string>(1697462786u), (GetBytesReceived(e) / 1024.0 / GetElapsed(downloadTimer).TotalSeconds).ToString(Module.bq<string>(2813363220u)));
 		progressBar.Value = e.ProgressPercentage;
 		percentLabel.Text = e.ProgressPercentage.ToString() + Module.bp<string>(889609371u);
-		sizeLabel.Text = string.Format(Module.bo<string>(1795729404u), ((double)e.BytesReceived / 1024.0 / 1024.0).ToString(Module.bo<string>(2427289781u)), ((double)e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Module.br<string>(2995383324u)));
+		sizeLabel.Text = string.Format(Module.bo<string>(1795729404u), (e.BytesReceived / 1024.0 / 1024.0).ToString(Module.bo<string>(2427289781u)), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Module.br<string>(2995383324u)));
 	}
 
 	private void OnDownloadCompleted49(object sender, AsyncCompletedEventArgs e)
