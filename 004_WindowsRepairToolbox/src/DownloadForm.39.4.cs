@@ -138,12 +138,12 @@ public partial class DownloadForm : Form
 				Process.Start(processStartInfo);
 			}
 		}
-		catch (Exception ex2)
+		catch (Exception ex)
 		{
 			this.webClient = null;
 			if (!this.isBusy)
 			{
-				MessageBox.Show(ex2.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 				this.bootCount = 0;
 				this.progressBar.Value = 0;
 				this.NotifyConfigButton.Enabled = true;
@@ -194,25 +194,25 @@ public partial class DownloadForm : Form
 			this.LoadConfig(Module.bp<string>(2662563593u));
 			if (File.Exists(GetStartupPath() + Module.bo<string>(1066752276u) + this.fileName2))
 			{
-				bool flag = false;
+				bool updateNeeded = false;
 				if (IsInternetAvailable())
 				{
 					WebClient client = new WebClient();
 					this.webClient = client;
 					using (client)
 					{
-						string text = string.Empty;
-						text = this.webClient.DownloadString("http://updates.example/b/myupdate.txt");
-						Match match = new Regex(@"versionUpdate=(\d+)").Match(text);
+						string versionPage = string.Empty;
+						versionPage = this.webClient.DownloadString("http://updates.example/b/myupdate.txt");
+						Match match = new Regex(@"versionUpdate=(\d+)").Match(versionPage);
 						if (match.Success)
 						{
 							string version = match.ToString();
-							flag = this.IsDownloadNeeded(GetStartupPath() + Module.bn<string>(1412482369u) + this.fileName2, version);
+							updateNeeded = this.IsDownloadNeeded(GetStartupPath() + Module.bn<string>(1412482369u) + this.fileName2, version);
 						}
 					}
 				}
 				this.webClient = null;
-				if (!flag)
+				if (!updateNeeded)
 				{
 					this.startButton6.Enabled = true;
 					if (this.isBusy)
@@ -268,7 +268,7 @@ public partial class DownloadForm : Form
 				this.webClient.DownloadFileAsync(new Uri(this.downloadUrl2), GetStartupPath() + Module.bp<string>(2521470224u) + this.fileName2);
 			}
 		}
-		catch (Exception ex2)
+		catch (Exception ex)
 		{
 			this.webClient = null;
 			if (this.isBusy)
@@ -279,7 +279,7 @@ public partial class DownloadForm : Form
 			}
 			else
 			{
-				MessageBox.Show(ex2.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 				this.startButton6.Enabled = true;
 			}
 		}
