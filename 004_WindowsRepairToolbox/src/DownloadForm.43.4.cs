@@ -180,10 +180,10 @@ public partial class DownloadForm : Form
             }
             try
             {
-                Process[] array = GetProcessesByName(Module.br<string>(2843858783u));
-                for (int i = 0; i < array.Length; i++)
+                Process[] processes = GetProcessesByName(Module.br<string>(2843858783u));
+                for (int i = 0; i < processes.Length; i++)
                 {
-                    TryKillProcess(array[i]);
+                    TryKillProcess(processes[i]);
                 }
             }
             catch (Exception)
@@ -249,10 +249,10 @@ public partial class DownloadForm : Form
                 }
             }
         }
-        catch (Exception ex2)
+        catch (Exception ex)
         {
             this.webClient = null;
-            ShowMessageBox(GetExceptionMessage(ex2), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+            ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
             SetControlEnabled(this.NotifyDismissButton, true);
         }
     }
