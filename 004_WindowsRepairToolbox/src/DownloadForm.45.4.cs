@@ -113,7 +113,6 @@ public partial class DownloadForm : Form
             }
 
             var client = webClient = CreateWebClient();
-            var disposableClient = client;
             try
             {
                 AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted45));
@@ -123,9 +122,9 @@ public partial class DownloadForm : Form
             }
             finally
             {
-                if (disposableClient != null)
+                if (client != null)
                 {
-                    DisposeObject(disposableClient);
+                    DisposeObject(client);
                 }
             }
         }
