@@ -175,10 +175,10 @@ public partial class DownloadForm : Form
 	{
 		try
 		{
-			string value;
-			if (filePaths.TryGetValue(GetItemText(EntryListBox, GetSelectedItem(EntryListBox)), out value))
+			string filePath;
+			if (filePaths.TryGetValue(GetItemText(EntryListBox, GetSelectedItem(EntryListBox)), out filePath))
 			{
-				LaunchInstaller(GetDirectoryNameFromPath(value), GetItemText(EntryListBox, GetSelectedItem(EntryListBox)));
+				LaunchInstaller(GetDirectoryNameFromPath(filePath), GetItemText(EntryListBox, GetSelectedItem(EntryListBox)));
 			}
 		}
 		catch (Exception ex)
