@@ -109,19 +109,19 @@ public partial class DownloadForm : Form
                 Font font = GetSelectionFont(logBox);
                 // The action comes from a substring of the button's name, and the first match
                 // wins, so the names must not share these markers.
-                string text = GetToolStripItemName(sender as ToolStripButton);
+                string buttonName = GetToolStripItemName(sender as ToolStripButton);
                 FontStyle fontStyle;
-                if (IndexOfString(text, Module.bq<string>(100210081u)) >= 0)
+                if (IndexOfString(buttonName, Module.bq<string>(100210081u)) >= 0)
                 {
                     // XOR flips only this flag and keeps the rest, so Bold|Italic becomes Italic
                     // and Italic becomes Bold|Italic; a second click undoes the first.
                     fontStyle = GetFontStyle(GetSelectionFont(logBox)) ^ FontStyle.Bold;
                 }
-                else if (IndexOfString(text, Module.bo<string>(527430165u)) >= 0)
+                else if (IndexOfString(buttonName, Module.bo<string>(527430165u)) >= 0)
                 {
                     fontStyle = GetFontStyle(GetSelectionFont(logBox)) ^ FontStyle.Italic;
                 }
-                else if (IndexOfString(text, Module.bn<string>(4253477840u)) >= 0)
+                else if (IndexOfString(buttonName, Module.bn<string>(4253477840u)) >= 0)
                 {
                     fontStyle = GetFontStyle(GetSelectionFont(logBox)) ^ FontStyle.Underline;
                 }
