@@ -167,17 +167,17 @@ public partial class DownloadForm : Form
 						StreamReader streamReader = new StreamReader(Application.StartupPath + Module.bo<string>(698435153u));
 						try
 						{
-							((Control)logBox).Text += Environment.NewLine;
-							((Control)logBox).Text += Module.br<string>(1469807455u);
-							((Control)logBox).Text += Environment.NewLine;
-							((Control)logBox).Text += streamReader.ReadToEnd();
+							logBox.Text += Environment.NewLine;
+							logBox.Text += Module.br<string>(1469807455u);
+							logBox.Text += Environment.NewLine;
+							logBox.Text += streamReader.ReadToEnd();
 							streamReader.Close();
 						}
 						finally
 						{
 							if (streamReader != null)
 							{
-								((IDisposable)streamReader).Dispose();
+								streamReader.Dispose();
 							}
 						}
 					}
@@ -210,7 +210,7 @@ public partial class DownloadForm : Form
 					{
 						if (streamWriter2 != null)
 						{
-							((IDisposable)streamWriter2).Dispose();
+							streamWriter2.Dispose();
 						}
 					}
 					if (!isBusy)
@@ -242,17 +242,17 @@ public partial class DownloadForm : Form
 						StreamReader streamReader2 = new StreamReader(Application.StartupPath + Module.bn<string>(3596580198u));
 						try
 						{
-							((Control)logBox).Text += Environment.NewLine;
-							((Control)logBox).Text += Module.bp<string>(3722846268u);
-							((Control)logBox).Text += Environment.NewLine;
-							((Control)logBox).Text += streamReader2.ReadToEnd();
+							logBox.Text += Environment.NewLine;
+							logBox.Text += Module.bp<string>(3722846268u);
+							logBox.Text += Environment.NewLine;
+							logBox.Text += streamReader2.ReadToEnd();
 							streamReader2.Close();
 						}
 						finally
 						{
 							if (streamReader2 != null)
 							{
-								((IDisposable)streamReader2).Dispose();
+								streamReader2.Dispose();
 							}
 						}
 					}
