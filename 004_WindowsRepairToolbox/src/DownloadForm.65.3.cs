@@ -147,8 +147,8 @@ public partial class DownloadForm : Form
 						Process helperProcess = StartProcess(processStartInfo);
 						while (!File.Exists(Application.StartupPath + Module.br<string>(578420008u)) && (helperProcess == null || !helperProcess.HasExited))
 						{
-							DateTime now = DateTime.Now;
-							while (DateTime.Now.Subtract(now).Seconds < 2)
+							DateTime waitStart = DateTime.Now;
+							while (DateTime.Now.Subtract(waitStart).Seconds < 2)
 							{
 								ProcessEvents();
 								SleepThread(1);
@@ -156,8 +156,8 @@ public partial class DownloadForm : Form
 						}
 						while (IsFileLocked(new FileInfo(Application.StartupPath + Module.bp<string>(1333325505u))) && (helperProcess == null || !helperProcess.HasExited))
 						{
-							DateTime now2 = DateTime.Now;
-							while (DateTime.Now.Subtract(now2).Seconds < 2)
+							DateTime waitStart = DateTime.Now;
+							while (DateTime.Now.Subtract(waitStart).Seconds < 2)
 							{
 								Application.DoEvents();
 								Thread.Sleep(1);
@@ -199,18 +199,18 @@ public partial class DownloadForm : Form
 						File.Delete(Application.StartupPath + Module.bo<string>(672887352u));
 					}
 					TouchFiles(Application.StartupPath + Module.bq<string>(163800502u));
-					StreamWriter streamWriter2 = new StreamWriter(Application.StartupPath + Module.bn<string>(1315983737u), false);
+					StreamWriter streamWriter = new StreamWriter(Application.StartupPath + Module.bn<string>(1315983737u), false);
 					try
 					{
-						streamWriter2.WriteLine(Module.bo<string>(2707739059u) + Application.StartupPath + Module.bo<string>(3958428242u));
-						streamWriter2.WriteLine(Module.bp<string>(2926641564u) + Application.StartupPath + Module.bn<string>(1681161547u));
-						streamWriter2.Close();
+						streamWriter.WriteLine(Module.bo<string>(2707739059u) + Application.StartupPath + Module.bo<string>(3958428242u));
+						streamWriter.WriteLine(Module.bp<string>(2926641564u) + Application.StartupPath + Module.bn<string>(1681161547u));
+						streamWriter.Close();
 					}
 					finally
 					{
-						if (streamWriter2 != null)
+						if (streamWriter != null)
 						{
-							streamWriter2.Dispose();
+							streamWriter.Dispose();
 						}
 					}
 					if (!isBusy)
@@ -222,8 +222,8 @@ public partial class DownloadForm : Form
 						});
 						while (!File.Exists(Application.StartupPath + Module.bp<string>(1333325505u)) && (helperProcess == null || !helperProcess.HasExited))
 						{
-							DateTime now3 = DateTime.Now;
-							while (DateTime.Now.Subtract(now3).Seconds < 2)
+							DateTime waitStart = DateTime.Now;
+							while (DateTime.Now.Subtract(waitStart).Seconds < 2)
 							{
 								Application.DoEvents();
 								Thread.Sleep(1);
@@ -231,28 +231,28 @@ public partial class DownloadForm : Form
 						}
 						while (IsFileLocked(new FileInfo(Application.StartupPath + Module.br<string>(578420008u))) && (helperProcess == null || !helperProcess.HasExited))
 						{
-							DateTime now4 = DateTime.Now;
-							while (DateTime.Now.Subtract(now4).Seconds < 2)
+							DateTime waitStart = DateTime.Now;
+							while (DateTime.Now.Subtract(waitStart).Seconds < 2)
 							{
 								Application.DoEvents();
 								Thread.Sleep(1);
 							}
 						}
 						helperProcess?.Dispose();
-						StreamReader streamReader2 = new StreamReader(Application.StartupPath + Module.bn<string>(3596580198u));
+						StreamReader streamReader = new StreamReader(Application.StartupPath + Module.bn<string>(3596580198u));
 						try
 						{
 							logBox.Text += Environment.NewLine;
 							logBox.Text += Module.bp<string>(3722846268u);
 							logBox.Text += Environment.NewLine;
-							logBox.Text += streamReader2.ReadToEnd();
-							streamReader2.Close();
+							logBox.Text += streamReader.ReadToEnd();
+							streamReader.Close();
 						}
 						finally
 						{
-							if (streamReader2 != null)
+							if (streamReader != null)
 							{
-								streamReader2.Dispose();
+								streamReader.Dispose();
 							}
 						}
 					}
