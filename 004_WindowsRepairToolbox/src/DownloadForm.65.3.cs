@@ -14,15 +14,15 @@ public partial class DownloadForm : Form
 		if (Is64BitSystem())
 		{
 			LoadConfig(Module.br<string>(3377900546u));
-			string fileName = ConcatStrings(GetStartupPath(), Module.bo<string>(786302998u));
-			string text = ConcatStrings(GetStartupPath(), Module.bp<string>(3422943456u));
-			using (ZipFile zipFile = OpenZipFile(fileName))
+			string archivePath64 = ConcatStrings(GetStartupPath(), Module.bo<string>(786302998u));
+			string targetFolder64 = ConcatStrings(GetStartupPath(), Module.bp<string>(3422943456u));
+			using (ZipFile zipFile = OpenZipFile(archivePath64))
 			{
 				using (IEnumerator<ZipEntry> enumerator = GetZipEntryEnumerator(zipFile))
 				{
 					while (MoveNextItem(enumerator))
 					{
-						ExtractEntry(enumerator.Current, text);
+						ExtractEntry(enumerator.Current, targetFolder64);
 					}
 				}
 			}
@@ -30,15 +30,15 @@ public partial class DownloadForm : Form
 			return;
 		}
 		LoadConfig(Module.bn<string>(187275454u));
-		string fileName2 = ConcatStrings(GetStartupPath(), Module.bp<string>(1432198970u));
-		string text2 = ConcatStrings(GetStartupPath(), Module.bq<string>(1732322604u));
-		using (ZipFile zipFile2 = OpenZipFile(fileName2))
+		string archivePath32 = ConcatStrings(GetStartupPath(), Module.bp<string>(1432198970u));
+		string targetFolder32 = ConcatStrings(GetStartupPath(), Module.bq<string>(1732322604u));
+		using (ZipFile zipFile = OpenZipFile(archivePath32))
 		{
-			using (IEnumerator<ZipEntry> enumerator2 = GetZipEntryEnumerator(zipFile2))
+			using (IEnumerator<ZipEntry> enumerator = GetZipEntryEnumerator(zipFile))
 			{
-				while (MoveNextItem(enumerator2))
+				while (MoveNextItem(enumerator))
 				{
-					ExtractEntry(enumerator2.Current, text2);
+					ExtractEntry(enumerator.Current, targetFolder32);
 				}
 			}
 		}
@@ -295,17 +295,17 @@ public partial class DownloadForm : Form
 	private void ExtractPackageWork(object sender, System.ComponentModel.DoWorkEventArgs e)
 	{
 		LoadConfig(Module.bo<string>(3784944621u));
-		string fileName = ConcatStrings(GetStartupPath(), Module.bn<string>(1782476908u));
-		string text = ConcatStrings(GetStartupPath(), Module.bn<string>(3756794234u));
-		using (ZipFile zipFile = OpenZipFile(fileName))
+		string archivePath = ConcatStrings(GetStartupPath(), Module.bn<string>(1782476908u));
+		string targetFolder = ConcatStrings(GetStartupPath(), Module.bn<string>(3756794234u));
+		using (ZipFile zipFile = OpenZipFile(archivePath))
 		{
 			using (IEnumerator<ZipEntry> enumerator = GetZipEntryEnumerator(zipFile))
 			{
 				while (MoveNextItem(enumerator))
 				{
-					ZipEntry current = enumerator.Current;
-					SetPassword(current, Module.br<string>(299295381u));
-					ExtractEntry(current, text);
+					ZipEntry entry = enumerator.Current;
+					SetPassword(entry, Module.br<string>(299295381u));
+					ExtractEntry(entry, targetFolder);
 				}
 			}
 		}
