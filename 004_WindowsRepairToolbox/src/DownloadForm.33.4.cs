@@ -111,7 +111,7 @@ public partial class DownloadForm : Form
             SetControlText(this.messageLabel, "");
             SetControlEnabled(this.LatencyTestButton, true);
         }
-        catch (Exception ex2)
+        catch (Exception ex)
         {
             this.webClient = null;
             if (this.isBusy)
@@ -122,7 +122,7 @@ public partial class DownloadForm : Form
             }
             else
             {
-                ShowMessageBox(GetExceptionMessage(ex2), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 this.retryCount11 = 0;
                 SetProgressValue(this.progressBar2, 0);
                 SetControlText(this.statusLabel, Module.bq<string>(124780922u));
@@ -174,9 +174,9 @@ public partial class DownloadForm : Form
                     this.isRetryPending = false;
                     return;
                 }
-                catch (Exception ex2)
+                catch (Exception ex)
                 {
-                    ShowMessageBox(GetExceptionMessage(ex2), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                    ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 }
             }
             LoadGlobalSetting(Module.bn<string>(1735213368u));
@@ -265,7 +265,7 @@ public partial class DownloadForm : Form
                 }
             }
         }
-        catch (Exception ex3)
+        catch (Exception ex)
         {
             this.webClient = null;
             if (this.isBusy)
@@ -276,7 +276,7 @@ public partial class DownloadForm : Form
             }
             else
             {
-                ShowMessageBox(GetExceptionMessage(ex3), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
             }
             SetControlEnabled(this.SleepButton, true);
         }
