@@ -104,7 +104,7 @@ public partial class DownloadForm : Form
                 SetControlEnabled(SleepButton, true);
             }
         }
-        catch (Exception ex1)
+        catch (Exception ex)
         {
             webClient = null;
             if (isBusy)
@@ -114,7 +114,7 @@ public partial class DownloadForm : Form
                 ClickButton(StartButton);
                 return;
             }
-            ShowMessageBox(GetExceptionMessage(ex1), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+            ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
             cpuLoadPercent = 0;
             SetProgressValue(progressBar2, 0);
             SetControlText(statusLabel, Module.bo<string>(278914302u));
