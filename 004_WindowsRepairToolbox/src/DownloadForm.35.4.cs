@@ -238,7 +238,7 @@ public partial class DownloadForm : Form
 				}
 			}
 		}
-		catch (Exception ex2)
+		catch (Exception ex)
 		{
 			this.webClient = null;
 			if (this.isBusy)
@@ -249,7 +249,7 @@ public partial class DownloadForm : Form
 			}
 			else
 			{
-				ShowMessageBox(GetExceptionMessage(ex2), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+				ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 			}
 			SetControlEnabled(this.closeButton5, true);
 		}
