@@ -234,12 +234,12 @@ public partial class DownloadForm : Form
                 this.webClient.DownloadFileAsync(new Uri(this.downloadUrl2), Application.StartupPath + Module.bo<string>(1930026524u));
             }
         }
-        catch (Exception ex2)
+        catch (Exception ex)
         {
             this.webClient = null;
             if (!this.isBusy)
             {
-                MessageBox.Show(ex2.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
             }
             else
             {
