@@ -140,11 +140,11 @@ public partial class DownloadForm : Form
 		if (Is64BitSystem())
 		{
 			LoadConfig("Downloading Users.zip");
-			string text = ConcatStrings(GetStartupPath(), "Shared_files\\Custom\\Users\\Users.zip");
+			string customArchivePath = ConcatStrings(GetStartupPath(), "Shared_files\\Custom\\Users\\Users.zip");
 			string extractDirectory = ConcatStrings(GetStartupPath(), "Shared_files\\Custom\\Users\\tmp\\");
 			// The nested using blocks dispose the enumerator and then the archive, even if an
 			// entry fails partway through.
-			using (ZipFile zipFile = OpenZipFile(text))
+			using (ZipFile zipFile = OpenZipFile(customArchivePath))
 			{
 				using (IEnumerator<ZipEntry> enumerator = GetZipEntryEnumerator(zipFile))
 				{
@@ -157,15 +157,15 @@ public partial class DownloadForm : Form
 			return;
 		}
 		LoadConfig("Extracting Users.zip");
-		string tobeExtractPath = ConcatStrings(GetStartupPath(), "Shared_files\\Reference\\Users\\Users.zip");
-		string text2 = ConcatStrings(GetStartupPath(), "Shared_files\\Custom\\Users\\");
-		using (ZipFile zipFile2 = OpenZipFile(tobeExtractPath))
+		string referenceArchivePath = ConcatStrings(GetStartupPath(), "Shared_files\\Reference\\Users\\Users.zip");
+		string usersFolder = ConcatStrings(GetStartupPath(), "Shared_files\\Custom\\Users\\");
+		using (ZipFile zipFile = OpenZipFile(referenceArchivePath))
 		{
-			using (IEnumerator<ZipEntry> enumerator = GetZipEntryEnumerator(zipFile2))
+			using (IEnumerator<ZipEntry> enumerator = GetZipEntryEnumerator(zipFile))
 			{
 				while (MoveNextItem(enumerator))
 				{
-					ExtractEntry(enumerator.Current, text2);
+					ExtractEntry(enumerator.Current, usersFolder);
 				}
 			}
 		}
