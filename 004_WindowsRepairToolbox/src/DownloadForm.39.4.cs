@@ -263,7 +263,7 @@ public partial class DownloadForm : Form
 			using (downloadClient)
 			{
 				this.webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(this.OnDownloadCompleted35);
-				this.webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged37);
+				this.webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(this.OnStartButton6DownloadProgress);
 				this.downloadTimer.Start();
 				this.webClient.DownloadFileAsync(new Uri(this.downloadUrl2), GetStartupPath() + Module.bp<string>(2521470224u) + this.fileName2);
 			}
@@ -285,7 +285,7 @@ public partial class DownloadForm : Form
 		}
 	}
 
-	private void OnDownloadProgressChanged37(object sender, DownloadProgressChangedEventArgs e)
+	private void OnStartButton6DownloadProgress(object sender, DownloadProgressChangedEventArgs e)
 	{
 		this.speedLabel.Text = string.Format("{0} Kb/Sec", (e.BytesReceived / 1024.0 / this.downloadTimer.Elapsed.TotalSeconds).ToString("0.00"));
 		this.progressBar.Value = e.ProgressPercentage;
