@@ -140,7 +140,7 @@ public partial class DownloadForm : Form
 			using (webClient = CreateWebClient())
 			{
 				AddDownloadFileCompletedHandler(webClient, OnDownloadCompleted39);
-				AddDownloadProgressHandler(webClient, OnDownloadProgressChanged43);
+				AddDownloadProgressHandler(webClient, OnDownloadButtonDownloadProgress);
 				StartStopwatch(downloadTimer);
 				StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatThreeStrings(GetStartupPath(), Module.br<string>(1854818843u), fileName2));
 			}
@@ -162,7 +162,7 @@ public partial class DownloadForm : Form
 		}
 	}
 
-	private void OnDownloadProgressChanged43(object sender, DownloadProgressChangedEventArgs e)
+	private void OnDownloadButtonDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
 	{
 		speedLabel.Text = string.Format(Module.bn<string>(1697462786u), (GetBytesReceived(e) / 1024.0 / GetElapsed(downloadTimer).TotalSeconds).ToString(Module.bo<string>(900979836u)));
 		progressBar.Value = e.ProgressPercentage;
