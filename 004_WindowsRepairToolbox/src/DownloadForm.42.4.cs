@@ -180,7 +180,7 @@ public partial class DownloadForm : Form
 				try
 				{
 					AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.HandleDownloadCompleted5));
-					AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged44));
+					AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnCancelButton12DownloadProgress));
 					StartStopwatch(this.downloadTimer);
 					StartFileDownload(this.webClient, CreateUri(this.downloadUrl2), ConcatThreeStrings(GetStartupPath(), Module.bn<string>(1412482369u), this.fileName2));
 				}
@@ -199,7 +199,7 @@ public partial class DownloadForm : Form
 				try
 				{
 					AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.HandleDownloadCompleted5));
-					AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged44));
+					AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnCancelButton12DownloadProgress));
 					StartStopwatch(this.downloadTimer);
 					StartFileDownload(this.webClient, CreateUri(this.downloadUrl2), ConcatThreeStrings(GetStartupPath(), Module.bp<string>(2521470224u), this.fileName2));
 				}
@@ -229,7 +229,7 @@ public partial class DownloadForm : Form
 		}
 	}
 
-	private void OnDownloadProgressChanged44(object sender, DownloadProgressChangedEventArgs e)
+	private void OnCancelButton12DownloadProgress(object sender, DownloadProgressChangedEventArgs e)
 	{
 		this.speedLabel.Text = string.Format(Module.br<string>(3960286532u), (GetBytesReceived(e) / 1024.0 / GetElapsed(this.downloadTimer).TotalSeconds).ToString(Module.bo<string>(900979836u)));
 		this.progressBar.Value = e.ProgressPercentage;
