@@ -137,7 +137,7 @@ public partial class DownloadForm : Form
             using (WebClient client = webClient = CreateWebClient())
             {
                 AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted44));
-                AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged48));
+                AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnCancelButton10DownloadProgress));
                 StartStopwatch(downloadTimer);
                 StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatThreeStrings(GetStartupPath(), Module.bn<string>(53056365u), archiveName));
             }
@@ -159,7 +159,7 @@ public partial class DownloadForm : Form
         }
     }
 
-    private void OnDownloadProgressChanged48(object sender, DownloadProgressChangedEventArgs e)
+    private void OnCancelButton10DownloadProgress(object sender, DownloadProgressChangedEventArgs e)
     {
         speedLabel.Text = string.Format(Module.bo<string>(2275786637u), (GetBytesReceived(e) / 1024.0 / GetElapsed(downloadTimer).TotalSeconds).ToString(Module.bo<string>(900979836u)));
         progressBar.Value = e.ProgressPercentage;
