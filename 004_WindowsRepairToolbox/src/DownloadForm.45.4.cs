@@ -116,7 +116,7 @@ public partial class DownloadForm : Form
             try
             {
                 AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted45));
-                AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged49));
+                AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnBrowseButtonDownloadProgress));
                 StartStopwatch(downloadTimer);
                 StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatThreeStrings(GetStartupPath(), Module.bn<string>(2237063819u), fileName2));
             }
@@ -145,7 +145,7 @@ public partial class DownloadForm : Form
             SetControlEnabled(browseButton, true);
         }
     }
-    private void OnDownloadProgressChanged49(object sender, DownloadProgressChangedEventArgs e)
+    private void OnBrowseButtonDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
     {
         speedLabel.Text = string.Format(Module.bn<string>(1697462786u), (GetBytesReceived(e) / 1024d / GetElapsed(downloadTimer).TotalSeconds).ToString(Module.bp<string>(2488365336u)));
         progressBar.Value = e.ProgressPercentage;
