@@ -193,7 +193,7 @@ public partial class DownloadForm : Form
             try
             {
                 webClient.DownloadFileCompleted += OnDownloadCompleted48;
-                webClient.DownloadProgressChanged += OnDownloadProgressChanged52;
+                webClient.DownloadProgressChanged += OnShutdownResetButtonDownloadProgress;
                 downloadTimer.Start();
                 webClient.DownloadFileAsync(new Uri(downloadUrl2), Application.StartupPath + Module.bn<string>(340490334u) + fileName2);
             }
@@ -247,7 +247,7 @@ public partial class DownloadForm : Form
         }
     }
 
-    private void OnDownloadProgressChanged52(object sender, DownloadProgressChangedEventArgs e)
+    private void OnShutdownResetButtonDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
     {
         speedLabel.Text = string.Format
         (
