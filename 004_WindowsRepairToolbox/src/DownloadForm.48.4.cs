@@ -118,7 +118,7 @@ public partial class DownloadForm : Form
             webClient = new WebClient();
             {
                 webClient.DownloadFileCompleted += OnDownloadCompleted50;
-                webClient.DownloadProgressChanged += OnDownloadProgressChanged54;
+                webClient.DownloadProgressChanged += OnZoomInButtonDownloadProgress;
                 downloadTimer.Start();
                 webClient.DownloadFileAsync(new Uri(downloadUrl2), Application.StartupPath + Module.br<string>(2370393217u) + fileName2);
             }
@@ -150,7 +150,7 @@ public partial class DownloadForm : Form
         }
     }
 
-    private void OnDownloadProgressChanged54(object sender, DownloadProgressChangedEventArgs e)
+    private void OnZoomInButtonDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
     {
         speedLabel2.Text = string.Format(Module.bn<string>(1697462786u), (GetBytesReceived(e) / 1024d / GetElapsed(downloadTimer).TotalSeconds).ToString(Module.bo<string>(900979836u)));
         progressBar2.Value = e.ProgressPercentage;
