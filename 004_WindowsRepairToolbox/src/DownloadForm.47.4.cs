@@ -96,8 +96,8 @@ public partial class DownloadForm : Form
 				webClient = CreateWebClient();
 				try
 				{
-					AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted49));
-					AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged53));
+					AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnToolsListDownloadCompleted));
+					AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnToolsListDownloadProgress));
 					StartStopwatch(downloadTimer);
 					StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatThreeStrings(GetStartupPath(), Module.bo<string>(477423254u), fileName2));
 				}
@@ -123,7 +123,7 @@ public partial class DownloadForm : Form
 		}
 	}
 
-	private void OnDownloadProgressChanged53(object sender, DownloadProgressChangedEventArgs e)
+	private void OnToolsListDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
 	{
 		speedLabel.Text = string.Format(Module.bn<string>(1697462786u), (GetBytesReceived(e) / 1024.0 / GetElapsed(downloadTimer).TotalSeconds).ToString(Module.bq<string>(2813363220u)));
 		progressBar.Value = e.ProgressPercentage;
@@ -131,7 +131,7 @@ public partial class DownloadForm : Form
 		sizeLabel.Text = string.Format(Module.bo<string>(1795729404u), (e.BytesReceived / 1024.0 / 1024.0).ToString(Module.bo<string>(2427289781u)), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Module.br<string>(2995383324u)));
 	}
 
-	private void OnDownloadCompleted49(object sender, AsyncCompletedEventArgs e)
+	private void OnToolsListDownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		try
 		{
