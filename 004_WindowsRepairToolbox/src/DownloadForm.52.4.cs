@@ -179,7 +179,7 @@ public partial class DownloadForm : Form {
                     }
                 }
             } else {
-                StartDownload10();
+                DownloadHealthCheckFile();
             }
         } catch (Exception ex) {
             webClient = null;

@@ -45,7 +45,7 @@ public partial class DownloadForm : Form
 					writer.WriteLine("");
 					writer.Close();
 				}
-				StartDownload10();
+				DownloadHealthCheckFile();
 			}
 			else if (attempts >= 2)
 			{
@@ -80,7 +80,7 @@ public partial class DownloadForm : Form
 		}
 	}
 
-	private void StartDownload10()
+	private void DownloadHealthCheckFile()
 	{
 		if (GetCheckBoxChecked(EnableSoundCheckBox))
 		{
@@ -162,7 +162,7 @@ public partial class DownloadForm : Form
 						DeleteFile(ConcatThreeStrings(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2));
 					}
 					SetControlText(statusGroup, "Downloading update");
-					StartDownload10();
+					DownloadHealthCheckFile();
 				}
 				else
 				{
