@@ -118,8 +118,8 @@ public partial class DownloadForm : System.Windows.Forms.Form
 
                 using (webClient = new System.Net.WebClient())
                 {
-                    webClient.DownloadFileCompleted += OnDownloadCompleted55;
-                    webClient.DownloadProgressChanged += OnDownloadProgressChanged55;
+                    webClient.DownloadFileCompleted += OnAutoUpdateDownloadCompleted;
+                    webClient.DownloadProgressChanged += OnAutoUpdateDownloadProgress;
                     downloadTimer.Start();
                     webClient.DownloadFileAsync(new System.Uri(downloadUrl2), System.Windows.Forms.Application.StartupPath + Module.bp<string>(1228032724u) + archiveName);
                 }
@@ -142,7 +142,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
         }
     }
 
-    private void OnDownloadProgressChanged55(object sender, System.Net.DownloadProgressChangedEventArgs e)
+    private void OnAutoUpdateDownloadProgress(object sender, System.Net.DownloadProgressChangedEventArgs e)
     {
         speedLabel.Text = string.Format(Module.bq<string>(1451150871u), (GetBytesReceived(e) / 1024.0 / GetElapsed(downloadTimer).TotalSeconds).ToString(Module.bo<string>(900979836u)));
         progressBar.Value = e.ProgressPercentage;
@@ -151,7 +151,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
         totalBytes = e.TotalBytesToReceive;
     }
 
-    private void OnDownloadCompleted55(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
+    private void OnAutoUpdateDownloadCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
     {
         try
         {
