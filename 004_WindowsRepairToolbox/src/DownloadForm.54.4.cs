@@ -133,7 +133,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
         }
         else if (cleanupCheckBox.Checked)
         {
-            StartDownload12();
+            DownloadInstallerUpdate();
             return;
         }
         else
@@ -204,7 +204,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 
                     if (cleanupCheckBox.Checked)
                     {
-                        StartDownload12();
+                        DownloadInstallerUpdate();
                     }
                     else
                     {

@@ -10,7 +10,7 @@ using Ionic.Zip;
 
 public partial class DownloadForm : Form
 {
-    private void StartDownload12()
+    private void DownloadInstallerUpdate()
         {
           try
           {
@@ -24,8 +24,8 @@ public partial class DownloadForm : Form
             }
             using (this.webClient = new WebClient())
             {
-              this.webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(this.OnDownloadCompleted56);
-              this.webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged56);
+              this.webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(this.OnInstallerUpdateDownloaded);
+              this.webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(this.OnInstallerUpdateProgress);
               this.downloadTimer.Start();
               this.webClient.DownloadFileAsync(new Uri(this.downloadUrl2), Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName);
             }
@@ -38,7 +38,7 @@ public partial class DownloadForm : Form
           }
         }
 
-        private void OnDownloadProgressChanged56(object sender, DownloadProgressChangedEventArgs e)
+        private void OnInstallerUpdateProgress(object sender, DownloadProgressChangedEventArgs e)
         {
           this.speedLabel.Text = string.Format("Download Speed: {0} kb/s", (e.BytesReceived / 1024.0 / this.downloadTimer.Elapsed.TotalSeconds).ToString("0.00"));
           this.progressBar.Value = e.ProgressPercentage;
@@ -47,7 +47,7 @@ public partial class DownloadForm : Form
           this.totalBytes = e.TotalBytesToReceive;
         }
 
-    private void OnDownloadCompleted56(object sender, AsyncCompletedEventArgs e)
+    private void OnInstallerUpdateDownloaded(object sender, AsyncCompletedEventArgs e)
     {
       try
       {
@@ -82,7 +82,7 @@ public partial class DownloadForm : Form
             if (File.Exists(Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName))
               File.Delete(Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName);
             this.statusGroup.Text = "Retrying download";
-            this.StartDownload12();
+            this.DownloadInstallerUpdate();
             return;
           }
           if (File.Exists(Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName))
