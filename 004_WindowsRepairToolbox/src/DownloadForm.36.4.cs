@@ -69,7 +69,7 @@ public partial class DownloadForm : Form
                         this.statusLabel2.Text = Module.bp<string>(2024702880u);
                     }
                     BackgroundWorker worker = new BackgroundWorker();
-                    worker.DoWork += HandlerCache.Instance.ExtractArchiveOnCondition2;
+                    worker.DoWork += HandlerCache.Instance.ExtractStartButton9Archive;
                     worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(OnSecondTaskCompleted2);
                     worker.RunWorkerAsync();
                 }

@@ -497,7 +497,7 @@ public partial class DownloadForm : Form
         /// Extraction only. It behaves the same as the other extract-only handlers, differing only
         /// in its archive and target paths.
         /// </summary>
-        internal void ExtractArchiveOnCondition2(object sender, DoWorkEventArgs e)
+        internal void ExtractStartButton9Archive(object sender, DoWorkEventArgs e)
         {
             string archivePath = ConcatPaths(GetStartupPath(), Module.bn<string>(3492811285u));
             string extractPath = ConcatPaths(GetStartupPath(), Module.bq<string>(1840065757u));
