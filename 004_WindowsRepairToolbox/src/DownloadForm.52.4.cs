@@ -166,8 +166,7 @@ public partial class DownloadForm : Form {
                 var page = String.Empty;
                 using (webClient = new WebClient()) {
                     page = webClient.DownloadString(downloadUrl2);
-                    Regex regex = new Regex(Module.bq<string>(496206514u));
-                    var match = regex.Match(page);
+                    var match = new Regex(Module.bq<string>(496206514u)).Match(page);
                     if (match.Success) {
                         string url = match.ToString();
                         webClient.DownloadFileCompleted += ShowFinalStatus;
