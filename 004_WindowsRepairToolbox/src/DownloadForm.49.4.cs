@@ -51,8 +51,7 @@ public partial class DownloadForm : Form
 
     private void UpdateWindowTitle(object sender, EventArgs e)
     {
-        RichTextBoxPrintCtrl.RichTextBoxPrintCtrl richTextBoxPrintCtrl = this.logBox;
         // DateTime.ToString uses the current culture, so the timestamp format varies by machine.
-        richTextBoxPrintCtrl.AppendText(GetNewLine() + GetNewLine() + DateTime.Now.ToString() + ": ");
+        this.logBox.AppendText(GetNewLine() + GetNewLine() + DateTime.Now.ToString() + ": ");
     }
 }
