@@ -144,24 +144,24 @@ public partial class DownloadForm : Form
     {
         try
         {
-            string text = GetToolStripItemName(sender as ToolStripButton);
+            string buttonName = GetToolStripItemName(sender as ToolStripButton);
             // Exactly one alignment button stays checked; a name with no match changes neither the
-            // text nor the buttons.
-            if (IndexOfString(text, Module.bp<string>(3346358031u)) >= 0)
+            // buttonName nor the buttons.
+            if (IndexOfString(buttonName, Module.bp<string>(3346358031u)) >= 0)
             {
                 SetSelectionAlignment(logBox, HorizontalAlignment.Left);
                 SetToolStripButtonChecked(AlignLeftToolButton, true);
                 SetToolStripButtonChecked(AlignCenterToolButton, false);
                 SetToolStripButtonChecked(AlignRightToolButton, false);
             }
-            else if (IndexOfString(text, Module.bn<string>(3098448930u)) >= 0)
+            else if (IndexOfString(buttonName, Module.bn<string>(3098448930u)) >= 0)
             {
                 SetSelectionAlignment(logBox, HorizontalAlignment.Center);
                 SetToolStripButtonChecked(AlignLeftToolButton, false);
                 SetToolStripButtonChecked(AlignCenterToolButton, true);
                 SetToolStripButtonChecked(AlignRightToolButton, false);
             }
-            else if (IndexOfString(text, Module.br<string>(475286047u)) >= 0)
+            else if (IndexOfString(buttonName, Module.br<string>(475286047u)) >= 0)
             {
                 SetSelectionAlignment(logBox, HorizontalAlignment.Right);
                 SetToolStripButtonChecked(AlignLeftToolButton, false);
@@ -179,19 +179,19 @@ public partial class DownloadForm : Form
     {
         try
         {
-            string text = GetToolStripItemName(sender as ToolStripButton);
-            if (IndexOfString(text, Module.bp<string>(2862566999u)) >= 0)
+            string buttonName = GetToolStripItemName(sender as ToolStripButton);
+            if (IndexOfString(buttonName, Module.bp<string>(2862566999u)) >= 0)
             {
                 // Bullets follow the button's checked state, not the paragraph's current state.
                 SetSelectionBullet(logBox, IsToolStripButtonChecked(BulletToolButton));
             }
-            else if (IndexOfString(text, Module.bo<string>(2524522143u)) >= 0)
+            else if (IndexOfString(buttonName, Module.bo<string>(2524522143u)) >= 0)
             {
                 RichTextBoxPrintCtrl.RichTextBoxPrintCtrl box = logBox;
                 // Each click shifts the indent by 10 pixels.
                 SetSelectionIndent(box, GetSelectionIndent(box) + 10);
             }
-            else if (IndexOfString(text, Module.br<string>(1044504596u)) >= 0)
+            else if (IndexOfString(buttonName, Module.br<string>(1044504596u)) >= 0)
             {
                 RichTextBoxPrintCtrl.RichTextBoxPrintCtrl box = logBox;
                 SetSelectionIndent(box, GetSelectionIndent(box) - 10);
