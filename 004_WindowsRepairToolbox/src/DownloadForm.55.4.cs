@@ -244,7 +244,7 @@ public partial class DownloadForm : Form
               }
               if (this.stopRequested)
                 return;
-              this.ExecuteFullRun();
+              this.RunDismRestoreStep();
               return;
             }
             catch (Exception ex)
@@ -255,6 +255,6 @@ public partial class DownloadForm : Form
             }
           }
           if (!this.stopRequested)
-            this.ExecuteFullRun();
+            this.RunDismRestoreStep();
         }
 }

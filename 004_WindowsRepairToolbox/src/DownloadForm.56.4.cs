@@ -3,7 +3,7 @@
  * and an adware scan. Each step writes a start stamp to 2.log, sets the progress bar and status
  * text, writes a one-use batch script into the startup folder, and launches it hidden. It then
  * pumps UI messages while it waits for processName to appear and then to disappear, and writes an
- * end stamp. ExecuteFullRun hands off to ExecuteAltRun, which hands off to StartCleanup, while
+ * end stamp. RunDismRestoreStep hands off to ExecuteAltRun, which hands off to StartCleanup, while
  * ExecuteThirdRun hands off to ExecuteCleanupSequence or RunMaintenance. A skipped step passes
  * straight to its successor, stopRequested halts the chain between steps, and any exception shows
  * a message box and calls ShowIdleState instead of continuing.
@@ -20,7 +20,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
     /// Step 2C. It returns nothing, and whether or not its checkbox is set, control ends in
     /// ExecuteAltRun unless stopRequested is true or an exception occurs.
     /// </summary>
-    private void ExecuteFullRun()
+    private void RunDismRestoreStep()
     {
         // Timing locals shared by both wait loops below; they hold nothing between calls.
         DateTime waitStart = default(DateTime);
