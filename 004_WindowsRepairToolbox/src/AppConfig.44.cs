@@ -1,7 +1,7 @@
 /*
  * Drives a rich-text editor from toolbar and dialog events, with every handler reading or changing
  * the current selection of richTextBox. The open handler loads a file as RTF and remembers its
- * path in ox, and the other handlers change the selection's font, size, style, colour, alignment,
+ * path in notesFilePath, and the other handlers change the selection's font, size, style, colour, alignment,
  * bullet or indent. The image handler routes a picture through the clipboard, and the date handler
  * appends to the text. Each handler catches its own failures and shows them in a message box, so
  * no exception leaves an event.
@@ -26,9 +26,9 @@ public partial class AppConfig : Form
 				try
 				{
 					// RTF (as the editor saves it) is read as RTF, other text as plain text. If
-					// loading fails, ox keeps its previous path.
+					// loading fails, notesFilePath keeps its previous path.
 					richTextBox.LoadFile(openFileDialog.FileName, File.ReadAllText(openFileDialog.FileName).StartsWith("{\\rtf") ? RichTextBoxStreamType.RichText : RichTextBoxStreamType.PlainText);
-					ox = openFileDialog.FileName;
+					notesFilePath = openFileDialog.FileName;
 				}
 				catch (IOException ex)
 				{

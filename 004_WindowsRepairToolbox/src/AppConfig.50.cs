@@ -120,15 +120,15 @@ public partial class AppConfig : Form
 					Match match = new Regex(Module.bm<string>(132657779u)).Match(headerValue);
 					if (match.Success)
 					{
-						oc = Path.GetFileName(match.ToString());
-						if (string.IsNullOrEmpty(oc))
+						mirrorFileName = Path.GetFileName(match.ToString());
+						if (string.IsNullOrEmpty(mirrorFileName))
 						{
 							throw new InvalidDataException(headerValue);
 						}
 						webClient.DownloadFileCompleted += OnMirrorDownloadCompleted;
 						webClient.DownloadProgressChanged += OnMirrorDownloadProgress;
 						lm.Start();
-						webClient.DownloadFileAsync(new Uri(headerValue), Application.StartupPath + Module.bp<string>(2232990895u) + oc);
+						webClient.DownloadFileAsync(new Uri(headerValue), Application.StartupPath + Module.bp<string>(2232990895u) + mirrorFileName);
 					}
 					else
 					{
@@ -168,9 +168,9 @@ public partial class AppConfig : Form
 				if (IsInternetAvailable())
 				{
 					ShowMessageBoxWithDefault(Module.bp<string>(1449971122u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
-					if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bm<string>(603540808u), oc)))
+					if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bm<string>(603540808u), mirrorFileName)))
 					{
-						DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bo<string>(3548254776u), oc));
+						DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bo<string>(3548254776u), mirrorFileName));
 					}
 					SetEnabled(closeButton5, true);
 					SetProgressValue(progressBar, 0);
@@ -182,9 +182,9 @@ public partial class AppConfig : Form
 				else
 				{
 					ShowMessageBoxWithDefault(Module.bm<string>(3720474935u), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-					if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bn<string>(489068457u), oc)))
+					if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bn<string>(489068457u), mirrorFileName)))
 					{
-						DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bn<string>(489068457u), oc));
+						DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bn<string>(489068457u), mirrorFileName));
 					}
 					SetEnabled(closeButton5, true);
 					SetProgressValue(progressBar, 0);
@@ -195,23 +195,23 @@ public partial class AppConfig : Form
 				}
 				return;
 			}
-			if (GetFileLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bo<string>(3548254776u), oc))) != totalBytes)
+			if (GetFileLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bo<string>(3548254776u), mirrorFileName))) != totalBytes)
 			{
 				if (doneCount < 2)
 				{
 					doneCount++;
-					if (File.Exists(Application.StartupPath + Module.bp<string>(2232990895u) + oc))
+					if (File.Exists(Application.StartupPath + Module.bp<string>(2232990895u) + mirrorFileName))
 					{
-						File.Delete(Application.StartupPath + Module.bn<string>(489068457u) + oc);
+						File.Delete(Application.StartupPath + Module.bn<string>(489068457u) + mirrorFileName);
 					}
 					tf_SetRetryText();
 					DownloadLatestRelease();
 				}
 				else
 				{
-					if (File.Exists(Application.StartupPath + Module.bp<string>(2232990895u) + oc))
+					if (File.Exists(Application.StartupPath + Module.bp<string>(2232990895u) + mirrorFileName))
 					{
-						File.Delete(Application.StartupPath + Module.bo<string>(3548254776u) + oc);
+						File.Delete(Application.StartupPath + Module.bo<string>(3548254776u) + mirrorFileName);
 					}
 					MessageBox.Show(Module.bq<string>(3172297852u), Module.bo<string>(2745149632u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 					doneCount = 0;

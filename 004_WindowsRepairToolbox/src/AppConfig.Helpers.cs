@@ -93,8 +93,8 @@ public partial class AppConfig : Form
     private string updateNotes;
     private string downloadToolTipText;
     private string currentLine;
-    private string oc;
-    private string ox;
+    private string mirrorFileName;
+    private string notesFilePath;
     private bool ks;
     private bool completed;
     private bool hasStarted;
@@ -838,7 +838,7 @@ public partial class AppConfig : Form
                 try
                 {
                     SaveRichText(richTextBox, GetFileName(saveFileDialog), RichTextBoxStreamType.RichText);
-                    ox = GetFileName(saveFileDialog);
+                    notesFilePath = GetFileName(saveFileDialog);
                 }
                 catch (IOException ex)
                 {

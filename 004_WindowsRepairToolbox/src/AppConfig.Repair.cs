@@ -57,7 +57,7 @@ public partial class AppConfig : Form
 
     private void RunBackgroundJob(object sender, DoWorkEventArgs e)
     {
-        RunAndWait(Application.StartupPath + Module.bo<string>(3548254776u) + oc);
+        RunAndWait(Application.StartupPath + Module.bo<string>(3548254776u) + mirrorFileName);
     }
 
     private void OnBackgroundJobCompleted(object sender, RunWorkerCompletedEventArgs e)
