@@ -204,7 +204,7 @@ public partial class AppConfig : Form
 					{
 						File.Delete(Application.StartupPath + Module.bn<string>(489068457u) + mirrorFileName);
 					}
-					tf_SetRetryText();
+					SetRetryText();
 					DownloadLatestRelease();
 				}
 				else
@@ -244,7 +244,7 @@ public partial class AppConfig : Form
 		}
 	}
 
-	private void tf_SetRetryText()
+	private void SetRetryText()
 	{
 		statusGroup.Text = Module.bn<string>(926953875u);
 	}
@@ -267,7 +267,7 @@ public partial class AppConfig : Form
 				ReadConfig(Module.bo<string>(802733098u));
 				using (WebClient text2 = (webClient = new WebClient()))
 				{
-					webClient.DownloadFileCompleted += aug;
+					webClient.DownloadFileCompleted += OnDirectDownloadCompleted;
 					webClient.DownloadProgressChanged += OnDirectDownloadProgress;
 					lm.Start();
 					webClient.DownloadFileAsync(new Uri(ly), Application.StartupPath + Module.bm<string>(1247986158u) + lz);
@@ -276,11 +276,11 @@ public partial class AppConfig : Form
 			}
 			if (Overwrite.Checked)
 			{
-				auh();
+				StartOverwriteStep();
 			}
 			else
 			{
-				auk();
+				StartVerboseStep();
 			}
 		}
 		catch (Exception ex)

@@ -89,7 +89,7 @@ public partial class AppConfig : Form
     /// The ShowTips step's download (AppConfig.50 BeginUpdate) has ended: written as that file's
     /// OnMirrorDownloadCompleted; the file is run, then the Overwrite step follows.
     /// </summary>
-    private void aug(object sender, AsyncCompletedEventArgs e)
+    private void OnDirectDownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         try
         {
@@ -114,7 +114,7 @@ public partial class AppConfig : Form
                 if (retryCountTips < 2)
                 {
                     retryCountTips++;
-                    tf_SetRetryText();
+                    SetRetryText();
                     BeginUpdate();
                     return;
                 }
@@ -125,7 +125,7 @@ public partial class AppConfig : Form
             }
             retryCountTips = 0;
             SetProgressValue(progressBar, 100);
-            StartWorkerPair((s, args) => RunAndWait(file), (s, args) => GoOn(args, () => { if (Overwrite.Checked) auh(); else auk(); }));
+            StartWorkerPair((s, args) => RunAndWait(file), (s, args) => GoOn(args, () => { if (Overwrite.Checked) StartOverwriteStep(); else StartVerboseStep(); }));
         }
         catch (Exception ex)
         {
@@ -135,13 +135,13 @@ public partial class AppConfig : Form
     }
 
     /// <summary>The Overwrite step: the package that AppConfig.51's ExtractDownloadedUpdate checks and unpacks.</summary>
-    private void auh()
+    private void StartOverwriteStep()
     {
         StartUpdateDownload();
     }
 
     /// <summary>After the Overwrite step: the Verbose step, as ExtractDownloadedUpdate goes on.</summary>
-    private void auk()
+    private void StartVerboseStep()
     {
         if (Verbose.Checked)
         {
