@@ -390,7 +390,7 @@ public partial class AppConfig : Form
             {
                 AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged39));
                 AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted45));
-                StartStopwatch(sw);
+                StartStopwatch(downloadStopwatch);
                 StartDownloadFile(webClient, CreateUri(downloadUrl), JoinThreeStrings(GetStartupPath(), "\\Downloads\\", toolFileName));
             }
         }

@@ -11,10 +11,10 @@
  * One value stands under several names in AppConfig's files; each other name reads and writes the
  * one field (the property lines below):
  *   - the stopwatch of the running download: downloadStopwatch (lm, stopwatch, downloadWatch,
- *     stopWatch, CdnStopwatch, sw);
+ *     stopWatch, CdnStopwatch);
  *   - the address of the tool that ReadConfig looked up: downloadUrl (ly, pageUrl,
  *     downloadPageUrl, packageUrl, updateUrl);
- *   - the file of that tool: fileName (lz, ma, mb, toolFileName, packageFileName, executableName,
+ *   - the file of that tool: fileName (lz, ma, toolFileName, packageFileName, executableName,
  *     programFileName, setupFileName, updateFileName, downloadFileName, downloadExtension,
  *     launchArguments, configValue, helpText, localPatchVersion);
  *   - the batch log: logText (oy, sessionLog).
@@ -44,7 +44,6 @@ public partial class AppConfig : Form
     private Stopwatch downloadWatch => downloadStopwatch;
     private Stopwatch stopWatch => downloadStopwatch;
     private Stopwatch CdnStopwatch => downloadStopwatch;
-    private Stopwatch sw => downloadStopwatch;
 
     /// <summary>The address that ReadConfig leaves.</summary>
     private string downloadUrl = "";
@@ -58,7 +57,6 @@ public partial class AppConfig : Form
     private string fileName = "";
     private string lz { get => fileName; set => fileName = value; }
     private string ma { get => fileName; set => fileName = value; }
-    private string mb { get => fileName; set => fileName = value; }
     private string toolFileName { get => fileName; set => fileName = value; }
     private string packageFileName { get => fileName; set => fileName = value; }
     private string executableName { get => fileName; set => fileName = value; }

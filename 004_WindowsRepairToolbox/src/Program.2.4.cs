@@ -182,7 +182,7 @@ public partial class AppConfig : Form
                     FileName = Application.StartupPath + Module.bp<string>(2807463962U)
                 });
             }
-            while (!IsProcessRunning(mb))
+            while (!IsProcessRunning(fileName))
             {
                 bool launcherExited = launcher == null || launcher.HasExited;
                 waitStart = DateTime.Now;

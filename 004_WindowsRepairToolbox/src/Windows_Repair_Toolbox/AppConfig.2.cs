@@ -15,7 +15,7 @@ using RichTextBoxPrintCtrl;
             try
             {
                 webClient = null;
-                ResetStopwatch(sw);
+                ResetStopwatch(downloadStopwatch);
                 SetProgressValue(progressBar, 0);
                 SetEnabled(startButton, true);
 
@@ -217,7 +217,7 @@ using RichTextBoxPrintCtrl;
                     AddNameValue(GetHeaders(webClient), "Accept", "*/*");
                     AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged39));
                     AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadFinished2));
-                    StartStopwatch(sw);
+                    StartStopwatch(downloadStopwatch);
                     StartDownloadFile(webClient, CreateUri(downloadUrl), JoinStrings(GetStartupPath(), "\\Downloads\\Tool.zip"));
                 }
             }
@@ -240,7 +240,7 @@ using RichTextBoxPrintCtrl;
 
         private void OnDownloadProgressChanged39(object sender, DownloadProgressChangedEventArgs e)
         {
-            speedLabel.Text = string.Format("Download Speed: {0} Kb/sec", (GetBytesReceived(e) / 1024d / GetElapsed(sw).TotalSeconds).ToString("0.00"));
+            speedLabel.Text = string.Format("Download Speed: {0} Kb/sec", (GetBytesReceived(e) / 1024d / GetElapsed(downloadStopwatch).TotalSeconds).ToString("0.00"));
 			percentLabel.Text = e.ProgressPercentage.ToString() + "%";
 			progressBar.Value = e.ProgressPercentage;
             bytesLabel.Text = string.Format("{0}Mb / {1}MB",
