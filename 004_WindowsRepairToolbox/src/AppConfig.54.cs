@@ -7,7 +7,7 @@ using Ionic.Zip;
 public partial class AppConfig
 {
   private void OnDownloadCompleted(
-    object obj,
+    object sender,
     RunWorkerCompletedEventArgs e)
   {
     if (GetAsyncError(e) == null)
@@ -76,7 +76,7 @@ public partial class AppConfig
     }
   }
 
-  private void OnExtractWork(object obj, DoWorkEventArgs e)
+  private void OnExtractWork(object sender, DoWorkEventArgs e)
   {
     if (Is64BitOperatingSystem())
     {
@@ -132,7 +132,7 @@ public partial class AppConfig
     }
   }
 
-  private void OnExtractCompleted(object obj, RunWorkerCompletedEventArgs e)
+  private void OnExtractCompleted(object sender, RunWorkerCompletedEventArgs e)
   {
     if (GetAsyncError(e) == null)
     {
