@@ -16,14 +16,14 @@ using System.Windows.Forms;
 public partial class AppConfig : Form
 {
     /// <summary>
-    /// Runs when the install work ends: e3 carries any error the work threw, and that decides
+    /// Runs when the install work ends: e carries any error the work threw, and that decides
     /// between the cleanup-and-launch path and the failure path.
     /// </summary>
-    private void OnInstallCompleted(object obj, RunWorkerCompletedEventArgs e3)
+    private void OnInstallCompleted(object sender, RunWorkerCompletedEventArgs e)
     {
         // A null error means the work finished, but the follow-up steps below can still throw and
         // land in the catch.
-        if (GetAsyncError(e3) == null)
+        if (GetAsyncError(e) == null)
         {
             try
             {
@@ -102,7 +102,7 @@ public partial class AppConfig : Form
             // label reset match the catch above.
             if (!this.isBusy)
             {
-                ShowMessageText(GetExceptionMessage(GetAsyncError(e3)));
+                ShowMessageText(GetExceptionMessage(GetAsyncError(e)));
             }
             else
             {
@@ -129,7 +129,7 @@ public partial class AppConfig : Form
     /// then moves its output file; an exception here ends the work and reaches the completion
     /// handler as its error.
     /// </summary>
-    private void OnInstallWork(object obj, DoWorkEventArgs e3)
+    private void OnInstallWork(object sender, DoWorkEventArgs e)
     {
         System.DateTime t;
         System.DateTime t2;
@@ -186,9 +186,9 @@ public partial class AppConfig : Form
     /// Completion of the update work; the shape matches the install handler, but cancelButton12 is
     /// enabled and closeButton6 is the next button in the chain.
     /// </summary>
-    private void OnUpdateCompleted(object obj, RunWorkerCompletedEventArgs e3)
+    private void OnUpdateCompleted(object sender, RunWorkerCompletedEventArgs e)
     {
-        if (GetAsyncError(e3) == null)
+        if (GetAsyncError(e) == null)
         {
             try
             {
@@ -292,7 +292,7 @@ public partial class AppConfig : Form
         // Reached only when the update work itself threw; the reporting matches the catch above.
         if (!this.isBusy)
         {
-            ShowMessageText(GetExceptionMessage(GetAsyncError(e3)));
+            ShowMessageText(GetExceptionMessage(GetAsyncError(e)));
         }
         else
         {
@@ -317,9 +317,9 @@ public partial class AppConfig : Form
     /// Completion of the repair work; closeButton6 is enabled and act is the next button clicked
     /// while chaining.
     /// </summary>
-    private void OnRepairCompleted(object obj, RunWorkerCompletedEventArgs e3)
+    private void OnRepairCompleted(object sender, RunWorkerCompletedEventArgs e)
     {
-        if (GetAsyncError(e3) == null)
+        if (GetAsyncError(e) == null)
         {
             try
             {
@@ -421,7 +421,7 @@ public partial class AppConfig : Form
         // and labels like the catch above.
         if (!this.isBusy)
         {
-            ShowMessageText(GetExceptionMessage(GetAsyncError(e3)));
+            ShowMessageText(GetExceptionMessage(GetAsyncError(e)));
         }
         else
         {
