@@ -314,7 +314,7 @@ public partial class AppConfig : Form
     }
 
     /// <summary>
-    /// Completion of the repair work; closeButton6 is enabled and act is the next button clicked
+    /// Completion of the repair work; closeButton6 is enabled and actionButton is the next button clicked
     /// while chaining.
     /// </summary>
     private void OnRepairCompleted(object sender, RunWorkerCompletedEventArgs e)
@@ -417,7 +417,7 @@ public partial class AppConfig : Form
             return;
         }
 
-        // The repair work threw: report or log it, click act when chaining, then reset progress
+        // The repair work threw: report or log it, click actionButton when chaining, then reset progress
         // and labels like the catch above.
         if (!this.isBusy)
         {
