@@ -34,9 +34,9 @@ public partial class AppConfig : Form
 				{
 					MessageBox.Show("Error Message: " + ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 				}
-				catch (ArgumentException ex2)
+				catch (ArgumentException ex)
 				{
-					MessageBox.Show("Error Message: " + ex2.Message, "Sorry, an error has occured", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+					MessageBox.Show("Error Message: " + ex.Message, "Sorry, an error has occured", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 				}
 			}
 		}
@@ -150,19 +150,19 @@ public partial class AppConfig : Form
 				Font font = richTextBox.SelectionFont;
 				// Starts from the current style so that untouched flags survive.
 				FontStyle fontStyle = richTextBox.SelectionFont.Style;
-				string text = (sender as ToolStripButton).Name;
+				string buttonName = (sender as ToolStripButton).Name;
 				// XOR toggles one flag. For example, Bold|Italic with Bold gives Italic, and
 				// Italic with Bold gives Bold|Italic. Each branch starts again from the
 				// selection's current style, so only the last matching name is applied.
-				if (text.IndexOf("Bold") >= 0)
+				if (buttonName.IndexOf("Bold") >= 0)
 				{
 					fontStyle = (richTextBox.SelectionFont.Style ^ FontStyle.Bold);
 				}
-				if (text.IndexOf("Italic") >= 0)
+				if (buttonName.IndexOf("Italic") >= 0)
 				{
 					fontStyle = (richTextBox.SelectionFont.Style ^ FontStyle.Italic);
 				}
-				if (text.IndexOf("Underline") >= 0)
+				if (buttonName.IndexOf("Underline") >= 0)
 				{
 					fontStyle = (richTextBox.SelectionFont.Style ^ FontStyle.Underline);
 				}
@@ -181,22 +181,22 @@ public partial class AppConfig : Form
 		{
 			// The names Left, Center and Right are matched case-sensitively against the sender's name. The
 			// match also sets the three buttons so that only one shows as checked.
-			string text = (sender as ToolStripButton).Name;
-			if (text.IndexOf("Left") >= 0)
+			string buttonName = (sender as ToolStripButton).Name;
+			if (buttonName.IndexOf("Left") >= 0)
 			{
 				richTextBox.SelectionAlignment = HorizontalAlignment.Left;
 				alignLeftButton.Checked = true;
 				alignCenterButton.Checked = false;
 				alignRightButton.Checked = false;
 			}
-			if (text.IndexOf("Center") >= 0)
+			if (buttonName.IndexOf("Center") >= 0)
 			{
 				richTextBox.SelectionAlignment = HorizontalAlignment.Center;
 				alignLeftButton.Checked = false;
 				alignCenterButton.Checked = true;
 				alignRightButton.Checked = false;
 			}
-			if (text.IndexOf("Right") >= 0)
+			if (buttonName.IndexOf("Right") >= 0)
 			{
 				richTextBox.SelectionAlignment = HorizontalAlignment.Right;
 				alignLeftButton.Checked = false;
@@ -214,20 +214,20 @@ public partial class AppConfig : Form
 	{
 		try
 		{
-			string text = (sender as ToolStripButton).Name;
-			if (text.IndexOf("zoomout") >= 0)
+			string buttonName = (sender as ToolStripButton).Name;
+			if (buttonName.IndexOf("zoomout") >= 0)
 			{
 				// Bullets follow the checked state of wordWrapButton rather than flipping on their
 				// own.
 				richTextBox.SelectionBullet = wordWrapButton.Checked;
 			}
-			else if (text.IndexOf("zoomin") >= 0)
+			else if (buttonName.IndexOf("zoomin") >= 0)
 			{
 				// Indent moves in steps of 10. For example, 0 becomes 10 here and 10 becomes 0 in
 				// the next branch.
 				richTextBox.SelectionIndent = richTextBox.SelectionIndent + 10;
 			}
-			else if (text.IndexOf("position") >= 0)
+			else if (buttonName.IndexOf("position") >= 0)
 			{
 				richTextBox.SelectionIndent = richTextBox.SelectionIndent - 10;
 			}
