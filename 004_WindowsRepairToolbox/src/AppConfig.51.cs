@@ -9,10 +9,10 @@ public partial class AppConfig : System.Windows.Forms.Form
 {
     private void UpdateProgressDisplay(object sender, DownloadProgressChangedEventArgs e)
     {
-        this.speedLabel.Text = string.Format("{0} KB/s", ((double)(e.BytesReceived / 1024.0 / this.downloadStopwatch.Elapsed.TotalSeconds)).ToString("0.00"));
+        this.speedLabel.Text = string.Format("{0} KB/s", (e.BytesReceived / 1024.0 / this.downloadStopwatch.Elapsed.TotalSeconds).ToString("0.00"));
         this.progressBar.Value = e.ProgressPercentage;
         this.percentLabel.Text = e.ProgressPercentage.ToString() + "%";
-        this.bytesLabel.Text = string.Format("{0} MB / {1} MB", ((double)(e.BytesReceived / 1024.0 / 1024.0)).ToString("0.00"), ((double)(e.TotalBytesToReceive / 1024.0 / 1024.0)).ToString("0.00"));
+        this.bytesLabel.Text = string.Format("{0} MB / {1} MB", (e.BytesReceived / 1024.0 / 1024.0).ToString("0.00"), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString("0.00"));
         this.totalBytes = e.TotalBytesToReceive;
     }
 
@@ -137,10 +137,10 @@ public partial class AppConfig : System.Windows.Forms.Form
 
     private void OnDownloadProgressChanged47(object sender, DownloadProgressChangedEventArgs e)
     {
-        this.speedLabel.Text = string.Format("{0} KB/s", ((double)(e.BytesReceived / 1024.0 / this.downloadStopwatch.Elapsed.TotalSeconds)).ToString("0.00"));
+        this.speedLabel.Text = string.Format("{0} KB/s", (e.BytesReceived / 1024.0 / this.downloadStopwatch.Elapsed.TotalSeconds).ToString("0.00"));
         this.progressBar.Value = e.ProgressPercentage;
         this.percentLabel.Text = e.ProgressPercentage.ToString() + "%";
-        this.bytesLabel.Text = string.Format("{0} MB / {1} MB", ((double)(e.BytesReceived / 1024.0 / 1024.0)).ToString("0.00"), ((double)(e.TotalBytesToReceive / 1024.0 / 1024.0)).ToString("0.00"));
+        this.bytesLabel.Text = string.Format("{0} MB / {1} MB", (e.BytesReceived / 1024.0 / 1024.0).ToString("0.00"), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString("0.00"));
         this.totalBytes = e.TotalBytesToReceive;
     }
 
