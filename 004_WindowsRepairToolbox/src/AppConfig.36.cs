@@ -296,7 +296,7 @@ public partial class AppConfig : Form
 
     private void OnDownloadProgress7(object sender, DownloadProgressChangedEventArgs e)
     {
-        this.speedLabel.Text = string.Format("{0} KB/s", ((double)e.BytesReceived / 1024.0 / this.downloadStopwatch.Elapsed.TotalSeconds).ToString("0.00"));
+        this.speedLabel.Text = string.Format("{0} KB/s", (e.BytesReceived / 1024.0 / this.downloadStopwatch.Elapsed.TotalSeconds).ToString("0.00"));
         this.progressBar.Value = e.ProgressPercentage;
         this.percentLabel.Text = e.ProgressPercentage.ToString() + MyResources.Strings.ID_88;
         this.bytesLabel.Text = string.Format(MyResources.Strings.ID_16 + "/{1} MB", (e.BytesReceived / 1024.0 / 1024.0).ToString("0.00"), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString("0.00"));
