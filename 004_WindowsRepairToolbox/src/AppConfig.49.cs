@@ -127,7 +127,7 @@ public partial class AppConfig : Form
 		this.speedLabel.Text = string.Format("{0} MB/s", (this.GetBytesReceived(e) / 1024.0 / 1024.0 / this.GetElapsed(this.lm).TotalSeconds).ToString("#.##"));
 		this.progressBar.Value = e.ProgressPercentage;
 		this.percentLabel.Text = e.ProgressPercentage.ToString() + "%";
-		this.bytesLabel.Text = string.Format("{0} of {1} MB", ((double)e.BytesReceived / 1024.0 / 1024.0).ToString("#.####"), ((double)e.TotalBytesToReceive / 1024.0 / 1024.0).ToString("#.#"));
+		this.bytesLabel.Text = string.Format("{0} of {1} MB", (e.BytesReceived / 1024.0 / 1024.0).ToString("#.####"), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString("#.#"));
 		this.totalBytes = e.TotalBytesToReceive;
 	}
 
@@ -251,7 +251,7 @@ public partial class AppConfig : Form
 		this.speedLabel.Text = string.Format("{0} MB/s", (this.GetBytesReceived(e) / 1024.0 / 1024.0 / this.GetElapsed(this.lm).TotalSeconds).ToString("#.##"));
 		this.progressBar.Value = e.ProgressPercentage;
 		this.percentLabel.Text = e.ProgressPercentage.ToString() + "%";
-		this.bytesLabel.Text = string.Format("{0} of {1} MB", ((double)e.BytesReceived / 1024.0 / 1024.0).ToString("#.#"), ((double)e.TotalBytesToReceive / 1024.0 / 1024.0).ToString("#.#"));
+		this.bytesLabel.Text = string.Format("{0} of {1} MB", (e.BytesReceived / 1024.0 / 1024.0).ToString("#.#"), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString("#.#"));
 		this.totalBytes = e.TotalBytesToReceive;
 	}
 }
