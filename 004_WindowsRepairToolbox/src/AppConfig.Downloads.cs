@@ -263,10 +263,10 @@ public partial class AppConfig : Form
 
 	private void OnDownloadProgress3(object sender, DownloadProgressChangedEventArgs e)
 	{
-		speedLabel2.Text = string.Format(Module.bq<string>(4141824973u), ((double)e.BytesReceived / 1024.0 / downloadStopwatch.Elapsed.TotalSeconds).ToString(Module.bn<string>(1461781903u)));
+		speedLabel2.Text = string.Format(Module.bq<string>(4141824973u), (e.BytesReceived / 1024.0 / downloadStopwatch.Elapsed.TotalSeconds).ToString(Module.bn<string>(1461781903u)));
 		progressBar2.Value = e.ProgressPercentage;
 		percentLabel2.Text = e.ProgressPercentage + Module.bm<string>(1380091907u);
-		bytesLabel2.Text = string.Format(Module.bm<string>(3811306906u), ((double)e.BytesReceived / 1024.0 / 1024.0).ToString(Module.bn<string>(249954954u)), ((double)e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Module.bo<string>(3720916945u)));
+		bytesLabel2.Text = string.Format(Module.bm<string>(3811306906u), (e.BytesReceived / 1024.0 / 1024.0).ToString(Module.bn<string>(249954954u)), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Module.bo<string>(3720916945u)));
 		totalBytes = e.TotalBytesToReceive;
 	}
 }
