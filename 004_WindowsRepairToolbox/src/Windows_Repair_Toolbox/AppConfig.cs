@@ -99,7 +99,7 @@ using LoadingOverlay = ProgressForm;
 					{
 						while (MoveNextManagement(enumerator))
 						{
-							ManagementObject processor = (ManagementObject)(object)GetManagementCurrent(enumerator);
+							ManagementObject processor = (ManagementObject)GetManagementCurrent(enumerator);
 							if (GetManagementProperty(processor, Module.bp<string>(755171159u)) != null)
 							{
 								SetControlText(processorLabel, ObjectToString(GetManagementProperty(processor, Module.bm<string>(1446190480u))));
@@ -186,7 +186,7 @@ using LoadingOverlay = ProgressForm;
 						{
 							// Values that fail double.TryParse are skipped without a message, and
 							// the label keeps whatever an earlier object set.
-							if (double.TryParse(ToStringValue(GetManagementProperty((ManagementObject)(object)GetManagementCurrent(enumerator), Module.bo<string>(1584562694u))), out capacity))
+							if (double.TryParse(ToStringValue(GetManagementProperty((ManagementObject)GetManagementCurrent(enumerator), Module.bo<string>(1584562694u))), out capacity))
 							{
 								// A value is shown in whole gigabytes only above 1024 MiB. For
 								// example, 8589934592 bytes gives 8192 MiB, which is over 1024, so
@@ -488,7 +488,7 @@ using LoadingOverlay = ProgressForm;
 					{
 						while (enumerator.MoveNext())
 						{
-							ManagementObject item = (ManagementObject)(object)enumerator.Current;
+							ManagementObject item = (ManagementObject)enumerator.Current;
 							if (item[Module.bp<string>(3202905207u)] != null)
 							{
 								// If the property read here is null, ToString throws and the empty
@@ -530,7 +530,7 @@ using LoadingOverlay = ProgressForm;
 					{
 						while (enumerator.MoveNext())
 						{
-							ManagementObject item = (ManagementObject)(object)enumerator.Current;
+							ManagementObject item = (ManagementObject)enumerator.Current;
 							if (item[Module.bn<string>(1889621238u)] != null)
 							{
 								hardwareInfo2 = Module.bp<string>(665817669u) + item[Module.bm<string>(1068493341u)].ToString();
@@ -570,7 +570,7 @@ using LoadingOverlay = ProgressForm;
 					{
 						while (enumerator.MoveNext())
 						{
-							ManagementObject item = (ManagementObject)(object)enumerator.Current;
+							ManagementObject item = (ManagementObject)enumerator.Current;
 							if (item[Module.bm<string>(526375366u)] != null)
 							{
 								hardwareInfo3 = Module.bq<string>(1540838218u) + item[Module.bp<string>(3113551717u)].ToString();
@@ -611,7 +611,7 @@ using LoadingOverlay = ProgressForm;
 					{
 						while (enumerator.MoveNext())
 						{
-							ManagementObject item = (ManagementObject)(object)enumerator.Current;
+							ManagementObject item = (ManagementObject)enumerator.Current;
 							if (item[Module.bo<string>(2145502624u)] != null)
 							{
 								biosName = item[Module.bp<string>(3202905207u)].ToString();
@@ -631,7 +631,7 @@ using LoadingOverlay = ProgressForm;
 					{
 						while (enumerator.MoveNext())
 						{
-							ManagementObject item = (ManagementObject)(object)enumerator.Current;
+							ManagementObject item = (ManagementObject)enumerator.Current;
 							if (item[Module.bo<string>(3316593227u)] != null)
 							{
 								biosVersion = item[Module.bo<string>(3316593227u)].ToString();
@@ -651,7 +651,7 @@ using LoadingOverlay = ProgressForm;
 					{
 						while (enumerator.MoveNext())
 						{
-							ManagementObject item = (ManagementObject)(object)enumerator.Current;
+							ManagementObject item = (ManagementObject)enumerator.Current;
 							if (item[Module.bo<string>(1420482181u)] != null)
 							{
 								string releaseDate = item[Module.bn<string>(2157074566u)].ToString();
@@ -784,7 +784,7 @@ using LoadingOverlay = ProgressForm;
 					// two samples return 0 on their first read, so only the second value is used
 					// as a number of seconds.
 					uptimeCounter.NextValue();
-					TimeSpan uptime = TimeSpan.FromSeconds((double)uptimeCounter.NextValue());
+					TimeSpan uptime = TimeSpan.FromSeconds(uptimeCounter.NextValue());
 					// Boot time is the current time minus the counter's seconds. For example, 3600
 					// seconds gives a time one hour ago, shown as a short date, a separator and a
 					// short time.
