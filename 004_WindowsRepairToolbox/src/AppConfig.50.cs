@@ -77,10 +77,10 @@ public partial class AppConfig : Form
 			retryCount60 = 0;
 			SetProgressValue(progressBar, 100);
 			SetControlText(statusGroup, Module.bm<string>(1682548988u));
-			using (StreamWriter text = CreateStreamWriter(JoinStrings(GetStartupPath(), Module.bn<string>(2443760162u)), true))
+			using (StreamWriter logWriter = CreateStreamWriter(JoinStrings(GetStartupPath(), Module.bn<string>(2443760162u)), true))
 			{
-				text.WriteLine(Module.bo<string>(3921201608u), DateTime.Now.ToShortTimeString());
-				text.Close();
+				logWriter.WriteLine(Module.bo<string>(3921201608u), DateTime.Now.ToShortTimeString());
+				logWriter.Close();
 			}
 			BackgroundWorker backgroundWorker = new BackgroundWorker();
 			backgroundWorker.DoWork += new DoWorkEventHandler(RunFinalSetup);
@@ -105,12 +105,12 @@ public partial class AppConfig : Form
 				{
 					SetControlText(statusGroup, Module.bo<string>(243849286u));
 				}
-				using (StreamWriter text = CreateStreamWriter(JoinStrings(GetStartupPath(), Module.bm<string>(2085499457u)), true))
+				using (StreamWriter logWriter = CreateStreamWriter(JoinStrings(GetStartupPath(), Module.bm<string>(2085499457u)), true))
 				{
-					text.WriteLine(Module.bm<string>(878910572u), DateTime.Now.ToShortTimeString());
-					text.Close();
+					logWriter.WriteLine(Module.bm<string>(878910572u), DateTime.Now.ToShortTimeString());
+					logWriter.Close();
 				}
-				using (WebClient text2 = (webClient = new WebClient()))
+				using (WebClient client = (webClient = new WebClient()))
 				{
 					HttpWebRequest request = (HttpWebRequest)WebRequest.Create(ly);
 					request.AllowAutoRedirect = false;
@@ -227,10 +227,10 @@ public partial class AppConfig : Form
 			}
 			SetProgressValue(progressBar, 100);
 			SetControlText(statusGroup, Module.bm<string>(2482793621u));
-			using (StreamWriter text = CreateStreamWriter(JoinStrings(GetStartupPath(), Module.bn<string>(2443760162u)), true))
+			using (StreamWriter logWriter = CreateStreamWriter(JoinStrings(GetStartupPath(), Module.bn<string>(2443760162u)), true))
 			{
-				text.WriteLine(Module.bn<string>(2804365187u), DateTime.Now.ToShortTimeString());
-				text.Close();
+				logWriter.WriteLine(Module.bn<string>(2804365187u), DateTime.Now.ToShortTimeString());
+				logWriter.Close();
 			}
 			BackgroundWorker backgroundWorker = new BackgroundWorker();
 			backgroundWorker.DoWork += new DoWorkEventHandler(RunBackgroundJob);
@@ -259,13 +259,13 @@ public partial class AppConfig : Form
 				{
 					SetControlText(statusGroup, Module.bp<string>(4146712209u));
 				}
-				using (StreamWriter text = CreateStreamWriter(JoinStrings(GetStartupPath(), Module.bp<string>(1896738572u)), true))
+				using (StreamWriter logWriter = CreateStreamWriter(JoinStrings(GetStartupPath(), Module.bp<string>(1896738572u)), true))
 				{
-					text.WriteLine(Module.bo<string>(876392862u), DateTime.Now.ToShortTimeString());
-					text.Close();
+					logWriter.WriteLine(Module.bo<string>(876392862u), DateTime.Now.ToShortTimeString());
+					logWriter.Close();
 				}
 				ReadConfig(Module.bo<string>(802733098u));
-				using (WebClient text2 = (webClient = new WebClient()))
+				using (WebClient client = (webClient = new WebClient()))
 				{
 					webClient.DownloadFileCompleted += OnDirectDownloadCompleted;
 					webClient.DownloadProgressChanged += OnDirectDownloadProgress;
