@@ -40,7 +40,7 @@ public partial class AppConfig : Form
                 bool performdownload = false;
                 if (IsInternetAvailable())
                 {
-                    WebClient wc = webClient = CreateWebClient();
+                    WebClient client = webClient = CreateWebClient();
                     try
                     {
                         string downloaded_value = String.Empty;
@@ -51,7 +51,7 @@ public partial class AppConfig : Form
                             performdownload = IsFileOutdated(JoinThreeStrings(GetStartupPath(), "Dl", toolFileName), ObjectToString(versionMatch));
                         }
                     }
-                    finally { if (wc != null) DisposeObject(wc); }
+                    finally { if (client != null) DisposeObject(client); }
                     webClient = null;
                 }
 
@@ -102,7 +102,7 @@ public partial class AppConfig : Form
                 else
                     ReadConfig("Download in corso di SGAnalysis . . .");
 
-                WebClient wc = webClient = CreateWebClient();
+                WebClient client = webClient = CreateWebClient();
                 try
                 {
                     AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted42));
@@ -110,7 +110,7 @@ public partial class AppConfig : Form
                     StartStopwatch(downloadStopwatch);
                     StartDownloadFile(webClient, CreateUri(downloadUrl), JoinThreeStrings(GetStartupPath(), "Dl", toolFileName));
                 }
-                finally { if (wc != null) DisposeObject(wc); }
+                finally { if (client != null) DisposeObject(client); }
             }
             else if (!isBusy)
             {
