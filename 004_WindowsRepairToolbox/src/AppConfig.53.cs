@@ -167,7 +167,7 @@ public partial class AppConfig : Form
         using (var memorySearcher = CreateManagementSearcher("SELECT * FROM Win32_OperatingSystem"))
         using (var memoryResults = GetManagementObjects(memorySearcher))
         {
-            var searcherLL = memoryResults.Cast<ManagementObject>().Select(mo =>
+            var memoryInfo = memoryResults.Cast<ManagementObject>().Select(mo =>
             {
                 using (mo)
                 {
@@ -181,11 +181,11 @@ public partial class AppConfig : Form
 
 
             // With no result, memoryLoad is left unchanged but the process count is still refreshed.
-            if (searcherLL != null)
+            if (memoryInfo != null)
             {
                 // Example: total 8,000,000 KB and free 2,000,000 KB give (6,000,000 / 8,000,000) * 100
                 // = 75.
-                double percUsedMem = ((searcherLL.TotalVisibleMemorySize - searcherLL.FreePhysicalMemory) / searcherLL.TotalVisibleMemorySize) * 100;
+                double percUsedMem = ((memoryInfo.TotalVisibleMemorySize - memoryInfo.FreePhysicalMemory) / memoryInfo.TotalVisibleMemorySize) * 100;
 
                 // The cast truncates, so 75.9 percent is stored as 75.
                 memoryLoad = (int)percUsedMem;
@@ -308,12 +308,12 @@ public partial class AppConfig : Form
     {
         // Builds a WMI object path from the system drive root; for a root of C:\ the string is
         // Win32_LogicalDisk.DeviceID="C:\".
-        string str = JoinThreeStrings("Win32_LogicalDisk.DeviceID=\"", GetPathRoot(GetSystemDirectory()), "\"");
+        string diskPath = JoinThreeStrings("Win32_LogicalDisk.DeviceID=\"", GetPathRoot(GetSystemDirectory()), "\"");
         // Removes the one character before the closing quote, which is the root's trailing
         // backslash, so the path becomes Win32_LogicalDisk.DeviceID="C:", the form DeviceID values
         // take.
         string diskSize;
-        using (ManagementObject disk = CreateManagementObject(RemoveSubstring(str, GetStringLength(str) - 2, 1)))
+        using (ManagementObject disk = CreateManagementObject(RemoveSubstring(diskPath, GetStringLength(diskPath) - 2, 1)))
         {
             // The object is loaded before its Size property is read.
             LoadManagementObject(disk);
