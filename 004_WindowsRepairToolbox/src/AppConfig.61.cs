@@ -23,9 +23,9 @@ public partial class AppConfig : System.Windows.Forms.Form {
     /// text.
     /// </summary>
     private void HandleUpdateCompleted3(object sender, RunWorkerCompletedEventArgs e) {
-        DateTime t1, t2;
-        TimeSpan sp;
-        DateTime dt;
+        DateTime waitStart, now;
+        TimeSpan elapsed;
+        DateTime checkStart;
 
         if (e.Error == null)
         {
@@ -62,23 +62,23 @@ public partial class AppConfig : System.Windows.Forms.Form {
                 }
 
                 // generate report by making a shell call to R.bat
-                ProcessStartInfo startinfor = new ProcessStartInfo();
-                startinfor.WindowStyle = ProcessWindowStyle.Hidden;
-                startinfor.FileName = Path.Combine(Application.StartupPath, "R.bat");
-                Process report = Process.Start(startinfor);
+                ProcessStartInfo startInfo = new ProcessStartInfo();
+                startInfo.WindowStyle = ProcessWindowStyle.Hidden;
+                startInfo.FileName = Path.Combine(Application.StartupPath, "R.bat");
+                Process report = Process.Start(startInfo);
 
                 // Wait while the batch file is still working on the report
                 if (!File.Exists(Path.Combine(Application.StartupPath, "report.lock")))
                 {
-                    t1 = DateTime.Now;
+                    waitStart = DateTime.Now;
                     while (true)
                     {
-                        t2 = DateTime.Now;
-                        sp = t2.Subtract(t1);
-                        // sp.Seconds is the seconds component of the elapsed span. Because the
+                        now = DateTime.Now;
+                        elapsed = now.Subtract(waitStart);
+                        // elapsed.Seconds is the seconds component of the elapsed span. Because the
                         // loop breaks at 2 it never wraps, so it acts like total seconds and exits
-                        // about two seconds after t1.
-                        if (sp.Seconds >= 2)
+                        // about two seconds after waitStart.
+                        if (elapsed.Seconds >= 2)
                         {
                             break;
                         }
@@ -92,12 +92,12 @@ public partial class AppConfig : System.Windows.Forms.Form {
                     // inside the completed handler, so the form does not respond until they end.
                     while (new FileInfo(Path.Combine(Application.StartupPath, "report.lock")).Exists && (report == null || !report.HasExited))
                     {
-                        dt = DateTime.Now;
+                        checkStart = DateTime.Now;
                         while (true)
                         {
-                            t2 = DateTime.Now;
-                            sp = t2.Subtract(dt);
-                            if (sp.Seconds >= 2)
+                            now = DateTime.Now;
+                            elapsed = now.Subtract(checkStart);
+                            if (elapsed.Seconds >= 2)
                             {
                                 break;
                             }
@@ -147,23 +147,23 @@ public partial class AppConfig : System.Windows.Forms.Form {
     /// it deletes diag files or saved reports.
     /// </summary>
     private void CleanUpInstallFiles(object sender, DoWorkEventArgs e) {
-        Process[] wmi_in = null;
-        int com = 0;
+        Process[] processes = null;
+        int index = 0;
         // Each kill loop sits in its own try with an empty catch. A process that fails to stop
         // is skipped, and the error is dropped so cleanup carries on.
         try
         {
-            wmi_in = Process.GetProcessesByName("DumpCleaner");
-            com = 0;
+            processes = Process.GetProcessesByName("DumpCleaner");
+            index = 0;
 
             while (true)
             {
-                if (com >= wmi_in.Length)
+                if (index >= processes.Length)
                 {
                     break;
                 }
-                TryKillProcess(wmi_in[com]);
-                com += 1;
+                TryKillProcess(processes[index]);
+                index += 1;
             }
         }
         catch (Exception)
@@ -176,22 +176,22 @@ public partial class AppConfig : System.Windows.Forms.Form {
             // otherwise.
             if (Environment.Is64BitOperatingSystem)
             {
-                wmi_in = Process.GetProcessesByName("NeverUnlocker");
-                com = 0;
-                while (com < wmi_in.Length)
+                processes = Process.GetProcessesByName("NeverUnlocker");
+                index = 0;
+                while (index < processes.Length)
                 {
-                    TryKillProcess(wmi_in[com]);
-                    com++;
+                    TryKillProcess(processes[index]);
+                    index++;
                 }
             }
             else
             {
-                wmi_in = Process.GetProcessesByName("fixhosts");
-                com = 0;
-                while (com < wmi_in.Length)
+                processes = Process.GetProcessesByName("fixhosts");
+                index = 0;
+                while (index < processes.Length)
                 {
-                    TryKillProcess(wmi_in[com]);
-                    com++;
+                    TryKillProcess(processes[index]);
+                    index++;
                 }
             }
         }
@@ -217,29 +217,29 @@ public partial class AppConfig : System.Windows.Forms.Form {
         }
         else
         {
-            FileInfo[] sp = new DirectoryInfo(Application.StartupPath + "\\service").GetFiles("pid*", SearchOption.AllDirectories);
-            com = 0;
-            while (com < sp.Length)
+            FileInfo[] pidFiles = new DirectoryInfo(Application.StartupPath + "\\service").GetFiles("pid*", SearchOption.AllDirectories);
+            index = 0;
+            while (index < pidFiles.Length)
             {
-                FileInfo source = sp[com];
+                FileInfo source = pidFiles[index];
                 // Read-only is cleared on every pid* file in the whole tree first, so the deletes
                 // below and ClearDirectory can remove them.
                 source.Attributes = source.Attributes & ~FileAttributes.ReadOnly;
-                com++;
+                index++;
             }
 
             // GetFiles without a pattern lists only top-level files. Every file directly in
             // service except listx.txt is deleted, and subfolders are left to ClearDirectory.
-            FileInfo[] wmid = new DirectoryInfo(Application.StartupPath + "\\service").GetFiles();
-            com = 0;
-            while (com < wmid.Length)
+            FileInfo[] serviceFiles = new DirectoryInfo(Application.StartupPath + "\\service").GetFiles();
+            index = 0;
+            while (index < serviceFiles.Length)
             {
-                FileInfo cmd = wmid[com];
-                if (cmd.Name != "listx.txt")
+                FileInfo file = serviceFiles[index];
+                if (file.Name != "listx.txt")
                 {
-                    cmd.Delete();
+                    file.Delete();
                 }
-                com++;
+                index++;
             }
 
             // This prompt appears only if listnews.txt or result.txt exists in the startup folder,
