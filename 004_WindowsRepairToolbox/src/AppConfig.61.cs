@@ -307,9 +307,9 @@ public partial class AppConfig : System.Windows.Forms.Form {
                 this.RefreshFileList();
                 MessageBox.Show("All items are clean", "Done", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
             }
-            catch (Exception e1)
+            catch (Exception ex)
             {
-                MessageBox.Show(e1.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
             }
             this.HelpButton.Text = "Cleaners";
             this.HelpButton.Enabled = true;
@@ -339,9 +339,9 @@ public partial class AppConfig : System.Windows.Forms.Form {
             {
                 this.OnBackgroundCheck();
             }
-            catch (Exception e1)
+            catch (Exception ex)
             {
-                MessageBox.Show(e1.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 this.ResetControlStates();
             }
         }
@@ -364,9 +364,9 @@ public partial class AppConfig : System.Windows.Forms.Form {
             {
                 this.OnBackgroundCheck();
             }
-            catch (Exception e1)
+            catch (Exception ex)
             {
-                MessageBox.Show(e1.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 this.ResetControlStates();
             }
         }
@@ -398,9 +398,9 @@ public partial class AppConfig : System.Windows.Forms.Form {
             {
                 this.StartDownloadWorker();
             }
-            catch (Exception e1)
+            catch (Exception ex)
             {
-                MessageBox.Show(e1.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 this.ResetControlStates();
             }
         }
@@ -432,9 +432,9 @@ public partial class AppConfig : System.Windows.Forms.Form {
             {
                 this.StartSyncWorker();
             }
-            catch (Exception e1)
+            catch (Exception ex)
             {
-                MessageBox.Show(e1.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 this.ResetControlStates();
             }
         }
@@ -451,16 +451,16 @@ public partial class AppConfig : System.Windows.Forms.Form {
     private void RunShortcutWork(object sender, DoWorkEventArgs e) {
         this.RemoveEntry(outputPath + "\\GooredMBAM\\");
         // %USERPROFILE% is expanded so the shortcut path points at the current user's desktop.
-        string ac = Environment.ExpandEnvironmentVariables("%USERPROFILE%\\Desktop\\GooredMBAM.lnk");
-        if (File.Exists(ac))
+        string shortcutPath = Environment.ExpandEnvironmentVariables("%USERPROFILE%\\Desktop\\GooredMBAM.lnk");
+        if (File.Exists(shortcutPath))
         {
             try
             {
-                File.Delete(ac);
+                File.Delete(shortcutPath);
             }
-            catch (Exception e1)
+            catch (Exception ex)
             {
-                MessageBox.Show(e1.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
             }
         }
     }
