@@ -210,7 +210,7 @@ using LoadingOverlay = ProgressForm;
 					{
 						if (enumerator != null)
 						{
-							((IDisposable)enumerator).Dispose();
+							enumerator.Dispose();
 						}
 					}
 				}
@@ -506,7 +506,7 @@ using LoadingOverlay = ProgressForm;
 					{
 						if (enumerator != null)
 						{
-							((IDisposable)enumerator).Dispose();
+							enumerator.Dispose();
 						}
 					}
 				}
@@ -545,7 +545,7 @@ using LoadingOverlay = ProgressForm;
 					{
 						if (enumerator != null)
 						{
-							((IDisposable)enumerator).Dispose();
+							enumerator.Dispose();
 						}
 					}
 				}
@@ -585,7 +585,7 @@ using LoadingOverlay = ProgressForm;
 					{
 						if (enumerator != null)
 						{
-							((IDisposable)enumerator).Dispose();
+							enumerator.Dispose();
 						}
 					}
 				}
@@ -622,7 +622,7 @@ using LoadingOverlay = ProgressForm;
 					{
 						if (enumerator != null)
 						{
-							((IDisposable)enumerator).Dispose();
+							enumerator.Dispose();
 						}
 					}
 
@@ -642,7 +642,7 @@ using LoadingOverlay = ProgressForm;
 					{
 						if (enumerator != null)
 						{
-							((IDisposable)enumerator).Dispose();
+							enumerator.Dispose();
 						}
 					}
 
@@ -670,7 +670,7 @@ using LoadingOverlay = ProgressForm;
 					{
 						if (enumerator != null)
 						{
-							((IDisposable)enumerator).Dispose();
+							enumerator.Dispose();
 						}
 					}
 				}
