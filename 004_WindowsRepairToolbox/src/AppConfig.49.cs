@@ -234,7 +234,7 @@ public partial class AppConfig : Form
 			{
 				if (webClient != null)
 				{
-					((IDisposable)webClient).Dispose();
+					webClient.Dispose();
 				}
 			}
 		}
