@@ -63,15 +63,15 @@ public partial class AppConfig : Form
                     }
                     else
                     {
-                        DialogResult dr = ShowMessageBoxWithDefault(JoinFourStrings("Elimina i file mancanti e copia quelli nuovi di SGAnalysis", GetNewLine(), GetNewLine(), "Update"), "Aggiorna", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+                        DialogResult answer = ShowMessageBoxWithDefault(JoinFourStrings("Elimina i file mancanti e copia quelli nuovi di SGAnalysis", GetNewLine(), GetNewLine(), "Update"), "Aggiorna", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
 
-                        if (dr == DialogResult.No)
+                        if (answer == DialogResult.No)
                         {
                             SetEnabled(downloadButton2, true);
                             LaunchProcess(JoinStrings(GetStartupPath(), "Dl"), toolFileName); //Launch the utility
                             return;
                         }
-                        if (dr != DialogResult.Yes)
+                        if (answer != DialogResult.Yes)
                         {
                             SetEnabled(downloadButton2, true);
                             return;
