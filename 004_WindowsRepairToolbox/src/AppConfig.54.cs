@@ -83,10 +83,10 @@ public partial class AppConfig
       ReadConfig(Module.bo<string>(150970092U));
       string archivePath = JoinStrings(GetStartupPath(), Module.bo<string>(1709936129U));
       string targetPath = JoinStrings(GetStartupPath(), Module.bp<string>(3763674935U));
-      ZipFile zipFile1 = OpenZipFile(archivePath);
+      ZipFile zipFile = OpenZipFile(archivePath);
       try
       {
-        IEnumerator<ZipEntry> enumerator = GetZipEntryEnumerator(zipFile1);
+        IEnumerator<ZipEntry> enumerator = GetZipEntryEnumerator(zipFile);
         try
         {
           while (MoveNext(enumerator))
@@ -100,8 +100,8 @@ public partial class AppConfig
       }
       finally
       {
-        if (zipFile1 != null)
-          DisposeObject(zipFile1);
+        if (zipFile != null)
+          DisposeObject(zipFile);
       }
     }
     else
@@ -109,10 +109,10 @@ public partial class AppConfig
       ReadConfig(Module.bo<string>(2873562431U));
       string archivePath = JoinStrings(GetStartupPath(), Module.bn<string>(3202417594U));
       string targetPath = JoinStrings(GetStartupPath(), Module.bm<string>(4168887088U));
-      ZipFile zipFile2 = OpenZipFile(archivePath);
+      ZipFile zipFile = OpenZipFile(archivePath);
       try
       {
-        IEnumerator<ZipEntry> enumerator = GetZipEntryEnumerator(zipFile2);
+        IEnumerator<ZipEntry> enumerator = GetZipEntryEnumerator(zipFile);
         try
         {
           while (MoveNext(enumerator))
@@ -126,8 +126,8 @@ public partial class AppConfig
       }
       finally
       {
-        if (zipFile2 != null)
-          DisposeObject(zipFile2);
+        if (zipFile != null)
+          DisposeObject(zipFile);
       }
     }
   }
