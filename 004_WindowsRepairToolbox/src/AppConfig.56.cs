@@ -131,8 +131,8 @@ public partial class AppConfig : Form
     /// </summary>
     private void OnInstallWork(object sender, DoWorkEventArgs e)
     {
-        System.DateTime t;
-        System.DateTime t2;
+        System.DateTime waitStart;
+        System.DateTime now;
         TimeSpan timeSpan;
         // The 64-bit branch goes through the wrapper helpers and returns early; the 32-bit branch
         // below calls Application and Thread directly.
@@ -142,9 +142,9 @@ public partial class AppConfig : Form
             // Rechecks the helper once about every second and leaves when it is no longer running.
             while (IsProcessRunning(""))
             {
-                t = DateTime.Now;
-                t2 = DateTime.Now;
-                timeSpan = t2.Subtract(t);
+                waitStart = DateTime.Now;
+                now = DateTime.Now;
+                timeSpan = now.Subtract(waitStart);
                 // TimeSpan.Seconds is the whole-seconds part, so the loop exits once one full
                 // second has passed; for example, after 999 ms Seconds is 0 and it keeps looping,
                 // after 1000 ms it is 1 and it stops.
@@ -152,8 +152,8 @@ public partial class AppConfig : Form
                 {
                     ProcessEvents();
                     SleepThread(1);
-                    t2 = DateTime.Now;
-                    timeSpan = t2.Subtract(t);
+                    now = DateTime.Now;
+                    timeSpan = now.Subtract(waitStart);
                 }
             }
 
@@ -167,15 +167,15 @@ public partial class AppConfig : Form
         LaunchProcessWithArgs(Application.StartupPath + "", "", "");
         while (IsProcessRunning(""))
         {
-            t = DateTime.Now;
-            t2 = DateTime.Now;
-            timeSpan = t2.Subtract(t);
+            waitStart = DateTime.Now;
+            now = DateTime.Now;
+            timeSpan = now.Subtract(waitStart);
             while (timeSpan.Seconds < 1)
             {
                 Application.DoEvents();
                 Thread.Sleep(1);
-                t2 = DateTime.Now;
-                timeSpan = t2.Subtract(t);
+                now = DateTime.Now;
+                timeSpan = now.Subtract(waitStart);
             }
         }
 
