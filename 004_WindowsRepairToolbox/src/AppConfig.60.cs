@@ -96,13 +96,13 @@ public partial class AppConfig : Form
                         // more than 10000 bytes of output.
                         while (new FileInfo(Application.StartupPath + "\\bitscli_download_out.txt").Length <= 10000L && (helperProcess == null || !helperProcess.HasExited))
                         {
-                            DateTime now2 = DateTime.Now;
-                            TimeSpan timeSpan2 = DateTime.Now.Subtract(now2);
-                            while (timeSpan2.Seconds < 2)
+                            DateTime now = DateTime.Now;
+                            TimeSpan timeSpan = DateTime.Now.Subtract(now);
+                            while (timeSpan.Seconds < 2)
                             {
                                 Application.DoEvents();
                                 Thread.Sleep(1);
-                                timeSpan2 = DateTime.Now.Subtract(now2);
+                                timeSpan = DateTime.Now.Subtract(now);
                             }
                         }
                         if (helperProcess != null)
@@ -181,44 +181,44 @@ public partial class AppConfig : Form
                     // bitscli_download_out.txt, or until the helper has ended without it.
                     while (!File.Exists(Application.StartupPath + "\\glassbit_download_out.txt") && (helperProcess == null || !helperProcess.HasExited))
                     {
-                        DateTime now3 = DateTime.Now;
-                        TimeSpan timeSpan3 = DateTime.Now.Subtract(now3);
-                        while (timeSpan3.Seconds < 2)
+                        DateTime now = DateTime.Now;
+                        TimeSpan timeSpan = DateTime.Now.Subtract(now);
+                        while (timeSpan.Seconds < 2)
                         {
                             Application.DoEvents();
                             Thread.Sleep(1);
-                            timeSpan3 = DateTime.Now.Subtract(now3);
+                            timeSpan = DateTime.Now.Subtract(now);
                         }
                     }
                     // Keeps waiting while install.wim is still missing or not yet past 10000 bytes.
                     while ((!File.Exists(Application.StartupPath + "\\install.wim") || new FileInfo(Application.StartupPath + "\\install.wim").Length <= 10000L) && (helperProcess == null || !helperProcess.HasExited))
                     {
-                        DateTime now4 = DateTime.Now;
-                        TimeSpan timeSpan4 = DateTime.Now.Subtract(now4);
-                        while (timeSpan4.Seconds < 2)
+                        DateTime now = DateTime.Now;
+                        TimeSpan timeSpan = DateTime.Now.Subtract(now);
+                        while (timeSpan.Seconds < 2)
                         {
                             Application.DoEvents();
                             Thread.Sleep(1);
-                            timeSpan4 = DateTime.Now.Subtract(now4);
+                            timeSpan = DateTime.Now.Subtract(now);
                         }
                     }
                     if (helperProcess != null)
                     {
                         helperProcess.Dispose();
                     }
-                    StreamReader streamReader2 = new StreamReader(Application.StartupPath + "\\glassbit_download_out.txt");
+                    StreamReader streamReader = new StreamReader(Application.StartupPath + "\\glassbit_download_out.txt");
                     try
                     {
                         this.richTextBox.Text += Environment.NewLine;
-                        this.richTextBox.Text = this.richTextBox.Text + Environment.NewLine + streamReader2.ReadToEnd();
-                        streamReader2.Close();
+                        this.richTextBox.Text = this.richTextBox.Text + Environment.NewLine + streamReader.ReadToEnd();
+                        streamReader.Close();
                         return;
                     }
                     finally
                     {
-                        if (streamReader2 != null)
+                        if (streamReader != null)
                         {
-                            streamReader2.Dispose();
+                            streamReader.Dispose();
                         }
                     }
                 }
