@@ -1,11 +1,11 @@
 /*
  * Finishes the toolbox's background jobs as BackgroundWorker handlers on the AppConfig form.
- * HandleUpdateCompleted3 writes Diag.txt, starts R.bat hidden, waits on report.lock and then
+ * OnDiagnosticsToolFetched writes Diag.txt, starts R.bat hidden, waits on report.lock and then
  * appends the batch's output file to richTextBox. CleanUpInstallFiles stops helper processes. It
  * then either cancels a pending webClient or empties the service folder and, after Yes/No prompts,
  * removes diag files and saved reports. Each DoWork handler passes one tool folder to RemoveEntry.
- * Each Completed handler either starts the next step (StartSyncWorker, OnBackgroundCheck,
- * StartDownloadWorker, RefreshFileList) or shows that tool's error and calls ResetControlStates.
+ * Each Completed handler either starts the next step (StartRkFolderRemoval, StartRkuOrFssFolderRemoval,
+ * StartGooredMbamFolderRemoval, RefreshFileList) or shows that tool's error and calls ResetControlStates.
  */
 using System;
 using System.Windows.Forms;
@@ -22,7 +22,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
     /// from the worker or from these steps, shows a message and leaves the labels at their reset
     /// text.
     /// </summary>
-    private void HandleUpdateCompleted3(object sender, RunWorkerCompletedEventArgs e) {
+    private void OnDiagnosticsToolFetched(object sender, RunWorkerCompletedEventArgs e) {
         DateTime waitStart, now;
         TimeSpan elapsed;
         DateTime checkStart;
@@ -299,7 +299,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
     /// The "All items are clean" box is shown only when RefreshFileList does not throw. Both paths
     /// re-enable HelpButton with the "Cleaners" text.
     /// </summary>
-    private void HandleSetupCompleted2(object sender, RunWorkerCompletedEventArgs e) {
+    private void OnCleanersCompleted(object sender, RunWorkerCompletedEventArgs e) {
         if (e.Error == null)
         {
             try
@@ -325,19 +325,19 @@ public partial class AppConfig : System.Windows.Forms.Form {
     /// Each of these DoWork handlers hands one tool folder to RemoveEntry. Anything RemoveEntry
     /// throws reaches the matching Completed handler as e.Error.
     /// </summary>
-    private void LaunchInstallerWork(object sender, DoWorkEventArgs e) {
+    private void RemoveRkFolder(object sender, DoWorkEventArgs e) {
         this.RemoveEntry(Application.StartupPath + "\\RK\\");
     }
     /// <summary>
-    /// On success the next step is OnBackgroundCheck. Any failure, in the worker or in that call,
+    /// On success the next step is StartRkuOrFssFolderRemoval. Any failure, in the worker or in that call,
     /// ends in ResetControlStates.
     /// </summary>
-    private void HandleSyncCompleted(object sender, RunWorkerCompletedEventArgs e) {
+    private void OnRkFolderRemoved(object sender, RunWorkerCompletedEventArgs e) {
         if (e.Error == null)
         {
             try
             {
-                this.OnBackgroundCheck();
+                this.StartRkuOrFssFolderRemoval();
             }
             catch (Exception ex)
             {
@@ -351,18 +351,18 @@ public partial class AppConfig : System.Windows.Forms.Form {
             this.ResetControlStates();
         }
     }
-    private void LaunchUpdaterWork(object sender, DoWorkEventArgs e) {
+    private void RemoveRkuFolder(object sender, DoWorkEventArgs e) {
         this.RemoveEntry(Application.StartupPath + "\\RKu\\");
     }
     /// <summary>
-    /// Same shape as HandleSyncCompleted; only the error text differs.
+    /// Same shape as OnRkFolderRemoved; only the error text differs.
     /// </summary>
-    private void HandleUpdaterCompleted(object sender, RunWorkerCompletedEventArgs e) {
+    private void OnRkuFolderRemoved(object sender, RunWorkerCompletedEventArgs e) {
         if (e.Error == null)
         {
             try
             {
-                this.OnBackgroundCheck();
+                this.StartRkuOrFssFolderRemoval();
             }
             catch (Exception ex)
             {
@@ -380,7 +380,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
     /// The folder is removed under outputPath, while the File.Exists check and the delete use the
     /// startup path.
     /// </summary>
-    private void RunPostInstallWork(object sender, DoWorkEventArgs e) {
+    private void RemoveFssFolder(object sender, DoWorkEventArgs e) {
         this.RemoveEntry(outputPath + "\\FSS\\");
         if (File.Exists(Application.StartupPath + "\\FSS\\"))
         {
@@ -388,15 +388,15 @@ public partial class AppConfig : System.Windows.Forms.Form {
         }
     }
     /// <summary>
-    /// A successful run chains into StartDownloadWorker, and errors from either stage reset the
+    /// A successful run chains into StartGooredMbamFolderRemoval, and errors from either stage reset the
     /// controls.
     /// </summary>
-    private void HandlePatchCompleted(object sender, RunWorkerCompletedEventArgs e) {
+    private void OnFssFolderRemoved(object sender, RunWorkerCompletedEventArgs e) {
         if (e.Error == null)
         {
             try
             {
-                this.StartDownloadWorker();
+                this.StartGooredMbamFolderRemoval();
             }
             catch (Exception ex)
             {
@@ -414,7 +414,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
     /// After the recovery folder under outputPath is removed, a JRT file in the startup path's
     /// recovery folder is deleted if present.
     /// </summary>
-    private void RunRepairWork(object sender, DoWorkEventArgs e) {
+    private void RemoveFarbarRecoveryFolder(object sender, DoWorkEventArgs e) {
         this.RemoveEntry(outputPath + "\\Farbar\\recovery\\");
         if (File.Exists(Application.StartupPath + "\\Farbar\\recovery\\JRT"))
         {
@@ -422,15 +422,15 @@ public partial class AppConfig : System.Windows.Forms.Form {
         }
     }
     /// <summary>
-    /// Success chains into StartSyncWorker, and a throw from starting it is reported and resets the
+    /// Success chains into StartRkFolderRemoval, and a throw from starting it is reported and resets the
     /// controls.
     /// </summary>
-    private void HandleRepairCompleted(object sender, RunWorkerCompletedEventArgs e) {
+    private void OnFarbarRecoveryFolderRemoved(object sender, RunWorkerCompletedEventArgs e) {
         if (e.Error == null)
         {
             try
             {
-                this.StartSyncWorker();
+                this.StartRkFolderRemoval();
             }
             catch (Exception ex)
             {
@@ -448,7 +448,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
     /// Removes the tool folder, then its desktop shortcut. A failed shortcut delete is shown as a
     /// message rather than failing the worker.
     /// </summary>
-    private void RunShortcutWork(object sender, DoWorkEventArgs e) {
+    private void RemoveGooredMbamFolder(object sender, DoWorkEventArgs e) {
         this.RemoveEntry(outputPath + "\\GooredMBAM\\");
         // %USERPROFILE% is expanded so the shortcut path points at the current user's desktop.
         string shortcutPath = Environment.ExpandEnvironmentVariables("%USERPROFILE%\\Desktop\\GooredMBAM.lnk");

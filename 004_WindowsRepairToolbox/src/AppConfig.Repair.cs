@@ -196,30 +196,30 @@ public partial class AppConfig : Form
     private void OnCleanersClick(object sender, EventArgs e)
     {
         HelpButton.Enabled = false;
-        StartWorkerPair(CleanUpInstallFiles, (s, args) => GoOn(args, () => StartWorkerPair(RunRepairWork, HandleRepairCompleted)));
+        StartWorkerPair(CleanUpInstallFiles, (s, args) => GoOn(args, () => StartWorkerPair(RemoveFarbarRecoveryFolder, OnFarbarRecoveryFolderRemoved)));
     }
 
-    private void StartSyncWorker()
+    private void StartRkFolderRemoval()
     {
-        StartWorkerPair(LaunchInstallerWork, HandleSyncCompleted);
+        StartWorkerPair(RemoveRkFolder, OnRkFolderRemoved);
     }
 
     /// <summary>The updater's folder is removed while it is there, then the next tool's.</summary>
-    private void OnBackgroundCheck()
+    private void StartRkuOrFssFolderRemoval()
     {
         if (Directory.Exists(Application.StartupPath + "\\RKu\\"))
         {
-            StartWorkerPair(LaunchUpdaterWork, HandleUpdaterCompleted);
+            StartWorkerPair(RemoveRkuFolder, OnRkuFolderRemoved);
         }
         else
         {
-            StartWorkerPair(RunPostInstallWork, HandlePatchCompleted);
+            StartWorkerPair(RemoveFssFolder, OnFssFolderRemoved);
         }
     }
 
-    private void StartDownloadWorker()
+    private void StartGooredMbamFolderRemoval()
     {
-        StartWorkerPair(RunShortcutWork, HandleSetupCompleted2);
+        StartWorkerPair(RemoveGooredMbamFolder, OnCleanersCompleted);
     }
 
     /// <summary>Unpacks the repair's data (ExtractArchive3), then runs it (OnBackupCompleted2).</summary>
@@ -229,11 +229,11 @@ public partial class AppConfig : Form
         StartWorkerPair(ExtractArchive3, OnBackupCompleted2);
     }
 
-    /// <summary>Fetches the diagnostics tool into the diag folder, then makes the report (HandleUpdateCompleted3).</summary>
+    /// <summary>Fetches the diagnostics tool into the diag folder, then makes the report (OnDiagnosticsToolFetched).</summary>
     private void OnDiagnosticsClick(object sender, EventArgs e)
     {
         launchButton.Enabled = false;
-        StartWorkerPair(FetchDiagnosticsTool, HandleUpdateCompleted3);
+        StartWorkerPair(FetchDiagnosticsTool, OnDiagnosticsToolFetched);
     }
 
     /// <summary>
