@@ -23,7 +23,7 @@ public partial class AppConfig : Form
     /// Has the RunWorkerCompleted signature, so it runs after a worker's DoWork returns. A null
     /// e.Error selects the download path, and any other value selects the error path at the end.
     /// </summary>
-    private void OnBackupCompleted2(object sender, RunWorkerCompletedEventArgs e)
+    private void OnImageRepairDataExtracted(object sender, RunWorkerCompletedEventArgs e)
     {
         if (e.Error == null)
         {
@@ -267,7 +267,7 @@ public partial class AppConfig : Form
     /// Extracts every entry of glassassure-data.zip in the startup folder into the glassassure-data
     /// subfolder. ReadConfig is called with the archive name first, before the archive is opened.
     /// </summary>
-    private void ExtractArchive3(object sender, DoWorkEventArgs e)
+    private void ExtractImageRepairData(object sender, DoWorkEventArgs e)
     {
         this.ReadConfig("glassassure-data.zip");
         string archivePath = Application.StartupPath + "\\glassassure-data.zip";

@@ -222,11 +222,11 @@ public partial class AppConfig : Form
         StartWorkerPair(RemoveGooredMbamFolder, OnCleanersCompleted);
     }
 
-    /// <summary>Unpacks the repair's data (ExtractArchive3), then runs it (OnBackupCompleted2).</summary>
+    /// <summary>Unpacks the repair's data (ExtractImageRepairData), then runs it (OnImageRepairDataExtracted).</summary>
     private void OnImageRepairClick(object sender, EventArgs e)
     {
         ToolBarButton03.Enabled = false;
-        StartWorkerPair(ExtractArchive3, OnBackupCompleted2);
+        StartWorkerPair(ExtractImageRepairData, OnImageRepairDataExtracted);
     }
 
     /// <summary>Fetches the diagnostics tool into the diag folder, then makes the report (OnDiagnosticsToolFetched).</summary>
