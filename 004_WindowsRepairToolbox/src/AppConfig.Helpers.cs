@@ -580,7 +580,7 @@ public partial class AppConfig : Form
     // (AppConfig.53) clears the field again when it is done, so the next call starts a new one.
     // These are DownloadForm.84's Ensure*Worker, in the order in which the load calls them.
 
-    private void InitializeWorkerOne()
+    private void StartCpuWorker()
     {
         if (cpuWorker == null)
         {
@@ -591,7 +591,7 @@ public partial class AppConfig : Form
         }
     }
 
-    private void InitializeWorkerFive()
+    private void StartTemperatureWorker()
     {
         if (temperatureWorker == null)
         {
@@ -602,7 +602,7 @@ public partial class AppConfig : Form
         }
     }
 
-    private void InitializeWorkerTwo()
+    private void StartMemoryWorker()
     {
         if (memoryWorker == null)
         {
@@ -613,7 +613,7 @@ public partial class AppConfig : Form
         }
     }
 
-    private void InitializeWorkerFour()
+    private void StartDiskWorker()
     {
         if (diskWorker == null)
         {
@@ -624,7 +624,7 @@ public partial class AppConfig : Form
         }
     }
 
-    private void InitializeWorkerThree()
+    private void StartSecondaryWorker()
     {
         if (secondaryWorker == null)
         {
@@ -635,7 +635,7 @@ public partial class AppConfig : Form
         }
     }
 
-    private void InitializeWorkerSix()
+    private void StartConnectionWorker()
     {
         if (downloadWorker == null)
         {
@@ -651,32 +651,32 @@ public partial class AppConfig : Form
 
     private void OnCpuTimerTick(object sender, EventArgs e)
     {
-        InitializeWorkerOne();
+        StartCpuWorker();
     }
 
     private void OnMemoryTimerTick(object sender, EventArgs e)
     {
-        InitializeWorkerTwo();
+        StartMemoryWorker();
     }
 
     private void OnSecondaryTimerTick(object sender, EventArgs e)
     {
-        InitializeWorkerThree();
+        StartSecondaryWorker();
     }
 
     private void OnDiskTimerTick(object sender, EventArgs e)
     {
-        InitializeWorkerFour();
+        StartDiskWorker();
     }
 
     private void OnTemperatureTimerTick(object sender, EventArgs e)
     {
-        InitializeWorkerFive();
+        StartTemperatureWorker();
     }
 
     private void OnConnectionTimerTick(object sender, EventArgs e)
     {
-        InitializeWorkerSix();
+        StartConnectionWorker();
     }
 
     /// <summary>

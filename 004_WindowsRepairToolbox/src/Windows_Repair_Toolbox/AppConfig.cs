@@ -144,7 +144,7 @@ using LoadingOverlay = ProgressForm;
 				}
 				// This call is outside any try block here, so an exception it lets escape ends the
 				// rest of this load handler.
-				InitializeWorkerOne();
+				StartCpuWorker();
 			}
 
 			if (!CountdownForm.IsCountdownActive)
@@ -165,7 +165,7 @@ using LoadingOverlay = ProgressForm;
 				catch (Exception)
 				{
 				}
-				InitializeWorkerFive();
+				StartTemperatureWorker();
 			}
 
 			if (!CountdownForm.IsCountdownActive)
@@ -240,7 +240,7 @@ using LoadingOverlay = ProgressForm;
 				}
 				// Like the other worker initialisers, this runs unguarded once the overlay update
 				// has been attempted.
-				InitializeWorkerTwo();
+				StartMemoryWorker();
 			}
 
 			if (!CountdownForm.IsCountdownActive)
@@ -261,7 +261,7 @@ using LoadingOverlay = ProgressForm;
 				catch (Exception)
 				{
 				}
-				InitializeWorkerFour();
+				StartDiskWorker();
 			}
 
 			if (!CountdownForm.IsCountdownActive)
@@ -443,7 +443,7 @@ using LoadingOverlay = ProgressForm;
 				catch (Exception)
 				{
 				}
-				InitializeWorkerThree();
+				StartSecondaryWorker();
 			}
 
 			if (!CountdownForm.IsCountdownActive)
@@ -932,7 +932,7 @@ using LoadingOverlay = ProgressForm;
 			catch (Exception)
 			{
 			}
-			// RefreshFileList and InitializeWorkerSix run without a try block, so an exception
+			// RefreshFileList and StartConnectionWorker run without a try block, so an exception
 			// from either ends the rest of the handler.
 			RefreshFileList();
 
@@ -952,7 +952,7 @@ using LoadingOverlay = ProgressForm;
 			catch (Exception)
 			{
 			}
-			InitializeWorkerSix();
+			StartConnectionWorker();
 
 			LoadingOverlay.ProgressValue = 97;
 			LoadingOverlay.StatusText = Module.bo<string>(2469238713u);
