@@ -30,7 +30,7 @@ public partial class AppConfig : Form
     private BackgroundWorker memoryWorker;
     private BackgroundWorker secondaryWorker;
     private BackgroundWorker temperatureWorker;
-    private BackgroundWorker downloadWorker;
+    private BackgroundWorker connectionWorker;
     private BackgroundWorker diskWorker;
 
     /// <summary>
@@ -53,7 +53,7 @@ public partial class AppConfig : Form
     private int secondaryLoad;
     private int temperature;
 
-    private bool isDownloading;
+    private bool isOnline;
     /// <summary>
     /// Formatted capacity text such as "465 GB, C:\" built by QueryDiskCapacity and shown by
     /// ShowDiskCapacity.
@@ -469,11 +469,11 @@ public partial class AppConfig : Form
         }
     }
 
-    private void ProbeSupport(object sender, DoWorkEventArgs e)
+    private void ProbeConnection(object sender, DoWorkEventArgs e)
     {
-        // The availability result goes into isDownloading, and the worker reference is then
+        // The availability result goes into isOnline, and the worker reference is then
         // cleared.
-        isDownloading = IsInternetAvailable();
-        downloadWorker = null;
+        isOnline = IsInternetAvailable();
+        connectionWorker = null;
     }
 }

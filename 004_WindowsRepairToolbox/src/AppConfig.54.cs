@@ -6,7 +6,7 @@ using Ionic.Zip;
 
 public partial class AppConfig
 {
-  private void OnDownloadCompleted(
+  private void ShowConnectionStatus(
     object sender,
     RunWorkerCompletedEventArgs e)
   {
@@ -14,7 +14,7 @@ public partial class AppConfig
     {
       try
       {
-        if (this.isDownloading)
+        if (this.isOnline)
         {
           if (GetPictureBoxImage(this.statusIcon) != ImageResources.Bitmap04)
             SetPictureBoxImage(this.statusIcon, ImageResources.Bitmap04);
@@ -64,14 +64,14 @@ public partial class AppConfig
       catch (Exception ex)
       {
         StopTimer(this.progressTimer);
-        this.downloadWorker = null;
+        this.connectionWorker = null;
         ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
       }
     }
     else
     {
       StopTimer(this.progressTimer);
-      this.downloadWorker = null;
+      this.connectionWorker = null;
       ShowMessageText(GetExceptionMessage(GetAsyncError(e)));
     }
   }

@@ -637,12 +637,12 @@ public partial class AppConfig : Form
 
     private void StartConnectionWorker()
     {
-        if (downloadWorker == null)
+        if (connectionWorker == null)
         {
-            downloadWorker = CreateBackgroundWorker();
-            AddDoWorkHandler(downloadWorker, new DoWorkEventHandler(ProbeSupport));
-            AddRunWorkerCompletedHandler(downloadWorker, new RunWorkerCompletedEventHandler(OnDownloadCompleted));
-            StartWorkerAsync(downloadWorker);
+            connectionWorker = CreateBackgroundWorker();
+            AddDoWorkHandler(connectionWorker, new DoWorkEventHandler(ProbeConnection));
+            AddRunWorkerCompletedHandler(connectionWorker, new RunWorkerCompletedEventHandler(ShowConnectionStatus));
+            StartWorkerAsync(connectionWorker);
         }
     }
 
