@@ -252,7 +252,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
             using (WebClient client = new WebClient()) {
                 webClient = client;
                 webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(DownloadCompleted5);
-                webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnDownloadProgressChanged30);
+                webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnRetryButtonDownloadProgress);
                 lm.Start();
                 webClient.DownloadFileAsync(new System.Uri(ly), Application.StartupPath + Module.bm<string>(713878407u) + lz); // Destination path
             }
@@ -289,7 +289,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
         }
     }
 
-    private void OnDownloadProgressChanged30(object sender, System.Net.DownloadProgressChangedEventArgs e) {
+    private void OnRetryButtonDownloadProgress(object sender, System.Net.DownloadProgressChangedEventArgs e) {
         speedLabel2.Text = string.Format(Module.bo<string>(2715426537u), (GetBytesReceived(e) / 1024d / GetElapsed(lm).TotalSeconds).ToString(Module.bo<string>(3006266058u)));
         bytesLabel2.Text = string.Format(Module.bn<string>(1183852543u), (e.BytesReceived / 1024d / 1024d).ToString(Module.bp<string>(3987058660u)), (e.TotalBytesToReceive / 1024d / 1024d).ToString(Module.bm<string>(2349373817u)));
         totalBytes = e.TotalBytesToReceive;
