@@ -8,7 +8,7 @@ using System.Windows.Forms;
 
 public partial class AppConfig : Form
 {
-    private void OnDownloadCompleted37(object sender, AsyncCompletedEventArgs e)
+    private void OnStartButton10DownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         try
         {
