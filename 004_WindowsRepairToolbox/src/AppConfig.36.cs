@@ -251,7 +251,7 @@ public partial class AppConfig : Form
                 webClient = downloadClient = new WebClient();
                 try
                 {
-                    webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(OnDownloadCompleted38);
+                    webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(OnStartButton3DownloadCompleted);
                     webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnDownloadProgress7);
                     downloadStopwatch.Start();
                     webClient.DownloadFileAsync(new Uri(updateUrl), Application.StartupPath + MyResources.Strings.ID_56 + updateFileName);

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 public partial class AppConfig : Form
 {
-	private void OnDownloadCompleted38(object sender, AsyncCompletedEventArgs e)
+	private void OnStartButton3DownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		try
 		{
