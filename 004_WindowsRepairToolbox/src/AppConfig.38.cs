@@ -144,7 +144,7 @@ public partial class AppConfig : Form
 	{
 		if (!IsServicePackInstalled() && !IsWindowsVistaExact())
 		{
-			this.StartDownload5();
+			this.StartCloseButton3FirstDownload();
 			return;
 		}
 		if (this.isBusy)
@@ -154,7 +154,7 @@ public partial class AppConfig : Form
 		}
 		ShowMessageBoxWithDefault(Module.bm<string>(3147355928u), "", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 	}
-	private void StartDownload5()
+	private void StartCloseButton3FirstDownload()
 	{
 		try
 		{
@@ -226,7 +226,7 @@ public partial class AppConfig : Form
 			using (this.webClient = CreateWebClient())
 			{
 				AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnDownloadStopped));
-				AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged32));
+				AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnCloseButton3FirstDownloadProgress));
 				StartStopwatch(this.downloadStopwatch);
 				StartDownloadFile(this.webClient, CreateUri(this.downloadUrl), JoinThreeStrings(GetStartupPath(), Module.bo<string>(2518315347u), this.downloadFileName));
 			}
@@ -247,7 +247,7 @@ public partial class AppConfig : Form
 			SetEnabled(this.closeButton3, true);
 		}
 	}
-	private void OnDownloadProgressChanged32(object sender, DownloadProgressChangedEventArgs e)
+	private void OnCloseButton3FirstDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
 	{
 		this.speedLabel.Text = string.Format(Module.bm<string>(58457585u), (GetBytesReceived(e) / 1024d / GetElapsed(this.downloadStopwatch).TotalSeconds).ToString(Module.bo<string>(3006266058u)));
 		this.progressBar.Value = e.ProgressPercentage;
