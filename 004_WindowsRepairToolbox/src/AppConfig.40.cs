@@ -132,8 +132,8 @@ public partial class AppConfig : Form
             if (IsSuccess(match))
             {
                downloadFileName = ObjectToString(match);
-               AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted40));
-               AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgress8));
+               AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnCloseButton5DownloadCompleted));
+               AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnCloseButton5DownloadProgress));
                StartStopwatch(downloadStopwatch);
                StartDownloadFile(webClient, CreateUri(location), JoinThreeStrings(GetStartupPath(), Module.bq<string>(2282021231u), downloadFileName));
             }
@@ -162,7 +162,7 @@ public partial class AppConfig : Form
       }
    }
 
-   private void OnDownloadProgress8(object sender, DownloadProgressChangedEventArgs e)
+   private void OnCloseButton5DownloadProgress(object sender, DownloadProgressChangedEventArgs e)
    {
       speedLabel.Text = string.Format(Module.bo<string>(2715426537u), (GetBytesReceived(e) / 1024d / GetElapsed(downloadStopwatch).TotalSeconds).ToString(Module.bq<string>(564193050u)));
       progressBar.Value = e.ProgressPercentage;
@@ -171,7 +171,7 @@ public partial class AppConfig : Form
       totalBytes = e.TotalBytesToReceive;
    }
 
-   private void OnDownloadCompleted40(object sender, AsyncCompletedEventArgs e)
+   private void OnCloseButton5DownloadCompleted(object sender, AsyncCompletedEventArgs e)
    {
       try
       {
