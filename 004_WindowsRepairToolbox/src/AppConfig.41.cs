@@ -106,7 +106,7 @@ public partial class AppConfig : Form
                 try
                 {
                     AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted42));
-                    AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged35));
+                    AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadButton2DownloadProgress));
                     StartStopwatch(downloadStopwatch);
                     StartDownloadFile(webClient, CreateUri(downloadUrl), JoinThreeStrings(GetStartupPath(), "Dl", toolFileName));
                 }
@@ -140,7 +140,7 @@ public partial class AppConfig : Form
             }
         }
     }
-    private void OnDownloadProgressChanged35(object sender, DownloadProgressChangedEventArgs e)
+    private void OnDownloadButton2DownloadProgress(object sender, DownloadProgressChangedEventArgs e)
     {
         speedLabel.Text = String.Format("Dl {0} KB/s", (GetBytesReceived(e) / 1024d / GetElapsed(downloadStopwatch).TotalSeconds).ToString("0.00"));
         progressBar.Value = e.ProgressPercentage;
