@@ -9,7 +9,7 @@ using Microsoft.Win32;
 
 public partial class AppConfig : Form
 {
-    private void OnDownloadCompleted47(object sender, AsyncCompletedEventArgs e)
+    private void OnStartButton4DownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         try
         {
@@ -280,7 +280,7 @@ public partial class AppConfig : Form
             try
             {
                 AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted48));
-                AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged42));
+                AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnActionButton04DownloadProgress));
                 StartStopwatch(downloadWatch);
                 StartDownloadFile(webClient, CreateUri(downloadUrl), JoinStrings(GetStartupPath(), Module.bp<string>(1224074772u)));
             }
@@ -300,7 +300,7 @@ public partial class AppConfig : Form
         }
     }
 
-    private void OnDownloadProgressChanged42(object sender, DownloadProgressChangedEventArgs e)
+    private void OnActionButton04DownloadProgress(object sender, DownloadProgressChangedEventArgs e)
     {
         speedLabel.Text = string.Format(Module.bo<string>(2715426537u), (GetBytesReceived(e) / 1024d / GetElapsed(downloadWatch).TotalSeconds).ToString(Module.bo<string>(3006266058u)));
         progressBar.Value = e.ProgressPercentage;
