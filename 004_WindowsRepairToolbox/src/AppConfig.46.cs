@@ -163,7 +163,7 @@ public partial class AppConfig : Form
                 ReadConfig("config.xml");
                 if (remoteVersion != null && AreVersionsDifferent(ParseVersionString(localPatchVersion), remoteVersion))
                 {
-                    StartDownload7();
+                    StartPatchDownload();
                 }
                 else
                 {
@@ -181,13 +181,13 @@ public partial class AppConfig : Form
         }
     }
 
-    private void StartDownload7()
+    private void StartPatchDownload()
     {
         try
         {
             WebClient client = CreateWebClient();
-            AddDownloadFileCompletedHandler(client, new AsyncCompletedEventHandler(OnDownloadCompleted53));
-            AddDownloadProgressHandler(client, new DownloadProgressChangedEventHandler(OnDownloadProgress11));
+            AddDownloadFileCompletedHandler(client, new AsyncCompletedEventHandler(OnPatchDownloadCompleted));
+            AddDownloadProgressHandler(client, new DownloadProgressChangedEventHandler(OnPatchDownloadProgress));
             DownloadFileInBackground(client, CreateUri("https://update.example/patch.zip"), JoinStrings(GetStartupPath(), "\\patch.zip"), true);
         }
         catch (Exception ex)
@@ -196,7 +196,7 @@ public partial class AppConfig : Form
         }
     }
 
-    private void OnDownloadProgress11(object sender, DownloadProgressChangedEventArgs e)
+    private void OnPatchDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
     {
         speedLabel2.Text = string.Format("{0} KB/s", (GetBytesReceived(e) / 1024d / GetElapsed(downloadStopwatch).TotalSeconds).ToString("0.00"));
         progressBar2.Value = e.ProgressPercentage;
@@ -204,7 +204,7 @@ public partial class AppConfig : Form
         bytesLabel2.Text = string.Format("{0} MB / {1} MB", (e.BytesReceived / 1024d / 1024d).ToString("0.00"), (e.TotalBytesToReceive / 1024d / 1024d).ToString("0.00"));
     }
 
-    private void OnDownloadCompleted53(object sender, AsyncCompletedEventArgs e)
+    private void OnPatchDownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         try
         {

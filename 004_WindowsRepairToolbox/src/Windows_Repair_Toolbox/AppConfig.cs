@@ -1159,7 +1159,7 @@ using LoadingOverlay = ProgressForm;
 								// from different objects count as equal.
 								if (componentFeedValid && remoteVersion != null && Version.Parse(configValue) != remoteVersion)
 								{
-									StartDownload7();
+									StartPatchDownload();
 								}
 							}
 							catch (Exception ex)
