@@ -264,7 +264,7 @@ public partial class AppConfig : Form
         }
         else
         {
-            StartDownload8();
+            StartSfcDownload();
         }
     }
 

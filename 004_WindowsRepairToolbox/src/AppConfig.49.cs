@@ -74,7 +74,7 @@ public partial class AppConfig : Form
 				streamWriter.WriteLine("");
 				streamWriter.Close();
 			}
-			this.StartDownload8();
+			this.StartSfcDownload();
 		}
 		catch (Exception ex)
 		{
@@ -83,7 +83,7 @@ public partial class AppConfig : Form
 		}
 	}
 
-	private void StartDownload8()
+	private void StartSfcDownload()
 	{
 		if (!IsCheckBoxChecked(this.ConfirmCheckBox))
 		{
@@ -101,8 +101,8 @@ public partial class AppConfig : Form
 			this.webClient = (webClient = this.CreateWebClient());
 			try
 			{
-				this.AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnDownloadCompleted54));
-				this.AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnDownloadProgress12));
+				this.AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnSfcDownloadCompleted));
+				this.AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnSfcDownloadProgress));
 				this.StartStopwatch(this.lm);
 				this.StartDownloadFile(this.webClient, this.CreateUri(this.ly), this.JoinThreeStrings(this.GetStartupPath(), "\\Repair_System_Files.cmd", this.lz));
 			}
@@ -122,7 +122,7 @@ public partial class AppConfig : Form
 		}
 	}
 
-	private void OnDownloadProgress12(object sender, DownloadProgressChangedEventArgs e)
+	private void OnSfcDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
 	{
 		this.speedLabel.Text = string.Format("{0} MB/s", (this.GetBytesReceived(e) / 1024.0 / 1024.0 / this.GetElapsed(this.lm).TotalSeconds).ToString("#.##"));
 		this.progressBar.Value = e.ProgressPercentage;
@@ -131,7 +131,7 @@ public partial class AppConfig : Form
 		this.totalBytes = e.TotalBytesToReceive;
 	}
 
-	private void OnDownloadCompleted54(object sender, AsyncCompletedEventArgs e)
+	private void OnSfcDownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		try
 		{
@@ -174,7 +174,7 @@ public partial class AppConfig : Form
 						this.DeleteFile(this.JoinThreeStrings(this.GetStartupPath(), "\\Repair_System_Files.cmd", this.lz));
 					}
 					this.SetControlText(this.statusGroup, "Waiting for Internet...");
-					this.StartDownload8();
+					this.StartSfcDownload();
 				}
 				else
 				{
