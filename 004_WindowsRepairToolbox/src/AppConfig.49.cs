@@ -225,7 +225,7 @@ public partial class AppConfig : Form
 			this.webClient = (webClient = new WebClient());
 			try
 			{
-				this.webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(this.OnCheckCompleted2);
+				this.webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(this.OnDismDownloadCompleted);
 				this.webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(this.OnFileDownloadProgress);
 				this.lm.Start();
 				this.webClient.DownloadFileAsync(new Uri(this.ly), Application.StartupPath + "\\Repair_System_Files.cmd" + this.lz);

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 
 public partial class AppConfig : Form
 {
-	private void OnCheckCompleted2(object sender, AsyncCompletedEventArgs e)
+	private void OnDismDownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		try
 		{

@@ -42,7 +42,7 @@ public partial class AppConfig : Form
         }
     }
 
-    // The ConfirmCheckBox step's script (AppConfig.50 OnCheckCompleted2) and the ShowHidden step's
+    // The ConfirmCheckBox step's script (AppConfig.50 OnDismDownloadCompleted) and the ShowHidden step's
     // file (OnMirrorDownloadCompleted) run on a worker; the repair then goes on with the next step.
 
     private void RunFinalSetup(object sender, DoWorkEventArgs e)
