@@ -251,7 +251,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
 
             using (WebClient client = new WebClient()) {
                 webClient = client;
-                webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(DownloadCompleted5);
+                webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(OnRetryButtonDownloadCompleted);
                 webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnRetryButtonDownloadProgress);
                 lm.Start();
                 webClient.DownloadFileAsync(new System.Uri(ly), Application.StartupPath + Module.bm<string>(713878407u) + lz); // Destination path

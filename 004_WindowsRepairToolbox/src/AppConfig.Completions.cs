@@ -259,7 +259,7 @@ public partial class AppConfig : Form
         CompleteToolDownload(e, cancelButton11, startButton2, JoinStrings(GetStartupPath(), Module.bn<string>(3914714152u)), JoinStrings(GetStartupPath(), Module.bn<string>(1900957168u)), packageFileName);
     }
 
-    private void DownloadCompleted5(object sender, AsyncCompletedEventArgs e)
+    private void OnRetryButtonDownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         CompleteToolDownload(e, retryButton, startButton10, Application.StartupPath + Module.bm<string>(713878407u) + lz, Application.StartupPath + Module.bp<string>(1004582617u), lz);
     }
@@ -411,7 +411,7 @@ public partial class AppConfig : Form
     }
 
     /// <summary>cancelButton6's download (OnStartClick13): its archive is unpacked into the Tools folder.</summary>
-    private void OnDownloadFinished2(object sender, AsyncCompletedEventArgs e)
+    private void OnCancelButton6DownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         CompleteToolDownload(e, cancelButton6, ActionButton05, JoinStrings(GetStartupPath(), "\\Downloads\\Tool.zip"), null, null, HandlerCache.Instance.ExtractToolArchive, OnToolArchiveExtracted);
     }

@@ -216,7 +216,7 @@ using RichTextBoxPrintCtrl;
                     AddNameValue(GetHeaders(webClient), "X-Target", targetPath);
                     AddNameValue(GetHeaders(webClient), "Accept", "*/*");
                     AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged39));
-                    AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadFinished2));
+                    AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnCancelButton6DownloadCompleted));
                     StartStopwatch(downloadStopwatch);
                     StartDownloadFile(webClient, CreateUri(downloadUrl), JoinStrings(GetStartupPath(), "\\Downloads\\Tool.zip"));
                 }
