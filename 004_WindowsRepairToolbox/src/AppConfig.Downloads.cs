@@ -233,7 +233,7 @@ public partial class AppConfig : Form
 				{
 					string address = link.ToString();
 					webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(OnDownloadCompleted3);
-					webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnDownloadProgress3);
+					webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnActionButton062DownloadProgress);
 					downloadStopwatch.Start();
 					webClient.DownloadFileAsync(new Uri(address), JoinStrings(GetStartupPath(), Module.bq<string>(2940304108u)));
 				}
@@ -261,7 +261,7 @@ public partial class AppConfig : Form
 		}
 	}
 
-	private void OnDownloadProgress3(object sender, DownloadProgressChangedEventArgs e)
+	private void OnActionButton062DownloadProgress(object sender, DownloadProgressChangedEventArgs e)
 	{
 		speedLabel2.Text = string.Format(Module.bq<string>(4141824973u), (e.BytesReceived / 1024.0 / downloadStopwatch.Elapsed.TotalSeconds).ToString(Module.bn<string>(1461781903u)));
 		progressBar2.Value = e.ProgressPercentage;
