@@ -4,7 +4,7 @@
  * any exception into an error box, so nothing propagates to Windows Forms. HandleStartClick3
  * reaches RunUpdate, which chooses StartDownload on 64-bit systems and DownloadFile otherwise.
  * DownloadFile either launches a current local copy or starts an asynchronous WebClient download,
- * whose progress OnDownloadProgress4 shows. While isBusy is set, most failures are turned into a
+ * whose progress OnStartButton7DownloadProgress shows. While isBusy is set, most failures are turned into a
  * simulated click on cancelButton5 rather than a message box.
  */
 using System;
@@ -177,7 +177,7 @@ public partial class AppConfig : Form
             using (webClient = CreateWebClient())
             {
                 AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted8));
-                AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgress4));
+                AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnStartButton7DownloadProgress));
                 StartStopwatch(lm);
                 StartDownloadFile(webClient, CreateUri(ly), JoinStrings(GetStartupPath(), TfnXmlNode.bo<string>(3888036822u)));
             }
@@ -198,7 +198,7 @@ public partial class AppConfig : Form
         }
     }
 
-    private void OnDownloadProgress4(object sender, DownloadProgressChangedEventArgs e)
+    private void OnStartButton7DownloadProgress(object sender, DownloadProgressChangedEventArgs e)
     {
         // Speed is bytes received divided by 1024 and by elapsed seconds: 2,048,000 bytes after 4
         // s gives 2000 / 4 = 500 per second.
