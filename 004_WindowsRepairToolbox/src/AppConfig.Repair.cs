@@ -29,7 +29,7 @@ public partial class AppConfig : Form
             using (webClient = new WebClient())
             {
                 webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(InstallUpdate);
-                webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnDownloadProgressChanged46);
+                webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnUpdatePackageDownloadProgress);
                 lm.Start();
                 webClient.DownloadFileAsync(new Uri(ly), Application.StartupPath + Module.bq<string>(719429793U) + ma);
             }

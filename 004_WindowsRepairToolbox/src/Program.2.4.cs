@@ -265,7 +265,7 @@ public partial class AppConfig : Form
                     {
                         downloadUrl = match.ToString();
                         webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(OnSetupCompleted);
-                        webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnDownloadProgressChanged46);
+                        webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnUpdatePackageDownloadProgress);
                         lm.Start();
                         webClient.DownloadFileAsync(new Uri(downloadUrl), Application.StartupPath + Module.bp<string>(2606945661U) + lz);
                     }
@@ -295,7 +295,7 @@ public partial class AppConfig : Form
         }
     }
 
-    private void OnDownloadProgressChanged46(object sender, DownloadProgressChangedEventArgs e)
+    private void OnUpdatePackageDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
     {
         speedLabel.Text = string.Format(Module.bn<string>(3426168370U), (GetBytesReceived(e) / 1024d / GetElapsed(lm).TotalSeconds).ToString(Module.bm<string>(1264526538U)));
         totalBytes = e.TotalBytesToReceive;
