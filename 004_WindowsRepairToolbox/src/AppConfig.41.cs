@@ -105,7 +105,7 @@ public partial class AppConfig : Form
                 WebClient client = webClient = CreateWebClient();
                 try
                 {
-                    AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted42));
+                    AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadButton2DownloadCompleted));
                     AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadButton2DownloadProgress));
                     StartStopwatch(downloadStopwatch);
                     StartDownloadFile(webClient, CreateUri(downloadUrl), JoinThreeStrings(GetStartupPath(), "Dl", toolFileName));

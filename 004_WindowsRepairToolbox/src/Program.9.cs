@@ -10,7 +10,7 @@ public partial class AppConfig : Form
     /// <summary>
     /// Completes a package download: checks the received file, retries or starts the program.
     /// </summary>
-    private void OnDownloadCompleted42(object sender, AsyncCompletedEventArgs e)
+    private void OnDownloadButton2DownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         try
         {
@@ -331,7 +331,7 @@ public partial class AppConfig : Form
                 if (location != null)
                 {
                     AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted43));
-                    AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged36));
+                    AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnCancelButton10DownloadProgress));
                     StartStopwatch(downloadStopwatch);
                     StartDownloadFile(webClient, CreateUri(location), JoinStrings(GetStartupPath(), Module.bn<string>(733262720u)));
                 }
@@ -366,7 +366,7 @@ public partial class AppConfig : Form
     /// <summary>
     /// Shows the download progress, speed and size.
     /// </summary>
-    private void OnDownloadProgressChanged36(object sender, DownloadProgressChangedEventArgs e)
+    private void OnCancelButton10DownloadProgress(object sender, DownloadProgressChangedEventArgs e)
     {
         // write the download speed to a label
         speedLabel.Text = string.Format(Module.bn<string>(3426168370u), (GetBytesReceived(e) / 1024d / GetElapsed(downloadStopwatch).TotalSeconds).ToString(Module.bq<string>(564193050u)));
