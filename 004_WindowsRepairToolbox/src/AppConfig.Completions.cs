@@ -388,7 +388,7 @@ public partial class AppConfig : Form
             }
             using (webClient = CreateWebClient())
             {
-                AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged39));
+                AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnCancelButton6DownloadProgress));
                 AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted45));
                 StartStopwatch(downloadStopwatch);
                 StartDownloadFile(webClient, CreateUri(downloadUrl), JoinThreeStrings(GetStartupPath(), "\\Downloads\\", toolFileName));

@@ -215,7 +215,7 @@ using RichTextBoxPrintCtrl;
                     AddNameValue(GetHeaders(webClient), "User-Agent", "Mozilla/5.0");
                     AddNameValue(GetHeaders(webClient), "X-Target", targetPath);
                     AddNameValue(GetHeaders(webClient), "Accept", "*/*");
-                    AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged39));
+                    AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnCancelButton6DownloadProgress));
                     AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnCancelButton6DownloadCompleted));
                     StartStopwatch(downloadStopwatch);
                     StartDownloadFile(webClient, CreateUri(downloadUrl), JoinStrings(GetStartupPath(), "\\Downloads\\Tool.zip"));
@@ -238,7 +238,7 @@ using RichTextBoxPrintCtrl;
             }
         }
 
-        private void OnDownloadProgressChanged39(object sender, DownloadProgressChangedEventArgs e)
+        private void OnCancelButton6DownloadProgress(object sender, DownloadProgressChangedEventArgs e)
         {
             speedLabel.Text = string.Format("Download Speed: {0} Kb/sec", (GetBytesReceived(e) / 1024d / GetElapsed(downloadStopwatch).TotalSeconds).ToString("0.00"));
 			percentLabel.Text = e.ProgressPercentage.ToString() + "%";
