@@ -1,7 +1,7 @@
 /*
  * Downloads one file with a WebClient into a folder under the startup path and keeps the dialog's
- * progress controls current while it runs. StartDownload6 creates the client, stores it in
- * webClient and starts an asynchronous download. OnDownloadProgressChanged33 updates the speed,
+ * progress controls current while it runs. StartCloseButton3SecondDownload creates the client, stores it in
+ * webClient and starts an asynchronous download. OnCloseButton3SecondDownloadProgress updates the speed,
  * percent and size labels and records totalBytes, which OnDownloadFinished then compares with the
  * length of the saved file. A size mismatch deletes the file and retries at most twice before
  * giving up, while a match starts a BackgroundWorker running MonitorProcess. The isBusy flag
@@ -18,8 +18,8 @@ public partial class AppConfig : Form
     /// <summary>
     /// Completion handler with the same shape as OnDownloadFinished. It counts retries in
     /// retryCount47 and retries by simulating a click on closeButton3 instead of calling
-    /// StartDownload6 directly. When the saved file's length matches totalBytes, it calls
-    /// StartDownload6.
+    /// StartCloseButton3SecondDownload directly. When the saved file's length matches totalBytes, it calls
+    /// StartCloseButton3SecondDownload.
     /// </summary>
     private void OnDownloadStopped(object sender, AsyncCompletedEventArgs e)
     {
@@ -149,7 +149,7 @@ public partial class AppConfig : Form
             else
             {
                 retryCount47 = 0;
-                StartDownload6();
+                StartCloseButton3SecondDownload();
             }
         }
         catch (Exception ex)
@@ -182,7 +182,7 @@ public partial class AppConfig : Form
     /// Starts one asynchronous download and returns at once; the outcome arrives later in
     /// OnDownloadFinished.
     /// </summary>
-    private void StartDownload6()
+    private void StartCloseButton3SecondDownload()
     {
         try
         {
@@ -217,7 +217,7 @@ public partial class AppConfig : Form
                 using (client)
                 {
                     AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadFinished));
-                    AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged33));
+                    AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnCloseButton3SecondDownloadProgress));
                     // The stopwatch starts just before the transfer because the progress handler
                     // divides bytes received by its elapsed seconds.
                     StartStopwatch(downloadStopwatch);
@@ -259,9 +259,9 @@ public partial class AppConfig : Form
     }
 
     /// <summary>
-    /// Runs on each progress report from the client started in StartDownload6.
+    /// Runs on each progress report from the client started in StartCloseButton3SecondDownload.
     /// </summary>
-    private void OnDownloadProgressChanged33(object sender, DownloadProgressChangedEventArgs e)
+    private void OnCloseButton3SecondDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
     {
         // Speed is in KB per second, averaged over the whole transfer: 2,097,152 bytes after 4
         // seconds gives 2048 KB / 4 = 512. The arithmetic is done in double, so zero elapsed time
@@ -277,7 +277,7 @@ public partial class AppConfig : Form
     }
 
     /// <summary>
-    /// Completion handler attached in StartDownload6. It runs alike for success, cancellation and
+    /// Completion handler attached in StartCloseButton3SecondDownload. It runs alike for success, cancellation and
     /// error.
     /// </summary>
     private void OnDownloadFinished(object sender, AsyncCompletedEventArgs e)
@@ -352,7 +352,7 @@ public partial class AppConfig : Form
             }
             else if (failureCount < 2)
             {
-                // failureCount allows two retries, the same way retryCount47 does. StartDownload6
+                // failureCount allows two retries, the same way retryCount47 does. StartCloseButton3SecondDownload
                 // is called in place, so the next transfer begins before this handler returns.
                 failureCount++;
                 if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bo<string>(2518315347u), downloadFileName)))
@@ -362,7 +362,7 @@ public partial class AppConfig : Form
 
                 SetControlText(statusGroup, Module.bo<string>(328325416u));
                 SetEnabled(closeButton3, true);
-                StartDownload6();
+                StartCloseButton3SecondDownload();
                 SetEnabled(closeButton3, false);
             }
             else
