@@ -248,7 +248,7 @@ public partial class AppConfig : Form
 				{
 					AddNameValue(GetHeaders(this.webClient), Module.bn<string>(3592222342u), Module.bm<string>(1627854422u));
 					AddNameValue(GetHeaders(this.webClient), Module.bo<string>(2352849261u), targetPath);
-					AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnDownloadCompleted39));
+					AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnStartButton6DownloadCompleted));
 					AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnProgressChanged));
 					StartStopwatch(lm);
 					StartDownloadFile(this.webClient, CreateUri(ly), JoinThreeStrings(GetStartupPath(), Module.bp<string>(916283230u), lz));
@@ -262,7 +262,7 @@ public partial class AppConfig : Form
 					AddNameValue(GetHeaders(this.webClient), Module.bq<string>(3452576409u), Module.bp<string>(88182293u));
 					AddNameValue(GetHeaders(this.webClient), Module.bp<string>(3270447376u), targetPath);
 					AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnProgressChanged));
-					AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnDownloadCompleted39));
+					AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnStartButton6DownloadCompleted));
 					StartStopwatch(lm);
 					StartDownloadFile(this.webClient, CreateUri(ly), JoinThreeStrings(GetStartupPath(), Module.bn<string>(378404288u), lz));
 				}

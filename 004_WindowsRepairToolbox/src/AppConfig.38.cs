@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 public partial class AppConfig : Form
 {
-	private void OnDownloadCompleted39(object sender, AsyncCompletedEventArgs e)
+	private void OnStartButton6DownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		try
 		{
