@@ -91,7 +91,7 @@ public partial class AppConfig : System.Windows.Forms.Form
             }
             if (this.Verbose.Checked)
             {
-                this.StartDownload9();
+                this.StartBitsDownload();
             }
             else
             {
@@ -105,7 +105,7 @@ public partial class AppConfig : System.Windows.Forms.Form
         }
     }
 
-    private void StartDownload9()
+    private void StartBitsDownload()
     {
         try
         {
@@ -121,8 +121,8 @@ public partial class AppConfig : System.Windows.Forms.Form
             }
             using (this.webClient = new WebClient())
             {
-                this.webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(this.OnDownloadFileCompleted3);
-                this.webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged47);
+                this.webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(this.OnBitsDownloadCompleted);
+                this.webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(this.OnBitsDownloadProgress);
                 this.downloadStopwatch.Start();
                 this.webClient.DownloadFileAsync(new Uri(this.downloadUrl), Application.StartupPath + @"\Saves\Bits\" + this.fileName);
             }
@@ -135,7 +135,7 @@ public partial class AppConfig : System.Windows.Forms.Form
         }
     }
 
-    private void OnDownloadProgressChanged47(object sender, DownloadProgressChangedEventArgs e)
+    private void OnBitsDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
     {
         this.speedLabel.Text = string.Format("{0} KB/s", (e.BytesReceived / 1024.0 / this.downloadStopwatch.Elapsed.TotalSeconds).ToString("0.00"));
         this.progressBar.Value = e.ProgressPercentage;
@@ -144,7 +144,7 @@ public partial class AppConfig : System.Windows.Forms.Form
         this.totalBytes = e.TotalBytesToReceive;
     }
 
-    private void OnDownloadFileCompleted3(object sender, AsyncCompletedEventArgs e)
+    private void OnBitsDownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         try
         {
@@ -185,7 +185,7 @@ public partial class AppConfig : System.Windows.Forms.Form
                         File.Delete(Application.StartupPath + @"\Saves\Bits\" + this.fileName);
                     }
                     this.statusGroup.Text = "Not Installed";
-                    this.StartDownload9();
+                    this.StartBitsDownload();
                 }
                 else
                 {

@@ -145,7 +145,7 @@ public partial class AppConfig : Form
     {
         if (Verbose.Checked)
         {
-            StartDownload9();
+            StartBitsDownload();
         }
         else
         {
@@ -154,7 +154,7 @@ public partial class AppConfig : Form
     }
 
     /// <summary>
-    /// Fetches the Overwrite step's package: written as AppConfig.51's StartDownload9, with the
+    /// Fetches the Overwrite step's package: written as AppConfig.51's StartBitsDownload, with the
     /// two handlers of that file that nothing else wires (ExtractDownloadedUpdate, UpdateProgressDisplay).
     /// </summary>
     private void StartUpdateDownload()
