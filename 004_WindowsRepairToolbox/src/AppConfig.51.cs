@@ -114,10 +114,10 @@ public partial class AppConfig : System.Windows.Forms.Form
             {
                 this.statusGroup.Text = "Downloading";
             }
-            using (StreamWriter temp = new StreamWriter(Application.StartupPath + @"\WRT.log", true))
+            using (StreamWriter logWriter = new StreamWriter(Application.StartupPath + @"\WRT.log", true))
             {
-                temp.WriteLine("Download Bits item started at: {0}", DateTime.Now.ToShortTimeString());
-                temp.Close();
+                logWriter.WriteLine("Download Bits item started at: {0}", DateTime.Now.ToShortTimeString());
+                logWriter.Close();
             }
             using (this.webClient = new WebClient())
             {
