@@ -238,7 +238,7 @@ public partial class AppConfig : Form
         }
     }
 
-    private void OnVerifyCompleted2(object sender, RunWorkerCompletedEventArgs e)
+    private void OnCancelButton7UnzipCompleted(object sender, RunWorkerCompletedEventArgs e)
     {
         if (GetAsyncError(e) == null)
         {
