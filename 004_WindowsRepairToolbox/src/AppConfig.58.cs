@@ -16,7 +16,7 @@ public partial class AppConfig : Form
 	/// <summary>
 	/// Finishes an extraction: applies the settings for the current platform and launches the tool.
 	/// </summary>
-	private void HandleExtractCompleted3(object sender, RunWorkerCompletedEventArgs e)
+	private void OnCancelButton2UnzipCompleted(object sender, RunWorkerCompletedEventArgs e)
 	{
 		if (GetAsyncError(e) == null)
 		{
