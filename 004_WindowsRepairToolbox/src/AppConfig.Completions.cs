@@ -12,7 +12,7 @@
  *
  * Windows_Repair_Toolbox/AppConfig.2 holds two more tools with plain texts: cancelButton6's click
  * (OnStartClick13), which lacks its completion and unpack, and startButton's completion
- * (OnDownloadCompleted45), whose click no file holds; the missing pieces are written at the end.
+ * (OnStartButtonDownloadCompleted), whose click no file holds; the missing pieces are written at the end.
  */
 using System;
 using System.Collections.Generic;
@@ -353,7 +353,7 @@ public partial class AppConfig : Form
 
     /// <summary>
     /// startButton's click. Written from OnStartClick13 beside its completion: the file of its
-    /// catalogue entry is fetched into the Downloads folder, where OnDownloadCompleted45 checks it
+    /// catalogue entry is fetched into the Downloads folder, where OnStartButtonDownloadCompleted checks it
     /// and starts it through the launcher of the Tools folder (or, in a batch run, clicks
     /// cancelButton6).
     /// </summary>
@@ -389,7 +389,7 @@ public partial class AppConfig : Form
             using (webClient = CreateWebClient())
             {
                 AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnCancelButton6DownloadProgress));
-                AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted45));
+                AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnStartButtonDownloadCompleted));
                 StartStopwatch(downloadStopwatch);
                 StartDownloadFile(webClient, CreateUri(downloadUrl), JoinThreeStrings(GetStartupPath(), "\\Downloads\\", toolFileName));
             }

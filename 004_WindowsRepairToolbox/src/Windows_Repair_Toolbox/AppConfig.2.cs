@@ -10,7 +10,7 @@ using AForge.Video.DirectShow;
 using RichTextBoxPrintCtrl;
     public partial class AppConfig : Form
     {
-        private void OnDownloadCompleted45(object sender, AsyncCompletedEventArgs e)
+        private void OnStartButtonDownloadCompleted(object sender, AsyncCompletedEventArgs e)
         {
             try
             {
