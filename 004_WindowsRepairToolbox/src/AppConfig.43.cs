@@ -279,7 +279,7 @@ public partial class AppConfig : Form
             webClient = client;
             try
             {
-                AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted48));
+                AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnActionButton04DownloadCompleted));
                 AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnActionButton04DownloadProgress));
                 StartStopwatch(downloadWatch);
                 StartDownloadFile(webClient, CreateUri(downloadUrl), JoinStrings(GetStartupPath(), Module.bp<string>(1224074772u)));

@@ -264,12 +264,12 @@ public partial class AppConfig : Form
         CompleteToolDownload(e, retryButton, startButton10, Application.StartupPath + Module.bm<string>(713878407u) + lz, Application.StartupPath + Module.bp<string>(1004582617u), lz);
     }
 
-    private void OnDownloadCompleted43(object sender, AsyncCompletedEventArgs e)
+    private void OnCancelButton10DownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         CompleteToolDownload(e, cancelButton10, ActionButton01, JoinStrings(GetStartupPath(), Module.bn<string>(733262720u)), JoinStrings(GetStartupPath(), Module.bn<string>(3963224771u)), Module.bq<string>(554762729u));
     }
 
-    private void OnDownloadCompleted48(object sender, AsyncCompletedEventArgs e)
+    private void OnActionButton04DownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         CompleteToolDownload(e, ActionButton04, runButton, JoinStrings(GetStartupPath(), Module.bp<string>(1224074772u)), JoinStrings(GetStartupPath(), Module.bq<string>(2139479066u)), downloadFileName);
     }

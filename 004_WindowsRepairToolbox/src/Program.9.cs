@@ -330,7 +330,7 @@ public partial class AppConfig : Form
                 // start the download
                 if (location != null)
                 {
-                    AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted43));
+                    AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnCancelButton10DownloadCompleted));
                     AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnCancelButton10DownloadProgress));
                     StartStopwatch(downloadStopwatch);
                     StartDownloadFile(webClient, CreateUri(location), JoinStrings(GetStartupPath(), Module.bn<string>(733262720u)));
