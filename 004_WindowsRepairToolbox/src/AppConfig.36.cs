@@ -252,7 +252,7 @@ public partial class AppConfig : Form
                 try
                 {
                     webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(OnStartButton3DownloadCompleted);
-                    webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnDownloadProgress7);
+                    webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnStartButton3DownloadProgress);
                     downloadStopwatch.Start();
                     webClient.DownloadFileAsync(new Uri(updateUrl), Application.StartupPath + MyResources.Strings.ID_56 + updateFileName);
                 }
@@ -294,7 +294,7 @@ public partial class AppConfig : Form
         }
     }
 
-    private void OnDownloadProgress7(object sender, DownloadProgressChangedEventArgs e)
+    private void OnStartButton3DownloadProgress(object sender, DownloadProgressChangedEventArgs e)
     {
         this.speedLabel.Text = string.Format("{0} KB/s", (e.BytesReceived / 1024.0 / this.downloadStopwatch.Elapsed.TotalSeconds).ToString("0.00"));
         this.progressBar.Value = e.ProgressPercentage;
