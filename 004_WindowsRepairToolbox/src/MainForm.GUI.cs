@@ -258,7 +258,7 @@ public partial class AppConfig : Form
                 AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(HandleDownloadCompleted3));
 
                 // progress
-                AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged7));
+                AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnCancelButton5DownloadProgress));
 
                 // start stopwatch
                 StartStopwatch(downloadStopwatch);
@@ -290,7 +290,7 @@ public partial class AppConfig : Form
     #endregion
 
     #region DownloadInfo
-    private void OnDownloadProgressChanged7(object sender, DownloadProgressChangedEventArgs e)
+    private void OnCancelButton5DownloadProgress(object sender, DownloadProgressChangedEventArgs e)
     {
         // Set information
         speedLabel2.Text = string.Format("Speed: {0} kb/s", (GetBytesReceived(e) / 1024d / GetElapsed(downloadStopwatch).TotalSeconds).ToString("0.00"));
