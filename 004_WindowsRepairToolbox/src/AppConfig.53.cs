@@ -192,9 +192,8 @@ public partial class AppConfig : Form
             }
         }
 
-        var myProcesses = GetAllProcesses();
         // The count covers every process returned and feeds the second line of processLabel.
-        processCount = myProcesses.Length;
+        processCount = GetAllProcesses().Length;
         memoryWorker = null;
     }
 
