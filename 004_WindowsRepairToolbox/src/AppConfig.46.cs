@@ -13,8 +13,7 @@ public partial class AppConfig : Form
         {
             try
             {
-                string updateUrl = "https://update.example/update.xml";
-                SettingsReader = CreateXmlTextReader(updateUrl);
+                SettingsReader = CreateXmlTextReader("https://update.example/update.xml");
                 MoveToXmlContent(SettingsReader);
                 string elementName = "";
                 if (GetXmlNodeType(SettingsReader) == XmlNodeType.Element && StringEquals(GetReaderName(SettingsReader), "update"))
@@ -233,8 +232,7 @@ public partial class AppConfig : Form
             {
                 ShowMessageWithIcon("The patch was downloaded.", "Patch", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 ReadConfig("config.xml");
-                Version localVersion = ParseVersionString(localPatchVersion);
-                SetControlText(versionLabel2, ObjectToString(localVersion));
+                SetControlText(versionLabel2, ObjectToString(ParseVersionString(localPatchVersion)));
             }
         }
         catch (Exception ex)
