@@ -763,8 +763,7 @@ using LoadingOverlay = ProgressForm;
 					Application.DoEvents();
 					// The timestamp comes from GetRegistryTimestamp for this machine's name and is
 					// shown as a short date plus a fixed suffix.
-					DateTime installDate = GetRegistryTimestamp(Environment.MachineName);
-					installDateLabel.Text = installDate.ToShortDateString() + Module.bp<string>(1826358936u);
+					installDateLabel.Text = GetRegistryTimestamp(Environment.MachineName).ToShortDateString() + Module.bp<string>(1826358936u);
 				}
 				catch (Exception ex)
 				{
@@ -973,8 +972,7 @@ using LoadingOverlay = ProgressForm;
 				// ReadConfig leaves its result in configValue. Version.Parse throws on a missing
 				// or malformed value, and the catch turns that into a message.
 				ReadConfig(Module.bm<string>(4228626630u));
-				Version localVersion = Version.Parse(configValue);
-				versionLabel2.Text = localVersion.ToString();
+				versionLabel2.Text = Version.Parse(configValue).ToString();
 			}
 			catch (Exception ex)
 			{
