@@ -259,8 +259,7 @@ public partial class AppConfig : Form
                 try
                 {
                     page = webClient.DownloadString(ly);
-                    Regex regex = new Regex(Module.bq<string>(4037751921U));
-                    match = regex.Match(page);
+                    match = new Regex(Module.bq<string>(4037751921U)).Match(page);
                     if (match.Success)
                     {
                         downloadUrl = match.ToString();
