@@ -193,8 +193,8 @@ public partial class AppConfig : Form
                     webClient = client = new WebClient();
                     try
                     {
-                        string text = webClient.DownloadString(MyResources.Strings.ID_57);
-                        Match match = new Regex(MyResources.Strings.ID_58).Match(text);
+                        string page = webClient.DownloadString(MyResources.Strings.ID_57);
+                        Match match = new Regex(MyResources.Strings.ID_58).Match(page);
                         if (match.Success)
                         {
                             string version = match.ToString();
