@@ -2,8 +2,8 @@
  * Checks conditions, starts an updater and downloads or launches a tool package in response to
  * button clicks. Every handler reports warnings through a message box and returns early, and turns
  * any exception into an error box, so nothing propagates to Windows Forms. HandleStartClick3
- * reaches RunUpdate, which chooses StartDownload on 64-bit systems and DownloadFile otherwise.
- * DownloadFile either launches a current local copy or starts an asynchronous WebClient download,
+ * reaches StartWin10ScriptsDownload, which chooses StartDownload on 64-bit systems and Download32BitWin10Scripts otherwise.
+ * Download32BitWin10Scripts either launches a current local copy or starts an asynchronous WebClient download,
  * whose progress OnStartButton7DownloadProgress shows. While isBusy is set, most failures are turned into a
  * simulated click on cancelButton5 rather than a message box.
  */
@@ -54,7 +54,7 @@ public partial class AppConfig : Form
                 PerformButtonClick(cancelButton5);
                 return;
             }
-            // RunUpdate is reached only when IsServicePackInstalled is false; otherwise a busy run
+            // StartWin10ScriptsDownload is reached only when IsServicePackInstalled is false; otherwise a busy run
             // is cancelled and an idle one gets a warning.
             if (IsServicePackInstalled())
             {
@@ -66,7 +66,7 @@ public partial class AppConfig : Form
                 ShowMessageBoxWithDefault(TfnXmlNode.bn<string>(3450208705u), TfnXmlNode.bp<string>(31910415u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                 return;
             }
-            RunUpdate();
+            StartWin10ScriptsDownload();
         }
         catch (Exception ex)
         {
@@ -74,7 +74,7 @@ public partial class AppConfig : Form
         }
     }
 
-    private void RunUpdate()
+    private void StartWin10ScriptsDownload()
     {
         try
         {
@@ -84,7 +84,7 @@ public partial class AppConfig : Form
             }
             else
             {
-                DownloadFile();
+                Download32BitWin10Scripts();
             }
         }
         catch (Exception ex)
@@ -101,7 +101,7 @@ public partial class AppConfig : Form
     /// Ends in one of three ways: the local package is launched, an error is reported, or an
     /// asynchronous download is started into the startup folder.
     /// </summary>
-    private void DownloadFile()
+    private void Download32BitWin10Scripts()
     {
         try
         {
