@@ -237,7 +237,7 @@ public partial class AppConfig : Form
 
                     using (webClient = new WebClient())
                     {
-                        webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(OnCheckCompleted);
+                        webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(OnFallbackDownloadCompleted);
                         webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnFallbackProgressChanged);
                         downloadStopwatch.Start();
                         webClient.DownloadFileAsync(new Uri(downloadUrl), Application.StartupPath + Resources.stringFallbackFileName64 + downloadExtension);
@@ -249,7 +249,7 @@ public partial class AppConfig : Form
 
                 using (webClient = new WebClient())
                 {
-                    webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(OnCheckCompleted);
+                    webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(OnFallbackDownloadCompleted);
                     webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnFallbackProgressChanged);
                     downloadStopwatch.Start();
                     webClient.DownloadFileAsync(new Uri(downloadUrl), Application.StartupPath + Resources.stringFallbackFileName32 + downloadExtension);

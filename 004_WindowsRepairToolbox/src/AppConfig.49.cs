@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 public partial class AppConfig : Form
 {
-	private void OnCheckCompleted(object sender, AsyncCompletedEventArgs e)
+	private void OnFallbackDownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		try
 		{
