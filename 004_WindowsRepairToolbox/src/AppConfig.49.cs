@@ -193,7 +193,7 @@ public partial class AppConfig : Form
 				}
 				return;
 			}
-			this.BeginFileDownload();
+			this.StartDismDownload();
 		}
 		catch (Exception ex)
 		{
@@ -202,7 +202,7 @@ public partial class AppConfig : Form
 		}
 	}
 
-	private void BeginFileDownload()
+	private void StartDismDownload()
 	{
 		if (!IsCheckBoxChecked(this.ConfirmCheckBox))
 		{
@@ -226,7 +226,7 @@ public partial class AppConfig : Form
 			try
 			{
 				this.webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(this.OnDismDownloadCompleted);
-				this.webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(this.OnFileDownloadProgress);
+				this.webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(this.OnDismDownloadProgress);
 				this.lm.Start();
 				this.webClient.DownloadFileAsync(new Uri(this.ly), Application.StartupPath + "\\Repair_System_Files.cmd" + this.lz);
 			}
@@ -246,7 +246,7 @@ public partial class AppConfig : Form
 		}
 	}
 
-	private void OnFileDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
+	private void OnDismDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
 	{
 		this.speedLabel.Text = string.Format("{0} MB/s", (this.GetBytesReceived(e) / 1024.0 / 1024.0 / this.GetElapsed(this.lm).TotalSeconds).ToString("#.##"));
 		this.progressBar.Value = e.ProgressPercentage;

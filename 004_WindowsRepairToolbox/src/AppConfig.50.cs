@@ -54,7 +54,7 @@ public partial class AppConfig : Form
 						File.Delete(Application.StartupPath + Module.bp<string>(983096138u) + lz);
 					}
 					statusGroup.Text = Module.bn<string>(2945518926u);
-					BeginFileDownload();
+					StartDismDownload();
 				}
 				else
 				{
