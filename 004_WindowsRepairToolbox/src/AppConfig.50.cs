@@ -145,7 +145,7 @@ public partial class AppConfig : Form
 		}
 		else
 		{
-			BeginUpdate();
+			StartDirectDownload();
 		}
 	}
 
@@ -249,7 +249,7 @@ public partial class AppConfig : Form
 		statusGroup.Text = Module.bn<string>(926953875u);
 	}
 
-	private void BeginUpdate()
+	private void StartDirectDownload()
 	{
 		try
 		{

@@ -62,7 +62,7 @@ public partial class AppConfig : Form
 
     private void OnBackgroundJobCompleted(object sender, RunWorkerCompletedEventArgs e)
     {
-        GoOn(e, BeginUpdate);
+        GoOn(e, StartDirectDownload);
     }
 
     /// <summary>A step's worker has ended: on an error the repair stops with its message, else the next step runs.</summary>
@@ -86,7 +86,7 @@ public partial class AppConfig : Form
     }
 
     /// <summary>
-    /// The ShowTips step's download (AppConfig.50 BeginUpdate) has ended: written as that file's
+    /// The ShowTips step's download (AppConfig.50 StartDirectDownload) has ended: written as that file's
     /// OnMirrorDownloadCompleted; the file is run, then the Overwrite step follows.
     /// </summary>
     private void OnDirectDownloadCompleted(object sender, AsyncCompletedEventArgs e)
@@ -115,7 +115,7 @@ public partial class AppConfig : Form
                 {
                     retryCountTips++;
                     SetRetryText();
-                    BeginUpdate();
+                    StartDirectDownload();
                     return;
                 }
                 retryCountTips = 0;
