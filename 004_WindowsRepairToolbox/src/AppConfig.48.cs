@@ -50,7 +50,7 @@ public partial class AppConfig : Form
                         File.Delete(Application.StartupPath + Resources.stringSetupFileName + downloadExtension);
                     }
                     statusGroup.Text = Resources.stringGroupBoxRetry;
-                    DownloadUpdate3();
+                    StartSetupDownload();
                 }
                 else
                 {

@@ -19,9 +19,9 @@ public partial class AppConfig : Form
 
     /// <summary>
     /// Fetches the update package that Program.2.4's InstallUpdate checks and ApplyUpdate unpacks
-    /// (the same catalogue entries and file): written as DownloadUpdate3 fetches its file.
+    /// (the same catalogue entries and file): written as StartSetupDownload fetches its file.
     /// </summary>
-    private void DownloadUpdate2()
+    private void StartUpdatePackageDownload()
     {
         try
         {
@@ -29,7 +29,7 @@ public partial class AppConfig : Form
             using (webClient = new WebClient())
             {
                 webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(InstallUpdate);
-                webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnUpdatePackageDownloadProgress);
+                webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnCompressStepDownloadProgress);
                 lm.Start();
                 webClient.DownloadFileAsync(new Uri(ly), Application.StartupPath + Module.bq<string>(719429793U) + ma);
             }

@@ -72,7 +72,7 @@ public partial class AppConfig : Form
                     File.Delete(Application.StartupPath + Module.bn<string>(3045041230U) + ma);
                 }
                 statusGroup.Text = Module.bq<string>(2262593985U);
-                DownloadUpdate2();
+                StartUpdatePackageDownload();
             }
             else
             {
@@ -215,7 +215,7 @@ public partial class AppConfig : Form
             }
             if (!ks)
             {
-                DownloadUpdate3();
+                StartSetupDownload();
             }
         }
         catch (Exception ex)
@@ -225,7 +225,7 @@ public partial class AppConfig : Form
         }
     }
 
-    private void DownloadUpdate3()
+    private void StartSetupDownload()
     {
         Match match = default(Match);
         string downloadUrl = default(string);
@@ -264,7 +264,7 @@ public partial class AppConfig : Form
                     {
                         downloadUrl = match.ToString();
                         webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(OnSetupCompleted);
-                        webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnUpdatePackageDownloadProgress);
+                        webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnCompressStepDownloadProgress);
                         lm.Start();
                         webClient.DownloadFileAsync(new Uri(downloadUrl), Application.StartupPath + Module.bp<string>(2606945661U) + lz);
                     }
@@ -294,7 +294,7 @@ public partial class AppConfig : Form
         }
     }
 
-    private void OnUpdatePackageDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
+    private void OnCompressStepDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
     {
         speedLabel.Text = string.Format(Module.bn<string>(3426168370U), (GetBytesReceived(e) / 1024d / GetElapsed(lm).TotalSeconds).ToString(Module.bm<string>(1264526538U)));
         totalBytes = e.TotalBytesToReceive;
