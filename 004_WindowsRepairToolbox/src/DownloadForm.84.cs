@@ -700,7 +700,7 @@ public partial class DownloadForm : Form
     /// Removes the folder at path, including everything inside it, if it exists. A missing folder
     /// is silently skipped.
     /// </summary>
-    private void ApplyStatusText(string path)
+    private void DeleteDirectoryIfExists(string path)
     {
         if (DirectoryExists(path))
         {
@@ -713,7 +713,7 @@ public partial class DownloadForm : Form
     /// <summary>
     /// Removes the single file at path if it exists; a missing file is silently skipped.
     /// </summary>
-    private void PersistSetting(string path)
+    private void DeleteFileIfExists(string path)
     {
         if (FileExists(path))
         {
