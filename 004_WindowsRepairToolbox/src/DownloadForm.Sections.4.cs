@@ -30,9 +30,9 @@ using Ionic.Zip;
 public partial class DownloadForm : Form
 {
 	/// <summary>The retry counters of two written download completions, beside the ones that 84.cs declares.</summary>
-	private int retryCount18;
+	private int cancelButton12Retries;
 
-	private int retryCount19;
+	private int ShutdownResetButtonRetries;
 
 	/// <summary>
 	/// What a section's download completion does (written from its siblings). A cancelled download
@@ -218,61 +218,61 @@ public partial class DownloadForm : Form
 	/// <summary>The download that OnStartClicked (DownloadForm.8.4.cs) starts; unpacked by UnpackSection8.</summary>
 	private void DownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
-		CompleteSectionDownload(e, ShutdownScheduleButton, ForumButton, ref retryCount, Module.bq<string>(2518172245u), ConcatStrings(GetStartupPath(), Module.bn<string>(3129906277u)), ConcatStrings(GetStartupPath(), Module.bn<string>(2003802171u)), UnpackSection8, OnSection8Unpacked);
+		CompleteSectionDownload(e, ShutdownScheduleButton, ForumButton, ref ShutdownScheduleButtonRetries, Module.bq<string>(2518172245u), ConcatStrings(GetStartupPath(), Module.bn<string>(3129906277u)), ConcatStrings(GetStartupPath(), Module.bn<string>(2003802171u)), UnpackSection8, OnSection8Unpacked);
 	}
 
 	/// <summary>The download that OnUpdateClick2 (DownloadForm.13.4.cs) starts; unpacked by UnpackSection13.</summary>
 	private void OnDownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
 	{
-		CompleteSectionDownload(e, ActionButton, cancelButton7, ref retryCount3, Module.bp<string>(2932057217u), Application.StartupPath + Module.bo<string>(4139568981u), Application.StartupPath + Module.br<string>(2715153132u), UnpackSection13, OnSection13Unpacked);
+		CompleteSectionDownload(e, ActionButton, cancelButton7, ref ActionButtonRetries, Module.bp<string>(2932057217u), Application.StartupPath + Module.bo<string>(4139568981u), Application.StartupPath + Module.br<string>(2715153132u), UnpackSection13, OnSection13Unpacked);
 	}
 
 	/// <summary>The download that OnUpdateButtonClick2 (DownloadForm.15.4.cs) starts; unpacked by HandlerCache's ExtractEntriesFromSource.</summary>
 	private void HandleDownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
-		CompleteSectionDownload(e, PortScanButton, startButton8, ref RetryCount, Module.bn<string>(2825990319u), ConcatStrings(GetStartupPath(), Module.bo<string>(174939436u)), ConcatStrings(GetStartupPath(), Module.bq<string>(872042889u)), HandlerCache.Instance.ExtractEntriesFromSource, OnFourthTaskCompleted);
+		CompleteSectionDownload(e, PortScanButton, startButton8, ref PortScanButtonRetries, Module.bn<string>(2825990319u), ConcatStrings(GetStartupPath(), Module.bo<string>(174939436u)), ConcatStrings(GetStartupPath(), Module.bq<string>(872042889u)), HandlerCache.Instance.ExtractEntriesFromSource, OnFourthTaskCompleted);
 	}
 
 	/// <summary>The download that HandleStartClick3 (DownloadForm.21.4.cs) starts; unpacked by HandlerCache's ExtractArchiveAlternate.</summary>
 	private void HandleWorkerCompleted(object sender, AsyncCompletedEventArgs e)
 	{
-		CompleteSectionDownload(e, cancelButton11, cancelButton3, ref retryCount7, Module.bo<string>(2984621013u), ConcatStrings(GetStartupPath(), Module.br<string>(3998326875u)), ConcatStrings(GetStartupPath(), Module.bo<string>(3762910081u)), HandlerCache.Instance.ExtractArchiveAlternate, HandleExtractCompleted);
+		CompleteSectionDownload(e, cancelButton11, cancelButton3, ref cancelButton11Retries, Module.bo<string>(2984621013u), ConcatStrings(GetStartupPath(), Module.br<string>(3998326875u)), ConcatStrings(GetStartupPath(), Module.bo<string>(3762910081u)), HandlerCache.Instance.ExtractArchiveAlternate, HandleExtractCompleted);
 	}
 
 	/// <summary>The download that OnStartClick (DownloadForm.22.4.cs) starts; unpacked by UnpackSection22.</summary>
 	private void HandleWorkerCompleted2(object sender, AsyncCompletedEventArgs e)
 	{
-		CompleteSectionDownload(e, CameraSnapshotButton, retryButton, ref retryCount8, Module.bq<string>(1745401115u), ConcatStrings(GetStartupPath(), Module.br<string>(777395484u)), ConcatStrings(GetStartupPath(), Module.br<string>(1484887390u)), UnpackSection22, HandleTestCompleted);
+		CompleteSectionDownload(e, CameraSnapshotButton, retryButton, ref CameraSnapshotButtonRetries, Module.bq<string>(1745401115u), ConcatStrings(GetStartupPath(), Module.br<string>(777395484u)), ConcatStrings(GetStartupPath(), Module.br<string>(1484887390u)), UnpackSection22, HandleTestCompleted);
 	}
 
 	/// <summary>The download that OnInstallClick2 (DownloadForm.28.4.cs) starts; unpacked by HandlerCache's ExtractArchiveSkipping.</summary>
 	private void OnDownloadCompleted21(object sender, AsyncCompletedEventArgs e)
 	{
-		CompleteSectionDownload(e, installButton, startButton2, ref retryCount12, Module.bo<string>(823183367u), ConcatStrings(GetStartupPath(), Module.bn<string>(298103773u)), ConcatStrings(GetStartupPath(), Module.bp<string>(2580009846u)), HandlerCache.Instance.ExtractArchiveSkipping, OnInstallCompleted);
+		CompleteSectionDownload(e, installButton, startButton2, ref installButtonRetries, Module.bo<string>(823183367u), ConcatStrings(GetStartupPath(), Module.bn<string>(298103773u)), ConcatStrings(GetStartupPath(), Module.bp<string>(2580009846u)), HandlerCache.Instance.ExtractArchiveSkipping, OnInstallCompleted);
 	}
 
 	/// <summary>The download that OnUpdateClicked (DownloadForm.32.4.cs) starts; unpacked by UnpackSection32.</summary>
 	private void DownloadCompleted2(object sender, AsyncCompletedEventArgs e)
 	{
-		CompleteSectionDownload(e, startButton5, LatencyTestButton, ref retryCount13, Module.br<string>(2890955923u), ConcatThreeStrings(GetStartupPath(), Module.bq<string>(4215751833u), archiveName), ConcatStrings(GetStartupPath(), Module.bp<string>(2252000853u)), UnpackSection32, OnSection32Unpacked);
+		CompleteSectionDownload(e, startButton5, LatencyTestButton, ref startButton5Retries, Module.br<string>(2890955923u), ConcatThreeStrings(GetStartupPath(), Module.bq<string>(4215751833u), archiveName), ConcatStrings(GetStartupPath(), Module.bp<string>(2252000853u)), UnpackSection32, OnSection32Unpacked);
 	}
 
 	/// <summary>The download that OnUpdateClick4 (DownloadForm.34.4.cs) starts; unpacked by HandlerCache's ExtractArchiveConditional.</summary>
 	private void OnDownloadCompleted26(object sender, AsyncCompletedEventArgs e)
 	{
-		CompleteSectionDownload(e, StartButton, TrayButton, ref retryCount14, Module.bn<string>(2168772686u), ConcatStrings(GetStartupPath(), Module.br<string>(1458539528u)), ConcatStrings(GetStartupPath(), Module.bo<string>(1968636492u)), HandlerCache.Instance.ExtractArchiveConditional, OnSection34Unpacked);
+		CompleteSectionDownload(e, StartButton, TrayButton, ref StartButtonRetries, Module.bn<string>(2168772686u), ConcatStrings(GetStartupPath(), Module.br<string>(1458539528u)), ConcatStrings(GetStartupPath(), Module.bo<string>(1968636492u)), HandlerCache.Instance.ExtractArchiveConditional, OnSection34Unpacked);
 	}
 
 	/// <summary>The download that OnStartClick3 (DownloadForm.35.4.cs) starts; unpacked by HandlerCache's ExtractArchiveReverse.</summary>
 	private void OnMainDownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
-		CompleteSectionDownload(e, closeButton5, startButton9, ref retryCount15, Module.bp<string>(2238376835U), ConcatStrings(GetStartupPath(), Module.bp<string>(3050460058U)), ConcatStrings(GetStartupPath(), Module.bq<string>(3926560231U)), HandlerCache.Instance.ExtractArchiveReverse, OnSection35Unpacked);
+		CompleteSectionDownload(e, closeButton5, startButton9, ref closeButton5Retries, Module.bp<string>(2238376835U), ConcatStrings(GetStartupPath(), Module.bp<string>(3050460058U)), ConcatStrings(GetStartupPath(), Module.bq<string>(3926560231U)), HandlerCache.Instance.ExtractArchiveReverse, OnSection35Unpacked);
 	}
 
 	/// <summary>The download that OnStartClicked3 (DownloadForm.36.4.cs) starts; unpacked by HandlerCache's ExtractArchiveChecked.</summary>
 	private void OnDownloadCompleted31(object sender, AsyncCompletedEventArgs e)
 	{
-		CompleteSectionDownload(e, ListMoveDownButton, actionButton, ref failureCount, Module.br<string>(4276275178u), Application.StartupPath + Module.bo<string>(1930026524u), Application.StartupPath + Module.bq<string>(563773403u), HandlerCache.Instance.ExtractArchiveChecked, OnSection36Unpacked);
+		CompleteSectionDownload(e, ListMoveDownButton, actionButton, ref ListMoveDownButtonRetries, Module.br<string>(4276275178u), Application.StartupPath + Module.bo<string>(1930026524u), Application.StartupPath + Module.bq<string>(563773403u), HandlerCache.Instance.ExtractArchiveChecked, OnSection36Unpacked);
 	}
 
 	// Downloads of a program (written from their siblings that download a program to run): the
@@ -281,26 +281,26 @@ public partial class DownloadForm : Form
 	/// <summary>The download that OnUpdateClicked3 (DownloadForm.38.4.cs) starts; its texts are those of 38.4.</summary>
 	private void HandleDownloadCompleted4(object sender, AsyncCompletedEventArgs e)
 	{
-		CompleteSectionDownload(e, cancelButton2, NotifyConfigButton, ref failureCount2, "Download failed.", Application.StartupPath + "\\Downloads\\" + fileName2, Application.StartupPath + "\\Downloads\\",
+		CompleteSectionDownload(e, cancelButton2, NotifyConfigButton, ref cancelButton2Retries, "Download failed.", Application.StartupPath + "\\Downloads\\" + fileName2, Application.StartupPath + "\\Downloads\\",
 			offline: "No internet connection was found.", cancelled: "The download was cancelled.", failed: "The download could not be completed.", failedCaption: "Download Error");
 	}
 
 	/// <summary>The download that OnDownloadClick2 (DownloadForm.39.4.cs) starts.</summary>
 	private void OnDownloadCompleted35(object sender, AsyncCompletedEventArgs e)
 	{
-		CompleteSectionDownload(e, startButton6, AlarmSaveButton, ref errorCount, Module.br<string>(1730747729u), GetStartupPath() + Module.bp<string>(2521470224u) + fileName2, GetStartupPath() + Module.bp<string>(2521470224u));
+		CompleteSectionDownload(e, startButton6, AlarmSaveButton, ref startButton6Retries, Module.br<string>(1730747729u), GetStartupPath() + Module.bp<string>(2521470224u) + fileName2, GetStartupPath() + Module.bp<string>(2521470224u));
 	}
 
 	/// <summary>The download that HandleStartClick6 (DownloadForm.42.4.cs) starts.</summary>
 	private void HandleDownloadCompleted5(object sender, AsyncCompletedEventArgs e)
 	{
-		CompleteSectionDownload(e, cancelButton12, cancelButton8, ref retryCount18, Module.br<string>(3796105463u), ConcatThreeStrings(GetStartupPath(), Module.bn<string>(1412482369u), fileName2), ConcatStrings(GetStartupPath(), Module.bn<string>(1412482369u)));
+		CompleteSectionDownload(e, cancelButton12, cancelButton8, ref cancelButton12Retries, Module.br<string>(3796105463u), ConcatThreeStrings(GetStartupPath(), Module.bn<string>(1412482369u), fileName2), ConcatStrings(GetStartupPath(), Module.bn<string>(1412482369u)));
 	}
 
 	/// <summary>The download that OnUpdateButtonClick3 (DownloadForm.46.4.cs) starts.</summary>
 	private void OnDownloadCompleted48(object sender, AsyncCompletedEventArgs e)
 	{
-		CompleteSectionDownload(e, ShutdownResetButton, ZoomInButton, ref retryCount19, Module.br<string>(6550179u), Application.StartupPath + Module.bn<string>(340490334u) + fileName2, Application.StartupPath + Module.bn<string>(340490334u));
+		CompleteSectionDownload(e, ShutdownResetButton, ZoomInButton, ref ShutdownResetButtonRetries, Module.br<string>(6550179u), Application.StartupPath + Module.bn<string>(340490334u) + fileName2, Application.StartupPath + Module.bn<string>(340490334u));
 	}
 
 	// -- Completions of extraction workers (the section's button, the next section's, the tool's folder and file)
