@@ -115,9 +115,9 @@ public partial class DownloadForm : Form
 	}
 
 	// from DownloadForm.60.5.cs
-	internal static void ExtractEntry(ZipEntry argument, string val)
+	internal static void ExtractEntry(ZipEntry entry, string baseDirectory)
 	{
-		argument.Extract(val);
+		entry.Extract(baseDirectory);
 	}
 
 	// from DownloadForm.81.cs
@@ -139,15 +139,15 @@ public partial class DownloadForm : Form
 	internal static TimeSpan GetElapsed(Stopwatch stopwatch) => stopwatch.Elapsed;
 
 	// from DownloadForm.60.5.cs
-	internal static Exception GetError(AsyncCompletedEventArgs obj)
+	internal static Exception GetError(AsyncCompletedEventArgs e)
 	{
-		return obj.Error;
+		return e.Error;
 	}
 
 	// from DownloadForm.60.5.cs
-	internal static string GetFileNameOf(string argument)
+	internal static string GetFileNameOf(string path)
 	{
-		return Path.GetFileName(argument);
+		return Path.GetFileName(path);
 	}
 
 	// from DownloadForm.82.cs
@@ -169,9 +169,9 @@ public partial class DownloadForm : Form
 	}
 
 	// from DownloadForm.60.5.cs
-	internal static Image GetImage(PictureBox argument)
+	internal static Image GetImage(PictureBox pictureBox)
 	{
-		return argument.Image;
+		return pictureBox.Image;
 	}
 
 	// from DownloadForm.82.cs
@@ -230,9 +230,9 @@ public partial class DownloadForm : Form
 	}
 
 	// from DownloadForm.60.5.cs
-	internal static ProcessStartInfo GetStartInfo(Process argument)
+	internal static ProcessStartInfo GetStartInfo(Process process)
 	{
-		return argument.StartInfo;
+		return process.StartInfo;
 	}
 
 	// from DownloadForm.53.7.cs
@@ -254,9 +254,9 @@ public partial class DownloadForm : Form
 	}
 
 	// from DownloadForm.60.5.cs
-	internal static string GetValue(XmlReader argument)
+	internal static string GetValue(XmlReader reader)
 	{
-		return argument.Value;
+		return reader.Value;
 	}
 
 	// from DownloadForm.53.7.cs
@@ -308,9 +308,9 @@ public partial class DownloadForm : Form
 	/// <summary>
 	/// Throws if the destination exists or lies on another volume.
 	/// </summary>
-	internal static void MoveDirectory(string argument, string destDirectory)
+	internal static void MoveDirectory(string sourceDirectory, string destDirectory)
 	{
-		global::System.IO.Directory.Move(argument, destDirectory);
+		global::System.IO.Directory.Move(sourceDirectory, destDirectory);
 	}
 
 	// from DownloadForm.53.7.cs
@@ -321,9 +321,9 @@ public partial class DownloadForm : Form
 	}
 
 	// from DownloadForm.60.5.cs
-	internal static bool MoveNextEntry(IEnumerator argument)
+	internal static bool MoveNextEntry(IEnumerator enumerator)
 	{
-		return argument.MoveNext();
+		return enumerator.MoveNext();
 	}
 
 	// from DownloadForm.53.7.cs
@@ -382,9 +382,9 @@ public partial class DownloadForm : Form
 	}
 
 	// from DownloadForm.60.5.cs
-	internal static DialogResult ShowDialogForm(Form argument)
+	internal static DialogResult ShowDialogForm(Form form)
 	{
-		return argument.ShowDialog();
+		return form.ShowDialog();
 	}
 
 	// from DownloadForm.81.cs
@@ -484,9 +484,9 @@ public partial class DownloadForm : Form
 	}
 
 	// from DownloadForm.6.Designer.cs
-	internal static int GetTextLength(System.Windows.Forms.TextBoxBase rtfContents)
+	internal static int GetTextLength(System.Windows.Forms.TextBoxBase textBox)
 	{
-		return rtfContents.TextLength;
+		return textBox.TextLength;
 	}
 
 	// from DownloadForm.6.Designer.cs
@@ -508,9 +508,9 @@ public partial class DownloadForm : Form
 	}
 
 	// from DownloadForm.6.Designer.cs
-	internal static int PrintRichTextPage(RichTextBoxPrintCtrl.RichTextBoxPrintCtrl richTextBoxPrintCtrl1, int printStart, int TextLength, System.Drawing.Printing.PrintPageEventArgs e)
+	internal static int PrintRichTextPage(RichTextBoxPrintCtrl.RichTextBoxPrintCtrl printControl, int charFrom, int charTo, System.Drawing.Printing.PrintPageEventArgs e)
 	{
-		return richTextBoxPrintCtrl1.Print(printStart, TextLength, e);
+		return printControl.Print(charFrom, charTo, e);
 	}
 
 	// from DownloadForm.6.Designer.cs
@@ -544,18 +544,18 @@ public partial class DownloadForm : Form
 	}
 
 	// from DownloadForm.6.Designer.cs
-	internal static System.Windows.Forms.DialogResult ShowCommonDialog(System.Windows.Forms.CommonDialog commonDialog1)
+	internal static System.Windows.Forms.DialogResult ShowCommonDialog(System.Windows.Forms.CommonDialog dialog)
 	{
-		return commonDialog1.ShowDialog();
+		return dialog.ShowDialog();
 	}
 
 	// from DownloadForm.81.cs
 	internal static DialogResult ShowMessageBox(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton) => MessageBox.Show(text, caption, buttons, icon, defaultButton);
 
 	// from DownloadForm.60.5.cs
-	internal static FileInfo[] GetFilesMatching(DirectoryInfo argument, string searchPattern)
+	internal static FileInfo[] GetFilesMatching(DirectoryInfo directory, string searchPattern)
 	{
-		return argument.GetFiles(searchPattern);
+		return directory.GetFiles(searchPattern);
 	}
 
 	// from DownloadForm.81.cs
@@ -570,9 +570,9 @@ public partial class DownloadForm : Form
 	/// The password applies only to this entry. It must be set before Extract to read an encrypted
 	/// entry.
 	/// </summary>
-	internal static void SetPassword(ZipEntry argument, string val)
+	internal static void SetPassword(ZipEntry entry, string password)
 	{
-		argument.Password = val;
+		entry.Password = password;
 	}
 
 	// from MainForm.Designer.cs
