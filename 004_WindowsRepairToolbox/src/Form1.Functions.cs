@@ -208,12 +208,12 @@ public partial class DownloadForm : Form
             }
             else
             {
-                using (var zip2 = ZipFile.Read(Application.StartupPath + Module.br<string>(2964259407u)))
-                using (var enumerator2 = zip2.GetEnumerator())
+                using (var zip = ZipFile.Read(Application.StartupPath + Module.br<string>(2964259407u)))
+                using (var enumerator = zip.GetEnumerator())
                 {
-                    while (enumerator2.MoveNext())
+                    while (enumerator.MoveNext())
                     {
-                        enumerator2.Current.Extract(Application.StartupPath + Module.br<string>(3346776629u));
+                        enumerator.Current.Extract(Application.StartupPath + Module.br<string>(3346776629u));
                     }
                 }
 
@@ -246,14 +246,14 @@ public partial class DownloadForm : Form
             }
             else
             {
-                using (var zip2 = ZipFile.Read(Application.StartupPath + Module.bp<string>(4286313093u)))
-                using (var enumerator2 = zip2.GetEnumerator())
+                using (var zip = ZipFile.Read(Application.StartupPath + Module.bp<string>(4286313093u)))
+                using (var enumerator = zip.GetEnumerator())
                 {
-                    while (enumerator2.MoveNext())
+                    while (enumerator.MoveNext())
                     {
-                        var current2 = enumerator2.Current;
-                        current2.Password = Module.bn<string>(1935721913u);
-                        current2.Extract(Application.StartupPath + Module.br<string>(3367455148u));
+                        var current = enumerator.Current;
+                        current.Password = Module.bn<string>(1935721913u);
+                        current.Extract(Application.StartupPath + Module.br<string>(3367455148u));
                     }
                 }
 
