@@ -27,7 +27,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
             }
             finally
             {
-                if ((object)zip != null)
+                if (zip != null)
                 {
                     DisposeResource(zip);
                 }
@@ -59,7 +59,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
             }
             finally
             {
-                if ((object)zip != null)
+                if (zip != null)
                 {
                     DisposeResource(zip);
                 }
@@ -100,7 +100,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
             }
             finally
             {
-                if ((object)zip != null)
+                if (zip != null)
                 {
                     DisposeResource(zip);
                 }
@@ -141,7 +141,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
             }
             finally
             {
-                if ((object)zip != null)
+                if (zip != null)
                 {
                     DisposeResource(zip);
                 }
@@ -175,7 +175,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 }
                 finally
                 {
-                    if ((object)zip != null)
+                    if (zip != null)
                     {
                         DisposeResource(zip);
                     }
@@ -206,7 +206,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
             }
             finally
             {
-                if ((object)fallbackZip != null)
+                if (fallbackZip != null)
                 {
                     DisposeResource(fallbackZip);
                 }
@@ -239,7 +239,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
             }
             finally
             {
-                if ((object)zip != null)
+                if (zip != null)
                 {
                     DisposeResource(zip);
                 }
@@ -271,7 +271,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
             }
             finally
             {
-                if ((object)zip != null)
+                if (zip != null)
                 {
                     DisposeResource(zip);
                 }
@@ -303,7 +303,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
             }
             finally
             {
-                if ((object)zip != null)
+                if (zip != null)
                 {
                     DisposeResource(zip);
                 }
@@ -335,7 +335,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
             }
             finally
             {
-                if ((object)zip != null)
+                if (zip != null)
                 {
                     DisposeResource(zip);
                 }
@@ -367,7 +367,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
             }
             finally
             {
-                if ((object)zip != null)
+                if (zip != null)
                 {
                     DisposeResource(zip);
                 }
@@ -399,7 +399,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
             }
             finally
             {
-                if ((object)zip != null)
+                if (zip != null)
                 {
                     DisposeResource(zip);
                 }
@@ -433,7 +433,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
             }
             finally
             {
-                if ((object)zip != null)
+                if (zip != null)
                 {
                     DisposeResource(zip);
                 }
