@@ -34,7 +34,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
             }
         }
 
-        internal void ExtractThenArchiveDirectories(object sender, System.ComponentModel.DoWorkEventArgs e)
+        internal void ExtractThenMoveDirectories(object sender, System.ComponentModel.DoWorkEventArgs e)
         {
             string archivePath = ConcatPaths(GetStartupPath(), Module.bo<string>(3914989758u));
             string targetPath = ConcatPaths(GetStartupPath(), Module.bo<string>(2560379772u));
@@ -116,7 +116,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
             MoveFile(ConcatPaths(GetStartupPath(), Module.br<string>(739708936u)), ConcatPaths(GetStartupPath(), Module.br<string>(4233671057u)));
         }
 
-        internal void ExtractEntriesFromSource(object sender, System.ComponentModel.DoWorkEventArgs e)
+        internal void UnpackPortScanButtonArchive(object sender, System.ComponentModel.DoWorkEventArgs e)
         {
             string archivePath = ConcatPaths(GetStartupPath(), Module.bq<string>(3735426404u));
             string targetPath = ConcatPaths(GetStartupPath(), Module.bq<string>(872042889u));
@@ -246,7 +246,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
             }
         }
 
-        internal void ExtractArchiveAlternate(object sender, System.ComponentModel.DoWorkEventArgs e)
+        internal void UnpackCancelButton11Archive(object sender, System.ComponentModel.DoWorkEventArgs e)
         {
             string archivePath = ConcatPaths(GetStartupPath(), Module.bq<string>(2148551196u));
             string targetPath = ConcatPaths(GetStartupPath(), Module.bo<string>(3762910081u));

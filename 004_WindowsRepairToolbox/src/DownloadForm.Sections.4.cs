@@ -227,16 +227,16 @@ public partial class DownloadForm : Form
 		CompleteSectionDownload(e, ActionButton, cancelButton7, ref ActionButtonRetries, Module.bp<string>(2932057217u), Application.StartupPath + Module.bo<string>(4139568981u), Application.StartupPath + Module.br<string>(2715153132u), UnpackSection13, OnSection13Unpacked);
 	}
 
-	/// <summary>The download that OnUpdateButtonClick2 (DownloadForm.15.4.cs) starts; unpacked by HandlerCache's ExtractEntriesFromSource.</summary>
+	/// <summary>The download that OnUpdateButtonClick2 (DownloadForm.15.4.cs) starts; unpacked by HandlerCache's UnpackPortScanButtonArchive.</summary>
 	private void HandleDownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
-		CompleteSectionDownload(e, PortScanButton, startButton8, ref PortScanButtonRetries, Module.bn<string>(2825990319u), ConcatStrings(GetStartupPath(), Module.bo<string>(174939436u)), ConcatStrings(GetStartupPath(), Module.bq<string>(872042889u)), HandlerCache.Instance.ExtractEntriesFromSource, OnFourthTaskCompleted);
+		CompleteSectionDownload(e, PortScanButton, startButton8, ref PortScanButtonRetries, Module.bn<string>(2825990319u), ConcatStrings(GetStartupPath(), Module.bo<string>(174939436u)), ConcatStrings(GetStartupPath(), Module.bq<string>(872042889u)), HandlerCache.Instance.UnpackPortScanButtonArchive, OnFourthTaskCompleted);
 	}
 
-	/// <summary>The download that HandleStartClick3 (DownloadForm.21.4.cs) starts; unpacked by HandlerCache's ExtractArchiveAlternate.</summary>
+	/// <summary>The download that HandleStartClick3 (DownloadForm.21.4.cs) starts; unpacked by HandlerCache's UnpackCancelButton11Archive.</summary>
 	private void HandleWorkerCompleted(object sender, AsyncCompletedEventArgs e)
 	{
-		CompleteSectionDownload(e, cancelButton11, cancelButton3, ref cancelButton11Retries, Module.bo<string>(2984621013u), ConcatStrings(GetStartupPath(), Module.br<string>(3998326875u)), ConcatStrings(GetStartupPath(), Module.bo<string>(3762910081u)), HandlerCache.Instance.ExtractArchiveAlternate, HandleExtractCompleted);
+		CompleteSectionDownload(e, cancelButton11, cancelButton3, ref cancelButton11Retries, Module.bo<string>(2984621013u), ConcatStrings(GetStartupPath(), Module.br<string>(3998326875u)), ConcatStrings(GetStartupPath(), Module.bo<string>(3762910081u)), HandlerCache.Instance.UnpackCancelButton11Archive, HandleExtractCompleted);
 	}
 
 	/// <summary>The download that OnStartClick (DownloadForm.22.4.cs) starts; unpacked by UnpackSection22.</summary>
