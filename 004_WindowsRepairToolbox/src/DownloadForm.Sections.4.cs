@@ -215,16 +215,16 @@ public partial class DownloadForm : Form
 	// -- Download completions of the clicks whose own stands in no file (the section's button, the next
 	//    section's, its retry counter, its failure's log text, the downloaded file, the tool's folder, the worker)
 
-	/// <summary>The download that OnStartClicked (DownloadForm.8.4.cs) starts; unpacked by UnpackSection8.</summary>
+	/// <summary>The download that OnStartClicked (DownloadForm.8.4.cs) starts; unpacked by UnpackShutdownScheduleButtonArchive.</summary>
 	private void DownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
-		CompleteSectionDownload(e, ShutdownScheduleButton, ForumButton, ref ShutdownScheduleButtonRetries, Module.bq<string>(2518172245u), ConcatStrings(GetStartupPath(), Module.bn<string>(3129906277u)), ConcatStrings(GetStartupPath(), Module.bn<string>(2003802171u)), UnpackSection8, OnSection8Unpacked);
+		CompleteSectionDownload(e, ShutdownScheduleButton, ForumButton, ref ShutdownScheduleButtonRetries, Module.bq<string>(2518172245u), ConcatStrings(GetStartupPath(), Module.bn<string>(3129906277u)), ConcatStrings(GetStartupPath(), Module.bn<string>(2003802171u)), UnpackShutdownScheduleButtonArchive, OnShutdownScheduleButtonUnpacked);
 	}
 
-	/// <summary>The download that OnUpdateClick2 (DownloadForm.13.4.cs) starts; unpacked by UnpackSection13.</summary>
+	/// <summary>The download that OnUpdateClick2 (DownloadForm.13.4.cs) starts; unpacked by UnpackActionButtonArchive.</summary>
 	private void OnDownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
 	{
-		CompleteSectionDownload(e, ActionButton, cancelButton7, ref ActionButtonRetries, Module.bp<string>(2932057217u), Application.StartupPath + Module.bo<string>(4139568981u), Application.StartupPath + Module.br<string>(2715153132u), UnpackSection13, OnSection13Unpacked);
+		CompleteSectionDownload(e, ActionButton, cancelButton7, ref ActionButtonRetries, Module.bp<string>(2932057217u), Application.StartupPath + Module.bo<string>(4139568981u), Application.StartupPath + Module.br<string>(2715153132u), UnpackActionButtonArchive, OnActionButtonUnpacked);
 	}
 
 	/// <summary>The download that OnUpdateButtonClick2 (DownloadForm.15.4.cs) starts; unpacked by HandlerCache's UnpackPortScanButtonArchive.</summary>
@@ -239,10 +239,10 @@ public partial class DownloadForm : Form
 		CompleteSectionDownload(e, cancelButton11, cancelButton3, ref cancelButton11Retries, Module.bo<string>(2984621013u), ConcatStrings(GetStartupPath(), Module.br<string>(3998326875u)), ConcatStrings(GetStartupPath(), Module.bo<string>(3762910081u)), HandlerCache.Instance.UnpackCancelButton11Archive, HandleExtractCompleted);
 	}
 
-	/// <summary>The download that OnStartClick (DownloadForm.22.4.cs) starts; unpacked by UnpackSection22.</summary>
+	/// <summary>The download that OnStartClick (DownloadForm.22.4.cs) starts; unpacked by UnpackCameraSnapshotButtonArchive.</summary>
 	private void HandleWorkerCompleted2(object sender, AsyncCompletedEventArgs e)
 	{
-		CompleteSectionDownload(e, CameraSnapshotButton, retryButton, ref CameraSnapshotButtonRetries, Module.bq<string>(1745401115u), ConcatStrings(GetStartupPath(), Module.br<string>(777395484u)), ConcatStrings(GetStartupPath(), Module.br<string>(1484887390u)), UnpackSection22, HandleTestCompleted);
+		CompleteSectionDownload(e, CameraSnapshotButton, retryButton, ref CameraSnapshotButtonRetries, Module.bq<string>(1745401115u), ConcatStrings(GetStartupPath(), Module.br<string>(777395484u)), ConcatStrings(GetStartupPath(), Module.br<string>(1484887390u)), UnpackCameraSnapshotButtonArchive, HandleTestCompleted);
 	}
 
 	/// <summary>The download that OnInstallClick2 (DownloadForm.28.4.cs) starts; unpacked by HandlerCache's ExtractArchiveSkipping.</summary>
@@ -260,19 +260,19 @@ public partial class DownloadForm : Form
 	/// <summary>The download that OnUpdateClick4 (DownloadForm.34.4.cs) starts; unpacked by HandlerCache's ExtractArchiveConditional.</summary>
 	private void OnDownloadCompleted26(object sender, AsyncCompletedEventArgs e)
 	{
-		CompleteSectionDownload(e, StartButton, TrayButton, ref StartButtonRetries, Module.bn<string>(2168772686u), ConcatStrings(GetStartupPath(), Module.br<string>(1458539528u)), ConcatStrings(GetStartupPath(), Module.bo<string>(1968636492u)), HandlerCache.Instance.ExtractArchiveConditional, OnSection34Unpacked);
+		CompleteSectionDownload(e, StartButton, TrayButton, ref StartButtonRetries, Module.bn<string>(2168772686u), ConcatStrings(GetStartupPath(), Module.br<string>(1458539528u)), ConcatStrings(GetStartupPath(), Module.bo<string>(1968636492u)), HandlerCache.Instance.ExtractArchiveConditional, OnStartButtonUnpacked);
 	}
 
 	/// <summary>The download that OnStartClick3 (DownloadForm.35.4.cs) starts; unpacked by HandlerCache's ExtractArchiveReverse.</summary>
 	private void OnMainDownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
-		CompleteSectionDownload(e, closeButton5, startButton9, ref closeButton5Retries, Module.bp<string>(2238376835U), ConcatStrings(GetStartupPath(), Module.bp<string>(3050460058U)), ConcatStrings(GetStartupPath(), Module.bq<string>(3926560231U)), HandlerCache.Instance.ExtractArchiveReverse, OnSection35Unpacked);
+		CompleteSectionDownload(e, closeButton5, startButton9, ref closeButton5Retries, Module.bp<string>(2238376835U), ConcatStrings(GetStartupPath(), Module.bp<string>(3050460058U)), ConcatStrings(GetStartupPath(), Module.bq<string>(3926560231U)), HandlerCache.Instance.ExtractArchiveReverse, OnCloseButton5Unpacked);
 	}
 
 	/// <summary>The download that OnStartClicked3 (DownloadForm.36.4.cs) starts; unpacked by HandlerCache's ExtractArchiveChecked.</summary>
 	private void OnDownloadCompleted31(object sender, AsyncCompletedEventArgs e)
 	{
-		CompleteSectionDownload(e, ListMoveDownButton, actionButton, ref ListMoveDownButtonRetries, Module.br<string>(4276275178u), Application.StartupPath + Module.bo<string>(1930026524u), Application.StartupPath + Module.bq<string>(563773403u), HandlerCache.Instance.ExtractArchiveChecked, OnSection36Unpacked);
+		CompleteSectionDownload(e, ListMoveDownButton, actionButton, ref ListMoveDownButtonRetries, Module.br<string>(4276275178u), Application.StartupPath + Module.bo<string>(1930026524u), Application.StartupPath + Module.bq<string>(563773403u), HandlerCache.Instance.ExtractArchiveChecked, OnListMoveDownButtonUnpacked);
 	}
 
 	// Downloads of a program (written from their siblings that download a program to run): the
@@ -392,13 +392,13 @@ public partial class DownloadForm : Form
 	}
 
 	/// <summary>The extraction worker that DownloadCompleted starts.</summary>
-	private void OnSection8Unpacked(object sender, RunWorkerCompletedEventArgs e)
+	private void OnShutdownScheduleButtonUnpacked(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, ShutdownScheduleButton, ForumButton, ConcatStrings(GetStartupPath(), Module.bn<string>(2003802171u)), fileName2);
 	}
 
 	/// <summary>The extraction worker that OnDownloadFileCompleted starts.</summary>
-	private void OnSection13Unpacked(object sender, RunWorkerCompletedEventArgs e)
+	private void OnActionButtonUnpacked(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, ActionButton, cancelButton7, Application.StartupPath + Module.br<string>(2715153132u), fileName2);
 	}
@@ -410,19 +410,19 @@ public partial class DownloadForm : Form
 	}
 
 	/// <summary>The extraction worker that OnDownloadCompleted26 starts.</summary>
-	private void OnSection34Unpacked(object sender, RunWorkerCompletedEventArgs e)
+	private void OnStartButtonUnpacked(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, StartButton, TrayButton, ConcatStrings(GetStartupPath(), Module.bo<string>(1968636492u)), fileName2);
 	}
 
 	/// <summary>The extraction worker that OnMainDownloadCompleted starts.</summary>
-	private void OnSection35Unpacked(object sender, RunWorkerCompletedEventArgs e)
+	private void OnCloseButton5Unpacked(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, closeButton5, startButton9, ConcatStrings(GetStartupPath(), Module.bn<string>(1459595284U)), fileName2);
 	}
 
 	/// <summary>The extraction worker that OnDownloadCompleted31 starts.</summary>
-	private void OnSection36Unpacked(object sender, RunWorkerCompletedEventArgs e)
+	private void OnListMoveDownButtonUnpacked(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, ListMoveDownButton, actionButton, Application.StartupPath + Module.bp<string>(1332835800u), fileName2);
 	}
@@ -448,19 +448,19 @@ public partial class DownloadForm : Form
 	}
 
 	/// <summary>Unpacks what OnStartClicked (DownloadForm.8.4.cs) downloaded.</summary>
-	internal void UnpackSection8(object sender, DoWorkEventArgs e)
+	internal void UnpackShutdownScheduleButtonArchive(object sender, DoWorkEventArgs e)
 	{
 		UnpackArchive(ConcatStrings(GetStartupPath(), Module.bn<string>(3129906277u)), ConcatStrings(GetStartupPath(), Module.bn<string>(2003802171u)));
 	}
 
 	/// <summary>Unpacks what OnUpdateClick2 (DownloadForm.13.4.cs) downloaded.</summary>
-	internal void UnpackSection13(object sender, DoWorkEventArgs e)
+	internal void UnpackActionButtonArchive(object sender, DoWorkEventArgs e)
 	{
 		UnpackArchive(Application.StartupPath + Module.bo<string>(4139568981u), Application.StartupPath + Module.br<string>(2715153132u));
 	}
 
 	/// <summary>Unpacks what OnStartClick (DownloadForm.22.4.cs) downloaded.</summary>
-	internal void UnpackSection22(object sender, DoWorkEventArgs e)
+	internal void UnpackCameraSnapshotButtonArchive(object sender, DoWorkEventArgs e)
 	{
 		UnpackArchive(ConcatStrings(GetStartupPath(), Module.br<string>(777395484u)), ConcatStrings(GetStartupPath(), Module.br<string>(1484887390u)));
 	}
