@@ -1153,7 +1153,7 @@ public partial class DownloadForm : Form
 		// 
 		this.Load += new System.EventHandler(this.OnFormLoad);
 		this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.HandleFormClosing);
-		this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.HandleKeyDown2);
+		this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.OnFormKeyDown);
 		this.ShutdownScheduleButton.Click += new System.EventHandler(this.OnStartClicked);
 		this.closeButton4.Click += new System.EventHandler(this.StartDownload);
 		this.DonateButton.Click += new System.EventHandler(this.HandleStartClick);

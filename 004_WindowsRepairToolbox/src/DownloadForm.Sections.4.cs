@@ -531,7 +531,7 @@ public partial class DownloadForm : Form
 	/// the other series' version, whose flag is needsCleanup (isRetryPending here) and which also
 	/// clicks two buttons of tabs that this window has not.
 	/// </summary>
-	private void HandleKeyDown2(object sender, KeyEventArgs e)
+	private void OnFormKeyDown(object sender, KeyEventArgs e)
 	{
 		if (GetKeyCode(e) == Keys.Escape)
 		{
