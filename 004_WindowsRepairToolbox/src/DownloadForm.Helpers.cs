@@ -660,13 +660,11 @@ public partial class DownloadForm : Form
 						{
 							// Only the text after the last space is kept; a line ending in a space
 							// yields an empty name.
-							string LastWord = currentLine.Split(new char[] { ' ' }).Last();
-							lastToken = LastWord;
+							lastToken = currentLine.Split(new char[] { ' ' }).Last();
 						}
 						if (currentLine.Contains(Module.bu<string>(966846767u)))
 						{
-							string LastWord = currentLine.Split(new char[] { ' ' }).Last();
-							lastWord = LastWord;
+							lastWord = currentLine.Split(new char[] { ' ' }).Last();
 						}
 						// This flag is rewritten on every line, so after the loop it reflects the
 						// final line of output only.
