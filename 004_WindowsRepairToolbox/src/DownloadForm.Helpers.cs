@@ -185,17 +185,17 @@ public partial class DownloadForm : Form
 	/// </summary>
 	private static bool IsWindowsXpOrLater()
 	{
-		OperatingSystem oSVersion = GetOperatingSystem();
+		OperatingSystem operatingSystem = GetOperatingSystem();
 		// Non-NT platforms are rejected before the version numbers are looked at.
-		if (GetPlatformId(oSVersion) != PlatformID.Win32NT)
+		if (GetPlatformId(operatingSystem) != PlatformID.Win32NT)
 		{
 			return false;
 		}
-		if (GetVersionMajor(GetOsVersion(oSVersion)) != 5)
+		if (GetVersionMajor(GetOsVersion(operatingSystem)) != 5)
 		{
 			return false;
 		}
-		return GetVersionMinor(GetOsVersion(oSVersion)) >= 1;
+		return GetVersionMinor(GetOsVersion(operatingSystem)) >= 1;
 	}
 
 	// from DownloadForm.2.2.cs
@@ -204,16 +204,16 @@ public partial class DownloadForm : Form
 	/// </summary>
 	public static bool IsWindowsVista()
 	{
-		OperatingSystem oSVersion = GetOperatingSystem();
-		if (GetPlatformId(oSVersion) != PlatformID.Win32NT)
+		OperatingSystem operatingSystem = GetOperatingSystem();
+		if (GetPlatformId(operatingSystem) != PlatformID.Win32NT)
 		{
 			return false;
 		}
-		if (GetVersionMajor(GetOsVersion(oSVersion)) != 6)
+		if (GetVersionMajor(GetOsVersion(operatingSystem)) != 6)
 		{
 			return false;
 		}
-		return GetVersionMinor(GetOsVersion(oSVersion)) == 0;
+		return GetVersionMinor(GetOsVersion(operatingSystem)) == 0;
 	}
 
 	// from DownloadForm.2.2.cs, reading the settings through LoadGlobalSetting and installPath (its
