@@ -641,7 +641,7 @@ public partial class DownloadForm : Form
 		return searcher.Get();
 	}
 
-	internal static string ToLowerInvariant2(string text)
+	internal static string ToLowerInvariantText(string text)
 	{
 		return text.ToLowerInvariant();
 	}
