@@ -685,8 +685,7 @@ public partial class DownloadForm : Form
             // can run before this method returns.
             while (true)
             {
-                TimeSpan elapsed = DateTime.Now.Subtract(start);
-                if (elapsed.TotalMilliseconds >= 100d)
+                if (DateTime.Now.Subtract(start).TotalMilliseconds >= 100d)
                 {
                     break;
                 }
