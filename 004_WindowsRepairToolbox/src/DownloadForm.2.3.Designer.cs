@@ -68,9 +68,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
             for (int index = 0; index < directories.Length; index++)
             {
                 System.IO.DirectoryInfo directory = directories[index];
-                string startupPath = GetStartupPath();
-                string folderName = Module.br<string>(4190385925u);
-                MoveDirectory(ConcatThreeStrings(startupPath, folderName, (directory != null) ? ObjectToString(directory) : null), ConcatPaths(GetStartupPath(), Module.br<string>(447573986u)));
+                MoveDirectory(ConcatThreeStrings(GetStartupPath(), Module.br<string>(4190385925u), (directory != null) ? ObjectToString(directory) : null), ConcatPaths(GetStartupPath(), Module.br<string>(447573986u)));
             }
             MoveFile(ConcatPaths(GetStartupPath(), Module.br<string>(739708936u)), ConcatPaths(GetStartupPath(), Module.bp<string>(2698412687u)));
         }
@@ -109,9 +107,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
             for (int index = 0; index < directories.Length; index++)
             {
                 System.IO.DirectoryInfo directory = directories[index];
-                string startupPath = GetStartupPath();
-                string folderName = Module.bo<string>(710974850u);
-                MoveDirectory(ConcatThreeStrings(startupPath, folderName, (directory != null) ? ObjectToString(directory) : null), ConcatPaths(GetStartupPath(), Module.bo<string>(2577009263u)));
+                MoveDirectory(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(710974850u), (directory != null) ? ObjectToString(directory) : null), ConcatPaths(GetStartupPath(), Module.bo<string>(2577009263u)));
             }
             MoveFile(ConcatPaths(GetStartupPath(), Module.br<string>(739708936u)), ConcatPaths(GetStartupPath(), Module.br<string>(4233671057u)));
         }
