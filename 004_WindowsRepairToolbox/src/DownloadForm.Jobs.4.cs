@@ -256,7 +256,7 @@ public partial class DownloadForm : Form
 	// that stand in no file.
 
 	/// <summary>The size check's retries of BeginFileDownload's file (CheckAndPrepare).</summary>
-	private int prepareRetries;
+	private int beginFileDownloadRetries;
 
 	/// <summary>
 	/// The run's start, lost with the file before 52.4: written from what the steps and the
@@ -331,7 +331,7 @@ public partial class DownloadForm : Form
 			}
 			if (GetFileLength(CreateFileInfo(file)) == totalBytes)
 			{
-				prepareRetries = 0;
+				beginFileDownloadRetries = 0;
 				using (StreamWriter writer = CreateStreamWriter(ConcatStrings(GetStartupPath(), "\\Log.txt"), true))
 				{
 					writer.WriteLine("Download completed: {0}", DateTime.Now.ToShortTimeString());
@@ -340,9 +340,9 @@ public partial class DownloadForm : Form
 				}
 				StopProcessesAndDownloadPatch();
 			}
-			else if (prepareRetries < 2)
+			else if (beginFileDownloadRetries < 2)
 			{
-				prepareRetries++;
+				beginFileDownloadRetries++;
 				if (FileExists(file))
 				{
 					DeleteFile(file);
@@ -352,7 +352,7 @@ public partial class DownloadForm : Form
 			}
 			else
 			{
-				prepareRetries = 0;
+				beginFileDownloadRetries = 0;
 				if (FileExists(file))
 				{
 					DeleteFile(file);
