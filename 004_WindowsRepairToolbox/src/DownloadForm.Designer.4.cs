@@ -1131,7 +1131,7 @@ public partial class DownloadForm : Form
 		this.LightThemeRadioButton.Size = new System.Drawing.Size(170, 22);
 		this.ThemePanel.Controls.Add(this.LightThemeRadioButton);
 		this.InstallUpdateButton.Click += new System.EventHandler(this.OnRepairRunClick);
-		this.AdapterRestartButton.Click += new System.EventHandler(this.RunStartupCheck);
+		this.AdapterRestartButton.Click += new System.EventHandler(this.OnRunAllClick);
 		this.ForumButton.Click += new System.EventHandler(this.PassOnLostSection);
 		this.cancelButton7.Click += new System.EventHandler(this.PassOnLostSection);
 		this.cancelButton3.Click += new System.EventHandler(this.PassOnLostSection);

@@ -217,7 +217,7 @@ public partial class DownloadForm : Form
 	}
 
 	// from DownloadForm.2.2.cs, reading the settings through LoadGlobalSetting and installPath (its
-	// LoadServerSetting and installDirectory2), which the "run all" start (RunStartupCheck) calls
+	// LoadServerSetting and installDirectory2), which the "run all" start (OnRunAllClick) calls
 	/// <summary>
 	/// Loads the server setting under each key in turn and accepts on the first match. Each
 	/// comparison reads installPath as left by the LoadGlobalSetting call just before it, so

@@ -198,7 +198,7 @@ public partial class DownloadForm : Form
 	/// an id of its own. The run's first sections, retryButton2's and MinimizeButton's (60.4's and
 	/// 8.4's completions name them), have no click: the start clicks the first that stands.
 	/// </summary>
-	private void RunStartupCheck(object sender, EventArgs e)
+	private void OnRunAllClick(object sender, EventArgs e)
 	{
 		try
 		{
