@@ -2,15 +2,15 @@
  * The download and unpack completions that the toolbox window's tool buttons wire but that no
  * file holds, written from the ones that survive. A tool's click handler starts a WebClient
  * download and names its completion; where that completion is missing, it is written here as its
- * siblings are (AppConfig.4's HandleDownloadCompleted2, AppConfig.Downloads' DownloadCompleted):
+ * siblings are (AppConfig.ActionButton162Download's HandleDownloadCompleted2, AppConfig.ActionButton162And062Downloads' DownloadCompleted):
  * a cancelled download reports no connection or the cancel and clears the file; a file of the
  * announced size starts the tool as the click handler starts a current copy, or in a batch run
  * clicks the next tool; a short file is fetched again twice, then given up. A missing unpack
- * completion is written as AppConfig.55's HandleExtractCompleted: the unpacked files are marked
+ * completion is written as AppConfig.ActionButtonUnzipCompletions's HandleExtractCompleted: the unpacked files are marked
  * current and the tool is started, or in a batch run the next tool is clicked.
  * The texts are those of the siblings they are written from.
  *
- * Windows_Repair_Toolbox/AppConfig.2 holds two more tools with plain texts: cancelButton6's click
+ * AppConfig.StartButtonAndCancelButton6Downloads holds two more tools with plain texts: cancelButton6's click
  * (OnStartClick13), which lacks its completion and unpack, and startButton's completion
  * (OnStartButtonDownloadCompleted), whose click no file holds; the missing pieces are written at the end.
  */
@@ -198,8 +198,8 @@ public partial class AppConfig : Form
     // -- Download completions (the tool's click handler, its download, the next tool)
 
     /// <summary>
-    /// ActionButton112's download (AppConfig.2 StartDownload), unpacked by AppConfig.54's
-    /// OnExtractWork and OnExtractCompleted. AppConfig.2.Designer's OnDownloadCompleted2 of the
+    /// ActionButton112's download (AppConfig.TabLayoutAndActionButton112 StartDownload), unpacked by AppConfig.InternetStatusAndActionButton112Unzip's
+    /// OnExtractWork and OnExtractCompleted. AppConfig.ExtractedToolLaunch's OnDownloadCompleted2 of the
     /// same name is another tool's unpack completion.
     /// </summary>
     private void OnDownloadCompleted2(object sender, AsyncCompletedEventArgs e)
@@ -349,7 +349,7 @@ public partial class AppConfig : Form
         CompleteToolSetup(e, closeButton5, ActionButton39, null, null);
     }
 
-    // -- The two tools of Windows_Repair_Toolbox/AppConfig.2, whose texts are plain
+    // -- The two tools of AppConfig.StartButtonAndCancelButton6Downloads, whose texts are plain
 
     /// <summary>
     /// startButton's click. Written from OnStartClick13 beside its completion: the file of its

@@ -4,7 +4,7 @@
  *
  * Where the tree holds a helper under another name, its body is taken from there: the helper file
  * of another build of the main window (DependenciesForm.Functions.cs, declared as DownloadForm),
- * DownloadForm.2.2 (the tool catalogue, read here as ReadConfig), DownloadForm.4.4 and the
+ * DownloadForm.2.2 (the tool catalogue, read here as ReadConfig), DownloadForm.OutputPageAndFileHelpers and the
  * start's settings file (DownloadForm.Settings.cs). The two windows share no code, so these are
  * copies, or calls where the start's statics serve. The rest is written from its callers.
  *
@@ -247,7 +247,7 @@ public partial class AppConfig : Form
     /// <summary>
     /// Whether the server holds a newer file than the local one: true only when the local file
     /// exists, the connection is up and the server's Last-Modified is later than the file's write
-    /// time (DownloadForm.4.4's IsDownloadNeeded). A failed request gives false and, while no
+    /// time (DownloadForm.OutputPageAndFileHelpers's IsDownloadNeeded). A failed request gives false and, while no
     /// batch runs, a message.
     /// </summary>
     private bool IsFileOutdated(string file, string url)
@@ -255,7 +255,7 @@ public partial class AppConfig : Form
         return IsRemoteFileNewer(file, url, null);
     }
 
-    /// <summary>The same check, sending a referer (DownloadForm.4.4's UploadAndVerify).</summary>
+    /// <summary>The same check, sending a referer (DownloadForm.OutputPageAndFileHelpers's UploadAndVerify).</summary>
     private bool TryDownloadFile(string file, string url, string referer)
     {
         return IsRemoteFileNewer(file, url, referer);
@@ -565,11 +565,11 @@ public partial class AppConfig : Form
         return Module.bm<string>(id);
     }
 
-    // -- The load's steps (AppConfig's OnFormLoad, as DownloadForm.7.4 runs the same steps)
+    // -- The load's steps (AppConfig's OnFormLoad, as DownloadForm.FormLoad runs the same steps)
 
     /// <summary>
     /// What a batch run's cancel calls: the reset that this window's other handlers call under the
-    /// name ResetControlStates (AppConfig.52).
+    /// name ResetControlStates (AppConfig.ResetControlStates).
     /// </summary>
     private void ResetInterface()
     {
@@ -577,8 +577,8 @@ public partial class AppConfig : Form
     }
 
     // Each monitor's worker is created and started the first time only; its DoWork handler
-    // (AppConfig.53) clears the field again when it is done, so the next call starts a new one.
-    // These are DownloadForm.84's Ensure*Worker, in the order in which the load calls them.
+    // (AppConfig.SystemMonitor) clears the field again when it is done, so the next call starts a new one.
+    // These are DownloadForm.FieldsAndSetup's Ensure*Worker, in the order in which the load calls them.
 
     private void StartCpuWorker()
     {
@@ -731,7 +731,7 @@ public partial class AppConfig : Form
 
     /// <summary>
     /// What the load and the cleaners call to show the files again. The list that the main
-    /// window's RefreshFileList (DownloadForm.47.4) fills, its saved entries, is not on this
+    /// window's RefreshFileList (DownloadForm.ExtraToolsList) fills, its saved entries, is not on this
     /// window, which has no list: there is nothing here to refresh.
     /// </summary>
     private void RefreshFileList()
@@ -739,7 +739,7 @@ public partial class AppConfig : Form
     }
 
     /// <summary>
-    /// Enables the tool buttons that the four groups of AppConfig.cs (RefreshOptionButtons and the
+    /// Enables the tool buttons that the four groups of AppConfig.ButtonGroups.cs (RefreshOptionButtons and the
     /// others) leave out, in their way: a button is set only when it is off.
     /// </summary>
     private void SyncButtonVisibility()
@@ -760,8 +760,8 @@ public partial class AppConfig : Form
 
     /// <summary>
     /// Keeps the local page settings\output.html current: fetched when the server's copy is newer
-    /// or there is none yet (DownloadForm.4.4's DownloadUpdate with its two handlers, which the
-    /// same step of DownloadForm.7.4's load calls).
+    /// or there is none yet (DownloadForm.OutputPageAndFileHelpers's DownloadUpdate with its two handlers, which the
+    /// same step of DownloadForm.FormLoad's load calls).
     /// </summary>
     private void DownloadUpdate()
     {
@@ -820,8 +820,8 @@ public partial class AppConfig : Form
     }
 
     /// <summary>
-    /// The notes editor's save, which no file holds: written from the wrappers of AppConfig.62
-    /// that are its steps and that nothing else calls, as AppConfig.44 writes the open.
+    /// The notes editor's save, which no file holds: written from the wrappers of AppConfig.LibraryWrappers
+    /// that are its steps and that nothing else calls, as AppConfig.NotesEditor writes the open.
     /// </summary>
     private void OnSaveFileClick(object sender, EventArgs e)
     {

@@ -10,12 +10,12 @@
  * load handler (OnFormLoad) to Load.
  *
  * Each tool button gets the click handler that disables and re-enables it. The handlers that
- * name no button of their own (the helper launches of AppConfig.21, .24's OnValidateClick, .46's
- * update check and logo picker, .47's settings actions and Win10Scripts' CheckPrerequisites) are
- * wired, in file order, to the buttons that only the enable groups of AppConfig.cs name
- * (ActionButton05 on). actionButton is the button of two tools: it gets AppConfig.23's
- * OnStartButtonClick5, whose tool the batch reaches (AppConfig.58 clicks actionButton);
- * AppConfig.10's OnStartButtonClick2 stays unwired, one handler a button.
+ * name no button of their own (the helper launches of AppConfig.PscpCompletionAndLinks, AppConfig.ActionButton42Download's OnValidateClick, AppConfig.UpdateCheckAndBranding's
+ * update check and logo picker, AppConfig.SettingsActions' settings actions and Win10Scripts' CheckPrerequisites) are
+ * wired, in file order, to the buttons that only the enable groups of AppConfig.ButtonGroups.cs name
+ * (ActionButton05 on). actionButton is the button of two tools: it gets AppConfig.ActionButtonDownload's
+ * OnStartButtonClick5, whose tool the batch reaches (AppConfig.ActionButton38UnzipCompletions clicks actionButton);
+ * AppConfig.ActionButtonPageLinkDownload's OnStartButtonClick2 stays unwired, one handler a button.
  */
 using System;
 using System.ComponentModel;
@@ -57,7 +57,7 @@ public partial class AppConfig : Form
     private Button AddButton;
     private Button DeleteButton;
     private Button FirstOptionButton;
-    /// <summary>The cleaners' button (AppConfig.61); it hides the Form's own HelpButton flag.</summary>
+    /// <summary>The cleaners' button (AppConfig.DiagnosticsAndCleanup); it hides the Form's own HelpButton flag.</summary>
     private new Button HelpButton;
     private RadioButton OptionOldest;
     private RadioButton OptionNewest;
@@ -165,9 +165,9 @@ public partial class AppConfig : Form
     public AppConfig()
     {
         InitializeComponent();
-        // The hardware setup of the main window's constructor (DownloadForm.84): unless the lite
+        // The hardware setup of the main window's constructor (DownloadForm.FieldsAndSetup): unless the lite
         // start was chosen, the hardware monitor is opened with CPU readings on and its last CPU
-        // temperature sensor kept for the temperature monitor (AppConfig.53).
+        // temperature sensor kept for the temperature monitor (AppConfig.SystemMonitor).
         if (!CountdownForm.IsCountdownActive)
         {
             try

@@ -1,5 +1,5 @@
 /*
- * The steps of the toolbox window's step-by-step repair (AppConfig.48 to .51, after Program.2.4's
+ * The steps of the toolbox window's step-by-step repair (AppConfig.RepairKeepOpenAndAutoStartSteps to AppConfig.RepairVerboseStep, after AppConfig.RepairCompressStep's
  * update) that its code calls but no file holds, each written from the steps beside it. The
  * repair goes from step to step in the order of its check boxes (Compress, KeepOpen, AutoStart,
  * ConfirmCheckBox, ShowHidden, ShowTips, Overwrite, Verbose): a step whose box is clear passes
@@ -18,7 +18,7 @@ public partial class AppConfig : Form
     private int retryCountTips;
 
     /// <summary>
-    /// Fetches the update package that Program.2.4's InstallUpdate checks and ApplyUpdate unpacks
+    /// Fetches the update package that AppConfig.RepairCompressStep's InstallUpdate checks and ApplyUpdate unpacks
     /// (the same catalogue entries and file): written as StartSetupDownload fetches its file.
     /// </summary>
     private void StartUpdatePackageDownload()
@@ -42,7 +42,7 @@ public partial class AppConfig : Form
         }
     }
 
-    // The ConfirmCheckBox step's script (AppConfig.50 OnDismDownloadCompleted) and the ShowHidden step's
+    // The ConfirmCheckBox step's script (AppConfig.RepairShowHiddenAndShowTipsSteps OnDismDownloadCompleted) and the ShowHidden step's
     // file (OnMirrorDownloadCompleted) run on a worker; the repair then goes on with the next step.
 
     private void RunFinalSetup(object sender, DoWorkEventArgs e)
@@ -86,7 +86,7 @@ public partial class AppConfig : Form
     }
 
     /// <summary>
-    /// The ShowTips step's download (AppConfig.50 StartDirectDownload) has ended: written as that file's
+    /// The ShowTips step's download (AppConfig.RepairShowHiddenAndShowTipsSteps StartDirectDownload) has ended: written as that file's
     /// OnMirrorDownloadCompleted; the file is run, then the Overwrite step follows.
     /// </summary>
     private void OnDirectDownloadCompleted(object sender, AsyncCompletedEventArgs e)
@@ -134,7 +134,7 @@ public partial class AppConfig : Form
         }
     }
 
-    /// <summary>The Overwrite step: the package that AppConfig.51's ExtractDownloadedUpdate checks and unpacks.</summary>
+    /// <summary>The Overwrite step: the package that AppConfig.RepairVerboseStep's ExtractDownloadedUpdate checks and unpacks.</summary>
     private void StartOverwriteStep()
     {
         StartUpdateDownload();
@@ -154,7 +154,7 @@ public partial class AppConfig : Form
     }
 
     /// <summary>
-    /// Fetches the Overwrite step's package: written as AppConfig.51's StartBitsDownload, with the
+    /// Fetches the Overwrite step's package: written as AppConfig.RepairVerboseStep's StartBitsDownload, with the
     /// two handlers of that file that nothing else wires (ExtractDownloadedUpdate, UpdateProgressDisplay).
     /// </summary>
     private void StartUpdateDownload()
@@ -187,8 +187,8 @@ public partial class AppConfig : Form
 
 public partial class AppConfig : Form
 {
-    // -- The cleaners and the diagnostics report (AppConfig.61) and the Windows image repair
-    // (AppConfig.60): their handlers survive, their start does not. The cleaners' button is
+    // -- The cleaners and the diagnostics report (AppConfig.DiagnosticsAndCleanup) and the Windows image repair
+    // (AppConfig.ImageRepairRun): their handlers survive, their start does not. The cleaners' button is
     // HelpButton, which their last step gives back its "Cleaners" text; the image repair's is
     // ToolBarButton03 and the report's launchButton, which their completions enable again.
 
@@ -259,7 +259,7 @@ public partial class AppConfig : Form
     }
 }
 
-/// <summary>The folder that the repair's packages are unpacked into (AppConfig.51): the toolbox's own.</summary>
+/// <summary>The folder that the repair's packages are unpacked into (AppConfig.RepairVerboseStep): the toolbox's own.</summary>
 internal static class PubVar
 {
     internal static string AIOfolder = Application.StartupPath;

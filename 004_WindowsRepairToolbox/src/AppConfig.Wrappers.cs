@@ -1,6 +1,6 @@
 /*
  * The one-line static wrappers that AppConfig's code calls and that its own wrapper file
- * (AppConfig.62.cs) lacks. AppConfig is the toolbox window of another build of the main window, so
+ * (AppConfig.LibraryWrappers.cs) lacks. AppConfig is the toolbox window of another build of the main window, so
  * these are copies of the same wrappers in the main window's (DownloadForm's) wrapper files, kept
  * word for word; the two windows share no code.
  */

@@ -20,7 +20,7 @@ public partial class DownloadForm : Form
 	// from DownloadForm.2.2.cs, with the three attributes more that DownloadForm.88.cs's fuller
 	// ReadPrimaryConfig reads (the archive's name, the process's and the version, its fileName2,
 	// FourthConfigValue and FifthConfigValue), which the sections, the repair run and the load read
-	// as archiveName, processName and configSection (84 declares the five fields in that order)
+	// as archiveName, processName and configSection (DownloadForm.FieldsAndSetup.cs declares the five fields in that order)
 	/// <summary>
 	/// Scans the whole file and does not stop at the first hit. If several matching elements exist,
 	/// the last one sets downloadUrl2, fileName2, archiveName, processName and configSection, the
@@ -610,7 +610,7 @@ public partial class DownloadForm : Form
 	// from DependenciesForm.Functions.cs
 	/// <summary>
 	/// Runs the Helper Tool and Reads its Output Into the Download Settings (the load's scan step;
-	/// the results land in the fields that DownloadForm.84.cs declares for them)
+	/// the results land in the fields that DownloadForm.FieldsAndSetup.cs declares for them)
 	/// </summary>
 	private void RunProcessAndScan()
 	{
@@ -739,7 +739,7 @@ public partial class DownloadForm : Form
 	}
 
 	// The strings of HasSuspiciousRegistryKeys, HasVmRegistryEntries and GetWmiPropertyValue
-	// (DownloadForm.5.4.cs): the same checks stand in DownloadForm.88.cs (HasInstalledComponent,
+	// (DownloadForm.SystemChecks.cs): the same checks stand in DownloadForm.88.cs (HasInstalledComponent,
 	// HasRegistryMarker, GetFirstWmiValue), which reads these strings by id.
 	private static string GetCurrentVersion() => Module.ResolveText<string>(2695792890u);
 
@@ -784,7 +784,7 @@ public partial class DownloadForm : Form
 		Process.Start(StartInfo);
 	}
 
-	// from DownloadForm.49.2.cs (LoadFileEntries there), on the list and the file of DownloadForm.47.4.cs
+	// from DownloadForm.49.2.cs (LoadFileEntries there), on the list and the file of DownloadForm.ExtraToolsList.cs
 	private void LoadEntries()
 	{
 		XmlReader xmlReader = CreateXmlReader(ConcatStrings(GetStartupPath(), Module.bn<string>(3754280432u)));

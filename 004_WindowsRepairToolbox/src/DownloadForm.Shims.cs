@@ -1,5 +1,5 @@
 /*
- * The one-line wrappers that the built DownloadForm calls and that DownloadForm.3.Designer.cs does
+ * The one-line wrappers that the built DownloadForm calls and that DownloadForm.Wrappers.cs does
  * not hold, one copy each, taken as they stand from the shim files and the other files that hold
  * them (each marked with the file it comes from; those files stay out of the build), and three
  * written from their callers.
@@ -575,7 +575,7 @@ public partial class DownloadForm : Form
 		entry.Password = password;
 	}
 
-	// from MainForm.Designer.cs
+	// from InputDialog.cs
 	internal static string ConcatPaths(string first, string second)
 	{
 		return first + second;

@@ -1,8 +1,8 @@
 /*
  * The texts and file names that the toolbox window (AppConfig) takes from the program's
- * resources rather than through Module: Resources.Su_N and its named texts (AppConfig.7/.26/.48,
+ * resources rather than through Module: Resources.Su_N and its named texts (AppConfig.StartButton7DownloadRoutine, AppConfig.InstallButtonDownload and AppConfig.RepairKeepOpenAndAutoStartSteps,
  * which import them as Windows_Repair_Toolbox.Properties / My.Resources; the program's one class
- * Resources holds them) and MyResources.Strings.ID_N (AppConfig.36). No file held them: written
+ * Resources holds them) and MyResources.Strings.ID_N (AppConfig.StartButton10And3Downloads). No file held them: written
  * from their callers, in the style of the program's other resource classes. Their values are
  * placeholders, each its own name in angle brackets (Resources/Windows_Repair_Toolbox.Properties.Resources.resx,
  * the base name that Windows_Repair_Toolbox/Properties/Resources.Designer.cs gives).

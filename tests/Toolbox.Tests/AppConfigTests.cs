@@ -113,7 +113,7 @@ namespace Toolbox.Tests
             return window;
         }
 
-        // Tool ActionButton142 (AppConfig.27 OnInstallClick, its download AppConfig.28
+        // Tool ActionButton142 (AppConfig.ActionButton142Download OnInstallClick, its download AppConfig.CloseButton2Download
         // OnDownloadCompleted29): a program fetched into the \Apps folder, which the completion
         // names under a hidden name.
         [Fact]
@@ -185,14 +185,14 @@ namespace Toolbox.Tests
             }
         }
 
-        // Tool ActionButton162 (AppConfig.4 HandleStartClick, its download AppConfig.Downloads
-        // DownloadCompleted, unpacked by HandlerCache.ExtractArchiveFiles, started by AppConfig.55
+        // Tool ActionButton162 (AppConfig.ActionButton162Download HandleStartClick, its download AppConfig.ActionButton162And062Downloads
+        // DownloadCompleted, unpacked by HandlerCache.ExtractArchiveFiles, started by AppConfig.ActionButtonUnzipCompletions
         // HandleExtractCompleted): the hidden names of its folder, of a file in it, and of its archive.
         private static readonly uint[] Folder162 = { 304497876u, 746010700u, 4147116628u, 1689062908u, 3190255971u, 4145931317u, 2919720725u };
         private static readonly uint[] InFolder162 = { 3880110261u, 1203044406u };
         private static readonly uint[] Archive162 = { 2615485369u, 3835433516u, 2701192317u, 1903615490u };
 
-        // Tool closeButton2 (AppConfig.28 OnStartClick7, its download AppConfig.29 OnDownloadCompleted30): a setup fetched into its folder.
+        // Tool closeButton2 (AppConfig.CloseButton2Download OnStartClick7, its download AppConfig.ActionButton202Download OnDownloadCompleted30): a setup fetched into its folder.
         private static readonly uint[] FolderSetup = { 2739921793u, 842959858u, 1872223154u, 2066581191u, 2692532754u };
         private static readonly uint[] InFolderSetup = { 3696782450u, 48016140u, 3047878391u, 4099116691u, 3058786479u };
 
@@ -296,11 +296,11 @@ namespace Toolbox.Tests
             Tool162GivesOnly("<string 1862668920>" + Environment.NewLine + Environment.NewLine + "<string 4278405228>");
         }
 
-        // The two tools of Windows_Repair_Toolbox/AppConfig.2 name their files in plain text, after
+        // The two tools of AppConfig.StartButtonAndCancelButton6Downloads name their files in plain text, after
         // the program's folder with the backslash as a separator: one name here, but a separator
         // where a program is started, so the programs they start stand in a Tools folder.
 
-        /// <summary>Puts a stand-in under the name that a tool of AppConfig.2 starts it by in the Tools folder.</summary>
+        /// <summary>Puts a stand-in under the name that a tool of AppConfig.TabLayoutAndActionButton112 starts it by in the Tools folder.</summary>
         private void InTools(string name, string stub)
         {
             Directory.CreateDirectory(Beside("/Tools"));
@@ -355,8 +355,8 @@ namespace Toolbox.Tests
         [Fact]
         public void TabsLayOutTheSharedPanelsAndLinksAndHelpersStartThroughTheStandIns()
         {
-            names[2375587326u] = "tool";                         // the link's address (AppConfig.2)
-            names[2391350321u] = "tool";                         // the helper that AppConfig.24 starts
+            names[2375587326u] = "tool";                         // the link's address (AppConfig.TabLayoutAndActionButton112)
+            names[2391350321u] = "tool";                         // the helper that AppConfig.ActionButton42Download starts
             names[1940927133u] = "/validate";                    // and its arguments
             names[1259403524u] = "tool";                         // the script that Win10Scripts starts
             using (var dialogs = new Ui.Dialogs(text => DialogResult.OK))

@@ -299,7 +299,7 @@ namespace Toolbox.Tests
         }
 
         /// <summary>
-        /// The repair run's last stage zips its report from its folder (57.4, with or without its
+        /// The repair run's last stage zips its report from its folder (DownloadForm.RepairRunStagedRepair.cs, with or without its
         /// own box ticked): the folder, and the report's name.
         /// </summary>
         private void ReportFolder()
@@ -348,7 +348,7 @@ namespace Toolbox.Tests
                 Tool("component", server.Url("component.zip"), "", DownloadFormTests.Prefix + "none", "component.zip");
                 Tool("Downloading Update", server.Url("setup.zip"), "", null, "setup.zip"); // 55.4's, not ticked
                 Strings();
-                // 53.4's downloads: the first goes into this folder beside the program's.
+                // DownloadForm.RepairRunEnableSoundDownloads.cs's downloads: the first goes into this folder beside the program's.
                 Directory.CreateDirectory(Beside("Checking server"));
                 string sound = Path.GetFullPath("C:\\Windows_Repair_Toolbox\\Resources\\sound.bin");   // not joined to the folder
                 made.Add(sound);
@@ -370,8 +370,8 @@ namespace Toolbox.Tests
                     Ui.Field<CheckBox>(form, "EnableSoundCheckBox").Checked = true;
                     Ui.Field<CheckBox>(form, "AutoUpdateCheckBox").Checked = true;
                     Run(form);
-                    // 53.4's component twice (its check, then the file itself), 54.4's twice (the
-                    // patch, then the component), in that order; 55.4's, not ticked, not at all.
+                    // DownloadForm.RepairRunEnableSoundDownloads.cs's component twice (its check, then the file itself), DownloadForm.RepairRunAutoUpdateDownload.cs's twice (the
+                    // patch, then the component), in that order; DownloadForm.RepairRunCleanupDownloadAndSetup.cs's, not ticked, not at all.
                     Assert.Equal(new[] { "GET /sound.bin", "GET /sound.bin", "GET /component.zip", "GET /component.zip" }, server.Requests.Where(request => request.StartsWith("GET")));
                     Assert.Equal("the sound component", File.ReadAllText(Repo.ProgramDir + "Checking server/HealthCheckServer_Download_Size.zipsound.bin"));
                     Assert.Equal("the sound component", File.ReadAllText(sound));
@@ -395,7 +395,7 @@ namespace Toolbox.Tests
             }
             using (var server = new LoopbackServer())
             {
-                // The stage's component, fetched first (55.4, on the same box).
+                // The stage's component, fetched first (DownloadForm.RepairRunCleanupDownloadAndSetup.cs, on the same box).
                 server.Put("setup.zip", LoopbackServer.Zip(new Dictionary<string, string> { ["setup.txt"] = "the setup" }));
                 Tool("Downloading Update", server.Url("setup.zip"), "", null, "setup.zip");
                 Strings();
@@ -493,7 +493,7 @@ namespace Toolbox.Tests
                 server.Put("update.bin", "the update");
                 Tool("package", server.Url("package.zip"), "tool", ScriptProcess, "package.zip");
                 Tool("page", server.Url("page.html"), "update.bin");
-                // The setup's second instance (55.4 ApplyUpdate, on the same box): its script's
+                // The setup's second instance (DownloadForm.RepairRunCleanupDownloadAndSetup.cs ApplyUpdate, on the same box): its script's
                 // program and the process it waits for.
                 Tool("running auto input", null, "tool");
                 Tool("Waiting for setup (64-bit)", null, "", ScriptProcess);

@@ -35,7 +35,7 @@ namespace Toolbox.Tests
             public uint[] Processes = { };        // a program that the section ends first
         }
 
-        // 9.4 StartDownload (its tool's page, then its archive) → 10.4 OnDownloadCompleted5 → RunExtraction → OnVerifyCompleted
+        // DownloadForm.CloseButton4Download.cs StartDownload (its tool's page, then its archive) → DownloadForm.CloseButton4DownloadCompletion.cs OnDownloadCompleted5 → RunExtraction → OnVerifyCompleted
         private static readonly Section CloseButton4 = new Section
         {
             Button = "closeButton4",
@@ -44,7 +44,7 @@ namespace Toolbox.Tests
             Archive = new[] { 2291011099u, 1823060867u, 739318u },
         };
 
-        // 11.4 HandleStartClick (the tool's entry and folder by the system's bitness)
+        // DownloadForm.DonateButtonDownload.cs HandleStartClick (the tool's entry and folder by the system's bitness)
         private static readonly Section DonateButton = new Section
         {
             Button = "DonateButton",
@@ -52,7 +52,7 @@ namespace Toolbox.Tests
             Folder = new[] { 1732322604u, 1582539883u, 3317895492u, 3422943456u, 1539672177u },
         };
 
-        // 29.4 OnInstallClick3 → 30.4 OnDownloadCompleted23 → 66.3 ExtractArchiveWhenPresent → 64.3 OnVerifyCompleted2
+        // DownloadForm.CloseButtonDownload.cs OnInstallClick3 → DownloadForm.CloseButtonCompletionAndLinks.cs OnDownloadCompleted23 → DownloadForm.CheckedZipExtraction.cs ExtractArchiveWhenPresent → DownloadForm.StartButton2UnpackCompletions.cs OnVerifyCompleted2
         private static readonly Section CloseButton = new Section
         {
             Button = "closeButton",
@@ -62,7 +62,7 @@ namespace Toolbox.Tests
             Archive = new[] { 18139369u, 1959082558u, 2094563513u, 2739149099u, 2741642512u },
         };
 
-        // 43.4 StartDownload11 → OnDownloadCompleted43 → 64.3 ExtractArchive2 → OnExtractCompleted2
+        // DownloadForm.NotifyDismissButtonDownload.cs StartDownload11 → OnDownloadCompleted43 → DownloadForm.StartButton2UnpackCompletions.cs ExtractArchive2 → OnExtractCompleted2
         private static readonly Section NotifyDismissButton = new Section
         {
             Button = "NotifyDismissButton",
@@ -73,7 +73,7 @@ namespace Toolbox.Tests
             Processes = new[] { 2843858783u },
         };
 
-        // 32.4 OnUpdateClicked → DownloadCompleted2 → UnpackSection32 → OnSection32Unpacked
+        // DownloadForm.StartButton5Download.cs OnUpdateClicked → DownloadCompleted2 → UnpackSection32 → OnSection32Unpacked
         private static readonly Section StartButton5 = new Section
         {
             Button = "startButton5",
@@ -84,7 +84,7 @@ namespace Toolbox.Tests
             Processes = new[] { 1500488360u },
         };
 
-        // 40.4 StartDownload9 → 41.4 OnDownloadCompleted39: a program, fetched and started as it is
+        // DownloadForm.DownloadButtonDownload.cs StartDownload9 → DownloadForm.DownloadButtonCompletion.cs OnDownloadCompleted39: a program, fetched and started as it is
         private static readonly Section DownloadButton = new Section
         {
             Button = "downloadButton",
@@ -93,7 +93,7 @@ namespace Toolbox.Tests
             InFolder = new[] { 1066752276u, 1412482369u, 1763538268u, 1854818843u, 2521470224u },
         };
 
-        // 48.4 StartUpdate3 → OnDownloadCompleted50: a program, fetched and started as it is
+        // DownloadForm.ZoomInButtonDownload.cs StartUpdate3 → OnDownloadCompleted50: a program, fetched and started as it is
         private static readonly Section ZoomInButton = new Section
         {
             Button = "ZoomInButton",
@@ -131,7 +131,7 @@ namespace Toolbox.Tests
             window.Dispose();
             online.Dispose();
             Repo.Remove(made);
-            // The folder that 59.4 names for downloads (DownloadButton's section makes it).
+            // The folder that DownloadForm.MonitorWorkers.cs names for downloads (DownloadButton's section makes it).
             if (!hadDownloads && Directory.Exists(Repo.ProgramDir + "\\Downloads"))
             {
                 Directory.Delete(Repo.ProgramDir + "\\Downloads", true);
@@ -350,17 +350,17 @@ namespace Toolbox.Tests
         {
             using (var server = new LoopbackServer())
             {
-                // The first section (8.4) cannot make its tool's folder: a file stands in its place.
+                // The first section (DownloadForm.ShutdownScheduleButtonDownload.cs) cannot make its tool's folder: a file stands in its place.
                 names[2003802171u] = "/" + Own + ".a";
                 names[2076434490u] = "/" + Own + ".file";
                 File.WriteAllText(Repo.ProgramDir + names[2076434490u], "");
                 made.Add(Repo.ProgramDir + names[2076434490u]);
-                // The second (9.4) reads its archive's address from its tool's page.
+                // The second (DownloadForm.CloseButton4Download.cs) reads its archive's address from its tool's page.
                 server.Put("b.html", "get " + server.Url("b.zip") + " here");
                 server.Put("b.zip", ToolZip("the second tool"));
                 names[2580576587u] = "http://\\S+";
                 string second = Tool(CloseButton4, "b", server.Url("b.html"));
-                // The third (11.4) cannot fetch its tool (logged under its 64-bit branch's text).
+                // The third (DownloadForm.DonateButtonDownload.cs) cannot fetch its tool (logged under its 64-bit branch's text).
                 Tool(DonateButton, "c", server.Url("gone"));
                 // The start's check (CheckPrerequisites): its first setting holds a value it accepts.
                 names[4083974173u] = "run";
@@ -403,7 +403,7 @@ namespace Toolbox.Tests
         [Fact]
         public void TheLoadFetchesTheSettingsPageAndKeepsItCurrent()
         {
-            // The page's name and address are plain in the code (4.4 DownloadUpdate).
+            // The page's name and address are plain in the code (DownloadForm.OutputPageAndFileHelpers.cs DownloadUpdate).
             string page = Repo.ProgramDir + "\\settings\\output.html";
             made.Add(page);
             using (var server = new LoopbackServer())

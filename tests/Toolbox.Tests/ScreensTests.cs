@@ -88,7 +88,7 @@ namespace Toolbox.Tests
             }
         }
 
-        // Backup (the toolbox's ActionButton16, AppConfig.47 ShowAbout: new BackupForm().ShowDialog()):
+        // Backup (the toolbox's ActionButton16, AppConfig.SettingsActions ShowAbout: new BackupForm().ShowDialog()):
         // the tool folder is copied to a temporary folder, then the data folder and that copy are
         // zipped into the chosen folder.
         [Fact]
@@ -184,7 +184,7 @@ namespace Toolbox.Tests
             Assert.Equal("disable", Saved());
         }
 
-        // Portable-tools browser (the main window's installButton, DownloadForm.28.4 OnInstallClick2,
+        // Portable-tools browser (the main window's installButton, DownloadForm.InstallButtonDownload OnInstallClick2,
         // opens it once the browser's folder holds its file and no newer one can be fetched):
         // typing selects the first tool that starts with the text; the Run button, Enter in the
         // search box and a double-click in the list each write the tool's script beside the program
@@ -261,7 +261,7 @@ namespace Toolbox.Tests
         {
             public string[] Open(string zip)
             {
-                // The toolbox's ActionButton17, AppConfig.47 ShowOptions: new HelpForm().ShowDialog().
+                // The toolbox's ActionButton17, AppConfig.SettingsActions ShowOptions: new HelpForm().ShowDialog().
                 Button restore = Ui.Field<Button>(OpenToolbox(), "ActionButton17");
                 using (var dialogs = CommonDialogs(DialogResult.OK, zip))
                 {
@@ -271,7 +271,7 @@ namespace Toolbox.Tests
             }
         }
 
-        // Restore (the window AppConfig.47 ShowOptions opens as HelpForm): the chosen zip is
+        // Restore (the window AppConfig.SettingsActions ShowOptions opens as HelpForm): the chosen zip is
         // unzipped under the program's folder, skipping entries that would land outside it, the
         // unzipped tools folder takes the place of the old one, and the settings the user had are
         // carried over into the new settings file.
@@ -330,7 +330,7 @@ namespace Toolbox.Tests
             Assert.Equal(new[] { "Theme=dark", "Added=1" }, kept);
         }
 
-        // Input dialog (ticking the toolbox's backupCheck runs AppConfig.47 ExportData, which opens
+        // Input dialog (ticking the toolbox's backupCheck runs AppConfig.SettingsActions ExportData, which opens
         // InputDialog while the password file still holds the no-password marker, and unticks the
         // option when the dialog's box comes back empty): closing before the password is typed twice
         // unticks it; typing it twice writes its hash into the password file and keeps it ticked.

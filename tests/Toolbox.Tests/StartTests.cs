@@ -9,7 +9,7 @@ using Xunit;
 namespace Toolbox.Tests
 {
     /// <summary>
-    /// The start-up (program.2.cs): Program.Main, run in the test host through the program's entry
+    /// The start-up (Program.StartupAndCountdown.cs): Program.Main, run in the test host through the program's entry
     /// point with its data files in the program's folder, and the windows it opens, clicked as a
     /// user would. A window that exits the program calls Application.Exit: a watch window, the
     /// first open form, records each such call and cancels it, so the test host goes on. Where the

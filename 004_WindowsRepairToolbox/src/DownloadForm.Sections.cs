@@ -14,7 +14,7 @@
  * their siblings do, so each is a call of one shared routine with its own ids, buttons, retry
  * counter and worker: CompleteSectionDownload (a download), CompleteSectionUnpack (an extraction
  * worker's completion), UnpackArchive (an extraction worker). Four of these sections hand
- * the unpacked tool on to worker completions that stood unwired in 61.4, 62.4 and 63.3
+ * the unpacked tool on to worker completions that stood unwired in DownloadForm.WikiButtonUnpackCompletions.cs, DownloadForm.CancelButton11UnpackCompletions.cs and DownloadForm.SfcDismChkdskCompletions.cs
  * (OnFourthTaskCompleted, HandleExtractCompleted, HandleTestCompleted, OnInstallCompleted): they
  * enable that section's button and click the next section's, so they are its own. Last, the two
  * download routines that a bitness switch calls but no file holds, the clicks of the lost sections
@@ -215,61 +215,61 @@ public partial class DownloadForm : Form
 	// -- Download completions of the clicks whose own stands in no file (the section's button, the next
 	//    section's, its retry counter, its failure's log text, the downloaded file, the tool's folder, the worker)
 
-	/// <summary>The download that OnStartClicked (DownloadForm.8.4.cs) starts; unpacked by UnpackShutdownScheduleButtonArchive.</summary>
+	/// <summary>The download that OnStartClicked (DownloadForm.ShutdownScheduleButtonDownload.cs) starts; unpacked by UnpackShutdownScheduleButtonArchive.</summary>
 	private void DownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		CompleteSectionDownload(e, ShutdownScheduleButton, ForumButton, ref ShutdownScheduleButtonRetries, Module.bq<string>(2518172245u), ConcatStrings(GetStartupPath(), Module.bn<string>(3129906277u)), ConcatStrings(GetStartupPath(), Module.bn<string>(2003802171u)), UnpackShutdownScheduleButtonArchive, OnShutdownScheduleButtonUnpacked);
 	}
 
-	/// <summary>The download that OnUpdateClick2 (DownloadForm.13.4.cs) starts; unpacked by UnpackActionButtonArchive.</summary>
+	/// <summary>The download that OnUpdateClick2 (DownloadForm.ActionButtonDownload.cs) starts; unpacked by UnpackActionButtonArchive.</summary>
 	private void OnDownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		CompleteSectionDownload(e, ActionButton, cancelButton7, ref ActionButtonRetries, Module.bp<string>(2932057217u), Application.StartupPath + Module.bo<string>(4139568981u), Application.StartupPath + Module.br<string>(2715153132u), UnpackActionButtonArchive, OnActionButtonUnpacked);
 	}
 
-	/// <summary>The download that OnUpdateButtonClick2 (DownloadForm.15.4.cs) starts; unpacked by HandlerCache's UnpackPortScanButtonArchive.</summary>
+	/// <summary>The download that OnUpdateButtonClick2 (DownloadForm.PortScanButtonDownload.cs) starts; unpacked by HandlerCache's UnpackPortScanButtonArchive.</summary>
 	private void HandleDownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		CompleteSectionDownload(e, PortScanButton, startButton8, ref PortScanButtonRetries, Module.bn<string>(2825990319u), ConcatStrings(GetStartupPath(), Module.bo<string>(174939436u)), ConcatStrings(GetStartupPath(), Module.bq<string>(872042889u)), HandlerCache.Instance.UnpackPortScanButtonArchive, OnFourthTaskCompleted);
 	}
 
-	/// <summary>The download that HandleStartClick3 (DownloadForm.21.4.cs) starts; unpacked by HandlerCache's UnpackCancelButton11Archive.</summary>
+	/// <summary>The download that HandleStartClick3 (DownloadForm.CancelButton11Download.cs) starts; unpacked by HandlerCache's UnpackCancelButton11Archive.</summary>
 	private void HandleWorkerCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		CompleteSectionDownload(e, cancelButton11, cancelButton3, ref cancelButton11Retries, Module.bo<string>(2984621013u), ConcatStrings(GetStartupPath(), Module.br<string>(3998326875u)), ConcatStrings(GetStartupPath(), Module.bo<string>(3762910081u)), HandlerCache.Instance.UnpackCancelButton11Archive, HandleExtractCompleted);
 	}
 
-	/// <summary>The download that OnStartClick (DownloadForm.22.4.cs) starts; unpacked by UnpackCameraSnapshotButtonArchive.</summary>
+	/// <summary>The download that OnStartClick (DownloadForm.CameraSnapshotButtonDownload.cs) starts; unpacked by UnpackCameraSnapshotButtonArchive.</summary>
 	private void HandleWorkerCompleted2(object sender, AsyncCompletedEventArgs e)
 	{
 		CompleteSectionDownload(e, CameraSnapshotButton, retryButton, ref CameraSnapshotButtonRetries, Module.bq<string>(1745401115u), ConcatStrings(GetStartupPath(), Module.br<string>(777395484u)), ConcatStrings(GetStartupPath(), Module.br<string>(1484887390u)), UnpackCameraSnapshotButtonArchive, HandleTestCompleted);
 	}
 
-	/// <summary>The download that OnInstallClick2 (DownloadForm.28.4.cs) starts; unpacked by HandlerCache's ExtractArchiveSkipping.</summary>
+	/// <summary>The download that OnInstallClick2 (DownloadForm.InstallButtonDownload.cs) starts; unpacked by HandlerCache's ExtractArchiveSkipping.</summary>
 	private void OnDownloadCompleted21(object sender, AsyncCompletedEventArgs e)
 	{
 		CompleteSectionDownload(e, installButton, startButton2, ref installButtonRetries, Module.bo<string>(823183367u), ConcatStrings(GetStartupPath(), Module.bn<string>(298103773u)), ConcatStrings(GetStartupPath(), Module.bp<string>(2580009846u)), HandlerCache.Instance.ExtractArchiveSkipping, OnInstallCompleted);
 	}
 
-	/// <summary>The download that OnUpdateClicked (DownloadForm.32.4.cs) starts; unpacked by UnpackSection32.</summary>
+	/// <summary>The download that OnUpdateClicked (DownloadForm.StartButton5Download.cs) starts; unpacked by UnpackSection32.</summary>
 	private void DownloadCompleted2(object sender, AsyncCompletedEventArgs e)
 	{
 		CompleteSectionDownload(e, startButton5, LatencyTestButton, ref startButton5Retries, Module.br<string>(2890955923u), ConcatThreeStrings(GetStartupPath(), Module.bq<string>(4215751833u), archiveName), ConcatStrings(GetStartupPath(), Module.bp<string>(2252000853u)), UnpackSection32, OnSection32Unpacked);
 	}
 
-	/// <summary>The download that OnUpdateClick4 (DownloadForm.34.4.cs) starts; unpacked by HandlerCache's ExtractArchiveConditional.</summary>
+	/// <summary>The download that OnUpdateClick4 (DownloadForm.StartButtonDownload.cs) starts; unpacked by HandlerCache's ExtractArchiveConditional.</summary>
 	private void OnDownloadCompleted26(object sender, AsyncCompletedEventArgs e)
 	{
 		CompleteSectionDownload(e, StartButton, TrayButton, ref StartButtonRetries, Module.bn<string>(2168772686u), ConcatStrings(GetStartupPath(), Module.br<string>(1458539528u)), ConcatStrings(GetStartupPath(), Module.bo<string>(1968636492u)), HandlerCache.Instance.ExtractArchiveConditional, OnStartButtonUnpacked);
 	}
 
-	/// <summary>The download that OnStartClick3 (DownloadForm.35.4.cs) starts; unpacked by HandlerCache's ExtractArchiveReverse.</summary>
+	/// <summary>The download that OnStartClick3 (DownloadForm.CloseButton5Download.cs) starts; unpacked by HandlerCache's ExtractArchiveReverse.</summary>
 	private void OnMainDownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		CompleteSectionDownload(e, closeButton5, startButton9, ref closeButton5Retries, Module.bp<string>(2238376835U), ConcatStrings(GetStartupPath(), Module.bp<string>(3050460058U)), ConcatStrings(GetStartupPath(), Module.bq<string>(3926560231U)), HandlerCache.Instance.ExtractArchiveReverse, OnCloseButton5Unpacked);
 	}
 
-	/// <summary>The download that OnStartClicked3 (DownloadForm.36.4.cs) starts; unpacked by HandlerCache's ExtractArchiveChecked.</summary>
+	/// <summary>The download that OnStartClicked3 (DownloadForm.ListMoveDownButtonDownload.cs) starts; unpacked by HandlerCache's ExtractArchiveChecked.</summary>
 	private void OnDownloadCompleted31(object sender, AsyncCompletedEventArgs e)
 	{
 		CompleteSectionDownload(e, ListMoveDownButton, actionButton, ref ListMoveDownButtonRetries, Module.br<string>(4276275178u), Application.StartupPath + Module.bo<string>(1930026524u), Application.StartupPath + Module.bq<string>(563773403u), HandlerCache.Instance.ExtractArchiveChecked, OnListMoveDownButtonUnpacked);
@@ -278,26 +278,26 @@ public partial class DownloadForm : Form
 	// Downloads of a program (written from their siblings that download a program to run): the
 	// program is started from its folder, and a short download's file is removed before a retry.
 
-	/// <summary>The download that OnUpdateClicked3 (DownloadForm.38.4.cs) starts; its texts are those of 38.4.</summary>
+	/// <summary>The download that OnUpdateClicked3 (DownloadForm.CancelButton2Download.cs) starts; its texts are those of DownloadForm.CancelButton2Download.cs.</summary>
 	private void HandleDownloadCompleted4(object sender, AsyncCompletedEventArgs e)
 	{
 		CompleteSectionDownload(e, cancelButton2, NotifyConfigButton, ref cancelButton2Retries, "Download failed.", Application.StartupPath + "\\Downloads\\" + fileName2, Application.StartupPath + "\\Downloads\\",
 			offline: "No internet connection was found.", cancelled: "The download was cancelled.", failed: "The download could not be completed.", failedCaption: "Download Error");
 	}
 
-	/// <summary>The download that OnDownloadClick2 (DownloadForm.39.4.cs) starts.</summary>
+	/// <summary>The download that OnDownloadClick2 (DownloadForm.StartButton6Download.cs) starts.</summary>
 	private void OnDownloadCompleted35(object sender, AsyncCompletedEventArgs e)
 	{
 		CompleteSectionDownload(e, startButton6, AlarmSaveButton, ref startButton6Retries, Module.br<string>(1730747729u), GetStartupPath() + Module.bp<string>(2521470224u) + fileName2, GetStartupPath() + Module.bp<string>(2521470224u));
 	}
 
-	/// <summary>The download that HandleStartClick6 (DownloadForm.42.4.cs) starts.</summary>
+	/// <summary>The download that HandleStartClick6 (DownloadForm.CancelButton12Download.cs) starts.</summary>
 	private void HandleDownloadCompleted5(object sender, AsyncCompletedEventArgs e)
 	{
 		CompleteSectionDownload(e, cancelButton12, cancelButton8, ref cancelButton12Retries, Module.br<string>(3796105463u), ConcatThreeStrings(GetStartupPath(), Module.bn<string>(1412482369u), fileName2), ConcatStrings(GetStartupPath(), Module.bn<string>(1412482369u)));
 	}
 
-	/// <summary>The download that OnUpdateButtonClick3 (DownloadForm.46.4.cs) starts.</summary>
+	/// <summary>The download that OnUpdateButtonClick3 (DownloadForm.ShutdownResetButtonDownload.cs) starts.</summary>
 	private void OnDownloadCompleted48(object sender, AsyncCompletedEventArgs e)
 	{
 		CompleteSectionDownload(e, ShutdownResetButton, ZoomInButton, ref ShutdownResetButtonRetries, Module.br<string>(6550179u), Application.StartupPath + Module.bn<string>(340490334u) + fileName2, Application.StartupPath + Module.bn<string>(340490334u));
@@ -305,80 +305,80 @@ public partial class DownloadForm : Form
 
 	// -- Completions of extraction workers (the section's button, the next section's, the tool's folder and file)
 
-	/// <summary>The extraction worker that OnDownloadCompleted4 (DownloadForm.9.4.cs) starts.</summary>
+	/// <summary>The extraction worker that OnDownloadCompleted4 (DownloadForm.CloseButton4Download.cs) starts.</summary>
 	private void OnExtractCompleted(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, ForumButton, closeButton4, ConcatStrings(GetStartupPath(), Module.bn<string>(2003802171u)), fileName2);
 	}
 
-	/// <summary>The extraction worker that OnCheckCompleted (DownloadForm.12.4.cs) starts.</summary>
+	/// <summary>The extraction worker that OnCheckCompleted (DownloadForm.WikiButtonDownload.cs) starts.</summary>
 	private void OnRepairCompleted(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, DonateButton, WikiButton, ConcatStrings(GetStartupPath(), Module.bn<string>(1539672177u)), Module.bp<string>(3118972841u));
 	}
 
-	/// <summary>The extraction worker that OnDownloadCompleted5 (DownloadForm.10.4.cs) starts.</summary>
+	/// <summary>The extraction worker that OnDownloadCompleted5 (DownloadForm.CloseButton4DownloadCompletion.cs) starts.</summary>
 	private void OnVerifyCompleted(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, closeButton4, DonateButton, ConcatStrings(GetStartupPath(), Module.br<string>(858862477U)), fileName2);
 	}
 
-	/// <summary>The extraction worker that OnDownloadCompleted9 (DownloadForm.17.4.cs) starts.</summary>
+	/// <summary>The extraction worker that OnDownloadCompleted9 (DownloadForm.StartButton8DownloadCompletion.cs) starts.</summary>
 	private void OnLoadCompleted2(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, startButton8, stopButton, ConcatStrings(GetStartupPath(), Module.br<string>(61669310u)), fileName2);
 	}
 
-	/// <summary>The extraction worker that OnDownloadCompleted10 (DownloadForm.19.4.cs) starts.</summary>
+	/// <summary>The extraction worker that OnDownloadCompleted10 (DownloadForm.LogOffButtonDownload.cs) starts.</summary>
 	private void OnSaveCompleted(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, stopButton, LogOffButton, ConcatStrings(GetStartupPath(), Module.br<string>(3007005046u)), fileName2);
 	}
 
-	/// <summary>The extraction worker that OnDownloadCompleted11 (DownloadForm.20.4.cs) starts.</summary>
+	/// <summary>The extraction worker that OnDownloadCompleted11 (DownloadForm.LogOffButtonDownloadCompletion.cs) starts.</summary>
 	private void OnCancelCompleted(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, LogOffButton, cancelButton11, ConcatStrings(GetStartupPath(), Module.bn<string>(78930812u)), fileName2);
 	}
 
-	/// <summary>The extraction worker that OnDownloadCompleted14 (DownloadForm.24.4.cs) starts.</summary>
+	/// <summary>The extraction worker that OnDownloadCompleted14 (DownloadForm.NotifyMuteButtonDownload.cs) starts.</summary>
 	private void OnSaveCompleted2(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, NotifyMuteButton, cancelButton13, ConcatStrings(GetStartupPath(), Module.br<string>(1484887390u)), fileName2);
 	}
 
-	/// <summary>The extraction worker that OnDownloadCompleted17 (DownloadForm.26.4.cs) starts.</summary>
+	/// <summary>The extraction worker that OnDownloadCompleted17 (DownloadForm.CloseButton3DownloadCompletion.cs) starts.</summary>
 	private void OnExtractionCompleted2(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, closeButton3, cancelButton6, ConcatStrings(GetStartupPath(), Module.bp<string>(658684794u)), fileName2);
 	}
 
-	/// <summary>The extraction worker that OnDownloadCompleted30 (DownloadForm.36.4.cs) starts.</summary>
+	/// <summary>The extraction worker that OnDownloadCompleted30 (DownloadForm.ListMoveDownButtonDownload.cs) starts.</summary>
 	private void OnSecondTaskCompleted2(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, startButton9, ListMoveDownButton, ConcatStrings(GetStartupPath(), Module.bq<string>(1840065757u)), fileName2);
 	}
 
-	/// <summary>The extraction worker that OnDownloadCompleted33 (DownloadForm.38.4.cs) starts.</summary>
+	/// <summary>The extraction worker that OnDownloadCompleted33 (DownloadForm.CancelButton2Download.cs) starts.</summary>
 	private void HandleExtractCompleted2(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, startButton4, cancelButton2, Application.StartupPath + Module.bo<string>(3180661644u), fileName2);
 	}
 
-	/// <summary>The extraction worker that OnDownloadCompleted43 (DownloadForm.43.4.cs) starts; it clicks no next section.</summary>
+	/// <summary>The extraction worker that OnDownloadCompleted43 (DownloadForm.NotifyDismissButtonDownload.cs) starts; it clicks no next section.</summary>
 	private void OnExtractCompleted2(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, NotifyDismissButton, null, ConcatStrings(GetStartupPath(), Module.bp<string>(3970066310u)), fileName2);
 	}
 
-	/// <summary>The extraction worker that OnDownloadCompleted44 (DownloadForm.44.4.cs) starts.</summary>
+	/// <summary>The extraction worker that OnDownloadCompleted44 (DownloadForm.CancelButton10Download.cs) starts.</summary>
 	private void OnVerifyCompleted3(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, cancelButton10, browseButton, ConcatStrings(GetStartupPath(), Module.bn<string>(1047244309u)), fileName2);
 	}
 
 	/// <summary>
-	/// The extraction worker that OnDownloadCompleted52 (DownloadForm.50.4.cs) starts: an error is shown or
+	/// The extraction worker that OnDownloadCompleted52 (DownloadForm.StartItemDownloadCompletion.cs) starts: an error is shown or
 	/// logged, and the section's button, startButton, enabled again; the section's click, which would
 	/// name its tool and the next button, is lost.
 	/// </summary>
@@ -429,50 +429,50 @@ public partial class DownloadForm : Form
 
 	// -- Extraction workers (the downloaded archive, the section's tool folder)
 
-	/// <summary>Unpacks what OnDownloadCompleted17 (DownloadForm.26.4.cs) downloaded.</summary>
+	/// <summary>Unpacks what OnDownloadCompleted17 (DownloadForm.CloseButton3DownloadCompletion.cs) downloaded.</summary>
 	internal void ExtractArchive(object sender, DoWorkEventArgs e)
 	{
 		UnpackArchive(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(983508382u), archiveName), ConcatStrings(GetStartupPath(), Module.bp<string>(658684794u)));
 	}
 
-	/// <summary>Unpacks what OnDownloadCompleted5 (DownloadForm.10.4.cs) downloaded.</summary>
+	/// <summary>Unpacks what OnDownloadCompleted5 (DownloadForm.CloseButton4DownloadCompletion.cs) downloaded.</summary>
 	internal void RunExtraction(object sender, DoWorkEventArgs e)
 	{
 		UnpackArchive(ConcatStrings(GetStartupPath(), Module.bo<string>(1823060867u)), ConcatStrings(GetStartupPath(), Module.br<string>(858862477U)));
 	}
 
-	/// <summary>Unpacks what OnDownloadCompleted44 (DownloadForm.44.4.cs) downloaded.</summary>
+	/// <summary>Unpacks what OnDownloadCompleted44 (DownloadForm.CancelButton10Download.cs) downloaded.</summary>
 	internal void ExtractSelectedWork(object sender, DoWorkEventArgs e)
 	{
 		UnpackArchive(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(1228032724u), archiveName), ConcatStrings(GetStartupPath(), Module.bn<string>(1047244309u)));
 	}
 
-	/// <summary>Unpacks what OnStartClicked (DownloadForm.8.4.cs) downloaded.</summary>
+	/// <summary>Unpacks what OnStartClicked (DownloadForm.ShutdownScheduleButtonDownload.cs) downloaded.</summary>
 	internal void UnpackShutdownScheduleButtonArchive(object sender, DoWorkEventArgs e)
 	{
 		UnpackArchive(ConcatStrings(GetStartupPath(), Module.bn<string>(3129906277u)), ConcatStrings(GetStartupPath(), Module.bn<string>(2003802171u)));
 	}
 
-	/// <summary>Unpacks what OnUpdateClick2 (DownloadForm.13.4.cs) downloaded.</summary>
+	/// <summary>Unpacks what OnUpdateClick2 (DownloadForm.ActionButtonDownload.cs) downloaded.</summary>
 	internal void UnpackActionButtonArchive(object sender, DoWorkEventArgs e)
 	{
 		UnpackArchive(Application.StartupPath + Module.bo<string>(4139568981u), Application.StartupPath + Module.br<string>(2715153132u));
 	}
 
-	/// <summary>Unpacks what OnStartClick (DownloadForm.22.4.cs) downloaded.</summary>
+	/// <summary>Unpacks what OnStartClick (DownloadForm.CameraSnapshotButtonDownload.cs) downloaded.</summary>
 	internal void UnpackCameraSnapshotButtonArchive(object sender, DoWorkEventArgs e)
 	{
 		UnpackArchive(ConcatStrings(GetStartupPath(), Module.br<string>(777395484u)), ConcatStrings(GetStartupPath(), Module.br<string>(1484887390u)));
 	}
 
-	/// <summary>Unpacks what OnUpdateClicked (DownloadForm.32.4.cs) downloaded.</summary>
+	/// <summary>Unpacks what OnUpdateClicked (DownloadForm.StartButton5Download.cs) downloaded.</summary>
 	internal void UnpackSection32(object sender, DoWorkEventArgs e)
 	{
 		UnpackArchive(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(4215751833u), archiveName), ConcatStrings(GetStartupPath(), Module.bq<string>(2057356606u)));
 	}
 
 	/// <summary>
-	/// The 64-bit download routine that VerifyAndDownload (DownloadForm.14.4.cs) calls stands in no
+	/// The 64-bit download routine that VerifyAndDownload (DownloadForm.StartButton7Download.cs) calls stands in no
 	/// file; its section's download routine DownloadFile is the one that stands.
 	/// </summary>
 	private void StartDownload()
@@ -486,8 +486,8 @@ public partial class DownloadForm : Form
 	/// do; outside it, it does nothing, as before. Each pair is the lost section's button and the
 	/// next that stands, by the completions that go from one to the other where they stand (with a
 	/// lost section between them in brackets), or because no other section clicks the next one. After
-	/// FindToolButton's section only lost ones follow (65.3's completion goes on to startButton's,
-	/// whose 50.4 completion goes on to none): the run ends there, with its reset.
+	/// FindToolButton's section only lost ones follow (DownloadForm.ActionButton2UnpackCompletions.cs's completion goes on to startButton's,
+	/// whose DownloadForm.StartItemDownloadCompletion.cs completion goes on to none): the run ends there, with its reset.
 	/// </summary>
 	private void PassOnLostSection(object sender, EventArgs e)
 	{
@@ -497,20 +497,20 @@ public partial class DownloadForm : Form
 		}
 		Button[][] sections = new Button[][]
 		{
-			new Button[] { ForumButton, closeButton4 },             // 9.4 OnDownloadCompleted4
-			new Button[] { cancelButton7, startButton7 },           // 14.4 OnDownloadCompleted7
-			new Button[] { cancelButton3, CameraSnapshotButton },   // 62.4 HandleVerifyCompleted
+			new Button[] { ForumButton, closeButton4 },             // DownloadForm.CloseButton4Download.cs OnDownloadCompleted4
+			new Button[] { cancelButton7, startButton7 },           // DownloadForm.StartButton7Download.cs OnDownloadCompleted7
+			new Button[] { cancelButton3, CameraSnapshotButton },   // DownloadForm.CancelButton11UnpackCompletions.cs HandleVerifyCompleted
 			new Button[] { retryButton, NotifyMuteButton },         // no other section clicks the next
 			new Button[] { cancelButton13, closeButton3 },          // no other section clicks the next
-			new Button[] { cancelButton6, cancelButton5 },          // 63.3 OnCheckCompleted (CloseButton) 27.4 OnDownloadCompleted19
-			new Button[] { startButton2, closeButton },             // 29.4 OnDownloadCompleted22, 64.3 OnSaveCompleted3
-			new Button[] { LatencyTestButton, SleepButton },        // 33.4 OnToolDownloadCompleted
-			new Button[] { TrayButton, closeButton5 },              // (LockButton) 35.4 OnDownloadCompleted29
-			new Button[] { startButton9, ListMoveDownButton },      // 36.4 OnDownloadCompleted30
-			new Button[] { actionButton, cancelButton2 },           // (startButton4) 38.4 OnDownloadCompleted33
-			new Button[] { NotifyConfigButton, startButton6 },      // 39.4 OnDownloadCompleted34
+			new Button[] { cancelButton6, cancelButton5 },          // DownloadForm.SfcDismChkdskCompletions.cs OnCheckCompleted (CloseButton) DownloadForm.CancelButton5Download.cs OnDownloadCompleted19
+			new Button[] { startButton2, closeButton },             // DownloadForm.CloseButtonDownload.cs OnDownloadCompleted22, DownloadForm.StartButton2UnpackCompletions.cs OnSaveCompleted3
+			new Button[] { LatencyTestButton, SleepButton },        // DownloadForm.SleepButtonDownload.cs OnToolDownloadCompleted
+			new Button[] { TrayButton, closeButton5 },              // (LockButton) DownloadForm.CloseButton5Download.cs OnDownloadCompleted29
+			new Button[] { startButton9, ListMoveDownButton },      // DownloadForm.ListMoveDownButtonDownload.cs OnDownloadCompleted30
+			new Button[] { actionButton, cancelButton2 },           // (startButton4) DownloadForm.CancelButton2Download.cs OnDownloadCompleted33
+			new Button[] { NotifyConfigButton, startButton6 },      // DownloadForm.StartButton6Download.cs OnDownloadCompleted34
 			new Button[] { AlarmSaveButton, downloadButton },       // no other section clicks the next
-			new Button[] { cancelButton8, cancelButton10 },         // (closeButton2) 43.4 ResetUiState
+			new Button[] { cancelButton8, cancelButton10 },         // (closeButton2) DownloadForm.NotifyDismissButtonDownload.cs ResetUiState
 			new Button[] { ShutdownApplyButton, ShutdownResetButton }  // no other section clicks the next
 		};
 		foreach (Button[] section in sections)
@@ -543,8 +543,8 @@ public partial class DownloadForm : Form
 	}
 
 	/// <summary>
-	/// The 32-bit download routine that OnFormShown (DownloadForm.23.4.cs) calls stands in no file;
-	/// its section's other routine StartDownload2 (DownloadForm.24.4.cs) is the one that stands.
+	/// The 32-bit download routine that OnFormShown (DownloadForm.NotifyMuteButtonStart.cs) calls stands in no file;
+	/// its section's other routine StartDownload2 (DownloadForm.NotifyMuteButtonDownload.cs) is the one that stands.
 	/// </summary>
 	private void RunUpdate()
 	{
@@ -565,19 +565,19 @@ public partial class DownloadForm : Form
 
 		internal static DoWorkEventHandler CachedDoWorkHandler20;
 
-		/// <summary>Unpacks what OnDownloadCompleted3 (DownloadForm.8.4.cs) downloaded.</summary>
+		/// <summary>Unpacks what OnDownloadCompleted3 (DownloadForm.ShutdownScheduleButtonDownload.cs) downloaded.</summary>
 		internal void ExtractArchive(object sender, DoWorkEventArgs e)
 		{
 			UnpackArchive(ConcatStrings(GetStartupPath(), Module.bn<string>(3631726603u)), ConcatStrings(GetStartupPath(), Module.bo<string>(59686065u)));
 		}
 
-		/// <summary>Unpacks what OnDownloadCompleted4 (DownloadForm.9.4.cs) downloaded.</summary>
+		/// <summary>Unpacks what OnDownloadCompleted4 (DownloadForm.CloseButton4Download.cs) downloaded.</summary>
 		internal void ExtractArchiveOnCondition(object sender, DoWorkEventArgs e)
 		{
 			UnpackArchive(ConcatStrings(GetStartupPath(), Module.bp<string>(3149823228U)), ConcatStrings(GetStartupPath(), Module.bn<string>(2003802171u)));
 		}
 
-		/// <summary>Unpacks what OnCheckCompleted (DownloadForm.12.4.cs) downloaded.</summary>
+		/// <summary>Unpacks what OnCheckCompleted (DownloadForm.WikiButtonDownload.cs) downloaded.</summary>
 		internal void RunArchiveJob(object sender, DoWorkEventArgs e)
 		{
 			UnpackArchive(ConcatStrings(GetStartupPath(), Module.br<string>(409675161u)), ConcatStrings(GetStartupPath(), Module.bn<string>(1539672177u)));

@@ -5,8 +5,8 @@ using System.Windows.Forms;
 public partial class DownloadForm : Form
 {
     // The editor toolbar of the notes (logBox), which series 4 lost but for its last two handlers
-    // (49.4 OpenFileButtonClick and UpdateWindowTitle, where this file had InsertImage and
-    // UpdateTitle): its font-size box and buttons are 84's ZoomToolComboBox, AlignLeftToolButton,
+    // (DownloadForm.NotesImageAndTitle.cs OpenFileButtonClick and UpdateWindowTitle, where this file had InsertImage and
+    // UpdateTitle): its font-size box and buttons are DownloadForm.FieldsAndSetup.cs's ZoomToolComboBox, AlignLeftToolButton,
     // AlignCenterToolButton, AlignRightToolButton and BulletToolButton.
 
     private void ApplySelectedFontSize(object sender, EventArgs e)

@@ -13,8 +13,8 @@ using System.Windows.Forms;
 
 public partial class DownloadForm : Form
 {
-	// -- The live monitor. The load (7.4 OnFormLoad) runs each reading once through 84's Ensure*
-	// methods and then enables its timer unless the reading failed; 59.4's failure paths stop the
+	// -- The live monitor. The load (DownloadForm.FormLoad.cs OnFormLoad) runs each reading once through DownloadForm.FieldsAndSetup.cs's Ensure*
+	// methods and then enables its timer unless the reading failed; DownloadForm.MonitorWorkers.cs's failure paths stop the
 	// timer and clear the reading's check box. Each tick reads again through the same worker, and
 	// each check box starts its timer, or stops it and clears the reading (as 64.2's
 	// On*CheckChanged do for the other version of this window).
@@ -156,10 +156,10 @@ public partial class DownloadForm : Form
 		}
 	}
 
-	// -- The extra-tools list (47.4): its search box and its refresh button have no handler in
+	// -- The extra-tools list (DownloadForm.ExtraToolsList.cs): its search box and its refresh button have no handler in
 	// series 4. Written as 49.2's OnSearchTextChanged and OnRefreshClicked (the same list in
-	// another version of this window, whose loader 47.4 uses as LoadEntries): typing selects the
-	// first entry that starts with the text, which 84 keeps in searchTerm; the refresh button
+	// another version of this window, whose loader DownloadForm.ExtraToolsList.cs uses as LoadEntries): typing selects the
+	// first entry that starts with the text, which DownloadForm.FieldsAndSetup.cs keeps in searchTerm; the refresh button
 	// (NetworkPingButton, whose text and state RefreshFileList sets) reloads the list.
 
 	private void OnSearchTextChanged(object sender, EventArgs e)
@@ -193,10 +193,10 @@ public partial class DownloadForm : Form
 	/// <summary>
 	/// The start of the tool sections' "run all" mode, lost in series 4 (the other series hold
 	/// theirs: 55.2's RunStartupCheck, 64.2's OnCheckTick): written from 55.2's with series 4's names,
-	/// on the button that the run's reset (4.4 ShowIdleState) gives back its text and state and that
-	/// 7.4 gives the run's tooltip. 55.2's texts are hidden under another series' ids: here each has
-	/// an id of its own. The run's first sections, retryButton2's and MinimizeButton's (60.4's and
-	/// 8.4's completions name them), have no click: the start clicks the first that stands.
+	/// on the button that the run's reset (DownloadForm.OutputPageAndFileHelpers.cs ShowIdleState) gives back its text and state and that
+	/// DownloadForm.FormLoad.cs gives the run's tooltip. 55.2's texts are hidden under another series' ids: here each has
+	/// an id of its own. The run's first sections, retryButton2's and MinimizeButton's (DownloadForm.UsersBackupCompletions.cs's and
+	/// DownloadForm.ShutdownScheduleButtonDownload.cs's completions name them), have no click: the start clicks the first that stands.
 	/// </summary>
 	private void OnRunAllClick(object sender, EventArgs e)
 	{
@@ -245,12 +245,12 @@ public partial class DownloadForm : Form
 		}
 	}
 
-	// -- The repair run (52.4 to 57.4): one chain of steps, each done when its check box is ticked
+	// -- The repair run (DownloadForm.RepairRunUpdatePackage.cs to DownloadForm.RepairRunStagedRepair.cs): one chain of steps, each done when its check box is ticked
 	// and passed over when it is not, each going on to the next only while stopRequested is clear:
-	// the update package (52.4, NotifyOnUpdateCheckBox), the components (53.4 EnableSoundCheckBox,
-	// 54.4 AutoUpdateCheckBox, 55.4 cleanupCheckBox), the setup's second instance (55.4
-	// ApplyUpdate), the repair scripts (56.4: RunTaskCheckBox, PrimaryCheckBox,
-	// NotifyOnAlarmCheckBox) and the staged repair with its zipped report (57.4, cleanupCheckBox).
+	// the update package (DownloadForm.RepairRunUpdatePackage.cs, NotifyOnUpdateCheckBox), the components (DownloadForm.RepairRunEnableSoundDownloads.cs EnableSoundCheckBox,
+	// DownloadForm.RepairRunAutoUpdateDownload.cs AutoUpdateCheckBox, DownloadForm.RepairRunCleanupDownloadAndSetup.cs cleanupCheckBox), the setup's second instance (DownloadForm.RepairRunCleanupDownloadAndSetup.cs
+	// ApplyUpdate), the repair scripts (DownloadForm.RepairRunScripts.cs: RunTaskCheckBox, PrimaryCheckBox,
+	// NotifyOnAlarmCheckBox) and the staged repair with its zipped report (DownloadForm.RepairRunStagedRepair.cs, cleanupCheckBox).
 	// A failing step shows its message and ends the run in ShowIdleState, where the files named it
 	// CloseForm, ResetControls, axj, ResetRunState and RestoreAfterError. Written here: the pieces
 	// that stand in no file.
@@ -259,10 +259,10 @@ public partial class DownloadForm : Form
 	private int beginFileDownloadRetries;
 
 	/// <summary>
-	/// The run's start, lost with the file before 52.4: written from what the steps and the
-	/// closing read. The steps go on only while stopRequested is clear (84 sets it, the closing
+	/// The run's start, lost with the file before DownloadForm.RepairRunUpdatePackage.cs: written from what the steps and the
+	/// closing read. The steps go on only while stopRequested is clear (DownloadForm.FieldsAndSetup.cs sets it, the closing
 	/// sets it again), and the closing takes a run to be going while startButton4 and cancelButton6
-	/// are disabled (71.2), which the other version of this window's run disables (38.5
+	/// are disabled (DownloadForm.FormClosing.cs), which the other version of this window's run disables (38.5
 	/// ResetControls); ShowIdleState, where the run ends, enables them again.
 	/// </summary>
 	private void OnRepairRunClick(object sender, EventArgs e)
@@ -275,8 +275,8 @@ public partial class DownloadForm : Form
 	}
 
 	/// <summary>
-	/// The update package's download, whose completion is 52.4's FinishUpdate2 (which retries by
-	/// calling this): written as 54.4's StartDownload11, on the entry of the tools list that
+	/// The update package's download, whose completion is DownloadForm.RepairRunUpdatePackage.cs's FinishUpdate2 (which retries by
+	/// calling this): written as DownloadForm.RepairRunAutoUpdateDownload.cs's StartDownload11, on the entry of the tools list that
 	/// InstallPackage unpacks next and the box that CheckForUpdates, the step after it, reads.
 	/// </summary>
 	private void DownloadUpdate2()
@@ -308,7 +308,7 @@ public partial class DownloadForm : Form
 	}
 
 	/// <summary>
-	/// The completion of 53.4's BeginFileDownload, written as the completion of the download before
+	/// The completion of DownloadForm.RepairRunEnableSoundDownloads.cs's BeginFileDownload, written as the completion of the download before
 	/// it in the same file (OnDownloadFileCompleted3): a cancelled download is deleted, a whole one
 	/// is logged as ShowFinalStatus logs its own and the run goes on to the next component, a short
 	/// one is fetched again twice and then reported.
@@ -369,10 +369,10 @@ public partial class DownloadForm : Form
 	}
 
 	/// <summary>
-	/// The first download of 54.4's component, whose completion is ApplyUpdate(sender, e) (which
+	/// The first download of DownloadForm.RepairRunAutoUpdateDownload.cs's component, whose completion is ApplyUpdate(sender, e) (which
 	/// retries by calling this and goes on to StartDownload11, the component's second download):
-	/// what 53.4 calls DownloadUpdate3. Written as StartDownload11, with its box and its entry of
-	/// the tools list (53.4's component likewise fetches twice on one box and one entry); the
+	/// what DownloadForm.RepairRunEnableSoundDownloads.cs calls DownloadUpdate3. Written as StartDownload11, with its box and its entry of
+	/// the tools list (DownloadForm.RepairRunEnableSoundDownloads.cs's component likewise fetches twice on one box and one entry); the
 	/// entry's process, if it runs, is ended first.
 	/// </summary>
 	private void StopProcessesAndDownloadPatch()
@@ -407,8 +407,8 @@ public partial class DownloadForm : Form
 		}
 	}
 
-	// The steps between the check disk (56.4 ExecuteAltRun, 30%) and the adware scan
-	// (ExecuteThirdRun, 60%), and between the adware scan and the staged repair (57.4 Execute,
+	// The steps between the check disk (DownloadForm.RepairRunScripts.cs ExecuteAltRun, 30%) and the adware scan
+	// (ExecuteThirdRun, 60%), and between the adware scan and the staged repair (DownloadForm.RepairRunStagedRepair.cs Execute,
 	// 90%), are lost: the first of those (StartCleanup), FourthCheckBox's step
 	// (ExecuteCleanupSequence) and the one after it (RunMaintenance) pass on to the next step that
 	// stands.
@@ -432,7 +432,7 @@ public partial class DownloadForm : Form
 	}
 
 	/// <summary>
-	/// The zipped report's upload, which 57.4 calls when a server port is set and the connection
+	/// The zipped report's upload, which DownloadForm.RepairRunStagedRepair.cs calls when a server port is set and the connection
 	/// is up: lost, with the address it sends to. The run ends here as it ends after the report is
 	/// kept locally, with the work folder left in place.
 	/// </summary>

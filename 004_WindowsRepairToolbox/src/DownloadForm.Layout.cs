@@ -246,7 +246,7 @@ public partial class DownloadForm : Form
 		this.HelpToolButton.Text = "HelpToolButton";
 		this.OpenToolButton.Name = "OpenToolButton";
 		this.OpenToolButton.Text = "OpenToolButton";
-		// the notes' editor buttons (DownloadForm.52.2.cs): each button's name tells its handler what to do
+		// the notes' editor buttons (DownloadForm.NotesEditorToolbar.cs): each button's name tells its handler what to do
 		this.BoldToolButton = new System.Windows.Forms.ToolStripButton();
 		this.ItalicToolButton = new System.Windows.Forms.ToolStripButton();
 		this.UnderlineToolButton = new System.Windows.Forms.ToolStripButton();
