@@ -59,7 +59,7 @@ public partial class DownloadForm : Form
 
             if (new FileInfo(Application.StartupPath + Module.bp<string>(2478833374u)).Length == this.totalBytes)
             {
-                this.charIndex = 0;
+                this.WikiButtonRetries = 0;
                 if (!this.isBusy)
                 {
                     this.statusLabel2.Text = Module.br<string>(2109735979u);
@@ -71,9 +71,9 @@ public partial class DownloadForm : Form
                 return;
             }
 
-            if (this.charIndex < 2)
+            if (this.WikiButtonRetries < 2)
             {
-                this.charIndex++;
+                this.WikiButtonRetries++;
                 if (Directory.Exists(Application.StartupPath + Module.bp<string>(2392187571u)))
                 {
                     Directory.Delete(Application.StartupPath + Module.bn<string>(868215232u), true);
@@ -103,7 +103,7 @@ public partial class DownloadForm : Form
             {
                 MessageBox.Show(Module.bo<string>(4119372166u), Module.br<string>(4177446361u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
             }
-            this.charIndex = 0;
+            this.WikiButtonRetries = 0;
             this.progressBar2.Value = 0;
             this.statusLabel.Text = Module.bq<string>(124780922u);
             this.speedLabel2.Text = Module.bq<string>(1867163510u);
@@ -122,7 +122,7 @@ public partial class DownloadForm : Form
             else
             {
                 MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                this.charIndex = 0;
+                this.WikiButtonRetries = 0;
                 this.progressBar2.Value = 0;
                 this.statusLabel.Text = Module.bn<string>(2653990523u);
                 this.speedLabel2.Text = Module.bn<string>(67114927u);

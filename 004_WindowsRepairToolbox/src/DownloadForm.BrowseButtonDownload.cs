@@ -210,7 +210,7 @@ public partial class DownloadForm : Form
 
             if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(2237063819u), fileName2))) == totalBytes)
             {
-                lastDiskValue = 0;
+                browseButtonRetries = 0;
                 if (isBusy)
                 {
                     ClickButton(ShutdownApplyButton);
@@ -223,9 +223,9 @@ public partial class DownloadForm : Form
                 return;
             }
 
-            if (lastDiskValue < 2)
+            if (browseButtonRetries < 2)
             {
-                lastDiskValue++;
+                browseButtonRetries++;
                 if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(2237063819u), fileName2)))
                 {
                     DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(3805375762u), fileName2));
@@ -258,7 +258,7 @@ public partial class DownloadForm : Form
                 ShowMessageBox(Module.bq<string>(368737618u), Module.bn<string>(2859014547u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
             }
 
-            lastDiskValue = 0;
+            browseButtonRetries = 0;
             SetProgressValue(progressBar, 0);
             SetControlEnabled(browseButton, true);
             SetControlText(sizeLabel, Module.br<string>(3798316593u));
@@ -285,7 +285,7 @@ public partial class DownloadForm : Form
             }
 
             ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-            lastDiskValue = 0;
+            browseButtonRetries = 0;
             SetProgressValue(progressBar, 0);
             SetControlEnabled(browseButton, true);
             SetControlText(sizeLabel, Module.bn<string>(2653990523u));

@@ -210,7 +210,7 @@ public partial class DownloadForm : Form
             }
             if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(1228032724u), archiveName))) == totalBytes)
             {
-                lastMemValue = 0;
+                cancelButton10Retries = 0;
                 SetControlText(statusGroup, Module.bq<string>(4075636332u));
                 SetControlEnabled(cancelButton10, false);
                 BackgroundWorker worker = CreateBackgroundWorker();
@@ -219,9 +219,9 @@ public partial class DownloadForm : Form
                 RunWorkerAsync(worker);
                 return;
             }
-            if (lastMemValue < 2)
+            if (cancelButton10Retries < 2)
             {
-                lastMemValue++;
+                cancelButton10Retries++;
                 if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.br<string>(1311437247u))))
                 {
                     DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(1047244309u)), true);
@@ -243,11 +243,11 @@ public partial class DownloadForm : Form
                 logText = ConcatThreeStrings(logText, Module.bo<string>(2488510822u), GetNewLine());
                 ClickButton(browseButton);
                 SetControlText(messageLabel, "");
-                lastMemValue = 0;
+                cancelButton10Retries = 0;
                 return;
             }
             ShowMessageBox(Module.bq<string>(368737618u), Module.bq<string>(2494976450u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-            lastMemValue = 0;
+            cancelButton10Retries = 0;
             SetProgressValue(progressBar, 0);
             SetControlText(sizeLabel, Module.bn<string>(2653990523u));
             SetControlText(speedLabel, Module.bq<string>(1867163510u));
@@ -271,7 +271,7 @@ public partial class DownloadForm : Form
             SetControlEnabled(cancelButton10, true);
             logText = ConcatThreeStrings(logText, Module.bq<string>(4242849586u), GetNewLine());
             ClickButton(browseButton);
-            lastMemValue = 0;
+            cancelButton10Retries = 0;
         }
     }
 

@@ -63,9 +63,9 @@ public partial class DownloadForm : Form
             {
                 if (new FileInfo(Application.StartupPath + "\\Downloads\\Update.zip").Length != totalBytes)       //The file on disk is not complete
                 {
-                    if (busLoad < 2)
+                    if (startButton4Retries < 2)
                     {
-                        busLoad++;
+                        startButton4Retries++;
 
                         if (Directory.Exists(Application.StartupPath + "\\Downloads\\Update"))
                         {
@@ -101,7 +101,7 @@ public partial class DownloadForm : Form
                             MessageBox.Show("The download could not be completed.", "Download Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                         }
 
-                        busLoad = 0;
+                        startButton4Retries = 0;
                         progressBar2.Value = 0;
                         statusLabel.Text = "0.00 MB / 0.00 MB";
                         speedLabel2.Text = "0.00 KB/s";
@@ -112,7 +112,7 @@ public partial class DownloadForm : Form
                 }
                 else
                 {
-                    busLoad = 0;
+                    startButton4Retries = 0;
                     if (isBusy == false)
                     {
                         statusLabel2.Text = "Extracting...";
@@ -140,7 +140,7 @@ public partial class DownloadForm : Form
                 cancelButton2.PerformClick();
             }
 
-            busLoad = 0;
+            startButton4Retries = 0;
             progressBar2.Value = 0;
             statusLabel.Text = "0.00 MB / 0.00 MB";
             speedLabel2.Text = "0.00 KB/s";

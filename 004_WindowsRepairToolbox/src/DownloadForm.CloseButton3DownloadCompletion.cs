@@ -57,15 +57,15 @@ public partial class DownloadForm : Form
                 if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(983508382u), archiveName))) == totalBytes)
                 {
                     SetControlText(statusLabel2, Module.bo<string>(3765270276u));
-                    RetryCount2 = 0;
+                    closeButton3Retries = 0;
                     BackgroundWorker worker = CreateBackgroundWorker();
                     AddDoWorkHandler(worker, new DoWorkEventHandler(ExtractArchive));
                     AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnExtractionCompleted2));
                     RunWorkerAsync(worker);
                 }
-                else if (RetryCount2 < 2)
+                else if (closeButton3Retries < 2)
                 {
-                    RetryCount2++;
+                    closeButton3Retries++;
                     if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bn<string>(2043825555u))))
                     {
                         DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bo<string>(1868228950u)), true);
@@ -94,7 +94,7 @@ public partial class DownloadForm : Form
                     {
                         ShowMessageBox(Module.bq<string>(368737618u), Module.bq<string>(2494976450u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                     }
-                    RetryCount2 = 0;
+                    closeButton3Retries = 0;
                     SetProgressValue(progressBar2, 0);
                     SetControlText(statusLabel, Module.bp<string>(2680720866u));
                     SetControlText(speedLabel2, Module.bo<string>(2502149522u));
@@ -116,7 +116,7 @@ public partial class DownloadForm : Form
             else
             {
                 ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                RetryCount2 = 0;
+                closeButton3Retries = 0;
                 SetProgressValue(progressBar2, 0);
                 SetControlText(statusLabel, Module.bo<string>(278914302u));
                 SetControlText(speedLabel2, Module.bn<string>(67114927u));

@@ -46,9 +46,9 @@ public partial class DownloadForm : Form
 			}
 			else if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bp<string>(3149823228U)))) != totalBytes)
 			{
-				if (columnIndex < 2)
+				if (ForumButtonRetries < 2)
 				{
-					columnIndex++;
+					ForumButtonRetries++;
 					if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.br<string>(2064991487U))))
 					{
 						DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bq<string>(800142136U)), true);
@@ -78,7 +78,7 @@ public partial class DownloadForm : Form
 						logText = ConcatThreeStrings(logText, Module.bq<string>(3228219175U), GetNewLine());
 						ClickButton(closeButton4);
 					}
-					columnIndex = 0;
+					ForumButtonRetries = 0;
 					SetProgressValue(progressBar2, 0);
 					SetControlText(statusLabel, Module.br<string>(3798316593U));
 					SetControlText(speedLabel2, Module.bq<string>(1867163510U));
@@ -89,7 +89,7 @@ public partial class DownloadForm : Form
 			}
 			else
 			{
-				columnIndex = 0;
+				ForumButtonRetries = 0;
 				if (!isBusy)
 				{
 					SetControlText(statusLabel2, Module.bo<string>(3765270276U));
@@ -106,7 +106,7 @@ public partial class DownloadForm : Form
 			if (!isBusy)
 			{
 				ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-				columnIndex = 0;
+				ForumButtonRetries = 0;
 				SetProgressValue(progressBar2, 0);
 				SetControlText(statusLabel, Module.br<string>(3798316593U));
 				SetControlText(speedLabel2, Module.bp<string>(3118066190U));

@@ -61,7 +61,7 @@ public partial class DownloadForm : Form
 			// count as a failed download.
 			if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bo<string>(1823060867u)))) == totalBytes)
 			{
-				pageCount = 0;
+				closeButton4Retries = 0;
 				if (!isBusy)
 				{
 					SetControlText(statusLabel2, Module.bq<string>(4075636332u));
@@ -74,12 +74,12 @@ public partial class DownloadForm : Form
 				return;
 			}
 
-			// pageCount counts retries. At 0 or 1 it is raised and a retry runs, so at most two
+			// closeButton4Retries counts retries. At 0 or 1 it is raised and a retry runs, so at most two
 			// retries happen. On the third mismatch it is 2, and the code falls through to the
 			// failure path, which resets it.
-			if (pageCount < 2)
+			if (closeButton4Retries < 2)
 			{
-				pageCount++;
+				closeButton4Retries++;
 				if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.br<string>(858862477u))))
 				{
 					DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bp<string>(3641616118u)), true);
@@ -111,7 +111,7 @@ public partial class DownloadForm : Form
 			{
 				ShowMessageBox(Module.bn<string>(995374915u), Module.bn<string>(2859014547u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 			}
-			pageCount = 0;
+			closeButton4Retries = 0;
 			SetProgressValue(progressBar2, 0);
 			SetControlText(statusLabel, Module.bo<string>(278914302u));
 			SetControlText(speedLabel2, Module.br<string>(2350961781u));
@@ -122,7 +122,7 @@ public partial class DownloadForm : Form
 		catch (Exception ex)
 		{
 			webClient = null;
-			// A busy run leaves pageCount and the progress controls as they are.
+			// A busy run leaves closeButton4Retries and the progress controls as they are.
 			if (isBusy)
 			{
 				SetControlEnabled(closeButton4, true);
@@ -132,7 +132,7 @@ public partial class DownloadForm : Form
 			else
 			{
 				ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-				pageCount = 0;
+				closeButton4Retries = 0;
 				SetProgressValue(progressBar2, 0);
 				SetControlText(statusLabel, Module.br<string>(3798316593u));
 				SetControlText(speedLabel2, Module.br<string>(2350961781u));

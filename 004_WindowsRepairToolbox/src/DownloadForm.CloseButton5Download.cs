@@ -45,7 +45,7 @@ public partial class DownloadForm : Form
 			}
 			if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(3462180359U), this.fileName2))) == this.totalBytes)
 			{
-				this.batteryLevel = 0;
+				this.LockButtonRetries = 0;
 				SetControlEnabled(this.LockButton, true);
 				if (this.isBusy)
 				{
@@ -56,7 +56,7 @@ public partial class DownloadForm : Form
 					this.LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bp<string>(471769170U)), this.fileName2);
 				}
 			}
-			else if (this.batteryLevel >= 2)
+			else if (this.LockButtonRetries >= 2)
 			{
 				if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.br<string>(4070595553U))))
 				{
@@ -73,7 +73,7 @@ public partial class DownloadForm : Form
 					this.logText = ConcatThreeStrings(this.logText, Module.bq<string>(2813795126U), GetNewLine());
 					ClickButton(this.closeButton5);
 				}
-				this.batteryLevel = 0;
+				this.LockButtonRetries = 0;
 				SetProgressValue(this.progressBar2, 0);
 				SetControlEnabled(this.LockButton, true);
 				SetControlText(this.statusLabel, Module.bo<string>(278914302U));
@@ -83,7 +83,7 @@ public partial class DownloadForm : Form
 			}
 			else
 			{
-				this.batteryLevel++;
+				this.LockButtonRetries++;
 				if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bp<string>(471769170U))))
 				{
 					DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(2526800715U)), true);
@@ -109,7 +109,7 @@ public partial class DownloadForm : Form
 			else
 			{
 				ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-				this.batteryLevel = 0;
+				this.LockButtonRetries = 0;
 				SetProgressValue(this.progressBar2, 0);
 				SetControlEnabled(this.LockButton, true);
 				SetControlText(this.statusLabel, Module.bn<string>(2653990523U));

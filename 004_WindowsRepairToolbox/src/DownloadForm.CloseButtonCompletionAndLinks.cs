@@ -48,9 +48,9 @@ public partial class DownloadForm : System.Windows.Forms.Form
 			}
 			if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bp<string>(2094563513u)))) != this.totalBytes)
 			{
-				if (this.retryCount10 < 2)
+				if (this.closeButtonRetries < 2)
 				{
-					this.retryCount10++;
+					this.closeButtonRetries++;
 					if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bq<string>(2284332833u))))
 					{
 						DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(2764758592u)), true);
@@ -83,7 +83,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 				else
 				{
 					ShowMessageBox(Module.bn<string>(995374915u), Module.bq<string>(2494976450u), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1);
-					this.retryCount10 = 0;
+					this.closeButtonRetries = 0;
 					SetProgressValue(this.progressBar2, 0);
 					SetControlText(this.statusLabel, Module.br<string>(3798316593u));
 					SetControlText(this.speedLabel2, Module.bn<string>(67114927u));
@@ -93,7 +93,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 				}
 				return;
 			}
-			this.retryCount10 = 0;
+			this.closeButtonRetries = 0;
 			if (!this.isBusy)
 			{
 				SetControlText(this.statusLabel2, Module.bn<string>(2189860529u));
@@ -109,7 +109,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 			if (!this.isBusy)
 			{
 				ShowMessageBox(GetExceptionMessage(ex), "", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1);
-				this.retryCount10 = 0;
+				this.closeButtonRetries = 0;
 				SetProgressValue(this.progressBar2, 0);
 				SetControlText(this.statusLabel, Module.bo<string>(278914302u));
 				SetControlText(this.speedLabel2, Module.br<string>(2350961781u));

@@ -54,9 +54,9 @@ public partial class DownloadForm : Form
 
             if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bq<string>(1735067878u)))) != totalBytes)
             {
-                if (retryCount9 < 2)
+                if (startButton2Retries < 2)
                 {
-                    retryCount9++;
+                    startButton2Retries++;
                     if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bq<string>(75860011u))))
                     {
                         DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bp<string>(3829438393u)), true);
@@ -83,7 +83,7 @@ public partial class DownloadForm : Form
                 {
                     ShowMessageBox(Module.bq<string>(368737618u), Module.br<string>(4177446361u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 }
-                retryCount9 = 0;
+                startButton2Retries = 0;
                 SetProgressValue(progressBar2, 0);
                 SetControlText(statusLabel, Module.bp<string>(2680720866u));
                 SetControlText(speedLabel2, Module.bq<string>(1867163510u));
@@ -93,7 +93,7 @@ public partial class DownloadForm : Form
                 return;
             }
 
-            retryCount9 = 0;
+            startButton2Retries = 0;
             if (!isBusy)
             {
                 SetControlText(statusLabel2, Module.bq<string>(4075636332u));
@@ -115,7 +115,7 @@ public partial class DownloadForm : Form
             else
             {
                 ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                retryCount9 = 0;
+                startButton2Retries = 0;
                 SetProgressValue(progressBar2, 0);
                 SetControlText(statusLabel, Module.bn<string>(2653990523u));
                 SetControlText(speedLabel2, Module.bp<string>(3118066190u));

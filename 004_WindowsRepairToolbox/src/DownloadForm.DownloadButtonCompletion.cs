@@ -64,7 +64,7 @@ public partial class DownloadForm : Form
 			}
 			if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.br<string>(1854818843u), fileName2))) == totalBytes)
 			{
-				bytesSent = 0;
+				downloadButtonRetries = 0;
 				if (Is64BitSystem())
 				{
 					LoadConfig(Module.bq<string>(2472212561u));
@@ -90,9 +90,9 @@ public partial class DownloadForm : Form
 					}
 				}
 			}
-			else if (bytesSent < 2)
+			else if (downloadButtonRetries < 2)
 			{
-				bytesSent++;
+				downloadButtonRetries++;
 				if (FileExists(ConcatThreeStrings(GetStartupPath(), Module.br<string>(1854818843u), fileName2)))
 				{
 					DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.bo<string>(1066752276u), fileName2));
@@ -119,7 +119,7 @@ public partial class DownloadForm : Form
 					logText = ConcatThreeStrings(logText, Module.bn<string>(4110065784u), GetNewLine());
 					ClickButton(cancelButton12);
 				}
-				bytesSent = 0;
+				downloadButtonRetries = 0;
 				SetProgressValue(progressBar, 0);
 				SetControlEnabled(downloadButton, true);
 				SetControlText(sizeLabel, Module.bo<string>(278914302u));
@@ -141,7 +141,7 @@ public partial class DownloadForm : Form
 			if (!isBusy)
 			{
 				ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-				bytesSent = 0;
+				downloadButtonRetries = 0;
 				SetProgressValue(progressBar, 0);
 				SetControlEnabled(downloadButton, true);
 				SetControlText(sizeLabel, Module.bp<string>(2680720866u));

@@ -59,15 +59,15 @@ public partial class DownloadForm : Form
     /// value is what stops that method from creating or starting a second worker.
     /// </summary>
     private BackgroundWorker cpuWorker;
-    private BackgroundWorker dataWorker;
-    private BackgroundWorker cpuWorker2;
     private BackgroundWorker memoryWorker;
+    private BackgroundWorker loadWorker;
+    private BackgroundWorker temperatureWorker;
+    private BackgroundWorker connectionWorker;
     private BackgroundWorker diskWorker;
-    private BackgroundWorker diskWorker2;
     private bool cpuFailed;
-    private bool isBusy2;
-    private bool isClosing;
-    private bool hasTooltips;
+    private bool memoryFailed;
+    private bool loadFailed;
+    private bool temperatureFailed;
     private bool diskFailed;
     private bool isUpgrading;
     private WebClient webClient;
@@ -75,65 +75,65 @@ public partial class DownloadForm : Form
     private bool isCheckingUpdate;
     private static string sourceUrl;
     private int ShutdownScheduleButtonRetries;
-    private int retryCount2;
+    private int MinimizeButtonRetries;
     private int ActionButtonRetries;
-    private int columnIndex;
-    private int pageCount;
-    private int lineCount;
-    private int charIndex;
+    private int ForumButtonRetries;
+    private int closeButton4Retries;
+    private int DonateButtonRetries;
+    private int WikiButtonRetries;
     private int PortScanButtonRetries;
-    private int retryCount4;
-    private int retryCount5;
+    private int cancelButton7Retries;
+    private int startButton7Retries;
     private int dpiY;
-    private int maxWidth;
-    private int maxHeight;
-    private int marginLeft;
+    private int startButton8Retries;
+    private int stopButtonRetries;
+    private int LogOffButtonRetries;
     private int marginTop;
     private int marginRight;
     private int marginBottom;
     private int frameWidth;
-    private int retryCount6;
+    private int NotifyMuteButtonRetries;
     private int frameX;
     private int frameY;
-    private int RetryCount2;
+    private int closeButton3Retries;
     private int cancelButton11Retries;
-    private int lineHeight;
+    private int cancelButton5Retries;
     private int CameraSnapshotButtonRetries;
-    private int retryCount9;
-    private int retryCount10;
-    private int attemptCount;
+    private int startButton2Retries;
+    private int closeButtonRetries;
+    private int NotifyCloseButtonRetries;
     private int startButton6Retries;
-    private int retryCount11;
-    private int cpuLoadPercent;
+    private int LatencyTestButtonRetries;
+    private int SleepButtonRetries;
     private int memoryUsedPercent;
     private int diskUsedPercent;
     private int networkKbps;
-    private int batteryLevel;
+    private int LockButtonRetries;
     private int fanSpeedRpm;
     private int ListMoveDownButtonRetries;
-    private int powerWatts;
+    private int startButton9Retries;
     private int frequencyMhz;
     private int coreCount;
     private int installButtonRetries;
     private int cacheSize;
-    private int busLoad;
+    private int startButton4Retries;
     private int startButton5Retries;
-    private int bootCount;
+    private int NotifyConfigButtonRetries;
     private int processCount;
     private int handleCount;
     private int StartButtonRetries;
     private int cancelButton2Retries;
     private int ioReads;
     private int ioWrites;
-    private int bytesSent;
+    private int downloadButtonRetries;
     private int bytesReceived;
     private int packetErrors;
     private int pingMs;
     private int closeButton5Retries;
-    private int dropRate;
-    private int failCount;
-    private int lastMemValue;
-    private int lastDiskValue;
+    private int closeButton2Retries;
+    private int NotifyDismissButtonRetries;
+    private int cancelButton10Retries;
+    private int browseButtonRetries;
     private int lastNetValue;
     private int historyLength;
     private int historyIndex;
@@ -143,17 +143,17 @@ public partial class DownloadForm : Form
     private VideoCaptureDevice captureDevice;
     private Version currentVersion;
     private int cpuUsage;
-    private int framesDropped;
-    private int frameRate;
-    private int cameraFrameWidth;
-    private int cameraFrameHeight;
+    private int runningProcessCount;
+    private int memoryLoad;
+    private int loadPercent;
+    private int cpuTemperature;
     private bool isAvailable;
     private string diskSummary;
-    private int retryCount16;
+    private int updatePackageRetries;
     private int brightness;
     private int contrast;
     private int attempts;
-    private int errorCount2;
+    private int healthCheckRetries;
     private int sharpness;
     private int gamma;
     private int downloadRetries;
@@ -725,7 +725,7 @@ public partial class DownloadForm : Form
     /// its completion callback. While the field holds a worker, later calls do nothing, even after
     /// that worker has finished.
     /// </summary>
-    private void EnsureSensorWorker()
+    private void EnsureCpuWorker()
     {
         if (cpuWorker == null)
         {
@@ -739,76 +739,76 @@ public partial class DownloadForm : Form
     }
 
     /// <summary>
-    /// Same pattern for dataWorker: the first call creates it, runs ReadMemory and reports through
+    /// Same pattern for memoryWorker: the first call creates it, runs ReadMemory and reports through
     /// OnMemoryCompleted, and later calls do nothing while the field is set.
-    /// </summary>
-    private void EnsureDataWorker()
-    {
-        if (dataWorker == null)
-        {
-            dataWorker = CreateBackgroundWorker();
-            AddDoWorkHandler(dataWorker, new DoWorkEventHandler(ReadMemory));
-            AddRunWorkerCompletedHandler(dataWorker, new RunWorkerCompletedEventHandler(OnMemoryCompleted));
-            RunWorkerAsync(dataWorker);
-        }
-    }
-
-    /// <summary>
-    /// Same pattern for cpuWorker2, which runs ReadLoad and finishes in OnLoadCompleted.
-    /// </summary>
-    private void EnsureCpuWorker()
-    {
-        if (cpuWorker2 == null)
-        {
-            cpuWorker2 = CreateBackgroundWorker();
-            AddDoWorkHandler(cpuWorker2, new DoWorkEventHandler(ReadLoad));
-            AddRunWorkerCompletedHandler(cpuWorker2, new RunWorkerCompletedEventHandler(OnLoadCompleted));
-            RunWorkerAsync(cpuWorker2);
-        }
-    }
-
-    /// <summary>
-    /// Creates and starts diskWorker2, which runs ReadDiskSpace and finishes in OnDiskCompleted. It
-    /// is guarded by diskWorker2 being null, not by any network state.
-    /// </summary>
-    private void EnsureNetworkWorker()
-    {
-        if (diskWorker2 == null)
-        {
-            diskWorker2 = CreateBackgroundWorker();
-            AddDoWorkHandler(diskWorker2, new DoWorkEventHandler(ReadDiskSpace));
-            AddRunWorkerCompletedHandler(diskWorker2, new RunWorkerCompletedEventHandler(OnDiskCompleted));
-            RunWorkerAsync(diskWorker2);
-        }
-    }
-
-    /// <summary>
-    /// Creates and starts memoryWorker, which runs ReadSensor and finishes in OnSensorCompleted.
-    /// The null check on memoryWorker keeps it to one start.
     /// </summary>
     private void EnsureMemoryWorker()
     {
         if (memoryWorker == null)
         {
             memoryWorker = CreateBackgroundWorker();
-            AddDoWorkHandler(memoryWorker, new DoWorkEventHandler(ReadSensor));
-            AddRunWorkerCompletedHandler(memoryWorker, new RunWorkerCompletedEventHandler(OnSensorCompleted));
+            AddDoWorkHandler(memoryWorker, new DoWorkEventHandler(ReadMemory));
+            AddRunWorkerCompletedHandler(memoryWorker, new RunWorkerCompletedEventHandler(OnMemoryCompleted));
             RunWorkerAsync(memoryWorker);
         }
     }
 
     /// <summary>
-    /// Creates and starts diskWorker, which runs ProbeAgent and reports through
-    /// OnDownloadCompleted. Like the others, it starts only while the field is still null.
+    /// Same pattern for loadWorker, which runs ReadLoad and finishes in OnLoadCompleted.
+    /// </summary>
+    private void EnsureLoadWorker()
+    {
+        if (loadWorker == null)
+        {
+            loadWorker = CreateBackgroundWorker();
+            AddDoWorkHandler(loadWorker, new DoWorkEventHandler(ReadLoad));
+            AddRunWorkerCompletedHandler(loadWorker, new RunWorkerCompletedEventHandler(OnLoadCompleted));
+            RunWorkerAsync(loadWorker);
+        }
+    }
+
+    /// <summary>
+    /// Creates and starts diskWorker, which runs ReadDiskSpace and finishes in OnDiskCompleted. It
+    /// is guarded by diskWorker being null, not by any network state.
     /// </summary>
     private void EnsureDiskWorker()
     {
         if (diskWorker == null)
         {
             diskWorker = CreateBackgroundWorker();
-            AddDoWorkHandler(diskWorker, new DoWorkEventHandler(ProbeAgent));
-            AddRunWorkerCompletedHandler(diskWorker, new RunWorkerCompletedEventHandler(OnDownloadCompleted));
+            AddDoWorkHandler(diskWorker, new DoWorkEventHandler(ReadDiskSpace));
+            AddRunWorkerCompletedHandler(diskWorker, new RunWorkerCompletedEventHandler(OnDiskCompleted));
             RunWorkerAsync(diskWorker);
+        }
+    }
+
+    /// <summary>
+    /// Creates and starts temperatureWorker, which runs ReadSensor and finishes in OnSensorCompleted.
+    /// The null check on temperatureWorker keeps it to one start.
+    /// </summary>
+    private void EnsureTemperatureWorker()
+    {
+        if (temperatureWorker == null)
+        {
+            temperatureWorker = CreateBackgroundWorker();
+            AddDoWorkHandler(temperatureWorker, new DoWorkEventHandler(ReadSensor));
+            AddRunWorkerCompletedHandler(temperatureWorker, new RunWorkerCompletedEventHandler(OnSensorCompleted));
+            RunWorkerAsync(temperatureWorker);
+        }
+    }
+
+    /// <summary>
+    /// Creates and starts connectionWorker, which runs ProbeAgent and reports through
+    /// OnDownloadCompleted. Like the others, it starts only while the field is still null.
+    /// </summary>
+    private void EnsureConnectionWorker()
+    {
+        if (connectionWorker == null)
+        {
+            connectionWorker = CreateBackgroundWorker();
+            AddDoWorkHandler(connectionWorker, new DoWorkEventHandler(ProbeAgent));
+            AddRunWorkerCompletedHandler(connectionWorker, new RunWorkerCompletedEventHandler(OnDownloadCompleted));
+            RunWorkerAsync(connectionWorker);
         }
     }
 }

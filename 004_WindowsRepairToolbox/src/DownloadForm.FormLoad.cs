@@ -162,7 +162,7 @@ public partial class DownloadForm : Form
 			catch (Exception)
 			{
 			}
-			EnsureSensorWorker();
+			EnsureCpuWorker();
 		}
 		if (!(CountdownForm.IsCountdownActive))
 		{
@@ -182,7 +182,7 @@ public partial class DownloadForm : Form
 			catch (Exception)
 			{
 			}
-			EnsureMemoryWorker();
+			EnsureTemperatureWorker();
 		}
 		if (!(CountdownForm.IsCountdownActive))
 		{
@@ -244,7 +244,7 @@ public partial class DownloadForm : Form
 			catch (Exception)
 			{
 			}
-			EnsureDataWorker();
+			EnsureMemoryWorker();
 		}
 		if (!(CountdownForm.IsCountdownActive))
 		{
@@ -264,7 +264,7 @@ public partial class DownloadForm : Form
 			catch (Exception)
 			{
 			}
-			EnsureNetworkWorker();
+			EnsureDiskWorker();
 		}
 		if (!(CountdownForm.IsCountdownActive))
 		{
@@ -442,7 +442,7 @@ public partial class DownloadForm : Form
 			catch (Exception)
 			{
 			}
-			EnsureCpuWorker();
+			EnsureLoadWorker();
 		}
 		if (!(CountdownForm.IsCountdownActive))
 		{
@@ -898,7 +898,7 @@ public partial class DownloadForm : Form
 		catch (Exception)
 		{
 		}
-		EnsureDiskWorker();
+		EnsureConnectionWorker();
 		ProgressForm.ProgressValue = 97;
 		ProgressForm.StatusText = Module.bp<string>(225872725u);
 		ProgressForm.TitleSuffix = Module.bp<string>(3974158366u);
@@ -1206,7 +1206,7 @@ public partial class DownloadForm : Form
 			catch (Exception)
 			{
 			}
-			if (!hasTooltips)
+			if (!temperatureFailed)
 			{
 				AlertTimer.Enabled = true;
 			}
@@ -1214,11 +1214,11 @@ public partial class DownloadForm : Form
 			{
 				SensorPollTimer.Enabled = true;
 			}
-			if (!isBusy2)
+			if (!memoryFailed)
 			{
 				UiRefreshTimer.Enabled = true;
 			}
-			if (!isClosing)
+			if (!loadFailed)
 			{
 				ClockTimer.Enabled = true;
 			}

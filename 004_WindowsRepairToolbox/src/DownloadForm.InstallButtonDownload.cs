@@ -52,9 +52,9 @@ public partial class DownloadForm : Form
             {
                 if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bo<string>(3780170168u)))) != totalBytes)
                 {
-                    if (lineHeight < 2)
+                    if (cancelButton5Retries < 2)
                     {
-                        lineHeight++;
+                        cancelButton5Retries++;
                         if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.br<string>(2182146175u))))
                         {
                             DeleteDirectory(ConcatStrings(GetStartupPath(), Module.br<string>(2182146175u)), true);
@@ -81,7 +81,7 @@ public partial class DownloadForm : Form
                             logText = ConcatThreeStrings(logText, Module.bo<string>(2643004757u), GetNewLine());
                             ClickButton(installButton);
                         }
-                        lineHeight = 0;
+                        cancelButton5Retries = 0;
                         SetProgressValue(progressBar2, 0);
                         SetControlText(statusLabel, Module.bo<string>(278914302u));
                         SetControlText(speedLabel2, Module.bp<string>(3118066190u));
@@ -92,7 +92,7 @@ public partial class DownloadForm : Form
                 }
                 else
                 {
-                    lineHeight = 0;
+                    cancelButton5Retries = 0;
                     if (!isBusy)
                     {
                         SetControlText(statusLabel2, Module.bq<string>(4075636332u));
@@ -116,7 +116,7 @@ public partial class DownloadForm : Form
             else
             {
                 ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                lineHeight = 0;
+                cancelButton5Retries = 0;
                 SetProgressValue(progressBar2, 0);
                 SetControlText(statusLabel, Module.bq<string>(124780922u));
                 SetControlText(speedLabel2, Module.bn<string>(67114927u));

@@ -21,32 +21,32 @@ public partial class DownloadForm : Form
 
 	private void OnCpuTimerTick(object sender, EventArgs e)
 	{
-		EnsureSensorWorker();
+		EnsureCpuWorker();
 	}
 
 	private void OnMemoryTimerTick(object sender, EventArgs e)
 	{
-		EnsureDataWorker();
+		EnsureMemoryWorker();
 	}
 
 	private void OnLoadTimerTick(object sender, EventArgs e)
 	{
-		EnsureCpuWorker();
+		EnsureLoadWorker();
 	}
 
 	private void OnDiskTimerTick(object sender, EventArgs e)
 	{
-		EnsureNetworkWorker();
+		EnsureDiskWorker();
 	}
 
 	private void OnTemperatureTimerTick(object sender, EventArgs e)
 	{
-		EnsureMemoryWorker();
+		EnsureTemperatureWorker();
 	}
 
 	private void OnConnectionTimerTick(object sender, EventArgs e)
 	{
-		EnsureDiskWorker();
+		EnsureConnectionWorker();
 	}
 
 	private void OnCpuCheckChanged(object sender, EventArgs e)

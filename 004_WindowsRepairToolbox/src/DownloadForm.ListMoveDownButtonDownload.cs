@@ -63,7 +63,7 @@ public partial class DownloadForm : Form
             {
                 if (new FileInfo(Application.StartupPath + Module.bn<string>(3492811285u)).Length == this.totalBytes)
                 {
-                    this.powerWatts = 0;
+                    this.startButton9Retries = 0;
                     if (!this.isBusy)
                     {
                         this.statusLabel2.Text = Module.bp<string>(2024702880u);
@@ -73,9 +73,9 @@ public partial class DownloadForm : Form
                     worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(OnSecondTaskCompleted2);
                     worker.RunWorkerAsync();
                 }
-                else if (this.powerWatts < 2)
+                else if (this.startButton9Retries < 2)
                 {
-                    this.powerWatts++;
+                    this.startButton9Retries++;
                     if (Directory.Exists(Application.StartupPath + Module.bq<string>(1840065757u)))
                     {
                         Directory.Delete(Application.StartupPath + Module.bn<string>(3297209844u), true);
@@ -105,7 +105,7 @@ public partial class DownloadForm : Form
                         this.logText = this.logText + Module.bn<string>(3365591352u) + Environment.NewLine;
                         this.ListMoveDownButton.PerformClick();
                     }
-                    this.powerWatts = 0;
+                    this.startButton9Retries = 0;
                     this.progressBar2.Value = 0;
                     this.statusLabel.Text = Module.bo<string>(278914302u);
                     this.speedLabel2.Text = Module.bp<string>(3118066190u);
@@ -126,7 +126,7 @@ public partial class DownloadForm : Form
                 return;
             }
             MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-            this.powerWatts = 0;
+            this.startButton9Retries = 0;
             this.progressBar2.Value = 0;
             this.statusLabel.Text = Module.bq<string>(124780922u);
             this.speedLabel2.Text = Module.bq<string>(1867163510u);

@@ -49,9 +49,9 @@ public partial class DownloadForm : Form
 			}
 			if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bo<string>(1823691463u)))) != this.totalBytes)
 			{
-				if (this.maxHeight < 2)
+				if (this.stopButtonRetries < 2)
 				{
-					this.maxHeight++;
+					this.stopButtonRetries++;
 					if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.br<string>(4138371212u))))
 					{
 						DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bq<string>(2140531327u)), true);
@@ -80,7 +80,7 @@ public partial class DownloadForm : Form
 					this.logText = ConcatThreeStrings(this.logText, Module.br<string>(1486134473u), GetNewLine());
 					ClickButton(this.LogOffButton);
 				}
-				this.maxHeight = 0;
+				this.stopButtonRetries = 0;
 				SetProgressValue(this.progressBar2, 0);
 				SetControlText(this.statusLabel, Module.bp<string>(2680720866u));
 				SetControlText(this.speedLabel2, Module.br<string>(2350961781u));
@@ -93,7 +93,7 @@ public partial class DownloadForm : Form
 			{
 				SetControlText(this.statusLabel2, Module.br<string>(2109735979u));
 			}
-			this.maxHeight = 0;
+			this.stopButtonRetries = 0;
 			BackgroundWorker backgroundWorker = CreateBackgroundWorker();
 			AddDoWorkHandler(backgroundWorker, HandlerCache.CachedDoWorkHandler08 ?? (HandlerCache.CachedDoWorkHandler08 = new DoWorkEventHandler(HandlerCache.Instance.RunExtractionWithFallback)));
 			AddRunWorkerCompletedHandler(backgroundWorker, new RunWorkerCompletedEventHandler(this.OnSaveCompleted));
@@ -110,7 +110,7 @@ public partial class DownloadForm : Form
 				return;
 			}
 			ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-			this.maxHeight = 0;
+			this.stopButtonRetries = 0;
 			SetProgressValue(this.progressBar2, 0);
 			SetControlText(this.statusLabel, Module.bo<string>(278914302u));
 			SetControlText(this.speedLabel2, Module.bn<string>(67114927u));

@@ -3,7 +3,7 @@
  * told whether the connection was lost. A finished download counts as complete only if the saved
  * file's length matches totalBytes. A complete file starts a background worker that runs
  * ExtractIgnoringEmpty and then OnCancelCompleted. An incomplete file is retried through
- * LogOffButton, with the count kept in marginLeft. When isBusy is set, failures are appended to
+ * LogOffButton, with the count kept in LogOffButtonRetries. When isBusy is set, failures are appended to
  * logText and handed on by clicking cancelButton11 instead of being shown in a message box.
  */
 using System;
@@ -71,7 +71,7 @@ public partial class DownloadForm : Form
 				{
 					SetControlText(statusLabel2, Module.bq<string>(4075636332u));
 				}
-				marginLeft = 0;
+				LogOffButtonRetries = 0;
 				BackgroundWorker backgroundWorker = CreateBackgroundWorker();
 				// The DoWork delegate is built once and kept in HandlerCache, so later completions
 				// reuse the same handler.
@@ -81,11 +81,11 @@ public partial class DownloadForm : Form
 				return;
 			}
 
-			// marginLeft counts retries: from 0 it goes to 1, then to 2, so a file gets two
+			// LogOffButtonRetries counts retries: from 0 it goes to 1, then to 2, so a file gets two
 			// retries before the failure path below resets it.
-			if (marginLeft < 2)
+			if (LogOffButtonRetries < 2)
 			{
-				marginLeft++;
+				LogOffButtonRetries++;
 				if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bo<string>(2651292471u))))
 				{
 					DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bo<string>(2651292471u)), true);
@@ -118,7 +118,7 @@ public partial class DownloadForm : Form
 				ShowMessageBox(Module.bo<string>(4119372166u), Module.bo<string>(4080762198u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 			}
 			// Reset so that the next download starts with its own two retries.
-			marginLeft = 0;
+			LogOffButtonRetries = 0;
 			SetProgressValue(progressBar2, 0);
 			SetControlText(statusLabel, Module.bq<string>(124780922u));
 			SetControlText(speedLabel2, Module.bq<string>(1867163510u));
@@ -140,7 +140,7 @@ public partial class DownloadForm : Form
 			else
 			{
 				ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-				marginLeft = 0;
+				LogOffButtonRetries = 0;
 				SetProgressValue(progressBar2, 0);
 				SetControlText(statusLabel, Module.bp<string>(2680720866u));
 				SetControlText(speedLabel2, Module.bq<string>(1867163510u));

@@ -110,18 +110,18 @@ public partial class DownloadForm : Form
         var _select = from x in rows.Cast<ManagementObject>() select new { Row = x, TotalVisibleMemorySize = double.Parse(x["TotalVisibleMemorySize"].ToString()), FreePhysicalMemory = double.Parse(x["FreePhysicalMemory"].ToString()) };
         var mem = _select.FirstOrDefault();
 
-        // With no result row, frameRate keeps its previous value. Example: total 16,000,000 and
+        // With no result row, memoryLoad keeps its previous value. Example: total 16,000,000 and
         // free 4,000,000 give 12,000,000 / 16,000,000 * 100 = 75.
         if (mem != null)
             using (mem.Row)
-                frameRate = (int)((mem.TotalVisibleMemorySize - mem.FreePhysicalMemory) / mem.TotalVisibleMemorySize * 100);
+                memoryLoad = (int)((mem.TotalVisibleMemorySize - mem.FreePhysicalMemory) / mem.TotalVisibleMemorySize * 100);
         }
 
-        // framesDropped holds the number of processes returned by GetAllProcesses, not a frame
+        // runningProcessCount holds the number of processes returned by GetAllProcesses, not a frame
         // count.
-        framesDropped = GetAllProcesses().Length;
+        runningProcessCount = GetAllProcesses().Length;
 
-        dataWorker = null;
+        memoryWorker = null;
     }
 
     private void OnMemoryCompleted(object sender, RunWorkerCompletedEventArgs e)
@@ -130,20 +130,20 @@ public partial class DownloadForm : Form
         {
             try
             {
-                SetProgressValue(diskSeries, frameRate);
+                SetProgressValue(diskSeries, memoryLoad);
                 CpuLabel.Text = diskSeries.Value.ToString() + "%";
                 // The memory percentage goes to two labels, and the process count taken in
                 // ReadMemory is appended to the second.
-                NetLoadLabel.Text = "RAM: " + diskSeries.Value.ToString() + "% / Processes: " + framesDropped.ToString() + "";
+                NetLoadLabel.Text = "RAM: " + diskSeries.Value.ToString() + "% / Processes: " + runningProcessCount.ToString() + "";
             }
             catch (Exception ex)
             {
-                // The memory failure path stops UiRefreshTimer and sets isBusy2, its own flag,
+                // The memory failure path stops UiRefreshTimer and sets memoryFailed, its own flag,
                 // unlike the other readings.
                 UiRefreshTimer.Stop();
                 ShowLegendCheckBox.Checked = false;
-                dataWorker = null;
-                isBusy2 = true;
+                memoryWorker = null;
+                memoryFailed = true;
 
                 if (startButton6.Enabled || downloadButton.Enabled)
                     MessageBox.Show("Failed to get RAM performance." + NewLine + NewLine + "The system memory information could not be read." + NewLine + NewLine + "Error Message: " + NewLine + ex.Message, "RAM Performance Error", MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -153,8 +153,8 @@ public partial class DownloadForm : Form
         {
             UiRefreshTimer.Stop();
             ShowLegendCheckBox.Checked = false;
-            isBusy2 = true;
-            dataWorker = null;
+            memoryFailed = true;
+            memoryWorker = null;
             if (startButton6.Enabled || downloadButton.Enabled)
                 MessageBox.Show("Failed to get RAM performance." + NewLine + NewLine + "The system may still be starting up or shutting down." + NewLine + NewLine + "Error Message: " + NewLine + e.Error.Message, "RAM Performance Error", MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
@@ -163,10 +163,10 @@ public partial class DownloadForm : Form
     private void ReadLoad(object sender, DoWorkEventArgs e)
     {
         // The counter reading is passed through MiddleOfThree with the bounds 0 and 100 and then taken
-        // from 100, so a result of 20 stores 80 in cameraFrameWidth.
-        cameraFrameWidth = 100 - MiddleOfThree((int)loadCounter.NextValue(), 0, 100);
+        // from 100, so a result of 20 stores 80 in loadPercent.
+        loadPercent = 100 - MiddleOfThree((int)loadCounter.NextValue(), 0, 100);
 
-        cpuWorker2 = null;
+        loadWorker = null;
     }
 
     private void OnLoadCompleted(object sender, RunWorkerCompletedEventArgs e)
@@ -175,18 +175,18 @@ public partial class DownloadForm : Form
         {
             try
             {
-                SetProgressValue(loadGauge, cameraFrameWidth);
+                SetProgressValue(loadGauge, loadPercent);
                 CounterValueLabel.Text = loadGauge.Value.ToString() + "%";
 
             }
             catch (Exception ex)
             {
-                // The load failure path stops ClockTimer and sets isClosing, although the message
+                // The load failure path stops ClockTimer and sets loadFailed, although the message
                 // text speaks of CPU temperature.
                 ClockTimer.Stop();
                 ShowGridCheckBox.Checked = false;
-                isClosing = true;
-                cpuWorker2 = null;
+                loadFailed = true;
+                loadWorker = null;
                 if (startButton6.Enabled || downloadButton.Enabled)
                     MessageBox.Show("Failed to get CPU temperature." + NewLine + NewLine + "The performance counter could not be read." + NewLine + NewLine + "Error Message: " + NewLine + ex.Message, "CPU Temp Error", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
@@ -195,8 +195,8 @@ public partial class DownloadForm : Form
         {
             ClockTimer.Stop();
             ShowGridCheckBox.Checked = false;
-            isClosing = true;
-            cpuWorker2 = null;
+            loadFailed = true;
+            loadWorker = null;
             if (startButton6.Enabled || downloadButton.Enabled)
                 MessageBox.Show("Failed to get CPU temperature." + NewLine + NewLine + "This could be caused due to trying to monitor CPU immediately after system start up (CPU is busy completing tasks.)" + NewLine + NewLine + "Error Message: " + NewLine + e.Error.Message, "CPU Temp Error", MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
@@ -230,7 +230,7 @@ public partial class DownloadForm : Form
         {
             diskSummary = freeSpaceMB.ToString() + " MB available " + Path.GetPathRoot(System.Environment.SystemDirectory);
         }
-        diskWorker2 = null;
+        diskWorker = null;
     }
 
     private void OnDiskCompleted(object sender, RunWorkerCompletedEventArgs e)
@@ -245,7 +245,7 @@ public partial class DownloadForm : Form
             {
                 AlarmCheckTimer.Stop();
                 DiskEnabledCheckBox.Checked = false;
-                diskWorker2 = null;
+                diskWorker = null;
                 diskFailed = true;
 
                 if (startButton6.Enabled || downloadButton.Enabled)
@@ -257,7 +257,7 @@ public partial class DownloadForm : Form
             AlarmCheckTimer.Stop();
             DiskEnabledCheckBox.Checked = false;
             diskFailed = true;
-            diskWorker2 = null;
+            diskWorker = null;
             if (startButton6.Enabled || downloadButton.Enabled)
                 MessageBox.Show("Failed to get HDD Space total: " + Path.GetPathRoot(System.Environment.SystemDirectory) + NewLine + NewLine + "The system may still be starting up or shutting down." + NewLine + NewLine + "Error Message: " + NewLine + e.Error.Message, Path.GetPathRoot(System.Environment.SystemDirectory) + " Drive Space Error", MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
@@ -275,14 +275,14 @@ public partial class DownloadForm : Form
         // reading of 64.9 is stored as 64.
         if (temperature < 100)
         {
-            cameraFrameHeight = (int)cpuSensor.Value.Value;
+            cpuTemperature = (int)cpuSensor.Value.Value;
         }
         else
         {
-            cameraFrameHeight = 100;
+            cpuTemperature = 100;
         }
 
-        memoryWorker = null;
+        temperatureWorker = null;
     }
 
     private void OnSensorCompleted(object sender, RunWorkerCompletedEventArgs e)
@@ -291,26 +291,26 @@ public partial class DownloadForm : Form
         {
             try
             {
-                SetProgressValue(networkSeries, cameraFrameHeight);
+                SetProgressValue(networkSeries, cpuTemperature);
 
-                // The check box picks the display unit only; cameraFrameHeight stays in Celsius
+                // The check box picks the display unit only; cpuTemperature stays in Celsius
                 // and the Fahrenheit text is converted and then truncated to an int.
                 if (ListSortCheckBox.Checked)
                 {
-                    VoltageLabel.Text = ((int)TemperatureConverter.CelsiusToFahrenheit(cameraFrameHeight)).ToString() + "°F";
-                    ProxyPortLabel.Text = ((int)TemperatureConverter.CelsiusToFahrenheit(cameraFrameHeight)).ToString() + "°F";
+                    VoltageLabel.Text = ((int)TemperatureConverter.CelsiusToFahrenheit(cpuTemperature)).ToString() + "°F";
+                    ProxyPortLabel.Text = ((int)TemperatureConverter.CelsiusToFahrenheit(cpuTemperature)).ToString() + "°F";
                     ProxyHostLabel.Text = "Fahrenheit";
                 }
                 else
                 {
-                    VoltageLabel.Text = cameraFrameHeight.ToString() + "°C";
-                    ProxyPortLabel.Text = cameraFrameHeight.ToString() + "°C";
+                    VoltageLabel.Text = cpuTemperature.ToString() + "°C";
+                    ProxyPortLabel.Text = cpuTemperature.ToString() + "°C";
                     ProxyHostLabel.Text = "Celsius";
                 }
 
                 // The threshold is always compared in Celsius, whatever unit is shown, so 65 °C or
                 // more shows the warning image and anything lower clears it.
-                if (cameraFrameHeight >= 65)
+                if (cpuTemperature >= 65)
                 {
                     GraphPictureBox.Image = Resources.cow;
                 }
@@ -322,11 +322,11 @@ public partial class DownloadForm : Form
             catch (Exception)
             {
                 // A temperature failure gives no message box; it stops AlertTimer, sets
-                // hasTooltips and puts the reason on the labels as tooltips.
+                // temperatureFailed and puts the reason on the labels as tooltips.
                 AlertTimer.Stop();
                 SmoothLinesCheckBox.Checked = false;
-                memoryWorker = null;
-                hasTooltips = true;
+                temperatureWorker = null;
+                temperatureFailed = true;
                 toolTip.SetToolTip(VoltageLabel, "CPU temperature could not be read." + NewLine + NewLine + "Try running the program as administrator.");
                 toolTip.SetToolTip(ProxyUserLabel, "Temperature sensor not available." + NewLine + NewLine + "Try running the program as administrator.");
             }
@@ -335,8 +335,8 @@ public partial class DownloadForm : Form
         {
             AlertTimer.Stop();
             SmoothLinesCheckBox.Checked = false;
-            memoryWorker = null;
-            hasTooltips = true;
+            temperatureWorker = null;
+            temperatureFailed = true;
             toolTip.SetToolTip(VoltageLabel, "Temperature sensor not available." + NewLine + NewLine + "The temperature sensor returned an error.");
             toolTip.SetToolTip(ProxyUserLabel, "CPU temperature could not be read." + NewLine + NewLine + "The temperature sensor returned an error.");
         }
@@ -344,10 +344,10 @@ public partial class DownloadForm : Form
 
     private void ProbeAgent(object sender, DoWorkEventArgs e)
     {
-        // The result of IsInternetAvailable is stored in isAvailable, and diskWorker is cleared,
+        // The result of IsInternetAvailable is stored in isAvailable, and connectionWorker is cleared,
         // as the other DoWork methods clear theirs.
         isAvailable = IsInternetAvailable();
-        diskWorker = null;
+        connectionWorker = null;
     }
 
     #endregion

@@ -55,7 +55,7 @@ public partial class DownloadForm : Form
             }
             if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bn<string>(4128880825u)))) == this.totalBytes)
             {
-                this.dropRate = 0;
+                this.closeButton2Retries = 0;
                 if (!this.isBusy)
                 {
                     this.LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(375847614U)), Module.bq<string>(1718519315U));
@@ -65,7 +65,7 @@ public partial class DownloadForm : Form
                     ClickButton(this.cancelButton10);
                 }
             }
-            else if (this.dropRate >= 2)
+            else if (this.closeButton2Retries >= 2)
             {
                 if (FileExists(ConcatStrings(GetStartupPath(), Module.bq<string>(1114626948u))))
                 {
@@ -82,7 +82,7 @@ public partial class DownloadForm : Form
                     this.logText = ConcatThreeStrings(this.logText, Module.bn<string>(3400918507u), GetNewLine());
                     ClickButton(this.cancelButton10);
                 }
-                this.dropRate = 0;
+                this.closeButton2Retries = 0;
                 SetProgressValue(this.progressBar, 0);
                 SetControlEnabled(this.closeButton2, true);
                 SetControlText(this.sizeLabel, Module.bp<string>(2680720866u));
@@ -99,7 +99,7 @@ public partial class DownloadForm : Form
             }
             else
             {
-                this.dropRate++;
+                this.closeButton2Retries++;
                 if (FileExists(ConcatStrings(GetStartupPath(), Module.bp<string>(3658401288u))))
                 {
                     DeleteFile(ConcatStrings(GetStartupPath(), Module.bn<string>(4128880825u)));
@@ -125,7 +125,7 @@ public partial class DownloadForm : Form
             else
             {
                 ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                this.dropRate = 0;
+                this.closeButton2Retries = 0;
                 SetProgressValue(this.progressBar, 0);
                 SetControlEnabled(this.closeButton2, true);
                 SetControlText(this.sizeLabel, Module.bn<string>(2653990523u));
@@ -304,21 +304,21 @@ public partial class DownloadForm : Form
             {
                 if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(2819021288u), this.archiveName))) == this.totalBytes)
                 {
-                    this.failCount = 0;
+                    this.NotifyDismissButtonRetries = 0;
                     SetControlText(this.statusGroup, Module.br<string>(2109735979u));
                     BackgroundWorker worker = CreateBackgroundWorker();
                     AddDoWorkHandler(worker, new DoWorkEventHandler(this.ExtractArchive2));
                     AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(this.OnExtractCompleted2));
                     RunWorkerAsync(worker);
                 }
-                else if (this.failCount >= 2)
+                else if (this.NotifyDismissButtonRetries >= 2)
                 {
                     if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bq<string>(197838359u))))
                     {
                         DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bq<string>(197838359u)), true);
                     }
                     ShowMessageBox(Module.bq<string>(368737618u), Module.br<string>(4177446361u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                    this.failCount = 0;
+                    this.NotifyDismissButtonRetries = 0;
                     SetProgressValue(this.progressBar, 0);
                     SetControlText(this.sizeLabel, Module.bo<string>(278914302u));
                     SetControlText(this.speedLabel, Module.bp<string>(3118066190u));
@@ -328,7 +328,7 @@ public partial class DownloadForm : Form
                 }
                 else
                 {
-                    this.failCount++;
+                    this.NotifyDismissButtonRetries++;
                     if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bq<string>(197838359u))))
                     {
                         DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bq<string>(197838359u)), true);

@@ -82,7 +82,7 @@ public partial class DownloadForm : Form
                 //Code to handle the status of the downloads
                 if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bq<string>(2305215260u)))) != totalBytes)
                 {
-                    if (retryCount6 >= 2)
+                    if (NotifyMuteButtonRetries >= 2)
                     {
                         if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bp<string>(4250905198u))))
                         {
@@ -92,7 +92,7 @@ public partial class DownloadForm : Form
                         if (!isBusy)
                         {
                             ShowMessageBox(Module.br<string>(2398058921u), Module.br<string>(4177446361u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                            retryCount6 = 0;
+                            NotifyMuteButtonRetries = 0;
                             SetProgressValue(progressBar2, 0);
                             SetControlText(statusLabel, Module.br<string>(3798316593u));
                             SetControlText(speedLabel2, Module.bp<string>(3118066190u));
@@ -110,7 +110,7 @@ public partial class DownloadForm : Form
                     }
                     else
                     {
-                        retryCount6++;
+                        NotifyMuteButtonRetries++;
                         if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bq<string>(1746341846u))))
                         {
                             DeleteDirectory(ConcatStrings(GetStartupPath(), Module.br<string>(2376274837u)), true);
@@ -133,7 +133,7 @@ public partial class DownloadForm : Form
                         SetControlText(statusLabel2, Module.bq<string>(4075636332u));
                     }
 
-                    retryCount6 = 0;
+                    NotifyMuteButtonRetries = 0;
                     BackgroundWorker worker = CreateBackgroundWorker();
                     AddDoWorkHandler(worker, new DoWorkEventHandler(HandlerCache.Instance.ExtractUpdatedEntries));
                     AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnSaveCompleted2));
@@ -145,7 +145,7 @@ public partial class DownloadForm : Form
         {
             webClient = null;
             ShowMessageBox(GetExceptionMessage(error), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-            retryCount6 = 0;
+            NotifyMuteButtonRetries = 0;
             SetProgressValue(progressBar2, 0);
             SetControlText(statusLabel, Module.bp<string>(2680720866u));
             SetControlText(speedLabel2, Module.bn<string>(67114927u));

@@ -55,7 +55,7 @@ public partial class DownloadForm : Form
 			{
 				if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.br<string>(374058225u)))) == totalBytes)
 				{
-					retryCount5 = 0;
+					startButton7Retries = 0;
 					if (!isBusy)
 					{
 						SetControlText(statusLabel2, Module.bp<string>(2024702880u));
@@ -65,9 +65,9 @@ public partial class DownloadForm : Form
 					AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnThirdTaskCompleted));
 					RunWorkerAsync(worker);
 				}
-				else if (retryCount5 < 2)
+				else if (startButton7Retries < 2)
 				{
-					retryCount5++;
+					startButton7Retries++;
 					if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bo<string>(2560379772u))))
 					{
 						DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bq<string>(3596683540u)), true);
@@ -97,7 +97,7 @@ public partial class DownloadForm : Form
 					{
 						ShowMessageBox(Module.br<string>(2398058921u), Module.bn<string>(2859014547u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 					}
-					retryCount5 = 0;
+					startButton7Retries = 0;
 					SetProgressValue(progressBar2, 0);
 					SetControlText(statusLabel, Module.bq<string>(124780922u));
 					SetControlText(speedLabel2, Module.bo<string>(2502149522u));
@@ -119,7 +119,7 @@ public partial class DownloadForm : Form
 			else
 			{
 				ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-				retryCount5 = 0;
+				startButton7Retries = 0;
 				SetProgressValue(progressBar2, 0);
 				SetControlText(statusLabel, Module.bp<string>(2680720866u));
 				SetControlText(speedLabel2, Module.bp<string>(3118066190u));

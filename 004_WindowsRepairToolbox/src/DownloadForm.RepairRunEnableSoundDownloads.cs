@@ -151,12 +151,12 @@ public partial class DownloadForm : Form
 			{
 				if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2))) == totalBytes)
 				{
-					errorCount2 = 0;
+					healthCheckRetries = 0;
 					BeginFileDownload();
 				}
-				else if (errorCount2 < 2)
+				else if (healthCheckRetries < 2)
 				{
-					errorCount2++;
+					healthCheckRetries++;
 					if (FileExists(ConcatThreeStrings(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2)))
 					{
 						DeleteFile(ConcatThreeStrings(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2));
@@ -171,7 +171,7 @@ public partial class DownloadForm : Form
 						DeleteFile(ConcatThreeStrings(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2));
 					}
 					ShowMessageBox("Critical error while checking for app update, update canceled", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-					errorCount2 = 0;
+					healthCheckRetries = 0;
 					SetProgressValue(progressBar, 0);
 					SetControlText(sizeLabel, "...");
 					SetControlText(speedLabel, "...");

@@ -29,15 +29,15 @@ public partial class DownloadForm : Form {
             SetControlText(percentLabel, Module.br<string>(2712800484u));
             if (!IsCancelled(e)) {
                 if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(983508382u), archiveName))) == totalBytes) {
-                    retryCount16 = 0;
+                    updatePackageRetries = 0;
                     using (StreamWriter logWriter = CreateStreamWriter(ConcatStrings(GetStartupPath(), Module.bp<string>(55742271u)), true)) {
                         logWriter.WriteLine(Module.bq<string>(578656457u), DateTime.Now.ToShortTimeString());
                         logWriter.WriteLine("");
                         logWriter.Close();
                     }
                     InstallPackage();
-                } else if (retryCount16 < 2) {
-                    retryCount16++;
+                } else if (updatePackageRetries < 2) {
+                    updatePackageRetries++;
                     if (File.Exists(Application.StartupPath + Module.bq<string>(1307565318u) + archiveName)) {
                         File.Delete(Application.StartupPath + Module.br<string>(3050643973u) + archiveName);
                     }
@@ -48,7 +48,7 @@ public partial class DownloadForm : Form {
                         File.Delete(Application.StartupPath + Module.bn<string>(2083969439u) + archiveName);
                     }
                     MessageBox.Show(Module.bo<string>(4119372166u), Module.bq<string>(2494976450u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                    retryCount16 = 0;
+                    updatePackageRetries = 0;
                     progressBar.Value = 0;
                     sizeLabel.Text = Module.bq<string>(124780922u);
                     speedLabel.Text = Module.bq<string>(1867163510u);

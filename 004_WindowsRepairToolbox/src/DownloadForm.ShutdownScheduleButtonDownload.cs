@@ -15,7 +15,7 @@ public partial class DownloadForm : Form
             {
                 if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bn<string>(3631726603u)))) == totalBytes)
                 {
-                    retryCount2 = 0;
+                    MinimizeButtonRetries = 0;
                     if (!isBusy)
                     {
                         SetControlText(statusLabel2, Module.bn<string>(2189860529u));
@@ -26,9 +26,9 @@ public partial class DownloadForm : Form
                     AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnExtractionCompleted));
                     RunWorkerAsync(worker);
                 }
-                else if (retryCount2 < 2)
+                else if (MinimizeButtonRetries < 2)
                 {
-                    retryCount2++;
+                    MinimizeButtonRetries++;
                     if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bo<string>(59686065u))))
                     {
                         DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bq<string>(3524782787u)), true);
@@ -62,7 +62,7 @@ public partial class DownloadForm : Form
                             MessageBoxDefaultButton.Button1);
                     }
 
-                    retryCount2 = 0;
+                    MinimizeButtonRetries = 0;
                     SetProgressValue(progressBar2, 0);
                     SetControlText(statusLabel, Module.bp<string>(2680720866u));
                     SetControlText(speedLabel2, Module.bq<string>(1867163510u));
@@ -127,7 +127,7 @@ public partial class DownloadForm : Form
             {
                 ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand,
                     MessageBoxDefaultButton.Button1);
-                retryCount2 = 0;
+                MinimizeButtonRetries = 0;
                 SetProgressValue(progressBar2, 0);
                 SetControlText(statusLabel, Module.bp<string>(2680720866u));
                 SetControlText(speedLabel2, Module.bn<string>(67114927u));

@@ -60,7 +60,7 @@ public partial class DownloadForm : Form
             }
             if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(1331022498u), this.fileName2))) == this.totalBytes)
             {
-                this.retryCount11 = 0;
+                this.LatencyTestButtonRetries = 0;
                 SetControlEnabled(this.LatencyTestButton, true);
                 if (this.isBusy)
                 {
@@ -72,9 +72,9 @@ public partial class DownloadForm : Form
                 }
                 return;
             }
-            if (this.retryCount11 < 2)
+            if (this.LatencyTestButtonRetries < 2)
             {
-                this.retryCount11++;
+                this.LatencyTestButtonRetries++;
                 if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bo<string>(3408808191u))))
                 {
                     DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bp<string>(18545327u)), true);
@@ -103,7 +103,7 @@ public partial class DownloadForm : Form
             {
                 ShowMessageBox(Module.bo<string>(4119372166u), Module.bq<string>(2494976450u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
             }
-            this.retryCount11 = 0;
+            this.LatencyTestButtonRetries = 0;
             SetProgressValue(this.progressBar2, 0);
             SetControlText(this.statusLabel, Module.bo<string>(278914302u));
             SetControlText(this.speedLabel2, Module.br<string>(2350961781u));
@@ -123,7 +123,7 @@ public partial class DownloadForm : Form
             else
             {
                 ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                this.retryCount11 = 0;
+                this.LatencyTestButtonRetries = 0;
                 SetProgressValue(this.progressBar2, 0);
                 SetControlText(this.statusLabel, Module.bq<string>(124780922u));
                 SetControlText(this.speedLabel2, Module.bq<string>(1867163510u));

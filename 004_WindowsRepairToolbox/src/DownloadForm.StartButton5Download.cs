@@ -55,7 +55,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     SetProgressValue(progressBar2, 0);
                     SetControlText(statusLabel, Module.br<string>(3798316593u));
                     ShowMessageBox(Module.bp<string>(1806030218u), Module.bn<string>(2859014547u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                    attemptCount = 0;
+                    NotifyCloseButtonRetries = 0;
                     SetProgressValue(progressBar2, 0);
                     SetControlText(statusLabel, Module.bp<string>(2680720866u));
                     SetControlText(speedLabel2, Module.bq<string>(1867163510u));
@@ -68,7 +68,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 
             if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bo<string>(3849678923u)))) == totalBytes)
             {
-                attemptCount = 0;
+                NotifyCloseButtonRetries = 0;
                 if (!isBusy)
                 {
                     SetControlText(statusLabel2, Module.bp<string>(2024702880u));
@@ -78,9 +78,9 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnRestoreCompleted));
                 RunWorkerAsync(worker);
             }
-            else if (attemptCount < 2)
+            else if (NotifyCloseButtonRetries < 2)
             {
-                attemptCount++;
+                NotifyCloseButtonRetries++;
                 if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bn<string>(3120513819u))))
                 {
                     DeleteDirectory(ConcatStrings(GetStartupPath(), Module.br<string>(2952920721u)), true);
@@ -110,7 +110,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     logText = ConcatThreeStrings(logText, Module.bo<string>(3269214148u), GetNewLine());
                     ClickButton(startButton5);
                 }
-                attemptCount = 0;
+                NotifyCloseButtonRetries = 0;
                 SetProgressValue(progressBar2, 0);
                 SetControlText(statusLabel, Module.bp<string>(2680720866u));
                 SetControlText(speedLabel2, Module.bq<string>(1867163510u));
@@ -131,7 +131,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
             else
             {
                 ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                attemptCount = 0;
+                NotifyCloseButtonRetries = 0;
                 SetProgressValue(progressBar2, 0);
                 SetControlText(statusLabel, Module.bq<string>(124780922u));
                 SetControlText(speedLabel2, Module.bn<string>(67114927u));

@@ -56,9 +56,9 @@ public partial class DownloadForm : Form
 			}
 			if (new FileInfo(GetStartupPath() + Module.bp<string>(2521470224u) + this.fileName2).Length != this.totalBytes)
 			{
-				if (this.bootCount < 2)
+				if (this.NotifyConfigButtonRetries < 2)
 				{
-					this.bootCount++;
+					this.NotifyConfigButtonRetries++;
 					if (File.Exists(GetStartupPath() + Module.br<string>(1854818843u) + this.fileName2))
 					{
 						File.Delete(GetStartupPath() + Module.bq<string>(1763538268u) + this.fileName2);
@@ -87,7 +87,7 @@ public partial class DownloadForm : Form
 				{
 					MessageBox.Show(Module.bq<string>(368737618u), Module.bq<string>(2494976450u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 				}
-				this.bootCount = 0;
+				this.NotifyConfigButtonRetries = 0;
 				this.progressBar.Value = 0;
 				this.NotifyConfigButton.Enabled = true;
 				this.sizeLabel.Text = "0/0 MB";
@@ -103,7 +103,7 @@ public partial class DownloadForm : Form
 				}
 				return;
 			}
-			this.bootCount = 0;
+			this.NotifyConfigButtonRetries = 0;
 			this.NotifyConfigButton.Enabled = true;
 			using (StreamWriter streamWriter = new StreamWriter(GetStartupPath() + Module.bo<string>(3112936551u), false))
 			{
@@ -144,7 +144,7 @@ public partial class DownloadForm : Form
 			if (!this.isBusy)
 			{
 				MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-				this.bootCount = 0;
+				this.NotifyConfigButtonRetries = 0;
 				this.progressBar.Value = 0;
 				this.NotifyConfigButton.Enabled = true;
 				this.sizeLabel.Text = "0/0 MB";

@@ -37,16 +37,16 @@ public partial class DownloadForm : Form
         return;
       if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.bo<string>(1485588468U)))) == this.totalBytes)
       {
-        this.retryCount4 = 0;
+        this.cancelButton7Retries = 0;
         SetControlEnabled(this.cancelButton7, true);
         if (!this.isBusy)
           this.LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bp<string>(486741038U)), Module.bp<string>(3447888485U));
         else
           ClickButton(this.startButton7);
       }
-      else if (this.retryCount4 < 2)
+      else if (this.cancelButton7Retries < 2)
       {
-        ++this.retryCount4;
+        ++this.cancelButton7Retries;
         if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bp<string>(486741038U))))
           DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bo<string>(1448762162U)), true);
         SetControlText(this.messageLabel, Module.bn<string>(3141692037U));
@@ -70,7 +70,7 @@ public partial class DownloadForm : Form
           this.logText = ConcatThreeStrings(this.logText, Module.bq<string>(1220056733U), GetNewLine());
           ClickButton(this.startButton7);
         }
-        this.retryCount4 = 0;
+        this.cancelButton7Retries = 0;
         SetProgressValue(this.progressBar2, 0);
         SetControlEnabled(this.cancelButton7, true);
         SetControlText(this.statusLabel, Module.br<string>(3798316593U));
@@ -91,7 +91,7 @@ public partial class DownloadForm : Form
       else
       {
         ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-        this.retryCount4 = 0;
+        this.cancelButton7Retries = 0;
         SetProgressValue(this.progressBar2, 0);
         SetControlEnabled(this.cancelButton7, true);
         SetControlText(this.statusLabel, Module.br<string>(3798316593U));

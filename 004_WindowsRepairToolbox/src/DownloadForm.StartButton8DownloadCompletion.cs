@@ -2,7 +2,7 @@
  * Handles the end of an asynchronous download. It sorts the outcome into cancelled, complete or
  * size mismatch, and the catch block handles anything thrown along the way. A cancelled download
  * is split by whether the internet is reachable. A file whose length equals totalBytes is handed
- * to a BackgroundWorker. On a mismatch, maxWidth counts retries across calls and is reset to 0
+ * to a BackgroundWorker. On a mismatch, startButton8Retries counts retries across calls and is reset to 0
  * whenever the download finally fails. When isBusy is set, failures are written to logText and
  * stopButton is clicked instead of showing a message box.
  */
@@ -68,18 +68,18 @@ public partial class DownloadForm : Form
 				}
 				// The worker gets its DoWork and RunWorkerCompleted handlers before RunWorkerAsync,
 				// so none of its events is missed.
-				maxWidth = 0;
+				startButton8Retries = 0;
 				BackgroundWorker backgroundWorker = CreateBackgroundWorker();
 				AddDoWorkHandler(backgroundWorker, new DoWorkEventHandler(RunBackgroundWork));
 				AddRunWorkerCompletedHandler(backgroundWorker, new RunWorkerCompletedEventHandler(OnLoadCompleted2));
 				RunWorkerAsync(backgroundWorker);
 			}
-			else if (maxWidth < 2)
+			else if (startButton8Retries < 2)
 			{
-				// With maxWidth starting at 0, the first mismatch makes it 1 and the second makes
+				// With startButton8Retries starting at 0, the first mismatch makes it 1 and the second makes
 				// it 2, so two retries are made. A third mismatch fails this test and falls
 				// through to the final failure branch.
-				maxWidth++;
+				startButton8Retries++;
 				if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bn<string>(88383520u))))
 				{
 					DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(88383520u)), true);
@@ -114,7 +114,7 @@ public partial class DownloadForm : Form
 					ClickButton(stopButton);
 				}
 				// Resetting the counter gives the next download its full two retries.
-				maxWidth = 0;
+				startButton8Retries = 0;
 				SetProgressValue(progressBar2, 0);
 				SetControlText(statusLabel, Module.bq<string>(124780922u));
 				SetControlText(speedLabel2, Module.bn<string>(67114927u));
@@ -131,7 +131,7 @@ public partial class DownloadForm : Form
 			if (!isBusy)
 			{
 				ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-				maxWidth = 0;
+				startButton8Retries = 0;
 				SetProgressValue(progressBar2, 0);
 				SetControlText(statusLabel, Module.bp<string>(2680720866u));
 				SetControlText(speedLabel2, Module.bn<string>(67114927u));

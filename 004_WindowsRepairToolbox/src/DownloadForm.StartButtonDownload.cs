@@ -52,7 +52,7 @@ public partial class DownloadForm : Form
 
             if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.br<string>(1605571050u)))) == totalBytes)
             {
-                cpuLoadPercent = 0;
+                SleepButtonRetries = 0;
                 SetControlEnabled(SleepButton, true);
                 if (isBusy)
                 {
@@ -63,9 +63,9 @@ public partial class DownloadForm : Form
                     LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bp<string>(1705319198u)), Module.bp<string>(3314954975u));
                 }
             }
-            else if (cpuLoadPercent < 2)
+            else if (SleepButtonRetries < 2)
             {
-                cpuLoadPercent++;
+                SleepButtonRetries++;
                 if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.br<string>(3870726789u))))
                 {
                     DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(3071037727u)), true);
@@ -95,7 +95,7 @@ public partial class DownloadForm : Form
                 {
                     ShowMessageBox(Module.bq<string>(368737618u), Module.br<string>(4177446361u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 }
-                cpuLoadPercent = 0;
+                SleepButtonRetries = 0;
                 SetProgressValue(progressBar2, 0);
                 SetControlText(statusLabel, Module.bo<string>(278914302u));
                 SetControlText(speedLabel2, Module.bo<string>(2502149522u));
@@ -115,7 +115,7 @@ public partial class DownloadForm : Form
                 return;
             }
             ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-            cpuLoadPercent = 0;
+            SleepButtonRetries = 0;
             SetProgressValue(progressBar2, 0);
             SetControlText(statusLabel, Module.bo<string>(278914302u));
             SetControlText(speedLabel2, Module.bn<string>(67114927u));

@@ -117,16 +117,16 @@ public partial class DownloadForm : Form
 			catch (Exception ex)
 			{
 				// A thrown exception and a worker error both stop ShutdownTimer and clear
-				// diskWorker before reporting. The catch uses a Hand-icon box, while a worker
+				// connectionWorker before reporting. The catch uses a Hand-icon box, while a worker
 				// error goes through ShowMessage.
 				StopTimer(ShutdownTimer);
-				diskWorker = null;
+				connectionWorker = null;
 				ShowMessageBox(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 				return;
 			}
 		}
 		StopTimer(ShutdownTimer);
-		diskWorker = null;
+		connectionWorker = null;
 		ShowMessage(GetExceptionMessage(GetError(e)));
 	}
 

@@ -45,7 +45,7 @@ public partial class DownloadForm : global::System.Windows.Forms.Form
 			}
 			if (GetFileLength(CreateFileInfo(ConcatStrings(GetStartupPath(), Module.br<string>(409675161u)))) == this.totalBytes)
 			{
-				this.lineCount = 0;
+				this.DonateButtonRetries = 0;
 				if (!this.isBusy)
 				{
 					SetControlText(this.statusLabel2, Module.bq<string>(4075636332u));
@@ -56,9 +56,9 @@ public partial class DownloadForm : global::System.Windows.Forms.Form
 				RunWorkerAsync(worker);
 				return;
 			}
-			if (this.lineCount < 2)
+			if (this.DonateButtonRetries < 2)
 			{
-				this.lineCount++;
+				this.DonateButtonRetries++;
 				if (DirectoryExists(ConcatStrings(GetStartupPath(), Module.bp<string>(3422943456u))))
 				{
 					DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bq<string>(1732322604u)), true);
@@ -87,7 +87,7 @@ public partial class DownloadForm : global::System.Windows.Forms.Form
 			{
 				ShowMessageBox(Module.bp<string>(1806030218u), Module.bp<string>(561600378u), global::System.Windows.Forms.MessageBoxButtons.OK, global::System.Windows.Forms.MessageBoxIcon.Hand, global::System.Windows.Forms.MessageBoxDefaultButton.Button1);
 			}
-			this.lineCount = 0;
+			this.DonateButtonRetries = 0;
 			SetProgressValue(this.progressBar2, 0);
 			SetControlText(this.statusLabel, Module.bq<string>(124780922u));
 			SetControlText(this.speedLabel2, Module.bo<string>(2502149522u));
@@ -106,7 +106,7 @@ public partial class DownloadForm : global::System.Windows.Forms.Form
 				return;
 			}
 			ShowMessageBox(GetExceptionMessage(ex), "", global::System.Windows.Forms.MessageBoxButtons.OK, global::System.Windows.Forms.MessageBoxIcon.Hand, global::System.Windows.Forms.MessageBoxDefaultButton.Button1);
-			this.lineCount = 0;
+			this.DonateButtonRetries = 0;
 			SetProgressValue(this.progressBar2, 0);
 			SetControlText(this.statusLabel, Module.bo<string>(278914302u));
 			SetControlText(this.speedLabel2, Module.bq<string>(1867163510u));

@@ -107,13 +107,13 @@ namespace Toolbox.Tests
                 Assert.Equal("Toolbox here", Ui.Find<TextBox>(form, "FilterTextBox").Text);
                 // Each monitor's worker ran: a reading that failed (WMI answers nothing here) set
                 // its flag and stopped its timer; one that worked left its timer running.
-                Assert.True(Ui.PumpUntil(() => new[] { "cpuWorker", "dataWorker", "cpuWorker2", "memoryWorker", "diskWorker2" }.All(name => Ui.Field<BackgroundWorker>(form, name) == null || !Ui.Field<BackgroundWorker>(form, name).IsBusy)));
+                Assert.True(Ui.PumpUntil(() => new[] { "cpuWorker", "memoryWorker", "loadWorker", "temperatureWorker", "diskWorker" }.All(name => Ui.Field<BackgroundWorker>(form, name) == null || !Ui.Field<BackgroundWorker>(form, name).IsBusy)));
                 Ui.Pump(300);
-                foreach (var pair in new[] { ("cpuFailed", "SensorPollTimer"), ("isBusy2", "UiRefreshTimer"), ("isClosing", "ClockTimer"), ("diskFailed", "AlarmCheckTimer"), ("hasTooltips", "AlertTimer") })
+                foreach (var pair in new[] { ("cpuFailed", "SensorPollTimer"), ("memoryFailed", "UiRefreshTimer"), ("loadFailed", "ClockTimer"), ("diskFailed", "AlarmCheckTimer"), ("temperatureFailed", "AlertTimer") })
                 {
                     Assert.True(Ui.Field<bool>(form, pair.Item1) != Ui.Field<Timer>(form, pair.Item2).Enabled, pair.Item1);
                 }
-                Assert.True(Ui.Field<bool>(form, "isBusy2"));
+                Assert.True(Ui.Field<bool>(form, "memoryFailed"));
                 Assert.True(Ui.Field<Timer>(form, "ShutdownTimer").Enabled);
                 Assert.True(Ui.Field<Timer>(form, "AutoStartTimer").Enabled);
             }

@@ -679,7 +679,7 @@ namespace Toolbox.Tests
 
                 // Memory and disk come from WMI, which answers nothing here: each failed reading
                 // stopped its timer and cleared its check box.
-                foreach (var reading in new[] { ("isBusy2", "UiRefreshTimer", "ShowLegendCheckBox"), ("diskFailed", "AlarmCheckTimer", "DiskEnabledCheckBox") })
+                foreach (var reading in new[] { ("memoryFailed", "UiRefreshTimer", "ShowLegendCheckBox"), ("diskFailed", "AlarmCheckTimer", "DiskEnabledCheckBox") })
                 {
                     Assert.True(Ui.Field<bool>(form, reading.Item1), reading.Item1);
                     Assert.False(Ui.Field<Timer>(form, reading.Item2).Enabled, reading.Item2);
