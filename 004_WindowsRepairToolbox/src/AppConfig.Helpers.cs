@@ -255,7 +255,7 @@ public partial class AppConfig : Form
         return IsRemoteFileNewer(file, url, null);
     }
 
-    /// <summary>The same check, sending a referer (DownloadForm.OutputPageAndFileHelpers's UploadAndVerify).</summary>
+    /// <summary>The same check, sending a referer (DownloadForm.OutputPageAndFileHelpers's IsDownloadNeededWithReferer).</summary>
     private bool TryDownloadFile(string file, string url, string referer)
     {
         return IsRemoteFileNewer(file, url, referer);

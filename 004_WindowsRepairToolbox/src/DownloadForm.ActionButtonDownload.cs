@@ -133,7 +133,7 @@ public partial class DownloadForm : Form
         }
     }
 
-    private void OnUpdateClick2(object sender, EventArgs e)
+    private void OnActionButtonClick(object sender, EventArgs e)
     {
         DialogResult dialogResult;
         try

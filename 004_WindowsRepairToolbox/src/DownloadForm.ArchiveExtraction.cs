@@ -73,7 +73,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
             MoveFile(ConcatPaths(GetStartupPath(), Module.br<string>(739708936u)), ConcatPaths(GetStartupPath(), Module.bp<string>(2698412687u)));
         }
 
-        internal void ArchiveDirectories(object sender, System.ComponentModel.DoWorkEventArgs e)
+        internal void UnpackStartButton7Archive(object sender, System.ComponentModel.DoWorkEventArgs e)
         {
             string archivePath = ConcatPaths(GetStartupPath(), Module.bp<string>(1136853666u));
             string targetPath = ConcatPaths(GetStartupPath(), Module.bp<string>(268068376u));
@@ -144,7 +144,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
             }
         }
 
-        internal void RunExtractionWithFallback(object sender, System.ComponentModel.DoWorkEventArgs e)
+        internal void UnpackStopButtonArchive(object sender, System.ComponentModel.DoWorkEventArgs e)
         {
             if (Is64BitSystem())
             {
@@ -210,7 +210,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
             MoveFile(ConcatPaths(GetStartupPath(), Module.bn<string>(1737817545u)), ConcatPaths(GetStartupPath(), Module.br<string>(3924811114u)));
         }
 
-        internal void ExtractIgnoringEmpty(object sender, System.ComponentModel.DoWorkEventArgs e)
+        internal void UnpackLogOffButtonArchive(object sender, System.ComponentModel.DoWorkEventArgs e)
         {
             string archivePath = ConcatPaths(GetStartupPath(), Module.bo<string>(3035716615u));
             string targetPath = ConcatPaths(GetStartupPath(), Module.bo<string>(2651292471u));
@@ -338,7 +338,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
             }
         }
 
-        internal void ExtractUpdatedEntries(object sender, System.ComponentModel.DoWorkEventArgs e)
+        internal void UnpackNotifyMuteButtonArchive(object sender, System.ComponentModel.DoWorkEventArgs e)
         {
             string archivePath = ConcatPaths(GetStartupPath(), Module.br<string>(515491163u));
             string targetPath = ConcatPaths(GetStartupPath(), Module.bq<string>(1746341846u));

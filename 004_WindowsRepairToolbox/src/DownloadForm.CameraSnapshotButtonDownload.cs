@@ -207,7 +207,7 @@ public partial class DownloadForm : Form
 				client = webClient = CreateWebClient();
 				try
 				{
-					AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(HandleWorkerCompleted2));
+					AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnCameraSnapshotButtonDownloadCompleted));
 					AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnCameraSnapshotButtonDownloadProgress));
 					// The stopwatch starts just before the transfer, so the elapsed time used for
 					// the speed figure covers only the download.
@@ -228,7 +228,7 @@ public partial class DownloadForm : Form
 				client = webClient = CreateWebClient();
 				try
 				{
-					AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(HandleWorkerCompleted2));
+					AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnCameraSnapshotButtonDownloadCompleted));
 					AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnCameraSnapshotButtonDownloadProgress));
 					StartStopwatch(downloadTimer);
 					StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatStrings(GetStartupPath(), Module.bp<string>(3840318205u)));

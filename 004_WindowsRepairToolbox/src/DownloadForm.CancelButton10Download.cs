@@ -214,8 +214,8 @@ public partial class DownloadForm : Form
                 SetControlText(statusGroup, Module.bq<string>(4075636332u));
                 SetControlEnabled(cancelButton10, false);
                 BackgroundWorker worker = CreateBackgroundWorker();
-                AddDoWorkHandler(worker, new DoWorkEventHandler(ExtractSelectedWork));
-                AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnVerifyCompleted3));
+                AddDoWorkHandler(worker, new DoWorkEventHandler(UnpackCancelButton10Archive));
+                AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnCancelButton10Unpacked));
                 RunWorkerAsync(worker);
                 return;
             }

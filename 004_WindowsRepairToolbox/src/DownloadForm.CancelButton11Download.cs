@@ -8,7 +8,7 @@ using System.Windows.Forms;
 public partial class DownloadForm : Form
 {
 
-    private void HandleStartClick3(object sender, EventArgs e)
+    private void OnCancelButton11Click(object sender, EventArgs e)
     {
         bool updateNeeded64 = false;
         bool updateNeeded32 = false;
@@ -227,7 +227,7 @@ public partial class DownloadForm : Form
         webClient = client = CreateWebClient();
         try
         {
-            AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(HandleWorkerCompleted));
+            AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnCancelButton11DownloadCompleted));
             AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(HandleDownloadProgress));
             StartStopwatch(downloadTimer);
             StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatStrings(GetStartupPath(), Module.br<string>(3998326875u)));

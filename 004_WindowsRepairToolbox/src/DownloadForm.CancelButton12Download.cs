@@ -156,9 +156,9 @@ public partial class DownloadForm : Form
 					DeleteFile(ConcatThreeStrings(GetStartupPath(), Module.br<string>(1854818843u), this.fileName2));
 				}
 			}
-			if (!DirectoryExists(DownloadForm.sourceUrl))
+			if (!DirectoryExists(DownloadForm.downloadsFolder))
 			{
-				CreateDirectory(DownloadForm.sourceUrl);
+				CreateDirectory(DownloadForm.downloadsFolder);
 			}
 			if (!TryFetchContent(this.downloadUrl2))
 			{
@@ -179,7 +179,7 @@ public partial class DownloadForm : Form
 				this.webClient = client = CreateWebClient();
 				try
 				{
-					AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.HandleDownloadCompleted5));
+					AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnCancelButton12DownloadCompleted));
 					AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnCancelButton12DownloadProgress));
 					StartStopwatch(this.downloadTimer);
 					StartFileDownload(this.webClient, CreateUri(this.downloadUrl2), ConcatThreeStrings(GetStartupPath(), Module.bn<string>(1412482369u), this.fileName2));
@@ -198,7 +198,7 @@ public partial class DownloadForm : Form
 				this.webClient = client = CreateWebClient();
 				try
 				{
-					AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.HandleDownloadCompleted5));
+					AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnCancelButton12DownloadCompleted));
 					AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnCancelButton12DownloadProgress));
 					StartStopwatch(this.downloadTimer);
 					StartFileDownload(this.webClient, CreateUri(this.downloadUrl2), ConcatThreeStrings(GetStartupPath(), Module.bp<string>(2521470224u), this.fileName2));

@@ -83,8 +83,8 @@ public partial class DownloadForm : Form
                     else if (Directory.Exists(Application.StartupPath + "\\Downloads\\Update"))
                     {
                         BackgroundWorker extractWorker = new BackgroundWorker();
-                        extractWorker.DoWork += HandlerCache.Instance.ExtractZipFileNegated;
-                        extractWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(HandleExtractCompleted2);
+                        extractWorker.DoWork += HandlerCache.Instance.UnpackStartButton4Archive;
+                        extractWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(OnStartButton4Unpacked);
                         extractWorker.RunWorkerAsync();
                     }
                     else
@@ -119,8 +119,8 @@ public partial class DownloadForm : Form
                     }
 
                     BackgroundWorker extractWorker = new BackgroundWorker();
-                    extractWorker.DoWork += HandlerCache.Instance.ExtractZipFileNegated;
-                    extractWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(HandleExtractCompleted2);
+                    extractWorker.DoWork += HandlerCache.Instance.UnpackStartButton4Archive;
+                    extractWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(OnStartButton4Unpacked);
                     extractWorker.RunWorkerAsync();
                 }
             }
@@ -321,7 +321,7 @@ public partial class DownloadForm : Form
 
             using (webClient = new WebClient())
             {
-                webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(HandleDownloadCompleted4);
+                webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(OnCancelButton2DownloadCompleted);
                 webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnDownloadProgress);
                 downloadTimer.Start();
                 webClient.DownloadFileAsync(new Uri(downloadUrl2), Application.StartupPath + "\\Downloads\\" + fileName2);

@@ -14,7 +14,7 @@ public partial class DownloadForm : Form
         totalBytes = e.TotalBytesToReceive;
     }
 
-    private void OnDownloadCompleted19(object sender, AsyncCompletedEventArgs e)
+    private void OnCancelButton6DownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         try
         {
@@ -107,7 +107,7 @@ public partial class DownloadForm : Form
         }
     }
 
-    private void StartDownload4(object sender, EventArgs e)
+    private void OnCancelButton5Click(object sender, EventArgs e)
     {
         try
         {

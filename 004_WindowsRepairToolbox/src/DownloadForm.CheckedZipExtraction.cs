@@ -149,7 +149,7 @@ public partial class DownloadForm : Form
         /// Extraction only. It uses the same open, filter, extract and dispose sequence as the
         /// other handlers, with its own archive and target folder and no moving step afterward.
         /// </summary>
-        internal void ExtractArchive2(object sender, DoWorkEventArgs e)
+        internal void UnpackNotifyDismissButtonArchive(object sender, DoWorkEventArgs e)
         {
             string archivePath = ConcatPaths(GetStartupPath(), Module.bq<string>(1722205320u));
             string extractPath = ConcatPaths(GetStartupPath(), Module.bq<string>(4076793016u));
@@ -190,7 +190,7 @@ public partial class DownloadForm : Form
         /// Extraction only. Despite the name, the only entries skipped are those that resolve
         /// outside the target folder.
         /// </summary>
-        internal void ExtractArchiveSkipping(object sender, DoWorkEventArgs e)
+        internal void UnpackInstallButtonArchive(object sender, DoWorkEventArgs e)
         {
             string archivePath = ConcatPaths(GetStartupPath(), Module.bo<string>(545724880u));
             string extractPath = ConcatPaths(GetStartupPath(), Module.bp<string>(2580009846u));
@@ -272,7 +272,7 @@ public partial class DownloadForm : Form
         /// Extraction only. There is no existence check before opening, so a missing archive
         /// surfaces as an exception from OpenZipFile.
         /// </summary>
-        internal void ExtractArchiveWhenPresent(object sender, DoWorkEventArgs e)
+        internal void UnpackCloseButtonArchive(object sender, DoWorkEventArgs e)
         {
             string archivePath = ConcatPaths(GetStartupPath(), Module.bo<string>(18139369u));
             string extractPath = ConcatPaths(GetStartupPath(), Module.bo<string>(2094591835u));
@@ -364,7 +364,7 @@ public partial class DownloadForm : Form
         /// <summary>
         /// Extraction only. There is no condition beyond the per-entry containment check.
         /// </summary>
-        internal void ExtractArchiveConditional(object sender, DoWorkEventArgs e)
+        internal void UnpackStartButtonArchive(object sender, DoWorkEventArgs e)
         {
             string archivePath = ConcatPaths(GetStartupPath(), Module.br<string>(1458539528u));
             string extractPath = ConcatPaths(GetStartupPath(), Module.bo<string>(1968636492u));
@@ -456,7 +456,7 @@ public partial class DownloadForm : Form
         /// <summary>
         /// Extraction only. Entries are processed in the enumerator's forward order, not reversed.
         /// </summary>
-        internal void ExtractArchiveReverse(object sender, DoWorkEventArgs e)
+        internal void UnpackCloseButton5Archive(object sender, DoWorkEventArgs e)
         {
             string archivePath = ConcatPaths(GetStartupPath(), Module.bo<string>(4003542262u));
             string extractPath = ConcatPaths(GetStartupPath(), Module.bq<string>(3926560231u));

@@ -10,7 +10,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
     /// Starts the download of the toolbox. Closes running copies of the tool, looks for an existing install,
     /// offers to run or replace it, and then downloads the package with progress reporting.
     /// </summary>
-    private void HandleStartClick4(object sender, System.EventArgs e)
+    private void OnCloseButton3Click(object sender, System.EventArgs e)
     {
         try
         {
@@ -146,7 +146,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 LoadConfig(Module.bo<string>(3484875061u));
                 using (webClient = CreateWebClient())
                 {
-                    AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted17));
+                    AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnCloseButton3DownloadCompleted));
                     AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnCloseButton3DownloadProgress));
                     StartStopwatch(downloadTimer);
                     StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatThreeStrings(GetStartupPath(), Module.bq<string>(1307565318u), archiveName));
@@ -218,7 +218,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 LoadConfig(Module.bn<string>(2291296390u));
                 using (webClient = CreateWebClient())
                 {
-                    AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted17));
+                    AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnCloseButton3DownloadCompleted));
                     AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnCloseButton3DownloadProgress));
                     StartStopwatch(downloadTimer);
                     StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatThreeStrings(GetStartupPath(), Module.br<string>(3050643973u), archiveName));

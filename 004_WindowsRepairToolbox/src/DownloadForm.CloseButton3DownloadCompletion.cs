@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 public partial class DownloadForm : Form
 {
-	private void OnDownloadCompleted17(object sender, AsyncCompletedEventArgs e)
+	private void OnCloseButton3DownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         try
         {
@@ -60,7 +60,7 @@ public partial class DownloadForm : Form
                     closeButton3Retries = 0;
                     BackgroundWorker worker = CreateBackgroundWorker();
                     AddDoWorkHandler(worker, new DoWorkEventHandler(ExtractArchive));
-                    AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnExtractionCompleted2));
+                    AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnCloseButton3Unpacked));
                     RunWorkerAsync(worker);
                 }
                 else if (closeButton3Retries < 2)

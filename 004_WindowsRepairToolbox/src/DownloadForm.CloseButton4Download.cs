@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 public partial class DownloadForm : Form
 {
-	private void OnDownloadCompleted4(object sender, AsyncCompletedEventArgs e)
+	private void OnForumButtonDownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		try
 		{
@@ -95,7 +95,7 @@ public partial class DownloadForm : Form
 					SetControlText(statusLabel2, Module.bo<string>(3765270276U));
 				}
 				BackgroundWorker worker = CreateBackgroundWorker();
-				AddDoWorkHandler(worker, HandlerCache.Instance.ExtractArchiveOnCondition);
+				AddDoWorkHandler(worker, HandlerCache.Instance.UnpackForumButtonArchive);
 				AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnExtractCompleted));
 				RunWorkerAsync(worker);
 			}
@@ -249,7 +249,7 @@ public partial class DownloadForm : Form
 				if (IsGroupSuccess(urlMatch))
 				{
 					string url = ObjectToText(urlMatch);
-					AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted5));
+					AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnCloseButton4DownloadCompleted));
 					AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnCloseButton4DownloadProgress));
 					StartStopwatch(downloadTimer);
 					StartFileDownload(webClient, CreateUri(url), ConcatStrings(GetStartupPath(), Module.bp<string>(2291011099U)));

@@ -1,8 +1,8 @@
 /*
  * Handles the end of a tool archive download. If the user cancelled, it shows a message that
  * depends on internet availability, deletes the partial file and resets the progress controls. If
- * the file's length matches totalBytes, a BackgroundWorker runs RunExtraction and
- * OnVerifyCompleted handles the result. If the length differs, the download is retried, and after
+ * the file's length matches totalBytes, a BackgroundWorker runs UnpackCloseButton4Archive and
+ * OnCloseButton4Unpacked handles the result. If the length differs, the download is retried, and after
  * that the failure is reported, with isBusy choosing between logText and a message box.
  */
 using System;
@@ -11,7 +11,7 @@ using System.Windows.Forms;
 
 public partial class DownloadForm : Form
 {
-	private void OnDownloadCompleted5(object sender, AsyncCompletedEventArgs e)
+	private void OnCloseButton4DownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		try
 		{
@@ -68,8 +68,8 @@ public partial class DownloadForm : Form
 				}
 				// Extraction runs off the UI thread, so this handler returns at once.
 				BackgroundWorker backgroundWorker = CreateBackgroundWorker();
-				AddDoWorkHandler(backgroundWorker, RunExtraction);
-				AddRunWorkerCompletedHandler(backgroundWorker, OnVerifyCompleted);
+				AddDoWorkHandler(backgroundWorker, UnpackCloseButton4Archive);
+				AddRunWorkerCompletedHandler(backgroundWorker, OnCloseButton4Unpacked);
 				RunWorkerAsync(backgroundWorker);
 				return;
 			}

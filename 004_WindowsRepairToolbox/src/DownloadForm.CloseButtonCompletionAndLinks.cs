@@ -1,7 +1,7 @@
 public partial class DownloadForm : System.Windows.Forms.Form
 {
 
-	private void OnDownloadCompleted23(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
+	private void OnCloseButtonDownloadCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
 	{
 		try
 		{
@@ -99,7 +99,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 				SetControlText(this.statusLabel2, Module.bn<string>(2189860529u));
 			}
 			System.ComponentModel.BackgroundWorker worker = CreateBackgroundWorker();
-			AddDoWorkHandler(worker, HandlerCache.CachedDoWorkHandler20 ?? (HandlerCache.CachedDoWorkHandler20 = new System.ComponentModel.DoWorkEventHandler(HandlerCache.Instance.ExtractArchiveWhenPresent)));
+			AddDoWorkHandler(worker, HandlerCache.CachedUnpackCloseButtonArchive ?? (HandlerCache.CachedUnpackCloseButtonArchive = new System.ComponentModel.DoWorkEventHandler(HandlerCache.Instance.UnpackCloseButtonArchive)));
 			AddRunWorkerCompletedHandler(worker, new System.ComponentModel.RunWorkerCompletedEventHandler(this.OnVerifyCompleted2));
 			RunWorkerAsync(worker);
 		}
@@ -197,7 +197,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 	{
 		try
 		{
-			if (IsWindowsXpOrLater())
+			if (IsWindowsXpOr2003())
 			{
 				ShowMessageBox(Module.bo<string>(1710221754u), Module.bn<string>(3052162436u), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button1);
 			}

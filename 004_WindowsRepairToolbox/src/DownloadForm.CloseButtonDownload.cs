@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 public partial class DownloadForm : Form
 {
-    private void OnDownloadCompleted22(object sender, AsyncCompletedEventArgs e)
+    private void OnStartButton2DownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         try
         {
@@ -138,7 +138,7 @@ public partial class DownloadForm : Form
         }
     }
 
-    private void OnInstallClick3(object sender, EventArgs e)
+    private void OnCloseButtonClick(object sender, EventArgs e)
     {
         try
         {
@@ -235,7 +235,7 @@ public partial class DownloadForm : Form
 
             webClient = CreateWebClient();
             {
-                AddDownloadFileCompletedHandler(webClient, OnDownloadCompleted23);
+                AddDownloadFileCompletedHandler(webClient, OnCloseButtonDownloadCompleted);
                 AddDownloadProgressHandler(webClient, OnCloseButtonDownloadProgress);
                 StartStopwatch(downloadTimer);
                 StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatStrings(GetStartupPath(), Module.br<string>(2741642512u)));

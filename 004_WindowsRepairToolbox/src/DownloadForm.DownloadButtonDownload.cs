@@ -125,9 +125,9 @@ public partial class DownloadForm : Form
 				}
 				return;
 			}
-			if (!DirectoryExists(sourceUrl))
+			if (!DirectoryExists(downloadsFolder))
 			{
-				CreateDirectory(sourceUrl);
+				CreateDirectory(downloadsFolder);
 			}
 			if (Is64BitSystem())
 			{

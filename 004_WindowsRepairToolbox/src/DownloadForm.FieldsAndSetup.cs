@@ -73,7 +73,7 @@ public partial class DownloadForm : Form
     private WebClient webClient;
     private string currentLine;
     private bool isCheckingUpdate;
-    private static string sourceUrl;
+    private static string downloadsFolder;
     private int ShutdownScheduleButtonRetries;
     private int MinimizeButtonRetries;
     private int ActionButtonRetries;

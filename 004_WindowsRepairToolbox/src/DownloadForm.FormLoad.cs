@@ -302,7 +302,7 @@ public partial class DownloadForm : Form
 					CameraPictureBox.Image = null;
 					// Legacy Windows and the Vista RTM release skip the external command entirely
 					// and get a fixed pair of label texts.
-					if (IsWindowsXpOrLater() || IsWindowsVista())
+					if (IsWindowsXpOr2003() || IsWindowsVista())
 					{
 						CameraStatusLabel.Visible = true;
 						CameraStatusLabel.Text = Module.bo<string>(3907278577u);
@@ -921,7 +921,7 @@ public partial class DownloadForm : Form
 		}
 		// The update check runs only when both remote checks pass; otherwise the user gets the
 		// message in the final else branch.
-		if (IsUrlReachable(Module.bp<string>(3864822035u)) && TryRegisterComponent(Module.br<string>(2037396542u)))
+		if (IsUrlReachable(Module.bp<string>(3864822035u)) && CanLoadXmlDocument(Module.br<string>(2037396542u)))
 		{
 			bool updateFeedRejected = false;
 			try
@@ -1029,7 +1029,7 @@ public partial class DownloadForm : Form
 				{
 					// This second feed is parsed the same way as the first and again overwrites
 					// downloadUrl and currentVersion.
-					if (IsUrlReachable(Module.bq<string>(1781243515u)) && TryRegisterComponent(Module.bn<string>(3551649710u)))
+					if (IsUrlReachable(Module.bq<string>(1781243515u)) && CanLoadXmlDocument(Module.bn<string>(3551649710u)))
 					{
 						bool mirrorFeedValid = true;
 						try

@@ -183,7 +183,7 @@ public partial class DownloadForm : Form
 	/// Returns true only for major version 5 with minor 1 or higher. For example, 5.1 and 5.2 give
 	/// true, while 5.0, 6.0 and 10.0 give false.
 	/// </summary>
-	private static bool IsWindowsXpOrLater()
+	private static bool IsWindowsXpOr2003()
 	{
 		OperatingSystem operatingSystem = GetOperatingSystem();
 		// Non-NT platforms are rejected before the version numbers are looked at.
@@ -588,7 +588,7 @@ public partial class DownloadForm : Form
 	/// </summary>
 	/// <param Name="Location">The Document Path or Link</param>
 	/// <returns>True or False</returns>
-	private bool TryRegisterComponent(string Location)
+	private bool CanLoadXmlDocument(string Location)
 	{
 		bool Loaded;
 		try

@@ -98,8 +98,8 @@ public partial class DownloadForm : Form
                         SetControlText(statusLabel2, Module.bq<string>(4075636332u));
                     }
                     BackgroundWorker worker = CreateBackgroundWorker();
-                    AddDoWorkHandler(worker, new DoWorkEventHandler(HandlerCache.Instance.ExtractArchive2));
-                    AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnDownloadCompleted2));
+                    AddDoWorkHandler(worker, new DoWorkEventHandler(HandlerCache.Instance.UnpackNotifyDismissButtonArchive));
+                    AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnCancelButton5Unpacked));
                     RunWorkerAsync(worker);
                 }
             }
@@ -127,7 +127,7 @@ public partial class DownloadForm : Form
         }
     }
 
-    private void OnInstallClick2(object sender, EventArgs e)
+    private void OnInstallButtonClick(object sender, EventArgs e)
     {
         try
         {
@@ -235,7 +235,7 @@ public partial class DownloadForm : Form
 
             webClient = CreateWebClient();
             {
-                AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted21));
+                AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnInstallButtonDownloadCompleted));
                 AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnInstallButtonDownloadProgress));
                 StartStopwatch(downloadTimer);
                 StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatStrings(GetStartupPath(), Module.bn<string>(298103773u)));

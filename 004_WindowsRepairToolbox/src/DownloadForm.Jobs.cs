@@ -255,7 +255,7 @@ public partial class DownloadForm : Form
 	// CloseForm, ResetControls, axj, ResetRunState and RestoreAfterError. Written here: the pieces
 	// that stand in no file.
 
-	/// <summary>The size check's retries of BeginFileDownload's file (CheckAndPrepare).</summary>
+	/// <summary>The size check's retries of BeginFileDownload's file (OnBeginFileDownloadCompleted).</summary>
 	private int beginFileDownloadRetries;
 
 	/// <summary>
@@ -271,7 +271,7 @@ public partial class DownloadForm : Form
 		SetControlEnabled(InstallUpdateButton, false);
 		SetControlEnabled(startButton4, false);
 		SetControlEnabled(cancelButton6, false);
-		DownloadUpdate2();
+		DownloadUpdatePackage();
 	}
 
 	/// <summary>
@@ -279,7 +279,7 @@ public partial class DownloadForm : Form
 	/// calling this): written as DownloadForm.RepairRunAutoUpdateDownload.cs's StartDownload11, on the entry of the tools list that
 	/// InstallPackage unpacks next and the box that CheckForUpdates, the step after it, reads.
 	/// </summary>
-	private void DownloadUpdate2()
+	private void DownloadUpdatePackage()
 	{
 		if (GetCheckBoxChecked(NotifyOnUpdateCheckBox))
 		{
@@ -313,7 +313,7 @@ public partial class DownloadForm : Form
 	/// is logged as ShowFinalStatus logs its own and the run goes on to the next component, a short
 	/// one is fetched again twice and then reported.
 	/// </summary>
-	private void CheckAndPrepare(object sender, AsyncCompletedEventArgs e)
+	private void OnBeginFileDownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		string file = ConcatStrings("C:\\Windows_Repair_Toolbox\\Resources\\", fileName2);
 		try
@@ -407,15 +407,15 @@ public partial class DownloadForm : Form
 		}
 	}
 
-	// The steps between the check disk (DownloadForm.RepairRunScripts.cs ExecuteAltRun, 30%) and the adware scan
-	// (ExecuteThirdRun, 60%), and between the adware scan and the staged repair (DownloadForm.RepairRunStagedRepair.cs Execute,
+	// The steps between the check disk (DownloadForm.RepairRunScripts.cs RunCheckDiskStep, 30%) and the adware scan
+	// (RunAdwareScanStep, 60%), and between the adware scan and the staged repair (DownloadForm.RepairRunStagedRepair.cs Execute,
 	// 90%), are lost: the first of those (StartCleanup), FourthCheckBox's step
 	// (ExecuteCleanupSequence) and the one after it (RunMaintenance) pass on to the next step that
 	// stands.
 
 	private void StartCleanup()
 	{
-		ExecuteThirdRun();
+		RunAdwareScanStep();
 	}
 
 	private void ExecuteCleanupSequence()

@@ -289,8 +289,8 @@ public partial class DownloadForm : Form
 		this.AlignLeftToolButton.Click += new System.EventHandler(this.SetAlignment);
 		this.AlignCenterToolButton.Click += new System.EventHandler(this.SetAlignment);
 		this.AlignRightToolButton.Click += new System.EventHandler(this.SetAlignment);
-		this.BulletToolButton.Click += new System.EventHandler(this.AdjustZoom);
-		this.NumberToolButton.Click += new System.EventHandler(this.AdjustZoom);
+		this.BulletToolButton.Click += new System.EventHandler(this.SetBulletOrIndent);
+		this.NumberToolButton.Click += new System.EventHandler(this.SetBulletOrIndent);
 		// 
 		// mainTabs
 		// 
@@ -1158,21 +1158,21 @@ public partial class DownloadForm : Form
 		this.closeButton4.Click += new System.EventHandler(this.StartDownload);
 		this.DonateButton.Click += new System.EventHandler(this.HandleStartClick);
 		this.WikiButton.Click += new System.EventHandler(this.OnUpdateClick);
-		this.ActionButton.Click += new System.EventHandler(this.OnUpdateClick2);
+		this.ActionButton.Click += new System.EventHandler(this.OnActionButtonClick);
 		this.startButton7.Click += new System.EventHandler(this.RunUpdate);
 		this.DownloadUpdateButton.Click += new System.EventHandler(this.StartUpdateCheck);
-		this.PortScanButton.Click += new System.EventHandler(this.OnUpdateButtonClick2);
-		this.startButton8.Click += new System.EventHandler(this.HandleStartClick2);
+		this.PortScanButton.Click += new System.EventHandler(this.OnPortScanButtonClick);
+		this.startButton8.Click += new System.EventHandler(this.OnStartButton8Click);
 		this.stopButton.Click += new System.EventHandler(this.StartDownload2);
-		this.LogOffButton.Click += new System.EventHandler(this.OnStartClicked2);
-		this.cancelButton11.Click += new System.EventHandler(this.HandleStartClick3);
+		this.LogOffButton.Click += new System.EventHandler(this.OnLogOffButtonClick);
+		this.cancelButton11.Click += new System.EventHandler(this.OnCancelButton11Click);
 		this.CameraSnapshotButton.Click += new System.EventHandler(this.OnStartClick);
-		this.NotifyMuteButton.Click += new System.EventHandler(this.OnFormShown);
-		this.closeButton3.Click += new System.EventHandler(this.HandleStartClick4);
-		this.cancelButton5.Click += new System.EventHandler(this.StartDownload4);
-		this.installButton.Click += new System.EventHandler(this.OnInstallClick2);
+		this.NotifyMuteButton.Click += new System.EventHandler(this.OnNotifyMuteButtonClick);
+		this.closeButton3.Click += new System.EventHandler(this.OnCloseButton3Click);
+		this.cancelButton5.Click += new System.EventHandler(this.OnCancelButton5Click);
+		this.installButton.Click += new System.EventHandler(this.OnInstallButtonClick);
 		this.startButton4.Click += new System.EventHandler(this.OnLaunchButtonClick);
-		this.closeButton.Click += new System.EventHandler(this.OnInstallClick3);
+		this.closeButton.Click += new System.EventHandler(this.OnCloseButtonClick);
 		this.ShareButton.Click += new System.EventHandler(this.OnOpenFolderClicked);
 		this.LogExportButton.Click += new System.EventHandler(this.OnOpenLogClicked);
 		this.HelpToolButton.Click += new System.EventHandler(this.OnOpenHelpClicked);
@@ -1196,7 +1196,7 @@ public partial class DownloadForm : Form
 		this.EntryListBox.Click += new System.EventHandler(this.OnFileListClick);
 		this.ZoomInButton.Click += new System.EventHandler(this.StartUpdate3);
 		this.OpenToolButton.Click += new System.EventHandler(this.OpenFileButtonClick);
-		this.TitleLabel.Click += new System.EventHandler(this.UpdateWindowTitle);
+		this.TitleLabel.Click += new System.EventHandler(this.InsertTimestamp);
 		this.WifiScanButton.Click += new System.EventHandler(this.ShowNetworkReport);
 		this.WebsiteLinkLabel.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.OpenDownloadLink);
 		this.EntryListBox.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.OnFileListMouseDoubleClick);

@@ -70,7 +70,7 @@ public partial class DownloadForm : Form
                     }
                     BackgroundWorker worker = new BackgroundWorker();
                     worker.DoWork += HandlerCache.Instance.ExtractStartButton9Archive;
-                    worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(OnSecondTaskCompleted2);
+                    worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(OnStartButton9Unpacked);
                     worker.RunWorkerAsync();
                 }
                 else if (this.startButton9Retries < 2)
@@ -228,7 +228,7 @@ public partial class DownloadForm : Form
             }
             using (this.webClient = new WebClient())
             {
-                this.webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(OnDownloadCompleted31);
+                this.webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(OnListMoveDownButtonDownloadCompleted);
                 this.webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(ReportDownloadProgress);
                 this.downloadTimer.Start();
                 this.webClient.DownloadFileAsync(new Uri(this.downloadUrl2), Application.StartupPath + Module.bo<string>(1930026524u));

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 public partial class DownloadForm : Form
 {
-	private void OnDownloadCompleted10(object sender, AsyncCompletedEventArgs e)
+	private void OnStopButtonDownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		try
 		{
@@ -95,8 +95,8 @@ public partial class DownloadForm : Form
 			}
 			this.stopButtonRetries = 0;
 			BackgroundWorker backgroundWorker = CreateBackgroundWorker();
-			AddDoWorkHandler(backgroundWorker, HandlerCache.CachedDoWorkHandler08 ?? (HandlerCache.CachedDoWorkHandler08 = new DoWorkEventHandler(HandlerCache.Instance.RunExtractionWithFallback)));
-			AddRunWorkerCompletedHandler(backgroundWorker, new RunWorkerCompletedEventHandler(this.OnSaveCompleted));
+			AddDoWorkHandler(backgroundWorker, HandlerCache.CachedUnpackStopButtonArchive ?? (HandlerCache.CachedUnpackStopButtonArchive = new DoWorkEventHandler(HandlerCache.Instance.UnpackStopButtonArchive)));
+			AddRunWorkerCompletedHandler(backgroundWorker, new RunWorkerCompletedEventHandler(this.OnStopButtonUnpacked));
 			RunWorkerAsync(backgroundWorker);
 		}
 		catch (Exception ex)
@@ -120,7 +120,7 @@ public partial class DownloadForm : Form
 		}
 	}
 
-	private void OnStartClicked2(object sender, EventArgs e)
+	private void OnLogOffButtonClick(object sender, EventArgs e)
 	{
 		try
 		{
@@ -138,7 +138,7 @@ public partial class DownloadForm : Form
 					ShowMessageBox(GetExceptionMessage(innerEx), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 				}
 			}
-			if (IsWindowsXpOrLater())
+			if (IsWindowsXpOr2003())
 			{
 				if (!this.isBusy)
 				{
@@ -255,7 +255,7 @@ public partial class DownloadForm : Form
 				if (IsGroupSuccess(urlMatch))
 				{
 					string fileUrl = ObjectToText(urlMatch);
-					AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnDownloadCompleted11));
+					AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnLogOffButtonDownloadCompleted));
 					AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnLogOffButtonDownloadProgress));
 					StartStopwatch(this.downloadTimer);
 					StartFileDownload(this.webClient, CreateUri(fileUrl), ConcatStrings(GetStartupPath(), Module.bq<string>(1488581861u)));

@@ -2,7 +2,7 @@
  * Handles the end of a download. A cancelled download resets the progress display, and the user is
  * told whether the connection was lost. A finished download counts as complete only if the saved
  * file's length matches totalBytes. A complete file starts a background worker that runs
- * ExtractIgnoringEmpty and then OnCancelCompleted. An incomplete file is retried through
+ * UnpackLogOffButtonArchive and then OnLogOffButtonUnpacked. An incomplete file is retried through
  * LogOffButton, with the count kept in LogOffButtonRetries. When isBusy is set, failures are appended to
  * logText and handed on by clicking cancelButton11 instead of being shown in a message box.
  */
@@ -12,7 +12,7 @@ using System.Windows.Forms;
 
 public partial class DownloadForm : Form
 {
-	private void OnDownloadCompleted11(object sender, AsyncCompletedEventArgs e)
+	private void OnLogOffButtonDownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		try
 		{
@@ -75,8 +75,8 @@ public partial class DownloadForm : Form
 				BackgroundWorker backgroundWorker = CreateBackgroundWorker();
 				// The DoWork delegate is built once and kept in HandlerCache, so later completions
 				// reuse the same handler.
-				AddDoWorkHandler(backgroundWorker, DownloadForm.HandlerCache.CachedDoWorkHandler09 ?? (DownloadForm.HandlerCache.CachedDoWorkHandler09 = new DoWorkEventHandler(DownloadForm.HandlerCache.Instance.ExtractIgnoringEmpty)));
-				AddRunWorkerCompletedHandler(backgroundWorker, new RunWorkerCompletedEventHandler(OnCancelCompleted));
+				AddDoWorkHandler(backgroundWorker, DownloadForm.HandlerCache.CachedUnpackLogOffButtonArchive ?? (DownloadForm.HandlerCache.CachedUnpackLogOffButtonArchive = new DoWorkEventHandler(DownloadForm.HandlerCache.Instance.UnpackLogOffButtonArchive)));
+				AddRunWorkerCompletedHandler(backgroundWorker, new RunWorkerCompletedEventHandler(OnLogOffButtonUnpacked));
 				RunWorkerAsync(backgroundWorker);
 				return;
 			}

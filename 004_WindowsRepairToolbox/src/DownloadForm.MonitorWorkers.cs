@@ -42,7 +42,7 @@ public partial class DownloadForm : Form
 {
     /// <summary>
     /// Runs once, before the first instance or static member is used, so the static defaults are
-    /// set before any form code reads them; sourceUrl is the startup path plus a Downloads
+    /// set before any form code reads them; downloadsFolder is the startup path plus a Downloads
     /// subfolder.
     /// </summary>
     static DownloadForm()
@@ -51,7 +51,7 @@ public partial class DownloadForm : Form
         IsDebugMode = false;
         IsBusy = false;
         installPath = "";
-        sourceUrl = GetStartupPath() + "\\Downloads";
+        downloadsFolder = GetStartupPath() + "\\Downloads";
     }
 
     #region "Load"

@@ -52,7 +52,7 @@ public partial class DownloadForm : Form
 		try
 		{
 			// Both branches start the same program and differ only in the argument text.
-			if (IsWindowsXpOrLater())
+			if (IsWindowsXpOr2003())
 			{
 				ProcessStartInfo legacyInfo = CreateProcessStartInfo();
 				SetCreateNoWindow(legacyInfo, true);

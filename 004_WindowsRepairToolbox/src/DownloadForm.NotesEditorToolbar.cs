@@ -5,7 +5,7 @@ using System.Windows.Forms;
 public partial class DownloadForm : Form
 {
     // The editor toolbar of the notes (logBox), which series 4 lost but for its last two handlers
-    // (DownloadForm.NotesImageAndTitle.cs OpenFileButtonClick and UpdateWindowTitle, where this file had InsertImage and
+    // (DownloadForm.NotesImageAndTitle.cs OpenFileButtonClick and InsertTimestamp, where this file had InsertImage and
     // UpdateTitle): its font-size box and buttons are DownloadForm.FieldsAndSetup.cs's ZoomToolComboBox, AlignLeftToolButton,
     // AlignCenterToolButton, AlignRightToolButton and BulletToolButton.
 
@@ -175,7 +175,7 @@ public partial class DownloadForm : Form
         }
     }
 
-    private void AdjustZoom(object sender, EventArgs e)
+    private void SetBulletOrIndent(object sender, EventArgs e)
     {
         try
         {

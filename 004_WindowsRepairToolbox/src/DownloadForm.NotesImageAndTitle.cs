@@ -49,7 +49,7 @@ public partial class DownloadForm : Form
         }
     }
 
-    private void UpdateWindowTitle(object sender, EventArgs e)
+    private void InsertTimestamp(object sender, EventArgs e)
     {
         // DateTime.ToString uses the current culture, so the timestamp format varies by machine.
         this.logBox.AppendText(GetNewLine() + GetNewLine() + DateTime.Now.ToString() + ": ");

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 public partial class DownloadForm : Form
 {
-    private void ResetUiState(object sender, AsyncCompletedEventArgs e)
+    private void OnCloseButton2DownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         try
         {
@@ -307,8 +307,8 @@ public partial class DownloadForm : Form
                     this.NotifyDismissButtonRetries = 0;
                     SetControlText(this.statusGroup, Module.br<string>(2109735979u));
                     BackgroundWorker worker = CreateBackgroundWorker();
-                    AddDoWorkHandler(worker, new DoWorkEventHandler(this.ExtractArchive2));
-                    AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(this.OnExtractCompleted2));
+                    AddDoWorkHandler(worker, new DoWorkEventHandler(this.UnpackNotifyDismissButtonArchive));
+                    AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(this.OnNotifyDismissButtonUnpacked));
                     RunWorkerAsync(worker);
                 }
                 else if (this.NotifyDismissButtonRetries >= 2)

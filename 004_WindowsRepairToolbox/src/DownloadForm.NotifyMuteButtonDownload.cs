@@ -30,7 +30,7 @@ public partial class DownloadForm : Form
     /// <summary>
     /// The function that handles the updating process
     /// </summary>
-    private void OnDownloadCompleted14(object sender, AsyncCompletedEventArgs e)
+    private void OnNotifyMuteButtonDownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         try
         {
@@ -135,8 +135,8 @@ public partial class DownloadForm : Form
 
                     NotifyMuteButtonRetries = 0;
                     BackgroundWorker worker = CreateBackgroundWorker();
-                    AddDoWorkHandler(worker, new DoWorkEventHandler(HandlerCache.Instance.ExtractUpdatedEntries));
-                    AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnSaveCompleted2));
+                    AddDoWorkHandler(worker, new DoWorkEventHandler(HandlerCache.Instance.UnpackNotifyMuteButtonArchive));
+                    AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnNotifyMuteButtonUnpacked));
                     RunWorkerAsync(worker);
                 }
             }
@@ -284,7 +284,7 @@ public partial class DownloadForm : Form
                 if (IsGroupSuccess(linkMatch))
                 {
                     string packageUrl = ObjectToText(linkMatch);
-                    AddDownloadFileCompletedHandler(webClient, OnDownloadCompleted14);
+                    AddDownloadFileCompletedHandler(webClient, OnNotifyMuteButtonDownloadCompleted);
                     AddDownloadProgressHandler(webClient, OnNotifyMuteButtonDownloadProgress);
                     StartStopwatch(downloadTimer);
                     StartFileDownload(webClient, CreateUri(packageUrl), ConcatStrings(GetStartupPath(), Module.bp<string>(1747956048u)));

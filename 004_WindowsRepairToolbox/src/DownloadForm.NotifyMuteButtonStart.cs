@@ -7,7 +7,7 @@ using System.Net;
 using System.Windows.Forms;
 public partial class DownloadForm:Form
 {
-private void OnFormShown(object sender,EventArgs e)
+private void OnNotifyMuteButtonClick(object sender,EventArgs e)
 {
 if(Is64BitSystem())
 {

@@ -220,7 +220,7 @@ public partial class DownloadForm : Form
 	/// <summary>
 	/// determines if the remote file is newer, sending a referer
 	/// </summary>
-	private bool UploadAndVerify(string file, string url, string referer)
+	private bool IsDownloadNeededWithReferer(string file, string url, string referer)
 	{
 		// Works like IsDownloadNeeded, except that the request also sends requestCookie as its
 		// user agent and the given referer.
@@ -271,7 +271,7 @@ public partial class DownloadForm : Form
 	/// </summary>
 	private bool IsDownloadNeededWithCredentials(string file, string url, string referer, string user, string password)
 	{
-		// Works like UploadAndVerify, and also sends user and password as network credentials with
+		// Works like IsDownloadNeededWithReferer, and also sends user and password as network credentials with
 		// the HEAD request.
 		try
 		{

@@ -115,7 +115,7 @@ public partial class DownloadForm : Form
             }
         }
 
-        internal void ExtractZipFileNegated(object sender, DoWorkEventArgs e)
+        internal void UnpackStartButton4Archive(object sender, DoWorkEventArgs e)
         {
             using (var zip = ZipFile.Read(Application.StartupPath + Module.bp<string>(3317674928u)))
             using (var enumerator = zip.GetEnumerator())

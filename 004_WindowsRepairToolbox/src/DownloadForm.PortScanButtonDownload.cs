@@ -61,7 +61,7 @@ public partial class DownloadForm : Form
 						SetControlText(statusLabel2, Module.bp<string>(2024702880u));
 					}
 					BackgroundWorker worker = CreateBackgroundWorker();
-					AddDoWorkHandler(worker, HandlerCache.CachedDoWorkHandler06 ?? (HandlerCache.CachedDoWorkHandler06 = new DoWorkEventHandler(HandlerCache.Instance.ArchiveDirectories)));
+					AddDoWorkHandler(worker, HandlerCache.CachedUnpackStartButton7Archive ?? (HandlerCache.CachedUnpackStartButton7Archive = new DoWorkEventHandler(HandlerCache.Instance.UnpackStartButton7Archive)));
 					AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnThirdTaskCompleted));
 					RunWorkerAsync(worker);
 				}
@@ -130,7 +130,7 @@ public partial class DownloadForm : Form
 		}
 	}
 
-	private void OnUpdateButtonClick2(object sender, EventArgs e)
+	private void OnPortScanButtonClick(object sender, EventArgs e)
 	{
 		try
 		{

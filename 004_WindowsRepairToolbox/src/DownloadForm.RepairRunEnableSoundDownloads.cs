@@ -206,7 +206,7 @@ public partial class DownloadForm : Form
 				}
 				using (WebClient client = webClient = new WebClient())
 				{
-					webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(CheckAndPrepare);
+					webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(OnBeginFileDownloadCompleted);
 					webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnFileDownloadProgress);
 					downloadTimer.Start();
 					webClient.DownloadFileAsync(new Uri(downloadUrl2), "C:\\Windows_Repair_Toolbox\\Resources\\" + fileName2);

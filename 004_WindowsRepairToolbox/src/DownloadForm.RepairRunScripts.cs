@@ -3,8 +3,8 @@
  * and an adware scan. Each step writes a start stamp to 2.log, sets the progress bar and status
  * text, writes a one-use batch script into the startup folder, and launches it hidden. It then
  * pumps UI messages while it waits for processName to appear and then to disappear, and writes an
- * end stamp. RunDismRestoreStep hands off to ExecuteAltRun, which hands off to StartCleanup, while
- * ExecuteThirdRun hands off to ExecuteCleanupSequence or RunMaintenance. A skipped step passes
+ * end stamp. RunDismRestoreStep hands off to RunCheckDiskStep, which hands off to StartCleanup, while
+ * RunAdwareScanStep hands off to ExecuteCleanupSequence or RunMaintenance. A skipped step passes
  * straight to its successor, stopRequested halts the chain between steps, and any exception shows
  * a message box and calls ShowIdleState instead of continuing.
  */
@@ -18,7 +18,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 {
     /// <summary>
     /// Step 2C. It returns nothing, and whether or not its checkbox is set, control ends in
-    /// ExecuteAltRun unless stopRequested is true or an exception occurs.
+    /// RunCheckDiskStep unless stopRequested is true or an exception occurs.
     /// </summary>
     private void RunDismRestoreStep()
     {
@@ -121,12 +121,12 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 {
                     return;
                 }
-                ExecuteAltRun();
+                RunCheckDiskStep();
             }
             catch (Exception ex)
             {
                 // Any failure, from file access to process launch, ends the chain here, so
-                // ExecuteAltRun is not called.
+                // RunCheckDiskStep is not called.
                 MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 ShowIdleState();
             }
@@ -139,7 +139,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
             {
                 return;
             }
-            ExecuteAltRun();
+            RunCheckDiskStep();
         }
         return;
     }
@@ -148,7 +148,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
     /// Step 2B, Check Disk, follows the same pattern of start stamp, script, launch, wait and end
     /// stamp. It then copies the Windows autochk log and continues with StartCleanup.
     /// </summary>
-    private void ExecuteAltRun()
+    private void RunCheckDiskStep()
     {
         DateTime waitStart = default(DateTime);
         TimeSpan duration = default(TimeSpan);
@@ -296,7 +296,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
     /// it chooses its successor, whether or not the scan ran: ExecuteCleanupSequence when
     /// FourthCheckBox is checked, otherwise RunMaintenance.
     /// </summary>
-    private void ExecuteThirdRun()
+    private void RunAdwareScanStep()
     {
         DateTime waitStart = default(DateTime);
         TimeSpan duration = default(TimeSpan);

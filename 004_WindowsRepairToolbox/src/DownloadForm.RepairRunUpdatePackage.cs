@@ -42,7 +42,7 @@ public partial class DownloadForm : Form {
                         File.Delete(Application.StartupPath + Module.br<string>(3050643973u) + archiveName);
                     }
                     statusGroup.Text = Module.bq<string>(2675052262u);
-                    DownloadUpdate2();
+                    DownloadUpdatePackage();
                 } else {
                     if (File.Exists(Application.StartupPath + Module.bn<string>(2083969439u) + archiveName)) {
                         File.Delete(Application.StartupPath + Module.bn<string>(2083969439u) + archiveName);

@@ -221,56 +221,56 @@ public partial class DownloadForm : Form
 		CompleteSectionDownload(e, ShutdownScheduleButton, ForumButton, ref ShutdownScheduleButtonRetries, Module.bq<string>(2518172245u), ConcatStrings(GetStartupPath(), Module.bn<string>(3129906277u)), ConcatStrings(GetStartupPath(), Module.bn<string>(2003802171u)), UnpackShutdownScheduleButtonArchive, OnShutdownScheduleButtonUnpacked);
 	}
 
-	/// <summary>The download that OnUpdateClick2 (DownloadForm.ActionButtonDownload.cs) starts; unpacked by UnpackActionButtonArchive.</summary>
+	/// <summary>The download that OnActionButtonClick (DownloadForm.ActionButtonDownload.cs) starts; unpacked by UnpackActionButtonArchive.</summary>
 	private void OnDownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		CompleteSectionDownload(e, ActionButton, cancelButton7, ref ActionButtonRetries, Module.bp<string>(2932057217u), Application.StartupPath + Module.bo<string>(4139568981u), Application.StartupPath + Module.br<string>(2715153132u), UnpackActionButtonArchive, OnActionButtonUnpacked);
 	}
 
-	/// <summary>The download that OnUpdateButtonClick2 (DownloadForm.PortScanButtonDownload.cs) starts; unpacked by HandlerCache's UnpackPortScanButtonArchive.</summary>
+	/// <summary>The download that OnPortScanButtonClick (DownloadForm.PortScanButtonDownload.cs) starts; unpacked by HandlerCache's UnpackPortScanButtonArchive.</summary>
 	private void HandleDownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		CompleteSectionDownload(e, PortScanButton, startButton8, ref PortScanButtonRetries, Module.bn<string>(2825990319u), ConcatStrings(GetStartupPath(), Module.bo<string>(174939436u)), ConcatStrings(GetStartupPath(), Module.bq<string>(872042889u)), HandlerCache.Instance.UnpackPortScanButtonArchive, OnFourthTaskCompleted);
 	}
 
-	/// <summary>The download that HandleStartClick3 (DownloadForm.CancelButton11Download.cs) starts; unpacked by HandlerCache's UnpackCancelButton11Archive.</summary>
-	private void HandleWorkerCompleted(object sender, AsyncCompletedEventArgs e)
+	/// <summary>The download that OnCancelButton11Click (DownloadForm.CancelButton11Download.cs) starts; unpacked by HandlerCache's UnpackCancelButton11Archive.</summary>
+	private void OnCancelButton11DownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		CompleteSectionDownload(e, cancelButton11, cancelButton3, ref cancelButton11Retries, Module.bo<string>(2984621013u), ConcatStrings(GetStartupPath(), Module.br<string>(3998326875u)), ConcatStrings(GetStartupPath(), Module.bo<string>(3762910081u)), HandlerCache.Instance.UnpackCancelButton11Archive, HandleExtractCompleted);
 	}
 
 	/// <summary>The download that OnStartClick (DownloadForm.CameraSnapshotButtonDownload.cs) starts; unpacked by UnpackCameraSnapshotButtonArchive.</summary>
-	private void HandleWorkerCompleted2(object sender, AsyncCompletedEventArgs e)
+	private void OnCameraSnapshotButtonDownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		CompleteSectionDownload(e, CameraSnapshotButton, retryButton, ref CameraSnapshotButtonRetries, Module.bq<string>(1745401115u), ConcatStrings(GetStartupPath(), Module.br<string>(777395484u)), ConcatStrings(GetStartupPath(), Module.br<string>(1484887390u)), UnpackCameraSnapshotButtonArchive, HandleTestCompleted);
 	}
 
-	/// <summary>The download that OnInstallClick2 (DownloadForm.InstallButtonDownload.cs) starts; unpacked by HandlerCache's ExtractArchiveSkipping.</summary>
-	private void OnDownloadCompleted21(object sender, AsyncCompletedEventArgs e)
+	/// <summary>The download that OnInstallButtonClick (DownloadForm.InstallButtonDownload.cs) starts; unpacked by HandlerCache's UnpackInstallButtonArchive.</summary>
+	private void OnInstallButtonDownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
-		CompleteSectionDownload(e, installButton, startButton2, ref installButtonRetries, Module.bo<string>(823183367u), ConcatStrings(GetStartupPath(), Module.bn<string>(298103773u)), ConcatStrings(GetStartupPath(), Module.bp<string>(2580009846u)), HandlerCache.Instance.ExtractArchiveSkipping, OnInstallCompleted);
+		CompleteSectionDownload(e, installButton, startButton2, ref installButtonRetries, Module.bo<string>(823183367u), ConcatStrings(GetStartupPath(), Module.bn<string>(298103773u)), ConcatStrings(GetStartupPath(), Module.bp<string>(2580009846u)), HandlerCache.Instance.UnpackInstallButtonArchive, OnInstallCompleted);
 	}
 
-	/// <summary>The download that OnUpdateClicked (DownloadForm.StartButton5Download.cs) starts; unpacked by UnpackSection32.</summary>
-	private void DownloadCompleted2(object sender, AsyncCompletedEventArgs e)
+	/// <summary>The download that OnUpdateClicked (DownloadForm.StartButton5Download.cs) starts; unpacked by UnpackStartButton5Archive.</summary>
+	private void OnStartButton5DownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
-		CompleteSectionDownload(e, startButton5, LatencyTestButton, ref startButton5Retries, Module.br<string>(2890955923u), ConcatThreeStrings(GetStartupPath(), Module.bq<string>(4215751833u), archiveName), ConcatStrings(GetStartupPath(), Module.bp<string>(2252000853u)), UnpackSection32, OnSection32Unpacked);
+		CompleteSectionDownload(e, startButton5, LatencyTestButton, ref startButton5Retries, Module.br<string>(2890955923u), ConcatThreeStrings(GetStartupPath(), Module.bq<string>(4215751833u), archiveName), ConcatStrings(GetStartupPath(), Module.bp<string>(2252000853u)), UnpackStartButton5Archive, OnStartButton5Unpacked);
 	}
 
-	/// <summary>The download that OnUpdateClick4 (DownloadForm.StartButtonDownload.cs) starts; unpacked by HandlerCache's ExtractArchiveConditional.</summary>
-	private void OnDownloadCompleted26(object sender, AsyncCompletedEventArgs e)
+	/// <summary>The download that OnUpdateClick4 (DownloadForm.StartButtonDownload.cs) starts; unpacked by HandlerCache's UnpackStartButtonArchive.</summary>
+	private void OnStartButtonDownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
-		CompleteSectionDownload(e, StartButton, TrayButton, ref StartButtonRetries, Module.bn<string>(2168772686u), ConcatStrings(GetStartupPath(), Module.br<string>(1458539528u)), ConcatStrings(GetStartupPath(), Module.bo<string>(1968636492u)), HandlerCache.Instance.ExtractArchiveConditional, OnStartButtonUnpacked);
+		CompleteSectionDownload(e, StartButton, TrayButton, ref StartButtonRetries, Module.bn<string>(2168772686u), ConcatStrings(GetStartupPath(), Module.br<string>(1458539528u)), ConcatStrings(GetStartupPath(), Module.bo<string>(1968636492u)), HandlerCache.Instance.UnpackStartButtonArchive, OnStartButtonUnpacked);
 	}
 
-	/// <summary>The download that OnStartClick3 (DownloadForm.CloseButton5Download.cs) starts; unpacked by HandlerCache's ExtractArchiveReverse.</summary>
+	/// <summary>The download that OnStartClick3 (DownloadForm.CloseButton5Download.cs) starts; unpacked by HandlerCache's UnpackCloseButton5Archive.</summary>
 	private void OnMainDownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
-		CompleteSectionDownload(e, closeButton5, startButton9, ref closeButton5Retries, Module.bp<string>(2238376835U), ConcatStrings(GetStartupPath(), Module.bp<string>(3050460058U)), ConcatStrings(GetStartupPath(), Module.bq<string>(3926560231U)), HandlerCache.Instance.ExtractArchiveReverse, OnCloseButton5Unpacked);
+		CompleteSectionDownload(e, closeButton5, startButton9, ref closeButton5Retries, Module.bp<string>(2238376835U), ConcatStrings(GetStartupPath(), Module.bp<string>(3050460058U)), ConcatStrings(GetStartupPath(), Module.bq<string>(3926560231U)), HandlerCache.Instance.UnpackCloseButton5Archive, OnCloseButton5Unpacked);
 	}
 
 	/// <summary>The download that OnStartClicked3 (DownloadForm.ListMoveDownButtonDownload.cs) starts; unpacked by HandlerCache's ExtractArchiveChecked.</summary>
-	private void OnDownloadCompleted31(object sender, AsyncCompletedEventArgs e)
+	private void OnListMoveDownButtonDownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		CompleteSectionDownload(e, ListMoveDownButton, actionButton, ref ListMoveDownButtonRetries, Module.br<string>(4276275178u), Application.StartupPath + Module.bo<string>(1930026524u), Application.StartupPath + Module.bq<string>(563773403u), HandlerCache.Instance.ExtractArchiveChecked, OnListMoveDownButtonUnpacked);
 	}
@@ -279,100 +279,100 @@ public partial class DownloadForm : Form
 	// program is started from its folder, and a short download's file is removed before a retry.
 
 	/// <summary>The download that OnUpdateClicked3 (DownloadForm.CancelButton2Download.cs) starts; its texts are those of DownloadForm.CancelButton2Download.cs.</summary>
-	private void HandleDownloadCompleted4(object sender, AsyncCompletedEventArgs e)
+	private void OnCancelButton2DownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		CompleteSectionDownload(e, cancelButton2, NotifyConfigButton, ref cancelButton2Retries, "Download failed.", Application.StartupPath + "\\Downloads\\" + fileName2, Application.StartupPath + "\\Downloads\\",
 			offline: "No internet connection was found.", cancelled: "The download was cancelled.", failed: "The download could not be completed.", failedCaption: "Download Error");
 	}
 
 	/// <summary>The download that OnDownloadClick2 (DownloadForm.StartButton6Download.cs) starts.</summary>
-	private void OnDownloadCompleted35(object sender, AsyncCompletedEventArgs e)
+	private void OnStartButton6DownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		CompleteSectionDownload(e, startButton6, AlarmSaveButton, ref startButton6Retries, Module.br<string>(1730747729u), GetStartupPath() + Module.bp<string>(2521470224u) + fileName2, GetStartupPath() + Module.bp<string>(2521470224u));
 	}
 
 	/// <summary>The download that HandleStartClick6 (DownloadForm.CancelButton12Download.cs) starts.</summary>
-	private void HandleDownloadCompleted5(object sender, AsyncCompletedEventArgs e)
+	private void OnCancelButton12DownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		CompleteSectionDownload(e, cancelButton12, cancelButton8, ref cancelButton12Retries, Module.br<string>(3796105463u), ConcatThreeStrings(GetStartupPath(), Module.bn<string>(1412482369u), fileName2), ConcatStrings(GetStartupPath(), Module.bn<string>(1412482369u)));
 	}
 
 	/// <summary>The download that OnUpdateButtonClick3 (DownloadForm.ShutdownResetButtonDownload.cs) starts.</summary>
-	private void OnDownloadCompleted48(object sender, AsyncCompletedEventArgs e)
+	private void OnShutdownResetButtonDownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		CompleteSectionDownload(e, ShutdownResetButton, ZoomInButton, ref ShutdownResetButtonRetries, Module.br<string>(6550179u), Application.StartupPath + Module.bn<string>(340490334u) + fileName2, Application.StartupPath + Module.bn<string>(340490334u));
 	}
 
 	// -- Completions of extraction workers (the section's button, the next section's, the tool's folder and file)
 
-	/// <summary>The extraction worker that OnDownloadCompleted4 (DownloadForm.CloseButton4Download.cs) starts.</summary>
+	/// <summary>The extraction worker that OnForumButtonDownloadCompleted (DownloadForm.CloseButton4Download.cs) starts.</summary>
 	private void OnExtractCompleted(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, ForumButton, closeButton4, ConcatStrings(GetStartupPath(), Module.bn<string>(2003802171u)), fileName2);
 	}
 
 	/// <summary>The extraction worker that OnCheckCompleted (DownloadForm.WikiButtonDownload.cs) starts.</summary>
-	private void OnRepairCompleted(object sender, RunWorkerCompletedEventArgs e)
+	private void OnDonateButtonUnpacked(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, DonateButton, WikiButton, ConcatStrings(GetStartupPath(), Module.bn<string>(1539672177u)), Module.bp<string>(3118972841u));
 	}
 
-	/// <summary>The extraction worker that OnDownloadCompleted5 (DownloadForm.CloseButton4DownloadCompletion.cs) starts.</summary>
-	private void OnVerifyCompleted(object sender, RunWorkerCompletedEventArgs e)
+	/// <summary>The extraction worker that OnCloseButton4DownloadCompleted (DownloadForm.CloseButton4DownloadCompletion.cs) starts.</summary>
+	private void OnCloseButton4Unpacked(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, closeButton4, DonateButton, ConcatStrings(GetStartupPath(), Module.br<string>(858862477U)), fileName2);
 	}
 
-	/// <summary>The extraction worker that OnDownloadCompleted9 (DownloadForm.StartButton8DownloadCompletion.cs) starts.</summary>
-	private void OnLoadCompleted2(object sender, RunWorkerCompletedEventArgs e)
+	/// <summary>The extraction worker that OnStartButton8DownloadCompleted (DownloadForm.StartButton8DownloadCompletion.cs) starts.</summary>
+	private void OnStartButton8Unpacked(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, startButton8, stopButton, ConcatStrings(GetStartupPath(), Module.br<string>(61669310u)), fileName2);
 	}
 
-	/// <summary>The extraction worker that OnDownloadCompleted10 (DownloadForm.LogOffButtonDownload.cs) starts.</summary>
-	private void OnSaveCompleted(object sender, RunWorkerCompletedEventArgs e)
+	/// <summary>The extraction worker that OnStopButtonDownloadCompleted (DownloadForm.LogOffButtonDownload.cs) starts.</summary>
+	private void OnStopButtonUnpacked(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, stopButton, LogOffButton, ConcatStrings(GetStartupPath(), Module.br<string>(3007005046u)), fileName2);
 	}
 
-	/// <summary>The extraction worker that OnDownloadCompleted11 (DownloadForm.LogOffButtonDownloadCompletion.cs) starts.</summary>
-	private void OnCancelCompleted(object sender, RunWorkerCompletedEventArgs e)
+	/// <summary>The extraction worker that OnLogOffButtonDownloadCompleted (DownloadForm.LogOffButtonDownloadCompletion.cs) starts.</summary>
+	private void OnLogOffButtonUnpacked(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, LogOffButton, cancelButton11, ConcatStrings(GetStartupPath(), Module.bn<string>(78930812u)), fileName2);
 	}
 
-	/// <summary>The extraction worker that OnDownloadCompleted14 (DownloadForm.NotifyMuteButtonDownload.cs) starts.</summary>
-	private void OnSaveCompleted2(object sender, RunWorkerCompletedEventArgs e)
+	/// <summary>The extraction worker that OnNotifyMuteButtonDownloadCompleted (DownloadForm.NotifyMuteButtonDownload.cs) starts.</summary>
+	private void OnNotifyMuteButtonUnpacked(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, NotifyMuteButton, cancelButton13, ConcatStrings(GetStartupPath(), Module.br<string>(1484887390u)), fileName2);
 	}
 
-	/// <summary>The extraction worker that OnDownloadCompleted17 (DownloadForm.CloseButton3DownloadCompletion.cs) starts.</summary>
-	private void OnExtractionCompleted2(object sender, RunWorkerCompletedEventArgs e)
+	/// <summary>The extraction worker that OnCloseButton3DownloadCompleted (DownloadForm.CloseButton3DownloadCompletion.cs) starts.</summary>
+	private void OnCloseButton3Unpacked(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, closeButton3, cancelButton6, ConcatStrings(GetStartupPath(), Module.bp<string>(658684794u)), fileName2);
 	}
 
 	/// <summary>The extraction worker that OnDownloadCompleted30 (DownloadForm.ListMoveDownButtonDownload.cs) starts.</summary>
-	private void OnSecondTaskCompleted2(object sender, RunWorkerCompletedEventArgs e)
+	private void OnStartButton9Unpacked(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, startButton9, ListMoveDownButton, ConcatStrings(GetStartupPath(), Module.bq<string>(1840065757u)), fileName2);
 	}
 
 	/// <summary>The extraction worker that OnDownloadCompleted33 (DownloadForm.CancelButton2Download.cs) starts.</summary>
-	private void HandleExtractCompleted2(object sender, RunWorkerCompletedEventArgs e)
+	private void OnStartButton4Unpacked(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, startButton4, cancelButton2, Application.StartupPath + Module.bo<string>(3180661644u), fileName2);
 	}
 
 	/// <summary>The extraction worker that OnDownloadCompleted43 (DownloadForm.NotifyDismissButtonDownload.cs) starts; it clicks no next section.</summary>
-	private void OnExtractCompleted2(object sender, RunWorkerCompletedEventArgs e)
+	private void OnNotifyDismissButtonUnpacked(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, NotifyDismissButton, null, ConcatStrings(GetStartupPath(), Module.bp<string>(3970066310u)), fileName2);
 	}
 
 	/// <summary>The extraction worker that OnDownloadCompleted44 (DownloadForm.CancelButton10Download.cs) starts.</summary>
-	private void OnVerifyCompleted3(object sender, RunWorkerCompletedEventArgs e)
+	private void OnCancelButton10Unpacked(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, cancelButton10, browseButton, ConcatStrings(GetStartupPath(), Module.bn<string>(1047244309u)), fileName2);
 	}
@@ -382,7 +382,7 @@ public partial class DownloadForm : Form
 	/// logged, and the section's button, startButton, enabled again; the section's click, which would
 	/// name its tool and the next button, is lost.
 	/// </summary>
-	private void OnWorkerCompleted2(object sender, RunWorkerCompletedEventArgs e)
+	private void OnToolbarStartButtonUnpacked(object sender, RunWorkerCompletedEventArgs e)
 	{
 		if (GetError(e) != null)
 		{
@@ -403,13 +403,13 @@ public partial class DownloadForm : Form
 		CompleteSectionUnpack(e, ActionButton, cancelButton7, Application.StartupPath + Module.br<string>(2715153132u), fileName2);
 	}
 
-	/// <summary>The extraction worker that DownloadCompleted2 starts.</summary>
-	private void OnSection32Unpacked(object sender, RunWorkerCompletedEventArgs e)
+	/// <summary>The extraction worker that OnStartButton5DownloadCompleted starts.</summary>
+	private void OnStartButton5Unpacked(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, startButton5, LatencyTestButton, ConcatStrings(GetStartupPath(), Module.bq<string>(2057356606u)), fileName2);
 	}
 
-	/// <summary>The extraction worker that OnDownloadCompleted26 starts.</summary>
+	/// <summary>The extraction worker that OnStartButtonDownloadCompleted starts.</summary>
 	private void OnStartButtonUnpacked(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, StartButton, TrayButton, ConcatStrings(GetStartupPath(), Module.bo<string>(1968636492u)), fileName2);
@@ -421,7 +421,7 @@ public partial class DownloadForm : Form
 		CompleteSectionUnpack(e, closeButton5, startButton9, ConcatStrings(GetStartupPath(), Module.bn<string>(1459595284U)), fileName2);
 	}
 
-	/// <summary>The extraction worker that OnDownloadCompleted31 starts.</summary>
+	/// <summary>The extraction worker that OnListMoveDownButtonDownloadCompleted starts.</summary>
 	private void OnListMoveDownButtonUnpacked(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, ListMoveDownButton, actionButton, Application.StartupPath + Module.bp<string>(1332835800u), fileName2);
@@ -429,20 +429,20 @@ public partial class DownloadForm : Form
 
 	// -- Extraction workers (the downloaded archive, the section's tool folder)
 
-	/// <summary>Unpacks what OnDownloadCompleted17 (DownloadForm.CloseButton3DownloadCompletion.cs) downloaded.</summary>
+	/// <summary>Unpacks what OnCloseButton3DownloadCompleted (DownloadForm.CloseButton3DownloadCompletion.cs) downloaded.</summary>
 	internal void ExtractArchive(object sender, DoWorkEventArgs e)
 	{
 		UnpackArchive(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(983508382u), archiveName), ConcatStrings(GetStartupPath(), Module.bp<string>(658684794u)));
 	}
 
-	/// <summary>Unpacks what OnDownloadCompleted5 (DownloadForm.CloseButton4DownloadCompletion.cs) downloaded.</summary>
-	internal void RunExtraction(object sender, DoWorkEventArgs e)
+	/// <summary>Unpacks what OnCloseButton4DownloadCompleted (DownloadForm.CloseButton4DownloadCompletion.cs) downloaded.</summary>
+	internal void UnpackCloseButton4Archive(object sender, DoWorkEventArgs e)
 	{
 		UnpackArchive(ConcatStrings(GetStartupPath(), Module.bo<string>(1823060867u)), ConcatStrings(GetStartupPath(), Module.br<string>(858862477U)));
 	}
 
 	/// <summary>Unpacks what OnDownloadCompleted44 (DownloadForm.CancelButton10Download.cs) downloaded.</summary>
-	internal void ExtractSelectedWork(object sender, DoWorkEventArgs e)
+	internal void UnpackCancelButton10Archive(object sender, DoWorkEventArgs e)
 	{
 		UnpackArchive(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(1228032724u), archiveName), ConcatStrings(GetStartupPath(), Module.bn<string>(1047244309u)));
 	}
@@ -453,7 +453,7 @@ public partial class DownloadForm : Form
 		UnpackArchive(ConcatStrings(GetStartupPath(), Module.bn<string>(3129906277u)), ConcatStrings(GetStartupPath(), Module.bn<string>(2003802171u)));
 	}
 
-	/// <summary>Unpacks what OnUpdateClick2 (DownloadForm.ActionButtonDownload.cs) downloaded.</summary>
+	/// <summary>Unpacks what OnActionButtonClick (DownloadForm.ActionButtonDownload.cs) downloaded.</summary>
 	internal void UnpackActionButtonArchive(object sender, DoWorkEventArgs e)
 	{
 		UnpackArchive(Application.StartupPath + Module.bo<string>(4139568981u), Application.StartupPath + Module.br<string>(2715153132u));
@@ -466,7 +466,7 @@ public partial class DownloadForm : Form
 	}
 
 	/// <summary>Unpacks what OnUpdateClicked (DownloadForm.StartButton5Download.cs) downloaded.</summary>
-	internal void UnpackSection32(object sender, DoWorkEventArgs e)
+	internal void UnpackStartButton5Archive(object sender, DoWorkEventArgs e)
 	{
 		UnpackArchive(ConcatThreeStrings(GetStartupPath(), Module.bq<string>(4215751833u), archiveName), ConcatStrings(GetStartupPath(), Module.bq<string>(2057356606u)));
 	}
@@ -497,20 +497,20 @@ public partial class DownloadForm : Form
 		}
 		Button[][] sections = new Button[][]
 		{
-			new Button[] { ForumButton, closeButton4 },             // DownloadForm.CloseButton4Download.cs OnDownloadCompleted4
-			new Button[] { cancelButton7, startButton7 },           // DownloadForm.StartButton7Download.cs OnDownloadCompleted7
+			new Button[] { ForumButton, closeButton4 },             // DownloadForm.CloseButton4Download.cs OnForumButtonDownloadCompleted
+			new Button[] { cancelButton7, startButton7 },           // DownloadForm.StartButton7Download.cs OnCancelButton7DownloadCompleted
 			new Button[] { cancelButton3, CameraSnapshotButton },   // DownloadForm.CancelButton11UnpackCompletions.cs HandleVerifyCompleted
 			new Button[] { retryButton, NotifyMuteButton },         // no other section clicks the next
 			new Button[] { cancelButton13, closeButton3 },          // no other section clicks the next
-			new Button[] { cancelButton6, cancelButton5 },          // DownloadForm.SfcDismChkdskCompletions.cs OnCheckCompleted (CloseButton) DownloadForm.CancelButton5Download.cs OnDownloadCompleted19
-			new Button[] { startButton2, closeButton },             // DownloadForm.CloseButtonDownload.cs OnDownloadCompleted22, DownloadForm.StartButton2UnpackCompletions.cs OnSaveCompleted3
+			new Button[] { cancelButton6, cancelButton5 },          // DownloadForm.SfcDismChkdskCompletions.cs OnCheckCompleted (CloseButton) DownloadForm.CancelButton5Download.cs OnCancelButton6DownloadCompleted
+			new Button[] { startButton2, closeButton },             // DownloadForm.CloseButtonDownload.cs OnStartButton2DownloadCompleted, DownloadForm.StartButton2UnpackCompletions.cs OnSaveCompleted3
 			new Button[] { LatencyTestButton, SleepButton },        // DownloadForm.SleepButtonDownload.cs OnToolDownloadCompleted
 			new Button[] { TrayButton, closeButton5 },              // (LockButton) DownloadForm.CloseButton5Download.cs OnDownloadCompleted29
 			new Button[] { startButton9, ListMoveDownButton },      // DownloadForm.ListMoveDownButtonDownload.cs OnDownloadCompleted30
 			new Button[] { actionButton, cancelButton2 },           // (startButton4) DownloadForm.CancelButton2Download.cs OnDownloadCompleted33
 			new Button[] { NotifyConfigButton, startButton6 },      // DownloadForm.StartButton6Download.cs OnDownloadCompleted34
 			new Button[] { AlarmSaveButton, downloadButton },       // no other section clicks the next
-			new Button[] { cancelButton8, cancelButton10 },         // (closeButton2) DownloadForm.NotifyDismissButtonDownload.cs ResetUiState
+			new Button[] { cancelButton8, cancelButton10 },         // (closeButton2) DownloadForm.NotifyDismissButtonDownload.cs OnCloseButton2DownloadCompleted
 			new Button[] { ShutdownApplyButton, ShutdownResetButton }  // no other section clicks the next
 		};
 		foreach (Button[] section in sections)
@@ -543,7 +543,7 @@ public partial class DownloadForm : Form
 	}
 
 	/// <summary>
-	/// The 32-bit download routine that OnFormShown (DownloadForm.NotifyMuteButtonStart.cs) calls stands in no file;
+	/// The 32-bit download routine that OnNotifyMuteButtonClick (DownloadForm.NotifyMuteButtonStart.cs) calls stands in no file;
 	/// its section's other routine StartDownload2 (DownloadForm.NotifyMuteButtonDownload.cs) is the one that stands.
 	/// </summary>
 	private void RunUpdate()
@@ -555,30 +555,30 @@ public partial class DownloadForm : Form
 	{
 		internal static readonly HandlerCache Instance = new HandlerCache();
 
-		internal static DoWorkEventHandler CachedDoWorkHandler03;
+		internal static DoWorkEventHandler CachedUnpackDonateButtonArchive;
 
-		internal static DoWorkEventHandler CachedDoWorkHandler06;
+		internal static DoWorkEventHandler CachedUnpackStartButton7Archive;
 
-		internal static DoWorkEventHandler CachedDoWorkHandler08;
+		internal static DoWorkEventHandler CachedUnpackStopButtonArchive;
 
-		internal static DoWorkEventHandler CachedDoWorkHandler09;
+		internal static DoWorkEventHandler CachedUnpackLogOffButtonArchive;
 
-		internal static DoWorkEventHandler CachedDoWorkHandler20;
+		internal static DoWorkEventHandler CachedUnpackCloseButtonArchive;
 
-		/// <summary>Unpacks what OnDownloadCompleted3 (DownloadForm.ShutdownScheduleButtonDownload.cs) downloaded.</summary>
+		/// <summary>Unpacks what OnMinimizeButtonDownloadCompleted (DownloadForm.ShutdownScheduleButtonDownload.cs) downloaded.</summary>
 		internal void ExtractArchive(object sender, DoWorkEventArgs e)
 		{
 			UnpackArchive(ConcatStrings(GetStartupPath(), Module.bn<string>(3631726603u)), ConcatStrings(GetStartupPath(), Module.bo<string>(59686065u)));
 		}
 
-		/// <summary>Unpacks what OnDownloadCompleted4 (DownloadForm.CloseButton4Download.cs) downloaded.</summary>
-		internal void ExtractArchiveOnCondition(object sender, DoWorkEventArgs e)
+		/// <summary>Unpacks what OnForumButtonDownloadCompleted (DownloadForm.CloseButton4Download.cs) downloaded.</summary>
+		internal void UnpackForumButtonArchive(object sender, DoWorkEventArgs e)
 		{
 			UnpackArchive(ConcatStrings(GetStartupPath(), Module.bp<string>(3149823228U)), ConcatStrings(GetStartupPath(), Module.bn<string>(2003802171u)));
 		}
 
 		/// <summary>Unpacks what OnCheckCompleted (DownloadForm.WikiButtonDownload.cs) downloaded.</summary>
-		internal void RunArchiveJob(object sender, DoWorkEventArgs e)
+		internal void UnpackDonateButtonArchive(object sender, DoWorkEventArgs e)
 		{
 			UnpackArchive(ConcatStrings(GetStartupPath(), Module.br<string>(409675161u)), ConcatStrings(GetStartupPath(), Module.bn<string>(1539672177u)));
 		}

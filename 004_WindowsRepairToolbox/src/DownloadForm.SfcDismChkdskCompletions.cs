@@ -155,7 +155,7 @@ public partial class DownloadForm : Form
 	/// Same shape as OnCheckCompleted, but it guards cancelButton5, hands off to installButton and
 	/// passes fileName2 when it launches the helper itself.
 	/// </summary>
-	private void OnDownloadCompleted2(object sender, RunWorkerCompletedEventArgs e)
+	private void OnCancelButton5Unpacked(object sender, RunWorkerCompletedEventArgs e)
 	{
 		if (GetError(e) == null)
 		{

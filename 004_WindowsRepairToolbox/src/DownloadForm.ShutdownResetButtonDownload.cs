@@ -192,7 +192,7 @@ public partial class DownloadForm : Form
             webClient = (client = new WebClient());
             try
             {
-                webClient.DownloadFileCompleted += OnDownloadCompleted48;
+                webClient.DownloadFileCompleted += OnShutdownResetButtonDownloadCompleted;
                 webClient.DownloadProgressChanged += OnShutdownResetButtonDownloadProgress;
                 downloadTimer.Start();
                 webClient.DownloadFileAsync(new Uri(downloadUrl2), Application.StartupPath + Module.bn<string>(340490334u) + fileName2);

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 public partial class DownloadForm : Form
 {
-    private void OnDownloadCompleted3(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
+    private void OnMinimizeButtonDownloadCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
     {
         try
         {

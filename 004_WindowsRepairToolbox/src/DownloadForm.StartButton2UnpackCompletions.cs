@@ -356,7 +356,7 @@ public partial class DownloadForm : Form
 	/// Has the DoWork handler signature. The archive path joins the startup path, a fixed segment
 	/// and archiveName, and the target folder is built from the startup path.
 	/// </summary>
-	private void ExtractArchive2(object sender, DoWorkEventArgs e)
+	private void UnpackNotifyDismissButtonArchive(object sender, DoWorkEventArgs e)
 	{
 		string archivePath = ConcatThreeStrings(GetStartupPath(), Module.bp<string>(4126131547u), this.archiveName);
 		string targetFolder = ConcatStrings(GetStartupPath(), Module.bp<string>(2252000853u));

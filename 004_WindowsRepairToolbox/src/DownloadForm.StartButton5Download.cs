@@ -255,7 +255,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 
             using (webClient = CreateWebClient())
             {
-                AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(DownloadCompleted2));
+                AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnStartButton5DownloadCompleted));
                 AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged28));
                 StartStopwatch(downloadTimer);
                 StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatThreeStrings(GetStartupPath(), Module.bq<string>(4215751833u), archiveName));

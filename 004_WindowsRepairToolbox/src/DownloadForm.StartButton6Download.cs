@@ -254,15 +254,15 @@ public partial class DownloadForm : Form
 				this.startButton6.Enabled = true;
 				return;
 			}
-			if (!Directory.Exists(sourceUrl))
+			if (!Directory.Exists(downloadsFolder))
 			{
-				Directory.CreateDirectory(sourceUrl);
+				Directory.CreateDirectory(downloadsFolder);
 			}
 			WebClient downloadClient = new WebClient();
 			this.webClient = downloadClient;
 			using (downloadClient)
 			{
-				this.webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(this.OnDownloadCompleted35);
+				this.webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(this.OnStartButton6DownloadCompleted);
 				this.webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(this.OnStartButton6DownloadProgress);
 				this.downloadTimer.Start();
 				this.webClient.DownloadFileAsync(new Uri(this.downloadUrl2), GetStartupPath() + Module.bp<string>(2521470224u) + this.fileName2);

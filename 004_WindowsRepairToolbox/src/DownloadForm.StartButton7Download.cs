@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 public partial class DownloadForm : Form
 {
-  private void OnDownloadCompleted7(object sender, AsyncCompletedEventArgs e)
+  private void OnCancelButton7DownloadCompleted(object sender, AsyncCompletedEventArgs e)
   {
     try
     {
@@ -103,7 +103,7 @@ public partial class DownloadForm : Form
   {
     try
     {
-      if (IsWindowsXpOrLater())
+      if (IsWindowsXpOr2003())
       {
         ShowMessageBox(Module.bo<string>(399518659U), Module.br<string>(2871312210U), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
         return;
@@ -145,7 +145,7 @@ public partial class DownloadForm : Form
         ClickButton(this.PortScanButton);
         return;
       }
-      if (IsWindowsXpOrLater())
+      if (IsWindowsXpOr2003())
       {
         if (this.isBusy)
           ClickButton(this.PortScanButton);

@@ -1,6 +1,6 @@
 public partial class DownloadForm : System.Windows.Forms.Form
 {
-	private void HandleStartClick2(object sender, System.EventArgs e)
+	private void OnStartButton8Click(object sender, System.EventArgs e)
 	{
 		try
 		{
@@ -163,7 +163,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 				webClient = client = CreateWebClient();
 				try
 				{
-					AddDownloadFileCompletedHandler(webClient, new System.ComponentModel.AsyncCompletedEventHandler(OnDownloadCompleted9));
+					AddDownloadFileCompletedHandler(webClient, new System.ComponentModel.AsyncCompletedEventHandler(OnStartButton8DownloadCompleted));
 					AddDownloadProgressHandler(webClient, new System.Net.DownloadProgressChangedEventHandler(OnStartButton8DownloadProgress));
 					StartStopwatch(downloadTimer);
 					StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatStrings(GetStartupPath(), Module.bn<string>(3023894687u)));
@@ -182,7 +182,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 				webClient = client = CreateWebClient();
 				try
 				{
-					AddDownloadFileCompletedHandler(webClient, new System.ComponentModel.AsyncCompletedEventHandler(OnDownloadCompleted9));
+					AddDownloadFileCompletedHandler(webClient, new System.ComponentModel.AsyncCompletedEventHandler(OnStartButton8DownloadCompleted));
 					AddDownloadProgressHandler(webClient, new System.Net.DownloadProgressChangedEventHandler(OnStartButton8DownloadProgress));
 					StartStopwatch(downloadTimer);
 					StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatStrings(GetStartupPath(), Module.bp<string>(3058178718u)));

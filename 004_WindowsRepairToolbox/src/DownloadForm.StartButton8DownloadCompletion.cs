@@ -12,7 +12,7 @@ using System.Windows.Forms;
 
 public partial class DownloadForm : Form
 {
-	private void OnDownloadCompleted9(object sender, AsyncCompletedEventArgs e)
+	private void OnStartButton8DownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		try
 		{
@@ -71,7 +71,7 @@ public partial class DownloadForm : Form
 				startButton8Retries = 0;
 				BackgroundWorker backgroundWorker = CreateBackgroundWorker();
 				AddDoWorkHandler(backgroundWorker, new DoWorkEventHandler(RunBackgroundWork));
-				AddRunWorkerCompletedHandler(backgroundWorker, new RunWorkerCompletedEventHandler(OnLoadCompleted2));
+				AddRunWorkerCompletedHandler(backgroundWorker, new RunWorkerCompletedEventHandler(OnStartButton8Unpacked));
 				RunWorkerAsync(backgroundWorker);
 			}
 			else if (startButton8Retries < 2)

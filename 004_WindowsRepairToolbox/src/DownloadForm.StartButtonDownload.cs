@@ -239,7 +239,7 @@ public partial class DownloadForm : Form
             WebClient client = webClient = CreateWebClient();
             using (client)
             {
-                AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted26));
+                AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnStartButtonDownloadCompleted));
                 AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged29));
                 StartStopwatch(downloadTimer);
                 StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatStrings(GetStartupPath(), Module.br<string>(1458539528u)));

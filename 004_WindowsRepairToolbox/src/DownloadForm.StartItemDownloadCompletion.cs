@@ -3,7 +3,7 @@
  * depends on IsInternetAvailable, which picks the message box icon; both branches then zero the
  * progress bar, clear four labels, return to the idle state when isBusy is set, and re-enable
  * startButton. Otherwise a BackgroundWorker runs ExtractPackageWork off the UI thread, and
- * OnWorkerCompleted2 handles its end. Any exception shows its message and restores the start
+ * OnToolbarStartButtonUnpacked handles its end. Any exception shows its message and restores the start
  * button and idle state.
  */
 using System;
@@ -64,7 +64,7 @@ public partial class DownloadForm : Form
             {
                 BackgroundWorker worker = CreateBackgroundWorker();
                 AddDoWorkHandler(worker, new DoWorkEventHandler(ExtractPackageWork));
-                AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnWorkerCompleted2));
+                AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnToolbarStartButtonUnpacked));
                 // Both handlers are attached before starting, so the worker runs with them in
                 // place.
                 RunWorkerAsync(worker);

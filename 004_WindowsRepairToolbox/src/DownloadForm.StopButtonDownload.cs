@@ -196,7 +196,7 @@ public partial class DownloadForm : Form
                 webClient = client = CreateWebClient();
                 try
                 {
-                    AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted10));
+                    AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnStopButtonDownloadCompleted));
                     AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnStopButtonDownloadProgress));
                     StartStopwatch(downloadTimer);
                     StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatStrings(GetStartupPath(), Module.br<string>(3489456650u)));
@@ -215,7 +215,7 @@ public partial class DownloadForm : Form
                 webClient = client = CreateWebClient();
                 try
                 {
-                    AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted10));
+                    AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnStopButtonDownloadCompleted));
                     AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnStopButtonDownloadProgress));
                     StartStopwatch(downloadTimer);
                     StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatStrings(GetStartupPath(), Module.bn<string>(837644556u)));

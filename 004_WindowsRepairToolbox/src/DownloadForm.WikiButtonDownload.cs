@@ -51,8 +51,8 @@ public partial class DownloadForm : global::System.Windows.Forms.Form
 					SetControlText(this.statusLabel2, Module.bq<string>(4075636332u));
 				}
 				global::System.ComponentModel.BackgroundWorker worker = CreateBackgroundWorker();
-				AddDoWorkHandler(worker, global::DownloadForm.HandlerCache.CachedDoWorkHandler03 ?? (global::DownloadForm.HandlerCache.CachedDoWorkHandler03 = new global::System.ComponentModel.DoWorkEventHandler(global::DownloadForm.HandlerCache.Instance.RunArchiveJob)));
-				AddRunWorkerCompletedHandler(worker, new global::System.ComponentModel.RunWorkerCompletedEventHandler(this.OnRepairCompleted));
+				AddDoWorkHandler(worker, global::DownloadForm.HandlerCache.CachedUnpackDonateButtonArchive ?? (global::DownloadForm.HandlerCache.CachedUnpackDonateButtonArchive = new global::System.ComponentModel.DoWorkEventHandler(global::DownloadForm.HandlerCache.Instance.UnpackDonateButtonArchive)));
+				AddRunWorkerCompletedHandler(worker, new global::System.ComponentModel.RunWorkerCompletedEventHandler(this.OnDonateButtonUnpacked));
 				RunWorkerAsync(worker);
 				return;
 			}

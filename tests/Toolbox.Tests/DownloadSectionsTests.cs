@@ -35,7 +35,7 @@ namespace Toolbox.Tests
             public uint[] Processes = { };        // a program that the section ends first
         }
 
-        // DownloadForm.CloseButton4Download.cs StartDownload (its tool's page, then its archive) → DownloadForm.CloseButton4DownloadCompletion.cs OnDownloadCompleted5 → RunExtraction → OnVerifyCompleted
+        // DownloadForm.CloseButton4Download.cs StartDownload (its tool's page, then its archive) → DownloadForm.CloseButton4DownloadCompletion.cs OnCloseButton4DownloadCompleted → UnpackCloseButton4Archive → OnCloseButton4Unpacked
         private static readonly Section CloseButton4 = new Section
         {
             Button = "closeButton4",
@@ -52,7 +52,7 @@ namespace Toolbox.Tests
             Folder = new[] { 1732322604u, 1582539883u, 3317895492u, 3422943456u, 1539672177u },
         };
 
-        // DownloadForm.CloseButtonDownload.cs OnInstallClick3 → DownloadForm.CloseButtonCompletionAndLinks.cs OnDownloadCompleted23 → DownloadForm.CheckedZipExtraction.cs ExtractArchiveWhenPresent → DownloadForm.StartButton2UnpackCompletions.cs OnVerifyCompleted2
+        // DownloadForm.CloseButtonDownload.cs OnCloseButtonClick → DownloadForm.CloseButtonCompletionAndLinks.cs OnCloseButtonDownloadCompleted → DownloadForm.CheckedZipExtraction.cs UnpackCloseButtonArchive → DownloadForm.StartButton2UnpackCompletions.cs OnVerifyCompleted2
         private static readonly Section CloseButton = new Section
         {
             Button = "closeButton",
@@ -62,7 +62,7 @@ namespace Toolbox.Tests
             Archive = new[] { 18139369u, 1959082558u, 2094563513u, 2739149099u, 2741642512u },
         };
 
-        // DownloadForm.NotifyDismissButtonDownload.cs StartDownload11 → OnDownloadCompleted43 → DownloadForm.StartButton2UnpackCompletions.cs ExtractArchive2 → OnExtractCompleted2
+        // DownloadForm.NotifyDismissButtonDownload.cs StartDownload11 → OnDownloadCompleted43 → DownloadForm.StartButton2UnpackCompletions.cs UnpackNotifyDismissButtonArchive → OnNotifyDismissButtonUnpacked
         private static readonly Section NotifyDismissButton = new Section
         {
             Button = "NotifyDismissButton",
@@ -73,7 +73,7 @@ namespace Toolbox.Tests
             Processes = new[] { 2843858783u },
         };
 
-        // DownloadForm.StartButton5Download.cs OnUpdateClicked → DownloadCompleted2 → UnpackSection32 → OnSection32Unpacked
+        // DownloadForm.StartButton5Download.cs OnUpdateClicked → OnStartButton5DownloadCompleted → UnpackStartButton5Archive → OnStartButton5Unpacked
         private static readonly Section StartButton5 = new Section
         {
             Button = "startButton5",

@@ -184,7 +184,7 @@ namespace Toolbox.Tests
             Assert.Equal("disable", Saved());
         }
 
-        // Portable-tools browser (the main window's installButton, DownloadForm.InstallButtonDownload OnInstallClick2,
+        // Portable-tools browser (the main window's installButton, DownloadForm.InstallButtonDownload OnInstallButtonClick,
         // opens it once the browser's folder holds its file and no newer one can be fetched):
         // typing selects the first tool that starts with the text; the Run button, Enter in the
         // search box and a double-click in the list each write the tool's script beside the program
@@ -206,7 +206,7 @@ namespace Toolbox.Tests
             Environment.SetEnvironmentVariable("STUBS_LOG", log);
             Repo.WriteStrings(new Dictionary<uint, string>
             {
-                // What OnInstallClick2 reads: the settings file, the tool catalogue and its entry
+                // What OnInstallButtonClick reads: the settings file, the tool catalogue and its entry
                 // for the browser, the browser's folder and file.
                 [461945573u] = "/screens-settings.xml", [1056635232u] = "setting", [458957236u] = "name", [45277806u] = "value",
                 [736170991u] = "/screens-catalogue.xml", [3755959675u] = "tool", [1630606498u] = "name", [2795160567u] = "url", [1911253594u] = "file",
