@@ -141,7 +141,7 @@ public partial class AppConfig : Form
             }
 
             LoadConfig("Download");
-            if (isBusy && string.Equals(targetPath2, "None"))
+            if (isBusy && string.Equals(settingValue, "None"))
             {
                 closeButton2.PerformClick();
                 return;

@@ -115,7 +115,7 @@ public partial class AppConfig : Form
 		}
 	}
 
-	private void HandleStartClick2(object sender, EventArgs e)
+	private void OnActionButton062Click(object sender, EventArgs e)
 	{
 		bool isOutdated = false;
 		WebClient client;
@@ -127,7 +127,7 @@ public partial class AppConfig : Form
 				return;
 			}
 			LoadConfig(Module.bp<string>(1861548754u));
-			if (isBusy && targetPath2 == Module.bq<string>(1411761389u))
+			if (isBusy && settingValue == Module.bq<string>(1411761389u))
 			{
 				closeButton7.PerformClick();
 				return;

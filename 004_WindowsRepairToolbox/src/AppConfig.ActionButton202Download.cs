@@ -25,15 +25,15 @@ public partial class AppConfig : Form
         try
         {
             this.webClient = null;
-            ResetStopwatch(lm);
+            ResetStopwatch(downloadStopwatch);
             SetProgressValue(this.progressBar2, 0);
             SetEnabled(this.closeButton2, true);
             if (IsCancelled(e) && !IsInternetAvailable())
             {
                 ShowMessageBoxWithDefault(Module.bm<string>(3720474935u), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bo<string>(3047878391u), lz)))
+                if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bo<string>(3047878391u), fileName)))
                 {
-                    DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bn<string>(48016140u), lz));
+                    DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bn<string>(48016140u), fileName));
                 }
                 if (this.isBusy)
                 {
@@ -43,9 +43,9 @@ public partial class AppConfig : Form
             else if (IsCancelled(e) && IsInternetAvailable())
             {
                 ShowMessageBoxWithDefault(Module.bn<string>(3236504012u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
-                if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bq<string>(4099116691u), lz)))
+                if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bq<string>(4099116691u), fileName)))
                 {
-                    DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bp<string>(3696782450u), lz));
+                    DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bp<string>(3696782450u), fileName));
                 }
                 if (this.isBusy)
                 {
@@ -60,7 +60,7 @@ public partial class AppConfig : Form
             {
                 return;
             }
-            if (GetFileLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bm<string>(3058786479u), lz))) == this.totalBytes)
+            if (GetFileLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bm<string>(3058786479u), fileName))) == this.totalBytes)
             {
                 this.retryCount35 = 0;
                 SetEnabled(this.closeButton2, true);
@@ -70,7 +70,7 @@ public partial class AppConfig : Form
                 }
                 else
                 {
-                    LaunchProcess(JoinStrings(GetStartupPath(), Module.bo<string>(842959858u)), lz);
+                    LaunchProcess(JoinStrings(GetStartupPath(), Module.bo<string>(842959858u)), fileName);
                 }
             }
             else if (this.retryCount35 < 2)
@@ -98,7 +98,7 @@ public partial class AppConfig : Form
                 {
                     SetEnabled(this.closeButton2, true);
                     SetControlText(this.messageLabel, "");
-                    oy = JoinThreeStrings(oy, Module.bp<string>(2161232314u), GetNewLine());
+                    logText = JoinThreeStrings(logText, Module.bp<string>(2161232314u), GetNewLine());
                     PerformButtonClick(this.ActionButton202);
                 }
                 else
@@ -120,7 +120,7 @@ public partial class AppConfig : Form
             if (this.isBusy)
             {
                 SetEnabled(this.closeButton2, true);
-                oy = JoinThreeStrings(oy, Module.bp<string>(2161232314u), GetNewLine());
+                logText = JoinThreeStrings(logText, Module.bp<string>(2161232314u), GetNewLine());
                 PerformButtonClick(this.ActionButton202);
                 return;
             }
@@ -145,7 +145,7 @@ public partial class AppConfig : Form
                 return;
             }
             LoadConfig(Module.bm<string>(1093226739u));
-            if (this.isBusy && StringEquals(targetPath2, Module.bo<string>(2149927561u)))
+            if (this.isBusy && StringEquals(settingValue, Module.bo<string>(2149927561u)))
             {
                 PerformButtonClick(this.startButton8);
                 return;
@@ -156,12 +156,12 @@ public partial class AppConfig : Form
             {
                 CreateDirectory(JoinStrings(GetStartupPath(), Module.bp<string>(2116555569u)));
             }
-            else if (!FileExists(JoinThreeStrings(GetStartupPath(), Module.bm<string>(2241298740u), lz)))
+            else if (!FileExists(JoinThreeStrings(GetStartupPath(), Module.bm<string>(2241298740u), fileName)))
             {
                 DeleteDirectory(JoinStrings(GetStartupPath(), Module.bq<string>(2255475938u)), true);
                 CreateDirectory(JoinStrings(GetStartupPath(), Module.bq<string>(2255475938u)));
             }
-            else if (!IsFileOutdated(JoinThreeStrings(GetStartupPath(), Module.bp<string>(1270859723u), lz), ly))
+            else if (!IsFileOutdated(JoinThreeStrings(GetStartupPath(), Module.bp<string>(1270859723u), fileName), downloadUrl))
             {
                 if (this.isBusy)
                 {
@@ -172,13 +172,13 @@ public partial class AppConfig : Form
                 if (Is64BitOperatingSystem())
                 {
                     SetEnabled(this.ActionButton202, true);
-                    LaunchProcess(JoinStrings(GetStartupPath(), Module.bp<string>(1115018167u)), lz);
+                    LaunchProcess(JoinStrings(GetStartupPath(), Module.bp<string>(1115018167u)), fileName);
                     SetEnabled(this.ActionButton202, true);
-                    LaunchProcess(JoinStrings(GetStartupPath(), Module.bo<string>(411818300u)), lz);
+                    LaunchProcess(JoinStrings(GetStartupPath(), Module.bo<string>(411818300u)), fileName);
                     return;
                 }
                 SetEnabled(this.ActionButton202, true);
-                LaunchProcess(JoinStrings(GetStartupPath(), Module.bq<string>(1210733332u)), lz);
+                LaunchProcess(JoinStrings(GetStartupPath(), Module.bq<string>(1210733332u)), fileName);
                 return;
             }
             else if (this.isBusy)
@@ -194,11 +194,11 @@ public partial class AppConfig : Form
                     SetEnabled(this.ActionButton202, true);
                     if (Is64BitOperatingSystem())
                     {
-                        LaunchProcess(JoinStrings(GetStartupPath(), Module.bn<string>(1876916833u)), lz);
+                        LaunchProcess(JoinStrings(GetStartupPath(), Module.bn<string>(1876916833u)), fileName);
                     }
                     else
                     {
-                        LaunchProcess(JoinStrings(GetStartupPath(), Module.bo<string>(411818300u)), lz);
+                        LaunchProcess(JoinStrings(GetStartupPath(), Module.bo<string>(411818300u)), fileName);
                     }
                     return;
                 }
@@ -210,12 +210,12 @@ public partial class AppConfig : Form
                 DeleteDirectory(JoinStrings(GetStartupPath(), Module.bm<string>(2973702210u)), true);
                 CreateDirectory(JoinStrings(GetStartupPath(), Module.bn<string>(9121655u)));
             }
-            if (!DownloadFile(ly))
+            if (!DownloadFile(downloadUrl))
             {
                 if (this.isBusy)
                 {
                     SetEnabled(this.ActionButton202, true);
-                    oy = JoinThreeStrings(oy, Module.bo<string>(1920053912u), GetNewLine());
+                    logText = JoinThreeStrings(logText, Module.bo<string>(1920053912u), GetNewLine());
                     PerformButtonClick(this.startButton8);
                     return;
                 }
@@ -226,10 +226,10 @@ public partial class AppConfig : Form
             WebClient client = this.webClient = CreateWebClient();
             try
             {
-                AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnDownloadCompleted31));
+                AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnActionButton202DownloadCompleted));
                 AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged25));
-                StartStopwatch(lm);
-                StartDownloadFile(this.webClient, CreateUri(ly), JoinStrings(GetStartupPath(), Module.bm<string>(3768199141u)));
+                StartStopwatch(downloadStopwatch);
+                StartDownloadFile(this.webClient, CreateUri(downloadUrl), JoinStrings(GetStartupPath(), Module.bm<string>(3768199141u)));
             }
             finally
             {
@@ -245,7 +245,7 @@ public partial class AppConfig : Form
             if (this.isBusy)
             {
                 SetEnabled(this.ActionButton202, true);
-                oy = JoinThreeStrings(oy, Module.bo<string>(1920053912u), GetNewLine());
+                logText = JoinThreeStrings(logText, Module.bo<string>(1920053912u), GetNewLine());
                 PerformButtonClick(this.startButton8);
             }
             else
@@ -258,7 +258,7 @@ public partial class AppConfig : Form
 
     private void OnDownloadProgressChanged25(object sender, DownloadProgressChangedEventArgs e)
     {
-        this.speedLabel2.Text = string.Format(Module.bq<string>(4141824973u), (GetBytesReceived(e) / 1024.0 / GetElapsed(this.lm).TotalSeconds).ToString(Module.bm<string>(1264526538u)));
+        this.speedLabel2.Text = string.Format(Module.bq<string>(4141824973u), (GetBytesReceived(e) / 1024.0 / GetElapsed(this.downloadStopwatch).TotalSeconds).ToString(Module.bm<string>(1264526538u)));
         this.progressBar2.Value = e.ProgressPercentage;
         this.percentLabel2.Text = e.ProgressPercentage.ToString() + Module.bq<string>(1923648311u);
         this.bytesLabel2.Text = string.Format(Module.bq<string>(2134287914u), (e.BytesReceived / 1024.0 / 1024.0).ToString(Module.bm<string>(2349373817u)), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Module.bq<string>(399911365u)));

@@ -66,7 +66,7 @@ public partial class AppConfig : Form
 					}
 					BackgroundWorker backgroundWorker = CreateBackgroundWorker();
 					AddDoWorkHandler(backgroundWorker, HandlerCache.DoWorkHandler04 ?? (HandlerCache.DoWorkHandler04 = new DoWorkEventHandler(HandlerCache.Instance.ExtractEntriesOnly)));
-					AddRunWorkerCompletedHandler(backgroundWorker, new RunWorkerCompletedEventHandler(this.HandleUpdateCompleted2));
+					AddRunWorkerCompletedHandler(backgroundWorker, new RunWorkerCompletedEventHandler(this.OnCancelButton13UnzipCompleted));
 					StartWorkerAsync(backgroundWorker);
 				}
 			}
@@ -140,7 +140,7 @@ public partial class AppConfig : Form
 				return;
 			}
 			LoadConfig(Module.bm<string>(1641092416u));
-			if (this.isBusy && StringEquals(targetPath2, Module.bq<string>(1411761389u)))
+			if (this.isBusy && StringEquals(settingValue, Module.bq<string>(1411761389u)))
 			{
 				PerformButtonClick(this.ActionButton45);
 				return;
@@ -203,7 +203,7 @@ public partial class AppConfig : Form
 			{
 				using (this.webClient = CreateWebClient())
 				{
-					AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnDownloadCompleted6));
+					AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnActionButton252DownloadCompleted));
 					AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged4));
 					StartStopwatch(this.downloadStopwatch);
 					StartDownloadFile(this.webClient, CreateUri(this.downloadUrl), JoinStrings(GetStartupPath(), Module.bn<string>(1504624557u)));

@@ -37,7 +37,7 @@ public partial class AppConfig : Form
 					}
 					else
 					{
-						LaunchProcess(JoinStrings(GetStartupPath(), Module.bn<string>(3813314796u)), lz);
+						LaunchProcess(JoinStrings(GetStartupPath(), Module.bn<string>(3813314796u)), fileName);
 					}
 					if (!isBusy)
 					{
@@ -64,7 +64,7 @@ public partial class AppConfig : Form
 					}
 					else
 					{
-						LaunchProcess(JoinStrings(GetStartupPath(), Module.bq<string>(91545999u)), lz);
+						LaunchProcess(JoinStrings(GetStartupPath(), Module.bq<string>(91545999u)), fileName);
 					}
 					if (!isBusy)
 					{
@@ -82,7 +82,7 @@ public partial class AppConfig : Form
 				if (isBusy)
 				{
 					SetEnabled(cancelButton2, true);
-					oy = JoinThreeStrings(oy, Module.bo<string>(1350129999u), GetNewLine());
+					logText = JoinThreeStrings(logText, Module.bo<string>(1350129999u), GetNewLine());
 					PerformButtonClick(ActionButton38);
 				}
 				ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
@@ -103,7 +103,7 @@ public partial class AppConfig : Form
 			if (isBusy)
 			{
 				SetEnabled(cancelButton2, true);
-				oy = JoinThreeStrings(oy, Module.bn<string>(3589564020u), GetNewLine());
+				logText = JoinThreeStrings(logText, Module.bn<string>(3589564020u), GetNewLine());
 				PerformButtonClick(ActionButton38);
 			}
 			ShowMessageText(GetExceptionMessage(GetAsyncError(e)));
@@ -123,7 +123,7 @@ public partial class AppConfig : Form
 	/// <summary>
 	/// Finishes a cancelled operation and resets the status display.
 	/// </summary>
-	private void HandleCancelCompleted(object sender, RunWorkerCompletedEventArgs e)
+	private void OnActionButton38UnzipCompleted(object sender, RunWorkerCompletedEventArgs e)
 	{
 		if (GetAsyncError(e) == null)
 		{
@@ -141,7 +141,7 @@ public partial class AppConfig : Form
 				}
 				else
 				{
-					LaunchProcess(JoinStrings(GetStartupPath(), Module.bo<string>(1285990654u)), lz);
+					LaunchProcess(JoinStrings(GetStartupPath(), Module.bo<string>(1285990654u)), fileName);
 				}
 				if (!isBusy)
 				{
@@ -158,7 +158,7 @@ public partial class AppConfig : Form
 				if (isBusy)
 				{
 					SetEnabled(ActionButton38, true);
-					oy = JoinThreeStrings(oy, Module.bp<string>(3600050239u), GetNewLine());
+					logText = JoinThreeStrings(logText, Module.bp<string>(3600050239u), GetNewLine());
 					PerformButtonClick(cancelButton15);
 				}
 				ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
@@ -178,7 +178,7 @@ public partial class AppConfig : Form
 			if (isBusy)
 			{
 				SetEnabled(ActionButton38, true);
-				oy = JoinThreeStrings(oy, Module.bm<string>(2424705272u), GetNewLine());
+				logText = JoinThreeStrings(logText, Module.bm<string>(2424705272u), GetNewLine());
 				PerformButtonClick(cancelButton15);
 			}
 			ShowMessageText(GetExceptionMessage(GetAsyncError(e)));
@@ -198,7 +198,7 @@ public partial class AppConfig : Form
 	/// <summary>
 	/// Finishes a verification: applies the settings for the current platform and launches the tool.
 	/// </summary>
-	private void HandleVerifyCompleted2(object sender, RunWorkerCompletedEventArgs e)
+	private void OnCancelButton15UnzipCompleted(object sender, RunWorkerCompletedEventArgs e)
 	{
 		if (GetAsyncError(e) == null)
 		{
@@ -219,7 +219,7 @@ public partial class AppConfig : Form
 					}
 					else
 					{
-						LaunchProcess(JoinStrings(GetStartupPath(), Module.bp<string>(2554890195u)), lz);
+						LaunchProcess(JoinStrings(GetStartupPath(), Module.bp<string>(2554890195u)), fileName);
 					}
 					if (!isBusy)
 					{
@@ -246,7 +246,7 @@ public partial class AppConfig : Form
 					}
 					else
 					{
-						LaunchProcess(JoinStrings(GetStartupPath(), Module.bp<string>(2554890195u)), lz);
+						LaunchProcess(JoinStrings(GetStartupPath(), Module.bp<string>(2554890195u)), fileName);
 					}
 					if (!isBusy)
 					{
@@ -264,7 +264,7 @@ public partial class AppConfig : Form
 				if (isBusy)
 				{
 					SetEnabled(cancelButton15, true);
-					oy = JoinThreeStrings(oy, Module.bp<string>(2179881326u), GetNewLine());
+					logText = JoinThreeStrings(logText, Module.bp<string>(2179881326u), GetNewLine());
 					PerformButtonClick(actionButton);
 				}
 				ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
@@ -285,7 +285,7 @@ public partial class AppConfig : Form
 			if (isBusy)
 			{
 				SetEnabled(cancelButton15, true);
-				oy = JoinThreeStrings(oy, Module.bp<string>(2179881326u), GetNewLine());
+				logText = JoinThreeStrings(logText, Module.bp<string>(2179881326u), GetNewLine());
 				PerformButtonClick(actionButton);
 			}
 			ShowMessageText(GetExceptionMessage(GetAsyncError(e)));
@@ -307,7 +307,7 @@ public partial class AppConfig : Form
 	/// </summary>
 	private void ExtractArchive(object sender, DoWorkEventArgs e)
 	{
-		string archivePath = JoinThreeStrings(GetStartupPath(), Module.bo<string>(3513302090u), ma);
+		string archivePath = JoinThreeStrings(GetStartupPath(), Module.bo<string>(3513302090u), fileName);
 		string targetPath = JoinStrings(GetStartupPath(), Module.bp<string>(1446404394u));
 		ZipFile zip = OpenZipFile(archivePath);
 		try

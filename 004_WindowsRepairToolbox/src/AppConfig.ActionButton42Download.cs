@@ -7,13 +7,13 @@ public partial class AppConfig : System.Windows.Forms.Form {
 
     private void HandleDownloadFinished(object sender, AsyncCompletedEventArgs e) {
         try {
-            ResetStopwatch(lm);
+            ResetStopwatch(downloadStopwatch);
             webClient = null;
             if (IsCancelled(e)) {
                 if (!IsInternetAvailable()) {
                     ShowMessageBoxWithDefault(Module.bn<string>(2565251684U), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                    if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bq<string>(2937991834U), ma))) {
-                        DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bp<string>(1090044537U), ma));
+                    if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bq<string>(2937991834U), fileName))) {
+                        DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bp<string>(1090044537U), fileName));
                     }
                     SetProgressValue(progressBar2, 0);
                     SetControlText(bytesLabel2, Module.bn<string>(3163523109U));
@@ -21,7 +21,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
                     SetControlText(percentLabel2, Module.bq<string>(1390021869U));
                     SetControlText(messageLabel, "");
                     if (isBusy) {
-                        oy = JoinThreeStrings(oy, Module.bm<string>(4032073501U), GetNewLine());
+                        logText = JoinThreeStrings(logText, Module.bm<string>(4032073501U), GetNewLine());
                         PerformButtonClick(ActionButton42);
                     } else {
                         ResetInterface();
@@ -29,8 +29,8 @@ public partial class AppConfig : System.Windows.Forms.Form {
                     }
                 } else {
                     ShowMessageBoxWithDefault(Module.bp<string>(1449971122U), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
-                    if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bn<string>(773017103U), ma))) {
-                        DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bm<string>(747753290U), ma));
+                    if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bn<string>(773017103U), fileName))) {
+                        DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bm<string>(747753290U), fileName));
                     }
                     SetProgressValue(progressBar2, 0);
                     SetControlText(bytesLabel2, Module.bq<string>(536491620U));
@@ -45,7 +45,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
                 return;
             }
 
-            if (GetFileLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bq<string>(2937991834U), ma))) == totalBytes) {
+            if (GetFileLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bq<string>(2937991834U), fileName))) == totalBytes) {
                 retryCount29 = 0;
                 if (!isBusy) {
                     SetControlText(statusLabel5, Module.bp<string>(1716977489U));
@@ -75,7 +75,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
             if (isBusy) {
                 SetEnabled(actionButton, true);
                 SetControlText(messageLabel, "");
-                oy = JoinThreeStrings(oy, Module.bm<string>(4032073501U), GetNewLine());
+                logText = JoinThreeStrings(logText, Module.bm<string>(4032073501U), GetNewLine());
                 PerformButtonClick(ActionButton42);
             } else {
                 ShowMessageBoxWithDefault(Module.bm<string>(2750061764U), Module.bo<string>(2745149632U), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
@@ -100,7 +100,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
             SetEnabled(actionButton, true);
             if (isBusy) {
                 SetEnabled(actionButton, true);
-                oy = JoinThreeStrings(oy, Module.bn<string>(3350959094U), GetNewLine());
+                logText = JoinThreeStrings(logText, Module.bn<string>(3350959094U), GetNewLine());
                 PerformButtonClick(ActionButton42);
             }
         }
@@ -127,21 +127,21 @@ public partial class AppConfig : System.Windows.Forms.Form {
                 return;
             }
             LoadConfig(Module.bo<string>(3456761155U));
-            if (isBusy && StringEquals(targetPath2, Module.bo<string>(2149927561U))) {
+            if (isBusy && StringEquals(settingValue, Module.bo<string>(2149927561U))) {
                 PerformButtonClick(ActionButton47);
                 return;
             }
             SetEnabled(ActionButton42, false);
             ReadConfig(Module.bm<string>(1643966267U));
 
-            if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bn<string>(2947160094U), lz))) {
+            if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bn<string>(2947160094U), fileName))) {
                 answer = ShowMessageBoxWithDefault(JoinFourStrings(Module.bo<string>(768585066U), GetNewLine(), GetNewLine(), Module.bn<string>(2409673744U)), Module.bm<string>(1066230819U), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
                 if (answer == DialogResult.Yes) {
                     if (DirectoryExists(JoinStrings(GetStartupPath(), Module.bo<string>(2752479824U)))) {
                         DeleteDirectory(JoinStrings(GetStartupPath(), Module.bm<string>(4011956544U)), true);
                     }
                     CreateDirectory(JoinStrings(GetStartupPath(), Module.bo<string>(2752479824U)));
-                    LaunchProcess(JoinStrings(GetStartupPath(), Module.bo<string>(2752479824U)), lz);
+                    LaunchProcess(JoinStrings(GetStartupPath(), Module.bo<string>(2752479824U)), fileName);
                     SetEnabled(ActionButton42, true);
                     return;
                 }
@@ -151,22 +151,22 @@ public partial class AppConfig : System.Windows.Forms.Form {
                 }
             }
 
-            if (!UploadReport(ly, Module.bp<string>(2556998401U))) {
+            if (!CanOpenUrlWithHeader(downloadUrl, Module.bp<string>(2556998401U))) {
                 ShowMessageBoxExtended(JoinFourStrings(Module.bo<string>(2991337456U), GetNewLine(), GetNewLine(), Module.bm<string>(3166861556U)), Module.bn<string>(1681154561U), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, 0, Module.bn<string>(4216683847U));
                 SetEnabled(ActionButton42, true);
                 if (isBusy) {
-                    oy = JoinThreeStrings(oy, Module.bm<string>(4009082693U), GetNewLine());
+                    logText = JoinThreeStrings(logText, Module.bm<string>(4009082693U), GetNewLine());
                     PerformButtonClick(ActionButton47);
                 }
                 return;
             }
 
-            if (TryDownloadFile(JoinThreeStrings(GetStartupPath(), Module.bn<string>(2947160094U), lz), ly, Module.bm<string>(3279553074U))) {
+            if (IsRemoteFileNewerWithReferer(JoinThreeStrings(GetStartupPath(), Module.bn<string>(2947160094U), fileName), downloadUrl, Module.bm<string>(3279553074U))) {
                 if (DirectoryExists(JoinStrings(GetStartupPath(), Module.bq<string>(1333462872U)))) {
                     DeleteDirectory(JoinStrings(GetStartupPath(), Module.bq<string>(1333462872U)), true);
                 }
                 CreateDirectory(JoinStrings(GetStartupPath(), Module.bn<string>(2684514833U)));
-                LaunchProcess(JoinStrings(GetStartupPath(), Module.bq<string>(1333462872U)), lz);
+                LaunchProcess(JoinStrings(GetStartupPath(), Module.bq<string>(1333462872U)), fileName);
                 return;
             }
 
@@ -176,8 +176,8 @@ public partial class AppConfig : System.Windows.Forms.Form {
                 AddNameValue(GetHeaders(webClient), Module.bm<string>(2357384041U), Module.bm<string>(3279553074U));
                 AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnToolDownloadCompleted));
                 AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged20));
-                StartStopwatch(lm);
-                StartDownloadFile(webClient, CreateUri(ly), JoinThreeStrings(GetStartupPath(), Module.bq<string>(1415411025U), lz));
+                StartStopwatch(downloadStopwatch);
+                StartDownloadFile(webClient, CreateUri(downloadUrl), JoinThreeStrings(GetStartupPath(), Module.bq<string>(1415411025U), fileName));
             }
         }
         catch (Exception ex) {
@@ -185,7 +185,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
             webClient = null;
             if (isBusy) {
                 SetEnabled(ActionButton42, true);
-                oy = JoinThreeStrings(oy, Module.bo<string>(1667921469U), GetNewLine());
+                logText = JoinThreeStrings(logText, Module.bo<string>(1667921469U), GetNewLine());
                 PerformButtonClick(ActionButton47);
             }
             SetEnabled(ActionButton42, true);
@@ -193,7 +193,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
     }
 
     private void OnDownloadProgressChanged20(object sender, DownloadProgressChangedEventArgs e) {
-        speedLabel2.Text = string.Format(Module.bq<string>(4141824973U), (GetBytesReceived(e) / 1024d / GetElapsed(lm).TotalSeconds).ToString(Module.bm<string>(1264526538U)));
+        speedLabel2.Text = string.Format(Module.bq<string>(4141824973U), (GetBytesReceived(e) / 1024d / GetElapsed(downloadStopwatch).TotalSeconds).ToString(Module.bm<string>(1264526538U)));
         progressBar2.Value = e.ProgressPercentage;
         percentLabel2.Text = e.ProgressPercentage.ToString() + Module.bq<string>(1923648311U);
         bytesLabel2.Text = string.Format(Module.bm<string>(3811306906U), (e.BytesReceived / 1024d / 1024d).ToString(Module.bm<string>(2349373817U)), (e.TotalBytesToReceive / 1024d / 1024d).ToString(Module.bp<string>(3987058660U)));

@@ -164,7 +164,7 @@ public partial class AppConfig : Form
 				return;
 			}
 			LoadConfig("61");
-			if (isBusy && StringEquals(targetPath2, "62"))
+			if (isBusy && StringEquals(settingValue, "62"))
 			{
 				PerformButtonClick(downloadButton);
 				return;
@@ -239,7 +239,7 @@ public partial class AppConfig : Form
 			WebClient client = webClient = CreateWebClient();
 			try
 			{
-				AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted26));
+				AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnActionButton47DownloadCompleted));
 				AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnToolDownloadProgress));
 				StartStopwatch(downloadStopwatch);
 				StartDownloadFile(webClient, CreateUri(downloadUrl), JoinStrings(GetStartupPath(), "5"));

@@ -117,7 +117,7 @@ public partial class AppConfig : Form
 
                     BackgroundWorker worker = CreateBackgroundWorker();
                     AddDoWorkHandler(worker, HandlerCache.Instance.ExtractAndMoveFolders);
-                    AddRunWorkerCompletedHandler(worker, HandleVerifyCompleted2);
+                    AddRunWorkerCompletedHandler(worker, OnCancelButton15UnzipCompleted);
                     StartWorkerAsync(worker);
                 }
             }
@@ -156,7 +156,7 @@ public partial class AppConfig : Form
 
             LoadConfig(Module.bm<string>(729898855u));
 
-            if (isBusy && StringEquals(targetPath2, Module.bn<string>(1471827986u)))
+            if (isBusy && StringEquals(settingValue, Module.bn<string>(1471827986u)))
             {
                 PerformButtonClick(ActionButton42);
                 return;

@@ -159,7 +159,7 @@ public partial class AppConfig : Form
 				return;
 			}
 			LoadConfig(Module.bo<string>(210550391u));
-			if (isBusy && StringEquals(targetPath2, Module.bq<string>(1411761389u)))
+			if (isBusy && StringEquals(settingValue, Module.bq<string>(1411761389u)))
 			{
 				PerformButtonClick(startButton5);
 				return;
@@ -252,7 +252,7 @@ public partial class AppConfig : Form
 				if (IsSuccess(linkMatch))
 				{
 					string downloadLink = ObjectToString(linkMatch);
-					AddDownloadFileCompletedHandler(webClient, OnDownloadCompleted12);
+					AddDownloadFileCompletedHandler(webClient, OnActionButtonDownloadCompleted);
 					AddDownloadProgressHandler(webClient, HandleDownloadProgress3);
 					StartStopwatch(downloadStopwatch);
 					StartDownloadFile(webClient, CreateUri(downloadLink), JoinStrings(GetStartupPath(), Module.bo<string>(2057584803u)));

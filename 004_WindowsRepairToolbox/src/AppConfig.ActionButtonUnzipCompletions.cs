@@ -28,7 +28,7 @@ public partial class AppConfig : Form
                     }
                     else
                     {
-                        LaunchProcess(JoinStrings(GetStartupPath(), Module.bp<string>(2210529890u)), lz);
+                        LaunchProcess(JoinStrings(GetStartupPath(), Module.bp<string>(2210529890u)), fileName);
                     }
                     if (!isBusy)
                     {
@@ -55,7 +55,7 @@ public partial class AppConfig : Form
                     }
                     else
                     {
-                        LaunchProcess(JoinStrings(GetStartupPath(), Module.bm<string>(1012758911u)), lz);
+                        LaunchProcess(JoinStrings(GetStartupPath(), Module.bm<string>(1012758911u)), fileName);
                     }
                     if (!isBusy)
                     {
@@ -77,7 +77,7 @@ public partial class AppConfig : Form
                 else
                 {
                     SetEnabled(ActionButton052, true);
-                    oy = JoinThreeStrings(oy, Module.bm<string>(1378960646u), GetNewLine());
+                    logText = JoinThreeStrings(logText, Module.bm<string>(1378960646u), GetNewLine());
                     PerformButtonClick(cancelButton8);
                 }
                 if (!isBusy)
@@ -100,7 +100,7 @@ public partial class AppConfig : Form
             else
             {
                 SetEnabled(ActionButton052, true);
-                oy = JoinThreeStrings(oy, Module.bn<string>(4291893123u), GetNewLine());
+                logText = JoinThreeStrings(logText, Module.bn<string>(4291893123u), GetNewLine());
                 PerformButtonClick(cancelButton8);
             }
             if (!isBusy)
@@ -133,7 +133,7 @@ public partial class AppConfig : Form
                 }
                 else
                 {
-                    LaunchProcess(JoinStrings(GetStartupPath(), Module.bq<string>(2919720725u)), lz);
+                    LaunchProcess(JoinStrings(GetStartupPath(), Module.bq<string>(2919720725u)), fileName);
                 }
                 if (!isBusy)
                 {
@@ -154,7 +154,7 @@ public partial class AppConfig : Form
                 else
                 {
                     SetEnabled(ActionButton162, true);
-                    oy = JoinThreeStrings(oy, Module.bp<string>(2878572859u), GetNewLine());
+                    logText = JoinThreeStrings(logText, Module.bp<string>(2878572859u), GetNewLine());
                     PerformButtonClick(ActionButton062);
                 }
                 if (!isBusy)
@@ -177,7 +177,7 @@ public partial class AppConfig : Form
             else
             {
                 SetEnabled(ActionButton162, true);
-                oy = JoinThreeStrings(oy, Module.bm<string>(3675624580u), GetNewLine());
+                logText = JoinThreeStrings(logText, Module.bm<string>(3675624580u), GetNewLine());
                 PerformButtonClick(ActionButton062);
             }
             if (!isBusy)
@@ -280,7 +280,7 @@ public partial class AppConfig : Form
                     }
                     else
                     {
-                        LaunchProcess(JoinStrings(GetStartupPath(), Module.bm<string>(3400254816u)), lz);
+                        LaunchProcess(JoinStrings(GetStartupPath(), Module.bm<string>(3400254816u)), fileName);
                     }
                     if (!isBusy)
                     {
@@ -307,7 +307,7 @@ public partial class AppConfig : Form
                     }
                     else
                     {
-                        LaunchProcess(JoinStrings(GetStartupPath(), Module.bo<string>(1645796784u)), lz);
+                        LaunchProcess(JoinStrings(GetStartupPath(), Module.bo<string>(1645796784u)), fileName);
                     }
                     if (!isBusy)
                     {
@@ -329,7 +329,7 @@ public partial class AppConfig : Form
                 else
                 {
                     SetEnabled(ActionButton062, true);
-                    oy = JoinThreeStrings(oy, Module.bm<string>(2003289039u), GetNewLine());
+                    logText = JoinThreeStrings(logText, Module.bm<string>(2003289039u), GetNewLine());
                     PerformButtonClick(closeButton7);
                 }
                 if (!isBusy)
@@ -352,7 +352,7 @@ public partial class AppConfig : Form
             else
             {
                 SetEnabled(ActionButton062, true);
-                oy = JoinThreeStrings(oy, Module.bm<string>(2003289039u), GetNewLine());
+                logText = JoinThreeStrings(logText, Module.bm<string>(2003289039u), GetNewLine());
                 PerformButtonClick(closeButton7);
             }
             if (!isBusy)

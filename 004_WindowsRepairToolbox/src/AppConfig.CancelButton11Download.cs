@@ -144,7 +144,7 @@ public partial class AppConfig : Form
 				return;
 			}
 			this.LoadConfig(Module.bn<string>(3154766873u));
-			if (this.isBusy && this.StringEquals(AppConfig.targetPath2, Module.bm<string>(372318673u)))
+			if (this.isBusy && this.StringEquals(AppConfig.settingValue, Module.bm<string>(372318673u)))
 			{
 				this.PerformButtonClick(this.startButton2);
 				return;
@@ -208,7 +208,7 @@ public partial class AppConfig : Form
 			{
 				using (this.webClient = this.CreateWebClient())
 				{
-					this.AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnDownloadCompleted36));
+					this.AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnCancelButton11DownloadCompleted));
 					this.AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnDownloadProgress5));
 					this.StartStopwatch(this.downloadStopwatch);
 					this.StartDownloadFile(this.webClient, this.CreateUri(this.packageUrl), this.JoinStrings(this.GetStartupPath(), Module.bn<string>(3914714152u)));

@@ -9,7 +9,7 @@ public partial class AppConfig : Form
     {
         try
         {
-            ResetStopwatch(lm);
+            ResetStopwatch(downloadStopwatch);
             int state = -1918470599;
             while (true)
             {
@@ -54,7 +54,7 @@ public partial class AppConfig : Form
                     case 34:
                         SetEnabled(cancelButton5, true);
                         SetControlText(messageLabel, "");
-                        oy = JoinThreeStrings(oy, Module.bn<string>(4174779719u), GetNewLine());
+                        logText = JoinThreeStrings(logText, Module.bn<string>(4174779719u), GetNewLine());
                         state = (int)current * -2079520078 ^ 2126712326;
                         continue;
                     case 13:
@@ -241,7 +241,7 @@ public partial class AppConfig : Form
                         state = (int)current * 251695016 ^ -1344983087;
                         continue;
                     case 3:
-                        oy = JoinThreeStrings(oy, Module.bq<string>(4052373394u), GetNewLine());
+                        logText = JoinThreeStrings(logText, Module.bq<string>(4052373394u), GetNewLine());
                         state = (int)current * 1961843451 ^ -948880855;
                         continue;
                     case 4:
@@ -352,7 +352,7 @@ public partial class AppConfig : Form
                         state = 679521355;
                         continue;
                     case 27:
-                        oy = JoinThreeStrings(oy, Module.bo<string>(1920322130u), GetNewLine());
+                        logText = JoinThreeStrings(logText, Module.bo<string>(1920322130u), GetNewLine());
                         state = (int)current * -1725694240 ^ -1987507364;
                         continue;
                     case 19:
@@ -384,7 +384,7 @@ public partial class AppConfig : Form
                         continue;
                     case 68:
                         ReadConfig(Module.bp<string>(831875413u));
-                        state = (!DownloadFile(ly) ? 1137381995 : 1757095644) ^ (int)current * 1396545511;
+                        state = (!DownloadFile(downloadUrl) ? 1137381995 : 1757095644) ^ (int)current * 1396545511;
                         continue;
                     case 45:
                         CreateDirectory(JoinStrings(GetStartupPath(), Module.bo<string>(1187837386u)));
@@ -496,10 +496,10 @@ public partial class AppConfig : Form
                             WebClient client32 = createdClient;
                             try
                             {
-                                AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted10));
+                                AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnCancelButton12DownloadCompleted));
                                 AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(HandleProgressChanged));
-                                StartStopwatch(lm);
-                                StartDownloadFile(webClient, CreateUri(ly), JoinStrings(GetStartupPath(), Module.bq<string>(2120051820u)));
+                                StartStopwatch(downloadStopwatch);
+                                StartDownloadFile(webClient, CreateUri(downloadUrl), JoinStrings(GetStartupPath(), Module.bq<string>(2120051820u)));
                             }
                             finally
                             {
@@ -513,7 +513,7 @@ public partial class AppConfig : Form
                         state = 1984931874;
                         continue;
                     case 16:
-                        oy = JoinThreeStrings(oy, Module.bq<string>(91931378u), GetNewLine());
+                        logText = JoinThreeStrings(logText, Module.bq<string>(91931378u), GetNewLine());
                         PerformButtonClick(closeButton6);
                         return;
                     case 36:
@@ -524,7 +524,7 @@ public partial class AppConfig : Form
                         state = (int)current * -1006347550 ^ 1524549131;
                         continue;
                     case 29:
-                        state = (!IsFileOutdated(JoinStrings(GetStartupPath(), Module.bp<string>(1365888147u)), ly) ? 1614851291 : 2099417346) ^ (int)current * -479901975;
+                        state = (!IsFileOutdated(JoinStrings(GetStartupPath(), Module.bp<string>(1365888147u)), downloadUrl) ? 1614851291 : 2099417346) ^ (int)current * -479901975;
                         continue;
                     case 48:
                         state = !FileExists(JoinStrings(GetStartupPath(), Module.bm<string>(3133506605u))) ? 302976833 : 1042227755;
@@ -541,14 +541,14 @@ public partial class AppConfig : Form
                         state = (int)current * 690520380 ^ -1697439313;
                         continue;
                     case 46:
-                        state = (IsFileOutdated(JoinStrings(GetStartupPath(), Module.bq<string>(9983225u)), ly) ? -52342609 : -1225081977) ^ (int)current * 462156153;
+                        state = (IsFileOutdated(JoinStrings(GetStartupPath(), Module.bq<string>(9983225u)), downloadUrl) ? -52342609 : -1225081977) ^ (int)current * 462156153;
                         continue;
                     case 4:
-                        state = (!StringEquals(targetPath2, Module.bn<string>(1471827986u)) ? -1453135632 : -1740465062) ^ (int)current * -1152104787;
+                        state = (!StringEquals(settingValue, Module.bn<string>(1471827986u)) ? -1453135632 : -1740465062) ^ (int)current * -1152104787;
                         continue;
                     case 13:
                         ReadConfig(Module.bm<string>(2219439193u));
-                        state = !DownloadFile(ly) ? 525152393 : 661286050;
+                        state = !DownloadFile(downloadUrl) ? 525152393 : 661286050;
                         continue;
                     case 39:
                         secondAnswer = ShowMessageBoxWithDefault(JoinFourStrings(Module.bp<string>(1382428953u), GetNewLine(), GetNewLine(), Module.bn<string>(2409673744u)), Module.bo<string>(2370817227u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
@@ -565,10 +565,10 @@ public partial class AppConfig : Form
                         WebClient client = createdClient;
                         try
                         {
-                            AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted10));
+                            AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnCancelButton12DownloadCompleted));
                             AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(HandleProgressChanged));
-                            StartStopwatch(lm);
-                            StartDownloadFile(webClient, CreateUri(ly), JoinStrings(GetStartupPath(), Module.bp<string>(1099935883u)));
+                            StartStopwatch(downloadStopwatch);
+                            StartDownloadFile(webClient, CreateUri(downloadUrl), JoinStrings(GetStartupPath(), Module.bp<string>(1099935883u)));
                         }
                         finally
                         {
@@ -598,7 +598,7 @@ public partial class AppConfig : Form
                         state = 1040267557;
                         break;
                     case 0:
-                        oy = JoinThreeStrings(oy, Module.bn<string>(2564821735u), GetNewLine());
+                        logText = JoinThreeStrings(logText, Module.bn<string>(2564821735u), GetNewLine());
                         state = (int)current * 1517982133 ^ 1367222744;
                         break;
                     case 6:
@@ -624,7 +624,7 @@ public partial class AppConfig : Form
 
     private void HandleProgressChanged(object sender, DownloadProgressChangedEventArgs e)
     {
-        speedLabel2.Text = string.Format(Module.bo<string>(2715426537u), (GetBytesReceived(e) / 1024d / GetElapsed(lm).TotalSeconds).ToString(Module.bm<string>(1264526538u)));
+        speedLabel2.Text = string.Format(Module.bo<string>(2715426537u), (GetBytesReceived(e) / 1024d / GetElapsed(downloadStopwatch).TotalSeconds).ToString(Module.bm<string>(1264526538u)));
         progressBar2.Value = e.ProgressPercentage;
         bytesLabel2.Text = string.Format(Module.bq<string>(2134287914u), (e.BytesReceived / 1024d / 1024d).ToString(Module.bm<string>(2349373817u)), (e.TotalBytesToReceive / 1024d / 1024d).ToString(Module.bo<string>(3720916945u)));
         percentLabel2.Text = e.ProgressPercentage.ToString() + Module.bp<string>(3286988182u);

@@ -10,7 +10,7 @@ public partial class AppConfig : Form
     {
         try
         {
-            ResetStopwatch(lm);
+            ResetStopwatch(downloadStopwatch);
             this.webClient = null;
 
             if (IsCancelled(e))
@@ -96,7 +96,7 @@ public partial class AppConfig : Form
                 {
                     SetEnabled(this.startButton11, true);
                     SetControlText(this.messageLabel, "");
-                    this.oy = JoinThreeStrings(this.oy, Module.bm<string>(62462697u), GetNewLine());
+                    this.logText = JoinThreeStrings(this.logText, Module.bm<string>(62462697u), GetNewLine());
                     PerformButtonClick(this.cancelButton14);
                 }
                 else
@@ -126,7 +126,7 @@ public partial class AppConfig : Form
             }
             else
             {
-                this.oy = JoinThreeStrings(this.oy, GetExceptionMessage(ex), GetNewLine());
+                this.logText = JoinThreeStrings(this.logText, GetExceptionMessage(ex), GetNewLine());
                 PerformButtonClick(this.cancelButton14);
             }
 
@@ -156,7 +156,7 @@ public partial class AppConfig : Form
             }
 
             LoadConfig(Module.bo<string>(3923704536u));
-            if (this.isBusy && StringEquals(targetPath2, Module.bp<string>(1639219132u)))
+            if (this.isBusy && StringEquals(settingValue, Module.bp<string>(1639219132u)))
             {
                 PerformButtonClick(this.cancelButton3);
                 return;
@@ -169,7 +169,7 @@ public partial class AppConfig : Form
             {
                 CreateDirectory(JoinStrings(GetStartupPath(), Module.bn<string>(3638504588u)));
             }
-            else if (!FileExists(JoinThreeStrings(GetStartupPath(), Module.bp<string>(3086794723u), lz)))
+            else if (!FileExists(JoinThreeStrings(GetStartupPath(), Module.bp<string>(3086794723u), fileName)))
             {
                 DeleteDirectory(JoinStrings(GetStartupPath(), Module.bo<string>(1736485751u)), true);
                 CreateDirectory(JoinStrings(GetStartupPath(), Module.bm<string>(763865135u)));
@@ -183,12 +183,12 @@ public partial class AppConfig : Form
                     this.webClient = versionClient = CreateWebClient();
                     try
                     {
-                        string page = DownloadString(this.webClient, ly);
+                        string page = DownloadString(this.webClient, downloadUrl);
                         Match versionMatch = MatchRegex(CreateRegex(Module.bp<string>(1303616493u)), page);
                         if (IsSuccess(versionMatch))
                         {
                             string latestVersion = ObjectToString(versionMatch);
-                            isOutdated = IsFileOutdated(JoinThreeStrings(GetStartupPath(), Module.bp<string>(3086794723u), lz), latestVersion);
+                            isOutdated = IsFileOutdated(JoinThreeStrings(GetStartupPath(), Module.bp<string>(3086794723u), fileName), latestVersion);
                         }
                     }
                     finally
@@ -211,7 +211,7 @@ public partial class AppConfig : Form
                     }
                     else
                     {
-                        LaunchProcess(JoinStrings(GetStartupPath(), Module.bo<string>(1736485751u)), lz);
+                        LaunchProcess(JoinStrings(GetStartupPath(), Module.bo<string>(1736485751u)), fileName);
                     }
 
                     return;
@@ -228,7 +228,7 @@ public partial class AppConfig : Form
                     if (answer == DialogResult.No)
                     {
                         SetEnabled(this.cancelButton14, true);
-                        LaunchProcess(JoinStrings(GetStartupPath(), Module.bo<string>(1736485751u)), lz);
+                        LaunchProcess(JoinStrings(GetStartupPath(), Module.bo<string>(1736485751u)), fileName);
                         return;
                     }
 
@@ -243,12 +243,12 @@ public partial class AppConfig : Form
                 }
             }
 
-            if (!DownloadFile(ly))
+            if (!DownloadFile(downloadUrl))
             {
                 if (this.isBusy)
                 {
                     SetEnabled(this.cancelButton14, true);
-                    this.oy = JoinThreeStrings(this.oy, Module.bm<string>(3049033665u), GetNewLine());
+                    this.logText = JoinThreeStrings(this.logText, Module.bm<string>(3049033665u), GetNewLine());
                     PerformButtonClick(this.cancelButton3);
                 }
                 else
@@ -264,14 +264,14 @@ public partial class AppConfig : Form
             this.webClient = downloadClient = CreateWebClient();
             try
             {
-                string page = DownloadString(this.webClient, ly);
+                string page = DownloadString(this.webClient, downloadUrl);
                 Match linkMatch = MatchRegex(CreateRegex(Module.bm<string>(2262546958u)), page);
                 if (IsSuccess(linkMatch))
                 {
                     string downloadLink = ObjectToString(linkMatch);
-                    AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(OnDownloadCompleted17));
+                    AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(OnCancelButton14DownloadCompleted));
                     AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged11));
-                    StartStopwatch(lm);
+                    StartStopwatch(downloadStopwatch);
                     StartDownloadFile(this.webClient, CreateUri(downloadLink), JoinStrings(GetStartupPath(), Module.bn<string>(3375859327u)));
                 }
                 else
@@ -294,7 +294,7 @@ public partial class AppConfig : Form
             if (this.isBusy)
             {
                 SetEnabled(this.cancelButton14, true);
-                this.oy = JoinThreeStrings(this.oy, Module.bp<string>(1284238220u), GetNewLine());
+                this.logText = JoinThreeStrings(this.logText, Module.bp<string>(1284238220u), GetNewLine());
                 PerformButtonClick(this.cancelButton3);
             }
             else
@@ -308,7 +308,7 @@ public partial class AppConfig : Form
 
     private void OnDownloadProgressChanged11(object sender, DownloadProgressChangedEventArgs e)
     {
-        speedLabel2.Text = string.Format(Module.bq<string>(4141824973u), (GetBytesReceived(e) / 1024d / GetElapsed(lm).TotalSeconds).ToString(Module.bq<string>(564193050u)));
+        speedLabel2.Text = string.Format(Module.bq<string>(4141824973u), (GetBytesReceived(e) / 1024d / GetElapsed(downloadStopwatch).TotalSeconds).ToString(Module.bq<string>(564193050u)));
 
         progressBar2.Value = e.ProgressPercentage;
         percentLabel2.Text = e.ProgressPercentage.ToString() + Module.bp<string>(3286988182u);

@@ -17,7 +17,7 @@ public partial class AppConfig : Form
 				return;
 			}
 			LoadConfig(Module.bp<string>(770657862u));
-			if (isBusy && StringEquals(targetPath2, Module.bo<string>(2149927561u)))
+			if (isBusy && StringEquals(settingValue, Module.bo<string>(2149927561u)))
 			{
 				PerformButtonClick(actionButton);
 				return;

@@ -4,7 +4,7 @@
  * finished download whose size differs from the expected byte count is retried; after two retries
  * it gives up, either by logging and clicking the cancel button when a batch is running (isBusy)
  * or by showing an error. A download of the right size starts a background worker that extracts it
- * and then reports back to OnExtractCompleted2.
+ * and then reports back to OnCancelButton3UnzipCompleted.
  */
 using System;
 using System.ComponentModel;
@@ -108,7 +108,7 @@ public partial class AppConfig : Form
 				// The DoWork delegate is cached in a static field, so every run reuses one
 				// instance.
 				AddDoWorkHandler(worker, HandlerCache.DoWorkHandler16 ?? (HandlerCache.DoWorkHandler16 = new DoWorkEventHandler(HandlerCache.Instance.ExtractAndMoveFoldersAndFiles)));
-				AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnExtractCompleted2));
+				AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnCancelButton3UnzipCompleted));
 				StartWorkerAsync(worker);
 			}
 		}

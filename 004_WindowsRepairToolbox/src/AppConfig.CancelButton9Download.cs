@@ -86,7 +86,7 @@ public partial class AppConfig : Form
                     }
                     BackgroundWorker worker = CreateBackgroundWorker();
                     AddDoWorkHandler(worker, new DoWorkEventHandler(HandlerCache.Instance.ExtractZipArchive));
-                    AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnExtractCompleted3));
+                    AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnActionButton37UnzipCompleted));
                     StartWorkerAsync(worker);
                 }
             }
@@ -117,7 +117,7 @@ public partial class AppConfig : Form
                 return;
             }
             LoadConfig(Module.bq<string>(564963808u));
-            if (isBusy && StringEquals(targetPath2, Module.bn<string>(1471827986u))) {
+            if (isBusy && StringEquals(settingValue, Module.bn<string>(1471827986u))) {
                 PerformButtonClick(retryButton3);
                 return;
             }
@@ -227,7 +227,7 @@ public partial class AppConfig : Form
                 WebClient client = CreateWebClient();
                 webClient = client;
                 using (client) {
-                    AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted20));
+                    AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnCancelButton9DownloadCompleted));
                     AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(UpdateProgressText));
                     StartStopwatch(downloadStopwatch);
                     StartDownloadFile(webClient, CreateUri(downloadUrl), JoinStrings(GetStartupPath(), Module.bn<string>(666379731u)));

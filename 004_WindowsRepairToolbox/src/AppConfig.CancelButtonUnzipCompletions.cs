@@ -26,7 +26,7 @@ public partial class AppConfig : Form
                 }
                 else
                 {
-                    LaunchProcess(JoinStrings(GetStartupPath(), ""), lz);
+                    LaunchProcess(JoinStrings(GetStartupPath(), ""), fileName);
                 }
 
                 if (!isBusy)
@@ -44,7 +44,7 @@ public partial class AppConfig : Form
                 if (isBusy)
                 {
                     SetEnabled(cancelButton14, true);
-                    oy = JoinThreeStrings(oy, "", GetNewLine());
+                    logText = JoinThreeStrings(logText, "", GetNewLine());
                     PerformButtonClick(cancelButton3);
                 }
                 else
@@ -68,7 +68,7 @@ public partial class AppConfig : Form
             if (isBusy)
             {
                 SetEnabled(cancelButton14, true);
-                oy = JoinThreeStrings(oy, "", GetNewLine());
+                logText = JoinThreeStrings(logText, "", GetNewLine());
                 PerformButtonClick(cancelButton3);
             }
             else
@@ -89,7 +89,7 @@ public partial class AppConfig : Form
         }
     }
 
-    private void OnExtractCompleted2(object sender, RunWorkerCompletedEventArgs e)
+    private void OnCancelButton3UnzipCompleted(object sender, RunWorkerCompletedEventArgs e)
     {
         if (GetAsyncError(e) == null)
         {
@@ -159,7 +159,7 @@ public partial class AppConfig : Form
                 if (isBusy)
                 {
                     SetEnabled(cancelButton3, true);
-                    oy = JoinThreeStrings(oy, "", GetNewLine());
+                    logText = JoinThreeStrings(logText, "", GetNewLine());
                     PerformButtonClick(cancelButton7);
                 }
                 else
@@ -183,7 +183,7 @@ public partial class AppConfig : Form
             if (isBusy)
             {
                 SetEnabled(cancelButton3, true);
-                oy = JoinThreeStrings(oy, "", GetNewLine());
+                logText = JoinThreeStrings(logText, "", GetNewLine());
                 PerformButtonClick(cancelButton7);
             }
             else
@@ -209,7 +209,7 @@ public partial class AppConfig : Form
         if (Is64BitOperatingSystem())
         {
             ReadConfig("");
-            string archivePath = JoinThreeStrings(GetStartupPath(), "", ma);
+            string archivePath = JoinThreeStrings(GetStartupPath(), "", fileName);
             string targetPath = JoinStrings(GetStartupPath(), "");
 
             using (ZipFile zipFile = OpenZipFile(archivePath))
@@ -224,7 +224,7 @@ public partial class AppConfig : Form
         else
         {
             ReadConfig("");
-            string archivePath = JoinThreeStrings(GetStartupPath(), "", ma);
+            string archivePath = JoinThreeStrings(GetStartupPath(), "", fileName);
             string targetPath = JoinStrings(GetStartupPath(), "");
 
             using (ZipFile zipFile = OpenZipFile(archivePath))
@@ -249,9 +249,9 @@ public partial class AppConfig : Form
                     ReadConfig("");
                     SetEnabled(cancelButton7, true);
 
-                    if (FileExists(JoinThreeStrings(GetStartupPath(), "", ma)))
+                    if (FileExists(JoinThreeStrings(GetStartupPath(), "", fileName)))
                     {
-                        DeleteFile(JoinThreeStrings(GetStartupPath(), "", ma));
+                        DeleteFile(JoinThreeStrings(GetStartupPath(), "", fileName));
                     }
                     TouchFilesRecursive(JoinStrings(GetStartupPath(), ""));
 
@@ -261,7 +261,7 @@ public partial class AppConfig : Form
                     }
                     else
                     {
-                        LaunchProcess(JoinStrings(GetStartupPath(), ""), lz);
+                        LaunchProcess(JoinStrings(GetStartupPath(), ""), fileName);
                     }
 
                     SetControlText(statusLabel5, "");
@@ -276,15 +276,15 @@ public partial class AppConfig : Form
                     ReadConfig("");
                     SetEnabled(cancelButton7, true);
 
-                    if (FileExists(JoinThreeStrings(GetStartupPath(), "", ma)))
+                    if (FileExists(JoinThreeStrings(GetStartupPath(), "", fileName)))
                     {
-                        DeleteFile(JoinThreeStrings(GetStartupPath(), "", ma));
+                        DeleteFile(JoinThreeStrings(GetStartupPath(), "", fileName));
                     }
                     TouchFilesRecursive(JoinStrings(GetStartupPath(), ""));
 
                     if (!isBusy)
                     {
-                        LaunchProcess(JoinStrings(GetStartupPath(), ""), lz);
+                        LaunchProcess(JoinStrings(GetStartupPath(), ""), fileName);
                     }
                     else
                     {
@@ -304,7 +304,7 @@ public partial class AppConfig : Form
                 if (isBusy)
                 {
                     SetEnabled(cancelButton7, true);
-                    oy = JoinThreeStrings(oy, "", GetNewLine());
+                    logText = JoinThreeStrings(logText, "", GetNewLine());
                     PerformButtonClick(ActionButton37);
                 }
                 else
@@ -326,7 +326,7 @@ public partial class AppConfig : Form
             if (isBusy)
             {
                 SetEnabled(cancelButton7, true);
-                oy = JoinThreeStrings(oy, "", GetNewLine());
+                logText = JoinThreeStrings(logText, "", GetNewLine());
                 PerformButtonClick(ActionButton37);
             }
             else

@@ -94,7 +94,7 @@ public partial class AppConfig : Form
                 return;
             }
             LoadConfig(Module.bn<string>(3519671388u));
-            if (this.isBusy && StringEquals(targetPath2, Module.bn<string>(1471827986u)))
+            if (this.isBusy && StringEquals(settingValue, Module.bn<string>(1471827986u)))
             {
                 PerformButtonClick(this.ActionButton202);
                 return;

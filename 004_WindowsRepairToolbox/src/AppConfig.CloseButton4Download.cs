@@ -134,7 +134,7 @@ public partial class AppConfig : Form
 				return;
 			}
 			LoadConfig(Module.DecodeString5<string>(4224929263u));
-			if (isBusy && StringEquals(targetPath2, Module.DecodeString4<string>(1639219132u)))
+			if (isBusy && StringEquals(settingValue, Module.DecodeString4<string>(1639219132u)))
 			{
 				PerformButtonClick(startButton11);
 				return;
@@ -189,7 +189,7 @@ public partial class AppConfig : Form
 				webClient = client = CreateWebClient();
 				try
 				{
-					AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted15));
+					AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnCloseButton4DownloadCompleted));
 					AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(ReportProgress));
 					StartStopwatch(stopwatch);
 					StartDownloadFile(webClient, CreateUri(downloadUrl), JoinStrings(GetStartupPath(), Module.DecodeString1<string>(3531320701u)));

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 
 public partial class AppConfig : Form
 {
-   private void StartButtonClick4(object sender, EventArgs e)
+   private void OnCloseButton5Click(object sender, EventArgs e)
    {
       bool outdated = false;
       try
@@ -21,7 +21,7 @@ public partial class AppConfig : Form
          #endregion
 
          LoadConfig(Module.bp<string>(3531129125u));
-         if (isBusy && StringEquals(targetPath2, Module.bm<string>(372318673u)))
+         if (isBusy && StringEquals(settingValue, Module.bm<string>(372318673u)))
          {
             PerformButtonClick(ActionButton39);
             return;

@@ -9,7 +9,7 @@ public partial class AppConfig : Form
 	{
 		try
 		{
-			ResetStopwatch(lm);
+			ResetStopwatch(downloadStopwatch);
 			webClient = null;
 			if (IsCancelled(e))
 			{
@@ -89,7 +89,7 @@ public partial class AppConfig : Form
 			{
 				SetEnabled(ActionButton062, true);
 				SetControlText(messageLabel, "");
-				oy = JoinThreeStrings(oy, Module.bo<string>(849172695u), GetNewLine());
+				logText = JoinThreeStrings(logText, Module.bo<string>(849172695u), GetNewLine());
 				PerformButtonClick(closeButton7);
 			}
 			else
@@ -114,7 +114,7 @@ public partial class AppConfig : Form
 			if (isBusy)
 			{
 				SetEnabled(ActionButton062, true);
-				oy = JoinThreeStrings(oy, Module.bp<string>(3388666066u), GetNewLine());
+				logText = JoinThreeStrings(logText, Module.bp<string>(3388666066u), GetNewLine());
 				PerformButtonClick(closeButton7);
 			}
 			else
@@ -141,7 +141,7 @@ public partial class AppConfig : Form
 				return;
 			}
 			LoadConfig(Module.bp<string>(1438700831u));
-			if (isBusy && StringEquals(targetPath2, Module.bq<string>(1411761389u)))
+			if (isBusy && StringEquals(settingValue, Module.bq<string>(1411761389u)))
 			{
 				PerformButtonClick(cancelButton13);
 				return;
@@ -159,7 +159,7 @@ public partial class AppConfig : Form
 					DeleteDirectory(JoinStrings(GetStartupPath(), Module.bm<string>(3919381983u)), true);
 					CreateDirectory(JoinStrings(GetStartupPath(), Module.bp<string>(2765299842u)));
 				}
-				else if (!IsFileOutdated(JoinStrings(GetStartupPath(), Module.bp<string>(3722160499u)), ly))
+				else if (!IsFileOutdated(JoinStrings(GetStartupPath(), Module.bp<string>(3722160499u)), downloadUrl))
 				{
 					if (isBusy)
 					{
@@ -206,7 +206,7 @@ public partial class AppConfig : Form
 					DeleteDirectory(JoinStrings(GetStartupPath(), Module.bp<string>(2765299842u)), true);
 					CreateDirectory(JoinStrings(GetStartupPath(), Module.bq<string>(3629938051u)));
 				}
-				else if (!IsFileOutdated(JoinStrings(GetStartupPath(), Module.bq<string>(1677033094u)), ly))
+				else if (!IsFileOutdated(JoinStrings(GetStartupPath(), Module.bq<string>(1677033094u)), downloadUrl))
 				{
 					if (isBusy)
 					{
@@ -244,7 +244,7 @@ public partial class AppConfig : Form
 			if (Is64BitOperatingSystem())
 			{
 				ReadConfig(Module.bp<string>(3878002055u));
-				if (!DownloadFile(ly))
+				if (!DownloadFile(downloadUrl))
 				{
 					if (!isBusy)
 					{
@@ -253,7 +253,7 @@ public partial class AppConfig : Form
 						return;
 					}
 					SetEnabled(closeButton7, true);
-					oy = JoinThreeStrings(oy, Module.bo<string>(1423521545u), GetNewLine());
+					logText = JoinThreeStrings(logText, Module.bo<string>(1423521545u), GetNewLine());
 					PerformButtonClick(cancelButton13);
 					return;
 				}
@@ -261,7 +261,7 @@ public partial class AppConfig : Form
 			else
 			{
 				ReadConfig(Module.bn<string>(415149028u));
-				if (!DownloadFile(ly))
+				if (!DownloadFile(downloadUrl))
 				{
 					if (!isBusy)
 					{
@@ -270,7 +270,7 @@ public partial class AppConfig : Form
 						return;
 					}
 					SetEnabled(closeButton7, true);
-					oy = JoinThreeStrings(oy, Module.bm<string>(2372364625u), GetNewLine());
+					logText = JoinThreeStrings(logText, Module.bm<string>(2372364625u), GetNewLine());
 					PerformButtonClick(cancelButton13);
 					return;
 				}
@@ -281,10 +281,10 @@ public partial class AppConfig : Form
 				WebClient client = webClient = CreateWebClient();
 				try
 				{
-					AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted4));
+					AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnCloseButton7DownloadCompleted));
 					AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged2));
-					StartStopwatch(lm);
-					StartDownloadFile(webClient, CreateUri(ly), JoinStrings(GetStartupPath(), Module.bo<string>(338963190u)));
+					StartStopwatch(downloadStopwatch);
+					StartDownloadFile(webClient, CreateUri(downloadUrl), JoinStrings(GetStartupPath(), Module.bo<string>(338963190u)));
 				}
 				finally
 				{
@@ -300,10 +300,10 @@ public partial class AppConfig : Form
 				WebClient client = webClient = CreateWebClient();
 				try
 				{
-					AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted4));
+					AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnCloseButton7DownloadCompleted));
 					AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged2));
-					StartStopwatch(lm);
-					StartDownloadFile(webClient, CreateUri(ly), JoinStrings(GetStartupPath(), Module.bm<string>(1092095478u)));
+					StartStopwatch(downloadStopwatch);
+					StartDownloadFile(webClient, CreateUri(downloadUrl), JoinStrings(GetStartupPath(), Module.bm<string>(1092095478u)));
 				}
 				finally
 				{
@@ -325,7 +325,7 @@ public partial class AppConfig : Form
 			else
 			{
 				SetEnabled(closeButton7, true);
-				oy = JoinThreeStrings(oy, Module.bm<string>(2372364625u), GetNewLine());
+				logText = JoinThreeStrings(logText, Module.bm<string>(2372364625u), GetNewLine());
 				PerformButtonClick(cancelButton13);
 			}
 		}
@@ -333,7 +333,7 @@ public partial class AppConfig : Form
 
 	private void OnDownloadProgressChanged2(object sender, DownloadProgressChangedEventArgs e)
 	{
-		speedLabel2.Text = string.Format(Module.bq<string>(4141824973u), (GetBytesReceived(e) / 1024.0 / GetElapsed(lm).TotalSeconds).ToString(Module.bn<string>(1461781903u)));
+		speedLabel2.Text = string.Format(Module.bq<string>(4141824973u), (GetBytesReceived(e) / 1024.0 / GetElapsed(downloadStopwatch).TotalSeconds).ToString(Module.bn<string>(1461781903u)));
 		progressBar2.Value = e.ProgressPercentage;
 		percentLabel2.Text = e.ProgressPercentage.ToString() + Module.bm<string>(1380091907u);
 		bytesLabel2.Text = string.Format(Module.bo<string>(122632570u), (e.BytesReceived / 1024.0 / 1024.0).ToString(Module.bo<string>(3720916945u)), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Module.bp<string>(3987058660u)));

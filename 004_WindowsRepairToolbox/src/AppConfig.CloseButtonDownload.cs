@@ -100,7 +100,7 @@ public partial class AppConfig : Form
 						SetControlText(statusLabel5, Module.bp<string>(1716977489u));
 					}
 					BackgroundWorker worker = CreateBackgroundWorker();
-					AddDoWorkHandler(worker, new DoWorkEventHandler(ExtractArchive2));
+					AddDoWorkHandler(worker, new DoWorkEventHandler(ExtractPstArchive));
 					AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnUnzipCompleted));
 					StartWorkerAsync(worker);
 				}
@@ -139,7 +139,7 @@ public partial class AppConfig : Form
 				return;
 			}
 			LoadConfig(Module.bq<string>(3364666346u));
-			if (isBusy && StringEquals(targetPath2, Module.bq<string>(1411761389u)))
+			if (isBusy && StringEquals(settingValue, Module.bq<string>(1411761389u)))
 			{
 				PerformButtonClick(cancelButton11);
 				return;

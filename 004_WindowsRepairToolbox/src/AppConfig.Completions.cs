@@ -11,7 +11,7 @@
  * The texts are those of the siblings they are written from.
  *
  * AppConfig.StartButtonAndCancelButton6Downloads holds two more tools with plain texts: cancelButton6's click
- * (OnStartClick13), which lacks its completion and unpack, and startButton's completion
+ * (OnCancelButton6Click), which lacks its completion and unpack, and startButton's completion
  * (OnStartButtonDownloadCompleted), whose click no file holds; the missing pieces are written at the end.
  */
 using System;
@@ -199,69 +199,69 @@ public partial class AppConfig : Form
 
     /// <summary>
     /// ActionButton112's download (AppConfig.TabLayoutAndActionButton112 StartDownload), unpacked by AppConfig.InternetStatusAndActionButton112Unzip's
-    /// OnExtractWork and OnExtractCompleted. AppConfig.ExtractedToolLaunch's OnDownloadCompleted2 of the
+    /// OnExtractWork and OnExtractCompleted. AppConfig.ExtractedToolLaunch's OnActionButton112DownloadCompleted of the
     /// same name is another tool's unpack completion.
     /// </summary>
-    private void OnDownloadCompleted2(object sender, AsyncCompletedEventArgs e)
+    private void OnActionButton112DownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         CompleteToolDownload(e, ActionButton112, ActionButton052, JoinStrings(GetStartupPath(), Module.bq<string>(2380132373u)), null, null, OnExtractWork, OnExtractCompleted);
     }
 
-    private void OnDownloadCompleted4(object sender, AsyncCompletedEventArgs e)
+    private void OnCloseButton7DownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         CompleteToolDownload(e, closeButton7, cancelButton13, JoinStrings(GetStartupPath(), Is64BitOperatingSystem() ? Module.bo<string>(338963190u) : Module.bm<string>(1092095478u)),
             JoinStrings(GetStartupPath(), Is64BitOperatingSystem() ? Module.bp<string>(2765299842u) : Module.bm<string>(3919381983u)), Is64BitOperatingSystem() ? Module.bo<string>(2199272413u) : Module.bn<string>(4262614772u));
     }
 
-    private void OnDownloadCompleted6(object sender, AsyncCompletedEventArgs e)
+    private void OnActionButton252DownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         CompleteToolDownload(e, ActionButton252, ActionButton45, JoinStrings(GetStartupPath(), Module.bn<string>(1504624557u)), JoinStrings(GetStartupPath(), Module.bn<string>(3221649862u)), Module.bo<string>(1316116076u));
     }
 
-    private void OnDownloadCompleted10(object sender, AsyncCompletedEventArgs e)
+    private void OnCancelButton12DownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         CompleteToolDownload(e, cancelButton12, closeButton6, JoinStrings(GetStartupPath(), Is64BitOperatingSystem() ? Module.bq<string>(2120051820u) : Module.bp<string>(1099935883u)),
             JoinStrings(GetStartupPath(), Module.bo<string>(1187837386u)), Module.bn<string>(2788572511u));
     }
 
-    private void OnDownloadCompleted12(object sender, AsyncCompletedEventArgs e)
+    private void OnActionButtonDownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         CompleteToolDownload(e, actionButton, startButton5, JoinStrings(GetStartupPath(), Module.bo<string>(2057584803u)), JoinStrings(GetStartupPath(), Module.bm<string>(2537916722u)), executableName);
     }
 
-    private void OnDownloadCompleted15(object sender, AsyncCompletedEventArgs e)
+    private void OnCloseButton4DownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         CompleteToolDownload(e, closeButton4, startButton11, JoinStrings(GetStartupPath(), Module.DecodeString1<string>(3531320701u)), JoinStrings(GetStartupPath(), Module.DecodeString2<string>(3634635047u)), executableName);
     }
 
-    private void OnDownloadCompleted17(object sender, AsyncCompletedEventArgs e)
+    private void OnCancelButton14DownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
-        CompleteToolDownload(e, cancelButton14, cancelButton3, JoinStrings(GetStartupPath(), Module.bn<string>(3375859327u)), JoinStrings(GetStartupPath(), Module.bo<string>(1736485751u)), lz);
+        CompleteToolDownload(e, cancelButton14, cancelButton3, JoinStrings(GetStartupPath(), Module.bn<string>(3375859327u)), JoinStrings(GetStartupPath(), Module.bo<string>(1736485751u)), fileName);
     }
 
-    private void OnDownloadCompleted20(object sender, AsyncCompletedEventArgs e)
+    private void OnCancelButton9DownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         CompleteToolDownload(e, cancelButton9, retryButton3, JoinStrings(GetStartupPath(), Module.bn<string>(666379731u)), JoinStrings(GetStartupPath(), Module.bm<string>(579327342u)), Module.bq<string>(3048026796u));
     }
 
-    private void OnDownloadCompleted26(object sender, AsyncCompletedEventArgs e)
+    private void OnActionButton47DownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         CompleteToolDownload(e, ActionButton47, downloadButton, JoinStrings(GetStartupPath(), "5"), JoinStrings(GetStartupPath(), "71"), "72");
     }
 
-    private void OnDownloadCompleted31(object sender, AsyncCompletedEventArgs e)
+    private void OnActionButton202DownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
-        CompleteToolDownload(e, ActionButton202, startButton8, JoinStrings(GetStartupPath(), Module.bm<string>(3768199141u)), JoinStrings(GetStartupPath(), Module.bo<string>(411818300u)), lz);
+        CompleteToolDownload(e, ActionButton202, startButton8, JoinStrings(GetStartupPath(), Module.bm<string>(3768199141u)), JoinStrings(GetStartupPath(), Module.bo<string>(411818300u)), fileName);
     }
 
-    private void OnDownloadCompleted36(object sender, AsyncCompletedEventArgs e)
+    private void OnCancelButton11DownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         CompleteToolDownload(e, cancelButton11, startButton2, JoinStrings(GetStartupPath(), Module.bn<string>(3914714152u)), JoinStrings(GetStartupPath(), Module.bn<string>(1900957168u)), packageFileName);
     }
 
     private void OnRetryButtonDownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
-        CompleteToolDownload(e, retryButton, startButton10, Application.StartupPath + Module.bm<string>(713878407u) + lz, Application.StartupPath + Module.bp<string>(1004582617u), lz);
+        CompleteToolDownload(e, retryButton, startButton10, Application.StartupPath + Module.bm<string>(713878407u) + fileName, Application.StartupPath + Module.bp<string>(1004582617u), fileName);
     }
 
     private void OnCancelButton10DownloadCompleted(object sender, AsyncCompletedEventArgs e)
@@ -276,7 +276,7 @@ public partial class AppConfig : Form
 
     // -- Unpack and setup completions (the tool's button, the next tool, what it starts)
 
-    private void HandleUpdateCompleted2(object sender, RunWorkerCompletedEventArgs e)
+    private void OnCancelButton13UnzipCompleted(object sender, RunWorkerCompletedEventArgs e)
     {
         CompleteToolSetup(e, cancelButton13, ActionButton252, null, null);
     }
@@ -291,7 +291,7 @@ public partial class AppConfig : Form
         CompleteToolSetup(e, cancelButton, retryButton2, null, null);
     }
 
-    private void OnExtractCompleted3(object sender, RunWorkerCompletedEventArgs e)
+    private void OnActionButton37UnzipCompleted(object sender, RunWorkerCompletedEventArgs e)
     {
         CompleteToolSetup(e, ActionButton37, cancelButton9, null, null);
     }
@@ -301,7 +301,7 @@ public partial class AppConfig : Form
         CompleteToolSetup(e, startButton2, retryButton, null, null);
     }
 
-    private void OnVerifyCompleted4(object sender, RunWorkerCompletedEventArgs e)
+    private void OnDownloadButtonUnzipCompleted(object sender, RunWorkerCompletedEventArgs e)
     {
         CompleteToolSetup(e, downloadButton, installButton, null, null);
     }
@@ -352,12 +352,12 @@ public partial class AppConfig : Form
     // -- The two tools of AppConfig.StartButtonAndCancelButton6Downloads, whose texts are plain
 
     /// <summary>
-    /// startButton's click. Written from OnStartClick13 beside its completion: the file of its
+    /// startButton's click. Written from OnCancelButton6Click beside its completion: the file of its
     /// catalogue entry is fetched into the Downloads folder, where OnStartButtonDownloadCompleted checks it
     /// and starts it through the launcher of the Tools folder (or, in a batch run, clicks
     /// cancelButton6).
     /// </summary>
-    private void OnStartButtonClick45(object sender, EventArgs e)
+    private void OnStartButtonClick(object sender, EventArgs e)
     {
         try
         {
@@ -410,13 +410,13 @@ public partial class AppConfig : Form
         }
     }
 
-    /// <summary>cancelButton6's download (OnStartClick13): its archive is unpacked into the Tools folder.</summary>
+    /// <summary>cancelButton6's download (OnCancelButton6Click): its archive is unpacked into the Tools folder.</summary>
     private void OnCancelButton6DownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         CompleteToolDownload(e, cancelButton6, ActionButton05, JoinStrings(GetStartupPath(), "\\Downloads\\Tool.zip"), null, null, HandlerCache.Instance.ExtractToolArchive, OnToolArchiveExtracted);
     }
 
-    /// <summary>Starts the unpacked tool as OnStartClick13 starts a current copy (Tools\Tool.exe), from its folder.</summary>
+    /// <summary>Starts the unpacked tool as OnCancelButton6Click starts a current copy (Tools\Tool.exe), from its folder.</summary>
     private void OnToolArchiveExtracted(object sender, RunWorkerCompletedEventArgs e)
     {
         CompleteToolSetup(e, cancelButton6, ActionButton05, JoinStrings(GetStartupPath(), "\\Tools"), JoinStrings(GetStartupPath(), "\\Tools\\Tool.exe"));
@@ -424,7 +424,7 @@ public partial class AppConfig : Form
 
     private sealed partial class HandlerCache
     {
-        /// <summary>cancelButton6's archive, unpacked into the Tools folder where OnStartClick13 looks for its tool.</summary>
+        /// <summary>cancelButton6's archive, unpacked into the Tools folder where OnCancelButton6Click looks for its tool.</summary>
         internal void ExtractToolArchive(object sender, DoWorkEventArgs e)
         {
             Extract_Archive(Concatenate(GetStartupPath(), "\\Downloads\\Tool.zip"), Concatenate(GetStartupPath(), "\\Tools"));

@@ -56,7 +56,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
                 using (StreamWriter stream = new StreamWriter(Path.Combine(Application.StartupPath, "Diag.txt"), false))
                 {
                     stream.WriteLine("Path=" + Application.StartupPath + ";");
-                    stream.WriteLine(lz + "=" + Application.StartupPath + "\\diag");
+                    stream.WriteLine(fileName + "=" + Application.StartupPath + "\\diag");
                     stream.Close();
 
                 }

@@ -184,7 +184,7 @@ public partial class AppConfig : Form
     /// <summary>
     /// Checks for a newer version of the program and downloads it when needed.
     /// </summary>
-    private void OnStartClicked6(object sender, EventArgs e)
+    private void OnCancelButton10Click(object sender, EventArgs e)
     {
         bool isOutdated = false;
         WebClient client = null;
@@ -201,7 +201,7 @@ public partial class AppConfig : Form
 
             LoadConfig(Module.bn<string>(2556495448u));
 
-            if (isBusy && StringEquals(targetPath2, Module.bo<string>(2149927561u)))
+            if (isBusy && StringEquals(settingValue, Module.bo<string>(2149927561u)))
             {
                 PerformButtonClick(ActionButton01);
                 return;

@@ -12,7 +12,7 @@ public partial class AppConfig : Form
     private Label bytesLabel;
     private Label speedLabel;
 
-    private void OnDownloadClick6(object sender, EventArgs e) //Download application
+    private void OnDownloadButton2Click(object sender, EventArgs e) //Download application
     {
         try
         {
@@ -23,7 +23,7 @@ public partial class AppConfig : Form
             }
 
             LoadConfig("Download Process");
-            if (isBusy && StringEquals(targetPath2, "a"))
+            if (isBusy && StringEquals(settingValue, "a"))
             {
                 PerformButtonClick(cancelButton10);
                 return;

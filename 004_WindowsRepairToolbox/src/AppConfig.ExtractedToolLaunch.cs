@@ -82,7 +82,7 @@ public partial class AppConfig : Form
                     DeleteFile(JoinStrings(GetStartupPath(), Module.bm<string>(3531320701u)));
                 }
                 TouchFilesRecursive(JoinStrings(GetStartupPath(), Module.bo<string>(2539456786u)));
-                LaunchProcess(JoinStrings(GetStartupPath(), Module.bq<string>(2379746994u)), lz);
+                LaunchProcess(JoinStrings(GetStartupPath(), Module.bq<string>(2379746994u)), fileName);
                 SetControlText(statusLabel5, Module.bq<string>(3777308918u));
                 SetProgressValue(progressBar2, 0);
                 SetControlText(bytesLabel2, Module.bq<string>(536491620u));
@@ -114,7 +114,7 @@ public partial class AppConfig : Form
         }
     }
 
-    private void OnDownloadCompleted2(object sender, RunWorkerCompletedEventArgs e)
+    private void OnActionButton112DownloadCompleted(object sender, RunWorkerCompletedEventArgs e)
     {
         if (GetAsyncError(e) == null)
         {
@@ -126,7 +126,7 @@ public partial class AppConfig : Form
                     DeleteFile(JoinStrings(GetStartupPath(), Module.bq<string>(1273639618u)));
                 }
                 TouchFilesRecursive(JoinStrings(GetStartupPath(), Module.bm<string>(3346782908u)));
-                LaunchProcess(JoinStrings(GetStartupPath(), Module.bm<string>(3627900374u)), lz);
+                LaunchProcess(JoinStrings(GetStartupPath(), Module.bm<string>(3627900374u)), fileName);
                 SetControlText(statusLabel5, Module.bp<string>(2040010469u));
                 SetProgressValue(progressBar2, 0);
                 SetControlText(bytesLabel2, Module.bn<string>(3163523109u));
@@ -170,7 +170,7 @@ public partial class AppConfig : Form
                     DeleteFile(JoinStrings(GetStartupPath(), Module.bp<string>(3884326673u)));
                 }
                 TouchFilesRecursive(JoinStrings(GetStartupPath(), Module.bp<string>(3304583091u)));
-                LaunchProcess(JoinStrings(GetStartupPath(), Module.bn<string>(725874959u)), lz);
+                LaunchProcess(JoinStrings(GetStartupPath(), Module.bn<string>(725874959u)), fileName);
                 SetControlText(statusLabel5, Module.bp<string>(2040010469u));
                 SetProgressValue(progressBar2, 0);
                 SetControlText(bytesLabel2, Module.bn<string>(3163523109u));

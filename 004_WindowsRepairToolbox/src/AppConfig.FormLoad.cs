@@ -4,7 +4,7 @@
  * WMI, the registry, a child process or local files, and writes the result into labels or into
  * fields that other code reads later. Every step has its own try/catch, so one failed query shows
  * a message or is skipped and loading goes on. It then restores saved settings through
- * LoadConfig/targetPath2 and ReadConfig/configValue and reads two remote XML feeds to compare
+ * LoadConfig/settingValue and ReadConfig/configValue and reads two remote XML feeds to compare
  * versions. It ends by starting the monitoring timers whose failure flags are clear.
  */
 using System;
@@ -826,20 +826,20 @@ using LoadingOverlay = ProgressForm;
 
 			try
 			{
-				// LoadConfig leaves its result in targetPath2, so each read must be tested before
+				// LoadConfig leaves its result in settingValue, so each read must be tested before
 				// the next LoadConfig call overwrites it.
 				LoadConfig(Module.bq<string>(790224884u));
-				if (targetPath2 != Module.bm<string>(3217979545u))
+				if (settingValue != Module.bm<string>(3217979545u))
 				{
 					if (!CountdownForm.IsCountdownActive)
 					{
-						Text = targetPath2;
+						Text = settingValue;
 					}
 					else
 					{
 						// In stop mode the saved title gets a suffix. The status box copies the
 						// window title in both modes.
-						Text = targetPath2 + Module.bn<string>(629713619u);
+						Text = settingValue + Module.bn<string>(629713619u);
 					}
 					statusBox.Text = Text;
 					statusBox.ForeColor = Color.Black;
@@ -876,9 +876,9 @@ using LoadingOverlay = ProgressForm;
 				// A saved path is restored only when it differs from the comparison value, and is
 				// then drawn in black.
 				LoadConfig(Module.bm<string>(1661209373u));
-				if (targetPath2 != Module.bq<string>(3398329686u))
+				if (settingValue != Module.bq<string>(3398329686u))
 				{
-					pathBox.Text = targetPath2;
+					pathBox.Text = settingValue;
 					pathBox.ForeColor = Color.Black;
 				}
 			}
@@ -892,7 +892,7 @@ using LoadingOverlay = ProgressForm;
 				// These two settings set a checkbox only on an exact match; any other value leaves
 				// the checkbox as it was.
 				LoadConfig(Module.bn<string>(192688099u));
-				if (targetPath2 == Module.bq<string>(1411761389u))
+				if (settingValue == Module.bq<string>(1411761389u))
 				{
 					autoStartCheck.Checked = true;
 				}
@@ -905,7 +905,7 @@ using LoadingOverlay = ProgressForm;
 			try
 			{
 				LoadConfig(Module.bm<string>(2033158810u));
-				if (targetPath2 == Module.bn<string>(3962364873u))
+				if (settingValue == Module.bn<string>(3962364873u))
 				{
 					unitCheck.Checked = true;
 				}

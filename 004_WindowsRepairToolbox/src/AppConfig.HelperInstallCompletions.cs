@@ -4,7 +4,7 @@
  * starts a helper program, pumps window messages until that program exits, then moves a file into
  * place. Each completion handler removes a stale file, refreshes files under the startup folder,
  * then either launches a follow-up program or, while isBusy is set, clicks the next button to
- * chain the next step. Failures are shown in a message box when idle, or appended to oy when
+ * chain the next step. Failures are shown in a message box when idle, or appended to logText when
  * chaining, and every path ends by zeroing progressBar2 and rewriting the status labels.
  */
 using System;
@@ -41,7 +41,7 @@ public partial class AppConfig : Form
                 // file.
                 TouchFilesRecursive(JoinStrings(GetStartupPath(), ""));
                 // While isBusy is set, the chain moves on by clicking cancelButton12 and no
-                // process is started; otherwise the follow-up program is launched with lz as its
+                // process is started; otherwise the follow-up program is launched with fileName as its
                 // argument.
                 if (this.isBusy)
                 {
@@ -49,7 +49,7 @@ public partial class AppConfig : Form
                 }
                 else
                 {
-                    LaunchProcess(JoinStrings(GetStartupPath(), ""), this.lz);
+                    LaunchProcess(JoinStrings(GetStartupPath(), ""), this.fileName);
                 }
 
                 // The status label is left alone while chaining, so an unattended run does not
@@ -70,7 +70,7 @@ public partial class AppConfig : Form
             catch (Exception ex)
             {
                 // An idle user sees the error in a modal box; a chained run must not block, so it
-                // logs to oy and keeps going.
+                // logs to logText and keeps going.
                 if (!this.isBusy)
                 {
                     ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
@@ -78,9 +78,9 @@ public partial class AppConfig : Form
                 else
                 {
                     SetEnabled(this.cancelButton5, true);
-                    // Each failure adds one line to oy, so a chain of several steps builds up a
+                    // Each failure adds one line to logText, so a chain of several steps builds up a
                     // multi-line log.
-                    this.oy = JoinThreeStrings(this.oy, "", GetNewLine());
+                    this.logText = JoinThreeStrings(this.logText, "", GetNewLine());
                     PerformButtonClick(this.cancelButton12);
                 }
 
@@ -107,7 +107,7 @@ public partial class AppConfig : Form
             else
             {
                 SetEnabled(this.cancelButton5, true);
-                this.oy = JoinThreeStrings(this.oy, "", GetNewLine());
+                this.logText = JoinThreeStrings(this.logText, "", GetNewLine());
                 PerformButtonClick(this.cancelButton12);
             }
 
@@ -210,7 +210,7 @@ public partial class AppConfig : Form
                     else
                     {
                         // Unlike the install handler, the follow-up program gets a literal
-                        // argument rather than lz.
+                        // argument rather than fileName.
                         LaunchProcess(JoinStrings(GetStartupPath(), ""), "");
                     }
 
@@ -269,7 +269,7 @@ public partial class AppConfig : Form
                     SetEnabled(this.cancelButton12, true);
                     // The logged line carries the download-failure text, so an unattended run
                     // records which step failed.
-                    this.oy = JoinThreeStrings(this.oy, "Database failed to download.", GetNewLine());
+                    this.logText = JoinThreeStrings(this.logText, "Database failed to download.", GetNewLine());
                     PerformButtonClick(this.closeButton6);
                 }
 
@@ -297,7 +297,7 @@ public partial class AppConfig : Form
         else
         {
             SetEnabled(this.cancelButton12, true);
-            this.oy = JoinThreeStrings(this.oy, "Database failed to download.", GetNewLine());
+            this.logText = JoinThreeStrings(this.logText, "Database failed to download.", GetNewLine());
             PerformButtonClick(this.closeButton6);
         }
 
@@ -389,7 +389,7 @@ public partial class AppConfig : Form
             catch (Exception ex)
             {
                 // A failure in any success-path step is reported here, either in a dialog or as a
-                // line added to oy.
+                // line added to logText.
                 if (!this.isBusy)
                 {
                     ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
@@ -397,7 +397,7 @@ public partial class AppConfig : Form
                 else
                 {
                     SetEnabled(this.closeButton6, true);
-                    this.oy = JoinThreeStrings(this.oy, "Database file is not locked.", GetNewLine());
+                    this.logText = JoinThreeStrings(this.logText, "Database file is not locked.", GetNewLine());
                     PerformButtonClick(this.actionButton);
                 }
 
@@ -426,7 +426,7 @@ public partial class AppConfig : Form
         else
         {
             SetEnabled(this.closeButton6, true);
-            this.oy = JoinThreeStrings(this.oy, "Database file is not locked.", GetNewLine());
+            this.logText = JoinThreeStrings(this.logText, "Database file is not locked.", GetNewLine());
             PerformButtonClick(this.actionButton);
         }
 

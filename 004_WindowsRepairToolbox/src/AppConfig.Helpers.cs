@@ -10,14 +10,14 @@
  *
  * One value stands under several names in AppConfig's files; each other name reads and writes the
  * one field (the property lines below):
- *   - the stopwatch of the running download: downloadStopwatch (lm, stopwatch, downloadWatch,
+ *   - the stopwatch of the running download: downloadStopwatch (stopwatch, downloadWatch,
  *     stopWatch, CdnStopwatch);
- *   - the address of the tool that ReadConfig looked up: downloadUrl (ly, pageUrl,
+ *   - the address of the tool that ReadConfig looked up: downloadUrl (pageUrl,
  *     downloadPageUrl, packageUrl, updateUrl);
- *   - the file of that tool: fileName (lz, ma, toolFileName, packageFileName, executableName,
+ *   - the file of that tool: fileName (toolFileName, packageFileName, executableName,
  *     programFileName, setupFileName, updateFileName, downloadFileName, downloadExtension,
  *     launchArguments, configValue, helpText, localPatchVersion);
- *   - the batch log: logText (oy, sessionLog).
+ *   - the batch log: logText (sessionLog).
  */
 using System;
 using System.ComponentModel;
@@ -39,7 +39,6 @@ public partial class AppConfig : Form
     // -- Download state shared by the tool buttons and their completions
 
     private Stopwatch downloadStopwatch = new Stopwatch();
-    private Stopwatch lm => downloadStopwatch;
     private Stopwatch stopwatch => downloadStopwatch;
     private Stopwatch downloadWatch => downloadStopwatch;
     private Stopwatch stopWatch => downloadStopwatch;
@@ -47,7 +46,6 @@ public partial class AppConfig : Form
 
     /// <summary>The address that ReadConfig leaves.</summary>
     private string downloadUrl = "";
-    private string ly { get => downloadUrl; set => downloadUrl = value; }
     private string pageUrl { get => downloadUrl; set => downloadUrl = value; }
     private string downloadPageUrl { get => downloadUrl; set => downloadUrl = value; }
     private string packageUrl { get => downloadUrl; set => downloadUrl = value; }
@@ -55,8 +53,6 @@ public partial class AppConfig : Form
 
     /// <summary>The file name that ReadConfig leaves.</summary>
     private string fileName = "";
-    private string lz { get => fileName; set => fileName = value; }
-    private string ma { get => fileName; set => fileName = value; }
     private string toolFileName { get => fileName; set => fileName = value; }
     private string packageFileName { get => fileName; set => fileName = value; }
     private string executableName { get => fileName; set => fileName = value; }
@@ -72,7 +68,6 @@ public partial class AppConfig : Form
 
     /// <summary>What the tools of a batch run have logged.</summary>
     private string logText = "";
-    private string oy { get => logText; set => logText = value; }
     private string sessionLog { get => logText; set => logText = value; }
 
     // -- Counters of the size check's retries, one per tool (each handler's own)
@@ -112,14 +107,14 @@ public partial class AppConfig : Form
     // -- Settings and the tool catalogue
 
     /// <summary>
-    /// Leaves the value of the named setting in targetPath2. The settings are the program's
+    /// Leaves the value of the named setting in settingValue. The settings are the program's
     /// settings file, which the start reads and writes (DownloadForm.Settings.cs); a name that the
     /// file does not hold leaves "", a missing file throws to the caller.
     /// </summary>
     private void LoadConfig(string name)
     {
         DownloadForm.LoadGlobalSetting(name);
-        targetPath2 = DownloadForm.installPath;
+        settingValue = DownloadForm.installPath;
     }
 
     /// <summary>Writes the value into the named setting of the same settings file.</summary>
@@ -197,7 +192,7 @@ public partial class AppConfig : Form
     /// Whether the address can be opened with the request header given
     /// (DependenciesForm.Functions' TryDownloadToFile).
     /// </summary>
-    private static bool UploadReport(string url, string headerValue)
+    private static bool CanOpenUrlWithHeader(string url, string headerValue)
     {
         try
         {
@@ -256,7 +251,7 @@ public partial class AppConfig : Form
     }
 
     /// <summary>The same check, sending a referer (DownloadForm.OutputPageAndFileHelpers's IsDownloadNeededWithReferer).</summary>
-    private bool TryDownloadFile(string file, string url, string referer)
+    private bool IsRemoteFileNewerWithReferer(string file, string url, string referer)
     {
         return IsRemoteFileNewer(file, url, referer);
     }

@@ -132,14 +132,14 @@ public partial class AppConfig : Form
                     this.isBusy = false;
                     this.mainTabs.SelectedTab = this.logTab;
                     this.ResetInterface();
-                    // The dialog depends on oy: an empty string shows a plain information message,
+                    // The dialog depends on logText: an empty string shows a plain information message,
                     // and any other value is inserted into a warning message.
-                    if (this.oy == "")
+                    if (this.logText == "")
                     {
                         MessageBox.Show("(message 1)", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                         return;
                     }
-                    MessageBox.Show("(message 2)" + Environment.NewLine + Environment.NewLine + "(message 3)" + Environment.NewLine + this.oy + Environment.NewLine + "(message 4)" + Environment.NewLine + Environment.NewLine + "(message 5)", "", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
+                    MessageBox.Show("(message 2)" + Environment.NewLine + Environment.NewLine + "(message 3)" + Environment.NewLine + this.logText + Environment.NewLine + "(message 4)" + Environment.NewLine + Environment.NewLine + "(message 5)", "", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                     return;
                 }
                 // The 32-bit branch repeats the 64-bit flow. Its prompt asks the user to select a
@@ -226,12 +226,12 @@ public partial class AppConfig : Form
                 this.isBusy = false;
                 this.mainTabs.SelectedTab = this.logTab;
                 this.ResetInterface();
-                if (this.oy == "")
+                if (this.logText == "")
                 {
                     MessageBox.Show("(message 2)", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                     return;
                 }
-                MessageBox.Show("(message 6)" + Environment.NewLine + Environment.NewLine + "(message 3)" + Environment.NewLine + this.oy + Environment.NewLine + "(message 4)" + Environment.NewLine + Environment.NewLine + "(message 7)", "", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
+                MessageBox.Show("(message 6)" + Environment.NewLine + Environment.NewLine + "(message 3)" + Environment.NewLine + this.logText + Environment.NewLine + "(message 4)" + Environment.NewLine + Environment.NewLine + "(message 7)", "", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
             }
             catch (Exception ex)
             {

@@ -93,7 +93,7 @@ public partial class AppConfig : Form
 
                     BackgroundWorker worker = new BackgroundWorker();
                     worker.DoWork += HandlerCache.Instance.ExtractArchiveEntriesSeventh;
-                    worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(OnVerifyCompleted4);
+                    worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(OnDownloadButtonUnzipCompleted);
                     worker.RunWorkerAsync();
                 }
             }
@@ -134,7 +134,7 @@ public partial class AppConfig : Form
                 }
 
                 LoadConfig(Resources.Tool_Name);
-                if (this.isBusy && AppConfig.targetPath2 == Resources.Auto_Install_Target)
+                if (this.isBusy && AppConfig.settingValue == Resources.Auto_Install_Target)
                 {
                     this.ActionButton142.PerformClick();
                     return;
@@ -150,7 +150,7 @@ public partial class AppConfig : Form
                 {
                     if (File.Exists(toolFile))
                     {
-                        if (!TryDownloadFile(toolFile, this.downloadUrl, Resources.Tool_Version_Key))
+                        if (!IsRemoteFileNewerWithReferer(toolFile, this.downloadUrl, Resources.Tool_Version_Key))
                         {
                             this.installButton.Enabled = true;
                             if (this.isBusy)
@@ -194,7 +194,7 @@ public partial class AppConfig : Form
                     Directory.CreateDirectory(toolFolder);
                 }
 
-                if (!UploadReport(this.downloadUrl, Resources.Tool_Check_Key))
+                if (!CanOpenUrlWithHeader(this.downloadUrl, Resources.Tool_Check_Key))
                 {
                     if (this.isBusy)
                     {

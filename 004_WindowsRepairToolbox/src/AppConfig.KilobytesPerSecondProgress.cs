@@ -13,7 +13,7 @@ public partial class AppConfig : Form
     {
         // Speed is averaged over the whole download: 512000 bytes after 4 seconds gives 125.00
         // kb/s.
-        speedLabel2.Text = string.Format("{0} kb/s", (e.BytesReceived / 1024d / lm.Elapsed.TotalSeconds).ToString("0.00"));
+        speedLabel2.Text = string.Format("{0} kb/s", (e.BytesReceived / 1024d / downloadStopwatch.Elapsed.TotalSeconds).ToString("0.00"));
 
         while (progressBar2.Value != e.ProgressPercentage)
         {

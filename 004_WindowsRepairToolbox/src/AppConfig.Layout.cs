@@ -788,7 +788,7 @@ public partial class AppConfig : Form
         this.startButton3.AutoSize = true;
         this.startButton3.UseVisualStyleBackColor = true;
         this.startButton3.Name = "startButton3";
-        this.startButton3.Click += new System.EventHandler(this.StartDownload6);
+        this.startButton3.Click += new System.EventHandler(this.OnStartButton3Click);
         // 
         // startButton4
         // 
@@ -811,7 +811,7 @@ public partial class AppConfig : Form
         this.ActionButton05.AutoSize = true;
         this.ActionButton05.UseVisualStyleBackColor = true;
         this.ActionButton05.Name = "ActionButton05";
-        this.ActionButton05.Click += new System.EventHandler(this.HandleSaveClick);
+        this.ActionButton05.Click += new System.EventHandler(this.OpenPsToolsPage);
         // 
         // ActionButton06
         // 
@@ -819,7 +819,7 @@ public partial class AppConfig : Form
         this.ActionButton06.AutoSize = true;
         this.ActionButton06.UseVisualStyleBackColor = true;
         this.ActionButton06.Name = "ActionButton06";
-        this.ActionButton06.Click += new System.EventHandler(this.HandleResetClick);
+        this.ActionButton06.Click += new System.EventHandler(this.OpenWalkthroughs);
         // 
         // ActionButton07
         // 
@@ -843,7 +843,7 @@ public partial class AppConfig : Form
         this.ActionButton09.AutoSize = true;
         this.ActionButton09.UseVisualStyleBackColor = true;
         this.ActionButton09.Name = "ActionButton09";
-        this.ActionButton09.Click += new System.EventHandler(this.StartUpdate);
+        this.ActionButton09.Click += new System.EventHandler(this.OpenChangelog);
         // 
         // runButton
         // 
@@ -858,7 +858,7 @@ public partial class AppConfig : Form
         this.ActionButton11.AutoSize = true;
         this.ActionButton11.UseVisualStyleBackColor = true;
         this.ActionButton11.Name = "ActionButton11";
-        this.ActionButton11.Click += new System.EventHandler(this.VerifyPrerequisites);
+        this.ActionButton11.Click += new System.EventHandler(this.RunElevatorFix);
         // 
         // ActionButton12
         // 
@@ -898,7 +898,7 @@ public partial class AppConfig : Form
         this.ActionButton16.AutoSize = true;
         this.ActionButton16.UseVisualStyleBackColor = true;
         this.ActionButton16.Name = "ActionButton16";
-        this.ActionButton16.Click += new System.EventHandler(this.ShowAbout);
+        this.ActionButton16.Click += new System.EventHandler(this.ShowBackupDialog);
         // 
         // ActionButton17
         // 
@@ -1000,7 +1000,7 @@ public partial class AppConfig : Form
         this.startButton6.AutoSize = true;
         this.startButton6.UseVisualStyleBackColor = true;
         this.startButton6.Name = "startButton6";
-        this.startButton6.Click += new System.EventHandler(this.OnStartClicked5);
+        this.startButton6.Click += new System.EventHandler(this.OnStartButton6Click);
         // 
         // closeButton5
         // 
@@ -1008,7 +1008,7 @@ public partial class AppConfig : Form
         this.closeButton5.AutoSize = true;
         this.closeButton5.UseVisualStyleBackColor = true;
         this.closeButton5.Name = "closeButton5";
-        this.closeButton5.Click += new System.EventHandler(this.StartButtonClick4);
+        this.closeButton5.Click += new System.EventHandler(this.OnCloseButton5Click);
         // 
         // ActionButton32
         // 
@@ -1051,7 +1051,7 @@ public partial class AppConfig : Form
         this.downloadButton2.AutoSize = true;
         this.downloadButton2.UseVisualStyleBackColor = true;
         this.downloadButton2.Name = "downloadButton2";
-        this.downloadButton2.Click += new System.EventHandler(this.OnDownloadClick6);
+        this.downloadButton2.Click += new System.EventHandler(this.OnDownloadButton2Click);
         // 
         // ActionButton382
         // 
@@ -1108,7 +1108,7 @@ public partial class AppConfig : Form
         this.startButton.AutoSize = true;
         this.startButton.UseVisualStyleBackColor = true;
         this.startButton.Name = "startButton";
-        this.startButton.Click += new System.EventHandler(this.OnStartButtonClick45);
+        this.startButton.Click += new System.EventHandler(this.OnStartButtonClick);
         // 
         // cancelButton6
         // 
@@ -1116,7 +1116,7 @@ public partial class AppConfig : Form
         this.cancelButton6.AutoSize = true;
         this.cancelButton6.UseVisualStyleBackColor = true;
         this.cancelButton6.Name = "cancelButton6";
-        this.cancelButton6.Click += new System.EventHandler(this.OnStartClick13);
+        this.cancelButton6.Click += new System.EventHandler(this.OnCancelButton6Click);
         // 
         // closeButton3
         // 
@@ -1124,7 +1124,7 @@ public partial class AppConfig : Form
         this.closeButton3.AutoSize = true;
         this.closeButton3.UseVisualStyleBackColor = true;
         this.closeButton3.Name = "closeButton3";
-        this.closeButton3.Click += new System.EventHandler(this.OnStartButtonClick6);
+        this.closeButton3.Click += new System.EventHandler(this.OnCloseButton3Click);
         // 
         // cancelButton10
         // 
@@ -1132,7 +1132,7 @@ public partial class AppConfig : Form
         this.cancelButton10.AutoSize = true;
         this.cancelButton10.UseVisualStyleBackColor = true;
         this.cancelButton10.Name = "cancelButton10";
-        this.cancelButton10.Click += new System.EventHandler(this.OnStartClicked6);
+        this.cancelButton10.Click += new System.EventHandler(this.OnCancelButton10Click);
         // 
         // ActionButton49
         // 
@@ -1254,7 +1254,7 @@ public partial class AppConfig : Form
         this.retryButton.AutoSize = true;
         this.retryButton.UseVisualStyleBackColor = true;
         this.retryButton.Name = "retryButton";
-        this.retryButton.Click += new System.EventHandler(this.OnUpdateClicked2);
+        this.retryButton.Click += new System.EventHandler(this.OnRetryButtonClick);
         // 
         // ActionButton062
         // 
@@ -1262,7 +1262,7 @@ public partial class AppConfig : Form
         this.ActionButton062.AutoSize = true;
         this.ActionButton062.UseVisualStyleBackColor = true;
         this.ActionButton062.Name = "ActionButton062";
-        this.ActionButton062.Click += new System.EventHandler(this.HandleStartClick2);
+        this.ActionButton062.Click += new System.EventHandler(this.OnActionButton062Click);
         // 
         // cancelButton13
         // 
@@ -1492,7 +1492,7 @@ public partial class AppConfig : Form
         this.startButton7.AutoSize = true;
         this.startButton7.UseVisualStyleBackColor = true;
         this.startButton7.Name = "startButton7";
-        this.startButton7.Click += new System.EventHandler(this.HandleStartClick3);
+        this.startButton7.Click += new System.EventHandler(this.OnStartButton7Click);
         // 
         // cancelButton5
         // 
@@ -1500,7 +1500,7 @@ public partial class AppConfig : Form
         this.cancelButton5.AutoSize = true;
         this.cancelButton5.UseVisualStyleBackColor = true;
         this.cancelButton5.Name = "cancelButton5";
-        this.cancelButton5.Click += new System.EventHandler(this.OnStartButtonClick);
+        this.cancelButton5.Click += new System.EventHandler(this.OnCancelButton5Click);
         // 
         // ActionButton45
         // 

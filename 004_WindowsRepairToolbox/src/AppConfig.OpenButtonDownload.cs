@@ -105,7 +105,7 @@ public partial class AppConfig : Form
             }
             BackgroundWorker extractWorker = new BackgroundWorker();
             extractWorker.DoWork += HandlerCache.Instance.ExtractArchiveEntriesNinth;
-            extractWorker.RunWorkerCompleted += OnExtractCompleted4;
+            extractWorker.RunWorkerCompleted += OnStartButton8UnzipCompleted;
             extractWorker.RunWorkerAsync();
         }
         catch (Exception ex)
@@ -141,7 +141,7 @@ public partial class AppConfig : Form
                 return;
             }
             LoadConfig(Module.bq<string>(3098238504u));
-            if (isBusy && string.Equals(targetPath2, Module.bp<string>(1639219132u)))
+            if (isBusy && string.Equals(settingValue, Module.bp<string>(1639219132u)))
             {
                 startButton9.PerformClick();
                 return;

@@ -62,7 +62,7 @@ public partial class AppConfig : Form
 				}
 				BackgroundWorker worker = CreateBackgroundWorker();
 				AddDoWorkHandler(worker, HandlerCache.DoWorkHandler19 ?? (HandlerCache.DoWorkHandler19 = new DoWorkEventHandler(HandlerCache.Instance.ExtractArchiveEntriesSixth)));
-				AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(HandleCancelCompleted));
+				AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnActionButton38UnzipCompleted));
 				StartWorkerAsync(worker);
 				return;
 			}
@@ -130,7 +130,7 @@ public partial class AppConfig : Form
 		}
 	}
 
-	private void HandleSaveClick(object sender, EventArgs e)
+	private void OpenPsToolsPage(object sender, EventArgs e)
 	{
 		try
 		{
@@ -142,7 +142,7 @@ public partial class AppConfig : Form
 		}
 	}
 
-	private void HandleResetClick(object sender, EventArgs e)
+	private void OpenWalkthroughs(object sender, EventArgs e)
 	{
 		try
 		{
@@ -178,7 +178,7 @@ public partial class AppConfig : Form
 		}
 	}
 
-	private void StartUpdate(object sender, EventArgs e)
+	private void OpenChangelog(object sender, EventArgs e)
 	{
 		try
 		{
@@ -197,7 +197,7 @@ public partial class AppConfig : Form
 		}
 	}
 
-	private void VerifyPrerequisites(object sender, EventArgs e)
+	private void RunElevatorFix(object sender, EventArgs e)
 	{
 		try
 		{

@@ -30,8 +30,8 @@ public partial class AppConfig : Form
             {
                 webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(InstallUpdate);
                 webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnCompressStepDownloadProgress);
-                lm.Start();
-                webClient.DownloadFileAsync(new Uri(ly), Application.StartupPath + Module.bq<string>(719429793U) + ma);
+                downloadStopwatch.Start();
+                webClient.DownloadFileAsync(new Uri(downloadUrl), Application.StartupPath + Module.bq<string>(719429793U) + fileName);
             }
         }
         catch (Exception ex)
@@ -47,7 +47,7 @@ public partial class AppConfig : Form
 
     private void RunFinalSetup(object sender, DoWorkEventArgs e)
     {
-        RunAndWait(Application.StartupPath + Module.bp<string>(983096138u) + lz);
+        RunAndWait(Application.StartupPath + Module.bp<string>(983096138u) + fileName);
     }
 
     private void OnInstallationCompleted(object sender, RunWorkerCompletedEventArgs e)
@@ -93,8 +93,8 @@ public partial class AppConfig : Form
     {
         try
         {
-            ResetStopwatch(lm);
-            string file = Application.StartupPath + Module.bm<string>(1247986158u) + lz;
+            ResetStopwatch(downloadStopwatch);
+            string file = Application.StartupPath + Module.bm<string>(1247986158u) + fileName;
             if (IsCancelled(e))
             {
                 ShowMessageBoxWithDefault(IsInternetAvailable() ? Module.bp<string>(1449971122u) : Module.bm<string>(3720474935u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);

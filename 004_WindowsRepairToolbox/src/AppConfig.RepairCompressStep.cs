@@ -18,24 +18,24 @@ public partial class AppConfig : Form
         try
         {
             StreamWriter logWriter;
-            ResetStopwatch(lm);
+            ResetStopwatch(downloadStopwatch);
             SetProgressValue(progressBar, 0);
             if (IsCancelled(e))
             {
                 if (IsInternetAvailable())
                 {
                     ShowMessageBoxWithDefault(Module.bn<string>(3236504012U), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
-                    if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bm<string>(4249966245U), ma)))
+                    if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bm<string>(4249966245U), fileName)))
                     {
-                        DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bo<string>(156646493U), ma));
+                        DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bo<string>(156646493U), fileName));
                     }
                 }
                 else
                 {
                     ShowMessageBoxWithDefault(Module.bo<string>(2327551103U), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                    if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bm<string>(4249966245U), ma)))
+                    if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bm<string>(4249966245U), fileName)))
                     {
-                        DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bn<string>(3045041230U), ma));
+                        DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bn<string>(3045041230U), fileName));
                     }
                 }
             }
@@ -46,7 +46,7 @@ public partial class AppConfig : Form
             {
                 return;
             }
-            if (GetFileLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bq<string>(719429793U), ma))) == totalBytes)
+            if (GetFileLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bq<string>(719429793U), fileName))) == totalBytes)
             {
                 logWriter = CreateStreamWriter(JoinStrings(GetStartupPath(), Module.bp<string>(1896738572U)), true);
                 try
@@ -67,18 +67,18 @@ public partial class AppConfig : Form
             else if (retryCount59 < 2)
             {
                 retryCount59++;
-                if (File.Exists(Application.StartupPath + Module.bp<string>(2686812224U) + ma))
+                if (File.Exists(Application.StartupPath + Module.bp<string>(2686812224U) + fileName))
                 {
-                    File.Delete(Application.StartupPath + Module.bn<string>(3045041230U) + ma);
+                    File.Delete(Application.StartupPath + Module.bn<string>(3045041230U) + fileName);
                 }
                 statusGroup.Text = Module.bq<string>(2262593985U);
                 StartUpdatePackageDownload();
             }
             else
             {
-                if (File.Exists(Application.StartupPath + Module.bm<string>(4249966245U) + ma))
+                if (File.Exists(Application.StartupPath + Module.bm<string>(4249966245U) + fileName))
                 {
-                    File.Delete(Application.StartupPath + Module.bp<string>(2686812224U) + ma);
+                    File.Delete(Application.StartupPath + Module.bp<string>(2686812224U) + fileName);
                 }
                 MessageBox.Show(Module.bm<string>(2750061764U), Module.bo<string>(2745149632U), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 retryCount59 = 0;
@@ -121,7 +121,7 @@ public partial class AppConfig : Form
             if (Environment.Is64BitOperatingSystem)
             {
                 ReadConfig(Module.bp<string>(3109660147U));
-                string archivePath = Application.StartupPath + Module.bq<string>(719429793U) + ma;
+                string archivePath = Application.StartupPath + Module.bq<string>(719429793U) + fileName;
                 string extractPath = Application.StartupPath + Module.bp<string>(1996957934U);
                 using (ZipFile archive = ZipFile.Read(archivePath))
                 {
@@ -134,7 +134,7 @@ public partial class AppConfig : Form
                 try
                 {
                     batchWriter.WriteLine(Module.bn<string>(1871678817U) + Application.StartupPath + Module.bo<string>(2052757539U));
-                    batchWriter.WriteLine(lz + Module.bm<string>(1196256840U));
+                    batchWriter.WriteLine(fileName + Module.bm<string>(1196256840U));
                     batchWriter.Close();
                 }
                 finally
@@ -153,7 +153,7 @@ public partial class AppConfig : Form
             else
             {
                 ReadConfig(Module.bq<string>(3334652642U));
-                string archivePath = Application.StartupPath + Module.bp<string>(2686812224U) + ma;
+                string archivePath = Application.StartupPath + Module.bp<string>(2686812224U) + fileName;
                 string extractPath = Application.StartupPath + Module.bo<string>(2052757539U);
                 using (ZipFile archive = ZipFile.Read(archivePath))
                 {
@@ -166,7 +166,7 @@ public partial class AppConfig : Form
                 try
                 {
                     batchWriter.WriteLine(Module.bp<string>(2785327799U) + Application.StartupPath + Module.bn<string>(4241584080U));
-                    batchWriter.WriteLine(lz + Module.bm<string>(1196256840U));
+                    batchWriter.WriteLine(fileName + Module.bm<string>(1196256840U));
                     batchWriter.Close();
                 }
                 finally
@@ -258,15 +258,15 @@ public partial class AppConfig : Form
                 webClient = client = new WebClient();
                 try
                 {
-                    page = webClient.DownloadString(ly);
+                    page = webClient.DownloadString(downloadUrl);
                     match = new Regex(Module.bq<string>(4037751921U)).Match(page);
                     if (match.Success)
                     {
                         downloadUrl = match.ToString();
                         webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(OnSetupCompleted);
                         webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnCompressStepDownloadProgress);
-                        lm.Start();
-                        webClient.DownloadFileAsync(new Uri(downloadUrl), Application.StartupPath + Module.bp<string>(2606945661U) + lz);
+                        downloadStopwatch.Start();
+                        webClient.DownloadFileAsync(new Uri(downloadUrl), Application.StartupPath + Module.bp<string>(2606945661U) + fileName);
                     }
                     else
                     {
@@ -296,7 +296,7 @@ public partial class AppConfig : Form
 
     private void OnCompressStepDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
     {
-        speedLabel.Text = string.Format(Module.bn<string>(3426168370U), (GetBytesReceived(e) / 1024d / GetElapsed(lm).TotalSeconds).ToString(Module.bm<string>(1264526538U)));
+        speedLabel.Text = string.Format(Module.bn<string>(3426168370U), (GetBytesReceived(e) / 1024d / GetElapsed(downloadStopwatch).TotalSeconds).ToString(Module.bm<string>(1264526538U)));
         totalBytes = e.TotalBytesToReceive;
         progressBar.Value = e.ProgressPercentage;
         bytesLabel.Text = string.Format(Module.bo<string>(122632570U), (e.BytesReceived / 1024d / 1024d).ToString(Module.bp<string>(3987058660U)), (e.TotalBytesToReceive / 1024d / 1024d).ToString(Module.bp<string>(3987058660U)));

@@ -10,24 +10,24 @@ public partial class AppConfig : Form
 	{
 		try
 		{
-			this.ResetStopwatch(this.lm);
+			this.ResetStopwatch(this.downloadStopwatch);
 			this.SetProgressValue(this.progressBar, 0);
 			if (this.IsCancelled(e))
 			{
 				if (this.IsInternetAvailable())
 				{
 					this.ShowMessageBoxWithDefault("\r\nRepairs Complete\r\n\r\nReboot Recommended. \r\n", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
-					if (this.FileExists(this.JoinThreeStrings(this.GetStartupPath(), "\\Fix_System_Image.cmd", this.lz)))
+					if (this.FileExists(this.JoinThreeStrings(this.GetStartupPath(), "\\Fix_System_Image.cmd", this.fileName)))
 					{
-						this.DeleteFile(this.JoinThreeStrings(this.GetStartupPath(), "\\Fix_System_Image.cmd", this.lz));
+						this.DeleteFile(this.JoinThreeStrings(this.GetStartupPath(), "\\Fix_System_Image.cmd", this.fileName));
 					}
 				}
 				else
 				{
 					this.ShowMessageBoxWithDefault("\r\nThe toolbox must be run as administrator. \r\n\r\nThe toolbox will now close. \r\n", "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-					if (this.FileExists(this.JoinThreeStrings(this.GetStartupPath(), "\\Fix_System_Image.cmd", this.lz)))
+					if (this.FileExists(this.JoinThreeStrings(this.GetStartupPath(), "\\Fix_System_Image.cmd", this.fileName)))
 					{
-						this.DeleteFile(this.JoinThreeStrings(this.GetStartupPath(), "\\Fix_System_Image.cmd", this.lz));
+						this.DeleteFile(this.JoinThreeStrings(this.GetStartupPath(), "\\Fix_System_Image.cmd", this.fileName));
 					}
 				}
 			}
@@ -39,23 +39,23 @@ public partial class AppConfig : Form
 			{
 				return;
 			}
-			if (this.GetFileLength(this.CreateFileInfo(this.JoinThreeStrings(this.GetStartupPath(), "\\Fix_System_Image.cmd", this.lz))) != this.totalBytes)
+			if (this.GetFileLength(this.CreateFileInfo(this.JoinThreeStrings(this.GetStartupPath(), "\\Fix_System_Image.cmd", this.fileName))) != this.totalBytes)
 			{
 				if (this.offset < 2)
 				{
 					this.offset++;
-					if (File.Exists(Application.StartupPath + "\\Fix_System_Image.cmd" + this.lz))
+					if (File.Exists(Application.StartupPath + "\\Fix_System_Image.cmd" + this.fileName))
 					{
-						File.Delete(Application.StartupPath + "\\Fix_System_Image.cmd" + this.lz);
+						File.Delete(Application.StartupPath + "\\Fix_System_Image.cmd" + this.fileName);
 					}
 					this.statusGroup.Text = "Waiting for Internet...";
 					this.StartFallbackDownload();
 				}
 				else
 				{
-					if (File.Exists(Application.StartupPath + "\\Fix_System_Image.cmd" + this.lz))
+					if (File.Exists(Application.StartupPath + "\\Fix_System_Image.cmd" + this.fileName))
 					{
-						File.Delete(Application.StartupPath + "\\Fix_System_Image.cmd" + this.lz);
+						File.Delete(Application.StartupPath + "\\Fix_System_Image.cmd" + this.fileName);
 					}
 					MessageBox.Show("\r\n\r\n.NET Framework is damaged and needs to be repaired first.\r\n\r\nToolbox will open a browser where you can download and install dotnetfx35.exe. \r\n", "DISM (System Image)", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 					this.offset = 0;
@@ -103,8 +103,8 @@ public partial class AppConfig : Form
 			{
 				this.AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnSfcDownloadCompleted));
 				this.AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnSfcDownloadProgress));
-				this.StartStopwatch(this.lm);
-				this.StartDownloadFile(this.webClient, this.CreateUri(this.ly), this.JoinThreeStrings(this.GetStartupPath(), "\\Repair_System_Files.cmd", this.lz));
+				this.StartStopwatch(this.downloadStopwatch);
+				this.StartDownloadFile(this.webClient, this.CreateUri(this.downloadUrl), this.JoinThreeStrings(this.GetStartupPath(), "\\Repair_System_Files.cmd", this.fileName));
 			}
 			finally
 			{
@@ -124,7 +124,7 @@ public partial class AppConfig : Form
 
 	private void OnSfcDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
 	{
-		this.speedLabel.Text = string.Format("{0} MB/s", (this.GetBytesReceived(e) / 1024.0 / 1024.0 / this.GetElapsed(this.lm).TotalSeconds).ToString("#.##"));
+		this.speedLabel.Text = string.Format("{0} MB/s", (this.GetBytesReceived(e) / 1024.0 / 1024.0 / this.GetElapsed(this.downloadStopwatch).TotalSeconds).ToString("#.##"));
 		this.progressBar.Value = e.ProgressPercentage;
 		this.percentLabel.Text = e.ProgressPercentage.ToString() + "%";
 		this.bytesLabel.Text = string.Format("{0} of {1} MB", (e.BytesReceived / 1024.0 / 1024.0).ToString("#.####"), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString("#.#"));
@@ -135,24 +135,24 @@ public partial class AppConfig : Form
 	{
 		try
 		{
-			this.ResetStopwatch(this.lm);
+			this.ResetStopwatch(this.downloadStopwatch);
 			this.SetProgressValue(this.progressBar, 0);
 			if (this.IsCancelled(e))
 			{
 				if (this.IsInternetAvailable())
 				{
 					this.ShowMessageBoxWithDefault("\r\nRepairs Complete\r\n\r\nReboot Recommended.\r\n", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
-					if (this.FileExists(this.JoinThreeStrings(this.GetStartupPath(), "\\Repair_System_Files.cmd", this.lz)))
+					if (this.FileExists(this.JoinThreeStrings(this.GetStartupPath(), "\\Repair_System_Files.cmd", this.fileName)))
 					{
-						this.DeleteFile(this.JoinThreeStrings(this.GetStartupPath(), "\\Repair_System_Files.cmd", this.lz));
+						this.DeleteFile(this.JoinThreeStrings(this.GetStartupPath(), "\\Repair_System_Files.cmd", this.fileName));
 					}
 				}
 				else
 				{
 					this.ShowMessageBoxWithDefault("\r\nThe toolbox must be run as administrator. \r\n\r\nThe toolbox will now close. \r\n", "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-					if (this.FileExists(this.JoinThreeStrings(this.GetStartupPath(), "\\Repair_System_Files.cmd", this.lz)))
+					if (this.FileExists(this.JoinThreeStrings(this.GetStartupPath(), "\\Repair_System_Files.cmd", this.fileName)))
 					{
-						this.DeleteFile(this.JoinThreeStrings(this.GetStartupPath(), "\\Repair_System_Files.cmd", this.lz));
+						this.DeleteFile(this.JoinThreeStrings(this.GetStartupPath(), "\\Repair_System_Files.cmd", this.fileName));
 					}
 				}
 			}
@@ -164,23 +164,23 @@ public partial class AppConfig : Form
 			{
 				return;
 			}
-			if (this.GetFileLength(this.CreateFileInfo(this.JoinThreeStrings(this.GetStartupPath(), "\\Repair_System_Files.cmd", this.lz))) != this.totalBytes)
+			if (this.GetFileLength(this.CreateFileInfo(this.JoinThreeStrings(this.GetStartupPath(), "\\Repair_System_Files.cmd", this.fileName))) != this.totalBytes)
 			{
 				if (this.errorCount < 2)
 				{
 					this.errorCount++;
-					if (this.FileExists(this.JoinThreeStrings(this.GetStartupPath(), "\\Repair_System_Files.cmd", this.lz)))
+					if (this.FileExists(this.JoinThreeStrings(this.GetStartupPath(), "\\Repair_System_Files.cmd", this.fileName)))
 					{
-						this.DeleteFile(this.JoinThreeStrings(this.GetStartupPath(), "\\Repair_System_Files.cmd", this.lz));
+						this.DeleteFile(this.JoinThreeStrings(this.GetStartupPath(), "\\Repair_System_Files.cmd", this.fileName));
 					}
 					this.SetControlText(this.statusGroup, "Waiting for Internet...");
 					this.StartSfcDownload();
 				}
 				else
 				{
-					if (this.FileExists(this.JoinThreeStrings(this.GetStartupPath(), "\\Repair_System_Files.cmd", this.lz)))
+					if (this.FileExists(this.JoinThreeStrings(this.GetStartupPath(), "\\Repair_System_Files.cmd", this.fileName)))
 					{
-						this.DeleteFile(this.JoinThreeStrings(this.GetStartupPath(), "\\Repair_System_Files.cmd", this.lz));
+						this.DeleteFile(this.JoinThreeStrings(this.GetStartupPath(), "\\Repair_System_Files.cmd", this.fileName));
 					}
 					this.ShowMessageBoxWithDefault("\r\n\r\n.NET Framework is damaged and needs to be repaired first.\r\n\r\nToolbox will open a browser where you can download and install dotnetfx35.exe. \r\n", "SFC (System File Scan)", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 					this.errorCount = 0;
@@ -227,8 +227,8 @@ public partial class AppConfig : Form
 			{
 				this.webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(this.OnDismDownloadCompleted);
 				this.webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(this.OnDismDownloadProgress);
-				this.lm.Start();
-				this.webClient.DownloadFileAsync(new Uri(this.ly), Application.StartupPath + "\\Repair_System_Files.cmd" + this.lz);
+				this.downloadStopwatch.Start();
+				this.webClient.DownloadFileAsync(new Uri(this.downloadUrl), Application.StartupPath + "\\Repair_System_Files.cmd" + this.fileName);
 			}
 			finally
 			{
@@ -248,7 +248,7 @@ public partial class AppConfig : Form
 
 	private void OnDismDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
 	{
-		this.speedLabel.Text = string.Format("{0} MB/s", (this.GetBytesReceived(e) / 1024.0 / 1024.0 / this.GetElapsed(this.lm).TotalSeconds).ToString("#.##"));
+		this.speedLabel.Text = string.Format("{0} MB/s", (this.GetBytesReceived(e) / 1024.0 / 1024.0 / this.GetElapsed(this.downloadStopwatch).TotalSeconds).ToString("#.##"));
 		this.progressBar.Value = e.ProgressPercentage;
 		this.percentLabel.Text = e.ProgressPercentage.ToString() + "%";
 		this.bytesLabel.Text = string.Format("{0} of {1} MB", (e.BytesReceived / 1024.0 / 1024.0).ToString("#.#"), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString("#.#"));

@@ -11,15 +11,15 @@ public partial class AppConfig : Form
 	{
 		try
 		{
-			ResetStopwatch(lm);
+			ResetStopwatch(downloadStopwatch);
 			if (IsCancelled(e))
 			{
 				if (IsInternetAvailable())
 				{
 					ShowMessageBoxWithDefault(Module.bo<string>(1049055031u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
-					if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bq<string>(2521722555u), lz)))
+					if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bq<string>(2521722555u), fileName)))
 					{
-						DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bo<string>(1486543535u), lz));
+						DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bo<string>(1486543535u), fileName));
 					}
 					SetEnabled(closeButton3, true);
 					SetProgressValue(progressBar, 0);
@@ -31,9 +31,9 @@ public partial class AppConfig : Form
 				else
 				{
 					ShowMessageBoxWithDefault(Module.bn<string>(2565251684u), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-					if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bp<string>(983096138u), lz)))
+					if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bp<string>(983096138u), fileName)))
 					{
-						DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bn<string>(4030186388u), lz));
+						DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bn<string>(4030186388u), fileName));
 					}
 					SetEnabled(closeButton3, true);
 					SetProgressValue(progressBar, 0);
@@ -44,23 +44,23 @@ public partial class AppConfig : Form
 				}
 				return;
 			}
-			if (GetFileLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bp<string>(983096138u), lz))) != totalBytes)
+			if (GetFileLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bp<string>(983096138u), fileName))) != totalBytes)
 			{
 				if (retryCount60 < 2)
 				{
 					retryCount60++;
-					if (File.Exists(Application.StartupPath + Module.bm<string>(197105159u) + lz))
+					if (File.Exists(Application.StartupPath + Module.bm<string>(197105159u) + fileName))
 					{
-						File.Delete(Application.StartupPath + Module.bp<string>(983096138u) + lz);
+						File.Delete(Application.StartupPath + Module.bp<string>(983096138u) + fileName);
 					}
 					statusGroup.Text = Module.bn<string>(2945518926u);
 					StartDismDownload();
 				}
 				else
 				{
-					if (File.Exists(Application.StartupPath + Module.bq<string>(2521722555u) + lz))
+					if (File.Exists(Application.StartupPath + Module.bq<string>(2521722555u) + fileName))
 					{
-						File.Delete(Application.StartupPath + Module.bp<string>(983096138u) + lz);
+						File.Delete(Application.StartupPath + Module.bp<string>(983096138u) + fileName);
 					}
 					MessageBox.Show(Module.bq<string>(3172297852u), Module.bp<string>(1172748567u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 					retryCount60 = 0;
@@ -112,7 +112,7 @@ public partial class AppConfig : Form
 				}
 				using (WebClient client = (webClient = new WebClient()))
 				{
-					HttpWebRequest request = (HttpWebRequest)WebRequest.Create(ly);
+					HttpWebRequest request = (HttpWebRequest)WebRequest.Create(downloadUrl);
 					request.AllowAutoRedirect = false;
 					HttpWebResponse response = (HttpWebResponse)request.GetResponse();
 					string headerValue = response.Headers[Module.bn<string>(1657544175u)];
@@ -127,7 +127,7 @@ public partial class AppConfig : Form
 						}
 						webClient.DownloadFileCompleted += OnMirrorDownloadCompleted;
 						webClient.DownloadProgressChanged += OnMirrorDownloadProgress;
-						lm.Start();
+						downloadStopwatch.Start();
 						webClient.DownloadFileAsync(new Uri(headerValue), Application.StartupPath + Module.bp<string>(2232990895u) + mirrorFileName);
 					}
 					else
@@ -151,7 +151,7 @@ public partial class AppConfig : Form
 
 	private void OnMirrorDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
 	{
-		speedLabel.Text = string.Format(Module.bp<string>(1227641500u), (GetBytesReceived(e) / 1024.0 / GetElapsed(lm).TotalSeconds).ToString(Module.bo<string>(3006266058u)));
+		speedLabel.Text = string.Format(Module.bp<string>(1227641500u), (GetBytesReceived(e) / 1024.0 / GetElapsed(downloadStopwatch).TotalSeconds).ToString(Module.bo<string>(3006266058u)));
 		progressBar.Value = e.ProgressPercentage;
 		percentLabel.Text = e.ProgressPercentage.ToString() + Module.bp<string>(3286988182u);
 		bytesLabel.Text = string.Format(Module.bm<string>(3811306906u), (e.BytesReceived / 1024.0 / 1024.0).ToString(Module.bm<string>(2349373817u)), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Module.bq<string>(399911365u)));
@@ -162,7 +162,7 @@ public partial class AppConfig : Form
 	{
 		try
 		{
-			ResetStopwatch(lm);
+			ResetStopwatch(downloadStopwatch);
 			if (IsCancelled(e))
 			{
 				if (IsInternetAvailable())
@@ -269,8 +269,8 @@ public partial class AppConfig : Form
 				{
 					webClient.DownloadFileCompleted += OnDirectDownloadCompleted;
 					webClient.DownloadProgressChanged += OnDirectDownloadProgress;
-					lm.Start();
-					webClient.DownloadFileAsync(new Uri(ly), Application.StartupPath + Module.bm<string>(1247986158u) + lz);
+					downloadStopwatch.Start();
+					webClient.DownloadFileAsync(new Uri(downloadUrl), Application.StartupPath + Module.bm<string>(1247986158u) + fileName);
 				}
 				return;
 			}
@@ -293,7 +293,7 @@ public partial class AppConfig : Form
 
 	private void OnDirectDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
 	{
-		speedLabel.Text = string.Format(Module.bq<string>(4141824973u), (GetBytesReceived(e) / 1024.0 / GetElapsed(lm).TotalSeconds).ToString(Module.bn<string>(1461781903u)));
+		speedLabel.Text = string.Format(Module.bq<string>(4141824973u), (GetBytesReceived(e) / 1024.0 / GetElapsed(downloadStopwatch).TotalSeconds).ToString(Module.bn<string>(1461781903u)));
 		progressBar.Value = e.ProgressPercentage;
 		percentLabel.Text = e.ProgressPercentage.ToString() + Module.bp<string>(3286988182u);
 		bytesLabel.Text = string.Format(Module.bm<string>(3811306906u), (e.BytesReceived / 1024.0 / 1024.0).ToString(Module.bm<string>(2349373817u)), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Module.bp<string>(3987058660u)));

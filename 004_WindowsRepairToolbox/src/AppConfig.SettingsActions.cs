@@ -100,7 +100,7 @@ public partial class AppConfig : Form {
             MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
         }
     }
-    private void ShowAbout(object sender, EventArgs e) {
+    private void ShowBackupDialog(object sender, EventArgs e) {
         using (BackupForm form = new BackupForm()) {
             form.ShowDialog();
         }

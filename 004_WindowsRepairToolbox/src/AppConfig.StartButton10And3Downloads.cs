@@ -167,7 +167,7 @@ public partial class AppConfig : Form
         }
     }
 
-    private void StartDownload6(object sender, EventArgs e)
+    private void OnStartButton3Click(object sender, EventArgs e)
     {
         try
         {
@@ -177,7 +177,7 @@ public partial class AppConfig : Form
                 return;
             }
             LoadConfig(MyResources.Strings.ID_53);
-            if (isBusy && targetPath2 == MyResources.Strings.ID_54)
+            if (isBusy && settingValue == MyResources.Strings.ID_54)
             {
                 startButton6.PerformClick();
                 return;

@@ -13,7 +13,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
 
     private void OnWorkerCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e) {
         try {
-            ResetStopwatch(lm);
+            ResetStopwatch(downloadStopwatch);
             webClient = null;
 
             if (IsCancelled(e)) {
@@ -91,7 +91,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
                 SetControlText(messageLabel, "");
             }
 
-            oy = JoinThreeStrings(oy, Module.bn<string>(1336772161u), GetNewLine());
+            logText = JoinThreeStrings(logText, Module.bn<string>(1336772161u), GetNewLine());
             SetControlText(statusLabel5, Module.bq<string>(1144177410u));
             if (FileExists(JoinStrings(GetStartupPath(), Module.bn<string>(748116870u)))) {
                 DeleteFile(JoinStrings(GetStartupPath(), Module.bn<string>(748116870u)));
@@ -104,7 +104,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
             StartWorkerAsync(worker);
         } catch (System.Exception ex) {
             webClient = null;
-            oy = JoinThreeStrings(oy, Module.bm<string>(3300281360u), GetNewLine());
+            logText = JoinThreeStrings(logText, Module.bm<string>(3300281360u), GetNewLine());
             ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
             retryCount42 = 0;
             SetProgressValue(progressBar2, 0);
@@ -120,7 +120,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
         }
     }
 
-    private void OnUpdateClicked2(object sender, System.EventArgs e) {
+    private void OnRetryButtonClick(object sender, System.EventArgs e) {
         DateTime waitStart;
         DateTime now;
         TimeSpan elapsed;
@@ -133,7 +133,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
 
             LoadConfig(Module.bm<string>(826478528u));
 
-            if (isBusy && StringEquals(targetPath2, Module.bq<string>(1411761389u))) {
+            if (isBusy && StringEquals(settingValue, Module.bq<string>(1411761389u))) {
                 isBusy = false;
                 SetSelectedTab(mainTabs, progressTab);
 
@@ -162,11 +162,11 @@ public partial class AppConfig : System.Windows.Forms.Form {
 
             if (!Directory.Exists(Application.StartupPath + Module.bm<string>(804710378u))) {
                 Directory.CreateDirectory(Application.StartupPath + Module.bp<string>(1004582617u));
-            } else if (!File.Exists(Application.StartupPath + Module.bq<string>(4268974907u) + lz)) {
+            } else if (!File.Exists(Application.StartupPath + Module.bq<string>(4268974907u) + fileName)) {
                 // re-create bin dir
                 Directory.Delete(Application.StartupPath + Module.bq<string>(1653752058u), true);
                 Directory.CreateDirectory(Application.StartupPath + Module.bp<string>(1004582617u));
-            } else if (IsFileOutdated(Application.StartupPath + Module.bo<string>(2934528303u) + lz, ly)) {
+            } else if (IsFileOutdated(Application.StartupPath + Module.bo<string>(2934528303u) + fileName, downloadUrl)) {
                 if (isBusy) {
                     Directory.Delete(Application.StartupPath + Module.bo<string>(729609770u), true);
                     Directory.CreateDirectory(Application.StartupPath + Module.bm<string>(804710378u));
@@ -175,7 +175,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
                     if (answer == DialogResult.No) {
                         // use the file that is already downloaded
                         retryButton.Enabled = true;
-                        LaunchProcess(Application.StartupPath + Module.bp<string>(1004582617u), lz);
+                        LaunchProcess(Application.StartupPath + Module.bp<string>(1004582617u), fileName);
                         return;
                     }
 
@@ -213,11 +213,11 @@ public partial class AppConfig : System.Windows.Forms.Form {
                 }
 
                 retryButton.Enabled = true;
-                LaunchProcess(Application.StartupPath + Module.bo<string>(729609770u), lz);
+                LaunchProcess(Application.StartupPath + Module.bo<string>(729609770u), fileName);
                 return;
             }
 
-            if (!DownloadFile(ly)) {
+            if (!DownloadFile(downloadUrl)) {
                 if (isBusy) {
                     retryButton.Enabled = true;
                     isBusy = false;
@@ -239,7 +239,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
                     isBusy = true;
                     statusGroup.Text = Module.bn<string>(485471609u);
                     statusGroup.Refresh();
-                    oy = oy + Module.bq<string>(1380591548u) + Environment.NewLine;
+                    logText = logText + Module.bq<string>(1380591548u) + Environment.NewLine;
                     startButton10.PerformClick();
                     return;
                 }
@@ -253,8 +253,8 @@ public partial class AppConfig : System.Windows.Forms.Form {
                 webClient = client;
                 webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(OnRetryButtonDownloadCompleted);
                 webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnRetryButtonDownloadProgress);
-                lm.Start();
-                webClient.DownloadFileAsync(new System.Uri(ly), Application.StartupPath + Module.bm<string>(713878407u) + lz); // Destination path
+                downloadStopwatch.Start();
+                webClient.DownloadFileAsync(new System.Uri(downloadUrl), Application.StartupPath + Module.bm<string>(713878407u) + fileName); // Destination path
             }
         } catch (Exception ex) {
             // UI
@@ -284,13 +284,13 @@ public partial class AppConfig : System.Windows.Forms.Form {
 
             MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
             retryButton.Enabled = true;
-            oy = oy + Module.bo<string>(844479540u) + Environment.NewLine;
+            logText = logText + Module.bo<string>(844479540u) + Environment.NewLine;
             retryButton.Enabled = true;
         }
     }
 
     private void OnRetryButtonDownloadProgress(object sender, System.Net.DownloadProgressChangedEventArgs e) {
-        speedLabel2.Text = string.Format(Module.bo<string>(2715426537u), (GetBytesReceived(e) / 1024d / GetElapsed(lm).TotalSeconds).ToString(Module.bo<string>(3006266058u)));
+        speedLabel2.Text = string.Format(Module.bo<string>(2715426537u), (GetBytesReceived(e) / 1024d / GetElapsed(downloadStopwatch).TotalSeconds).ToString(Module.bo<string>(3006266058u)));
         bytesLabel2.Text = string.Format(Module.bn<string>(1183852543u), (e.BytesReceived / 1024d / 1024d).ToString(Module.bp<string>(3987058660u)), (e.TotalBytesToReceive / 1024d / 1024d).ToString(Module.bm<string>(2349373817u)));
         totalBytes = e.TotalBytesToReceive;
         progressBar2.Value = e.ProgressPercentage;

@@ -10,15 +10,15 @@ public partial class AppConfig : Form
 		try
 		{
 			this.webClient = null;
-			ResetStopwatch(lm);
+			ResetStopwatch(downloadStopwatch);
 			SetProgressValue(this.progressBar, 0);
 			SetEnabled(this.startButton3, true);
 			if (IsCancelled(e) && !IsInternetAvailable())
 			{
 				ShowMessageBoxWithDefault(Module.bp<string>(1761654234u), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-				if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bm<string>(174634283u), lz)))
+				if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bm<string>(174634283u), fileName)))
 				{
-					DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bo<string>(2518315347u), lz));
+					DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bo<string>(2518315347u), fileName));
 				}
 				if (this.isBusy)
 				{
@@ -28,9 +28,9 @@ public partial class AppConfig : Form
 			else if (IsCancelled(e) && IsInternetAvailable())
 			{
 				ShowMessageBoxWithDefault(Module.bq<string>(236015059u), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
-				if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bm<string>(174634283u), lz)))
+				if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bm<string>(174634283u), fileName)))
 				{
-					DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bp<string>(916283230u), lz));
+					DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bp<string>(916283230u), fileName));
 				}
 				if (this.isBusy)
 				{
@@ -52,14 +52,14 @@ public partial class AppConfig : Form
 			{
 				return;
 			}
-			if (GetFileLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bm<string>(174634283u), lz))) != this.totalBytes)
+			if (GetFileLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bm<string>(174634283u), fileName))) != this.totalBytes)
 			{
 				if (this.retryCount45 < 2)
 				{
 					this.retryCount45++;
-					if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bo<string>(2518315347u), lz)))
+					if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bo<string>(2518315347u), fileName)))
 					{
-						DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bn<string>(378404288u), lz));
+						DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bn<string>(378404288u), fileName));
 					}
 					SetControlText(this.statusGroup, Module.bn<string>(2513652794u));
 					SetEnabled(this.startButton3, true);
@@ -70,9 +70,9 @@ public partial class AppConfig : Form
 					}
 					return;
 				}
-				if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bn<string>(378404288u), lz)))
+				if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bn<string>(378404288u), fileName)))
 				{
-					DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bn<string>(378404288u), lz));
+					DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bn<string>(378404288u), fileName));
 				}
 				if (!this.isBusy)
 				{
@@ -82,7 +82,7 @@ public partial class AppConfig : Form
 				{
 					SetEnabled(this.startButton3, true);
 					SetControlText(this.statusGroup, Module.bq<string>(3251548352u));
-					oy = JoinThreeStrings(oy, Module.bq<string>(3791136704u), GetNewLine());
+					logText = JoinThreeStrings(logText, Module.bq<string>(3791136704u), GetNewLine());
 					PerformButtonClick(this.startButton6);
 				}
 				this.retryCount45 = 0;
@@ -103,7 +103,7 @@ public partial class AppConfig : Form
 			else if (!this.isBusy)
 			{
 				this.retryCount45 = 0;
-				LaunchProcess(JoinStrings(GetStartupPath(), Module.bp<string>(2095473509u)), lz);
+				LaunchProcess(JoinStrings(GetStartupPath(), Module.bp<string>(2095473509u)), fileName);
 			}
 			else
 			{
@@ -128,13 +128,13 @@ public partial class AppConfig : Form
 			else
 			{
 				SetEnabled(this.startButton3, true);
-				oy = JoinThreeStrings(oy, Module.bo<string>(3804275720u), GetNewLine());
+				logText = JoinThreeStrings(logText, Module.bo<string>(3804275720u), GetNewLine());
 				PerformButtonClick(this.startButton6);
 			}
 		}
 	}
 
-	private void OnStartClicked5(object sender, EventArgs e)
+	private void OnStartButton6Click(object sender, EventArgs e)
 	{
 		try
 		{
@@ -144,7 +144,7 @@ public partial class AppConfig : Form
 				return;
 			}
 			LoadConfig(Module.bm<string>(1098974441u));
-			if (this.isBusy && StringEquals(targetPath2, Module.bo<string>(2149927561u)))
+			if (this.isBusy && StringEquals(settingValue, Module.bo<string>(2149927561u)))
 			{
 				PerformButtonClick(this.closeButton3);
 				return;
@@ -153,14 +153,14 @@ public partial class AppConfig : Form
 			if (Is64BitOperatingSystem())
 			{
 				ReadConfig(Module.bp<string>(697115917u));
-				if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bn<string>(378404288u), lz)))
+				if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bn<string>(378404288u), fileName)))
 				{
-					if (!IsFileOutdated(JoinThreeStrings(GetStartupPath(), Module.bm<string>(174634283u), lz), ly))
+					if (!IsFileOutdated(JoinThreeStrings(GetStartupPath(), Module.bm<string>(174634283u), fileName), downloadUrl))
 					{
 						SetEnabled(this.startButton6, true);
 						if (!this.isBusy)
 						{
-							LaunchProcess(JoinStrings(GetStartupPath(), Module.bm<string>(3195080134u)), lz);
+							LaunchProcess(JoinStrings(GetStartupPath(), Module.bm<string>(3195080134u)), fileName);
 						}
 						else
 						{
@@ -174,7 +174,7 @@ public partial class AppConfig : Form
 						if (answer == DialogResult.No)
 						{
 							SetEnabled(this.startButton6, true);
-							LaunchProcess(JoinStrings(GetStartupPath(), Module.bp<string>(2095473509u)), lz);
+							LaunchProcess(JoinStrings(GetStartupPath(), Module.bp<string>(2095473509u)), fileName);
 							return;
 						}
 						if (answer != DialogResult.Yes)
@@ -182,16 +182,16 @@ public partial class AppConfig : Form
 							SetEnabled(this.startButton6, true);
 							return;
 						}
-						DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bn<string>(378404288u), lz));
+						DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bn<string>(378404288u), fileName));
 					}
 				}
 			}
 			else
 			{
 				ReadConfig(Module.bq<string>(1974812002u));
-				if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bm<string>(174634283u), lz)))
+				if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bm<string>(174634283u), fileName)))
 				{
-					if (!IsFileOutdated(JoinThreeStrings(GetStartupPath(), Module.bp<string>(916283230u), lz), ly))
+					if (!IsFileOutdated(JoinThreeStrings(GetStartupPath(), Module.bp<string>(916283230u), fileName), downloadUrl))
 					{
 						SetEnabled(this.startButton6, true);
 						if (this.isBusy)
@@ -200,7 +200,7 @@ public partial class AppConfig : Form
 						}
 						else
 						{
-							LaunchProcess(JoinStrings(GetStartupPath(), Module.bm<string>(3195080134u)), lz);
+							LaunchProcess(JoinStrings(GetStartupPath(), Module.bm<string>(3195080134u)), fileName);
 						}
 						return;
 					}
@@ -210,7 +210,7 @@ public partial class AppConfig : Form
 						if (answer == DialogResult.No)
 						{
 							SetEnabled(this.startButton6, true);
-							LaunchProcess(JoinStrings(GetStartupPath(), Module.bm<string>(3195080134u)), lz);
+							LaunchProcess(JoinStrings(GetStartupPath(), Module.bm<string>(3195080134u)), fileName);
 							return;
 						}
 						if (answer != DialogResult.Yes)
@@ -218,16 +218,16 @@ public partial class AppConfig : Form
 							SetEnabled(this.startButton6, true);
 							return;
 						}
-						DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bp<string>(916283230u), lz));
+						DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bp<string>(916283230u), fileName));
 					}
 				}
 			}
-			if (!DownloadFile(ly))
+			if (!DownloadFile(downloadUrl))
 			{
 				if (this.isBusy)
 				{
 					SetEnabled(this.startButton6, true);
-					oy = JoinThreeStrings(oy, Module.bo<string>(2137904214u), GetNewLine());
+					logText = JoinThreeStrings(logText, Module.bo<string>(2137904214u), GetNewLine());
 					PerformButtonClick(this.closeButton3);
 				}
 				else
@@ -250,8 +250,8 @@ public partial class AppConfig : Form
 					AddNameValue(GetHeaders(this.webClient), Module.bo<string>(2352849261u), targetPath);
 					AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnStartButton6DownloadCompleted));
 					AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnProgressChanged));
-					StartStopwatch(lm);
-					StartDownloadFile(this.webClient, CreateUri(ly), JoinThreeStrings(GetStartupPath(), Module.bp<string>(916283230u), lz));
+					StartStopwatch(downloadStopwatch);
+					StartDownloadFile(this.webClient, CreateUri(downloadUrl), JoinThreeStrings(GetStartupPath(), Module.bp<string>(916283230u), fileName));
 				}
 			}
 			else
@@ -263,8 +263,8 @@ public partial class AppConfig : Form
 					AddNameValue(GetHeaders(this.webClient), Module.bp<string>(3270447376u), targetPath);
 					AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnProgressChanged));
 					AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnStartButton6DownloadCompleted));
-					StartStopwatch(lm);
-					StartDownloadFile(this.webClient, CreateUri(ly), JoinThreeStrings(GetStartupPath(), Module.bn<string>(378404288u), lz));
+					StartStopwatch(downloadStopwatch);
+					StartDownloadFile(this.webClient, CreateUri(downloadUrl), JoinThreeStrings(GetStartupPath(), Module.bn<string>(378404288u), fileName));
 				}
 			}
 		}
@@ -279,7 +279,7 @@ public partial class AppConfig : Form
 			else
 			{
 				SetEnabled(this.startButton6, true);
-				oy = JoinThreeStrings(oy, Module.bp<string>(3456533077u), GetNewLine());
+				logText = JoinThreeStrings(logText, Module.bp<string>(3456533077u), GetNewLine());
 				PerformButtonClick(this.closeButton3);
 				SetEnabled(this.startButton6, true);
 			}
@@ -288,7 +288,7 @@ public partial class AppConfig : Form
 
 	private void OnProgressChanged(object sender, DownloadProgressChangedEventArgs e)
 	{
-		this.speedLabel.Text = string.Format(Module.bo<string>(2715426537u), (GetBytesReceived(e) / 1024d / GetElapsed(lm).TotalSeconds).ToString(Module.bm<string>(1264526538u)));
+		this.speedLabel.Text = string.Format(Module.bo<string>(2715426537u), (GetBytesReceived(e) / 1024d / GetElapsed(downloadStopwatch).TotalSeconds).ToString(Module.bm<string>(1264526538u)));
 		this.progressBar.Value = e.ProgressPercentage;
 		this.percentLabel.Text = e.ProgressPercentage.ToString() + Module.bq<string>(1923648311u);
 		this.bytesLabel.Text = string.Format(Module.bp<string>(804793577u), (e.BytesReceived / 1024d / 1024d).ToString(Module.bn<string>(249954954u)), (e.TotalBytesToReceive / 1024d / 1024d).ToString(Module.bm<string>(2349373817u)));

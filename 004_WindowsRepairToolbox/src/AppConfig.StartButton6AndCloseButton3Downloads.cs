@@ -140,7 +140,7 @@ public partial class AppConfig : Form
 			}
 		}
 	}
-	private void OnStartButtonClick6(object sender, EventArgs e)
+	private void OnCloseButton3Click(object sender, EventArgs e)
 	{
 		if (!IsServicePackInstalled() && !IsWindowsVistaExact())
 		{
@@ -164,7 +164,7 @@ public partial class AppConfig : Form
 				return;
 			}
 			LoadConfig(Module.bo<string>(2193193685u));
-			if (this.isBusy && StringEquals(targetPath2, Module.bo<string>(2149927561u)))
+			if (this.isBusy && StringEquals(settingValue, Module.bo<string>(2149927561u)))
 			{
 				PerformButtonClick(this.closeButton5);
 				return;

@@ -201,7 +201,7 @@ public partial class AppConfig : Form
             }
             using (this.webClient = this.CreateWebClient())
             {
-                this.AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnDownloadCompleted9));
+                this.AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnStartButton7DownloadCompleted));
                 this.AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged6));
                 this.StartStopwatch(this.downloadStopwatch);
                 this.StartDownloadFile(this.webClient, this.CreateUri(this.downloadUrl), this.JoinStrings(this.GetStartupPath(), Resources.Su_21));

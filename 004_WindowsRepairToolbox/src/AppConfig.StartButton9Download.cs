@@ -27,7 +27,7 @@ public partial class AppConfig : Form
 	{
 		try
 		{
-			ResetStopwatch(lm);
+			ResetStopwatch(downloadStopwatch);
 			webClient = null;
 			if (!IsCancelled(e))
 			{
@@ -57,7 +57,7 @@ public partial class AppConfig : Form
 					{
 						SetEnabled(openButton, enabled: true);
 						SetControlText(messageLabel, string.Empty);
-						oy = JoinThreeStrings(oy, Module.bn<string>(3793222630u), GetNewLine());
+						logText = JoinThreeStrings(logText, Module.bn<string>(3793222630u), GetNewLine());
 						PerformButtonClick(startButton9);
 					}
 					else
@@ -127,7 +127,7 @@ public partial class AppConfig : Form
 			if (isBusy)
 			{
 				SetEnabled(openButton, enabled: true);
-				oy = JoinThreeStrings(oy, Module.bn<string>(3793222630u), GetNewLine());
+				logText = JoinThreeStrings(logText, Module.bn<string>(3793222630u), GetNewLine());
 				PerformButtonClick(startButton9);
 			}
 			else
@@ -155,7 +155,7 @@ public partial class AppConfig : Form
 				return;
 			}
 			LoadConfig(Module.bn<string>(2697649187u));
-			if (isBusy && StringEquals(targetPath2, Module.bo<string>(2149927561u)))
+			if (isBusy && StringEquals(settingValue, Module.bo<string>(2149927561u)))
 			{
 				PerformButtonClick(closeButton);
 				return;
@@ -173,7 +173,7 @@ public partial class AppConfig : Form
 					DeleteDirectory(JoinStrings(GetStartupPath(), Module.bm<string>(4052190458u)), true);
 					CreateDirectory(JoinStrings(GetStartupPath(), Module.bo<string>(3486484250u)));
 				}
-				else if (!IsFileOutdated(JoinStrings(GetStartupPath(), Module.bn<string>(2343650653u)), ly))
+				else if (!IsFileOutdated(JoinStrings(GetStartupPath(), Module.bn<string>(2343650653u)), downloadUrl))
 				{
 					if (isBusy)
 					{
@@ -220,7 +220,7 @@ public partial class AppConfig : Form
 					DeleteDirectory(JoinStrings(GetStartupPath(), Module.bn<string>(2110283743u)), true);
 					CreateDirectory(JoinStrings(GetStartupPath(), Module.bn<string>(2110283743u)));
 				}
-				else if (!IsFileOutdated(JoinStrings(GetStartupPath(), Module.bn<string>(3491682884u)), ly))
+				else if (!IsFileOutdated(JoinStrings(GetStartupPath(), Module.bn<string>(3491682884u)), downloadUrl))
 				{
 					if (!isBusy)
 					{
@@ -258,7 +258,7 @@ public partial class AppConfig : Form
 			if (Is64BitOperatingSystem())
 			{
 				ReadConfig(Module.bn<string>(2261053616u));
-				if (!DownloadFile(ly))
+				if (!DownloadFile(downloadUrl))
 				{
 					if (!isBusy)
 					{
@@ -267,7 +267,7 @@ public partial class AppConfig : Form
 						return;
 					}
 					SetEnabled(startButton9, enabled: true);
-					oy = JoinThreeStrings(oy, Module.bq<string>(3865966810u), GetNewLine());
+					logText = JoinThreeStrings(logText, Module.bq<string>(3865966810u), GetNewLine());
 					PerformButtonClick(closeButton);
 					return;
 				}
@@ -275,12 +275,12 @@ public partial class AppConfig : Form
 			else
 			{
 				ReadConfig(Module.bo<string>(1008560053u));
-				if (!DownloadFile(ly))
+				if (!DownloadFile(downloadUrl))
 				{
 					if (isBusy)
 					{
 						SetEnabled(startButton9, enabled: true);
-						oy = JoinThreeStrings(oy, Module.bq<string>(3865966810u), GetNewLine());
+						logText = JoinThreeStrings(logText, Module.bq<string>(3865966810u), GetNewLine());
 						PerformButtonClick(closeButton);
 						return;
 					}
@@ -296,8 +296,8 @@ public partial class AppConfig : Form
 				{
 					AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(DownloadCompleted4));
 					AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged28));
-					StartStopwatch(lm);
-					StartDownloadFile(webClient, CreateUri(ly), JoinStrings(GetStartupPath(), Module.bm<string>(455751749u)));
+					StartStopwatch(downloadStopwatch);
+					StartDownloadFile(webClient, CreateUri(downloadUrl), JoinStrings(GetStartupPath(), Module.bm<string>(455751749u)));
 				}
 			}
 			else
@@ -307,8 +307,8 @@ public partial class AppConfig : Form
 				{
 					AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(DownloadCompleted4));
 					AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged28));
-					StartStopwatch(lm);
-					StartDownloadFile(webClient, CreateUri(ly), JoinStrings(GetStartupPath(), Module.bq<string>(1032215553u)));
+					StartStopwatch(downloadStopwatch);
+					StartDownloadFile(webClient, CreateUri(downloadUrl), JoinStrings(GetStartupPath(), Module.bq<string>(1032215553u)));
 				}
 			}
 		}
@@ -318,7 +318,7 @@ public partial class AppConfig : Form
 			if (isBusy)
 			{
 				SetEnabled(startButton9, enabled: true);
-				oy = JoinThreeStrings(oy, Module.bp<string>(449812665u), GetNewLine());
+				logText = JoinThreeStrings(logText, Module.bp<string>(449812665u), GetNewLine());
 				PerformButtonClick(closeButton);
 			}
 			else
@@ -331,7 +331,7 @@ public partial class AppConfig : Form
 
 	private void OnDownloadProgressChanged28(object sender, DownloadProgressChangedEventArgs e)
 	{
-		speedLabel2.Text = string.Format(Module.bm<string>(58457585u), (GetBytesReceived(e) / 1024.0 / GetElapsed(lm).TotalSeconds).ToString(Module.bp<string>(2068391673u)));
+		speedLabel2.Text = string.Format(Module.bm<string>(58457585u), (GetBytesReceived(e) / 1024.0 / GetElapsed(downloadStopwatch).TotalSeconds).ToString(Module.bp<string>(2068391673u)));
 		progressBar2.Value = e.ProgressPercentage;
 		percentLabel2.Text = e.ProgressPercentage.ToString() + Module.bn<string>(859132360u);
 		bytesLabel2.Text = string.Format(Module.bq<string>(2134287914u), (e.BytesReceived / 1024.0 / 1024.0).ToString(Module.bp<string>(3987058660u)), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Module.bn<string>(249954954u)));

@@ -18,7 +18,7 @@ public partial class AppConfig : Form
     /// <summary>
     /// When true, the completion handlers never launch a tool, show a message box or write
     /// statusLabel5. They click the next step's button instead, and on failure they also append a
-    /// tag to oy.
+    /// tag to logText.
     /// </summary>
     /// <summary>
     /// These labels, progressBar2 and messageLabel are cleared on every exit from every completion
@@ -29,13 +29,13 @@ public partial class AppConfig : Form
     /// automatic mode it keeps whatever text it already had.
     /// </summary>
     /// <summary>
-    /// Re-enabled only by OnExtractCompleted4, on both its success and its failure paths.
+    /// Re-enabled only by OnStartButton8UnzipCompleted, on both its success and its failure paths.
     /// </summary>
     /// <summary>
     /// Clicked by OnSaveCompleted to continue automatic mode, and re-enabled by OnUnzipCompleted.
     /// </summary>
     /// <summary>
-    /// Clicked by OnExtractCompleted4 to continue automatic mode, and re-enabled by
+    /// Clicked by OnStartButton8UnzipCompleted to continue automatic mode, and re-enabled by
     /// OnSaveCompleted.
     /// </summary>
     /// <summary>
@@ -47,7 +47,7 @@ public partial class AppConfig : Form
     /// branches differ only in the key passed to ReadConfig, so a change made to one branch must be
     /// copied to the other.
     /// </summary>
-    private void OnExtractCompleted4(object sender, RunWorkerCompletedEventArgs e)
+    private void OnStartButton8UnzipCompleted(object sender, RunWorkerCompletedEventArgs e)
     {
         // A worker failure takes the outer else below. Exceptions thrown while preparing or
         // launching the batch file go to the catch instead.
@@ -66,13 +66,13 @@ public partial class AppConfig : Form
                         DeleteFile(JoinStrings(GetStartupPath(), @"\PFFiles\PFOST_repair.pst"));
                     }
                     TouchFilesRecursive(JoinStrings(GetStartupPath(), @"\OutlookFileRecover.bat"));
-                    // Manual mode starts the batch file with lz as its argument. Automatic mode
+                    // Manual mode starts the batch file with fileName as its argument. Automatic mode
                     // skips the launch and clicks openButton. That click happens before the
                     // display is cleared below, so the clearing always runs after the next step
                     // has been triggered.
                     if (!isBusy)
                     {
-                        LaunchProcess(JoinStrings(GetStartupPath(), @"\OutlookFileRecover.bat"), lz);
+                        LaunchProcess(JoinStrings(GetStartupPath(), @"\OutlookFileRecover.bat"), fileName);
                     }
                     else
                     {
@@ -102,7 +102,7 @@ public partial class AppConfig : Form
                     TouchFilesRecursive(JoinStrings(GetStartupPath(), @"\OutlookFileRecover.bat"));
                     if (!isBusy)
                     {
-                        LaunchProcess(JoinStrings(GetStartupPath(), @"\OutlookFileRecover.bat"), lz);
+                        LaunchProcess(JoinStrings(GetStartupPath(), @"\OutlookFileRecover.bat"), fileName);
                     }
                     else
                     {
@@ -123,7 +123,7 @@ public partial class AppConfig : Form
             {
                 // In manual mode the exception text is shown in an OK box with the Hand icon. In
                 // automatic mode startButton8 is re-enabled, the tool name and a newline are
-                // appended to oy, and openButton is still clicked so the sequence carries on.
+                // appended to logText, and openButton is still clicked so the sequence carries on.
                 if (!isBusy)
                 {
                     SetEnabled(startButton8, true);
@@ -132,7 +132,7 @@ public partial class AppConfig : Form
                 else
                 {
                     SetEnabled(startButton8, true);
-                    oy = JoinThreeStrings(oy, " OutlookFileRecover", GetNewLine());
+                    logText = JoinThreeStrings(logText, " OutlookFileRecover", GetNewLine());
                     PerformButtonClick(openButton);
                 }
                 if (!isBusy)
@@ -157,7 +157,7 @@ public partial class AppConfig : Form
             else
             {
                 SetEnabled(startButton8, true);
-                oy = JoinThreeStrings(oy, " OutlookFileRecover", GetNewLine());
+                logText = JoinThreeStrings(logText, " OutlookFileRecover", GetNewLine());
                 PerformButtonClick(openButton);
             }
             if (!isBusy)
@@ -192,7 +192,7 @@ public partial class AppConfig : Form
                 }
                 TouchFilesRecursive(JoinStrings(GetStartupPath(), @"\PFOST_Compress.bat"));
                 // The isBusy test here is the reverse of the one in the other handlers. The
-                // automatic-mode click is the if branch, and the launch with lz is the else
+                // automatic-mode click is the if branch, and the launch with fileName is the else
                 // branch.
                 if (isBusy)
                 {
@@ -200,7 +200,7 @@ public partial class AppConfig : Form
                 }
                 else
                 {
-                    LaunchProcess(JoinStrings(GetStartupPath(), @"\PFOST_Compress.bat"), lz);
+                    LaunchProcess(JoinStrings(GetStartupPath(), @"\PFOST_Compress.bat"), fileName);
                 }
                 if (!isBusy)
                 {
@@ -221,9 +221,9 @@ public partial class AppConfig : Form
                 else
                 {
                     SetEnabled(openButton, true);
-                    // Failures in this step are appended to oy under their own tag. startButton9
+                    // Failures in this step are appended to logText under their own tag. startButton9
                     // is still clicked afterwards.
-                    oy = JoinThreeStrings(oy, " AbbytGitR", GetNewLine());
+                    logText = JoinThreeStrings(logText, " AbbytGitR", GetNewLine());
                     PerformButtonClick(startButton9);
                 }
                 if (!isBusy)
@@ -246,7 +246,7 @@ public partial class AppConfig : Form
             else
             {
                 SetEnabled(openButton, true);
-                oy = JoinThreeStrings(oy, " AbbytGitR", GetNewLine());
+                logText = JoinThreeStrings(logText, " AbbytGitR", GetNewLine());
                 PerformButtonClick(startButton9);
             }
             if (!isBusy)
@@ -268,7 +268,7 @@ public partial class AppConfig : Form
     /// RunWorkerCompletedEventArgs.Error. Both branches run the same steps and differ only in the
     /// config key.
     /// </summary>
-    private void ExtractArchive2(object sender, DoWorkEventArgs e)
+    private void ExtractPstArchive(object sender, DoWorkEventArgs e)
     {
         if (Is64BitOperatingSystem())
         {
@@ -338,7 +338,7 @@ public partial class AppConfig : Form
                     if (!isBusy)
                     {
                         // Unlike the other handlers, the launch target is the data file rather
-                        // than a batch script, and an empty argument is passed instead of lz.
+                        // than a batch script, and an empty argument is passed instead of fileName.
                         LaunchProcess(JoinStrings(GetStartupPath(), @"\PFFiles\PFOST_repair.pst"), "");
                     }
                     else
@@ -394,9 +394,9 @@ public partial class AppConfig : Form
                 else
                 {
                     SetEnabled(startButton9, true);
-                    // This step's failures get their own tag in oy, and closeButton is still
+                    // This step's failures get their own tag in logText, and closeButton is still
                     // clicked so automatic mode continues.
-                    oy = JoinThreeStrings(oy, " AbbtReaa", GetNewLine());
+                    logText = JoinThreeStrings(logText, " AbbtReaa", GetNewLine());
                     PerformButtonClick(closeButton);
                 }
                 if (!isBusy)
@@ -421,7 +421,7 @@ public partial class AppConfig : Form
             else
             {
                 SetEnabled(startButton9, true);
-                oy = JoinThreeStrings(oy, " AbbtReaa", GetNewLine());
+                logText = JoinThreeStrings(logText, " AbbtReaa", GetNewLine());
                 PerformButtonClick(closeButton);
             }
             if (!isBusy)

@@ -129,7 +129,7 @@ using RichTextBoxPrintCtrl;
             }
         }
 
-        private void OnStartClick13(object sender, EventArgs e)
+        private void OnCancelButton6Click(object sender, EventArgs e)
         {
             try
             {
@@ -141,7 +141,7 @@ using RichTextBoxPrintCtrl;
 
                 LoadConfig("Tools");
 
-                if (isBusy && StringEquals(targetPath2, "Skip"))
+                if (isBusy && StringEquals(settingValue, "Skip"))
                 {
                     PerformButtonClick(ActionButton05);
                     return;

@@ -95,7 +95,7 @@ public partial class AppConfig : Form
     /// Built once at type initialization from GetStartupPath followed by \Output.
     /// </summary>
     private static string outputPath = Application.StartupPath + @"\Output";
-    public static string targetPath2 = "";
+    public static string settingValue = "";
 
     private void CollectCpuUsage(object sender, DoWorkEventArgs e)
     {

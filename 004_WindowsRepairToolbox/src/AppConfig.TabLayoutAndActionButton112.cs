@@ -51,7 +51,7 @@ public partial class AppConfig : Form
         return;
       }
       LoadConfig(Module.bn<string>(2430195859u));
-      if (this.isBusy && StringEquals(targetPath2, Module.bq<string>(1411761389u)))
+      if (this.isBusy && StringEquals(settingValue, Module.bq<string>(1411761389u)))
       {
         PerformButtonClick(this.ActionButton052);
         return;
@@ -69,7 +69,7 @@ public partial class AppConfig : Form
           DeleteDirectory(JoinStrings(GetStartupPath(), Module.bm<string>(4168887088u)), true);
           CreateDirectory(JoinStrings(GetStartupPath(), Module.bo<string>(653715296u)));
         }
-        else if (!TryDownloadFile(JoinThreeStrings(GetStartupPath(), Module.bm<string>(1608348794u), this.toolFileName), this.downloadUrl, Module.bm<string>(3893517324u)))
+        else if (!IsRemoteFileNewerWithReferer(JoinThreeStrings(GetStartupPath(), Module.bm<string>(1608348794u), this.toolFileName), this.downloadUrl, Module.bm<string>(3893517324u)))
         {
           SetEnabled(this.ActionButton112, true);
           if (this.isBusy)
@@ -115,7 +115,7 @@ public partial class AppConfig : Form
           DeleteDirectory(JoinStrings(GetStartupPath(), Module.bp<string>(3763674935u)), true);
           CreateDirectory(JoinStrings(GetStartupPath(), Module.bq<string>(1533334792u)));
         }
-        else if (!TryDownloadFile(JoinThreeStrings(GetStartupPath(), Module.bn<string>(1363900767u), this.toolFileName), this.downloadUrl, Module.bp<string>(3607833379u)))
+        else if (!IsRemoteFileNewerWithReferer(JoinThreeStrings(GetStartupPath(), Module.bn<string>(1363900767u), this.toolFileName), this.downloadUrl, Module.bp<string>(3607833379u)))
         {
           SetEnabled(this.ActionButton112, true);
           if (this.isBusy)
@@ -149,14 +149,14 @@ public partial class AppConfig : Form
           CreateDirectory(JoinStrings(GetStartupPath(), Module.bo<string>(653715296u)));
         }
       }
-      if (UploadReport(this.downloadUrl, Module.bo<string>(2161950908u)))
+      if (CanOpenUrlWithHeader(this.downloadUrl, Module.bo<string>(2161950908u)))
       {
         using (this.webClient = CreateWebClient())
         {
           AddNameValue(GetHeaders(this.webClient), Module.bp<string>(511030216u), Module.bp<string>(88182293u));
           AddNameValue(GetHeaders(this.webClient), Module.bq<string>(919301713u), targetPath);
           AddNameValue(GetHeaders(this.webClient), Module.bp<string>(355188660u), Module.bq<string>(433960084u));
-          AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(OnDownloadCompleted2));
+          AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(OnActionButton112DownloadCompleted));
           AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(OnDownloadProgress2));
           StartStopwatch(this.downloadStopwatch);
           StartDownloadFile(this.webClient, CreateUri(this.downloadUrl), JoinStrings(GetStartupPath(), Module.bq<string>(2380132373u)));

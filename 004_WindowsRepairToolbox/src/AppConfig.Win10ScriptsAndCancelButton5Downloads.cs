@@ -9,7 +9,7 @@ using System.Windows.Forms;
 public partial class AppConfig : Form
 {
     #region UpdaterCompleted
-    private void OnDownloadCompleted9(object sender, AsyncCompletedEventArgs e)
+    private void OnStartButton7DownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         try
         {
@@ -153,7 +153,7 @@ public partial class AppConfig : Form
     #endregion
 
     #region StartBTN
-    private void OnStartButtonClick(object sender, EventArgs e)
+    private void OnCancelButton5Click(object sender, EventArgs e)
     {
         DialogResult res;
         WebClient cli;
@@ -167,7 +167,7 @@ public partial class AppConfig : Form
 
             LoadConfig(Module.bp<string>(1972713565u));
 
-            if (isBusy && StringEquals(targetPath2, Module.bm<string>(372318673u)))
+            if (isBusy && StringEquals(settingValue, Module.bm<string>(372318673u)))
             {
                 PerformButtonClick(cancelButton12);
                 return;

@@ -1,7 +1,7 @@
 /*
  * Checks conditions, starts an updater and downloads or launches a tool package in response to
  * button clicks. Every handler reports warnings through a message box and returns early, and turns
- * any exception into an error box, so nothing propagates to Windows Forms. HandleStartClick3
+ * any exception into an error box, so nothing propagates to Windows Forms. OnStartButton7Click
  * reaches StartWin10ScriptsDownload, which chooses StartDownload on 64-bit systems and Download32BitWin10Scripts otherwise.
  * Download32BitWin10Scripts either launches a current local copy or starts an asynchronous WebClient download,
  * whose progress OnStartButton7DownloadProgress shows. While isBusy is set, most failures are turned into a
@@ -37,7 +37,7 @@ public partial class AppConfig : Form
         }
     }
 
-    private void HandleStartClick3(object sender, EventArgs e)
+    private void OnStartButton7Click(object sender, EventArgs e)
     {
         try
         {
@@ -47,9 +47,9 @@ public partial class AppConfig : Form
                 return;
             }
             LoadConfig(TfnXmlNode.bp<string>(593004985u));
-            // LoadConfig runs before this check, and a busy run whose targetPath2 matches is
+            // LoadConfig runs before this check, and a busy run whose settingValue matches is
             // cancelled, so clicking again acts as a stop.
-            if (isBusy && StringEquals(targetPath2, TfnXmlNode.bn<string>(1471827986u)))
+            if (isBusy && StringEquals(settingValue, TfnXmlNode.bn<string>(1471827986u)))
             {
                 PerformButtonClick(cancelButton5);
                 return;
@@ -115,7 +115,7 @@ public partial class AppConfig : Form
             SetEnabled(startButton7, false);
             ReadConfig(TfnXmlNode.bq<string>(672301117u));
             // Folder present but file missing: the folder is deleted recursively, recreated empty
-            // and the download proceeds. File outdated against ly: error. Otherwise: launch.
+            // and the download proceeds. File outdated against downloadUrl: error. Otherwise: launch.
             if (DirectoryExists(JoinStrings(GetStartupPath(), TfnXmlNode.bp<string>(77641263u))))
             {
                 if (!FileExists(JoinStrings(GetStartupPath(), TfnXmlNode.bq<string>(781565321u))))
@@ -123,7 +123,7 @@ public partial class AppConfig : Form
                     DeleteDirectory(JoinStrings(GetStartupPath(), TfnXmlNode.bn<string>(1256403497u)), true);
                     CreateDirectory(JoinStrings(GetStartupPath(), TfnXmlNode.bp<string>(77641263u)));
                 }
-                else if (IsFileOutdated(JoinStrings(GetStartupPath(), TfnXmlNode.bo<string>(447888341u)), ly))
+                else if (IsFileOutdated(JoinStrings(GetStartupPath(), TfnXmlNode.bo<string>(447888341u)), downloadUrl))
                 {
                     // In a busy run the outdated case shows only the short warning, not the
                     // extended error box.
@@ -156,13 +156,13 @@ public partial class AppConfig : Form
             }
 
             // This overload returning false counts as a failure before any WebClient exists; in a
-            // busy run a line is appended to oy and the run is cancelled.
-            if (!DownloadFile(ly))
+            // busy run a line is appended to logText and the run is cancelled.
+            if (!DownloadFile(downloadUrl))
             {
                 if (isBusy)
                 {
                     SetEnabled(startButton7, true);
-                    oy = JoinThreeStrings(oy, TfnXmlNode.bn<string>(2375157377u), GetNewLine());
+                    logText = JoinThreeStrings(logText, TfnXmlNode.bn<string>(2375157377u), GetNewLine());
                     PerformButtonClick(cancelButton5);
                     return;
                 }
@@ -178,8 +178,8 @@ public partial class AppConfig : Form
             {
                 AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted8));
                 AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnStartButton7DownloadProgress));
-                StartStopwatch(lm);
-                StartDownloadFile(webClient, CreateUri(ly), JoinStrings(GetStartupPath(), TfnXmlNode.bo<string>(3888036822u)));
+                StartStopwatch(downloadStopwatch);
+                StartDownloadFile(webClient, CreateUri(downloadUrl), JoinStrings(GetStartupPath(), TfnXmlNode.bo<string>(3888036822u)));
             }
         }
         catch (Exception ex)
@@ -189,7 +189,7 @@ public partial class AppConfig : Form
             if (isBusy)
             {
                 SetEnabled(startButton7, true);
-                oy = JoinThreeStrings(oy, TfnXmlNode.bo<string>(4275912256u), GetNewLine());
+                logText = JoinThreeStrings(logText, TfnXmlNode.bo<string>(4275912256u), GetNewLine());
                 PerformButtonClick(cancelButton5);
                 return;
             }
@@ -202,7 +202,7 @@ public partial class AppConfig : Form
     {
         // Speed is bytes received divided by 1024 and by elapsed seconds: 2,048,000 bytes after 4
         // s gives 2000 / 4 = 500 per second.
-        speedLabel2.Text = string.Format(TfnXmlNode.bq<string>(4141824973u), (GetBytesReceived(e) / 1024d / GetElapsed(lm).TotalSeconds).ToString(TfnXmlNode.bo<string>(3006266058u)));
+        speedLabel2.Text = string.Format(TfnXmlNode.bq<string>(4141824973u), (GetBytesReceived(e) / 1024d / GetElapsed(downloadStopwatch).TotalSeconds).ToString(TfnXmlNode.bo<string>(3006266058u)));
         progressBar2.Value = e.ProgressPercentage;
         percentLabel2.Text = e.ProgressPercentage + TfnXmlNode.bm<string>(1380091907u);
         // Kept in totalBytes so the size is still known after the event.

@@ -88,7 +88,7 @@ namespace Toolbox.Tests
             }
         }
 
-        // Backup (the toolbox's ActionButton16, AppConfig.SettingsActions ShowAbout: new BackupForm().ShowDialog()):
+        // Backup (the toolbox's ActionButton16, AppConfig.SettingsActions ShowBackupDialog: new BackupForm().ShowDialog()):
         // the tool folder is copied to a temporary folder, then the data folder and that copy are
         // zipped into the chosen folder.
         [Fact]
