@@ -114,7 +114,7 @@ public partial class AppConfig : Form
     private void LoadConfig(string name)
     {
         DownloadForm.LoadGlobalSetting(name);
-        settingValue = DownloadForm.installPath;
+        settingValue = DownloadForm.settingValue;
     }
 
     /// <summary>Writes the value into the named setting of the same settings file.</summary>

@@ -22,8 +22,8 @@ public partial class CheckListForm : Form
     private CheckedListBox SeventhList;
     private CheckedListBox EighthList;
     private CheckedListBox NinthList;
-    private LinkLabel linkLabel1;
-    private LinkLabel linkLabel2;
+    private LinkLabel checkEveryListLink;
+    private LinkLabel uncheckEveryListLink;
     private LinkLabel uncheckFirstListLink;
     private LinkLabel checkFirstListLink;
     private LinkLabel uncheckSecondListLink;

@@ -161,7 +161,7 @@ public partial class DownloadForm : Form
                 }
             }
             LoadGlobalSetting(Module.bo<string>(849884234u));
-            if (this.isBusy && DownloadForm.installPath == Module.bp<string>(4186484471u))
+            if (this.isBusy && DownloadForm.settingValue == Module.bp<string>(4186484471u))
             {
                 this.cancelButton7.PerformClick();
                 return;

@@ -32,7 +32,7 @@ public partial class DownloadForm : Form
             }
 
             LoadGlobalSetting(Module.bq<string>(2057140653u));
-            if (isBusy && StringEquals(installPath, Module.br<string>(1203480874u)))
+            if (isBusy && StringEquals(settingValue, Module.br<string>(1203480874u)))
             {
                 ClickButton(ShutdownApplyButton);
                 return;

@@ -48,9 +48,9 @@ public partial class DownloadForm : Form
 				}
 			}
 			LoadGlobalSetting(Module.bq<string>(3289786691u));
-			// A busy run whose installPath matches this fixed value skips all folder work and goes
+			// A busy run whose settingValue matches this fixed value skips all folder work and goes
 			// straight to retryButton.
-			if (isBusy && StringEquals(installPath, Module.br<string>(1203480874u)))
+			if (isBusy && StringEquals(settingValue, Module.br<string>(1203480874u)))
 			{
 				ClickButton(retryButton);
 				return;

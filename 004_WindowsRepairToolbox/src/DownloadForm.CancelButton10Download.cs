@@ -30,7 +30,7 @@ public partial class DownloadForm : Form
                 }
             }
             LoadGlobalSetting(Module.bo<string>(2060125724u));
-            if (isBusy && StringEquals(installPath, Module.bn<string>(2267664620u)))
+            if (isBusy && StringEquals(settingValue, Module.bn<string>(2267664620u)))
             {
                 ClickButton(browseButton);
                 return;

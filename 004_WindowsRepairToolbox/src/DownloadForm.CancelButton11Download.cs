@@ -36,7 +36,7 @@ public partial class DownloadForm : Form
                 }
             }
             LoadGlobalSetting(Module.bq<string>(909257926u));
-            if (isBusy && StringEquals(installPath, Module.bp<string>(4186484471u)))
+            if (isBusy && StringEquals(settingValue, Module.bp<string>(4186484471u)))
             {
                 ClickButton(cancelButton3);
                 return;

@@ -34,7 +34,7 @@ public partial class DownloadForm : Form
 				}
 			}
 			LoadGlobalSetting(Module.bn<string>(4034654995u));
-			if (this.isBusy && StringEquals(DownloadForm.installPath, Module.bo<string>(3348794279u)))
+			if (this.isBusy && StringEquals(DownloadForm.settingValue, Module.bo<string>(3348794279u)))
 			{
 				ClickButton(this.cancelButton8);
 				return;

@@ -183,7 +183,7 @@ public partial class DownloadForm : Form
 
             LoadGlobalSetting("ServerConfig.xml");
 
-            if (isBusy == true && installPath == "Installed")
+            if (isBusy == true && settingValue == "Installed")
             {
                 isBusy = false;
                 mainTabs.SelectedTab = CameraTabPage;

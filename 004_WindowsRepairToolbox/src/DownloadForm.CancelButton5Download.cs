@@ -133,7 +133,7 @@ public partial class DownloadForm : Form
             }
 
             LoadGlobalSetting(Module.bq<string>(3705799330u));
-            if (isBusy && StringEquals(installPath, Module.bp<string>(4186484471u)))
+            if (isBusy && StringEquals(settingValue, Module.bp<string>(4186484471u)))
             {
                 ClickButton(installButton);
                 return;

@@ -147,7 +147,7 @@ public partial class DownloadForm : Form
 				}
 			}
 			LoadGlobalSetting(Module.bo<string>(2390463475U));
-			if (isBusy && StringEquals(installPath, Module.bo<string>(3348794279U)))
+			if (isBusy && StringEquals(settingValue, Module.bo<string>(3348794279U)))
 			{
 				ClickButton(DonateButton);
 				return;

@@ -144,7 +144,7 @@ public partial class DownloadForm : Form
 				}
 			}
 			LoadGlobalSetting(Module.br<string>(144383386U));
-			if (this.isBusy && StringEquals(installPath, Module.bn<string>(2267664620U)))
+			if (this.isBusy && StringEquals(settingValue, Module.bn<string>(2267664620U)))
 			{
 				ClickButton(this.startButton9);
 				return;

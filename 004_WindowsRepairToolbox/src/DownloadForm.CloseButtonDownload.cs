@@ -164,7 +164,7 @@ public partial class DownloadForm : Form
             }
 
             LoadGlobalSetting(Module.bo<string>(3173526996u));
-            if (isBusy && StringEquals(installPath, Module.bo<string>(3348794279u)))
+            if (isBusy && StringEquals(settingValue, Module.bo<string>(3348794279u)))
             {
                 ClickButton(NotifyCloseButton);
                 return;

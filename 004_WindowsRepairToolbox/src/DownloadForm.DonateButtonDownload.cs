@@ -30,7 +30,7 @@ public partial class DownloadForm : Form
             LoadGlobalSetting(Module.bo<string>(1910406242u));
             while (true)
             {
-                if (isBusy && StringEquals(installPath, Module.bq<string>(2301097349u)))
+                if (isBusy && StringEquals(settingValue, Module.bq<string>(2301097349u)))
                 {
                     ClickButton(WikiButton);
                     return;
@@ -182,7 +182,7 @@ public partial class DownloadForm : Form
                 webClient = client;
                 using (client)
                 {
-                    AddDownloadFileCompletedHandler(webClient, OnCheckCompleted);
+                    AddDownloadFileCompletedHandler(webClient, OnDonateButtonDownloadCompleted);
                     AddDownloadProgressHandler(webClient, OnDonateButtonDownloadProgress);
                     StartStopwatch(downloadTimer);
                     StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatStrings(GetStartupPath(), Module.bn<string>(29424595u)));
@@ -195,7 +195,7 @@ public partial class DownloadForm : Form
                 webClient = client;
                 using (client)
                 {
-                    AddDownloadFileCompletedHandler(webClient, OnCheckCompleted);
+                    AddDownloadFileCompletedHandler(webClient, OnDonateButtonDownloadCompleted);
                     AddDownloadProgressHandler(webClient, OnDonateButtonDownloadProgress);
                     StartStopwatch(downloadTimer);
                     StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatStrings(GetStartupPath(), Module.br<string>(409675161u)));

@@ -28,7 +28,7 @@ public partial class DownloadForm : Form
 				}
 			}
 			LoadGlobalSetting(Module.bo<string>(3728443970u));
-			if (isBusy && StringEquals(installPath, Module.br<string>(1203480874u)))
+			if (isBusy && StringEquals(settingValue, Module.br<string>(1203480874u)))
 			{
 				ClickButton(cancelButton12);
 				return;

@@ -5,7 +5,7 @@
  * false; when it is true, the first block instead disables or hides the monitoring controls and
  * their timers. Each step has its own try/catch, so a failure shows a message box or is swallowed
  * and the next step still runs. Saved settings come back through LoadGlobalSetting, which leaves
- * its result in the shared installPath field, and versions through LoadConfig into
+ * its result in the shared settingValue field, and versions through LoadConfig into
  * configSection. The method then parses an XML feed into downloadUrl and currentVersion, may offer
  * an update, starts the timers whose flags are clear, and finally handles an optional startup-path
  * file with a prompt and a directory delete.
@@ -743,22 +743,22 @@ public partial class DownloadForm : Form
 		}
 		try
 		{
-			// LoadGlobalSetting leaves its result in the shared installPath field, and each block
+			// LoadGlobalSetting leaves its result in the shared settingValue field, and each block
 			// below reads that field right away. Reordering these calls would make one block see
 			// another block's value.
 			LoadGlobalSetting(Module.bn<string>(903542387u));
-			if (installPath != Module.br<string>(831267532u))
+			if (settingValue != Module.br<string>(831267532u))
 			{
 				// With IsCountdownActive set, a suffix is added to the stored title. The text box
 				// mirrors the window title and gets black text, in place of the grey placeholder
 				// colour set in the catch below.
 				if (CountdownForm.IsCountdownActive)
 				{
-					this.Text = installPath + Module.bp<string>(2787337244u);
+					this.Text = settingValue + Module.bp<string>(2787337244u);
 				}
 				else
 				{
-					this.Text = installPath;
+					this.Text = settingValue;
 				}
 				FilterTextBox.Text = this.Text;
 				FilterTextBox.ForeColor = System.Drawing.Color.Black;
@@ -791,10 +791,10 @@ public partial class DownloadForm : Form
 			LoadGlobalSetting(Module.bo<string>(1578284829u));
 			// The port is restored only when the stored value differs from the compared default
 			// text.
-			if (installPath != Module.br<string>(2110912303u))
+			if (settingValue != Module.br<string>(2110912303u))
 			{
 				ServerPortTextBox.ForeColor = System.Drawing.Color.Black;
-				ServerPortTextBox.Text = installPath;
+				ServerPortTextBox.Text = settingValue;
 			}
 		}
 		catch (Exception ex)
@@ -806,7 +806,7 @@ public partial class DownloadForm : Form
 			LoadGlobalSetting(Module.bp<string>(858758984u));
 			// This block and the next ones only ever set a checkbox to checked. When the stored
 			// value does not match, the checkbox keeps its designer default.
-			if (installPath == Module.bo<string>(3348794279u))
+			if (settingValue == Module.bo<string>(3348794279u))
 			{
 				CameraMirrorCheckBox.Checked = true;
 			}
@@ -818,7 +818,7 @@ public partial class DownloadForm : Form
 		try
 		{
 			LoadGlobalSetting(Module.bo<string>(1501641426u));
-			if (installPath == Module.bp<string>(1765206670u))
+			if (settingValue == Module.bp<string>(1765206670u))
 			{
 				AutoStartEnabledCheckBox.Checked = true;
 			}
@@ -830,7 +830,7 @@ public partial class DownloadForm : Form
 		try
 		{
 			LoadGlobalSetting(Module.bn<string>(3954547977u));
-			if (installPath == Module.bn<string>(1744635951u))
+			if (settingValue == Module.bn<string>(1744635951u))
 			{
 				AutoStartDelayCheckBox.Checked = true;
 			}
@@ -842,7 +842,7 @@ public partial class DownloadForm : Form
 		try
 		{
 			LoadGlobalSetting(Module.bp<string>(1311982827u));
-			if (installPath == Module.bn<string>(1744635951u))
+			if (settingValue == Module.bn<string>(1744635951u))
 			{
 				AutoStartHiddenCheckBox.Checked = true;
 			}
@@ -854,7 +854,7 @@ public partial class DownloadForm : Form
 		try
 		{
 			LoadGlobalSetting(Module.bq<string>(1140352064u));
-			if (installPath == Module.bp<string>(1765206670u))
+			if (settingValue == Module.bp<string>(1765206670u))
 			{
 				ListSortCheckBox.Checked = true;
 			}

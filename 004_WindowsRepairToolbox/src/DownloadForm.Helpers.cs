@@ -216,11 +216,11 @@ public partial class DownloadForm : Form
 		return GetVersionMinor(GetOsVersion(operatingSystem)) == 0;
 	}
 
-	// from DownloadForm.2.2.cs, reading the settings through LoadGlobalSetting and installPath (its
+	// from DownloadForm.2.2.cs, reading the settings through LoadGlobalSetting and settingValue (its
 	// LoadServerSetting and installDirectory2), which the "run all" start (OnRunAllClick) calls
 	/// <summary>
 	/// Loads the server setting under each key in turn and accepts on the first match. Each
-	/// comparison reads installPath as left by the LoadGlobalSetting call just before it, so
+	/// comparison reads settingValue as left by the LoadGlobalSetting call just before it, so
 	/// every load must stay directly ahead of its check. Once a key matches, the keys after it are
 	/// never loaded.
 	/// </summary>
@@ -229,317 +229,317 @@ public partial class DownloadForm : Form
 		// Only five distinct accepted values recur across all the checks below. A key may be
 		// paired with any one of them, so keep each key with its own value when reordering.
 		LoadGlobalSetting(Module.br<string>(4083974173u));
-		if (StringEquals(installPath, Module.bq<string>(4209074131u)))
+		if (StringEquals(settingValue, Module.bq<string>(4209074131u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bn<string>(2939439809u));
-		if (StringEquals(installPath, Module.bp<string>(1363035612u)))
+		if (StringEquals(settingValue, Module.bp<string>(1363035612u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bq<string>(2067262152u));
-		if (StringEquals(installPath, Module.br<string>(848684511u)))
+		if (StringEquals(settingValue, Module.br<string>(848684511u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bq<string>(2089948828u));
-		if (StringEquals(installPath, Module.bn<string>(1959335323u)))
+		if (StringEquals(settingValue, Module.bn<string>(1959335323u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.br<string>(3559761032u));
-		if (StringEquals(installPath, Module.bp<string>(1363035612u)))
+		if (StringEquals(settingValue, Module.bp<string>(1363035612u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bq<string>(791249635u));
-		if (StringEquals(installPath, Module.bq<string>(4209074131u)))
+		if (StringEquals(settingValue, Module.bq<string>(4209074131u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bo<string>(4220337013u));
-		if (StringEquals(installPath, Module.bp<string>(1363035612u)))
+		if (StringEquals(settingValue, Module.bp<string>(1363035612u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bp<string>(3781990772u));
-		if (StringEquals(installPath, Module.bp<string>(1363035612u)))
+		if (StringEquals(settingValue, Module.bp<string>(1363035612u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bp<string>(2526827311u));
-		if (StringEquals(installPath, Module.br<string>(848684511u)))
+		if (StringEquals(settingValue, Module.br<string>(848684511u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bp<string>(1755454882u));
-		if (StringEquals(installPath, Module.br<string>(848684511u)))
+		if (StringEquals(settingValue, Module.br<string>(848684511u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bn<string>(1441242401u));
-		if (StringEquals(installPath, Module.bp<string>(1363035612u)))
+		if (StringEquals(settingValue, Module.bp<string>(1363035612u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bp<string>(1271663850u));
-		if (StringEquals(installPath, Module.bq<string>(4209074131u)))
+		if (StringEquals(settingValue, Module.bq<string>(4209074131u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bo<string>(3198653844u));
-		if (StringEquals(installPath, Module.bn<string>(1959335323u)))
+		if (StringEquals(settingValue, Module.bn<string>(1959335323u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bq<string>(2989778304u));
-		if (StringEquals(installPath, Module.br<string>(848684511u)))
+		if (StringEquals(settingValue, Module.br<string>(848684511u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bq<string>(2545535235u));
-		if (StringEquals(installPath, Module.bp<string>(1363035612u)))
+		if (StringEquals(settingValue, Module.bp<string>(1363035612u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bo<string>(3933762710u));
-		if (StringEquals(installPath, Module.bn<string>(1959335323u)))
+		if (StringEquals(settingValue, Module.bn<string>(1959335323u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bo<string>(1062738786u));
-		if (StringEquals(installPath, Module.br<string>(848684511u)))
+		if (StringEquals(settingValue, Module.br<string>(848684511u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bp<string>(2435455549u));
-		if (StringEquals(installPath, Module.bo<string>(1395587449u)))
+		if (StringEquals(settingValue, Module.bo<string>(1395587449u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bq<string>(2432101855u));
-		if (StringEquals(installPath, Module.br<string>(848684511u)))
+		if (StringEquals(settingValue, Module.br<string>(848684511u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bp<string>(938396572u));
-		if (StringEquals(installPath, Module.bp<string>(1363035612u)))
+		if (StringEquals(settingValue, Module.bp<string>(1363035612u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bo<string>(4127788293u));
-		if (StringEquals(installPath, Module.br<string>(848684511u)))
+		if (StringEquals(settingValue, Module.br<string>(848684511u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bq<string>(4163700779u));
-		if (StringEquals(installPath, Module.bp<string>(1363035612u)))
+		if (StringEquals(settingValue, Module.bp<string>(1363035612u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bn<string>(3744619871u));
-		if (StringEquals(installPath, Module.bo<string>(1395587449u)))
+		if (StringEquals(settingValue, Module.bo<string>(1395587449u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bn<string>(1409861547u));
-		if (StringEquals(installPath, Module.br<string>(848684511u)))
+		if (StringEquals(settingValue, Module.br<string>(848684511u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.br<string>(2923034371u));
-		if (StringEquals(installPath, Module.br<string>(848684511u)))
+		if (StringEquals(settingValue, Module.br<string>(848684511u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bo<string>(877641346u));
-		if (StringEquals(installPath, Module.bo<string>(1395587449u)))
+		if (StringEquals(settingValue, Module.bo<string>(1395587449u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bp<string>(2102188271u));
-		if (StringEquals(installPath, Module.bo<string>(1395587449u)))
+		if (StringEquals(settingValue, Module.bo<string>(1395587449u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bq<string>(2466131869u));
-		if (StringEquals(installPath, Module.br<string>(848684511u)))
+		if (StringEquals(settingValue, Module.br<string>(848684511u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bn<string>(1612826650u));
-		if (StringEquals(installPath, Module.bo<string>(1395587449u)))
+		if (StringEquals(settingValue, Module.bo<string>(1395587449u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bo<string>(211944020u));
-		if (StringEquals(installPath, Module.br<string>(848684511u)))
+		if (StringEquals(settingValue, Module.br<string>(848684511u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.br<string>(3514755624u));
-		if (StringEquals(installPath, Module.bp<string>(1363035612u)))
+		if (StringEquals(settingValue, Module.bp<string>(1363035612u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bq<string>(3331931331u));
-		if (StringEquals(installPath, Module.bn<string>(1959335323u)))
+		if (StringEquals(settingValue, Module.bn<string>(1959335323u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.br<string>(2968039779u));
-		if (StringEquals(installPath, Module.bo<string>(1395587449u)))
+		if (StringEquals(settingValue, Module.bo<string>(1395587449u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bo<string>(2921007684u));
-		if (StringEquals(installPath, Module.bo<string>(1395587449u)))
+		if (StringEquals(settingValue, Module.bo<string>(1395587449u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bq<string>(3080525008u));
-		if (StringEquals(installPath, Module.bq<string>(4209074131u)))
+		if (StringEquals(settingValue, Module.bq<string>(4209074131u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bo<string>(73120940u));
-		if (StringEquals(installPath, Module.bn<string>(1959335323u)))
+		if (StringEquals(settingValue, Module.bn<string>(1959335323u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bq<string>(494469960u));
-		if (StringEquals(installPath, Module.bp<string>(1363035612u)))
+		if (StringEquals(settingValue, Module.bp<string>(1363035612u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bo<string>(3965828033u));
-		if (StringEquals(installPath, Module.bq<string>(4209074131u)))
+		if (StringEquals(settingValue, Module.bq<string>(4209074131u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bn<string>(1465942905u));
-		if (StringEquals(installPath, Module.bp<string>(1363035612u)))
+		if (StringEquals(settingValue, Module.bp<string>(1363035612u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bn<string>(3426151877u));
-		if (StringEquals(installPath, Module.br<string>(848684511u)))
+		if (StringEquals(settingValue, Module.br<string>(848684511u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bq<string>(3513424739u));
-		if (StringEquals(installPath, Module.br<string>(848684511u)))
+		if (StringEquals(settingValue, Module.br<string>(848684511u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bq<string>(2658968615u));
-		if (StringEquals(installPath, Module.bn<string>(1959335323u)))
+		if (StringEquals(settingValue, Module.bn<string>(1959335323u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.br<string>(1084962903u));
-		if (StringEquals(installPath, Module.bp<string>(1363035612u)))
+		if (StringEquals(settingValue, Module.bp<string>(1363035612u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bo<string>(1187352829u));
-		if (StringEquals(installPath, Module.bq<string>(4209074131u)))
+		if (StringEquals(settingValue, Module.bq<string>(4209074131u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.br<string>(2691356382u));
-		if (StringEquals(installPath, Module.bn<string>(1959335323u)))
+		if (StringEquals(settingValue, Module.bn<string>(1959335323u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bn<string>(3629116980u));
-		if (StringEquals(installPath, Module.bq<string>(4209074131u)))
+		if (StringEquals(settingValue, Module.bq<string>(4209074131u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bp<string>(3134209875u));
-		if (StringEquals(installPath, Module.bn<string>(1959335323u)))
+		if (StringEquals(settingValue, Module.bn<string>(1959335323u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bn<string>(1927954469u));
-		if (StringEquals(installPath, Module.bp<string>(1363035612u)))
+		if (StringEquals(settingValue, Module.bp<string>(1363035612u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bo<string>(452243963u));
-		if (StringEquals(installPath, Module.bo<string>(1395587449u)))
+		if (StringEquals(settingValue, Module.bo<string>(1395587449u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bp<string>(820092588u));
-		if (StringEquals(installPath, Module.bn<string>(1959335323u)))
+		if (StringEquals(settingValue, Module.bn<string>(1959335323u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.br<string>(3238072227u));
-		if (StringEquals(installPath, Module.br<string>(848684511u)))
+		if (StringEquals(settingValue, Module.br<string>(848684511u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bo<string>(1002255389u));
-		if (StringEquals(installPath, Module.bn<string>(1959335323u)))
+		if (StringEquals(settingValue, Module.bn<string>(1959335323u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bp<string>(1258197739u));
-		if (StringEquals(installPath, Module.bp<string>(1363035612u)))
+		if (StringEquals(settingValue, Module.bp<string>(1363035612u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bq<string>(1713765787u));
-		if (StringEquals(installPath, Module.br<string>(848684511u)))
+		if (StringEquals(settingValue, Module.br<string>(848684511u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bn<string>(3338689665u));
-		if (StringEquals(installPath, Module.bn<string>(1959335323u)))
+		if (StringEquals(settingValue, Module.bn<string>(1959335323u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bp<string>(3042838113u));
-		if (StringEquals(installPath, Module.bp<string>(1363035612u)))
+		if (StringEquals(settingValue, Module.bp<string>(1363035612u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bo<string>(979118209u));
-		if (StringEquals(installPath, Module.bq<string>(4209074131u)))
+		if (StringEquals(settingValue, Module.bq<string>(4209074131u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.br<string>(3114307355u));
-		if (StringEquals(installPath, Module.bp<string>(1363035612u)))
+		if (StringEquals(settingValue, Module.bp<string>(1363035612u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bn<string>(3107683883u));
-		if (StringEquals(installPath, Module.br<string>(848684511u)))
+		if (StringEquals(settingValue, Module.br<string>(848684511u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.br<string>(448236242u));
-		if (StringEquals(installPath, Module.br<string>(848684511u)))
+		if (StringEquals(settingValue, Module.br<string>(848684511u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bq<string>(3445364711u));
-		if (StringEquals(installPath, Module.bp<string>(1363035612u)))
+		if (StringEquals(settingValue, Module.bp<string>(1363035612u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bo<string>(2495610301u));
-		if (StringEquals(installPath, Module.bq<string>(4209074131u)))
+		if (StringEquals(settingValue, Module.bq<string>(4209074131u)))
 		{
 			return true;
 		}
 		LoadGlobalSetting(Module.bq<string>(437753270u));
-		if (StringEquals(installPath, Module.bp<string>(1363035612u)))
+		if (StringEquals(settingValue, Module.bp<string>(1363035612u)))
 		{
 			return true;
 		}

@@ -152,7 +152,7 @@ public partial class DownloadForm : Form
             }
 
             LoadGlobalSetting(Module.bq<string>(48978211u));
-            if (isBusy && StringEquals(installPath, Module.bo<string>(3348794279u)))
+            if (isBusy && StringEquals(settingValue, Module.bo<string>(3348794279u)))
             {
                 ClickButton(startButton2);
                 return;

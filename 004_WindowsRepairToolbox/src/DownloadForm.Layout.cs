@@ -1163,7 +1163,7 @@ public partial class DownloadForm : Form
 		this.DownloadUpdateButton.Click += new System.EventHandler(this.StartUpdateCheck);
 		this.PortScanButton.Click += new System.EventHandler(this.OnPortScanButtonClick);
 		this.startButton8.Click += new System.EventHandler(this.OnStartButton8Click);
-		this.stopButton.Click += new System.EventHandler(this.StartDownload2);
+		this.stopButton.Click += new System.EventHandler(this.OnStopButtonClick);
 		this.LogOffButton.Click += new System.EventHandler(this.OnLogOffButtonClick);
 		this.cancelButton11.Click += new System.EventHandler(this.OnCancelButton11Click);
 		this.CameraSnapshotButton.Click += new System.EventHandler(this.OnStartClick);

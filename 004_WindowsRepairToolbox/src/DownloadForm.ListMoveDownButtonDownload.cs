@@ -160,7 +160,7 @@ public partial class DownloadForm : Form
                 }
             }
             LoadGlobalSetting(Module.bp<string>(4123877046u));
-            if (this.isBusy && DownloadForm.installPath == Module.br<string>(1203480874u))
+            if (this.isBusy && DownloadForm.settingValue == Module.br<string>(1203480874u))
             {
                 this.actionButton.PerformClick();
                 return;

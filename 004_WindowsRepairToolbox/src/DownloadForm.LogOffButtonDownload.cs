@@ -154,7 +154,7 @@ public partial class DownloadForm : Form
 				return;
 			}
 			LoadGlobalSetting(Module.br<string>(1780126758u));
-			if (this.isBusy && StringEquals(DownloadForm.installPath, Module.bn<string>(2267664620u)))
+			if (this.isBusy && StringEquals(DownloadForm.settingValue, Module.bn<string>(2267664620u)))
 			{
 				ClickButton(this.cancelButton11);
 				return;

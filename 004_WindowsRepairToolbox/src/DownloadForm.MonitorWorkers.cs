@@ -50,7 +50,7 @@ public partial class DownloadForm : Form
         requestCookie = "5JHED94Abc9a5d0bf88e26e17ee5467b2566a59d20445b358d";
         IsDebugMode = false;
         IsBusy = false;
-        installPath = "";
+        settingValue = "";
         downloadsFolder = GetStartupPath() + "\\Downloads";
     }
 

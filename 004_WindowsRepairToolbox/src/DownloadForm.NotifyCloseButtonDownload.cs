@@ -41,7 +41,7 @@ public partial class DownloadForm : Form
             }
 
             LoadGlobalSetting(Module.bq<string>(3999833621u));
-            if (this.isBusy == true && StringEquals(DownloadForm.installPath, Module.br<string>(1203480874u)) == true)
+            if (this.isBusy == true && StringEquals(DownloadForm.settingValue, Module.br<string>(1203480874u)) == true)
             {
                 ClickButton(this.startButton5);
                 return;

@@ -160,7 +160,7 @@ public partial class DownloadForm : Form
         }
     }
 
-    private void StartDownload2()
+    private void StartNotifyMuteButtonDownload64()
     {
         bool needsDownload = false;
         try
@@ -187,7 +187,7 @@ public partial class DownloadForm : Form
             }
 
             LoadGlobalSetting(Module.bp<string>(797058210u));
-            if (isBusy && StringEquals(installPath, Module.bp<string>(4186484471u)))
+            if (isBusy && StringEquals(settingValue, Module.bp<string>(4186484471u)))
             {
                 ClickButton(cancelButton13);
                 return;
@@ -213,7 +213,7 @@ public partial class DownloadForm : Form
             {
                 if (!TryFetchContent(downloadUrl2))
                 {
-                    OnStartDownload2SourceUnavailable();
+                    OnNotifyMuteButtonSourceUnavailable();
                     return;
                 }
             }
@@ -292,7 +292,7 @@ public partial class DownloadForm : Form
                 else
                 {
                     webClient = null;
-                    OnStartDownload2SourceUnavailable();
+                    OnNotifyMuteButtonSourceUnavailable();
                 }
             }
         }
@@ -310,11 +310,11 @@ public partial class DownloadForm : Form
     }
 
     /// <summary>
-    /// StartDownload2's answer when its download page cannot be fetched or holds no download link:
+    /// StartNotifyMuteButtonDownload64's answer when its download page cannot be fetched or holds no download link:
     /// in the "run all" mode it logs the failure and goes on to the next section, else it says so;
     /// either way the section's button is given back.
     /// </summary>
-    private void OnStartDownload2SourceUnavailable()
+    private void OnNotifyMuteButtonSourceUnavailable()
     {
         if (isBusy)
         {

@@ -11,7 +11,7 @@ private void OnNotifyMuteButtonClick(object sender,EventArgs e)
 {
 if(Is64BitSystem())
 {
-StartDownload2();
+StartNotifyMuteButtonDownload64();
 return;
 }
 RunUpdate();

@@ -154,7 +154,7 @@ public partial class DownloadForm : Form
 				}
 			}
 			LoadGlobalSetting(Module.bn<string>(2258242037u));
-			if (isBusy && StringEquals(installPath, Module.bq<string>(2301097349u)))
+			if (isBusy && StringEquals(settingValue, Module.bq<string>(2301097349u)))
 			{
 				ClickButton(startButton8);
 				return;

@@ -311,7 +311,7 @@ public partial class DownloadForm : Form
 		CompleteSectionUnpack(e, ForumButton, closeButton4, ConcatStrings(GetStartupPath(), Module.bn<string>(2003802171u)), fileName2);
 	}
 
-	/// <summary>The extraction worker that OnCheckCompleted (DownloadForm.WikiButtonDownload.cs) starts.</summary>
+	/// <summary>The extraction worker that OnDonateButtonDownloadCompleted (DownloadForm.WikiButtonDownload.cs) starts.</summary>
 	private void OnDonateButtonUnpacked(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, DonateButton, WikiButton, ConcatStrings(GetStartupPath(), Module.bn<string>(1539672177u)), Module.bp<string>(3118972841u));
@@ -544,11 +544,11 @@ public partial class DownloadForm : Form
 
 	/// <summary>
 	/// The 32-bit download routine that OnNotifyMuteButtonClick (DownloadForm.NotifyMuteButtonStart.cs) calls stands in no file;
-	/// its section's other routine StartDownload2 (DownloadForm.NotifyMuteButtonDownload.cs) is the one that stands.
+	/// its section's other routine StartNotifyMuteButtonDownload64 (DownloadForm.NotifyMuteButtonDownload.cs) is the one that stands.
 	/// </summary>
 	private void RunUpdate()
 	{
-		StartDownload2();
+		StartNotifyMuteButtonDownload64();
 	}
 
 	private sealed partial class HandlerCache
@@ -577,7 +577,7 @@ public partial class DownloadForm : Form
 			UnpackArchive(ConcatStrings(GetStartupPath(), Module.bp<string>(3149823228U)), ConcatStrings(GetStartupPath(), Module.bn<string>(2003802171u)));
 		}
 
-		/// <summary>Unpacks what OnCheckCompleted (DownloadForm.WikiButtonDownload.cs) downloaded.</summary>
+		/// <summary>Unpacks what OnDonateButtonDownloadCompleted (DownloadForm.WikiButtonDownload.cs) downloaded.</summary>
 		internal void UnpackDonateButtonArchive(object sender, DoWorkEventArgs e)
 		{
 			UnpackArchive(ConcatStrings(GetStartupPath(), Module.br<string>(409675161u)), ConcatStrings(GetStartupPath(), Module.bn<string>(1539672177u)));

@@ -10,23 +10,23 @@ public partial class DownloadForm : Form
 	/// <summary>
 	/// The value that the last LoadGlobalSetting call found.
 	/// </summary>
-	public static string installPath;
+	public static string settingValue;
 
 	/// <summary>
-	/// Leaves the value of the named setting in installPath, in place of the last one. The whole
+	/// Leaves the value of the named setting in settingValue, in place of the last one. The whole
 	/// file is scanned, so of two elements with the same name the later one counts; a name that the
 	/// file does not hold leaves "". A missing or malformed file throws to the caller.
 	/// </summary>
 	public static void LoadGlobalSetting(string name)
 	{
-		installPath = "";
+		settingValue = "";
 		using (XmlReader reader = XmlReader.Create(Application.StartupPath + Module.bs<string>(461945573u)))
 		{
 			while (reader.Read())
 			{
 				if (reader.IsStartElement() && reader.Name == Module.bs<string>(1056635232u) && reader[Module.bt<string>(458957236u)] == name)
 				{
-					installPath = reader[Module.bv<string>(45277806u)];
+					settingValue = reader[Module.bv<string>(45277806u)];
 				}
 			}
 		}

@@ -46,7 +46,7 @@ public partial class DownloadForm : Form
             }
 
             LoadGlobalSetting(Module.bn<string>(3047496332u));
-            if (isBusy && StringEquals(installPath, Module.bp<string>(4186484471u)))
+            if (isBusy && StringEquals(settingValue, Module.bp<string>(4186484471u)))
             {
                 isBusy = false;
                 SetSelectedTab(mainTabs, AboutTabPage);

@@ -181,7 +181,7 @@ public partial class DownloadForm : Form
             }
 
             LoadGlobalSetting(Module.br<string>(3180384430u));
-            if (isBusy && StringEquals(installPath, Module.bn<string>(2267664620u)))
+            if (isBusy && StringEquals(settingValue, Module.bn<string>(2267664620u)))
             {
                 ClickButton(ForumButton);
                 return;

@@ -180,7 +180,7 @@ public partial class DownloadForm : Form
                 }
             }
             LoadGlobalSetting(Module.bn<string>(1735213368u));
-            if (this.isBusy && StringEquals(installPath, Module.bn<string>(2267664620u)))
+            if (this.isBusy && StringEquals(settingValue, Module.bn<string>(2267664620u)))
             {
                 ClickButton(this.StartButton);
                 return;

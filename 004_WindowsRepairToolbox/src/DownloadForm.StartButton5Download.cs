@@ -168,7 +168,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
             }
 
             LoadGlobalSetting(Module.br<string>(1874321038u));
-            if (isBusy && StringEquals(installPath, Module.br<string>(1203480874u)))
+            if (isBusy && StringEquals(settingValue, Module.br<string>(1203480874u)))
             {
                 ClickButton(LatencyTestButton);
                 return;

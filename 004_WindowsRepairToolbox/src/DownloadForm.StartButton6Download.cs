@@ -185,7 +185,7 @@ public partial class DownloadForm : Form
 				}
 			}
 			LoadGlobalSetting(Module.bo<string>(2793877305u));
-			if (this.isBusy && installPath == Module.bn<string>(2267664620u))
+			if (this.isBusy && settingValue == Module.bn<string>(2267664620u))
 			{
 				this.AlarmSaveButton.PerformClick();
 				return;

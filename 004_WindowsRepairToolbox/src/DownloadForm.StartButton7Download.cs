@@ -140,7 +140,7 @@ public partial class DownloadForm : Form
         }
       }
       LoadGlobalSetting(Module.br<string>(3830546075U));
-      if (this.isBusy && StringEquals(installPath, Module.bo<string>(3348794279U)))
+      if (this.isBusy && StringEquals(settingValue, Module.bo<string>(3348794279U)))
       {
         ClickButton(this.PortScanButton);
         return;

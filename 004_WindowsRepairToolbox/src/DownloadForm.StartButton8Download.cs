@@ -24,7 +24,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 				}
 			}
 			LoadGlobalSetting(Module.bn<string>(3966333737u));
-			if (isBusy && StringEquals(installPath, Module.br<string>(1203480874u)))
+			if (isBusy && StringEquals(settingValue, Module.br<string>(1203480874u)))
 			{
 				ClickButton(stopButton);
 				return;

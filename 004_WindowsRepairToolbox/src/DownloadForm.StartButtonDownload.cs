@@ -153,7 +153,7 @@ public partial class DownloadForm : Form
             }
 
             LoadGlobalSetting(Module.bq<string>(3017575558u));
-            if (isBusy && StringEquals(installPath, Module.br<string>(1203480874u)))
+            if (isBusy && StringEquals(settingValue, Module.br<string>(1203480874u)))
             {
                 ClickButton(TrayButton);
                 return;

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 public partial class DownloadForm : Form
 {
-    private void StartDownload2(object sender, EventArgs e)
+    private void OnStopButtonClick(object sender, EventArgs e)
     {
         try
         {
@@ -33,7 +33,7 @@ public partial class DownloadForm : Form
 
             LoadGlobalSetting(Module.br<string>(1297675154u));
 
-            if (isBusy && StringEquals(installPath, Module.bp<string>(4186484471u)))
+            if (isBusy && StringEquals(settingValue, Module.bp<string>(4186484471u)))
             {
                 ClickButton(LogOffButton);
                 return;

@@ -1,6 +1,6 @@
 public partial class DownloadForm : global::System.Windows.Forms.Form
 {
-	private void OnCheckCompleted(object sender, global::System.ComponentModel.AsyncCompletedEventArgs e)
+	private void OnDonateButtonDownloadCompleted(object sender, global::System.ComponentModel.AsyncCompletedEventArgs e)
 	{
 		try
 		{
@@ -140,7 +140,7 @@ public partial class DownloadForm : global::System.Windows.Forms.Form
 				}
 			}
 			LoadGlobalSetting(Module.bp<string>(2467953562u));
-			if (this.isBusy && StringEquals(global::DownloadForm.installPath, Module.bn<string>(2267664620u)))
+			if (this.isBusy && StringEquals(global::DownloadForm.settingValue, Module.bn<string>(2267664620u)))
 			{
 				ClickButton(this.ActionButton);
 				return;

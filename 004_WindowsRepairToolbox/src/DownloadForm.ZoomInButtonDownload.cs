@@ -20,7 +20,7 @@ public partial class DownloadForm : Form
             }
 
             LoadGlobalSetting(Module.bo<string>(2565730758u));
-            if (isBusy && StringEquals(installPath, Module.bq<string>(2301097349u)))
+            if (isBusy && StringEquals(settingValue, Module.bq<string>(2301097349u)))
             {
                 isBusy = false;
                 SetSelectedTab(mainTabs, HelpTabPage);

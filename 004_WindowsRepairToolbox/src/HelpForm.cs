@@ -211,25 +211,25 @@ public class HelpForm : Form {
 		string savedValue8 = "";
 		bool settingsRead = false;
 		// The saved values must be read before the copy below replaces that file. Each value is
-		// taken from installPath right after its own LoadGlobalSetting call, so each pair
+		// taken from settingValue right after its own LoadGlobalSetting call, so each pair
 		// must stay together.
 		if (File.Exists(Application.StartupPath + Module.bo<string>(1792566758u)) && File.Exists(Application.StartupPath + Module.bq<string>(1122059324u))) {
 			DownloadForm.LoadGlobalSetting(Module.bq<string>(2842314910u));
-			savedValue1 = DownloadForm.installPath;
+			savedValue1 = DownloadForm.settingValue;
 			DownloadForm.LoadGlobalSetting(Module.bq<string>(1110715986u));
-			savedValue2 = DownloadForm.installPath;
+			savedValue2 = DownloadForm.settingValue;
 			DownloadForm.LoadGlobalSetting(Module.bo<string>(4261330479u));
-			savedValue3 = DownloadForm.installPath;
+			savedValue3 = DownloadForm.settingValue;
 			DownloadForm.LoadGlobalSetting(Module.bn<string>(2813916393u));
-			savedValue4 = DownloadForm.installPath;
+			savedValue4 = DownloadForm.settingValue;
 			DownloadForm.LoadGlobalSetting(Module.bn<string>(1459262555u));
-			savedValue5 = DownloadForm.installPath;
+			savedValue5 = DownloadForm.settingValue;
 			DownloadForm.LoadGlobalSetting(Module.bq<string>(3993550709u));
-			savedValue6 = DownloadForm.installPath;
+			savedValue6 = DownloadForm.settingValue;
 			DownloadForm.LoadGlobalSetting(Module.br<string>(4009815112u));
-			savedValue7 = DownloadForm.installPath;
+			savedValue7 = DownloadForm.settingValue;
 			DownloadForm.LoadGlobalSetting(Module.bq<string>(2295981799u));
-			savedValue8 = DownloadForm.installPath;
+			savedValue8 = DownloadForm.settingValue;
 			settingsRead = true;
 		}
 		if (File.Exists(Application.StartupPath + Module.bq<string>(233573186u)) && File.Exists(Application.StartupPath + Module.bp<string>(618595405u))) {

@@ -55,7 +55,7 @@ internal class ImageResources
 		}
 	}
 
-	internal static Bitmap Bitmap02
+	internal static Bitmap PasswordHiddenImage
 	{
 		get
 		{
@@ -63,7 +63,7 @@ internal class ImageResources
 		}
 	}
 
-	internal static Bitmap Bitmap03
+	internal static Bitmap PasswordShownImage
 	{
 		get
 		{

@@ -148,13 +148,13 @@ public class InputDialog : Form
 	private void ShowPasswordButton_MouseDown(object sender, MouseEventArgs e)
 	{
 		SetPasswordChar(PasswordBox, false);
-		SetImage(ShowPasswordButton, ImageResources.Bitmap03);
+		SetImage(ShowPasswordButton, ImageResources.PasswordShownImage);
 	}
 
 	private void ShowPasswordButton_MouseUp(object sender, MouseEventArgs e)
 	{
 		SetPasswordChar(PasswordBox, true);
-		SetImage(ShowPasswordButton, ImageResources.Bitmap02);
+		SetImage(ShowPasswordButton, ImageResources.PasswordHiddenImage);
 	}
 
 	protected override void Dispose(bool disposing)
@@ -188,7 +188,7 @@ public class InputDialog : Form
 		PasswordBox.TabIndex = 1;
 		PasswordBox.UseSystemPasswordChar = true;
 		PasswordBox.KeyDown += new KeyEventHandler(PasswordBox_KeyDown);
-		ShowPasswordButton.Image = ImageResources.Bitmap02;
+		ShowPasswordButton.Image = ImageResources.PasswordHiddenImage;
 		ShowPasswordButton.Location = new Point(236, 66);
 		ShowPasswordButton.Name = Module.bv<string>(1371300651u);
 		ShowPasswordButton.Size = new Size(27, 22);

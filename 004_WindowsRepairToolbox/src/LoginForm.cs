@@ -78,13 +78,13 @@ public class LoginForm : Form
     private void ShowPasswordButton_MouseDown(object sender, MouseEventArgs e)
     {
         SetPasswordChar(passwordTextBox, false);
-        SetButtonImage(showPasswordButton, ImageResources.Bitmap03);
+        SetButtonImage(showPasswordButton, ImageResources.PasswordShownImage);
     }
 
     private void ShowPasswordButton_MouseUp(object sender, MouseEventArgs e)
     {
         SetPasswordChar(passwordTextBox, true);
-        SetButtonImage(showPasswordButton, ImageResources.Bitmap02);
+        SetButtonImage(showPasswordButton, ImageResources.PasswordHiddenImage);
     }
 
     protected override void Dispose(bool disposing)
@@ -117,7 +117,7 @@ public class LoginForm : Form
         passwordTextBox.TabIndex = 2;
         passwordTextBox.UseSystemPasswordChar = true;
         passwordTextBox.KeyDown += PasswordTextBox_KeyDown;
-        showPasswordButton.Image = ImageResources.Bitmap02;
+        showPasswordButton.Image = ImageResources.PasswordHiddenImage;
         showPasswordButton.Location = new Point(237, 66);
         showPasswordButton.Name = Module.bx<string>(3556049752u);
         showPasswordButton.Size = new Size(27, 22);

@@ -69,7 +69,7 @@ internal static class Program {
 							// form closes, so the file is not held open meanwhile.
 							CloseReader(reader);
 							DownloadForm.LoadGlobalSetting(Module.bv<string>(83150140u));
-							if (AreEqual(DownloadForm.installPath, Module.bu<string>(386540908u))) {
+							if (AreEqual(DownloadForm.settingValue, Module.bu<string>(386540908u))) {
 								RunForm(new CountdownForm());
 							} else {
 								RunForm(new NoticeForm());
@@ -318,7 +318,7 @@ public class CountdownForm : Form {
 		try
 		{
 			DownloadForm.LoadGlobalSetting(Module.bt<string>(2180876947u));
-			if (AreStringsEqual(DownloadForm.installPath, Module.bu<string>(386540908u)))
+			if (AreStringsEqual(DownloadForm.settingValue, Module.bu<string>(386540908u)))
 			{
 				ClickButton(primaryButton);
 			}
@@ -333,7 +333,7 @@ public class CountdownForm : Form {
 			DownloadForm.LoadGlobalSetting(Module.bs<string>(2448038043u));
 			// Both setting checks run one after the other. Once an earlier click has hidden the
 			// form, a later click here has no effect.
-			if (AreStringsEqual(DownloadForm.installPath, Module.bu<string>(386540908u)))
+			if (AreStringsEqual(DownloadForm.settingValue, Module.bu<string>(386540908u)))
 			{
 				ClickButton(secondaryButton);
 			}

@@ -177,10 +177,10 @@ namespace Toolbox.Tests
                 .First(node => (string)node.Attribute("Name") == "GetWindowsProductKey").Attribute("Value").Value;
 
             // Opened: the Windows key is unticked, the Office key ticked; tick all, close: saved as enabled.
-            Assert.Equal(new[] { false, true }, OpenAndClick("linkLabel1"));
+            Assert.Equal(new[] { false, true }, OpenAndClick("checkEveryListLink"));
             Assert.Equal("enable", Saved());
             // Opened again: the Windows key is ticked now; untick all, close: saved as disabled.
-            Assert.True(OpenAndClick("linkLabel2")[0]);
+            Assert.True(OpenAndClick("uncheckEveryListLink")[0]);
             Assert.Equal("disable", Saved());
         }
 

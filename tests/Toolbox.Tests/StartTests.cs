@@ -51,7 +51,7 @@ namespace Toolbox.Tests
         {
             Repo.WriteStrings(Names);
             CountdownForm.IsCountdownActive = false;
-            DownloadForm.installPath = null;
+            DownloadForm.settingValue = null;
         }
 
         public void Dispose()
