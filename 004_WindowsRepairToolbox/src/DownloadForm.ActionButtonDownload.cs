@@ -140,19 +140,19 @@ public partial class DownloadForm : Form
         {
             if (!this.IsDownloading())
             {
-                this.PollSensorsIfDue();
+                this.PauseDuringRunAll();
             }
             else
             {
                 MessageBox.Show(Module.bq<string>(4211849875u), Module.br<string>(2177511638u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                 return;
             }
-            if (this.isBusy && this.isRetryPending)
+            if (this.isBusy && this.runAllStopRequested)
             {
                 try
                 {
                     this.ShowIdleState();
-                    this.isRetryPending = false;
+                    this.runAllStopRequested = false;
                     return;
                 }
                 catch (Exception ex)

@@ -30,16 +30,16 @@ public partial class DownloadForm : Form
 				ShowMessageBox(Module.br<string>(30616152u), Module.bq<string>(3859934073u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 				return;
 			}
-			PollSensorsIfDue();
+			PauseDuringRunAll();
 			// With both flags set, one click only resets the form to idle and clears
-			// isRetryPending, so the next click does the real work; if ShowIdleState throws, the
+			// runAllStopRequested, so the next click does the real work; if ShowIdleState throws, the
 			// error is shown and the method carries on into the normal flow.
-			if (isBusy && isRetryPending)
+			if (isBusy && runAllStopRequested)
 			{
 				try
 				{
 					ShowIdleState();
-					isRetryPending = false;
+					runAllStopRequested = false;
 					return;
 				}
 				catch (Exception ex)

@@ -21,13 +21,13 @@ public partial class DownloadForm : Form
                 ShowMessageBox(Module.bn<string>(1509011126u), Module.bp<string>(915461051u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                 return;
             }
-            PollSensorsIfDue();
-            if (isBusy && isRetryPending)
+            PauseDuringRunAll();
+            if (isBusy && runAllStopRequested)
             {
                 try
                 {
                     ShowIdleState();
-                    isRetryPending = false;
+                    runAllStopRequested = false;
                     return;
                 }
                 catch (Exception ex)

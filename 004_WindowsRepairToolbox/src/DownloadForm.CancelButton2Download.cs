@@ -165,14 +165,14 @@ public partial class DownloadForm : Form
                 return;
             }
 
-            PollSensorsIfDue();
+            PauseDuringRunAll();
 
-            if (isBusy == true && isRetryPending == true)
+            if (isBusy == true && runAllStopRequested == true)
             {
                 try
                 {
                     ShowIdleState();
-                    isRetryPending = false;
+                    runAllStopRequested = false;
                     return;
                 }
                 catch (Exception Ex)

@@ -27,14 +27,14 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 return;
             }
 
-            PollSensorsIfDue();
+            PauseDuringRunAll();
 
-            if (isBusy && isRetryPending)
+            if (isBusy && runAllStopRequested)
             {
                 try
                 {
                     ShowIdleState();
-                    isRetryPending = false;
+                    runAllStopRequested = false;
                     return;
                 }
                 catch (Exception exception)

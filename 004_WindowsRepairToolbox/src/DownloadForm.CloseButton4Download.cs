@@ -132,13 +132,13 @@ public partial class DownloadForm : Form
 				ShowMessageBox(Module.bn<string>(1509011126U), Module.br<string>(2177511638U), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 				return;
 			}
-			PollSensorsIfDue();
-			if (isBusy && isRetryPending)
+			PauseDuringRunAll();
+			if (isBusy && runAllStopRequested)
 			{
 				try
 				{
 					ShowIdleState();
-					isRetryPending = false;
+					runAllStopRequested = false;
 					return;
 				}
 				catch (Exception retryException)

@@ -129,13 +129,13 @@ public partial class DownloadForm : Form
 				ShowMessageBox(Module.bq<string>(4211849875U), Module.br<string>(2177511638U), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 				return;
 			}
-			this.PollSensorsIfDue();
-			if (this.isBusy && this.isRetryPending)
+			this.PauseDuringRunAll();
+			if (this.isBusy && this.runAllStopRequested)
 			{
 				try
 				{
 					this.ShowIdleState();
-					this.isRetryPending = false;
+					this.runAllStopRequested = false;
 					return;
 				}
 				catch (Exception ex)

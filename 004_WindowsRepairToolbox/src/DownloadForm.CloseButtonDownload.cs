@@ -148,13 +148,13 @@ public partial class DownloadForm : Form
                 return;
             }
 
-            PollSensorsIfDue();
-            if (isBusy && isRetryPending)
+            PauseDuringRunAll();
+            if (isBusy && runAllStopRequested)
             {
                 try
                 {
                     ShowIdleState();
-                    isRetryPending = false;
+                    runAllStopRequested = false;
                     return;
                 }
                 catch (Exception ex)

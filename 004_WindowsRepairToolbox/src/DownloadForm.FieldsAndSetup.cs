@@ -159,7 +159,7 @@ public partial class DownloadForm : Form
     private int downloadRetries;
     private int extractRetries;
     private int retryCount17;
-    private bool isRetryPending;
+    private bool runAllStopRequested;
     private IContainer components;
     private GroupBox SensorsGroupBox;
     private TabControl mainTabs;
@@ -515,7 +515,7 @@ public partial class DownloadForm : Form
     private List<string> entryList = new List<string>();
     private string downloadUrl = "";
     private bool stopRequested = true;
-    private bool isTrayEnabled = true;
+    private bool updateNotDeclined = true;
     private Stopwatch downloadTimer = CreateStopwatch();
     private string headerLine = "";
     private string separatorText = "";
@@ -673,7 +673,7 @@ public partial class DownloadForm : Form
     /// Blocks the caller for about 100 ms, but only while isBusy is true. When isBusy is false it
     /// returns at once.
     /// </summary>
-    private void PollSensorsIfDue()
+    private void PauseDuringRunAll()
     {
         if (isBusy)
         {

@@ -988,11 +988,11 @@ public partial class DownloadForm : Form
 				{
 					string updateTitle = Module.bp<string>(3193832181u);
 					string updateMessage = Module.br<string>(884104774u) + Environment.NewLine + Environment.NewLine + Module.bo<string>(3024384047u) + Environment.NewLine + Environment.NewLine + Module.br<string>(1534266419u);
-					// Declining clears isTrayEnabled, which skips the second feed below. Accepting
+					// Declining clears updateNotDeclined, which skips the second feed below. Accepting
 					// when the file is missing does nothing here, and the load continues.
 					if (DialogResult.Yes != System.Windows.Forms.MessageBox.Show(this, updateMessage, updateTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Question))
 					{
-						isTrayEnabled = false;
+						updateNotDeclined = false;
 					}
 					else if (System.IO.File.Exists(System.Windows.Forms.Application.StartupPath + Module.bp<string>(2424851260u)))
 					{
@@ -1025,7 +1025,7 @@ public partial class DownloadForm : Form
 						}
 					}
 				}
-				if (isTrayEnabled)
+				if (updateNotDeclined)
 				{
 					// This second feed is parsed the same way as the first and again overwrites
 					// downloadUrl and currentVersion.

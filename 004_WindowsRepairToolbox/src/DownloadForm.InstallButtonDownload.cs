@@ -136,13 +136,13 @@ public partial class DownloadForm : Form
                 ShowMessageBox(Module.br<string>(30616152u), Module.br<string>(2177511638u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                 return;
             }
-            PollSensorsIfDue();
-            if (isBusy && isRetryPending)
+            PauseDuringRunAll();
+            if (isBusy && runAllStopRequested)
             {
                 try
                 {
                     ShowIdleState();
-                    isRetryPending = false;
+                    runAllStopRequested = false;
                     return;
                 }
                 catch (Exception ex)

@@ -145,13 +145,13 @@ public partial class DownloadForm : Form
                 MessageBox.Show(Module.br<string>(30616152u), Module.bo<string>(558156451u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                 return;
             }
-            PollSensorsIfDue();
-            if (this.isBusy && this.isRetryPending)
+            PauseDuringRunAll();
+            if (this.isBusy && this.runAllStopRequested)
             {
                 try
                 {
                     ShowIdleState();
-                    this.isRetryPending = false;
+                    this.runAllStopRequested = false;
                     return;
                 }
                 catch (Exception ex)

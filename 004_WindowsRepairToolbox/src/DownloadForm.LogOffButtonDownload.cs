@@ -124,13 +124,13 @@ public partial class DownloadForm : Form
 	{
 		try
 		{
-			this.PollSensorsIfDue();
-			if (this.isBusy && this.isRetryPending)
+			this.PauseDuringRunAll();
+			if (this.isBusy && this.runAllStopRequested)
 			{
 				try
 				{
 					this.ShowIdleState();
-					this.isRetryPending = false;
+					this.runAllStopRequested = false;
 					return;
 				}
 				catch (Exception innerEx)

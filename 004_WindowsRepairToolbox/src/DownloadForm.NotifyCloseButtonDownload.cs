@@ -25,13 +25,13 @@ public partial class DownloadForm : Form
                 return;
             }
 
-            PollSensorsIfDue();
-            if (this.isBusy == true && this.isRetryPending == true)
+            PauseDuringRunAll();
+            if (this.isBusy == true && this.runAllStopRequested == true)
             {
                 try
                 {
                     ShowIdleState();
-                    this.isRetryPending = false;
+                    this.runAllStopRequested = false;
                     return;
                 }
                 catch (Exception ex)

@@ -160,16 +160,16 @@ public partial class DownloadForm : Form
             }
             else
             {
-                this.PollSensorsIfDue();
+                this.PauseDuringRunAll();
             }
             if (this.isBusy)
             {
-                if (this.isRetryPending)
+                if (this.runAllStopRequested)
                 {
                     try
                     {
                         this.ShowIdleState();
-                        this.isRetryPending = false;
+                        this.runAllStopRequested = false;
                         return;
                     }
                     catch (Exception ex)

@@ -139,13 +139,13 @@ public partial class DownloadForm : Form
 				ShowMessageBox(Module.bo<string>(1098804129u), Module.bn<string>(1035428424u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 				return;
 			}
-			PollSensorsIfDue();
-			if (isBusy && isRetryPending)
+			PauseDuringRunAll();
+			if (isBusy && runAllStopRequested)
 			{
 				try
 				{
 					ShowIdleState();
-					isRetryPending = false;
+					runAllStopRequested = false;
 					return;
 				}
 				catch (Exception ex)

@@ -528,7 +528,7 @@ public partial class DownloadForm : Form
 	/// Esc during a "run all" sets the flag that each section's click reads first: the next click
 	/// of the chain returns the window to its idle state instead of going on. This window's own
 	/// key handler stands in no file; written from DownloadForm.2.2.Designer.cs's HandleKeyDown2,
-	/// the other series' version, whose flag is needsCleanup (isRetryPending here) and which also
+	/// the other series' version, whose flag is needsCleanup (runAllStopRequested here) and which also
 	/// clicks two buttons of tabs that this window has not.
 	/// </summary>
 	private void OnFormKeyDown(object sender, KeyEventArgs e)
@@ -537,7 +537,7 @@ public partial class DownloadForm : Form
 		{
 			if (isBusy)
 			{
-				isRetryPending = true;
+				runAllStopRequested = true;
 			}
 		}
 	}

@@ -142,13 +142,13 @@ public partial class DownloadForm : Form
     {
         try
         {
-            PollSensorsIfDue();
-            if (isBusy && isRetryPending)
+            PauseDuringRunAll();
+            if (isBusy && runAllStopRequested)
             {
                 try
                 {
                     ShowIdleState();
-                    isRetryPending = false;
+                    runAllStopRequested = false;
                     return;
                 }
                 catch (Exception ex)

@@ -152,13 +152,13 @@ public partial class DownloadForm : System.Windows.Forms.Form
                 return;
             }
 
-            PollSensorsIfDue();
-            if (isBusy && isRetryPending)
+            PauseDuringRunAll();
+            if (isBusy && runAllStopRequested)
             {
                 try
                 {
                     ShowIdleState();
-                    isRetryPending = false;
+                    runAllStopRequested = false;
                     return;
                 }
                 catch (Exception ex)

@@ -170,13 +170,13 @@ public partial class DownloadForm : Form
 				MessageBox.Show("No Internet connection...", Module.bn<string>(1035428424u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 				return;
 			}
-			this.PollSensorsIfDue();
-			if (this.isBusy && this.isRetryPending)
+			this.PauseDuringRunAll();
+			if (this.isBusy && this.runAllStopRequested)
 			{
 				try
 				{
 					this.ShowIdleState();
-					this.isRetryPending = false;
+					this.runAllStopRequested = false;
 					return;
 				}
 				catch (Exception ex)

@@ -125,13 +125,13 @@ public partial class DownloadForm : Form
         ShowMessageBox(Module.br<string>(30616152U), Module.bn<string>(1035428424U), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
         return;
       }
-      this.PollSensorsIfDue();
-      if (this.isBusy && this.isRetryPending)
+      this.PauseDuringRunAll();
+      if (this.isBusy && this.runAllStopRequested)
       {
         try
         {
           this.ShowIdleState();
-          this.isRetryPending = false;
+          this.runAllStopRequested = false;
           return;
         }
         catch (Exception ex)

@@ -9,13 +9,13 @@ public partial class DownloadForm : System.Windows.Forms.Form
 				ShowMessageBox(Module.bn<string>(1509011126u), Module.bq<string>(3859934073u), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button1);
 				return;
 			}
-			PollSensorsIfDue();
-			if (isBusy && isRetryPending)
+			PauseDuringRunAll();
+			if (isBusy && runAllStopRequested)
 			{
 				try
 				{
 					ShowIdleState();
-					isRetryPending = false;
+					runAllStopRequested = false;
 					return;
 				}
 				catch (System.Exception ex)

@@ -136,14 +136,14 @@ public partial class DownloadForm : Form
                 ShowMessageBox(Module.br<string>(30616152u), Module.bp<string>(915461051u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                 return;
             }
-            PollSensorsIfDue();
+            PauseDuringRunAll();
 
-            if (isBusy && isRetryPending)
+            if (isBusy && runAllStopRequested)
             {
                 try
                 {
                     ShowIdleState();
-                    isRetryPending = false;
+                    runAllStopRequested = false;
                     return;
                 }
                 catch (Exception ex)

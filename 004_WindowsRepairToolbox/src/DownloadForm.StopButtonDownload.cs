@@ -15,14 +15,14 @@ public partial class DownloadForm : Form
                 return;
             }
 
-            PollSensorsIfDue();
+            PauseDuringRunAll();
 
-            if (isBusy && isRetryPending)
+            if (isBusy && runAllStopRequested)
             {
                 try
                 {
                     ShowIdleState();
-                    isRetryPending = false;
+                    runAllStopRequested = false;
                     return;
                 }
                 catch (Exception idleError)

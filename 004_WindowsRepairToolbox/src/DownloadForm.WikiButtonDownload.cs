@@ -125,13 +125,13 @@ public partial class DownloadForm : global::System.Windows.Forms.Form
 				ShowMessageBox(Module.br<string>(30616152u), Module.bp<string>(915461051u), global::System.Windows.Forms.MessageBoxButtons.OK, global::System.Windows.Forms.MessageBoxIcon.Exclamation, global::System.Windows.Forms.MessageBoxDefaultButton.Button1);
 				return;
 			}
-			this.PollSensorsIfDue();
-			if (this.isBusy && this.isRetryPending)
+			this.PauseDuringRunAll();
+			if (this.isBusy && this.runAllStopRequested)
 			{
 				try
 				{
 					this.ShowIdleState();
-					this.isRetryPending = false;
+					this.runAllStopRequested = false;
 					return;
 				}
 				catch (global::System.Exception retryError)

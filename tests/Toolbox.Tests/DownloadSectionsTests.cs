@@ -393,7 +393,7 @@ namespace Toolbox.Tests
                     Assert.Equal(1, server.Gets("gone"));
                     Assert.Empty(Started());
                     Assert.False(Ui.Field<bool>(form, "isBusy"));
-                    Assert.False(Ui.Field<bool>(form, "isRetryPending"));
+                    Assert.False(Ui.Field<bool>(form, "runAllStopRequested"));
                     Assert.Equal("Cancel", run.Text);
                     Assert.True(Ui.Field<ToolTip>(form, "toolTip").Active);
                 }
