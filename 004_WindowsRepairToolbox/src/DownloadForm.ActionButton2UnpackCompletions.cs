@@ -45,7 +45,7 @@ public partial class DownloadForm : Form
 		MoveFile(ConcatStrings(GetStartupPath(), Module.bq<string>(17114688u)), ConcatStrings(GetStartupPath(), Module.bo<string>(1392315574u)));
 	}
 
-	private void OnExtractCompleted3(object sender, RunWorkerCompletedEventArgs e)
+	private void OnActionButton2Unpacked(object sender, RunWorkerCompletedEventArgs e)
 	{
 		if (GetError(e) == null)
 		{
@@ -106,7 +106,7 @@ public partial class DownloadForm : Form
 		SetControlText(ActionButton2, Module.bn<string>(679733447u));
 	}
 
-	private void OnInstallCompleted2(object sender, RunWorkerCompletedEventArgs e)
+	private void OnFindToolButtonUnpacked(object sender, RunWorkerCompletedEventArgs e)
 	{
 		if (GetError(e) == null)
 		{

@@ -115,7 +115,7 @@ public partial class DownloadForm : Form
             var client = webClient = CreateWebClient();
             try
             {
-                AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted45));
+                AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnBrowseButtonDownloadCompleted));
                 AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnBrowseButtonDownloadProgress));
                 StartStopwatch(downloadTimer);
                 StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatThreeStrings(GetStartupPath(), Module.bn<string>(2237063819u), fileName2));
@@ -153,7 +153,7 @@ public partial class DownloadForm : Form
         sizeLabel.Text = string.Format(Module.bp<string>(3695598232u), (e.BytesReceived / 1024d / 1024d).ToString(Module.bn<string>(818678890u)), (e.TotalBytesToReceive / 1024d / 1024d).ToString(Module.bo<string>(2427289781u)));
         totalBytes = e.TotalBytesToReceive;
     }
-    private void OnDownloadCompleted45(object sender, AsyncCompletedEventArgs e)
+    private void OnBrowseButtonDownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         try
         {

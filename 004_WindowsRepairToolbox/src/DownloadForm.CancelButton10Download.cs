@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 public partial class DownloadForm : Form
 {
-    private void StartUpdate2(object sender, EventArgs e)
+    private void OnCancelButton10Click(object sender, EventArgs e)
     {
         try
         {
@@ -136,7 +136,7 @@ public partial class DownloadForm : Form
             }
             using (WebClient client = webClient = CreateWebClient())
             {
-                AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted44));
+                AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnCancelButton10DownloadCompleted));
                 AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnCancelButton10DownloadProgress));
                 StartStopwatch(downloadTimer);
                 StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatThreeStrings(GetStartupPath(), Module.bn<string>(53056365u), archiveName));
@@ -168,7 +168,7 @@ public partial class DownloadForm : Form
         totalBytes = e.TotalBytesToReceive;
     }
 
-    private void OnDownloadCompleted44(object sender, AsyncCompletedEventArgs e)
+    private void OnCancelButton10DownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         try
         {

@@ -8,7 +8,7 @@ using System.Windows.Forms;
 public partial class DownloadForm : Form
 {
 
-	private void HandleStartClick6(object sender, EventArgs e)
+	private void OnCancelButton12Click(object sender, EventArgs e)
 	{
 		WebClient client;
 		DialogResult answer;

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 
 public partial class DownloadForm : Form
 {
-    private void OnDownloadCompleted33(object sender, AsyncCompletedEventArgs e)
+    private void OnStartButton4DownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         try
         {
@@ -150,7 +150,7 @@ public partial class DownloadForm : Form
         }
     }
 
-    private void OnUpdateClicked3(object sender, EventArgs e)
+    private void OnCancelButton2Click(object sender, EventArgs e)
     {
         DateTime waitStart;
         DateTime currentTime;

@@ -8,7 +8,7 @@ using System.Windows.Forms;
 
 public partial class DownloadForm : Form
 {
-	private void OnDownloadCompleted29(object sender, AsyncCompletedEventArgs e)
+	private void OnLockButtonDownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		try
 		{
@@ -120,7 +120,7 @@ public partial class DownloadForm : Form
 		}
 	}
 
-	private void OnStartClick3(object sender, EventArgs e)
+	private void OnCloseButton5Click(object sender, EventArgs e)
 	{
 		try
 		{
@@ -224,7 +224,7 @@ public partial class DownloadForm : Form
 			{
 				AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnMainDownloadCompleted));
 
-				AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged33));
+				AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnCloseButton5DownloadProgress));
 
 				StartStopwatch(this.downloadTimer);
 				StartFileDownload(this.webClient, CreateUri(this.downloadUrl2), ConcatStrings(GetStartupPath(), Module.bp<string>(3050460058U)));
@@ -255,7 +255,7 @@ public partial class DownloadForm : Form
 		}
 	}
 
-	private void OnDownloadProgressChanged33(object sender, DownloadProgressChangedEventArgs e)
+	private void OnCloseButton5DownloadProgress(object sender, DownloadProgressChangedEventArgs e)
 	{
 		this.speedLabel2.Text = string.Format(Module.bq<string>(1451150871U), (GetBytesReceived(e) / 1024.0 / GetElapsed(this.downloadTimer).TotalSeconds).ToString(Module.bn<string>(2767121769U)));
 		this.progressBar2.Value = e.ProgressPercentage;

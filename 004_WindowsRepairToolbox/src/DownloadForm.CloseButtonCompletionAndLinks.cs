@@ -100,7 +100,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
 			}
 			System.ComponentModel.BackgroundWorker worker = CreateBackgroundWorker();
 			AddDoWorkHandler(worker, HandlerCache.CachedUnpackCloseButtonArchive ?? (HandlerCache.CachedUnpackCloseButtonArchive = new System.ComponentModel.DoWorkEventHandler(HandlerCache.Instance.UnpackCloseButtonArchive)));
-			AddRunWorkerCompletedHandler(worker, new System.ComponentModel.RunWorkerCompletedEventHandler(this.OnVerifyCompleted2));
+			AddRunWorkerCompletedHandler(worker, new System.ComponentModel.RunWorkerCompletedEventHandler(this.OnCloseButtonUnpacked));
 			RunWorkerAsync(worker);
 		}
 		catch (System.Exception ex)

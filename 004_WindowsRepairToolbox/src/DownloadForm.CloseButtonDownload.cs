@@ -100,7 +100,7 @@ public partial class DownloadForm : Form
             }
             BackgroundWorker worker = CreateBackgroundWorker();
             AddDoWorkHandler(worker, HandlerCache.Instance.ExtractArchiveAll);
-            AddRunWorkerCompletedHandler(worker, OnSaveCompleted3);
+            AddRunWorkerCompletedHandler(worker, OnStartButton2Unpacked);
             RunWorkerAsync(worker);
         }
         catch (Exception ex)

@@ -15,7 +15,7 @@ using Microsoft.VisualBasic.CompilerServices;
 public partial class DownloadForm : Form
 {
 
-	private void OnDownloadCompleted39(object sender, AsyncCompletedEventArgs e)
+	private void OnDownloadButtonDownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		try
 		{

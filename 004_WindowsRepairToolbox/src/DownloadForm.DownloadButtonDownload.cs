@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 public partial class DownloadForm : Form
 {
-	private void StartDownload9(object sender, EventArgs e)
+	private void OnDownloadButtonClick(object sender, EventArgs e)
 	{
 		try
 		{
@@ -139,7 +139,7 @@ public partial class DownloadForm : Form
 			}
 			using (webClient = CreateWebClient())
 			{
-				AddDownloadFileCompletedHandler(webClient, OnDownloadCompleted39);
+				AddDownloadFileCompletedHandler(webClient, OnDownloadButtonDownloadCompleted);
 				AddDownloadProgressHandler(webClient, OnDownloadButtonDownloadProgress);
 				StartStopwatch(downloadTimer);
 				StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatThreeStrings(GetStartupPath(), Module.br<string>(1854818843u), fileName2));

@@ -158,7 +158,7 @@ public partial class DownloadForm : Form
     private int gamma;
     private int downloadRetries;
     private int extractRetries;
-    private int retryCount17;
+    private int installerUpdateRetries;
     private bool runAllStopRequested;
     private IContainer components;
     private GroupBox SensorsGroupBox;

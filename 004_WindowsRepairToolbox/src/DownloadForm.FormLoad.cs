@@ -1076,10 +1076,10 @@ public partial class DownloadForm : Form
 							LoadConfig(Module.bn<string>(1605600133u));
 							// Version's != operator compares values, so any difference between the
 							// stored version and the feed version, higher or lower, starts
-							// StartDownload9.
+							// OnDownloadButtonClick.
 							if (mirrorFeedValid && Version.Parse(configSection) != currentVersion)
 							{
-								StartDownload9(sender, e);
+								OnDownloadButtonClick(sender, e);
 							}
 						}
 						catch (Exception ex)

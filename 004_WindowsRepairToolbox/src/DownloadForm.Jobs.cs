@@ -275,7 +275,7 @@ public partial class DownloadForm : Form
 	}
 
 	/// <summary>
-	/// The update package's download, whose completion is DownloadForm.RepairRunUpdatePackage.cs's FinishUpdate2 (which retries by
+	/// The update package's download, whose completion is DownloadForm.RepairRunUpdatePackage.cs's OnUpdatePackageDownloadCompleted (which retries by
 	/// calling this): written as DownloadForm.RepairRunAutoUpdateDownload.cs's StartDownload11, on the entry of the tools list that
 	/// InstallPackage unpacks next and the box that CheckForUpdates, the step after it, reads.
 	/// </summary>
@@ -288,7 +288,7 @@ public partial class DownloadForm : Form
 				LoadConfig(Environment.Is64BitOperatingSystem ? Module.bn<string>(1461988586u) : Module.bo<string>(1564646129u));
 				using (webClient = new WebClient())
 				{
-					webClient.DownloadFileCompleted += FinishUpdate2;
+					webClient.DownloadFileCompleted += OnUpdatePackageDownloadCompleted;
 					webClient.DownloadProgressChanged += OnDownloadProgress6;
 					downloadTimer.Start();
 					webClient.DownloadFileAsync(new Uri(downloadUrl2), Application.StartupPath + Module.bp<string>(983508382u) + archiveName);
@@ -309,7 +309,7 @@ public partial class DownloadForm : Form
 
 	/// <summary>
 	/// The completion of DownloadForm.RepairRunEnableSoundDownloads.cs's BeginFileDownload, written as the completion of the download before
-	/// it in the same file (OnDownloadFileCompleted3): a cancelled download is deleted, a whole one
+	/// it in the same file (OnHealthCheckFileDownloadCompleted): a cancelled download is deleted, a whole one
 	/// is logged as ShowFinalStatus logs its own and the run goes on to the next component, a short
 	/// one is fetched again twice and then reported.
 	/// </summary>
@@ -389,7 +389,7 @@ public partial class DownloadForm : Form
 				using (webClient = new WebClient())
 				{
 					webClient.DownloadFileCompleted += ApplyUpdate;
-					webClient.DownloadProgressChanged += ShowDownloadProgress4;
+					webClient.DownloadProgressChanged += OnPatchDownloadProgress;
 					downloadTimer.Start();
 					webClient.DownloadFileAsync(new Uri(downloadUrl2), Application.StartupPath + Module.bp<string>(4126131547u) + archiveName);
 				}

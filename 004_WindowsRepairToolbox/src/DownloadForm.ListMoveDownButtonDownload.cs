@@ -17,7 +17,7 @@ public partial class DownloadForm : Form
         this.totalBytes = e.TotalBytesToReceive;
     }
 
-    private void OnDownloadCompleted30(object sender, AsyncCompletedEventArgs e)
+    private void OnStartButton9DownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         try
         {
@@ -136,7 +136,7 @@ public partial class DownloadForm : Form
         }
     }
 
-    private void OnStartClicked3(object sender, EventArgs e)
+    private void OnListMoveDownButtonClick(object sender, EventArgs e)
     {
         try
         {

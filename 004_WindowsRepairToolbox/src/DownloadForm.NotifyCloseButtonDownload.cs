@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 public partial class DownloadForm : Form
 {
-    private void OnDownloadProgressChanged27(object sender, DownloadProgressChangedEventArgs e)
+    private void OnNotifyCloseButtonDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
     {
         this.speedLabel2.Text = String.Format(Module.bp<string>(2446169685u), (e.BytesReceived / 1024.0 / this.downloadTimer.Elapsed.TotalSeconds).ToString(Module.bn<string>(2767121769u)));
         this.statusLabel.Text = String.Format(Module.bp<string>(3695598232u), (e.BytesReceived / 1024.0 / 1024.0).ToString(Module.bq<string>(640948751u)), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(Module.bo<string>(2427289781u)));
@@ -257,9 +257,9 @@ public partial class DownloadForm : Form
                 if (IsGroupSuccess(fileMatch) == true)
                 {
                     string fileUrl = ObjectToText(fileMatch);
-                    AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged27));
+                    AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(OnNotifyCloseButtonDownloadProgress));
                     StartStopwatch(this.downloadTimer);
-                    AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(OnDownloadCompleted24));
+                    AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(OnNotifyCloseButtonDownloadCompleted));
                     StartFileDownload(this.webClient, CreateUri(fileUrl), ConcatStrings(GetStartupPath(), Module.bq<string>(243073265u)));
                 }
                 else

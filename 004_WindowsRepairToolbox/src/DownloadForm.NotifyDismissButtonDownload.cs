@@ -236,8 +236,8 @@ public partial class DownloadForm : Form
             this.webClient = client;
             try
             {
-                AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnDownloadCompleted43));
-                AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged47));
+                AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnNotifyDismissButtonDownloadCompleted));
+                AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnNotifyDismissButtonDownloadProgress));
                 StartStopwatch(this.downloadTimer);
                 StartFileDownload(this.webClient, CreateUri(this.downloadUrl2), ConcatThreeStrings(GetStartupPath(), Module.bp<string>(4126131547u), this.archiveName));
             }
@@ -257,7 +257,7 @@ public partial class DownloadForm : Form
         }
     }
 
-    private void OnDownloadProgressChanged47(object sender, DownloadProgressChangedEventArgs e)
+    private void OnNotifyDismissButtonDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
     {
         this.speedLabel.Text = string.Format(Module.bp<string>(2446169685u), (GetBytesReceived(e) / 1024.0 / GetElapsed(this.downloadTimer).TotalSeconds).ToString(Module.bo<string>(900979836u)));
         this.progressBar.Value = e.ProgressPercentage;
@@ -266,7 +266,7 @@ public partial class DownloadForm : Form
         this.totalBytes = e.TotalBytesToReceive;
     }
 
-    private void OnDownloadCompleted43(object sender, AsyncCompletedEventArgs e)
+    private void OnNotifyDismissButtonDownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         try
         {

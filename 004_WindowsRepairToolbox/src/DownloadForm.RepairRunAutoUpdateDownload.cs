@@ -1,6 +1,6 @@
 public partial class DownloadForm : System.Windows.Forms.Form
 {
-    private void ShowDownloadProgress4(object sender, System.Net.DownloadProgressChangedEventArgs e)
+    private void OnPatchDownloadProgress(object sender, System.Net.DownloadProgressChangedEventArgs e)
     {
         speedLabel.Text = string.Format(Module.bo<string>(2275786637u), (GetBytesReceived(e) / 1024.0 / GetElapsed(downloadTimer).TotalSeconds).ToString(Module.bp<string>(2488365336u)));
         progressBar.Value = e.ProgressPercentage;

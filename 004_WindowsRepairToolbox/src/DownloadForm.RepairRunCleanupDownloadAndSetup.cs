@@ -76,9 +76,9 @@ public partial class DownloadForm : Form
           return;
         if (new FileInfo(Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName).Length != this.totalBytes)
         {
-          if (this.retryCount17 < 2)
+          if (this.installerUpdateRetries < 2)
           {
-            ++this.retryCount17;
+            ++this.installerUpdateRetries;
             if (File.Exists(Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName))
               File.Delete(Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName);
             this.statusGroup.Text = "Retrying download";
@@ -88,7 +88,7 @@ public partial class DownloadForm : Form
           if (File.Exists(Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName))
             File.Delete(Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName);
           MessageBox.Show("Sorry but something went wrong during downloading or installing of the update\n\nPlease try again later when you have a good internet connection", "Download/Install Failed", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-          this.retryCount17 = 0;
+          this.installerUpdateRetries = 0;
           this.progressBar.Value = 0;
           this.sizeLabel.Text = "";
           this.speedLabel.Text = "Status: Download or Install failure - Please try again later";
@@ -97,7 +97,7 @@ public partial class DownloadForm : Form
           this.ShowIdleState();
           return;
         }
-        this.retryCount17 = 0;
+        this.installerUpdateRetries = 0;
         string archivePath = Application.StartupPath + "\\PRISALOR_GO-tmp\\" + this.archiveName;
         string folderPath = Application.StartupPath + "\\PRISALOR_GO-installer";
         string folderRoot = Path.GetFullPath(folderPath).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;

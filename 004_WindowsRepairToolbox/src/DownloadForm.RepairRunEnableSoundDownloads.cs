@@ -93,8 +93,8 @@ public partial class DownloadForm : Form
 				}
 				using (WebClient client = webClient = CreateWebClient())
 				{
-					AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadFileCompleted3));
-					AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgress7));
+					AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnHealthCheckFileDownloadCompleted));
+					AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnHealthCheckFileDownloadProgress));
 					StartStopwatch(downloadTimer);
 					StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatThreeStrings(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2));
 				}
@@ -112,7 +112,7 @@ public partial class DownloadForm : Form
 		}
 	}
 
-	private void OnDownloadProgress7(object sender, DownloadProgressChangedEventArgs e)
+	private void OnHealthCheckFileDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
 	{
 		speedLabel.Text = string.Format("{0} MB/s", (GetBytesReceived(e) / 1024.0 / 1024.0 / GetElapsed(downloadTimer).TotalSeconds).ToString("0.00"));
 		progressBar.Value = e.ProgressPercentage;
@@ -121,7 +121,7 @@ public partial class DownloadForm : Form
 		totalBytes = e.TotalBytesToReceive;
 	}
 
-	private void OnDownloadFileCompleted3(object sender, AsyncCompletedEventArgs e)
+	private void OnHealthCheckFileDownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		try
 		{

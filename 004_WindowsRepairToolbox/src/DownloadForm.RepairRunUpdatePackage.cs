@@ -9,7 +9,7 @@ using System.Windows.Forms;
 using Ionic.Zip;
 
 public partial class DownloadForm : Form {
-    private void FinishUpdate2(object sender, AsyncCompletedEventArgs e) {
+    private void OnUpdatePackageDownloadCompleted(object sender, AsyncCompletedEventArgs e) {
         try {
             ResetStopwatch(downloadTimer);
             SetProgressValue(progressBar, 0);

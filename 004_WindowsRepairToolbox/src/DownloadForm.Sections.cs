@@ -257,19 +257,19 @@ public partial class DownloadForm : Form
 		CompleteSectionDownload(e, startButton5, LatencyTestButton, ref startButton5Retries, Module.br<string>(2890955923u), ConcatThreeStrings(GetStartupPath(), Module.bq<string>(4215751833u), archiveName), ConcatStrings(GetStartupPath(), Module.bp<string>(2252000853u)), UnpackStartButton5Archive, OnStartButton5Unpacked);
 	}
 
-	/// <summary>The download that OnUpdateClick4 (DownloadForm.StartButtonDownload.cs) starts; unpacked by HandlerCache's UnpackStartButtonArchive.</summary>
+	/// <summary>The download that OnStartButtonClick (DownloadForm.StartButtonDownload.cs) starts; unpacked by HandlerCache's UnpackStartButtonArchive.</summary>
 	private void OnStartButtonDownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		CompleteSectionDownload(e, StartButton, TrayButton, ref StartButtonRetries, Module.bn<string>(2168772686u), ConcatStrings(GetStartupPath(), Module.br<string>(1458539528u)), ConcatStrings(GetStartupPath(), Module.bo<string>(1968636492u)), HandlerCache.Instance.UnpackStartButtonArchive, OnStartButtonUnpacked);
 	}
 
-	/// <summary>The download that OnStartClick3 (DownloadForm.CloseButton5Download.cs) starts; unpacked by HandlerCache's UnpackCloseButton5Archive.</summary>
+	/// <summary>The download that OnCloseButton5Click (DownloadForm.CloseButton5Download.cs) starts; unpacked by HandlerCache's UnpackCloseButton5Archive.</summary>
 	private void OnMainDownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		CompleteSectionDownload(e, closeButton5, startButton9, ref closeButton5Retries, Module.bp<string>(2238376835U), ConcatStrings(GetStartupPath(), Module.bp<string>(3050460058U)), ConcatStrings(GetStartupPath(), Module.bq<string>(3926560231U)), HandlerCache.Instance.UnpackCloseButton5Archive, OnCloseButton5Unpacked);
 	}
 
-	/// <summary>The download that OnStartClicked3 (DownloadForm.ListMoveDownButtonDownload.cs) starts; unpacked by HandlerCache's ExtractArchiveChecked.</summary>
+	/// <summary>The download that OnListMoveDownButtonClick (DownloadForm.ListMoveDownButtonDownload.cs) starts; unpacked by HandlerCache's ExtractArchiveChecked.</summary>
 	private void OnListMoveDownButtonDownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		CompleteSectionDownload(e, ListMoveDownButton, actionButton, ref ListMoveDownButtonRetries, Module.br<string>(4276275178u), Application.StartupPath + Module.bo<string>(1930026524u), Application.StartupPath + Module.bq<string>(563773403u), HandlerCache.Instance.ExtractArchiveChecked, OnListMoveDownButtonUnpacked);
@@ -278,26 +278,26 @@ public partial class DownloadForm : Form
 	// Downloads of a program (written from their siblings that download a program to run): the
 	// program is started from its folder, and a short download's file is removed before a retry.
 
-	/// <summary>The download that OnUpdateClicked3 (DownloadForm.CancelButton2Download.cs) starts; its texts are those of DownloadForm.CancelButton2Download.cs.</summary>
+	/// <summary>The download that OnCancelButton2Click (DownloadForm.CancelButton2Download.cs) starts; its texts are those of DownloadForm.CancelButton2Download.cs.</summary>
 	private void OnCancelButton2DownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		CompleteSectionDownload(e, cancelButton2, NotifyConfigButton, ref cancelButton2Retries, "Download failed.", Application.StartupPath + "\\Downloads\\" + fileName2, Application.StartupPath + "\\Downloads\\",
 			offline: "No internet connection was found.", cancelled: "The download was cancelled.", failed: "The download could not be completed.", failedCaption: "Download Error");
 	}
 
-	/// <summary>The download that OnDownloadClick2 (DownloadForm.StartButton6Download.cs) starts.</summary>
+	/// <summary>The download that OnStartButton6Click (DownloadForm.StartButton6Download.cs) starts.</summary>
 	private void OnStartButton6DownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		CompleteSectionDownload(e, startButton6, AlarmSaveButton, ref startButton6Retries, Module.br<string>(1730747729u), GetStartupPath() + Module.bp<string>(2521470224u) + fileName2, GetStartupPath() + Module.bp<string>(2521470224u));
 	}
 
-	/// <summary>The download that HandleStartClick6 (DownloadForm.CancelButton12Download.cs) starts.</summary>
+	/// <summary>The download that OnCancelButton12Click (DownloadForm.CancelButton12Download.cs) starts.</summary>
 	private void OnCancelButton12DownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		CompleteSectionDownload(e, cancelButton12, cancelButton8, ref cancelButton12Retries, Module.br<string>(3796105463u), ConcatThreeStrings(GetStartupPath(), Module.bn<string>(1412482369u), fileName2), ConcatStrings(GetStartupPath(), Module.bn<string>(1412482369u)));
 	}
 
-	/// <summary>The download that OnUpdateButtonClick3 (DownloadForm.ShutdownResetButtonDownload.cs) starts.</summary>
+	/// <summary>The download that OnShutdownResetButtonClick (DownloadForm.ShutdownResetButtonDownload.cs) starts.</summary>
 	private void OnShutdownResetButtonDownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		CompleteSectionDownload(e, ShutdownResetButton, ZoomInButton, ref ShutdownResetButtonRetries, Module.br<string>(6550179u), Application.StartupPath + Module.bn<string>(340490334u) + fileName2, Application.StartupPath + Module.bn<string>(340490334u));
@@ -353,32 +353,32 @@ public partial class DownloadForm : Form
 		CompleteSectionUnpack(e, closeButton3, cancelButton6, ConcatStrings(GetStartupPath(), Module.bp<string>(658684794u)), fileName2);
 	}
 
-	/// <summary>The extraction worker that OnDownloadCompleted30 (DownloadForm.ListMoveDownButtonDownload.cs) starts.</summary>
+	/// <summary>The extraction worker that OnStartButton9DownloadCompleted (DownloadForm.ListMoveDownButtonDownload.cs) starts.</summary>
 	private void OnStartButton9Unpacked(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, startButton9, ListMoveDownButton, ConcatStrings(GetStartupPath(), Module.bq<string>(1840065757u)), fileName2);
 	}
 
-	/// <summary>The extraction worker that OnDownloadCompleted33 (DownloadForm.CancelButton2Download.cs) starts.</summary>
+	/// <summary>The extraction worker that OnStartButton4DownloadCompleted (DownloadForm.CancelButton2Download.cs) starts.</summary>
 	private void OnStartButton4Unpacked(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, startButton4, cancelButton2, Application.StartupPath + Module.bo<string>(3180661644u), fileName2);
 	}
 
-	/// <summary>The extraction worker that OnDownloadCompleted43 (DownloadForm.NotifyDismissButtonDownload.cs) starts; it clicks no next section.</summary>
+	/// <summary>The extraction worker that OnNotifyDismissButtonDownloadCompleted (DownloadForm.NotifyDismissButtonDownload.cs) starts; it clicks no next section.</summary>
 	private void OnNotifyDismissButtonUnpacked(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, NotifyDismissButton, null, ConcatStrings(GetStartupPath(), Module.bp<string>(3970066310u)), fileName2);
 	}
 
-	/// <summary>The extraction worker that OnDownloadCompleted44 (DownloadForm.CancelButton10Download.cs) starts.</summary>
+	/// <summary>The extraction worker that OnCancelButton10DownloadCompleted (DownloadForm.CancelButton10Download.cs) starts.</summary>
 	private void OnCancelButton10Unpacked(object sender, RunWorkerCompletedEventArgs e)
 	{
 		CompleteSectionUnpack(e, cancelButton10, browseButton, ConcatStrings(GetStartupPath(), Module.bn<string>(1047244309u)), fileName2);
 	}
 
 	/// <summary>
-	/// The extraction worker that OnDownloadCompleted52 (DownloadForm.StartItemDownloadCompletion.cs) starts: an error is shown or
+	/// The extraction worker that OnToolbarStartButtonDownloadCompleted (DownloadForm.StartItemDownloadCompletion.cs) starts: an error is shown or
 	/// logged, and the section's button, startButton, enabled again; the section's click, which would
 	/// name its tool and the next button, is lost.
 	/// </summary>
@@ -441,7 +441,7 @@ public partial class DownloadForm : Form
 		UnpackArchive(ConcatStrings(GetStartupPath(), Module.bo<string>(1823060867u)), ConcatStrings(GetStartupPath(), Module.br<string>(858862477U)));
 	}
 
-	/// <summary>Unpacks what OnDownloadCompleted44 (DownloadForm.CancelButton10Download.cs) downloaded.</summary>
+	/// <summary>Unpacks what OnCancelButton10DownloadCompleted (DownloadForm.CancelButton10Download.cs) downloaded.</summary>
 	internal void UnpackCancelButton10Archive(object sender, DoWorkEventArgs e)
 	{
 		UnpackArchive(ConcatThreeStrings(GetStartupPath(), Module.bp<string>(1228032724u), archiveName), ConcatStrings(GetStartupPath(), Module.bn<string>(1047244309u)));
@@ -503,12 +503,12 @@ public partial class DownloadForm : Form
 			new Button[] { retryButton, NotifyMuteButton },         // no other section clicks the next
 			new Button[] { cancelButton13, closeButton3 },          // no other section clicks the next
 			new Button[] { cancelButton6, cancelButton5 },          // DownloadForm.SfcDismChkdskCompletions.cs OnCheckCompleted (CloseButton) DownloadForm.CancelButton5Download.cs OnCancelButton6DownloadCompleted
-			new Button[] { startButton2, closeButton },             // DownloadForm.CloseButtonDownload.cs OnStartButton2DownloadCompleted, DownloadForm.StartButton2UnpackCompletions.cs OnSaveCompleted3
+			new Button[] { startButton2, closeButton },             // DownloadForm.CloseButtonDownload.cs OnStartButton2DownloadCompleted, DownloadForm.StartButton2UnpackCompletions.cs OnStartButton2Unpacked
 			new Button[] { LatencyTestButton, SleepButton },        // DownloadForm.SleepButtonDownload.cs OnToolDownloadCompleted
-			new Button[] { TrayButton, closeButton5 },              // (LockButton) DownloadForm.CloseButton5Download.cs OnDownloadCompleted29
-			new Button[] { startButton9, ListMoveDownButton },      // DownloadForm.ListMoveDownButtonDownload.cs OnDownloadCompleted30
-			new Button[] { actionButton, cancelButton2 },           // (startButton4) DownloadForm.CancelButton2Download.cs OnDownloadCompleted33
-			new Button[] { NotifyConfigButton, startButton6 },      // DownloadForm.StartButton6Download.cs OnDownloadCompleted34
+			new Button[] { TrayButton, closeButton5 },              // (LockButton) DownloadForm.CloseButton5Download.cs OnLockButtonDownloadCompleted
+			new Button[] { startButton9, ListMoveDownButton },      // DownloadForm.ListMoveDownButtonDownload.cs OnStartButton9DownloadCompleted
+			new Button[] { actionButton, cancelButton2 },           // (startButton4) DownloadForm.CancelButton2Download.cs OnStartButton4DownloadCompleted
+			new Button[] { NotifyConfigButton, startButton6 },      // DownloadForm.StartButton6Download.cs OnNotifyConfigButtonDownloadCompleted
 			new Button[] { AlarmSaveButton, downloadButton },       // no other section clicks the next
 			new Button[] { cancelButton8, cancelButton10 },         // (closeButton2) DownloadForm.NotifyDismissButtonDownload.cs OnCloseButton2DownloadCompleted
 			new Button[] { ShutdownApplyButton, ShutdownResetButton }  // no other section clicks the next

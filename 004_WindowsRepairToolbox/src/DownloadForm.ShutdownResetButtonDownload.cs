@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 public partial class DownloadForm : Form
 {
-    private void OnUpdateButtonClick3(object sender, EventArgs e)
+    private void OnShutdownResetButtonClick(object sender, EventArgs e)
     {
         try
         {

@@ -134,7 +134,7 @@ public partial class DownloadForm : Form
         }
     }
 
-    private void OnUpdateClick3(object sender, EventArgs e)
+    private void OnSleepButtonClick(object sender, EventArgs e)
     {
         if (StringNotEquals(GetControlText(this.messageLabel), Module.br<string>(3723766026u)) && !this.isBusy)
         {
@@ -252,8 +252,8 @@ public partial class DownloadForm : Form
             WebClient client = this.webClient = CreateWebClient();
             try
             {
-                AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnDownloadCompleted25));
-                AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged2));
+                AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnSleepButtonDownloadCompleted));
+                AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnSleepButtonDownloadProgress));
                 StartStopwatch(this.downloadTimer);
                 StartFileDownload(this.webClient, CreateUri(this.downloadUrl2), ConcatStrings(GetStartupPath(), Module.br<string>(1605571050u)));
             }
@@ -282,7 +282,7 @@ public partial class DownloadForm : Form
         }
     }
 
-    private void OnDownloadProgressChanged2(object sender, DownloadProgressChangedEventArgs e)
+    private void OnSleepButtonDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
     {
         this.speedLabel2.Text = string.Format(Module.bo<string>(2275786637u), (GetBytesReceived(e) / 1024.0 / GetElapsed(this.downloadTimer).TotalSeconds).ToString(Module.bp<string>(2488365336u)));
         this.progressBar2.Value = e.ProgressPercentage;

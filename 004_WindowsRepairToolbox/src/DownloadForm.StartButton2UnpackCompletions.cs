@@ -21,7 +21,7 @@ public partial class DownloadForm : Form
 	/// marker file. On 64-bit the marker is deleted whenever it exists, while on 32-bit a second
 	/// file must also exist.
 	/// </summary>
-	private void OnSaveCompleted3(object sender, RunWorkerCompletedEventArgs e)
+	private void OnStartButton2Unpacked(object sender, RunWorkerCompletedEventArgs e)
 	{
 		// A null error means the job finished normally. The return at the end of this block keeps
 		// the error handling below from also running.
@@ -147,10 +147,10 @@ public partial class DownloadForm : Form
 	}
 
 	/// <summary>
-	/// Same pattern as OnSaveCompleted3, but it loads no configuration, enables closeButton instead
+	/// Same pattern as OnStartButton2Unpacked, but it loads no configuration, enables closeButton instead
 	/// of startButton2, and hands off to NotifyCloseButton when isBusy is set.
 	/// </summary>
-	private void OnVerifyCompleted2(object sender, RunWorkerCompletedEventArgs e)
+	private void OnCloseButtonUnpacked(object sender, RunWorkerCompletedEventArgs e)
 	{
 		if (GetError(e) == null)
 		{

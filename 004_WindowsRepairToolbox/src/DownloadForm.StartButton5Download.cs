@@ -16,7 +16,7 @@ using Microsoft.VisualBasic.CompilerServices;
 
 public partial class DownloadForm : System.Windows.Forms.Form
 {
-    private void OnDownloadCompleted24(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
+    private void OnNotifyCloseButtonDownloadCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
     {
         try
         {
@@ -256,7 +256,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
             using (webClient = CreateWebClient())
             {
                 AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnStartButton5DownloadCompleted));
-                AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged28));
+                AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnStartButton5DownloadProgress));
                 StartStopwatch(downloadTimer);
                 StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatThreeStrings(GetStartupPath(), Module.bq<string>(4215751833u), archiveName));
             }
@@ -279,7 +279,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
         }
     }
 
-    private void OnDownloadProgressChanged28(object sender, System.Net.DownloadProgressChangedEventArgs e)
+    private void OnStartButton5DownloadProgress(object sender, System.Net.DownloadProgressChangedEventArgs e)
     {
         speedLabel2.Text = string.Format(Module.bo<string>(2275786637u), (GetBytesReceived(e) / 1024d / GetElapsed(downloadTimer).TotalSeconds).ToString(Module.bn<string>(2767121769u)));
         progressBar2.Value = e.ProgressPercentage;

@@ -8,7 +8,7 @@ using System.Windows.Forms;
 
 public partial class DownloadForm : Form
 {
-	private void OnDownloadCompleted34(object sender, AsyncCompletedEventArgs e)
+	private void OnNotifyConfigButtonDownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		try
 		{
@@ -161,7 +161,7 @@ public partial class DownloadForm : Form
 		}
 	}
 
-	private void OnDownloadClick2(object sender, EventArgs e)
+	private void OnStartButton6Click(object sender, EventArgs e)
 	{
 		try
 		{

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 public partial class DownloadForm : Form
 {
 
-    private void OnDownloadCompleted25(object sender, AsyncCompletedEventArgs e)
+    private void OnSleepButtonDownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         try
         {
@@ -125,7 +125,7 @@ public partial class DownloadForm : Form
         }
     }
 
-    private void OnUpdateClick4(object sender, EventArgs e)
+    private void OnStartButtonClick(object sender, EventArgs e)
     {
         DialogResult answer = default;
 
@@ -240,7 +240,7 @@ public partial class DownloadForm : Form
             using (client)
             {
                 AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnStartButtonDownloadCompleted));
-                AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged29));
+                AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnStartButtonDownloadProgress));
                 StartStopwatch(downloadTimer);
                 StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatStrings(GetStartupPath(), Module.br<string>(1458539528u)));
             }
@@ -262,7 +262,7 @@ public partial class DownloadForm : Form
         }
     }
 
-    private void OnDownloadProgressChanged29(object sender, DownloadProgressChangedEventArgs e)
+    private void OnStartButtonDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
     {
         speedLabel2.Text = string.Format(Module.br<string>(3960286532u), (GetBytesReceived(e) / 1024d / GetElapsed(downloadTimer).TotalSeconds).ToString(Module.bq<string>(2813363220u)));
         totalBytes = e.TotalBytesToReceive;

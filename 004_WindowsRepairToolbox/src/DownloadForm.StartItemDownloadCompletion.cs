@@ -12,7 +12,7 @@ using System.ComponentModel;
 
 public partial class DownloadForm : Form
 {
-    private void OnDownloadCompleted52(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
+    private void OnToolbarStartButtonDownloadCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
     {
         try
         {

@@ -9,7 +9,7 @@ using System.Windows.Forms;
 public partial class DownloadForm : Form
 {
 
-    private void StartUpdate3(object sender, EventArgs e)
+    private void OnZoomInButtonClick(object sender, EventArgs e)
     {
         try
         {
@@ -117,7 +117,7 @@ public partial class DownloadForm : Form
             ZoomInButton.Text = Module.bq<string>(238230576u);
             webClient = new WebClient();
             {
-                webClient.DownloadFileCompleted += OnDownloadCompleted50;
+                webClient.DownloadFileCompleted += OnZoomInButtonDownloadCompleted;
                 webClient.DownloadProgressChanged += OnZoomInButtonDownloadProgress;
                 downloadTimer.Start();
                 webClient.DownloadFileAsync(new Uri(downloadUrl2), Application.StartupPath + Module.br<string>(2370393217u) + fileName2);
@@ -159,7 +159,7 @@ public partial class DownloadForm : Form
         totalBytes = e.TotalBytesToReceive;
     }
 
-    private void OnDownloadCompleted50(object sender, AsyncCompletedEventArgs e)
+    private void OnZoomInButtonDownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         try
         {

@@ -52,7 +52,7 @@ namespace Toolbox.Tests
             Folder = new[] { 1732322604u, 1582539883u, 3317895492u, 3422943456u, 1539672177u },
         };
 
-        // DownloadForm.CloseButtonDownload.cs OnCloseButtonClick → DownloadForm.CloseButtonCompletionAndLinks.cs OnCloseButtonDownloadCompleted → DownloadForm.CheckedZipExtraction.cs UnpackCloseButtonArchive → DownloadForm.StartButton2UnpackCompletions.cs OnVerifyCompleted2
+        // DownloadForm.CloseButtonDownload.cs OnCloseButtonClick → DownloadForm.CloseButtonCompletionAndLinks.cs OnCloseButtonDownloadCompleted → DownloadForm.CheckedZipExtraction.cs UnpackCloseButtonArchive → DownloadForm.StartButton2UnpackCompletions.cs OnCloseButtonUnpacked
         private static readonly Section CloseButton = new Section
         {
             Button = "closeButton",
@@ -62,7 +62,7 @@ namespace Toolbox.Tests
             Archive = new[] { 18139369u, 1959082558u, 2094563513u, 2739149099u, 2741642512u },
         };
 
-        // DownloadForm.NotifyDismissButtonDownload.cs StartDownload11 → OnDownloadCompleted43 → DownloadForm.StartButton2UnpackCompletions.cs UnpackNotifyDismissButtonArchive → OnNotifyDismissButtonUnpacked
+        // DownloadForm.NotifyDismissButtonDownload.cs StartDownload11 → OnNotifyDismissButtonDownloadCompleted → DownloadForm.StartButton2UnpackCompletions.cs UnpackNotifyDismissButtonArchive → OnNotifyDismissButtonUnpacked
         private static readonly Section NotifyDismissButton = new Section
         {
             Button = "NotifyDismissButton",
@@ -84,7 +84,7 @@ namespace Toolbox.Tests
             Processes = new[] { 1500488360u },
         };
 
-        // DownloadForm.DownloadButtonDownload.cs StartDownload9 → DownloadForm.DownloadButtonCompletion.cs OnDownloadCompleted39: a program, fetched and started as it is
+        // DownloadForm.DownloadButtonDownload.cs OnDownloadButtonClick → DownloadForm.DownloadButtonCompletion.cs OnDownloadButtonDownloadCompleted: a program, fetched and started as it is
         private static readonly Section DownloadButton = new Section
         {
             Button = "downloadButton",
@@ -93,7 +93,7 @@ namespace Toolbox.Tests
             InFolder = new[] { 1066752276u, 1412482369u, 1763538268u, 1854818843u, 2521470224u },
         };
 
-        // DownloadForm.ZoomInButtonDownload.cs StartUpdate3 → OnDownloadCompleted50: a program, fetched and started as it is
+        // DownloadForm.ZoomInButtonDownload.cs OnZoomInButtonClick → OnZoomInButtonDownloadCompleted: a program, fetched and started as it is
         private static readonly Section ZoomInButton = new Section
         {
             Button = "ZoomInButton",
