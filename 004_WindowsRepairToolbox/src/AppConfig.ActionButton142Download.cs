@@ -7,7 +7,7 @@ using System.Windows.Forms;
 
 public partial class AppConfig : Form
 {
-    private void OnDownloadCompleted28(object sender, AsyncCompletedEventArgs e)
+    private void OnInstallButtonDownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         try
         {
@@ -53,9 +53,9 @@ public partial class AppConfig : Form
 
             if (new FileInfo(Application.StartupPath + "\\Apps\\" + fileName).Length != totalBytes)
             {
-                if (retryCount33 < 2)
+                if (installButtonRetries < 2)
                 {
-                    retryCount33++;
+                    installButtonRetries++;
                     if (Directory.Exists(Application.StartupPath + "\\Apps"))
                     {
                         Directory.Delete(Application.StartupPath + "\\Apps", true);
@@ -84,7 +84,7 @@ public partial class AppConfig : Form
                     MessageBox.Show("The download could not be completed.", "Download failed", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 }
 
-                retryCount33 = 0;
+                installButtonRetries = 0;
                 progressBar2.Value = 0;
                 bytesLabel2.Text = "0";
                 speedLabel2.Text = "0";
@@ -94,7 +94,7 @@ public partial class AppConfig : Form
             }
             else
             {
-                retryCount33 = 0;
+                installButtonRetries = 0;
                 installButton.Enabled = true;
                 if (isBusy)
                 {
@@ -120,7 +120,7 @@ public partial class AppConfig : Form
                 MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
             }
 
-            retryCount33 = 0;
+            installButtonRetries = 0;
             progressBar2.Value = 0;
             bytesLabel2.Text = "0";
             speedLabel2.Text = "0";
@@ -258,8 +258,8 @@ public partial class AppConfig : Form
 
             using (webClient = new WebClient())
             {
-                webClient.DownloadFileCompleted += OnDownloadCompleted29;
-                webClient.DownloadProgressChanged += OnDownloadProgressChanged23;
+                webClient.DownloadFileCompleted += OnActionButton142DownloadCompleted;
+                webClient.DownloadProgressChanged += OnActionButton142DownloadProgress;
                 downloadStopwatch.Start();
                 webClient.DownloadFileAsync(new Uri(downloadUrl), Application.StartupPath + "\\Apps\\" + fileName);
             }
@@ -281,7 +281,7 @@ public partial class AppConfig : Form
         }
     }
 
-    private void OnDownloadProgressChanged23(object sender, DownloadProgressChangedEventArgs e)
+    private void OnActionButton142DownloadProgress(object sender, DownloadProgressChangedEventArgs e)
     {
         speedLabel2.Text = string.Format("Speed: {0} KB/s", (e.BytesReceived / 1024d / downloadStopwatch.Elapsed.TotalSeconds).ToString("0.00"));
         progressBar2.Value = e.ProgressPercentage;

@@ -40,7 +40,7 @@ public partial class AppConfig : Form
 
 			if (new FileInfo(JoinStrings(GetStartupPath(), Module.bo<string>(2615485369u))).Length == totalBytes)
 			{
-				retryCount4 = 0;
+				ActionButton162Retries = 0;
 				if (!isBusy)
 				{
 					statusLabel5.Text = Module.bm<string>(2621869730u);
@@ -52,9 +52,9 @@ public partial class AppConfig : Form
 				return;
 			}
 
-			if (retryCount4 < 2)
+			if (ActionButton162Retries < 2)
 			{
-				retryCount4++;
+				ActionButton162Retries++;
 				if (Directory.Exists(JoinStrings(GetStartupPath(), Module.bp<string>(3190255971u))))
 				{
 					Directory.Delete(JoinStrings(GetStartupPath(), Module.bm<string>(746010700u)), true);
@@ -84,7 +84,7 @@ public partial class AppConfig : Form
 			{
 				MessageBox.Show(Module.bm<string>(2750061764u), Module.bn<string>(1681154561u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 			}
-			retryCount4 = 0;
+			ActionButton162Retries = 0;
 			progressBar2.Value = 0;
 			bytesLabel2.Text = Module.bp<string>(1182964755u);
 			speedLabel2.Text = Module.bm<string>(3354273200u);
@@ -98,7 +98,7 @@ public partial class AppConfig : Form
 			if (!isBusy)
 			{
 				MessageBox.Show(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-				retryCount4 = 0;
+				ActionButton162Retries = 0;
 				progressBar2.Value = 0;
 				bytesLabel2.Text = Module.bo<string>(1242992748u);
 				speedLabel2.Text = Module.bn<string>(3275398497u);
@@ -232,7 +232,7 @@ public partial class AppConfig : Form
 				if (link.Success)
 				{
 					string address = link.ToString();
-					webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(OnDownloadCompleted3);
+					webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(OnActionButton062DownloadCompleted);
 					webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnActionButton062DownloadProgress);
 					downloadStopwatch.Start();
 					webClient.DownloadFileAsync(new Uri(address), JoinStrings(GetStartupPath(), Module.bq<string>(2940304108u)));

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 public partial class AppConfig : Form
 {
-    private void HandleDownloadCompleted2(object sender, AsyncCompletedEventArgs e)
+    private void OnCancelButton8DownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         try
         {
@@ -49,7 +49,7 @@ public partial class AppConfig : Form
 
             if (GetFileLength(CreateFileInfo(JoinStrings(GetStartupPath(), Module.bn<string>(3727708116u)))) == totalBytes)
             {
-                retryCount3 = 0;
+                cancelButton8Retries = 0;
                 SetEnabled(cancelButton8, true);
                 if (isBusy)
                 {
@@ -60,7 +60,7 @@ public partial class AppConfig : Form
                     LaunchProcess(JoinStrings(GetStartupPath(), Module.bo<string>(1753202253u)), Module.bn<string>(4072950414u));
                 }
             }
-            else if (retryCount3 >= 2)
+            else if (cancelButton8Retries >= 2)
             {
                 if (DirectoryExists(JoinStrings(GetStartupPath(), Module.bq<string>(174650289u))))
                 {
@@ -77,7 +77,7 @@ public partial class AppConfig : Form
                     logText = JoinThreeStrings(logText, Module.bo<string>(1962068572u), GetNewLine());
                     PerformButtonClick(ActionButton162);
                 }
-                retryCount3 = 0;
+                cancelButton8Retries = 0;
                 SetProgressValue(progressBar2, 0);
                 SetEnabled(cancelButton8, true);
                 SetControlText(bytesLabel2, Module.bo<string>(1242992748u));
@@ -87,7 +87,7 @@ public partial class AppConfig : Form
             }
             else
             {
-                retryCount3++;
+                cancelButton8Retries++;
                 if (DirectoryExists(JoinStrings(GetStartupPath(), Module.bp<string>(273943152u))))
                 {
                     DeleteDirectory(JoinStrings(GetStartupPath(), Module.bp<string>(273943152u)), true);
@@ -113,7 +113,7 @@ public partial class AppConfig : Form
             else
             {
                 ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                retryCount3 = 0;
+                cancelButton8Retries = 0;
                 SetProgressValue(progressBar2, 0);
                 SetEnabled(cancelButton8, true);
                 SetControlText(bytesLabel2, Module.bq<string>(536491620u));
@@ -214,7 +214,7 @@ public partial class AppConfig : Form
             using (webClient = CreateWebClient())
             {
                 AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(DownloadCompleted));
-                AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(HandleDownloadProgress2));
+                AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnActionButton162DownloadProgress));
                 StartStopwatch(downloadWatch);
                 StartDownloadFile(webClient, CreateUri(downloadUrl), JoinStrings(GetStartupPath(), Module.bo<string>(2615485369u)));
             }
@@ -236,7 +236,7 @@ public partial class AppConfig : Form
         }
     }
 
-    private void HandleDownloadProgress2(object sender, DownloadProgressChangedEventArgs e)
+    private void OnActionButton162DownloadProgress(object sender, DownloadProgressChangedEventArgs e)
     {
         speedLabel2.Text = string.Format(Module.bn<string>(3426168370u), (GetBytesReceived(e) / 1024d / GetElapsed(downloadWatch).TotalSeconds).ToString(Module.bq<string>(564193050u)));
         progressBar2.Value = e.ProgressPercentage;

@@ -8,7 +8,7 @@ public partial class AppConfig : Form
 
 
 
-    private int retryCount35;
+    private int closeButton2Retries;
 
 
 
@@ -20,7 +20,7 @@ public partial class AppConfig : Form
 
 
 
-    private void OnDownloadCompleted30(object sender, AsyncCompletedEventArgs e)
+    private void OnCloseButton2DownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         try
         {
@@ -62,7 +62,7 @@ public partial class AppConfig : Form
             }
             if (GetFileLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bm<string>(3058786479u), fileName))) == this.totalBytes)
             {
-                this.retryCount35 = 0;
+                this.closeButton2Retries = 0;
                 SetEnabled(this.closeButton2, true);
                 if (this.isBusy)
                 {
@@ -73,9 +73,9 @@ public partial class AppConfig : Form
                     LaunchProcess(JoinStrings(GetStartupPath(), Module.bo<string>(842959858u)), fileName);
                 }
             }
-            else if (this.retryCount35 < 2)
+            else if (this.closeButton2Retries < 2)
             {
-                this.retryCount35++;
+                this.closeButton2Retries++;
                 if (DirectoryExists(JoinStrings(GetStartupPath(), Module.bm<string>(1872223154u))))
                 {
                     DeleteDirectory(JoinStrings(GetStartupPath(), Module.bm<string>(1872223154u)), true);
@@ -105,7 +105,7 @@ public partial class AppConfig : Form
                 {
                     ShowMessageBoxWithDefault(Module.bp<string>(3479073659u), Module.bn<string>(1681154561u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 }
-                this.retryCount35 = 0;
+                this.closeButton2Retries = 0;
                 SetProgressValue(this.progressBar2, 0);
                 SetEnabled(this.closeButton2, true);
                 SetControlText(this.bytesLabel2, Module.bn<string>(3163523109u));
@@ -125,7 +125,7 @@ public partial class AppConfig : Form
                 return;
             }
             ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-            this.retryCount35 = 0;
+            this.closeButton2Retries = 0;
             SetProgressValue(this.progressBar2, 0);
             SetEnabled(this.closeButton2, true);
             SetControlText(this.bytesLabel2, Module.bn<string>(3163523109u));
@@ -135,7 +135,7 @@ public partial class AppConfig : Form
         }
     }
 
-    private void OnStartClick8(object sender, EventArgs e)
+    private void OnActionButton202Click(object sender, EventArgs e)
     {
         try
         {
@@ -227,7 +227,7 @@ public partial class AppConfig : Form
             try
             {
                 AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnActionButton202DownloadCompleted));
-                AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged25));
+                AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnActionButton202DownloadProgress));
                 StartStopwatch(downloadStopwatch);
                 StartDownloadFile(this.webClient, CreateUri(downloadUrl), JoinStrings(GetStartupPath(), Module.bm<string>(3768199141u)));
             }
@@ -256,7 +256,7 @@ public partial class AppConfig : Form
         }
     }
 
-    private void OnDownloadProgressChanged25(object sender, DownloadProgressChangedEventArgs e)
+    private void OnActionButton202DownloadProgress(object sender, DownloadProgressChangedEventArgs e)
     {
         this.speedLabel2.Text = string.Format(Module.bq<string>(4141824973u), (GetBytesReceived(e) / 1024.0 / GetElapsed(this.downloadStopwatch).TotalSeconds).ToString(Module.bm<string>(1264526538u)));
         this.progressBar2.Value = e.ProgressPercentage;

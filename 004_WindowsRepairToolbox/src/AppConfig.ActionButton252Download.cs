@@ -8,7 +8,7 @@ using System.Windows.Forms;
 
 public partial class AppConfig : Form
 {
-	private void OnDownloadCompleted5(object sender, AsyncCompletedEventArgs e)
+	private void OnCancelButton13DownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		try
 		{
@@ -18,9 +18,9 @@ public partial class AppConfig : Form
 			{
 				if (GetFileLength(CreateFileInfo(JoinStrings(GetStartupPath(), Module.bm<string>(1185801300u)))) != this.totalBytes)
 				{
-					if (this.retryCount7 < 2)
+					if (this.cancelButton13Retries < 2)
 					{
-						this.retryCount7++;
+						this.cancelButton13Retries++;
 						if (DirectoryExists(JoinStrings(GetStartupPath(), Module.bo<string>(3449430963u))))
 						{
 							DeleteDirectory(JoinStrings(GetStartupPath(), Module.bq<string>(1861512783u)), true);
@@ -49,7 +49,7 @@ public partial class AppConfig : Form
 						this.logText = JoinThreeStrings(this.logText, Module.bp<string>(2565835644u), GetNewLine());
 						PerformButtonClick(this.ActionButton252);
 					}
-					this.retryCount7 = 0;
+					this.cancelButton13Retries = 0;
 					SetProgressValue(this.progressBar2, 0);
 					SetControlText(this.bytesLabel2, Module.bo<string>(1242992748u));
 					SetControlText(this.speedLabel2, Module.bm<string>(3354273200u));
@@ -59,13 +59,13 @@ public partial class AppConfig : Form
 				}
 				else
 				{
-					this.retryCount7 = 0;
+					this.cancelButton13Retries = 0;
 					if (!this.isBusy)
 					{
 						SetControlText(this.statusLabel5, Module.bq<string>(1144177410u));
 					}
 					BackgroundWorker backgroundWorker = CreateBackgroundWorker();
-					AddDoWorkHandler(backgroundWorker, HandlerCache.DoWorkHandler04 ?? (HandlerCache.DoWorkHandler04 = new DoWorkEventHandler(HandlerCache.Instance.ExtractEntriesOnly)));
+					AddDoWorkHandler(backgroundWorker, HandlerCache.CachedUnzipCancelButton13Archive ?? (HandlerCache.CachedUnzipCancelButton13Archive = new DoWorkEventHandler(HandlerCache.Instance.ExtractEntriesOnly)));
 					AddRunWorkerCompletedHandler(backgroundWorker, new RunWorkerCompletedEventHandler(this.OnCancelButton13UnzipCompleted));
 					StartWorkerAsync(backgroundWorker);
 				}
@@ -113,7 +113,7 @@ public partial class AppConfig : Form
 			if (!this.isBusy)
 			{
 				ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-				this.retryCount7 = 0;
+				this.cancelButton13Retries = 0;
 				SetProgressValue(this.progressBar2, 0);
 				SetControlText(this.bytesLabel2, Module.bp<string>(1182964755u));
 				SetControlText(this.speedLabel2, Module.bp<string>(2562673335u));
@@ -204,7 +204,7 @@ public partial class AppConfig : Form
 				using (this.webClient = CreateWebClient())
 				{
 					AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnActionButton252DownloadCompleted));
-					AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged4));
+					AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnActionButton252DownloadProgress));
 					StartStopwatch(this.downloadStopwatch);
 					StartDownloadFile(this.webClient, CreateUri(this.downloadUrl), JoinStrings(GetStartupPath(), Module.bn<string>(1504624557u)));
 				}
@@ -237,7 +237,7 @@ public partial class AppConfig : Form
 		}
 	}
 
-	private void OnDownloadProgressChanged4(object sender, DownloadProgressChangedEventArgs e)
+	private void OnActionButton252DownloadProgress(object sender, DownloadProgressChangedEventArgs e)
 	{
 		this.speedLabel2.Text = string.Format(Module.bm<string>(58457585u), (GetBytesReceived(e) / 1024.0 / GetElapsed(this.downloadStopwatch).TotalSeconds).ToString(Module.bm<string>(1264526538u)));
 		this.progressBar2.Value = e.ProgressPercentage;

@@ -46,7 +46,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
             }
 
             if (GetFileLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bq<string>(2937991834U), fileName))) == totalBytes) {
-                retryCount29 = 0;
+                actionButtonRetries = 0;
                 if (!isBusy) {
                     SetControlText(statusLabel5, Module.bp<string>(1716977489U));
                 }
@@ -57,8 +57,8 @@ public partial class AppConfig : System.Windows.Forms.Form {
                 return;
             }
 
-            if (retryCount29 < 2) {
-                retryCount29++;
+            if (actionButtonRetries < 2) {
+                actionButtonRetries++;
                 if (DirectoryExists(JoinStrings(GetStartupPath(), Module.bn<string>(364410036U)))) {
                     SetEnabled(actionButton, false);
                     DeleteDirectory(JoinStrings(GetStartupPath(), Module.bp<string>(1446404394U)), true);
@@ -79,7 +79,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
                 PerformButtonClick(ActionButton42);
             } else {
                 ShowMessageBoxWithDefault(Module.bm<string>(2750061764U), Module.bo<string>(2745149632U), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                retryCount29 = 0;
+                actionButtonRetries = 0;
                 SetProgressValue(progressBar2, 0);
                 SetControlText(bytesLabel2, Module.bp<string>(1182964755U));
                 SetControlText(speedLabel2, Module.bn<string>(3275398497U));
@@ -91,7 +91,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
         catch (Exception ex) {
             webClient = null;
             ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-            retryCount29 = 0;
+            actionButtonRetries = 0;
             SetProgressValue(progressBar2, 0);
             SetControlText(bytesLabel2, Module.bq<string>(536491620U));
             SetControlText(speedLabel2, Module.bo<string>(1745737952U));
@@ -119,7 +119,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
         }
     }
 
-    private void OnStartClick5(object sender, EventArgs e) {
+    private void OnActionButton42Click(object sender, EventArgs e) {
         DialogResult answer = default(DialogResult);
         try {
             if (HasWebClient()) {
@@ -175,7 +175,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
                 AddNameValue(GetHeaders(webClient), Module.bn<string>(2920970014U), targetPath);
                 AddNameValue(GetHeaders(webClient), Module.bm<string>(2357384041U), Module.bm<string>(3279553074U));
                 AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnToolDownloadCompleted));
-                AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged20));
+                AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnActionButton42DownloadProgress));
                 StartStopwatch(downloadStopwatch);
                 StartDownloadFile(webClient, CreateUri(downloadUrl), JoinThreeStrings(GetStartupPath(), Module.bq<string>(1415411025U), fileName));
             }
@@ -192,7 +192,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
         }
     }
 
-    private void OnDownloadProgressChanged20(object sender, DownloadProgressChangedEventArgs e) {
+    private void OnActionButton42DownloadProgress(object sender, DownloadProgressChangedEventArgs e) {
         speedLabel2.Text = string.Format(Module.bq<string>(4141824973U), (GetBytesReceived(e) / 1024d / GetElapsed(downloadStopwatch).TotalSeconds).ToString(Module.bm<string>(1264526538U)));
         progressBar2.Value = e.ProgressPercentage;
         percentLabel2.Text = e.ProgressPercentage.ToString() + Module.bq<string>(1923648311U);

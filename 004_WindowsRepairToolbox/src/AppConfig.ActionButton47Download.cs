@@ -57,7 +57,7 @@ public partial class AppConfig : Form
 				}
 				if (GetFileLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), "5", toolFileName))) == totalBytes)
 				{
-					retryCount30 = 0;
+					ActionButton42Retries = 0;
 					SetEnabled(ActionButton42, true);
 					if (!isBusy)
 					{
@@ -69,9 +69,9 @@ public partial class AppConfig : Form
 					}
 					return;
 				}
-				if (retryCount30 < 2)
+				if (ActionButton42Retries < 2)
 				{
-					retryCount30++;
+					ActionButton42Retries++;
 					if (DirectoryExists(JoinStrings(GetStartupPath(), "19")))
 					{
 						DeleteDirectory(JoinStrings(GetStartupPath(), "4"), true);
@@ -100,7 +100,7 @@ public partial class AppConfig : Form
 					logText = JoinThreeStrings(logText, "30", GetNewLine());
 					PerformButtonClick(ActionButton47);
 				}
-				retryCount30 = 0;
+				ActionButton42Retries = 0;
 			}
 			SetProgressValue(progressBar2, 0);
 			SetControlText(bytesLabel2, "10");
@@ -121,7 +121,7 @@ public partial class AppConfig : Form
 			else
 			{
 				ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-				retryCount30 = 0;
+				ActionButton42Retries = 0;
 				SetProgressValue(progressBar2, 0);
 				SetControlText(bytesLabel2, "10");
 				SetControlText(speedLabel2, "36");

@@ -10,7 +10,7 @@ using System.Windows.Forms;
 
 public partial class AppConfig : Form
 {
-    private void OnDownloadCompleted25(object sender, AsyncCompletedEventArgs e)
+    private void OnCancelButton15DownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         try
         {
@@ -64,9 +64,9 @@ public partial class AppConfig : Form
             {
                 if (GetFileLength(CreateFileInfo(JoinStrings(GetStartupPath(), Module.bn<string>(3268362057u)))) != totalBytes)
                 {
-                    if (retryCount28 < 2)
+                    if (cancelButton15Retries < 2)
                     {
-                        retryCount28++;
+                        cancelButton15Retries++;
                         if (DirectoryExists(JoinStrings(GetStartupPath(), Module.bq<string>(3574149812u))))
                         {
                             DeleteDirectory(JoinStrings(GetStartupPath(), Module.bn<string>(427774805u)), true);
@@ -97,7 +97,7 @@ public partial class AppConfig : Form
 
                         ShowMessageBoxWithDefault(Module.bo<string>(4159522804u), Module.bo<string>(2745149632u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 
-                        retryCount28 = 0;
+                        cancelButton15Retries = 0;
 
                         SetProgressValue(progressBar2, 0);
                         SetControlText(bytesLabel2, Module.bq<string>(536491620u));
@@ -109,7 +109,7 @@ public partial class AppConfig : Form
                 }
                 else
                 {
-                    retryCount28 = 0;
+                    cancelButton15Retries = 0;
                     if (!isBusy)
                     {
                         SetControlText(statusLabel5, Module.bp<string>(1716977489u));
@@ -128,7 +128,7 @@ public partial class AppConfig : Form
             if (!isBusy)
             {
                 ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                retryCount28 = 0;
+                cancelButton15Retries = 0;
                 SetProgressValue(progressBar2, 0);
                 SetControlText(bytesLabel2, Module.bo<string>(1242992748u));
                 SetControlText(speedLabel2, Module.bp<string>(2562673335u));
@@ -252,7 +252,7 @@ public partial class AppConfig : Form
             using (client)
             {
                 AddDownloadFileCompletedHandler(webClient, HandleDownloadFinished);
-                AddDownloadProgressHandler(webClient, OnDownloadProgressChanged19);
+                AddDownloadProgressHandler(webClient, OnActionButtonDownloadProgress);
                 StartStopwatch(downloadStopwatch);
                 StartDownloadFile(webClient, CreateUri(downloadUrl), JoinThreeStrings(GetStartupPath(), Module.bp<string>(1090044537u), downloadFileName));
             }
@@ -274,7 +274,7 @@ public partial class AppConfig : Form
             SetEnabled(actionButton, true);
         }
     }
-    private void OnDownloadProgressChanged19(object sender, DownloadProgressChangedEventArgs e)
+    private void OnActionButtonDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
     {
         speedLabel2.Text = string.Format(Module.bm<string>(58457585u), (GetBytesReceived(e) / 1024d / GetElapsed(downloadStopwatch).TotalSeconds).ToString(Module.bn<string>(1461781903u)));
         progressBar2.Value = e.ProgressPercentage;

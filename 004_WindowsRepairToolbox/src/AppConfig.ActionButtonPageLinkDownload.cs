@@ -15,7 +15,7 @@ public partial class AppConfig : Form
 		totalBytes = e.TotalBytesToReceive;
 	}
 
-	private void OnDownloadCompleted11(object sender, AsyncCompletedEventArgs e)
+	private void OnCloseButton6DownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		try
 		{
@@ -63,7 +63,7 @@ public partial class AppConfig : Form
 			}
 			if (GetFileLength(CreateFileInfo(JoinStrings(GetStartupPath(), Module.bp<string>(2345614228u)))) == totalBytes)
 			{
-				retryCount13 = 0;
+				closeButton6Retries = 0;
 				if (!isBusy)
 				{
 					SetControlText(statusLabel5, Module.bo<string>(855117314u));
@@ -73,7 +73,7 @@ public partial class AppConfig : Form
 				AddRunWorkerCompletedHandler(worker, OnRepairCompleted);
 				StartWorkerAsync(worker);
 			}
-			else if (retryCount13 >= 2)
+			else if (closeButton6Retries >= 2)
 			{
 				if (DirectoryExists(JoinStrings(GetStartupPath(), Module.bn<string>(3469440973u))))
 				{
@@ -90,7 +90,7 @@ public partial class AppConfig : Form
 				{
 					ShowMessageBoxWithDefault(Module.bo<string>(4159522804u), Module.bm<string>(1927957584u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 				}
-				retryCount13 = 0;
+				closeButton6Retries = 0;
 				SetProgressValue(progressBar2, 0);
 				SetControlText(bytesLabel2, Module.bp<string>(1182964755u));
 				SetControlText(speedLabel2, Module.bm<string>(3354273200u));
@@ -100,7 +100,7 @@ public partial class AppConfig : Form
 			}
 			else
 			{
-				retryCount13++;
+				closeButton6Retries++;
 				if (DirectoryExists(JoinStrings(GetStartupPath(), Module.bn<string>(3469440973u))))
 				{
 					DeleteDirectory(JoinStrings(GetStartupPath(), Module.bo<string>(656754660u)), true);
@@ -126,7 +126,7 @@ public partial class AppConfig : Form
 			else
 			{
 				ShowMessageBoxWithDefault(GetExceptionMessage(ex), string.Empty, MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-				retryCount13 = 0;
+				closeButton6Retries = 0;
 				SetProgressValue(progressBar2, 0);
 				SetControlText(bytesLabel2, Module.bo<string>(1242992748u));
 				SetControlText(speedLabel2, Module.bm<string>(3354273200u));

@@ -72,7 +72,7 @@ public partial class AppConfig : Form
             }
         }
 
-        internal void ExtractArchiveEntriesThird(object sender, DoWorkEventArgs e)
+        internal void UnzipStartButton11Archive(object sender, DoWorkEventArgs e)
         {
             string archivePath = Concatenate(GetStartupPath(), Module.bp<string>(3884326673u));
             string targetFolder = Concatenate(GetStartupPath(), Module.bq<string>(2878168580u));
@@ -256,7 +256,7 @@ public partial class AppConfig : Form
             }
         }
 
-        internal void ExtractArchiveEntriesSixth(object sender, DoWorkEventArgs e)
+        internal void UnzipActionButton38Archive(object sender, DoWorkEventArgs e)
         {
             string archivePath = Concatenate(GetStartupPath(), Module.bn<string>(1094219066u));
             string targetFolder = Concatenate(GetStartupPath(), Module.bn<string>(1244988939u));
@@ -327,7 +327,7 @@ public partial class AppConfig : Form
             }
         }
 
-        internal void ExtractArchiveEntriesSeventh(object sender, DoWorkEventArgs e)
+        internal void UnzipDownloadButtonArchive(object sender, DoWorkEventArgs e)
         {
             string archivePath = Concatenate(GetStartupPath(), Module.bo<string>(1826057363u));
             string targetFolder = Concatenate(GetStartupPath(), Module.bp<string>(2268180713u));
@@ -391,7 +391,7 @@ public partial class AppConfig : Form
             }
         }
 
-        internal void ExtractArchiveEntriesNinth(object sender, DoWorkEventArgs e)
+        internal void UnzipStartButton8Archive(object sender, DoWorkEventArgs e)
         {
             string archivePath = Concatenate(GetStartupPath(), Module.bq<string>(1948266709u));
             string targetFolder = Concatenate(GetStartupPath(), Module.bn<string>(52824207u));

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 public partial class AppConfig : Form
 {
-    private void OnDownloadCompleted35(object sender, AsyncCompletedEventArgs e)
+    private void OnCloseButtonDownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		try
 		{
@@ -51,7 +51,7 @@ public partial class AppConfig : Form
 			{
 				if (this.GetFileLength(this.CreateFileInfo(this.JoinStrings(this.GetStartupPath(), Module.bq<string>(1639901343u)))) != this.totalBytes)
 				{
-					if (this.retryCount40 >= 2)
+					if (this.closeButtonRetries >= 2)
 					{
 						if (this.DirectoryExists(this.JoinStrings(this.GetStartupPath(), Module.bo<string>(53800070u))))
 						{
@@ -68,7 +68,7 @@ public partial class AppConfig : Form
 						{
 							this.ShowMessageBoxWithDefault(Module.bq<string>(3172297852u), Module.bo<string>(2745149632u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 						}
-						this.retryCount40 = 0;
+						this.closeButtonRetries = 0;
 						this.SetProgressValue(this.progressBar2, 0);
 						this.SetControlText(this.bytesLabel2, Module.bp<string>(1182964755u));
 						this.SetControlText(this.speedLabel2, Module.bn<string>(3275398497u));
@@ -78,7 +78,7 @@ public partial class AppConfig : Form
 					}
 					else
 					{
-						this.retryCount40++;
+						this.closeButtonRetries++;
 						if (this.DirectoryExists(this.JoinStrings(this.GetStartupPath(), Module.bm<string>(1917684838u))))
 						{
 							this.DeleteDirectory(this.JoinStrings(this.GetStartupPath(), Module.bo<string>(53800070u)), true);
@@ -94,16 +94,16 @@ public partial class AppConfig : Form
 				}
 				else
 				{
-					this.retryCount40 = 0;
+					this.closeButtonRetries = 0;
 					if (!this.isBusy)
 					{
 						this.SetControlText(this.statusLabel5, Module.bm<string>(2621869730u));
 					}
 					BackgroundWorker backgroundWorker = this.CreateBackgroundWorker();
 					DoWorkEventHandler applyUpdateHandler;
-					if ((applyUpdateHandler = AppConfig.HandlerCache.DoWorkHandler25) == null)
+					if ((applyUpdateHandler = AppConfig.HandlerCache.CachedApplyUpdatePackage) == null)
 					{
-						applyUpdateHandler = (AppConfig.HandlerCache.DoWorkHandler25 = new DoWorkEventHandler(AppConfig.HandlerCache.Instance.ApplyUpdatePackage));
+						applyUpdateHandler = (AppConfig.HandlerCache.CachedApplyUpdatePackage = new DoWorkEventHandler(AppConfig.HandlerCache.Instance.ApplyUpdatePackage));
 					}
 					this.AddDoWorkHandler(backgroundWorker, applyUpdateHandler);
 					this.AddRunWorkerCompletedHandler(backgroundWorker, new RunWorkerCompletedEventHandler(this.OnStepCompleted));
@@ -123,7 +123,7 @@ public partial class AppConfig : Form
 			else
 			{
 				this.ShowMessageBoxWithDefault(this.GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-				this.retryCount40 = 0;
+				this.closeButtonRetries = 0;
 				this.SetProgressValue(this.progressBar2, 0);
 				this.SetControlText(this.bytesLabel2, Module.bn<string>(3163523109u));
 				this.SetControlText(this.speedLabel2, Module.bn<string>(3275398497u));
@@ -134,7 +134,7 @@ public partial class AppConfig : Form
 		}
 	}
 
-	private void OnStartClicked4(object sender, EventArgs e)
+	private void OnCancelButton11Click(object sender, EventArgs e)
 	{
 		try
 		{
@@ -209,7 +209,7 @@ public partial class AppConfig : Form
 				using (this.webClient = this.CreateWebClient())
 				{
 					this.AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnCancelButton11DownloadCompleted));
-					this.AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnDownloadProgress5));
+					this.AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnCancelButton11DownloadProgress));
 					this.StartStopwatch(this.downloadStopwatch);
 					this.StartDownloadFile(this.webClient, this.CreateUri(this.packageUrl), this.JoinStrings(this.GetStartupPath(), Module.bn<string>(3914714152u)));
 				}
@@ -244,7 +244,7 @@ public partial class AppConfig : Form
 		}
 	}
 
-	private void OnDownloadProgress5(object sender, DownloadProgressChangedEventArgs e)
+	private void OnCancelButton11DownloadProgress(object sender, DownloadProgressChangedEventArgs e)
 	{
 		this.speedLabel2.Text = string.Format(Module.bm<string>(58457585u), (this.GetBytesReceived(e) / 1024.0 / this.GetElapsed(this.downloadStopwatch).TotalSeconds).ToString(Module.bp<string>(2068391673u)));
 		this.progressBar2.Value = 90;

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 public partial class AppConfig : Form
 {
-    private void HandleDownloadCompleted3(object sender, AsyncCompletedEventArgs e)
+    private void OnCancelButton5DownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         try
         {
@@ -20,7 +20,7 @@ public partial class AppConfig : Form
                         state = -1918470599;
                         continue;
                     case 42:
-                        retryCount11++;
+                        cancelButton5Retries++;
                         state = (DirectoryExists(JoinStrings(GetStartupPath(), Module.bm<string>(2491935106u))) ? 699849540 : 914034706) ^ (int)current * 1431143871;
                         continue;
                     case 36:
@@ -44,7 +44,7 @@ public partial class AppConfig : Form
                         state = (int)current * -505272241 ^ 765327667;
                         continue;
                     case 30:
-                        retryCount11 = 0;
+                        cancelButton5Retries = 0;
                         state = -1239679567;
                         continue;
                     case 10:
@@ -84,7 +84,7 @@ public partial class AppConfig : Form
                         state = (int)current * 10732508 ^ -1541309621;
                         continue;
                     case 22:
-                        retryCount11 = 0;
+                        cancelButton5Retries = 0;
                         state = (!isBusy ? -236220925 : -1471320534) ^ (int)current * 740854991;
                         continue;
                     case 35:
@@ -100,13 +100,13 @@ public partial class AppConfig : Form
                         continue;
                     case 40:
                         BackgroundWorker worker = CreateBackgroundWorker();
-                        AddDoWorkHandler(worker, HandlerCache.DoWorkHandler07 ?? (HandlerCache.DoWorkHandler07 = new DoWorkEventHandler(HandlerCache.Instance.ExtractEntriesSilently)));
+                        AddDoWorkHandler(worker, HandlerCache.CachedUnzipCancelButton5Archive ?? (HandlerCache.CachedUnzipCancelButton5Archive = new DoWorkEventHandler(HandlerCache.Instance.ExtractEntriesSilently)));
                         AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnInstallCompleted));
                         StartWorkerAsync(worker);
                         state = -2141209020;
                         continue;
                     case 27:
-                        state = retryCount11 < 2 ? -624718654 : -539677951;
+                        state = cancelButton5Retries < 2 ? -624718654 : -539677951;
                         continue;
                     case 4:
                         ShowMessageBoxWithDefault(Module.bq<string>(3172297852u), Module.bo<string>(2745149632u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
@@ -229,7 +229,7 @@ public partial class AppConfig : Form
                         continue;
                     case 0:
                         ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                        retryCount11 = 0;
+                        cancelButton5Retries = 0;
                         SetProgressValue(progressBar2, 0);
                         SetControlText(bytesLabel2, Module.bo<string>(1242992748u));
                         state = -1474321415;

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 public partial class AppConfig : Form
 {
-    private void OnDownloadCompleted16(object sender, AsyncCompletedEventArgs e)
+    private void OnStartButton11DownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         try
         {
@@ -58,20 +58,20 @@ public partial class AppConfig : Form
             }
             else if (GetFileLength(CreateFileInfo(JoinStrings(GetStartupPath(), Module.bo<string>(1620498626u)))) == this.totalBytes)
             {
-                this.retryCount19 = 0;
+                this.startButton11Retries = 0;
                 if (!this.isBusy)
                 {
                     SetControlText(this.statusLabel5, Module.bn<string>(2302606423u));
                 }
 
                 BackgroundWorker worker = CreateBackgroundWorker();
-                AddDoWorkHandler(worker, HandlerCache.DoWorkHandler14 ?? (HandlerCache.DoWorkHandler14 = new DoWorkEventHandler(HandlerCache.Instance.ExtractArchiveEntriesThird)));
+                AddDoWorkHandler(worker, HandlerCache.CachedUnzipStartButton11Archive ?? (HandlerCache.CachedUnzipStartButton11Archive = new DoWorkEventHandler(HandlerCache.Instance.UnzipStartButton11Archive)));
                 AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnVerifyCompleted));
                 StartWorkerAsync(worker);
             }
-            else if (this.retryCount19 < 2)
+            else if (this.startButton11Retries < 2)
             {
-                this.retryCount19++;
+                this.startButton11Retries++;
                 if (DirectoryExists(JoinStrings(GetStartupPath(), Module.bo<string>(97334412u))))
                 {
                     DeleteDirectory(JoinStrings(GetStartupPath(), Module.bm<string>(3346782908u)), true);
@@ -104,7 +104,7 @@ public partial class AppConfig : Form
                     ShowMessageBoxWithDefault(Module.bp<string>(3479073659u), Module.bq<string>(3767289064u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 }
 
-                this.retryCount19 = 0;
+                this.startButton11Retries = 0;
                 SetProgressValue(this.progressBar2, 0);
                 SetControlText(this.bytesLabel2, Module.bm<string>(2440205788u));
                 SetControlText(this.speedLabel2, Module.bp<string>(2562673335u));
@@ -119,7 +119,7 @@ public partial class AppConfig : Form
             if (!this.isBusy)
             {
                 ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                this.retryCount19 = 0;
+                this.startButton11Retries = 0;
                 SetProgressValue(this.progressBar2, 0);
                 SetControlText(this.bytesLabel2, Module.bp<string>(1182964755u));
                 SetControlText(this.speedLabel2, Module.bm<string>(3354273200u));
@@ -136,7 +136,7 @@ public partial class AppConfig : Form
         }
     }
 
-    private void OnStartClicked2(object sender, EventArgs e)
+    private void OnCancelButton14Click(object sender, EventArgs e)
     {
         if (StringNotEquals(GetControlText(this.messageLabel), Module.bm<string>(2168841136u)))
         {
@@ -270,7 +270,7 @@ public partial class AppConfig : Form
                 {
                     string downloadLink = ObjectToString(linkMatch);
                     AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(OnCancelButton14DownloadCompleted));
-                    AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged11));
+                    AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(OnCancelButton14DownloadProgress));
                     StartStopwatch(downloadStopwatch);
                     StartDownloadFile(this.webClient, CreateUri(downloadLink), JoinStrings(GetStartupPath(), Module.bn<string>(3375859327u)));
                 }
@@ -306,7 +306,7 @@ public partial class AppConfig : Form
         }
     }
 
-    private void OnDownloadProgressChanged11(object sender, DownloadProgressChangedEventArgs e)
+    private void OnCancelButton14DownloadProgress(object sender, DownloadProgressChangedEventArgs e)
     {
         speedLabel2.Text = string.Format(Module.bq<string>(4141824973u), (GetBytesReceived(e) / 1024d / GetElapsed(downloadStopwatch).TotalSeconds).ToString(Module.bq<string>(564193050u)));
 

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 public partial class AppConfig : Form
 {
-	private void OnDownloadClick4(object sender, EventArgs e)
+	private void OnCancelButton15Click(object sender, EventArgs e)
 	{
 		WebClient client;
 		try
@@ -265,8 +265,8 @@ public partial class AppConfig : Form
 				if (IsSuccess(downloadMatch))
 				{
 					string downloadLink = ObjectToString(downloadMatch);
-					AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted25));
-					AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged18));
+					AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnCancelButton15DownloadCompleted));
+					AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnCancelButton15DownloadProgress));
 					StartStopwatch(downloadStopwatch);
 					StartDownloadFile(webClient, CreateUri(downloadLink), JoinStrings(GetStartupPath(), Module.bn<string>(3268362057u)));
 				}
@@ -300,7 +300,7 @@ public partial class AppConfig : Form
 		}
 	}
 
-	private void OnDownloadProgressChanged18(object sender, DownloadProgressChangedEventArgs e)
+	private void OnCancelButton15DownloadProgress(object sender, DownloadProgressChangedEventArgs e)
 	{
 		speedLabel2.Text = string.Format(Module.bm<string>(58457585u), (GetBytesReceived(e) / 1024d / GetElapsed(downloadStopwatch).TotalSeconds).ToString(Module.bq<string>(564193050u)));
 		progressBar2.Value = e.ProgressPercentage;

@@ -12,7 +12,7 @@ using System.Windows.Forms;
 
 public partial class AppConfig : Form
 {
-	private void OnDownloadCompleted18(object sender, AsyncCompletedEventArgs e)
+	private void OnCancelButton3DownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		try
 		{
@@ -60,7 +60,7 @@ public partial class AppConfig : Form
 				{
 					// With the counter at 0, the first mismatch sets it to 1 and retries, the
 					// second sets it to 2 and retries, and the third gives up and resets it.
-					if (retryCount21 >= 2)
+					if (cancelButton3Retries >= 2)
 					{
 						if (DirectoryExists(JoinStrings(GetStartupPath(), Module.bn<string>(4197881528u))))
 						{
@@ -77,13 +77,13 @@ public partial class AppConfig : Form
 						{
 							ShowMessageBoxWithDefault(Module.bp<string>(3479073659u), Module.bo<string>(2745149632u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 						}
-						retryCount21 = 0;
+						cancelButton3Retries = 0;
 						SetProgressValue(progressBar2, 0);
 						SetControlText(bytesLabel2, Module.bp<string>(1182964755u));
 						SetControlText(speedLabel2, Module.bo<string>(1745737952u));
 						return;
 					}
-					retryCount21++;
+					cancelButton3Retries++;
 					if (DirectoryExists(JoinStrings(GetStartupPath(), Module.bp<string>(2886276422u))))
 					{
 						DeleteDirectory(JoinStrings(GetStartupPath(), Module.bp<string>(2886276422u)), true);
@@ -99,7 +99,7 @@ public partial class AppConfig : Form
 					}
 					return;
 				}
-				retryCount21 = 0;
+				cancelButton3Retries = 0;
 				if (!isBusy)
 				{
 					SetControlText(statusLabel5, Module.bp<string>(1716977489u));
@@ -107,7 +107,7 @@ public partial class AppConfig : Form
 				BackgroundWorker worker = CreateBackgroundWorker();
 				// The DoWork delegate is cached in a static field, so every run reuses one
 				// instance.
-				AddDoWorkHandler(worker, HandlerCache.DoWorkHandler16 ?? (HandlerCache.DoWorkHandler16 = new DoWorkEventHandler(HandlerCache.Instance.ExtractAndMoveFoldersAndFiles)));
+				AddDoWorkHandler(worker, HandlerCache.CachedUnzipCancelButton3Archive ?? (HandlerCache.CachedUnzipCancelButton3Archive = new DoWorkEventHandler(HandlerCache.Instance.ExtractAndMoveFoldersAndFiles)));
 				AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnCancelButton3UnzipCompleted));
 				StartWorkerAsync(worker);
 			}
@@ -120,7 +120,7 @@ public partial class AppConfig : Form
 			if (!isBusy)
 			{
 				ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-				retryCount21 = 0;
+				cancelButton3Retries = 0;
 				SetProgressValue(progressBar2, 0);
 				SetControlText(bytesLabel2, Module.bn<string>(3163523109u));
 				SetControlText(speedLabel2, Module.bn<string>(3275398497u));

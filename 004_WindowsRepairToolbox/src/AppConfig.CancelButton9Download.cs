@@ -12,7 +12,7 @@ using System.Security;
 public partial class AppConfig : Form
 {
     
-    private void OnDownloadCompleted19(object sender, AsyncCompletedEventArgs e)
+    private void OnActionButton37DownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         try {
             ResetStopwatch(downloadStopwatch);
@@ -48,8 +48,8 @@ public partial class AppConfig : Form
             }
             if (!IsCancelled(e)) {
                 if (GetFileLength(CreateFileInfo(JoinStrings(GetStartupPath(), Module.bo<string>(2448097274u)))) != totalBytes) {
-                    if (retryCount23 < 2) {
-                        retryCount23++;
+                    if (ActionButton37Retries < 2) {
+                        ActionButton37Retries++;
                         if (DirectoryExists(JoinStrings(GetStartupPath(), Module.bo<string>(1004001007u)))) {
                             DeleteDirectory(JoinStrings(GetStartupPath(), Module.bo<string>(1004001007u)), true);
                         }
@@ -71,7 +71,7 @@ public partial class AppConfig : Form
                         } else {
                             ShowMessageBoxWithDefault(Module.bp<string>(3479073659u), Module.bn<string>(1681154561u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                         }
-                        retryCount23 = 0;
+                        ActionButton37Retries = 0;
                         SetProgressValue(progressBar2, 0);
                         SetControlText(bytesLabel2, Module.bo<string>(1242992748u));
                         SetControlText(speedLabel2, Module.bn<string>(3275398497u));
@@ -80,7 +80,7 @@ public partial class AppConfig : Form
                         SetEnabled(ActionButton37, true);
                     }
                 } else {
-                    retryCount23 = 0;
+                    ActionButton37Retries = 0;
                     if (!isBusy) {
                         SetControlText(statusLabel5, Module.bq<string>(1144177410u));
                     }
@@ -98,7 +98,7 @@ public partial class AppConfig : Form
                 PerformButtonClick(cancelButton9);
             } else {
                 ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                retryCount23 = 0;
+                ActionButton37Retries = 0;
                 SetProgressValue(progressBar2, 0);
                 SetControlText(bytesLabel2, Module.bq<string>(536491620u));
                 SetControlText(speedLabel2, Module.bo<string>(1745737952u));

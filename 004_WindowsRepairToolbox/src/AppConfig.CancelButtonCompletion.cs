@@ -8,7 +8,7 @@ public partial class AppConfig : Form
 
 
 
-    private int retryCount16;
+    private int cancelButtonRetries;
 
 
 
@@ -24,7 +24,7 @@ public partial class AppConfig : Form
     private Button closeButton4;
 
 
-    private void OnDownloadCompleted14(object sender, AsyncCompletedEventArgs e)
+    private void OnCancelButtonDownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         try
         {
@@ -72,20 +72,20 @@ public partial class AppConfig : Form
             }
             if (GetFileLength(CreateFileInfo(JoinStrings(GetStartupPath(), Module.bm<string>(1544512743U)))) == totalBytes)
             {
-                retryCount16 = 0;
+                cancelButtonRetries = 0;
                 if (!isBusy)
                 {
                     SetControlText(statusLabel5, Module.bo<string>(855117314U));
                 }
                 BackgroundWorker worker = CreateBackgroundWorker();
-                AddDoWorkHandler(worker, HandlerCache.DoWorkHandler11 ?? (HandlerCache.DoWorkHandler11 = new DoWorkEventHandler(HandlerCache.Instance.ExtractEntriesToTarget)));
+                AddDoWorkHandler(worker, HandlerCache.CachedUnzipCancelButtonArchive ?? (HandlerCache.CachedUnzipCancelButtonArchive = new DoWorkEventHandler(HandlerCache.Instance.ExtractEntriesToTarget)));
                 AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(HandleCompressCompleted));
                 StartWorkerAsync(worker);
                 return;
             }
-            if (retryCount16 < 2)
+            if (cancelButtonRetries < 2)
             {
-                retryCount16++;
+                cancelButtonRetries++;
                 if (!DirectoryExists(JoinStrings(GetStartupPath(), Module.bn<string>(3255306331U))))
                 {
                     SetControlText(messageLabel, Module.bq<string>(2031370999U));
@@ -124,7 +124,7 @@ public partial class AppConfig : Form
                     PerformButtonClick(retryButton2);
                 }
             }
-            retryCount16 = 0;
+            cancelButtonRetries = 0;
             SetProgressValue(progressBar2, 0);
             SetControlText(bytesLabel2, Module.bp<string>(1182964755U));
             SetControlText(speedLabel2, Module.bm<string>(3354273200U));
@@ -138,7 +138,7 @@ public partial class AppConfig : Form
             if (!isBusy)
             {
                 ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                retryCount16 = 0;
+                cancelButtonRetries = 0;
                 SetProgressValue(progressBar2, 0);
                 SetControlText(bytesLabel2, Module.bm<string>(2440205788U));
                 SetControlText(speedLabel2, Module.bp<string>(2562673335U));

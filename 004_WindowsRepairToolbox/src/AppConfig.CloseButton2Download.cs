@@ -6,12 +6,12 @@ using System.Windows.Forms;
 public partial class AppConfig : Form
 {
     private bool isBusy = false;
-    private int retryCount34;
+    private int ActionButton142Retries;
     private Button ActionButton142;
     private Button ActionButton202;
     private Button closeButton2;
 
-    private void OnDownloadCompleted29(object sender, AsyncCompletedEventArgs e)
+    private void OnActionButton142DownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         try
         {
@@ -63,7 +63,7 @@ public partial class AppConfig : Form
             else
             {
                 ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                this.retryCount34 = 0;
+                this.ActionButton142Retries = 0;
                 SetProgressValue(this.progressBar2, 0);
                 SetEnabled(this.ActionButton142, true);
                 SetControlText(this.bytesLabel2, Module.bm<string>(2440205788u));
@@ -74,7 +74,7 @@ public partial class AppConfig : Form
         }
     }
 
-    private void OnStartClick7(object sender, EventArgs e)
+    private void OnCloseButton2Click(object sender, EventArgs e)
     {
         try
         {
@@ -170,8 +170,8 @@ public partial class AppConfig : Form
             WebClient client = this.webClient = CreateWebClient();
             try
             {
-                AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnDownloadCompleted30));
-                AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged24));
+                AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnCloseButton2DownloadCompleted));
+                AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnCloseButton2DownloadProgress));
                 StartDownloadFile(this.webClient, CreateUri(this.downloadUrl), JoinThreeStrings(GetStartupPath(), Module.bn<string>(48016140u), this.setupFileName));
                 StartStopwatch(this.downloadStopwatch);
             }
@@ -198,7 +198,7 @@ public partial class AppConfig : Form
         }
     }
 
-    private void OnDownloadProgressChanged24(object sender, DownloadProgressChangedEventArgs e)
+    private void OnCloseButton2DownloadProgress(object sender, DownloadProgressChangedEventArgs e)
     {
         this.speedLabel2.Text = string.Format(Module.bp<string>(1227641500u), (GetBytesReceived(e) / 1024.0 / GetElapsed(this.downloadStopwatch).TotalSeconds).ToString(Module.bo<string>(3006266058u)));
         this.totalBytes = e.TotalBytesToReceive;

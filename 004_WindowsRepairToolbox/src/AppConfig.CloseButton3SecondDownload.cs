@@ -17,7 +17,7 @@ public partial class AppConfig : Form
 {
     /// <summary>
     /// Completion handler with the same shape as OnDownloadFinished. It counts retries in
-    /// retryCount47 and retries by simulating a click on closeButton3 instead of calling
+    /// closeButton3Retries and retries by simulating a click on closeButton3 instead of calling
     /// StartCloseButton3SecondDownload directly. When the saved file's length matches totalBytes, it calls
     /// StartCloseButton3SecondDownload.
     /// </summary>
@@ -87,12 +87,12 @@ public partial class AppConfig : Form
             // this compares the saved file with the size announced during the transfer.
             if (GetFileLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bm<string>(174634283u), downloadFileName))) != totalBytes)
             {
-                // retryCount47 goes from 0 to 1 to 2 across failures. That allows at most two
+                // closeButton3Retries goes from 0 to 1 to 2 across failures. That allows at most two
                 // retries, three attempts in all, before the else branch gives up and sets the
                 // counter back to 0.
-                if (retryCount47 < 2)
+                if (closeButton3Retries < 2)
                 {
-                    retryCount47++;
+                    closeButton3Retries++;
                     if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bp<string>(916283230u), downloadFileName)))
                     {
                         DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bm<string>(174634283u), downloadFileName));
@@ -129,7 +129,7 @@ public partial class AppConfig : Form
                         PerformButtonClick(closeButton5);
                     }
 
-                    retryCount47 = 0;
+                    closeButton3Retries = 0;
                     SetProgressValue(progressBar, 0);
                     SetEnabled(closeButton3, true);
                     SetControlText(bytesLabel, Module.bp<string>(1182964755u));
@@ -148,7 +148,7 @@ public partial class AppConfig : Form
             }
             else
             {
-                retryCount47 = 0;
+                closeButton3Retries = 0;
                 StartCloseButton3SecondDownload();
             }
         }
@@ -161,7 +161,7 @@ public partial class AppConfig : Form
             if (!isBusy)
             {
                 ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                retryCount47 = 0;
+                closeButton3Retries = 0;
                 SetProgressValue(progressBar, 0);
                 SetEnabled(closeButton3, true);
                 SetControlText(bytesLabel, Module.bq<string>(536491620u));
@@ -352,7 +352,7 @@ public partial class AppConfig : Form
             }
             else if (failureCount < 2)
             {
-                // failureCount allows two retries, the same way retryCount47 does. StartCloseButton3SecondDownload
+                // failureCount allows two retries, the same way closeButton3Retries does. StartCloseButton3SecondDownload
                 // is called in place, so the next transfer begins before this handler returns.
                 failureCount++;
                 if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bo<string>(2518315347u), downloadFileName)))

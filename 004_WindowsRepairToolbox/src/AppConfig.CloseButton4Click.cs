@@ -14,15 +14,15 @@ public partial class AppConfig : Form
     private Button startButton11;
     private Button cancelButton14;
 
-    private void OnStartClick2(object sender, EventArgs e)
+    private void OnCloseButton4Click(object sender, EventArgs e)
     {
         if (Is64BitOperatingSystem())
         {
-            StartDownload3(sender, e);
+            StartCloseButton4Download(sender, e);
         }
         else
         {
-            StartDownload3(sender, e);
+            StartCloseButton4Download(sender, e);
         }
     }
 

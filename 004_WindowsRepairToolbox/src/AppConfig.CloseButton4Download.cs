@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 public partial class AppConfig : Form
 {
-	private void DownloadCompleted2(object sender, AsyncCompletedEventArgs e)
+	private void OnRetryButton2DownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		try
 		{
@@ -51,17 +51,17 @@ public partial class AppConfig : Form
 			{
 				if (GetFileLength(CreateFileInfo(JoinStrings(GetStartupPath(), Module.DecodeString4<string>(1903063190u)))) == totalBytes)
 				{
-					retryCount17 = 0;
+					retryButton2Retries = 0;
 					if (!isBusy)
 					{
 						SetControlText(statusLabel5, Module.DecodeString3<string>(855117314u));
 					}
 					BackgroundWorker worker = CreateBackgroundWorker();
 					AddDoWorkHandler(worker, new DoWorkEventHandler(HandlerCache.Instance.ExtractZipArchive));
-					AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnInstallCompleted2));
+					AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnRetryButton2UnzipCompleted));
 					StartWorkerAsync(worker);
 				}
-				else if (retryCount17 >= 2)
+				else if (retryButton2Retries >= 2)
 				{
 					if (DirectoryExists(JoinStrings(GetStartupPath(), Module.DecodeString3<string>(2100850927u))))
 					{
@@ -78,7 +78,7 @@ public partial class AppConfig : Form
 					{
 						ShowMessageBoxWithDefault(Module.DecodeString1<string>(2750061764u), Module.DecodeString2<string>(1681154561u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 					}
-					retryCount17 = 0;
+					retryButton2Retries = 0;
 					SetProgressValue(progressBar2, 0);
 					SetControlText(bytesLabel2, Module.DecodeString4<string>(1182964755u));
 					SetControlText(speedLabel2, Module.DecodeString1<string>(3354273200u));
@@ -88,7 +88,7 @@ public partial class AppConfig : Form
 				}
 				else
 				{
-					retryCount17++;
+					retryButton2Retries++;
 					if (DirectoryExists(JoinStrings(GetStartupPath(), Module.DecodeString5<string>(3902327803u))))
 					{
 						DeleteDirectory(JoinStrings(GetStartupPath(), Module.DecodeString3<string>(2100850927u)), true);
@@ -114,7 +114,7 @@ public partial class AppConfig : Form
 				return;
 			}
 			ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-			retryCount17 = 0;
+			retryButton2Retries = 0;
 			SetProgressValue(progressBar2, 0);
 			SetControlText(bytesLabel2, Module.DecodeString5<string>(536491620u));
 			SetControlText(speedLabel2, Module.DecodeString4<string>(2562673335u));
@@ -124,7 +124,7 @@ public partial class AppConfig : Form
 		}
 	}
 
-	private void StartDownload3(object sender, EventArgs e)
+	private void StartCloseButton4Download(object sender, EventArgs e)
 	{
 		try
 		{

@@ -229,7 +229,7 @@ public partial class AppConfig : Form
 
          if (GetFileLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bp<string>(916283230u), downloadFileName))) == totalBytes)
          {
-            retryCount48 = 0;
+            closeButton5Retries = 0;
             SetProgressValue(progressBar, 100);
             SetControlText(statusGroup, Module.bp<string>(4145333264u));
             BackgroundWorker worker = CreateBackgroundWorker();
@@ -239,9 +239,9 @@ public partial class AppConfig : Form
             return;
          }
 
-         if (retryCount48 < 2)
+         if (closeButton5Retries < 2)
          {
-            retryCount48++;
+            closeButton5Retries++;
             if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bn<string>(378404288u), downloadFileName)))
             {
                DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bn<string>(378404288u), downloadFileName));
@@ -271,7 +271,7 @@ public partial class AppConfig : Form
             logText = JoinThreeStrings(logText, Module.bn<string>(4196591681u), GetNewLine());
             PerformButtonClick(ActionButton39);
          }
-         retryCount48 = 0;
+         closeButton5Retries = 0;
          SetEnabled(closeButton5, true);
          if (!isBusy)
          {
@@ -300,7 +300,7 @@ public partial class AppConfig : Form
             ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
          }
          SetEnabled(closeButton5, true);
-         retryCount48 = 0;
+         closeButton5Retries = 0;
          if (!isBusy)
          {
             SetControlText(statusGroup, Module.bn<string>(1787791933u));

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 public partial class AppConfig : Form
 {
-	private void OnDownloadCompleted3(object sender, AsyncCompletedEventArgs e)
+	private void OnActionButton062DownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		try
 		{
@@ -54,7 +54,7 @@ public partial class AppConfig : Form
 			}
 			if (GetFileLength(CreateFileInfo(JoinStrings(GetStartupPath(), Module.bp<string>(2809976587u)))) == totalBytes)
 			{
-				retryCount5 = 0;
+				ActionButton062Retries = 0;
 				if (!isBusy)
 				{
 					SetControlText(statusLabel5, Module.bp<string>(1716977489u));
@@ -65,9 +65,9 @@ public partial class AppConfig : Form
 				StartWorkerAsync(backgroundWorker);
 				return;
 			}
-			if (retryCount5 < 2)
+			if (ActionButton062Retries < 2)
 			{
-				retryCount5++;
+				ActionButton062Retries++;
 				if (DirectoryExists(JoinStrings(GetStartupPath(), Module.bn<string>(1752845617u))))
 				{
 					DeleteDirectory(JoinStrings(GetStartupPath(), Module.bq<string>(2509979960u)), true);
@@ -120,7 +120,7 @@ public partial class AppConfig : Form
 			else
 			{
 				ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-				retryCount5 = 0;
+				ActionButton062Retries = 0;
 				SetProgressValue(progressBar2, 0);
 				SetControlText(bytesLabel2, Module.bo<string>(1242992748u));
 				SetControlText(speedLabel2, Module.bn<string>(3275398497u));
@@ -282,7 +282,7 @@ public partial class AppConfig : Form
 				try
 				{
 					AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnCloseButton7DownloadCompleted));
-					AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged2));
+					AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnCloseButton7DownloadProgress));
 					StartStopwatch(downloadStopwatch);
 					StartDownloadFile(webClient, CreateUri(downloadUrl), JoinStrings(GetStartupPath(), Module.bo<string>(338963190u)));
 				}
@@ -301,7 +301,7 @@ public partial class AppConfig : Form
 				try
 				{
 					AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnCloseButton7DownloadCompleted));
-					AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged2));
+					AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnCloseButton7DownloadProgress));
 					StartStopwatch(downloadStopwatch);
 					StartDownloadFile(webClient, CreateUri(downloadUrl), JoinStrings(GetStartupPath(), Module.bm<string>(1092095478u)));
 				}
@@ -331,7 +331,7 @@ public partial class AppConfig : Form
 		}
 	}
 
-	private void OnDownloadProgressChanged2(object sender, DownloadProgressChangedEventArgs e)
+	private void OnCloseButton7DownloadProgress(object sender, DownloadProgressChangedEventArgs e)
 	{
 		speedLabel2.Text = string.Format(Module.bq<string>(4141824973u), (GetBytesReceived(e) / 1024.0 / GetElapsed(downloadStopwatch).TotalSeconds).ToString(Module.bn<string>(1461781903u)));
 		progressBar2.Value = e.ProgressPercentage;
@@ -343,7 +343,7 @@ public partial class AppConfig : Form
 
 
 
-	private int retryCount5;
+	private int ActionButton062Retries;
 
 	private Button ActionButton062;
 

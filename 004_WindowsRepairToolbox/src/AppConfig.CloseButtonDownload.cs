@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 public partial class AppConfig : Form
 {
-	private void DownloadCompleted4(object sender, AsyncCompletedEventArgs e)
+	private void OnStartButton9DownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		try
 		{
@@ -51,9 +51,9 @@ public partial class AppConfig : Form
 			{
 				if (GetFileLength(CreateFileInfo(JoinStrings(GetStartupPath(), Module.bn<string>(4284426734u)))) != totalBytes)
 				{
-					if (retryCount39 < 2)
+					if (startButton9Retries < 2)
 					{
-						retryCount39++;
+						startButton9Retries++;
 						if (DirectoryExists(JoinStrings(GetStartupPath(), Module.bo<string>(3486484250u))))
 						{
 							DeleteDirectory(JoinStrings(GetStartupPath(), Module.bm<string>(4052190458u)), true);
@@ -83,7 +83,7 @@ public partial class AppConfig : Form
 							logText = JoinThreeStrings(logText, Module.bq<string>(3865966810u), GetNewLine());
 							PerformButtonClick(closeButton);
 						}
-						retryCount39 = 0;
+						startButton9Retries = 0;
 						SetProgressValue(progressBar2, 0);
 						SetControlText(bytesLabel2, Module.bq<string>(536491620u));
 						SetControlText(speedLabel2, Module.bq<string>(3950612616u));
@@ -94,7 +94,7 @@ public partial class AppConfig : Form
 				}
 				else
 				{
-					retryCount39 = 0;
+					startButton9Retries = 0;
 					if (!isBusy)
 					{
 						SetControlText(statusLabel5, Module.bp<string>(1716977489u));
@@ -118,7 +118,7 @@ public partial class AppConfig : Form
 			else
 			{
 				ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-				retryCount39 = 0;
+				startButton9Retries = 0;
 				SetProgressValue(progressBar2, 0);
 				SetControlText(bytesLabel2, Module.bo<string>(1242992748u));
 				SetControlText(speedLabel2, Module.bn<string>(3275398497u));
@@ -129,7 +129,7 @@ public partial class AppConfig : Form
 		}
 	}
 
-	private void StartButtonClick3(object sender, EventArgs e)
+	private void OnCloseButtonClick(object sender, EventArgs e)
 	{
 		try
 		{
@@ -205,8 +205,8 @@ public partial class AppConfig : Form
 			WebClient client = webClient = CreateWebClient();
 			try
 			{
-				AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted35));
-				AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged29));
+				AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnCloseButtonDownloadCompleted));
+				AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnCloseButtonDownloadProgress));
 				StartStopwatch(downloadStopwatch);
 				StartDownloadFile(webClient, CreateUri(downloadUrl), JoinStrings(GetStartupPath(), Module.bp<string>(1539649454u)));
 			}
@@ -235,7 +235,7 @@ public partial class AppConfig : Form
 		}
 	}
 
-	private void OnDownloadProgressChanged29(object sender, DownloadProgressChangedEventArgs e)
+	private void OnCloseButtonDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
 	{
 		this.speedLabel2.Text = string.Format(Module.bm<string>(58457585u), (GetBytesReceived(e) / 1024.0 / GetElapsed(downloadStopwatch).TotalSeconds).ToString(Module.bm<string>(1264526538u)));
 		this.progressBar2.Value = e.ProgressPercentage;

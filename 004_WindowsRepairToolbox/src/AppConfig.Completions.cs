@@ -2,7 +2,7 @@
  * The download and unpack completions that the toolbox window's tool buttons wire but that no
  * file holds, written from the ones that survive. A tool's click handler starts a WebClient
  * download and names its completion; where that completion is missing, it is written here as its
- * siblings are (AppConfig.ActionButton162Download's HandleDownloadCompleted2, AppConfig.ActionButton162And062Downloads' DownloadCompleted):
+ * siblings are (AppConfig.ActionButton162Download's OnCancelButton8DownloadCompleted, AppConfig.ActionButton162And062Downloads' DownloadCompleted):
  * a cancelled download reports no connection or the cancel and clears the file; a file of the
  * announced size starts the tool as the click handler starts a current copy, or in a batch run
  * clicks the next tool; a short file is fetched again twice, then given up. A missing unpack

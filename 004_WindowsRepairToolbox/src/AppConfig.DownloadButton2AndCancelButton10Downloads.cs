@@ -104,9 +104,9 @@ public partial class AppConfig : Form
             }
 
             // if the file is incomplete then retry the download up to two times
-            if (retryCount51 < 2)
+            if (downloadButton2Retries < 2)
             {
-                retryCount51++;
+                downloadButton2Retries++;
 
                 if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bp<string>(916283230u), fileName)))
                 {
@@ -140,7 +140,7 @@ public partial class AppConfig : Form
             }
 
             // reset the form
-            retryCount51 = 0;
+            downloadButton2Retries = 0;
             SetProgressValue(progressBar, 0);
             SetEnabled(downloadButton2, true);
             SetControlText(bytesLabel, Module.bn<string>(3163523109u));
@@ -163,7 +163,7 @@ public partial class AppConfig : Form
             if (!isBusy)
             {
                 ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                retryCount51 = 0;
+                downloadButton2Retries = 0;
             }
             else
             {

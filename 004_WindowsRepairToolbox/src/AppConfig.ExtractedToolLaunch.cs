@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 public partial class AppConfig : Form
 {
-    private void OnInstallCompleted2(object sender, RunWorkerCompletedEventArgs e)
+    private void OnRetryButton2UnzipCompleted(object sender, RunWorkerCompletedEventArgs e)
     {
         if (GetAsyncError(e) == null)
         {
@@ -70,7 +70,7 @@ public partial class AppConfig : Form
         }
     }
 
-    private void OnUpdateCompleted2(object sender, RunWorkerCompletedEventArgs e)
+    private void OnCloseButton4UnzipCompleted(object sender, RunWorkerCompletedEventArgs e)
     {
         if (GetAsyncError(e) == null)
         {

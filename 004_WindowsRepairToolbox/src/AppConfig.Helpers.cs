@@ -72,10 +72,10 @@ public partial class AppConfig : Form
 
     // -- Counters of the size check's retries, one per tool (each handler's own)
 
-    private int retryCount3, retryCount4, retryCount7, retryCount10, retryCount11, retryCount13, retryCount15, retryCount17, retryCount19;
-    private int retryCount21, retryCount23, retryCount27, retryCount28, retryCount29, retryCount30, retryCount32, retryCount33, retryCount37;
-    private int retryCount39, retryCount40, retryCount42, retryCount44, retryCount45, retryCount46, retryCount47, retryCount48, retryCount51;
-    private int retryCount54, retryCount57, retryCount59, retryCount60;
+    private int cancelButton8Retries, ActionButton162Retries, cancelButton13Retries, startButton7Retries, cancelButton5Retries, closeButton6Retries, startButton5Retries, retryButton2Retries, startButton11Retries;
+    private int cancelButton3Retries, ActionButton37Retries, ActionButton38Retries, cancelButton15Retries, actionButtonRetries, ActionButton42Retries, downloadButtonRetries, installButtonRetries, startButton8Retries;
+    private int startButton9Retries, closeButtonRetries, startButton2Retries, startButton10Retries, startButton3Retries, startButton6Retries, closeButton3Retries, closeButton5Retries, downloadButton2Retries;
+    private int startButtonRetries, startButton4Retries, updatePackageRetries, dismDownloadRetries;
     private int batchIndex, doneCount, offset, lastIndex, failedAttempts, primaryAttempts, checkRetries, errorCount, extractRetries, failureCount;
 
     // -- Other state read by the handlers

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 
 public partial class AppConfig : Form
 {
-    private void OnDownloadCompleted27(object sender, AsyncCompletedEventArgs e)
+    private void OnDownloadButtonDownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         checked
         {
@@ -49,9 +49,9 @@ public partial class AppConfig : Form
                 }
                 else if (new FileInfo(Application.StartupPath + Resources.Download_Archive_Path).Length != this.totalBytes)
                 {
-                    if (this.retryCount32 < 2)
+                    if (this.downloadButtonRetries < 2)
                     {
-                        ++this.retryCount32;
+                        ++this.downloadButtonRetries;
                         if (Directory.Exists(Application.StartupPath + Resources.Extract_Folder_Path))
                             Directory.Delete(Application.StartupPath + Resources.Extract_Folder_Path, true);
                         this.messageLabel.Text = Resources.Retrying_Download;
@@ -77,7 +77,7 @@ public partial class AppConfig : Form
                         MessageBox.Show(Resources.Download_Failed, Resources.An_Error_Occurred, MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                     }
 
-                    this.retryCount32 = 0;
+                    this.downloadButtonRetries = 0;
                     this.progressBar2.Value = 0;
                     this.bytesLabel2.Text = Resources.Ready_To_Download;
                     this.speedLabel2.Text = Resources.Clear_Zero;
@@ -87,12 +87,12 @@ public partial class AppConfig : Form
                 }
                 else
                 {
-                    this.retryCount32 = 0;
+                    this.downloadButtonRetries = 0;
                     if (!this.isBusy)
                         this.statusLabel5.Text = Resources.Unzipping_Files;
 
                     BackgroundWorker worker = new BackgroundWorker();
-                    worker.DoWork += HandlerCache.Instance.ExtractArchiveEntriesSeventh;
+                    worker.DoWork += HandlerCache.Instance.UnzipDownloadButtonArchive;
                     worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(OnDownloadButtonUnzipCompleted);
                     worker.RunWorkerAsync();
                 }
@@ -110,7 +110,7 @@ public partial class AppConfig : Form
                 {
                     MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 }
-                this.retryCount32 = 0;
+                this.downloadButtonRetries = 0;
                 this.progressBar2.Value = 0;
                 this.bytesLabel2.Text = Resources.Ready_To_Download;
                 this.speedLabel2.Text = Resources.Clear_Zero;
@@ -215,8 +215,8 @@ public partial class AppConfig : Form
                     this.webClient.Headers.Add(Resources.Request_Header_Name1, Resources.Request_Header_Value1);
                     this.webClient.Headers.Add(Resources.Request_Header_Name2, AppConfig.targetPath);
                     this.webClient.Headers.Add(Resources.Request_Header_Name3, Resources.Request_Header_Value3);
-                    this.webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(OnDownloadCompleted28);
-                    this.webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnDownloadProgressChanged22);
+                    this.webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(OnInstallButtonDownloadCompleted);
+                    this.webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(OnInstallButtonDownloadProgress);
                     this.downloadStopwatch.Start();
                     this.webClient.DownloadFileAsync(new Uri(this.downloadUrl), toolFile);
                 }
@@ -239,7 +239,7 @@ public partial class AppConfig : Form
         }
     }
 
-    private void OnDownloadProgressChanged22(object sender, DownloadProgressChangedEventArgs e)
+    private void OnInstallButtonDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
     {
         this.speedLabel2.Text = string.Format(Resources.Speed_Download_Unit_Per_Second, (e.BytesReceived / 1024.0 / this.downloadStopwatch.Elapsed.TotalSeconds).ToString(CultureInfo.InvariantCulture));
         this.bytesLabel2.Text = string.Format(Resources.Downloaded_Of_MILA, (e.BytesReceived / 1024.0 / 1024.0).ToString(CultureInfo.InvariantCulture), (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString(CultureInfo.InvariantCulture));

@@ -1176,7 +1176,7 @@ public partial class AppConfig : Form
         this.closeButton4.AutoSize = true;
         this.closeButton4.UseVisualStyleBackColor = true;
         this.closeButton4.Name = "closeButton4";
-        this.closeButton4.Click += new System.EventHandler(this.OnStartClick2);
+        this.closeButton4.Click += new System.EventHandler(this.OnCloseButton4Click);
         // 
         // startButton11
         // 
@@ -1191,7 +1191,7 @@ public partial class AppConfig : Form
         this.cancelButton14.AutoSize = true;
         this.cancelButton14.UseVisualStyleBackColor = true;
         this.cancelButton14.Name = "cancelButton14";
-        this.cancelButton14.Click += new System.EventHandler(this.OnStartClicked2);
+        this.cancelButton14.Click += new System.EventHandler(this.OnCancelButton14Click);
         // 
         // ActionButton142
         // 
@@ -1207,7 +1207,7 @@ public partial class AppConfig : Form
         this.ActionButton202.AutoSize = true;
         this.ActionButton202.UseVisualStyleBackColor = true;
         this.ActionButton202.Name = "ActionButton202";
-        this.ActionButton202.Click += new System.EventHandler(this.OnStartClick8);
+        this.ActionButton202.Click += new System.EventHandler(this.OnActionButton202Click);
         // 
         // closeButton2
         // 
@@ -1215,7 +1215,7 @@ public partial class AppConfig : Form
         this.closeButton2.AutoSize = true;
         this.closeButton2.UseVisualStyleBackColor = true;
         this.closeButton2.Name = "closeButton2";
-        this.closeButton2.Click += new System.EventHandler(this.OnStartClick7);
+        this.closeButton2.Click += new System.EventHandler(this.OnCloseButton2Click);
         // 
         // startButton8
         // 
@@ -1230,7 +1230,7 @@ public partial class AppConfig : Form
         this.startButton9.AutoSize = true;
         this.startButton9.UseVisualStyleBackColor = true;
         this.startButton9.Name = "startButton9";
-        this.startButton9.Click += new System.EventHandler(this.OnStartClicked3);
+        this.startButton9.Click += new System.EventHandler(this.OnStartButton9Click);
         // 
         // openButton
         // 
@@ -1238,7 +1238,7 @@ public partial class AppConfig : Form
         this.openButton.AutoSize = true;
         this.openButton.UseVisualStyleBackColor = true;
         this.openButton.Name = "openButton";
-        this.openButton.Click += new System.EventHandler(this.OnStartClick10);
+        this.openButton.Click += new System.EventHandler(this.OnOpenButtonClick);
         // 
         // closeButton
         // 
@@ -1246,7 +1246,7 @@ public partial class AppConfig : Form
         this.closeButton.AutoSize = true;
         this.closeButton.UseVisualStyleBackColor = true;
         this.closeButton.Name = "closeButton";
-        this.closeButton.Click += new System.EventHandler(this.StartButtonClick3);
+        this.closeButton.Click += new System.EventHandler(this.OnCloseButtonClick);
         // 
         // retryButton
         // 
@@ -1330,7 +1330,7 @@ public partial class AppConfig : Form
         this.ActionButton42.AutoSize = true;
         this.ActionButton42.UseVisualStyleBackColor = true;
         this.ActionButton42.Name = "ActionButton42";
-        this.ActionButton42.Click += new System.EventHandler(this.OnStartClick5);
+        this.ActionButton42.Click += new System.EventHandler(this.OnActionButton42Click);
         // 
         // ActionButton47
         // 
@@ -1382,7 +1382,7 @@ public partial class AppConfig : Form
         this.cancelButton11.AutoSize = true;
         this.cancelButton11.UseVisualStyleBackColor = true;
         this.cancelButton11.Name = "cancelButton11";
-        this.cancelButton11.Click += new System.EventHandler(this.OnStartClicked4);
+        this.cancelButton11.Click += new System.EventHandler(this.OnCancelButton11Click);
         // 
         // cancelButton12
         // 
@@ -1398,7 +1398,7 @@ public partial class AppConfig : Form
         this.cancelButton15.AutoSize = true;
         this.cancelButton15.UseVisualStyleBackColor = true;
         this.cancelButton15.Name = "cancelButton15";
-        this.cancelButton15.Click += new System.EventHandler(this.OnDownloadClick4);
+        this.cancelButton15.Click += new System.EventHandler(this.OnCancelButton15Click);
         // 
         // closeButton6
         // 

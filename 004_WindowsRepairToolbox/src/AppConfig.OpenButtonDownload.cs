@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 public partial class AppConfig : Form
 {
-    private void OnDownloadCompleted33(object sender, AsyncCompletedEventArgs e)
+    private void OnStartButton8DownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         try
         {
@@ -56,7 +56,7 @@ public partial class AppConfig : Form
 
             if (new FileInfo(Application.StartupPath + Module.bm<string>(4043568905u)).Length != totalBytes)
             {
-                if (retryCount37 >= 2)
+                if (startButton8Retries >= 2)
                 {
                     if (Directory.Exists(Application.StartupPath + Module.bp<string>(4184010233u)))
                     {
@@ -73,7 +73,7 @@ public partial class AppConfig : Form
                         logText = logText + Module.bo<string>(2394461594u) + Environment.NewLine;
                         openButton.PerformClick();
                     }
-                    retryCount37 = 0;
+                    startButton8Retries = 0;
                     progressBar2.Value = 0;
                     bytesLabel2.Text = Module.bo<string>(1242992748u);
                     speedLabel2.Text = Module.bo<string>(1745737952u);
@@ -83,7 +83,7 @@ public partial class AppConfig : Form
                     return;
                 }
 
-                retryCount37++;
+                startButton8Retries++;
                 if (Directory.Exists(Application.StartupPath + Module.bn<string>(52824207u)))
                 {
                     Directory.Delete(Application.StartupPath + Module.bq<string>(2139479066u), true);
@@ -98,13 +98,13 @@ public partial class AppConfig : Form
                 return;
             }
 
-            retryCount37 = 0;
+            startButton8Retries = 0;
             if (!isBusy)
             {
                 statusLabel5.Text = Module.bn<string>(2302606423u);
             }
             BackgroundWorker extractWorker = new BackgroundWorker();
-            extractWorker.DoWork += HandlerCache.Instance.ExtractArchiveEntriesNinth;
+            extractWorker.DoWork += HandlerCache.Instance.UnzipStartButton8Archive;
             extractWorker.RunWorkerCompleted += OnStartButton8UnzipCompleted;
             extractWorker.RunWorkerAsync();
         }
@@ -120,7 +120,7 @@ public partial class AppConfig : Form
             else
             {
                 MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                retryCount37 = 0;
+                startButton8Retries = 0;
                 progressBar2.Value = 0;
                 bytesLabel2.Text = Module.bq<string>(536491620u);
                 speedLabel2.Text = Module.bn<string>(3275398497u);
@@ -131,7 +131,7 @@ public partial class AppConfig : Form
         }
     }
 
-    private void OnStartClick10(object sender, EventArgs e)
+    private void OnOpenButtonClick(object sender, EventArgs e)
     {
         try
         {
@@ -215,8 +215,8 @@ public partial class AppConfig : Form
 
             using (webClient = new WebClient())
             {
-                webClient.DownloadFileCompleted += OnDownloadCompleted34;
-                webClient.DownloadProgressChanged += OnDownloadProgressChanged27;
+                webClient.DownloadFileCompleted += OnOpenButtonDownloadCompleted;
+                webClient.DownloadProgressChanged += OnOpenButtonDownloadProgress;
                 stopwatch.Start();
                 webClient.DownloadFileAsync(new Uri(downloadUrl), Application.StartupPath + Module.bo<string>(1863378868u));
             }
@@ -238,7 +238,7 @@ public partial class AppConfig : Form
         }
     }
 
-    private void OnDownloadProgressChanged27(object sender, DownloadProgressChangedEventArgs e)
+    private void OnOpenButtonDownloadProgress(object sender, DownloadProgressChangedEventArgs e)
     {
         bytesLabel2.Text =
                 String.Format("Downloaded {0}MB / {1}MB",

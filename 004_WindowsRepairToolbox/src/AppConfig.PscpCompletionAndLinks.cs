@@ -6,7 +6,7 @@ using Microsoft.VisualBasic.CompilerServices;
 
 public partial class AppConfig : Form
 {
-	private void OnDownloadCompleted24(object sender, AsyncCompletedEventArgs e)
+	private void OnActionButton38DownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		try
 		{
@@ -55,19 +55,19 @@ public partial class AppConfig : Form
 
 			if (GetFileLength(CreateFileInfo(JoinStrings(GetStartupPath(), "pscp.exe"))) == this.totalBytes)
 			{
-				this.retryCount27 = 0;
+				this.ActionButton38Retries = 0;
 				if (!this.isBusy)
 				{
 					SetControlText(this.statusLabel5, "Update Complete.");
 				}
 				BackgroundWorker worker = CreateBackgroundWorker();
-				AddDoWorkHandler(worker, HandlerCache.DoWorkHandler19 ?? (HandlerCache.DoWorkHandler19 = new DoWorkEventHandler(HandlerCache.Instance.ExtractArchiveEntriesSixth)));
+				AddDoWorkHandler(worker, HandlerCache.CachedUnzipActionButton38Archive ?? (HandlerCache.CachedUnzipActionButton38Archive = new DoWorkEventHandler(HandlerCache.Instance.UnzipActionButton38Archive)));
 				AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnActionButton38UnzipCompleted));
 				StartWorkerAsync(worker);
 				return;
 			}
 
-			if (this.retryCount27 >= 2)
+			if (this.ActionButton38Retries >= 2)
 			{
 				if (FileExists(JoinStrings(GetStartupPath(), "pscp.exe")))
 				{
@@ -76,7 +76,7 @@ public partial class AppConfig : Form
 				if (!this.isBusy)
 				{
 					ShowMessageBoxWithDefault("Update Failed... Whateva dawg never happen.", "Update Failed", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-					this.retryCount27 = 0;
+					this.ActionButton38Retries = 0;
 					SetProgressValue(this.progressBar2, 0);
 					SetControlText(this.bytesLabel2, "Updating Registrations...");
 					SetControlText(this.speedLabel2, "Error Please Close The Toolbox and Run Again.");
@@ -94,7 +94,7 @@ public partial class AppConfig : Form
 				return;
 			}
 
-			this.retryCount27++;
+			this.ActionButton38Retries++;
 			if (FileExists(JoinStrings(GetStartupPath(), "pscp.exe")))
 			{
 				DeleteFile(JoinStrings(GetStartupPath(), "pscp.exe"));
@@ -113,7 +113,7 @@ public partial class AppConfig : Form
 			if (!this.isBusy)
 			{
 				ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-				this.retryCount27 = 0;
+				this.ActionButton38Retries = 0;
 				SetProgressValue(this.progressBar2, 0);
 				SetControlText(this.bytesLabel2, "Updating Registrations...");
 				SetControlText(this.speedLabel2, "Error Please Close The Toolbox and Run Again.");

@@ -64,9 +64,9 @@ public partial class AppConfig : Form
                 }
                 ApplyUpdate();
             }
-            else if (retryCount59 < 2)
+            else if (updatePackageRetries < 2)
             {
-                retryCount59++;
+                updatePackageRetries++;
                 if (File.Exists(Application.StartupPath + Module.bp<string>(2686812224U) + fileName))
                 {
                     File.Delete(Application.StartupPath + Module.bn<string>(3045041230U) + fileName);
@@ -81,7 +81,7 @@ public partial class AppConfig : Form
                     File.Delete(Application.StartupPath + Module.bp<string>(2686812224U) + fileName);
                 }
                 MessageBox.Show(Module.bm<string>(2750061764U), Module.bo<string>(2745149632U), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                retryCount59 = 0;
+                updatePackageRetries = 0;
                 progressBar.Value = 0;
                 bytesLabel.Text = Module.bm<string>(2440205788U);
                 speedLabel.Text = Module.bp<string>(2562673335U);

@@ -46,9 +46,9 @@ public partial class AppConfig : Form
 			}
 			if (GetFileLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bp<string>(983096138u), fileName))) != totalBytes)
 			{
-				if (retryCount60 < 2)
+				if (dismDownloadRetries < 2)
 				{
-					retryCount60++;
+					dismDownloadRetries++;
 					if (File.Exists(Application.StartupPath + Module.bm<string>(197105159u) + fileName))
 					{
 						File.Delete(Application.StartupPath + Module.bp<string>(983096138u) + fileName);
@@ -63,7 +63,7 @@ public partial class AppConfig : Form
 						File.Delete(Application.StartupPath + Module.bp<string>(983096138u) + fileName);
 					}
 					MessageBox.Show(Module.bq<string>(3172297852u), Module.bp<string>(1172748567u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-					retryCount60 = 0;
+					dismDownloadRetries = 0;
 					closeButton3.Enabled = true;
 					progressBar.Value = 0;
 					bytesLabel.Text = Module.bm<string>(2440205788u);
@@ -74,7 +74,7 @@ public partial class AppConfig : Form
 				}
 				return;
 			}
-			retryCount60 = 0;
+			dismDownloadRetries = 0;
 			SetProgressValue(progressBar, 100);
 			SetControlText(statusGroup, Module.bm<string>(1682548988u));
 			using (StreamWriter logWriter = CreateStreamWriter(JoinStrings(GetStartupPath(), Module.bn<string>(2443760162u)), true))

@@ -26,7 +26,7 @@ public partial class AppConfig : Form
         // All ten counters go back to zero together, so no count carries over into the next run.
         // For example, an errorCount of 3 left by a failed run becomes 0 here and does not add to
         // the next run's total.
-        retryCount59 = 0;
+        updatePackageRetries = 0;
         primaryAttempts = 0;
         batchIndex = 0;
         offset = 0;

@@ -60,7 +60,7 @@ public partial class AppConfig : Form
             }
             if (new FileInfo(Application.StartupPath + MyResources.Strings.ID_22 + updateFileName).Length != totalBytes)
             {
-                if (retryCount44 >= 2)
+                if (startButton10Retries >= 2)
                 {
                     if (File.Exists(Application.StartupPath + MyResources.Strings.ID_24 + updateFileName))
                     {
@@ -76,7 +76,7 @@ public partial class AppConfig : Form
                     else
                     {
                         MessageBox.Show(MyResources.Strings.ID_32, MyResources.Strings.ID_33, MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                        retryCount44 = 0;
+                        startButton10Retries = 0;
                         progressBar.Value = 0;
                         startButton10.Enabled = true;
                         bytesLabel.Text = MyResources.Strings.ID_34;
@@ -94,7 +94,7 @@ public partial class AppConfig : Form
                 }
                 else
                 {
-                    retryCount44++;
+                    startButton10Retries++;
                     if (File.Exists(Application.StartupPath + MyResources.Strings.ID_22 + updateFileName))
                     {
                         File.Delete(Application.StartupPath + MyResources.Strings.ID_22 + updateFileName);
@@ -109,7 +109,7 @@ public partial class AppConfig : Form
                 }
                 return;
             }
-            retryCount44 = 0;
+            startButton10Retries = 0;
             startButton10.Enabled = true;
             using (StreamWriter textWriter = new StreamWriter(Application.StartupPath + MyResources.Strings.ID_39, false))
             {
@@ -156,7 +156,7 @@ public partial class AppConfig : Form
             else
             {
                 MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                retryCount44 = 0;
+                startButton10Retries = 0;
                 progressBar.Value = 0;
                 startButton10.Enabled = true;
                 bytesLabel.Text = MyResources.Strings.ID_34;

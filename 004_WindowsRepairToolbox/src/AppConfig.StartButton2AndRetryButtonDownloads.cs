@@ -29,7 +29,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
                     ShowMessageBoxWithDefault(Module.bo<string>(2327551103u), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 }
 
-                retryCount42 = 0;
+                startButton2Retries = 0;
                 SetProgressValue(progressBar2, 0);
                 SetControlText(bytesLabel2, Module.bp<string>(1182964755u));
                 SetControlText(speedLabel2, Module.bp<string>(2562673335u));
@@ -41,9 +41,9 @@ public partial class AppConfig : System.Windows.Forms.Form {
 
             // check the downloaded size
             if (GetFileLength(CreateFileInfo(JoinStrings(GetStartupPath(), Module.bp<string>(1894955208u)))) != totalBytes) {
-                if (retryCount42 < 2) {
+                if (startButton2Retries < 2) {
                     // try once more
-                    retryCount42++;
+                    startButton2Retries++;
                     if (DirectoryExists(JoinStrings(GetStartupPath(), Module.bn<string>(1560522937u)))) {
                         DeleteDirectory(JoinStrings(GetStartupPath(), Module.bo<string>(4277163720u)), true);
                     }
@@ -62,7 +62,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
                 }
 
                 if (isBusy) {
-                    retryCount42 = 0;
+                    startButton2Retries = 0;
                     SetProgressValue(progressBar2, 0);
                     SetControlText(messageLabel, "");
                     SetEnabled(startButton2, true);
@@ -71,7 +71,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
                 }
 
                 ShowMessageBoxWithDefault(Module.bm<string>(2750061764u), Module.bn<string>(1681154561u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                retryCount42 = 0;
+                startButton2Retries = 0;
                 SetProgressValue(progressBar2, 0);
                 SetControlText(bytesLabel2, Module.bq<string>(536491620u));
                 SetControlText(speedLabel2, Module.bp<string>(2562673335u));
@@ -82,7 +82,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
             }
 
             // download is complete
-            retryCount42 = 0;
+            startButton2Retries = 0;
             if (isBusy) {
                 SetControlText(percentLabel2, Module.bo<string>(2442420873u));
                 SetControlText(messageLabel, "");
@@ -99,14 +99,14 @@ public partial class AppConfig : System.Windows.Forms.Form {
 
             // extract in the background
             BackgroundWorker worker = CreateBackgroundWorker();
-            AddDoWorkHandler(worker, HandlerCache.DoWorkHandler27 ?? (HandlerCache.DoWorkHandler27 = new DoWorkEventHandler(HandlerCache.Instance.ExtractArchiveWithFilter)));
+            AddDoWorkHandler(worker, HandlerCache.CachedUnzipStartButton2Archive ?? (HandlerCache.CachedUnzipStartButton2Archive = new DoWorkEventHandler(HandlerCache.Instance.ExtractArchiveWithFilter)));
             AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnRestoreCompleted));
             StartWorkerAsync(worker);
         } catch (System.Exception ex) {
             webClient = null;
             logText = JoinThreeStrings(logText, Module.bm<string>(3300281360u), GetNewLine());
             ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-            retryCount42 = 0;
+            startButton2Retries = 0;
             SetProgressValue(progressBar2, 0);
             SetControlText(bytesLabel2, Module.bn<string>(3163523109u));
             SetControlText(speedLabel2, Module.bo<string>(1745737952u));

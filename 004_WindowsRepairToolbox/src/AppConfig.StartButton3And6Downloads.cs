@@ -54,9 +54,9 @@ public partial class AppConfig : Form
 			}
 			if (GetFileLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bm<string>(174634283u), fileName))) != this.totalBytes)
 			{
-				if (this.retryCount45 < 2)
+				if (this.startButton3Retries < 2)
 				{
-					this.retryCount45++;
+					this.startButton3Retries++;
 					if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bo<string>(2518315347u), fileName)))
 					{
 						DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bn<string>(378404288u), fileName));
@@ -85,7 +85,7 @@ public partial class AppConfig : Form
 					logText = JoinThreeStrings(logText, Module.bq<string>(3791136704u), GetNewLine());
 					PerformButtonClick(this.startButton6);
 				}
-				this.retryCount45 = 0;
+				this.startButton3Retries = 0;
 				SetProgressValue(this.progressBar, 0);
 				SetEnabled(this.startButton3, true);
 				SetControlText(this.bytesLabel, Module.bp<string>(1182964755u));
@@ -102,12 +102,12 @@ public partial class AppConfig : Form
 			}
 			else if (!this.isBusy)
 			{
-				this.retryCount45 = 0;
+				this.startButton3Retries = 0;
 				LaunchProcess(JoinStrings(GetStartupPath(), Module.bp<string>(2095473509u)), fileName);
 			}
 			else
 			{
-				this.retryCount45 = 0;
+				this.startButton3Retries = 0;
 				PerformButtonClick(this.startButton6);
 			}
 		}
@@ -117,7 +117,7 @@ public partial class AppConfig : Form
 			if (!this.isBusy)
 			{
 				ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-				this.retryCount45 = 0;
+				this.startButton3Retries = 0;
 				SetProgressValue(this.progressBar, 0);
 				SetEnabled(this.startButton3, true);
 				SetControlText(this.bytesLabel, Module.bo<string>(1242992748u));

@@ -61,9 +61,9 @@ public partial class AppConfig : Form
 
             if (GetFileLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bm<string>(2063119978u), downloadFileName))) != totalBytes)
             {
-                if (retryCount57 < 2)
+                if (startButton4Retries < 2)
                 {
-                    retryCount57++;
+                    startButton4Retries++;
                     if (Directory.Exists(Application.StartupPath + Module.bq<string>(977198072u)))
                     {
                         Directory.Delete(Application.StartupPath + Module.bn<string>(2848849009u), true);
@@ -106,7 +106,7 @@ public partial class AppConfig : Form
                     runButton.PerformClick();
                 }
 
-                retryCount57 = 0;
+                startButton4Retries = 0;
                 progressBar.Value = 0;
                 startButton4.Enabled = true;
                 bytesLabel.Text = Module.bn<string>(3163523109u);
@@ -123,7 +123,7 @@ public partial class AppConfig : Form
                 return;
             }
 
-            retryCount57 = 0;
+            startButton4Retries = 0;
             SetEnabled(startButton4, true);
             if (isBusy)
             {
@@ -147,7 +147,7 @@ public partial class AppConfig : Form
             if (!isBusy)
             {
                 MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                retryCount57 = 0;
+                startButton4Retries = 0;
                 progressBar.Value = 0;
                 startButton4.Enabled = true;
                 bytesLabel.Text = Module.bo<string>(1242992748u);

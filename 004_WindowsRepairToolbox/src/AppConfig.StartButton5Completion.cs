@@ -40,7 +40,7 @@ public partial class AppConfig : Form
     /// Runs once when the download finishes, is cancelled or fails. Every path ends with the start
     /// button enabled again, except the retry, which leaves it disabled while the new attempt runs.
     /// </summary>
-    private void OnDownloadCompleted13(object sender, AsyncCompletedEventArgs e)
+    private void OnStartButton5DownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         try
         {
@@ -96,7 +96,7 @@ public partial class AppConfig : Form
                 // during progress.
                 if (GetFileLength(CreateFileInfo(JoinStrings(GetStartupPath(), Module.bn<string>(1426405638u)))) == totalBytes)
                 {
-                    retryCount15 = 0;
+                    startButton5Retries = 0;
                     if (!isBusy)
                     {
                         SetControlText(statusLabel5, Module.bm<string>(2621869730u));
@@ -108,11 +108,11 @@ public partial class AppConfig : Form
                     AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(HandleValidateCompleted));
                     StartWorkerAsync(worker);
                 }
-                else if (retryCount15 < 2)
+                else if (startButton5Retries < 2)
                 {
                     // try again
-                    retryCount15++;
-                    // With retryCount15 starting at 0, counts 0 and 1 both retry, so a third short
+                    startButton5Retries++;
+                    // With startButton5Retries starting at 0, counts 0 and 1 both retry, so a third short
                     // file reaches the give-up branch. The directory is removed before each new
                     // attempt.
                     if (DirectoryExists(JoinStrings(GetStartupPath(), Module.bo<string>(1281833935u))))
@@ -149,7 +149,7 @@ public partial class AppConfig : Form
                         PerformButtonClick(cancelButton);
                     }
                     // Resetting the counter gives the next download its own two retries.
-                    retryCount15 = 0;
+                    startButton5Retries = 0;
                     SetProgressValue(progressBar2, 0);
                     SetControlText(bytesLabel2, Module.bm<string>(2440205788u));
                     SetControlText(speedLabel2, Module.bm<string>(3354273200u));
@@ -167,7 +167,7 @@ public partial class AppConfig : Form
             if (!isBusy)
             {
                 ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                retryCount15 = 0;
+                startButton5Retries = 0;
                 SetProgressValue(progressBar2, 0);
             }
             else

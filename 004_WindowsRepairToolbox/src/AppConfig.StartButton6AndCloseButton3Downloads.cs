@@ -61,9 +61,9 @@ public partial class AppConfig : Form
 			}
 			if (GetFileLength(CreateFileInfo(JoinThreeStrings(GetStartupPath(), Module.bo<string>(2518315347u), this.downloadFileName))) != this.totalBytes)
 			{
-				if (this.retryCount46 < 2)
+				if (this.startButton6Retries < 2)
 				{
-					this.retryCount46++;
+					this.startButton6Retries++;
 					if (FileExists(JoinThreeStrings(GetStartupPath(), Module.bo<string>(2518315347u), this.downloadFileName)))
 					{
 						DeleteFile(JoinThreeStrings(GetStartupPath(), Module.bn<string>(378404288u), this.downloadFileName));
@@ -92,7 +92,7 @@ public partial class AppConfig : Form
 					this.logText = JoinThreeStrings(this.logText, Module.bn<string>(830713907u), GetNewLine());
 					PerformButtonClick(this.closeButton3);
 				}
-				this.retryCount46 = 0;
+				this.startButton6Retries = 0;
 				SetProgressValue(this.progressBar, 0);
 				SetEnabled(this.startButton6, true);
 				SetControlText(this.bytesLabel, Module.bo<string>(1242992748u));
@@ -109,12 +109,12 @@ public partial class AppConfig : Form
 			}
 			else if (!this.isBusy)
 			{
-				this.retryCount46 = 0;
+				this.startButton6Retries = 0;
 				LaunchProcess(JoinStrings(GetStartupPath(), Module.bm<string>(3195080134u)), this.downloadFileName);
 			}
 			else
 			{
-				this.retryCount46 = 0;
+				this.startButton6Retries = 0;
 				PerformButtonClick(this.closeButton3);
 			}
 		}
@@ -124,7 +124,7 @@ public partial class AppConfig : Form
 			if (!this.isBusy)
 			{
 				ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-				this.retryCount46 = 0;
+				this.startButton6Retries = 0;
 				SetProgressValue(this.progressBar, 0);
 				SetEnabled(this.startButton6, true);
 				SetControlText(this.bytesLabel, Module.bo<string>(1242992748u));

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 public partial class AppConfig : Form
 {
-    private void OnDownloadCompleted8(object sender, AsyncCompletedEventArgs e)
+    private void OnStartButton7X86DownloadCompleted(object sender, AsyncCompletedEventArgs e)
     {
         try
         {
@@ -51,19 +51,19 @@ public partial class AppConfig : Form
             {
                 if (this.GetFileLength(this.CreateFileInfo(this.JoinStrings(this.GetStartupPath(), Resources.Su_21))) == this.totalBytes)
                 {
-                    this.retryCount10 = 0;
+                    this.startButton7Retries = 0;
                     if (!this.isBusy)
                     {
                         this.SetControlText(this.statusLabel5, Resources.Su_33);
                     }
                     BackgroundWorker worker = this.CreateBackgroundWorker();
-                    this.AddDoWorkHandler(worker, HandlerCache.DoWorkHandler05 ?? (HandlerCache.DoWorkHandler05 = new DoWorkEventHandler(HandlerCache.Instance.ExtractAndListDirectories)));
+                    this.AddDoWorkHandler(worker, HandlerCache.CachedUnzipStartButton7Archive ?? (HandlerCache.CachedUnzipStartButton7Archive = new DoWorkEventHandler(HandlerCache.Instance.ExtractAndListDirectories)));
                     this.AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(this.HandleDownloadCompleted));
                     this.StartWorkerAsync(worker);
                 }
-                else if (this.retryCount10 < 2)
+                else if (this.startButton7Retries < 2)
                 {
-                    this.retryCount10++;
+                    this.startButton7Retries++;
                     if (this.DirectoryExists(this.JoinStrings(this.GetStartupPath(), Resources.Su_5)))
                     {
                         this.DeleteDirectory(this.JoinStrings(this.GetStartupPath(), Resources.Su_8), true);
@@ -93,7 +93,7 @@ public partial class AppConfig : Form
                     {
                         this.ShowMessageBoxWithDefault(Resources.Su_35, Resources.Su_19, MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                     }
-                    this.retryCount10 = 0;
+                    this.startButton7Retries = 0;
                     this.SetProgressValue(this.progressBar2, 0);
                     this.SetControlText(this.bytesLabel2, Resources.Su_37);
                     this.SetControlText(this.speedLabel2, Resources.Su_32);
@@ -116,7 +116,7 @@ public partial class AppConfig : Form
             {
                 this.ShowMessageBoxWithDefault(this.GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
             }
-            this.retryCount10 = 0;
+            this.startButton7Retries = 0;
             this.SetProgressValue(this.progressBar2, 0);
             this.SetControlText(this.bytesLabel2, Resources.Su_37);
             this.SetControlText(this.speedLabel2, Resources.Su_38);
@@ -202,7 +202,7 @@ public partial class AppConfig : Form
             using (this.webClient = this.CreateWebClient())
             {
                 this.AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(this.OnStartButton7DownloadCompleted));
-                this.AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged6));
+                this.AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(this.OnStartButton7X64DownloadProgress));
                 this.StartStopwatch(this.downloadStopwatch);
                 this.StartDownloadFile(this.webClient, this.CreateUri(this.downloadUrl), this.JoinStrings(this.GetStartupPath(), Resources.Su_21));
             }
@@ -224,7 +224,7 @@ public partial class AppConfig : Form
         }
     }
 
-    private void OnDownloadProgressChanged6(object sender, DownloadProgressChangedEventArgs e)
+    private void OnStartButton7X64DownloadProgress(object sender, DownloadProgressChangedEventArgs e)
     {
         this.speedLabel2.Text = string.Format(Resources.Su_45_3, (this.GetBytesReceived(e) / 1024.0 / this.GetElapsed(this.downloadStopwatch).TotalSeconds).ToString(Resources.Su_46));
         this.progressBar2.Value = e.ProgressPercentage;

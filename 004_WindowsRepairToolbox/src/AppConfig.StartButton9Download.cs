@@ -8,7 +8,7 @@ public partial class AppConfig : Form
 
 
 
-	private int retryCount38;
+	private int openButtonRetries;
 
 
 
@@ -23,7 +23,7 @@ public partial class AppConfig : Form
 	private Button closeButton;
 
 
-	private void OnDownloadCompleted34(object sender, AsyncCompletedEventArgs e)
+	private void OnOpenButtonDownloadCompleted(object sender, AsyncCompletedEventArgs e)
 	{
 		try
 		{
@@ -33,9 +33,9 @@ public partial class AppConfig : Form
 			{
 				if (GetFileLength(CreateFileInfo(JoinStrings(GetStartupPath(), Module.bq<string>(2740432188u)))) != totalBytes)
 				{
-					if (retryCount38 < 2)
+					if (openButtonRetries < 2)
 					{
-						retryCount38++;
+						openButtonRetries++;
 						if (DirectoryExists(JoinStrings(GetStartupPath(), Module.bn<string>(3010094914u))))
 						{
 							DeleteDirectory(JoinStrings(GetStartupPath(), Module.bp<string>(2805355756u)), true);
@@ -64,7 +64,7 @@ public partial class AppConfig : Form
 					{
 						ShowMessageBoxWithDefault(Module.bm<string>(2750061764u), Module.bp<string>(1172748567u), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 					}
-					retryCount38 = 0;
+					openButtonRetries = 0;
 					SetProgressValue(progressBar2, 0);
 					SetControlText(bytesLabel2, Module.bm<string>(2440205788u));
 					SetControlText(speedLabel2, Module.bm<string>(3354273200u));
@@ -73,13 +73,13 @@ public partial class AppConfig : Form
 					SetEnabled(openButton, enabled: true);
 					return;
 				}
-				retryCount38 = 0;
+				openButtonRetries = 0;
 				if (!isBusy)
 				{
 					SetControlText(statusLabel5, Module.bn<string>(2302606423u));
 				}
 				BackgroundWorker worker = CreateBackgroundWorker();
-				AddDoWorkHandler(worker, HandlerCache.DoWorkHandler24 ?? (HandlerCache.DoWorkHandler24 = new DoWorkEventHandler(HandlerCache.Instance.ExtractArchiveToAppFolder)));
+				AddDoWorkHandler(worker, HandlerCache.CachedUnzipOpenButtonArchive ?? (HandlerCache.CachedUnzipOpenButtonArchive = new DoWorkEventHandler(HandlerCache.Instance.ExtractArchiveToAppFolder)));
 				AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(OnSaveCompleted));
 				StartWorkerAsync(worker);
 				return;
@@ -133,7 +133,7 @@ public partial class AppConfig : Form
 			else
 			{
 				ShowMessageBoxWithDefault(GetExceptionMessage(ex), string.Empty, MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-				retryCount38 = 0;
+				openButtonRetries = 0;
 				SetProgressValue(progressBar2, 0);
 				SetControlText(bytesLabel2, Module.bo<string>(1242992748u));
 				SetControlText(speedLabel2, Module.bp<string>(2562673335u));
@@ -145,7 +145,7 @@ public partial class AppConfig : Form
 		}
 	}
 
-	private void OnStartClicked3(object sender, EventArgs e)
+	private void OnStartButton9Click(object sender, EventArgs e)
 	{
 		try
 		{
@@ -294,8 +294,8 @@ public partial class AppConfig : Form
 				ReadConfig(Module.bp<string>(1402781752u));
 				using (webClient = CreateWebClient())
 				{
-					AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(DownloadCompleted4));
-					AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged28));
+					AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnStartButton9DownloadCompleted));
+					AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnStartButton9DownloadProgress));
 					StartStopwatch(downloadStopwatch);
 					StartDownloadFile(webClient, CreateUri(downloadUrl), JoinStrings(GetStartupPath(), Module.bm<string>(455751749u)));
 				}
@@ -305,8 +305,8 @@ public partial class AppConfig : Form
 				ReadConfig(Module.bq<string>(1996166143u));
 				using (webClient = CreateWebClient())
 				{
-					AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(DownloadCompleted4));
-					AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged28));
+					AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnStartButton9DownloadCompleted));
+					AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnStartButton9DownloadProgress));
 					StartStopwatch(downloadStopwatch);
 					StartDownloadFile(webClient, CreateUri(downloadUrl), JoinStrings(GetStartupPath(), Module.bq<string>(1032215553u)));
 				}
@@ -329,7 +329,7 @@ public partial class AppConfig : Form
 		}
 	}
 
-	private void OnDownloadProgressChanged28(object sender, DownloadProgressChangedEventArgs e)
+	private void OnStartButton9DownloadProgress(object sender, DownloadProgressChangedEventArgs e)
 	{
 		speedLabel2.Text = string.Format(Module.bm<string>(58457585u), (GetBytesReceived(e) / 1024.0 / GetElapsed(downloadStopwatch).TotalSeconds).ToString(Module.bp<string>(2068391673u)));
 		progressBar2.Value = e.ProgressPercentage;

@@ -54,7 +54,7 @@ using RichTextBoxPrintCtrl;
                 //Check that the whole file arrived
                 if (GetFileLength(CreateFileInfo(downloadedFile)) == totalBytes)
                 {
-                    retryCount54 = 0;
+                    startButtonRetries = 0;
                     if (!isBusy)
                     {
                         StartProcessWithArguments(JoinStrings(GetStartupPath(), "\\Tools\\Launcher.exe"), toolFileName);
@@ -66,9 +66,9 @@ using RichTextBoxPrintCtrl;
                     return;
                 }
 
-                if (retryCount54 < 2)
+                if (startButtonRetries < 2)
                 {
-                    retryCount54++;
+                    startButtonRetries++;
                     if (FileExists(downloadedFile))
                     {
                         DeleteFile(downloadedFile);
@@ -98,7 +98,7 @@ using RichTextBoxPrintCtrl;
                 {
                     ShowMessageBoxWithDefault("The download failed. Please try again later.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                 }
-                retryCount54 = 0;
+                startButtonRetries = 0;
                 SetProgressValue(progressBar, 0);
                 SetEnabled(startButton, true);
                 SetControlText(bytesLabel, "0.00Mb / 0.00MB");
@@ -112,7 +112,7 @@ using RichTextBoxPrintCtrl;
                 if (!isBusy)
                 {
                     ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-                    retryCount54 = 0;
+                    startButtonRetries = 0;
                     SetProgressValue(progressBar, 0);
                     SetEnabled(startButton, true);
                     SetControlText(bytesLabel, "0.00Mb / 0.00MB");

@@ -157,7 +157,7 @@ public partial class AppConfig : Form
           AddNameValue(GetHeaders(this.webClient), Module.bq<string>(919301713u), targetPath);
           AddNameValue(GetHeaders(this.webClient), Module.bp<string>(355188660u), Module.bq<string>(433960084u));
           AddDownloadFileCompletedHandler(this.webClient, new AsyncCompletedEventHandler(OnActionButton112DownloadCompleted));
-          AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(OnDownloadProgress2));
+          AddDownloadProgressHandler(this.webClient, new DownloadProgressChangedEventHandler(OnActionButton112DownloadProgress));
           StartStopwatch(this.downloadStopwatch);
           StartDownloadFile(this.webClient, CreateUri(this.downloadUrl), JoinStrings(GetStartupPath(), Module.bq<string>(2380132373u)));
         }
@@ -188,7 +188,7 @@ public partial class AppConfig : Form
     }
   }
 
-  private void OnDownloadProgress2(object sender, DownloadProgressChangedEventArgs e)
+  private void OnActionButton112DownloadProgress(object sender, DownloadProgressChangedEventArgs e)
   {
     this.speedLabel2.Text = string.Format(Module.bq<string>(4141824973u), (GetBytesReceived(e) / 1024.0 / GetElapsed(this.downloadStopwatch).TotalSeconds).ToString(Module.bm<string>(1264526538u)));
     this.progressBar2.Value = e.ProgressPercentage;

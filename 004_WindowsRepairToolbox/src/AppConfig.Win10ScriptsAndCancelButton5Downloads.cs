@@ -79,10 +79,10 @@ public partial class AppConfig : Form
                 AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(HandleVerifyCompleted));
                 StartWorkerAsync(worker);
             }
-            else if (retryCount10 >= 2)
+            else if (startButton7Retries >= 2)
             {
                 // Too many failed attempts
-                retryCount10 = 0;
+                startButton7Retries = 0;
                 SetProgressValue(progressBar2, 0);
                 SetControlText(bytesLabel2, Module.bn<string>(3163523109u));
 
@@ -111,7 +111,7 @@ public partial class AppConfig : Form
             else
             {
                 // Try again
-                retryCount10++;
+                startButton7Retries++;
 
                 if (DirectoryExists(JoinStrings(GetStartupPath(), Module.bp<string>(77641263u))))
                 {
@@ -129,7 +129,7 @@ public partial class AppConfig : Form
             ShowMessageBoxWithDefault(GetExceptionMessage(ex), "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 
             //Reset Information
-            retryCount10 = 0;
+            startButton7Retries = 0;
             SetProgressValue(progressBar2, 0);
             SetControlText(bytesLabel2, Module.bq<string>(536491620u));
             SetControlText(speedLabel2, Module.bo<string>(1745737952u));
@@ -255,7 +255,7 @@ public partial class AppConfig : Form
             using (cli)
             {
                 // Download complete
-                AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(HandleDownloadCompleted3));
+                AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnCancelButton5DownloadCompleted));
 
                 // progress
                 AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnCancelButton5DownloadProgress));

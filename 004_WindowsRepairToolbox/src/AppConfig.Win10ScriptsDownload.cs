@@ -176,7 +176,7 @@ public partial class AppConfig : Form
             // transfer.
             using (webClient = CreateWebClient())
             {
-                AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnDownloadCompleted8));
+                AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnStartButton7X86DownloadCompleted));
                 AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnStartButton7DownloadProgress));
                 StartStopwatch(downloadStopwatch);
                 StartDownloadFile(webClient, CreateUri(downloadUrl), JoinStrings(GetStartupPath(), TfnXmlNode.bo<string>(3888036822u)));

@@ -114,7 +114,7 @@ namespace Toolbox.Tests
         }
 
         // Tool ActionButton142 (AppConfig.ActionButton142Download OnInstallClick, its download AppConfig.CloseButton2Download
-        // OnDownloadCompleted29): a program fetched into the \Apps folder, which the completion
+        // OnActionButton142DownloadCompleted): a program fetched into the \Apps folder, which the completion
         // names under a hidden name.
         [Fact]
         public void ActionButton142DownloadsItsProgramOnceAndStartsIt()
@@ -192,7 +192,7 @@ namespace Toolbox.Tests
         private static readonly uint[] InFolder162 = { 3880110261u, 1203044406u };
         private static readonly uint[] Archive162 = { 2615485369u, 3835433516u, 2701192317u, 1903615490u };
 
-        // Tool closeButton2 (AppConfig.CloseButton2Download OnStartClick7, its download AppConfig.ActionButton202Download OnDownloadCompleted30): a setup fetched into its folder.
+        // Tool closeButton2 (AppConfig.CloseButton2Download OnCloseButton2Click, its download AppConfig.ActionButton202Download OnCloseButton2DownloadCompleted): a setup fetched into its folder.
         private static readonly uint[] FolderSetup = { 2739921793u, 842959858u, 1872223154u, 2066581191u, 2692532754u };
         private static readonly uint[] InFolderSetup = { 3696782450u, 48016140u, 3047878391u, 4099116691u, 3058786479u };
 
