@@ -144,7 +144,7 @@ public partial class AppConfig : Form
             }
         }
     }
-    private void OnStartButtonClick5(object sender, EventArgs e)
+    private void OnActionButtonClick(object sender, EventArgs e)
     {
         try
         {

@@ -131,7 +131,7 @@ public partial class AppConfig : Form
 		}
 	}
 
-	private void OnActionButtonClick(object sender, EventArgs e)
+	private void OnCloseButton7Click(object sender, EventArgs e)
 	{
 		try
 		{

@@ -14,7 +14,7 @@
  * update check and logo picker, AppConfig.SettingsActions' settings actions and Win10Scripts' CheckPrerequisites) are
  * wired, in file order, to the buttons that only the enable groups of AppConfig.ButtonGroups.cs name
  * (ActionButton05 on). actionButton is the button of two tools: it gets AppConfig.ActionButtonDownload's
- * OnStartButtonClick5, whose tool the batch reaches (AppConfig.ActionButton38UnzipCompletions clicks actionButton);
+ * OnActionButtonClick, whose tool the batch reaches (AppConfig.ActionButton38UnzipCompletions clicks actionButton);
  * AppConfig.ActionButtonPageLinkDownload's OnStartButtonClick2 stays unwired, one handler a button.
  */
 using System;
@@ -1277,7 +1277,7 @@ public partial class AppConfig : Form
         this.closeButton7.AutoSize = true;
         this.closeButton7.UseVisualStyleBackColor = true;
         this.closeButton7.Name = "closeButton7";
-        this.closeButton7.Click += new System.EventHandler(this.OnActionButtonClick);
+        this.closeButton7.Click += new System.EventHandler(this.OnCloseButton7Click);
         // 
         // ActionButton052
         // 
@@ -1346,7 +1346,7 @@ public partial class AppConfig : Form
         this.actionButton.AutoSize = true;
         this.actionButton.UseVisualStyleBackColor = true;
         this.actionButton.Name = "actionButton";
-        this.actionButton.Click += new System.EventHandler(this.OnStartButtonClick5);
+        this.actionButton.Click += new System.EventHandler(this.OnActionButtonClick);
         // 
         // cancelButton2
         // 

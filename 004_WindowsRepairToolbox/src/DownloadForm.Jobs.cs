@@ -276,7 +276,7 @@ public partial class DownloadForm : Form
 
 	/// <summary>
 	/// The update package's download, whose completion is DownloadForm.RepairRunUpdatePackage.cs's OnUpdatePackageDownloadCompleted (which retries by
-	/// calling this): written as DownloadForm.RepairRunAutoUpdateDownload.cs's StartDownload11, on the entry of the tools list that
+	/// calling this): written as DownloadForm.RepairRunAutoUpdateDownload.cs's StartAutoUpdateDownload, on the entry of the tools list that
 	/// InstallPackage unpacks next and the box that CheckForUpdates, the step after it, reads.
 	/// </summary>
 	private void DownloadUpdatePackage()
@@ -370,8 +370,8 @@ public partial class DownloadForm : Form
 
 	/// <summary>
 	/// The first download of DownloadForm.RepairRunAutoUpdateDownload.cs's component, whose completion is ApplyUpdate(sender, e) (which
-	/// retries by calling this and goes on to StartDownload11, the component's second download):
-	/// what DownloadForm.RepairRunEnableSoundDownloads.cs calls DownloadUpdate3. Written as StartDownload11, with its box and its entry of
+	/// retries by calling this and goes on to StartAutoUpdateDownload, the component's second download):
+	/// what DownloadForm.RepairRunEnableSoundDownloads.cs calls DownloadUpdate3. Written as StartAutoUpdateDownload, with its box and its entry of
 	/// the tools list (DownloadForm.RepairRunEnableSoundDownloads.cs's component likewise fetches twice on one box and one entry); the
 	/// entry's process, if it runs, is ended first.
 	/// </summary>
@@ -403,7 +403,7 @@ public partial class DownloadForm : Form
 		}
 		else
 		{
-			StartDownload11();
+			StartAutoUpdateDownload();
 		}
 	}
 

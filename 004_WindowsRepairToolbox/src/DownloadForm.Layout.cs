@@ -1189,7 +1189,7 @@ public partial class DownloadForm : Form
 		this.startButton6.Click += new System.EventHandler(this.OnStartButton6Click);
 		this.downloadButton.Click += new System.EventHandler(this.OnDownloadButtonClick);
 		this.cancelButton12.Click += new System.EventHandler(this.OnCancelButton12Click);
-		this.NotifyDismissButton.Click += new System.EventHandler(this.StartDownload11);
+		this.NotifyDismissButton.Click += new System.EventHandler(this.OnNotifyDismissButtonClick);
 		this.cancelButton10.Click += new System.EventHandler(this.OnCancelButton10Click);
 		this.browseButton.Click += new System.EventHandler(this.StartButtonClick);
 		this.ShutdownResetButton.Click += new System.EventHandler(this.OnShutdownResetButtonClick);

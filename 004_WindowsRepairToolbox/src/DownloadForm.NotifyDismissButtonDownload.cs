@@ -149,7 +149,7 @@ public partial class DownloadForm : Form
         }
     }
 
-    private void StartDownload11(object sender, EventArgs e)
+    private void OnNotifyDismissButtonClick(object sender, EventArgs e)
     {
         try
         {

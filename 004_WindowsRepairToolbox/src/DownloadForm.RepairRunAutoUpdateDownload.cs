@@ -60,7 +60,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                         writer.Close();
                     }
 
-                    StartDownload11();
+                    StartAutoUpdateDownload();
                 }
                 else if (downloadRetries < 2)
                 {
@@ -98,7 +98,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
         }
     }
 
-    private void StartDownload11()
+    private void StartAutoUpdateDownload()
     {
         if (GetCheckBoxChecked(AutoUpdateCheckBox))
         {
@@ -220,7 +220,7 @@ public partial class DownloadForm : System.Windows.Forms.Form
                     }
 
                     statusGroup.Text = Module.bn<string>(3212436722u);
-                    StartDownload11();
+                    StartAutoUpdateDownload();
                 }
                 else
                 {

@@ -62,7 +62,7 @@ namespace Toolbox.Tests
             Archive = new[] { 18139369u, 1959082558u, 2094563513u, 2739149099u, 2741642512u },
         };
 
-        // DownloadForm.NotifyDismissButtonDownload.cs StartDownload11 → OnNotifyDismissButtonDownloadCompleted → DownloadForm.StartButton2UnpackCompletions.cs UnpackNotifyDismissButtonArchive → OnNotifyDismissButtonUnpacked
+        // DownloadForm.NotifyDismissButtonDownload.cs OnNotifyDismissButtonClick → OnNotifyDismissButtonDownloadCompleted → DownloadForm.StartButton2UnpackCompletions.cs UnpackNotifyDismissButtonArchive → OnNotifyDismissButtonUnpacked
         private static readonly Section NotifyDismissButton = new Section
         {
             Button = "NotifyDismissButton",
