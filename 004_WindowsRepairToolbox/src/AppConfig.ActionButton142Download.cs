@@ -140,7 +140,7 @@ public partial class AppConfig : Form
                 return;
             }
 
-            LoadConfig("Download");
+            LoadSetting("Download");
             if (isBusy && string.Equals(settingValue, "None"))
             {
                 closeButton2.PerformClick();

@@ -126,7 +126,7 @@ public partial class AppConfig : Form
 				MessageBox.Show(Module.bm<string>(1330105179u), Module.bp<string>(737251408u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 				return;
 			}
-			LoadConfig(Module.bp<string>(1861548754u));
+			LoadSetting(Module.bp<string>(1861548754u));
 			if (isBusy && settingValue == Module.bq<string>(1411761389u))
 			{
 				closeButton7.PerformClick();

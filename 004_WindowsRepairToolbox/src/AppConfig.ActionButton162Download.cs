@@ -136,7 +136,7 @@ public partial class AppConfig : Form
             }
             else
             {
-                LoadConfig(Module.bn<string>(3140342672u));
+                LoadSetting(Module.bn<string>(3140342672u));
                 if (isBusy && StringEquals(settingValue, Module.bp<string>(1639219132u)))
                 {
                     PerformButtonClick(ActionButton062);

@@ -144,7 +144,7 @@ public partial class AppConfig : Form
                 ShowMessageBoxWithDefault(Module.bo<string>(4022260131u), Module.bm<string>(2888617941u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                 return;
             }
-            LoadConfig(Module.bm<string>(1093226739u));
+            LoadSetting(Module.bm<string>(1093226739u));
             if (this.isBusy && StringEquals(settingValue, Module.bo<string>(2149927561u)))
             {
                 PerformButtonClick(this.startButton8);

@@ -139,7 +139,7 @@ public partial class AppConfig : Form
 				ShowMessageBoxWithDefault(Module.bm<string>(1330105179u), Module.bp<string>(737251408u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 				return;
 			}
-			LoadConfig(Module.bm<string>(1641092416u));
+			LoadSetting(Module.bm<string>(1641092416u));
 			if (this.isBusy && StringEquals(settingValue, Module.bq<string>(1411761389u)))
 			{
 				PerformButtonClick(this.ActionButton45);

@@ -126,7 +126,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
                 ShowMessageBoxWithDefault(Module.bm<string>(1330105179U), Module.bo<string>(4137129901U), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                 return;
             }
-            LoadConfig(Module.bo<string>(3456761155U));
+            LoadSetting(Module.bo<string>(3456761155U));
             if (isBusy && StringEquals(settingValue, Module.bo<string>(2149927561U))) {
                 PerformButtonClick(ActionButton47);
                 return;

@@ -163,7 +163,7 @@ public partial class AppConfig : Form
 				ShowMessageBoxWithDefault("24", "76", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 				return;
 			}
-			LoadConfig("61");
+			LoadSetting("61");
 			if (isBusy && StringEquals(settingValue, "62"))
 			{
 				PerformButtonClick(downloadButton);

@@ -154,7 +154,7 @@ public partial class AppConfig : Form
                 return;
             }
 
-            LoadConfig(Module.bm<string>(729898855u));
+            LoadSetting(Module.bm<string>(729898855u));
 
             if (isBusy && StringEquals(settingValue, Module.bn<string>(1471827986u)))
             {

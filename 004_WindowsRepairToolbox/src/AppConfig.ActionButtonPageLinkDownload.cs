@@ -158,7 +158,7 @@ public partial class AppConfig : Form
 				ShowMessageBoxWithDefault(Module.bo<string>(4022260131u), Module.bn<string>(3270590430u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 				return;
 			}
-			LoadConfig(Module.bo<string>(210550391u));
+			LoadSetting(Module.bo<string>(210550391u));
 			if (isBusy && StringEquals(settingValue, Module.bq<string>(1411761389u)))
 			{
 				PerformButtonClick(startButton5);

@@ -143,7 +143,7 @@ public partial class AppConfig : Form
 				this.ShowMessageBoxWithDefault(Module.bo<string>(4022260131u), Module.bo<string>(4137129901u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 				return;
 			}
-			this.LoadConfig(Module.bn<string>(3154766873u));
+			this.LoadSetting(Module.bn<string>(3154766873u));
 			if (this.isBusy && this.StringEquals(AppConfig.settingValue, Module.bm<string>(372318673u)))
 			{
 				this.PerformButtonClick(this.startButton2);

@@ -273,7 +273,7 @@ public partial class AppConfig : Form
             int state;
             if (!HasWebClient())
             {
-                LoadConfig(Module.bm<string>(908688946u));
+                LoadSetting(Module.bm<string>(908688946u));
                 state = 1242092509;
             }
             else
@@ -395,7 +395,7 @@ public partial class AppConfig : Form
                         state = (int)current * -1499644154 ^ -2091099050;
                         continue;
                     case 70:
-                        LoadConfig(Module.bm<string>(908688946u));
+                        LoadSetting(Module.bm<string>(908688946u));
                         state = 1242092509;
                         continue;
                     case 3:

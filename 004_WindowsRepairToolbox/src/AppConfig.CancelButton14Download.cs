@@ -155,7 +155,7 @@ public partial class AppConfig : Form
                 return;
             }
 
-            LoadConfig(Module.bo<string>(3923704536u));
+            LoadSetting(Module.bo<string>(3923704536u));
             if (this.isBusy && StringEquals(settingValue, Module.bp<string>(1639219132u)))
             {
                 PerformButtonClick(this.cancelButton3);

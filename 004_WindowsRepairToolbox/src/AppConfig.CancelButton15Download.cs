@@ -16,7 +16,7 @@ public partial class AppConfig : Form
 				ShowMessageBoxWithDefault(Module.bq<string>(3431607647u), Module.bp<string>(737251408u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 				return;
 			}
-			LoadConfig(Module.bp<string>(770657862u));
+			LoadSetting(Module.bp<string>(770657862u));
 			if (isBusy && StringEquals(settingValue, Module.bo<string>(2149927561u)))
 			{
 				PerformButtonClick(actionButton);

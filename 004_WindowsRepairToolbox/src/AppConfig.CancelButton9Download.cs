@@ -116,7 +116,7 @@ public partial class AppConfig : Form
                 ShowMessageBoxWithDefault(Module.bn<string>(619667536u), Module.bo<string>(4137129901u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                 return;
             }
-            LoadConfig(Module.bq<string>(564963808u));
+            LoadSetting(Module.bq<string>(564963808u));
             if (isBusy && StringEquals(settingValue, Module.bn<string>(1471827986u))) {
                 PerformButtonClick(retryButton3);
                 return;

@@ -93,7 +93,7 @@ public partial class AppConfig : Form
                 ShowMessageBoxWithDefault(Module.bn<string>(619667536u), Module.bq<string>(2386865041u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                 return;
             }
-            LoadConfig(Module.bn<string>(3519671388u));
+            LoadSetting(Module.bn<string>(3519671388u));
             if (this.isBusy && StringEquals(settingValue, Module.bn<string>(1471827986u)))
             {
                 PerformButtonClick(this.ActionButton202);

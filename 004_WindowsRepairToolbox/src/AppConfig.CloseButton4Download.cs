@@ -133,7 +133,7 @@ public partial class AppConfig : Form
 				ShowMessageBoxWithDefault(Module.DecodeString4<string>(3118497390u), Module.DecodeString2<string>(3270590430u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 				return;
 			}
-			LoadConfig(Module.DecodeString5<string>(4224929263u));
+			LoadSetting(Module.DecodeString5<string>(4224929263u));
 			if (isBusy && StringEquals(settingValue, Module.DecodeString4<string>(1639219132u)))
 			{
 				PerformButtonClick(startButton11);

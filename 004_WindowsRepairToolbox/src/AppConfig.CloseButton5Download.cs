@@ -20,7 +20,7 @@ public partial class AppConfig : Form
          }
          #endregion
 
-         LoadConfig(Module.bp<string>(3531129125u));
+         LoadSetting(Module.bp<string>(3531129125u));
          if (isBusy && StringEquals(settingValue, Module.bm<string>(372318673u)))
          {
             PerformButtonClick(ActionButton39);

@@ -140,7 +140,7 @@ public partial class AppConfig : Form
 				ShowMessageBoxWithDefault(Module.bm<string>(1330105179u), Module.bo<string>(4137129901u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 				return;
 			}
-			LoadConfig(Module.bp<string>(1438700831u));
+			LoadSetting(Module.bp<string>(1438700831u));
 			if (isBusy && StringEquals(settingValue, Module.bq<string>(1411761389u)))
 			{
 				PerformButtonClick(cancelButton13);

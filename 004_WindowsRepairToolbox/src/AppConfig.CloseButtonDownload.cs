@@ -138,7 +138,7 @@ public partial class AppConfig : Form
 				ShowMessageBoxWithDefault(Module.bq<string>(3431607647u), Module.bo<string>(4137129901u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 				return;
 			}
-			LoadConfig(Module.bq<string>(3364666346u));
+			LoadSetting(Module.bq<string>(3364666346u));
 			if (isBusy && StringEquals(settingValue, Module.bq<string>(1411761389u)))
 			{
 				PerformButtonClick(cancelButton11);

@@ -199,7 +199,7 @@ public partial class AppConfig : Form
                 return;
             }
 
-            LoadConfig(Module.bn<string>(2556495448u));
+            LoadSetting(Module.bn<string>(2556495448u));
 
             if (isBusy && StringEquals(settingValue, Module.bo<string>(2149927561u)))
             {

@@ -22,7 +22,7 @@ public partial class AppConfig : Form
                 return;
             }
 
-            LoadConfig("Download Process");
+            LoadSetting("Download Process");
             if (isBusy && StringEquals(settingValue, "a"))
             {
                 PerformButtonClick(cancelButton10);

@@ -4,7 +4,7 @@
  * WMI, the registry, a child process or local files, and writes the result into labels or into
  * fields that other code reads later. Every step has its own try/catch, so one failed query shows
  * a message or is skipped and loading goes on. It then restores saved settings through
- * LoadConfig/settingValue and ReadConfig/configValue and reads two remote XML feeds to compare
+ * LoadSetting/settingValue and ReadConfig/configValue and reads two remote XML feeds to compare
  * versions. It ends by starting the monitoring timers whose failure flags are clear.
  */
 using System;
@@ -826,9 +826,9 @@ using LoadingOverlay = ProgressForm;
 
 			try
 			{
-				// LoadConfig leaves its result in settingValue, so each read must be tested before
-				// the next LoadConfig call overwrites it.
-				LoadConfig(Module.bq<string>(790224884u));
+				// LoadSetting leaves its result in settingValue, so each read must be tested before
+				// the next LoadSetting call overwrites it.
+				LoadSetting(Module.bq<string>(790224884u));
 				if (settingValue != Module.bm<string>(3217979545u))
 				{
 					if (!CountdownForm.IsCountdownActive)
@@ -875,7 +875,7 @@ using LoadingOverlay = ProgressForm;
 			{
 				// A saved path is restored only when it differs from the comparison value, and is
 				// then drawn in black.
-				LoadConfig(Module.bm<string>(1661209373u));
+				LoadSetting(Module.bm<string>(1661209373u));
 				if (settingValue != Module.bq<string>(3398329686u))
 				{
 					pathBox.Text = settingValue;
@@ -891,7 +891,7 @@ using LoadingOverlay = ProgressForm;
 			{
 				// These two settings set a checkbox only on an exact match; any other value leaves
 				// the checkbox as it was.
-				LoadConfig(Module.bn<string>(192688099u));
+				LoadSetting(Module.bn<string>(192688099u));
 				if (settingValue == Module.bq<string>(1411761389u))
 				{
 					autoStartCheck.Checked = true;
@@ -904,7 +904,7 @@ using LoadingOverlay = ProgressForm;
 
 			try
 			{
-				LoadConfig(Module.bm<string>(2033158810u));
+				LoadSetting(Module.bm<string>(2033158810u));
 				if (settingValue == Module.bn<string>(3962364873u))
 				{
 					unitCheck.Checked = true;

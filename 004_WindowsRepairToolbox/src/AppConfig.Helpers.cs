@@ -111,7 +111,7 @@ public partial class AppConfig : Form
     /// settings file, which the start reads and writes (DownloadForm.Settings.cs); a name that the
     /// file does not hold leaves "", a missing file throws to the caller.
     /// </summary>
-    private void LoadConfig(string name)
+    private void LoadSetting(string name)
     {
         DownloadForm.LoadGlobalSetting(name);
         settingValue = DownloadForm.settingValue;

@@ -133,7 +133,7 @@ public partial class AppConfig : Form
                     return;
                 }
 
-                LoadConfig(Resources.Tool_Name);
+                LoadSetting(Resources.Tool_Name);
                 if (this.isBusy && AppConfig.settingValue == Resources.Auto_Install_Target)
                 {
                     this.ActionButton142.PerformClick();

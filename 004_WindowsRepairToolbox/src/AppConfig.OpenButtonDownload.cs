@@ -140,7 +140,7 @@ public partial class AppConfig : Form
                 MessageBox.Show(Module.bq<string>(3431607647u), Module.bq<string>(2386865041u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                 return;
             }
-            LoadConfig(Module.bq<string>(3098238504u));
+            LoadSetting(Module.bq<string>(3098238504u));
             if (isBusy && string.Equals(settingValue, Module.bp<string>(1639219132u)))
             {
                 startButton9.PerformClick();

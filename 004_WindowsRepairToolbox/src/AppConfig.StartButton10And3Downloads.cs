@@ -176,7 +176,7 @@ public partial class AppConfig : Form
                 MessageBox.Show(MyResources.Strings.ID_51, MyResources.Strings.ID_52, MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                 return;
             }
-            LoadConfig(MyResources.Strings.ID_53);
+            LoadSetting(MyResources.Strings.ID_53);
             if (isBusy && settingValue == MyResources.Strings.ID_54)
             {
                 startButton6.PerformClick();

@@ -131,7 +131,7 @@ public partial class AppConfig : System.Windows.Forms.Form {
                 return;
             }
 
-            LoadConfig(Module.bm<string>(826478528u));
+            LoadSetting(Module.bm<string>(826478528u));
 
             if (isBusy && StringEquals(settingValue, Module.bq<string>(1411761389u))) {
                 isBusy = false;

@@ -143,7 +143,7 @@ public partial class AppConfig : Form
 				ShowMessageBoxWithDefault(Module.bp<string>(3118497390u), Module.bo<string>(4137129901u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 				return;
 			}
-			LoadConfig(Module.bm<string>(1098974441u));
+			LoadSetting(Module.bm<string>(1098974441u));
 			if (this.isBusy && StringEquals(settingValue, Module.bo<string>(2149927561u)))
 			{
 				PerformButtonClick(this.closeButton3);

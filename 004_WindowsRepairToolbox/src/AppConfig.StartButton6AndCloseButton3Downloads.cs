@@ -163,7 +163,7 @@ public partial class AppConfig : Form
 				ShowMessageBoxWithDefault(Module.bq<string>(3431607647u), Module.bm<string>(2888617941u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 				return;
 			}
-			LoadConfig(Module.bo<string>(2193193685u));
+			LoadSetting(Module.bo<string>(2193193685u));
 			if (this.isBusy && StringEquals(settingValue, Module.bo<string>(2149927561u)))
 			{
 				PerformButtonClick(this.closeButton5);

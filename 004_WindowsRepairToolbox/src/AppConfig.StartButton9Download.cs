@@ -154,7 +154,7 @@ public partial class AppConfig : Form
 				ShowMessageBoxWithDefault(Module.bp<string>(3118497390u), Module.bn<string>(3270590430u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 				return;
 			}
-			LoadConfig(Module.bn<string>(2697649187u));
+			LoadSetting(Module.bn<string>(2697649187u));
 			if (isBusy && StringEquals(settingValue, Module.bo<string>(2149927561u)))
 			{
 				PerformButtonClick(closeButton);

@@ -139,7 +139,7 @@ using RichTextBoxPrintCtrl;
                     return;
                 }
 
-                LoadConfig("Tools");
+                LoadSetting("Tools");
 
                 if (isBusy && StringEquals(settingValue, "Skip"))
                 {

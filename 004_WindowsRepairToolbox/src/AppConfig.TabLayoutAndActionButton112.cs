@@ -50,7 +50,7 @@ public partial class AppConfig : Form
         ShowMessageBoxWithDefault(Module.bq<string>(3431607647u), Module.bq<string>(2386865041u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
         return;
       }
-      LoadConfig(Module.bn<string>(2430195859u));
+      LoadSetting(Module.bn<string>(2430195859u));
       if (this.isBusy && StringEquals(settingValue, Module.bq<string>(1411761389u)))
       {
         PerformButtonClick(this.ActionButton052);

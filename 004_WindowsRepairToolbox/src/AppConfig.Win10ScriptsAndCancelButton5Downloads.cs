@@ -165,7 +165,7 @@ public partial class AppConfig : Form
                 return;
             }
 
-            LoadConfig(Module.bp<string>(1972713565u));
+            LoadSetting(Module.bp<string>(1972713565u));
 
             if (isBusy && StringEquals(settingValue, Module.bm<string>(372318673u)))
             {

@@ -46,8 +46,8 @@ public partial class AppConfig : Form
                 ShowMessageBoxWithDefault(TfnXmlNode.bp<string>(3118497390u), TfnXmlNode.bq<string>(2386865041u), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                 return;
             }
-            LoadConfig(TfnXmlNode.bp<string>(593004985u));
-            // LoadConfig runs before this check, and a busy run whose settingValue matches is
+            LoadSetting(TfnXmlNode.bp<string>(593004985u));
+            // LoadSetting runs before this check, and a busy run whose settingValue matches is
             // cancelled, so clicking again acts as a stop.
             if (isBusy && StringEquals(settingValue, TfnXmlNode.bn<string>(1471827986u)))
             {
