@@ -29,7 +29,7 @@ using Ionic.Zip;
 
 public partial class DownloadForm : Form
 {
-	/// <summary>The retry counters of two written download completions, beside the ones that 84.cs declares.</summary>
+	/// <summary>The retry counters of two written download completions, beside the ones that DownloadForm.FieldsAndSetup.cs declares.</summary>
 	private int cancelButton12Retries;
 
 	private int ShutdownResetButtonRetries;

@@ -12,7 +12,7 @@ using Xunit;
 namespace Toolbox.Tests
 {
     /// <summary>
-    /// The main window DownloadForm (84.cs with series 4), opened as the start chain opens it: the
+    /// The main window DownloadForm (DownloadForm.FieldsAndSetup.cs with series 4), opened as the start chain opens it: the
     /// loading window ProgressForm shows it. Its data files lie in the program's folder under names
     /// that strings.txt gives; every message box that its load shows is answered OK. A window that
     /// ends the program calls Application.Exit: a watch window records and cancels each such call.

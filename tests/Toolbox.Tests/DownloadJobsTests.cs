@@ -323,7 +323,7 @@ namespace Toolbox.Tests
         [Fact]
         public void TheTickedComponentsAreFetchedOneAfterTheOtherAndLoggedTheUntickedSkipped()
         {
-            names[3024142926u] = "component";                         // 54.4's component: its entry
+            names[3024142926u] = "component";                         // DownloadForm.RepairRunAutoUpdateDownload.cs's component: its entry
             foreach (uint id in new[] { 4126131547u, 9221059u, 2819021288u })
             {
                 names[id] = DownloadFormTests.Prefix + "patch-";        // its first download
@@ -344,9 +344,9 @@ namespace Toolbox.Tests
                 server.Put("sound.bin", "the sound component");
                 server.Put("component.zip", LoopbackServer.Zip(new Dictionary<string, string> { ["part.txt"] = "the component" }));
                 server.Put("setup.zip", LoopbackServer.Zip(new Dictionary<string, string> { ["setup.txt"] = "the setup" }));
-                Tool("Download progress: 0", server.Url("sound.bin"), "sound.bin");      // 53.4's component
+                Tool("Download progress: 0", server.Url("sound.bin"), "sound.bin");      // DownloadForm.RepairRunEnableSoundDownloads.cs's component
                 Tool("component", server.Url("component.zip"), "", DownloadFormTests.Prefix + "none", "component.zip");
-                Tool("Downloading Update", server.Url("setup.zip"), "", null, "setup.zip"); // 55.4's, not ticked
+                Tool("Downloading Update", server.Url("setup.zip"), "", null, "setup.zip"); // DownloadForm.RepairRunCleanupDownloadAndSetup.cs's, not ticked
                 Strings();
                 // DownloadForm.RepairRunEnableSoundDownloads.cs's downloads: the first goes into this folder beside the program's.
                 Directory.CreateDirectory(Beside("Checking server"));
