@@ -31,7 +31,7 @@ public partial class DownloadForm : Form
             }
             else if (IsDownloadCancelled(e) && IsInternetAvailable())
             {
-                ShowMessageBox("Update Complete!  Please exit and restart Windows Repair Toolbox to begin using the new version.", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+                ShowMessageBox("Update Failed!", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                 if (FileExists(ConcatThreeStrings(GetStartupPath(), "NBLOX4Im3IA09uMGX0NMXLQfCXGFh5TXpFqBHXTqcLNH4", fileName)))
                 {
                     DeleteFile(ConcatThreeStrings(GetStartupPath(), "xHG9uLAnpABeclLObqALXnEZjL1CeeYAAA", fileName));
