@@ -7,7 +7,7 @@ public partial class DownloadForm : Form
 {
     private void OnDownloadButtonClick(object sender, EventArgs e)
     {
-        if (isBusy && ShowMessageWithDefaultButton(Module.bs<string>(2230340782u), Module.bt<string>(4115869543u), MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2) == DialogResult.Cancel)
+        if (!isBusy && ShowMessageWithDefaultButton(Module.bs<string>(2230340782u), Module.bt<string>(4115869543u), MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2) == DialogResult.Cancel)
         {
             SetControlEnabled(FilterSaveButton, true);
             return;
