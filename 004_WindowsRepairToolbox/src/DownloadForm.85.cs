@@ -372,6 +372,7 @@ public partial class DownloadForm : Form
                 StreamReader reader = GetStandardOutput(process);
                 try
                 {
+                    IsPrimary = true;
                     // The assignment happens inside the loop condition, so CurrentStatusText is
                     // null once the output is exhausted.
                     while ((CurrentStatusText = ReadLineFrom(reader)) != null)
@@ -408,15 +409,11 @@ public partial class DownloadForm : Form
                             string lastWord = Enumerable.Last<string>(SplitText(CurrentStatusText, new char[] { ' ' }));
                             ValueText6 = lastWord;
                         }
-                        // IsPrimary is set again for every line read, so after the loop it
-                        // reflects only the last line of output.
+                        // IsPrimary starts true before the loop, and any matching line clears
+                        // it for good.
                         if (ContainsText(CurrentStatusText, Module.ca<string>(561258593u)))
                         {
                             IsPrimary = false;
-                        }
-                        else
-                        {
-                            IsPrimary = true;
                         }
                     }
                     // The reader is closed after the loop and disposed again in finally, so an
