@@ -118,7 +118,7 @@ public partial class DownloadForm : Form
 			for (int index = 0; index < certificateDirectories.Length; index++)
 			{
 				DirectoryInfo certificateDirectory = certificateDirectories[index];
-				Directory.Move(Application.StartupPath + "\\BootAlternative\\" + certificateDirectory, Application.StartupPath + "\\BootAlternative");
+				Directory.Move(Application.StartupPath + "\\BootAlternative\\" + certificateDirectory, Application.StartupPath + "\\" + certificateDirectory);
 			}
 		}
 
