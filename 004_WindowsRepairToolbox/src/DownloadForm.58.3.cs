@@ -145,7 +145,7 @@ public partial class DownloadForm : Form
 				}
 				if (File.Exists(Application.StartupPath + "\\tools\\Winsetup\\AutoUnattend\\Downloads\\" + fileName))
 				{
-					DialogResult dialogResult = MessageBox.Show("Found existing unattended installation file.  'Yes' to overwrite, 'No' to create backup then overwrite, 'Cancel' to cancel download.", "Found Existing File!", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+					DialogResult dialogResult = MessageBox.Show("Found existing unattended installation file.  'Yes' to overwrite, 'No' to run the existing file, 'Cancel' to cancel download.", "Found Existing File!", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
 					if (dialogResult == DialogResult.No)
 					{
 						StartButtonAbc.Visible = true;
