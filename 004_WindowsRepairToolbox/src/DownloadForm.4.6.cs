@@ -340,7 +340,7 @@ public partial class DownloadForm : Form
 
                         logText = JoinThreeStrings(logText, "Download failed.", GetNewLine());
 
-                        LaunchInstaller(CombinePaths(GetStartupPath(), "downloads"), targetFolder);
+                        ClickButton(Button35);
 
                     }
 
@@ -396,11 +396,15 @@ public partial class DownloadForm : Form
 
             {
 
-                SetControlText(percentLabel2, "Retrying download...");
+                if (FileExists(JoinThreeStrings(GetStartupPath(), "\\downloads\\", targetFolder)))
 
-                ClickButton(cancelButton9);
+                {
 
-                SetControlEnabled(cancelButton9, false);
+                    DeleteFile(JoinThreeStrings(GetStartupPath(), "\\downloads\\", targetFolder));
+
+                }
+
+                ResetDisplay();
 
             }
 
