@@ -106,7 +106,7 @@ public partial class DownloadForm : Form
                     {
                         DeleteFile(JoinThreeStrings(GetStartupPath(), "Repair_Windows_Installer_x64.zip", fileName2));
                     }
-                    TouchFiles(CombinePaths(GetStartupPath(), "Repair_Windows_Installer_x86"));
+                    TouchFiles(CombinePaths(GetStartupPath(), "Repair_Windows_Installer_x64"));
                     // When isBusy2 is set, the next step is started by clicking Button69 instead
                     // of starting the installer, and the user message at the end is skipped.
                     if (isBusy2)
@@ -131,11 +131,11 @@ public partial class DownloadForm : Form
                 {
                     LoadConfig("DONE");
                     SetControlEnabled(Button60, enabled: true);
-                    if (FileExists(JoinThreeStrings(GetStartupPath(), "Repair_Windows_Installer_x64.zip", fileName2)))
+                    if (FileExists(JoinThreeStrings(GetStartupPath(), "Repair_Windows_Installer_x86.zip", fileName2)))
                     {
                         DeleteFile(JoinThreeStrings(GetStartupPath(), "Repair_Windows_Installer_x86.zip", fileName2));
                     }
-                    TouchFiles(CombinePaths(GetStartupPath(), "Repair_Windows_Installer_x64"));
+                    TouchFiles(CombinePaths(GetStartupPath(), "Repair_Windows_Installer_x86"));
                     if (!isBusy2)
                     {
                         LaunchInstaller(CombinePaths(GetStartupPath(), "Repair_Windows_Installer_x86"), targetFolder);
@@ -391,7 +391,7 @@ public partial class DownloadForm : Form
                 {
                     DeleteFile(JoinThreeStrings(GetStartupPath(), "Repair_Windows_Installer_WUP_Package(s).zip", fileName2));
                 }
-                TouchFiles(CombinePaths(GetStartupPath(), "Repair_Windows_Installer_Package(s)"));
+                TouchFiles(CombinePaths(GetStartupPath(), "Repair_Windows_Installer_WUP_Package(s)"));
                 if (!isBusy2)
                 {
                     LaunchInstaller(CombinePaths(GetStartupPath(), "Repair_Windows_Installer_WUP_Package(s)"), targetFolder);
