@@ -107,6 +107,11 @@ public partial class DownloadForm : Form
                         return;
                     }
                     DeleteDirectory(JoinPaths(GetStartupPath(), ExtractFolderName), true);
+                    SetControlText(messageLabel, RetryText);
+                    SetControlEnabled(StatusActionButton1, true);
+                    ClickButton(StatusActionButton1);
+                    SetControlEnabled(StatusActionButton1, false);
+                    return;
                 }
                 else if (isBusy)
                 {
@@ -178,7 +183,7 @@ public partial class DownloadForm : Form
                     if (!NeedsUpdate(JoinPaths(GetStartupPath(), X64VersionFile), sourceUrl))
                     {
                         SetControlEnabled(closeButton6, true);
-                        RunProcess(JoinPaths(GetStartupPath(), X64FolderName), X64RunArguments);
+                        RunProcess(JoinPaths(GetStartupPath(), X64ExeName), X64RunArguments);
                         if (isBusy)
                         {
                             logText = JoinThreeStrings(logText, SkippedLogText, GetNewLine());
@@ -195,7 +200,7 @@ public partial class DownloadForm : Form
                     else if (answer == DialogResult.No)
                     {
                         SetControlEnabled(closeButton6, true);
-                        RunProcess(JoinPaths(GetStartupPath(), X64FolderName), X64RunArguments);
+                        RunProcess(JoinPaths(GetStartupPath(), X64ExeName), X64RunArguments);
                         return;
                     }
                     else
@@ -222,7 +227,7 @@ public partial class DownloadForm : Form
                     if (!NeedsUpdate(JoinPaths(GetStartupPath(), X86VersionFile), sourceUrl))
                     {
                         SetControlEnabled(closeButton6, true);
-                        RunProcess(JoinPaths(GetStartupPath(), X86FolderName), X86RunArguments);
+                        RunProcess(JoinPaths(GetStartupPath(), X86ExeName), X86RunArguments);
                         if (isBusy)
                         {
                             logText = JoinThreeStrings(logText, SkippedLogText, GetNewLine());
@@ -239,7 +244,7 @@ public partial class DownloadForm : Form
                     else if (answer == DialogResult.No)
                     {
                         SetControlEnabled(closeButton6, true);
-                        RunProcess(JoinPaths(GetStartupPath(), X86FolderName), X86RunArguments);
+                        RunProcess(JoinPaths(GetStartupPath(), X86ExeName), X86RunArguments);
                         return;
                     }
                     else
