@@ -108,9 +108,20 @@ public partial class DownloadForm : Form
 					ClickButton(zt);
 					return;
 				}
+				else
+				{
+					SetControlEnabled(um, true);
+					LaunchInstaller(CombinePaths(GetStartupPath(), Module.bw<string>(1334111459u)), je);
+					return;
+				}
 			}
-			SetControlEnabled(um, true);
-			LaunchInstaller(CombinePaths(GetStartupPath(), Module.bw<string>(1334111459u)), je);
+			using (iq = CreateWebClient())
+			{
+				AddDownloadFileCompletedHandler(iq, new AsyncCompletedEventHandler(OnDownloadCompleted));
+				AddDownloadProgressHandler(iq, new DownloadProgressChangedEventHandler(OnDownloadProgressChanged));
+				StartStopwatch(ir);
+				StartDownloadFile(iq, CreateUri(jd), JoinThreeStrings(GetStartupPath(), Module.bv<string>(4027479277u), jf));
+			}
 		}
 		catch (Exception ex)
 		{
