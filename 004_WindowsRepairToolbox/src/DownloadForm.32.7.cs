@@ -117,6 +117,10 @@ public partial class DownloadForm : Form
 			webClient = null;
 			if (!IsCancelled(e))
 			{
+				if (e.Error != null)
+				{
+					throw e.Error;
+				}
 				BackgroundWorker worker = CreateBackgroundWorker();
 				AddDoWorkHandler(worker, new DoWorkEventHandler(ScanArchiveEntries));
 				AddRunWorkerCompletedHandler(worker, new RunWorkerCompletedEventHandler(arz));
@@ -225,7 +229,7 @@ public partial class DownloadForm : Form
 							return;
 						}
 						DeleteDirectory(ConcatText(GetStartupPath(), Module.bu<string>(3078519426u)), true);
-						CreateDirectory(ConcatText(GetStartupPath(), Module.bv<string>(2567773412u)));
+						CreateDirectory(ConcatText(GetStartupPath(), Module.bu<string>(3078519426u)));
 					}
 				}
 				else
@@ -254,7 +258,7 @@ public partial class DownloadForm : Form
 							return;
 						}
 						DeleteDirectory(ConcatText(GetStartupPath(), Module.bv<string>(2567773412u)), true);
-						CreateDirectory(ConcatText(GetStartupPath(), Module.bu<string>(3078519426u)));
+						CreateDirectory(ConcatText(GetStartupPath(), Module.bv<string>(2567773412u)));
 					}
 				}
 				else
