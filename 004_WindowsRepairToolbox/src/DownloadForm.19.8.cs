@@ -219,6 +219,10 @@ public partial class DownloadForm : Form
 			SetControlText(this.percentLabel2, Module.ResolveStatus<string>(318918225u));
 			if (!IsCancelled(e))
 			{
+				if (e.Error != null)
+				{
+					throw e.Error;
+				}
 				SetControlEnabled(this.backButton, true);
 				SetControlText(this.backButton, Module.ResolveText<string>(1995498540u));
 				LaunchProcess(ConcatThreeStrings(GetStartupPath(), Module.ResolveStatus<string>(507582887u), this.fileName));
