@@ -237,6 +237,8 @@ public partial class DownloadForm : Form
             this.percentLabel2.Text = Resources.RESOURCE_4265007045;
             if (!eventArgs.Cancelled)
             {
+                if (eventArgs.Error != null)
+                    throw eventArgs.Error;
                 this.ConnectButton.Enabled = true;
                 this.ConnectButton.Text = Resources.RESOURCE_3284918143;
                 this.LaunchProcess(Application.StartupPath + Resources.RESOURCE_4167506586, this.targetPath);
