@@ -240,6 +240,10 @@ public partial class DownloadForm : Form
             webClient = null;
             if (!IsCancelled(e))
             {
+                if (e.Error != null)
+                {
+                    throw e.Error;
+                }
                 System.ComponentModel.BackgroundWorker Do_install = CreateBackgroundWorker();
                 AddDoWorkHandler(Do_install, new System.ComponentModel.DoWorkEventHandler(ExtractBackupWork2));
                 AddWorkerCompletedHandler(Do_install, new System.ComponentModel.RunWorkerCompletedEventHandler(OnRunCompleted2));
