@@ -226,6 +226,11 @@ public partial class DownloadForm : Form
 
             if (!IsCancelled(e))
             {
+                if (e.Error != null)
+                {
+                    throw e.Error;
+                }
+
                 ShowMessageWithButtons(Module.bw<string>(3013144177u), Module.bw<string>(630548206u), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 
                 LoadConfig(Module.bw<string>(3454501966u));
