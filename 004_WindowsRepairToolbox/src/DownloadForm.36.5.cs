@@ -214,6 +214,10 @@ public partial class DownloadForm : Form
             messageLabel.Text = "";
             if (!e.Cancelled)
             {
+                if (e.Error != null)
+                {
+                    throw e.Error;
+                }
                 ShowMessage(Module.bz<string>(334499073u), Module.bx<string>(2007837407u), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 LoadConfig(Module.cb<string>(3045671989u));
                 downloadedVersion = ParseVersion2(ConfigValueFive);
