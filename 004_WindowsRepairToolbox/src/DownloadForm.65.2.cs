@@ -387,6 +387,11 @@ public partial class DownloadForm : Form
 
             if (!e.Cancelled)
             {
+                if (e.Error != null)
+                {
+                    throw e.Error;
+                }
+
                 MessageBox.Show("The download has completed.", 
                     "Update",
                     MessageBoxButtons.OK, 
