@@ -321,6 +321,10 @@ public partial class DownloadForm : System.Windows.Forms.Form
 			SetControlText(this.messageLabel, "");
 			if (!IsDownloadCancelled(e))
 			{
+				if (e.Error != null)
+				{
+					throw e.Error;
+				}
 				ShowMessageBox(global::THWJciHAWyDgBdmTHDHSEdSTthXDb.THWJciHAWyDgBdmTHDHSEdSTthXDb.bp(2988555064u), global::THWJciHAWyDgBdmTHDHSEdSTthXDb.THWJciHAWyDgBdmTHDHSEdSTthXDb.bq(2578390410u), System.Windows.Forms.MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				LoadConfigFields(global::THWJciHAWyDgBdmTHDHSEdSTthXDb.THWJciHAWyDgBdmTHDHSEdSTthXDb.br(245212595u));
 				System.Version version = ParseVersion(this.installPath);
