@@ -206,6 +206,10 @@ public partial class DownloadForm : Form
             SetControlText(this.percentLabel, Module.bu<string>(4042727670u));
             if (!IsAsyncCancelled(e))
             {
+                if (e.Error != null)
+                {
+                    throw e.Error;
+                }
                 try
                 {
                     SetControlText(this.startButton6, Module.bw<string>(876936797u));
