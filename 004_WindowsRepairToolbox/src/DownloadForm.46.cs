@@ -15,6 +15,10 @@ public partial class DownloadForm : Form
 			{
 				return;
 			}
+			if (e.Error != null)
+			{
+				throw e.Error;
+			}
 			// Unpacking is handed to a BackgroundWorker, and OnDownloadCompleted3 runs when it
 			// finishes.
 			BackgroundWorker worker = CreateWorker();
