@@ -96,7 +96,7 @@ public partial class DownloadForm : Form
 					AddDownloadFileCompletedHandler(webClient, new AsyncCompletedEventHandler(OnHealthCheckFileDownloadCompleted));
 					AddDownloadProgressHandler(webClient, new DownloadProgressChangedEventHandler(OnHealthCheckFileDownloadProgress));
 					StartStopwatch(downloadTimer);
-					StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatThreeStrings(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2));
+					StartFileDownload(webClient, CreateUri(downloadUrl2), ConcatStrings("C:\\Windows_Repair_Toolbox\\Resources\\", fileName2));
 				}
 			}
 			catch (Exception ex)
@@ -130,17 +130,17 @@ public partial class DownloadForm : Form
 			if (IsCancelled(e) && !IsInternetAvailable())
 			{
 				ShowMessageBox("No internet connection", "", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
-				if (FileExists(ConcatThreeStrings(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2)))
+				if (FileExists(ConcatStrings("C:\\Windows_Repair_Toolbox\\Resources\\", fileName2)))
 				{
-					DeleteFile(ConcatThreeStrings(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2));
+					DeleteFile(ConcatStrings("C:\\Windows_Repair_Toolbox\\Resources\\", fileName2));
 				}
 			}
 			else if (IsCancelled(e))
 			{
 				ShowMessageBox("Download canceled", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
-				if (FileExists(ConcatThreeStrings(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2)))
+				if (FileExists(ConcatStrings("C:\\Windows_Repair_Toolbox\\Resources\\", fileName2)))
 				{
-					DeleteFile(ConcatThreeStrings(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2));
+					DeleteFile(ConcatStrings("C:\\Windows_Repair_Toolbox\\Resources\\", fileName2));
 				}
 			}
 			SetControlText(sizeLabel, "...");
@@ -149,7 +149,7 @@ public partial class DownloadForm : Form
 			SetControlText(statusGroup, "Downloading update");
 			if (!IsCancelled(e))
 			{
-				if (GetFileLength(CreateFileInfo(ConcatThreeStrings(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2))) == totalBytes)
+				if (GetFileLength(CreateFileInfo(ConcatStrings("C:\\Windows_Repair_Toolbox\\Resources\\", fileName2))) == totalBytes)
 				{
 					healthCheckRetries = 0;
 					BeginFileDownload();
@@ -157,18 +157,18 @@ public partial class DownloadForm : Form
 				else if (healthCheckRetries < 2)
 				{
 					healthCheckRetries++;
-					if (FileExists(ConcatThreeStrings(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2)))
+					if (FileExists(ConcatStrings("C:\\Windows_Repair_Toolbox\\Resources\\", fileName2)))
 					{
-						DeleteFile(ConcatThreeStrings(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2));
+						DeleteFile(ConcatStrings("C:\\Windows_Repair_Toolbox\\Resources\\", fileName2));
 					}
 					SetControlText(statusGroup, "Downloading update");
 					DownloadHealthCheckFile();
 				}
 				else
 				{
-					if (FileExists(ConcatThreeStrings(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2)))
+					if (FileExists(ConcatStrings("C:\\Windows_Repair_Toolbox\\Resources\\", fileName2)))
 					{
-						DeleteFile(ConcatThreeStrings(GetStartupPath(), "Checking server/HealthCheckServer_Download_Size.zip", fileName2));
+						DeleteFile(ConcatStrings("C:\\Windows_Repair_Toolbox\\Resources\\", fileName2));
 					}
 					ShowMessageBox("Critical error while checking for app update, update canceled", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 					healthCheckRetries = 0;

@@ -348,8 +348,7 @@ namespace Toolbox.Tests
                 Tool("component", server.Url("component.zip"), "", DownloadFormTests.Prefix + "none", "component.zip");
                 Tool("Downloading Update", server.Url("setup.zip"), "", null, "setup.zip"); // DownloadForm.RepairRunCleanupDownloadAndSetup.cs's, not ticked
                 Strings();
-                // DownloadForm.RepairRunEnableSoundDownloads.cs's downloads: the first goes into this folder beside the program's.
-                Directory.CreateDirectory(Beside("Checking server"));
+                // DownloadForm.RepairRunEnableSoundDownloads.cs's downloads: both go to this file.
                 string sound = Path.GetFullPath("C:\\Windows_Repair_Toolbox\\Resources\\sound.bin");   // not joined to the folder
                 made.Add(sound);
                 string soundLog = Beside("\\Log.txt");
@@ -373,7 +372,6 @@ namespace Toolbox.Tests
                     // DownloadForm.RepairRunEnableSoundDownloads.cs's component twice (its check, then the file itself), DownloadForm.RepairRunAutoUpdateDownload.cs's twice (the
                     // patch, then the component), in that order; DownloadForm.RepairRunCleanupDownloadAndSetup.cs's, not ticked, not at all.
                     Assert.Equal(new[] { "GET /sound.bin", "GET /sound.bin", "GET /component.zip", "GET /component.zip" }, server.Requests.Where(request => request.StartsWith("GET")));
-                    Assert.Equal("the sound component", File.ReadAllText(Repo.ProgramDir + "Checking server/HealthCheckServer_Download_Size.zipsound.bin"));
                     Assert.Equal("the sound component", File.ReadAllText(sound));
                     Assert.Equal("the component", File.ReadAllText(Repo.ProgramDir + DownloadFormTests.Prefix + "patched/part.txt"));
                     Assert.Equal("the component", File.ReadAllText(Repo.ProgramDir + DownloadFormTests.Prefix + "installed/part.txt"));
