@@ -50,7 +50,7 @@ public partial class DownloadForm : Form
                 }
                 else
                 {
-                    if (IsDownloadNeeded(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(53056365u), fileName2), downloadUrl2))
+                    if (!IsDownloadNeeded(ConcatThreeStrings(GetStartupPath(), Module.bn<string>(53056365u), fileName2), downloadUrl2))
                     {
                         SetControlEnabled(cancelButton10, true);
                         if (!isBusy)
@@ -61,13 +61,21 @@ public partial class DownloadForm : Form
                         ClickButton(browseButton);
                         return;
                     }
-                    SetControlEnabled(cancelButton10, true);
-                    if (!isBusy)
+                    if (!isBusy && !isPaused)
                     {
-                        LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(1047244309u)), fileName2);
-                        return;
+                        DialogResult dialogResult = ShowMessageBox(ConcatFourStrings(Module.br<string>(3698382211u), GetNewLine(), GetNewLine(), Module.bn<string>(1963688412u)), Module.bo<string>(2326882239u), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+                        if (dialogResult == DialogResult.No)
+                        {
+                            SetControlEnabled(cancelButton10, true);
+                            LaunchInstaller(ConcatStrings(GetStartupPath(), Module.bn<string>(1047244309u)), fileName2);
+                            return;
+                        }
+                        if (dialogResult != DialogResult.Yes)
+                        {
+                            SetControlEnabled(cancelButton10, true);
+                            return;
+                        }
                     }
-                    ClickButton(browseButton);
                     DeleteDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(1047244309u)), true);
                     CreateDirectory(ConcatStrings(GetStartupPath(), Module.bn<string>(1047244309u)));
                 }
