@@ -1,6 +1,6 @@
 /*
  * Reacts to the end of background work on a form. One DoWork handler unzips the entries of
- * PFFiles\PFOST.pst and moves the result back over that name. Three completion handlers each check
+ * PFFiles\PFOST.pst into the folder PFFiles\PFOST_repair.pst. Three completion handlers each check
  * the worker's error, delete a file under the startup path if it is present and prepare a target,
  * then either launch it or, when isBusy is set, click another button so the next step starts.
  * Every path, whether it succeeds or fails, ends by zeroing progressBar2 and blanking the text
@@ -275,24 +275,20 @@ public partial class AppConfig : Form
             ReadConfig("Config64");
             string inputPath = JoinStrings(GetStartupPath(), @"\PFFiles\PFOST.pst");
             string outputPath = JoinStrings(GetStartupPath(), @"\PFFiles\PFOST_repair.pst");
-            // The nested using blocks dispose the enumerator before the archive, and the archive
-            // is closed before MoveFile runs. So the move never happens while PFOST.pst is still
-            // open as a zip.
+            // The nested using blocks dispose the enumerator before the archive, so PFOST.pst is
+            // closed when the worker ends.
             using (ZipFile archive = OpenZipFile(inputPath))
             {
                 using (IEnumerator<ZipEntry> entries = GetZipEntryEnumerator(archive))
                 {
-                    // Every entry is extracted with the same outputPath. An archive with no
-                    // entries skips the loop, yet the move below is still attempted.
+                    // Every entry is extracted under the same outputPath folder. An archive with
+                    // no entries skips the loop.
                     while (MoveNext(entries))
                     {
                         ExtractZipEntry(entries.Current, outputPath);
                     }
                 }
             }
-            // Moves PFOST_repair.pst back to PFOST.pst. Extraction is therefore finished before
-            // the original name is touched.
-            MoveFile(JoinStrings(GetStartupPath(), @"\PFFiles\PFOST_repair.pst"), JoinStrings(GetStartupPath(), @"\PFFiles\PFOST.pst"));
         }
         else
         {
@@ -310,12 +306,11 @@ public partial class AppConfig : Form
                     }
                 }
             }
-            MoveFile(JoinStrings(GetStartupPath(), @"\PFFiles\PFOST_repair.pst"), JoinStrings(GetStartupPath(), @"\PFFiles\PFOST.pst"));
         }
     }
 
     /// <summary>
-    /// Completion handler that deletes PFFiles\PFOST.pst, opens PFFiles\PFOST_repair.pst directly,
+    /// Completion handler that deletes PFFiles\PFOST.pst, starts fileName in PFFiles\PFOST_repair.pst,
     /// re-enables startButton9 and, in automatic mode, clicks closeButton next.
     /// </summary>
     private void OnUnzipCompleted(object sender, RunWorkerCompletedEventArgs e)
@@ -337,9 +332,9 @@ public partial class AppConfig : Form
                     TouchFilesRecursive(JoinStrings(GetStartupPath(), @"\PFFiles\PFOST_repair.pst"));
                     if (!isBusy)
                     {
-                        // Unlike the other handlers, the launch target is the data file rather
-                        // than a batch script, and an empty argument is passed instead of fileName.
-                        LaunchProcess(JoinStrings(GetStartupPath(), @"\PFFiles\PFOST_repair.pst"), "");
+                        // Unlike the other handlers, fileName is started from the unpacked folder
+                        // rather than from a batch script's path.
+                        LaunchProcess(JoinStrings(GetStartupPath(), @"\PFFiles\PFOST_repair.pst"), fileName);
                     }
                     else
                     {
@@ -367,7 +362,7 @@ public partial class AppConfig : Form
                     TouchFilesRecursive(JoinStrings(GetStartupPath(), @"\PFFiles\PFOST_repair.pst"));
                     if (!isBusy)
                     {
-                        LaunchProcess(JoinStrings(GetStartupPath(), @"\PFFiles\PFOST_repair.pst"), "");
+                        LaunchProcess(JoinStrings(GetStartupPath(), @"\PFFiles\PFOST_repair.pst"), fileName);
                     }
                     else
                     {

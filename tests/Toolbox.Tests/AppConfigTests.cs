@@ -330,6 +330,39 @@ namespace Toolbox.Tests
             }
         }
 
+        // Tool startButton9 (AppConfig.StartButton9Download, its download AppConfig.CloseButtonDownload, unpacked
+        // by ExtractPstArchive, started by OnUnzipCompleted): an archive fetched as PFFiles\PFOST.pst,
+        // unpacked into the folder PFFiles\PFOST_repair.pst.
+        [Fact]
+        public void StartButton9UnpacksItsArchiveIntoTheRepairFolderAndStartsItsToolThere()
+        {
+            using (var server = new LoopbackServer())
+            {
+                server.Put("pst.zip", LoopbackServer.Zip(new Dictionary<string, string> { ["data.txt"] = "the data" }));
+                names[4236728251u] = names[2261053616u] = names[1996166143u] = "pst";
+                Tool("pst", server.Url("pst.zip"), "");
+                Tool("Config64", "", "tool");
+                Name(Own + ".pst", 3486484250u, 4052190458u);
+                string archive = Beside(names[1032215553u] = names[4284426734u] = "\\PFFiles\\PFOST.pst");
+                string unpacked = Beside("\\PFFiles\\PFOST_repair.pst");
+                // The folder that Mono starts the tool in (it turns the backslashes into separators).
+                Directory.CreateDirectory(Beside("/PFFiles") + "/PFOST_repair.pst");
+                using (var dialogs = new Ui.Dialogs(DialogResult.OK))
+                {
+                    AppConfig window = Open(dialogs);
+                    int messages = dialogs.Messages.Count;
+                    Button tool = Ui.Field<Button>(window, "startButton9");
+                    tool.PerformClick();
+                    Assert.True(Ui.PumpUntil(() => Started().Length == 1 || dialogs.Messages.Count > messages));
+                    Assert.Equal(new[] { "tool  (in " + Repo.ProgramDir + "/PFFiles/PFOST_repair.pst)" }, Started());
+                    Assert.Equal("the data", File.ReadAllText(unpacked + "/data.txt"));
+                    Assert.False(File.Exists(archive));
+                    Assert.Equal(messages, dialogs.Messages.Count);
+                    Assert.True(tool.Enabled);
+                }
+            }
+        }
+
         [Fact]
         public void StartButtonDownloadsItsFileAndStartsItThroughTheLauncher()
         {
