@@ -37,10 +37,10 @@ public partial class AppConfig : System.Windows.Forms.Form {
                 this.launchButton.Enabled = true;
                 this.progressBar2.Value = 0;
                 
-                // These texts are the same ones both error paths set, so every outcome leaves the
-                // labels reading the same.
+                // Both error paths set these texts too, and speedLabel2 to "Report: Failed", which
+                // a report that is made does not show.
                 this.bytesLabel2.Text = "Generating Report";
-                this.speedLabel2.Text = "Report: Failed";
+                this.speedLabel2.Text = "";
                 this.percentLabel2.Text = "Diagnostics";
                 this.messageLabel.Text = "";
 

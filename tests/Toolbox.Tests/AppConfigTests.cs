@@ -801,6 +801,7 @@ namespace Toolbox.Tests
                     AppConfig window = Open(dialogs);
                     ToolStripItem button = Ui.Field<ToolStripItem>(window, "launchButton");
                     RichTextBox notes = Ui.Field<RichTextBox>(window, "richTextBox");
+                    Label reportLabel = Ui.Field<Label>(window, "speedLabel2");
 
                     // The tool is not on the server: the download's error is shown, no report made.
                     int messages = dialogs.Messages.Count;
@@ -809,6 +810,7 @@ namespace Toolbox.Tests
                     Assert.True(Ui.PumpUntil(() => dialogs.Messages.Count > messages));
                     Assert.True(button.Enabled);
                     Assert.False(File.Exists(report));
+                    Assert.Equal("Report: Failed", reportLabel.Text);
 
                     server.Put("diagtool", "the diagnostics tool");
                     button.PerformClick();
@@ -816,6 +818,7 @@ namespace Toolbox.Tests
                     Assert.Contains("Path=" + Repo.ProgramDir + ";", notes.Text);
                     Assert.Contains("diagtool=" + Repo.ProgramDir + "\\diag", notes.Text);
                     Assert.True(button.Enabled);
+                    Assert.Equal("", reportLabel.Text);
                     Assert.Equal(messages + 1, dialogs.Messages.Count);
                 }
             }
