@@ -161,14 +161,14 @@ public partial class DownloadForm : Form
 					{
 						DeleteFile(ConcatStrings(GetStartupPath(), "\\Hardware_Info\\Hardware_Info.html"));
 					}
-					TouchFiles(ConcatStrings(GetStartupPath(), "\\Hardware_Info\\Hardware_Info.html"));
+					TouchFiles(ConcatStrings(GetStartupPath(), "\\Hardware_Info\\"));
 					if (isBusy2)
 					{
 						ClickButton(retryButton);
 					}
 					else
 					{
-						LaunchExecutable(ConcatStrings(GetStartupPath(), "\\Hardware_Info\\"), fileName);
+						LaunchExecutable(ConcatStrings(GetStartupPath(), "\\Hardware_Info\\Hardware_Info.html"), fileName);
 					}
 					if (!isBusy2)
 					{
